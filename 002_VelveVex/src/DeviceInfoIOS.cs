@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Overrides nothing, so every query returns the DeviceInfoBase default.
+/// </summary>
+public class DeviceInfoIOS : DeviceInfoBase
+{
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using Protocol;
+using ClientCommon;
+using FX_SettingEditor.Camera;
+using GameDef;
+using BaseTable;
+using Simulator;
+using PROTOCOL;
+using PROTOCOL.GAME;
+using TsLibs;
+public class UIEventMenu : MonoBehaviour
+{
+	void Start()
+	{
+	}
+
+
+	void Update()
+	{
+	}
+
+	/// <summary>
+	/// Opens SubMainDlg with the "Menu" form name.
+	/// </summary>
+	public void OnClickUIOpen()
+	{
+
+		UIFormManager.Instance.OpenUIForm<SubMainDlg>( "Menu" );
+	}
+}
