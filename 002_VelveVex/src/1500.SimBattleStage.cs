@@ -5,15 +5,12 @@ using System.Text;
 using Teldetec.Framework.Stage;
 using UnityEngine;
 using ValtaNix;
-using CustomEvent;
 using Simulator;
 using RoadPointSystem;
 using Simulator.CommandIssue;
-using DamageCalculator;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.COMMON;
-using NavMeshPlus.Extensions;
 using NavMeshPlus.Plugin;
 using BaseTable;
 

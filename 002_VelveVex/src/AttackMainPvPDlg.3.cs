@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using System;
-using NrCrossEvent;
 
-using NewResource.Shared;
 using UnityEngine;
 using ValtaNix;
 using Simulator;
 using Simulator.Util;
-using NkIAP;
 
 public partial class AttackMainPvPDlg : UIForm
 {	

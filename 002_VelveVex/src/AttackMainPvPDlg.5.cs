@@ -5,15 +5,12 @@ using PROTOCOL;
 using PROTOCOL.GAME;
 using Simulator;
 using BaseTable;
-using NrpBaseFunc;
-using NrpDebug;
 using ValtaNix;
 using PROTOCOL.GAME.ID;
 
 public partial class AttackMainPvPDlg : UIForm
 {
 #pragma warning restore 139
-	private bool isGeneralChange = false;
 
 	#region Need copy code 
 

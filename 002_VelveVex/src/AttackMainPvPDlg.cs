@@ -1,7 +1,3 @@
-using protocol;
-using Protocol;
-using Shared;
-using Shared.Util;
 using System;
 using System.Collections.Generic;
 using System.Text;

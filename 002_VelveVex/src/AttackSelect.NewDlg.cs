@@ -1,4 +1,3 @@
-using ClientCommon;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;

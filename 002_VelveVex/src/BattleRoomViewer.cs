@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 
 using Simulator;
-using Protocol;
 
 using PROTOCOL;
 using PROTOCOL.GAME;

@@ -1,4 +1,3 @@
-using NrUTILITY;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using NDefine;
 using ValtaNix;
-using Protocol;
 
 public class BuildingUpgradeInfoDlg : UIForm
 {

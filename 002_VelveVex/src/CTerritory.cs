@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Teldetec.Framework.Stage;
-using TsLibs;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using DataTable;
@@ -12,7 +11,6 @@ using ValtaNix.EXTEND;
 using NApplication;
 using Teldetec.Framework.MiniIni.StructNumeric;
 using BaseTable;
-using ProtoBuf;
 using Quest;
 
 using P = PROTOCOL;

@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Teldetec.Framework.Stage;
-using TsLibs;
 using PROTOCOL.GAME;
-using DataTable;
 using GameDefine;
 using ValtaNix;
 using ValtaNix.EXTEND;
-using NApplication;
 using Teldetec.Framework.MiniIni.StructNumeric;
 using BaseTable;
-using ProtoBuf;
 using Quest;
 
 using P = PROTOCOL;

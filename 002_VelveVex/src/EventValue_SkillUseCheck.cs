@@ -1,4 +1,3 @@
-using Protocol;
 
 // 스킬 드레그 EVENT
 

@@ -1,5 +1,4 @@
 using System;
-using ClientSimulator;
 using Simulator;
 
 // 격파율EVENT

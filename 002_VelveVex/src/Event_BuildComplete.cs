@@ -1,7 +1,5 @@
 using System;
 using BaseTable;
-using ClientSimulator;
-using Module.Log;
 using Simulator;
 
 // 건물 건설이 끝남 EVENT

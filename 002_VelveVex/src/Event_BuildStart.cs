@@ -1,8 +1,6 @@
 using System;
 using BaseTable;
-using Module.Log;
 using Simulator;
-using ClientSimulator;
 
 // 건물 건설이 시작됨 EVENT
 

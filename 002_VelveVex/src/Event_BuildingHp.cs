@@ -1,7 +1,5 @@
 using System;
 using BaseTable;
-using Module.Log;
-using ClientSimulator;
 using Simulator;
 
 // 건물 체력 EVENT

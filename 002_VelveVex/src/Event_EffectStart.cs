@@ -1,6 +1,4 @@
 using System;
-using Protocol;
-using Module.Log;
 
 // 이펙트 시작!!
 

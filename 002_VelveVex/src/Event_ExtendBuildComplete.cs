@@ -1,7 +1,5 @@
 using System;
 using BaseTable;
-using Module.Log;
-using ClientSimulator;
 using Simulator;
 
 // 건물 증축이 끝남 EVENT

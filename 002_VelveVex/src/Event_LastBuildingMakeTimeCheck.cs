@@ -1,7 +1,6 @@
 using System;
 using BaseTable;
 using Simulator;
-using ClientSimulator;
 
 // 일정 시간이 지난 후 건물 수 체크
 

@@ -1,7 +1,6 @@
 using System;
 using BaseTable;
 using Simulator;
-using ClientSimulator;
 
 // 마지막 특정 UI 클릭
 

@@ -1,7 +1,6 @@
 using System;
 using BaseTable;
 using Simulator;
-using ClientSimulator;
 
 // 마지막 유닛 제작 이후 유닛이 없음
 

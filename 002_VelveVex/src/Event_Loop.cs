@@ -1,6 +1,4 @@
 using System;
-using Protocol;
-using Module.Log;
 
 // 항상 발생하는 EVENT
 

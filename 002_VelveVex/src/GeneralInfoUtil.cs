@@ -4,14 +4,11 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using BaseTable;
-using NkItemData;
-using NrMyInfoManagerClientStatusData;
 using ValtaNix;
 using Teldetec.Framework.Stage;
 using Teldetec.Framework;
 using PROTOCOL.GAME;
 using PROTOCOL;
-using NDebugLog;
 
 ////////////////////////////////////////////////////////////////////////////////////////////
 /// <summary>

@@ -1,4 +1,3 @@
-using FenneRioTable;
 using UnityEngine;
 
 /// <summary>

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Text;
 using BaseTable;
 using ValtaNix;
-using NrJsonClass;
-using NrJsonInterface;
 using UnityEngine;
 
 /// <summary>

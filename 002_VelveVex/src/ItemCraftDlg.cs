@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BaseTable;
-using NrJsonInterface;
 using UnityEngine;
 
 /// <summary>

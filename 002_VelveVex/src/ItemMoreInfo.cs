@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BaseTable;
-using NrJsonInterface;
 using UnityEngine;
 
 // 아이템 재료 설명창에서 사용되는 UIFrom

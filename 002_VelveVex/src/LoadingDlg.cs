@@ -1,5 +1,4 @@
 using UnityEngine;
-using UC;
 using System.Text;
 
 /// <summary>

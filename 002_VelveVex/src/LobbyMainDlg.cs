@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using NkUIUtility;
 using PROTOCOL.GAME;
 using System.Collections.Generic;
 using ValtaNix;

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SERVICE;
 using ValtaNix;
-using ICSharpCode.SharpZipLib.Zip;
-using NDebugLog;
 using System;
 using Teldetec.Framework.Stage;
 using Teldetec.Pooling;

@@ -3,7 +3,6 @@ using UnityEngine;
 using System.IO;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using LitJson;
 using BaseTable;
 
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using TsLibs;
 
 /// <summary>
 /// Tracks which MAIN menu features are unlocked at the current palace level and action flags, and

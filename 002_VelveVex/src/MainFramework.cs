@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Text;
 using PROTOCOL.GAME;
 using PROTOCOL;
-using P31RestKit;
 using ValtaNix.AuthServer;
 using ValtaNix;
 using Teldetec.Framework.Stage;

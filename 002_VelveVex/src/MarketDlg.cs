@@ -2,7 +2,6 @@ using ValtaNix;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using StructTable;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

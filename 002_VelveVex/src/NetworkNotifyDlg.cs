@@ -1,6 +1,5 @@
 using UnityEngine;
 using ValtaNix;
-using NkBase.VersionInfo;
 
 /// <summary>
 /// Notice dialog for the daily-playtime limit or for idleness. Yes and Close both end in Close.

@@ -3,9 +3,6 @@ using UnityEngine;
 using Teldetec.Framework.Stage;
 using System.Security.Cryptography;
 using BaseTable;
-using Protocol;
-using QUEST;
-using CustomEnum;
 using ValtaNix;
 using ValtaNix.DS;
 

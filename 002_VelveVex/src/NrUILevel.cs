@@ -1,6 +1,5 @@
 using System;
 using UnityEngine; 
-using NDebugLog;
 using ValtaNix;
 
 /// <summary>

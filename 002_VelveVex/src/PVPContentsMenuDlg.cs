@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ClassDefine;
 
 /// <summary>
 /// Builds one menu row per PvP contents table entry and refreshes the live status of the rows at

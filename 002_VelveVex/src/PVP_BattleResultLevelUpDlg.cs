@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Teldetec.Framework.Stage;
 using System.Security.Cryptography;
-using Protocol;
 using BaseTable;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using ValtaNix;
 using ValtaNix.Extension;
-using NkUtil;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using NrCommon;
-using NkUtil;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
@@ -10,10 +8,6 @@ using PROTOCOL.GAME.UP_PROTOCOLS.Dealer;
 using PROTOCOL.UPDATE;
 using PROTOCOL.WORLD;
 using GameDef;
-using NkTS.TSCode;
-using NkTS.TSCode.Net50;
-using NkTS.TSCode.P92;
-using NkTS.TSCode.P99;
 
 public class PVP_FreeRoom_NationSelectDlg : UIForm
 {

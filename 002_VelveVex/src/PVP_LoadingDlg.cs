@@ -1,10 +1,6 @@
-using NkCommandMsg;
-using BsEvent;
 using UnityEngine;
 using System;
 using ValtaNix;
-using NkDefine;
-using NrKeyInput;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Shared;
-using SelectSkillSet;
-using Protocol;
 using PROTOCOL.GAME;
 
 public class PVP_NetworkSettingDlg : UIForm

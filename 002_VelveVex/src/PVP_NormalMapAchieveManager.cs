@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BaseTable;
 using GameMessage;
 using ValtaNix;
-using NrGameType;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 

@@ -1,8 +1,6 @@
 using System;
-using DataTable;
 using BaseTable;
 using GameMessage;
-using NrGameType;
 using ValtaNix;
 using PROTOCOL;
 using PROTOCOL.GAME;

@@ -3,8 +3,6 @@ using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
 using Quest;
-using GameRule;
-using Bravovia;
 using GAME;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameRule;
 
 /// <summary>
 /// Small dialog with a close button and a button that swaps it for the full ranking dialog.

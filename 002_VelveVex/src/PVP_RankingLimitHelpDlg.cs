@@ -1,5 +1,4 @@
 using UnityEngine;
-using Bravovia;
 
 /// <summary>
 /// Player-versus-player mode hub: opens free battle, story, training, conquest and invasion, and

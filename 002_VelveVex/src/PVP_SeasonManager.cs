@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using GameMessage;
-using NrGameType;
 using ValtaNix;
 using PROTOCOL;
 using PROTOCOL.COMMON;

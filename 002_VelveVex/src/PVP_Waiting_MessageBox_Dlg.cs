@@ -2,7 +2,6 @@ using UnityEngine;
 using Teldetec.Framework.Stage;
 using System.Text;
 using System.Security.Cryptography;
-using Protocol;
 using ValtaNix;
 
 /// <summary>

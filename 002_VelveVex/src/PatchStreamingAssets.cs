@@ -1,8 +1,6 @@
 using UnityEngine;
 
-using TeldeTec.Framework.UI;
 
-using Global;
 
 /// <summary>
 /// Copies bundled streaming assets through a MonoBehaviour, then always continues to the web-view

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ValtaNix;
 using DEFINE;
-using DataCenter;
 
 // 리패치가 필요한지 확인 하는 상태
 public class PatchWaiting : LoginActiveState

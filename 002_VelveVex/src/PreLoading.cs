@@ -1,7 +1,6 @@
 using UnityEngine;
 using ValtaNix;
 using DEFINE;
-using DataCenter;
 
 // 게임 접속 전 사전 로딩
 public class PreLoading : LoginActiveState

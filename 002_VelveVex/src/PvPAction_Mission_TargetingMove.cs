@@ -3,7 +3,6 @@ using Simulator;
 using BaseTable;
 using ValtaNix;
 using ValtaNix.Net;
-using Protocol;
 
 /// <summary>
 /// Mission action that completes once the general named by GeneralCode has been attack-moved

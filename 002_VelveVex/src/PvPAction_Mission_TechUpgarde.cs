@@ -4,7 +4,6 @@ using Simulator;
 using BaseTable;
 using ValtaNix;
 using ValtaNix.Net;
-using Protocol;
 
 /// <summary>
 /// Mission action that completes when tech TechKind is finished, either player-wide or on every

@@ -3,7 +3,6 @@ using Simulator;
 using BaseTable;
 using ValtaNix;
 using ValtaNix.Net;
-using Protocol;
 
 /// <summary>
 /// Mission action that completes once HoldOutTime seconds of real time have passed, and can report

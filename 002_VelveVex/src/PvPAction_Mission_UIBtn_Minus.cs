@@ -3,7 +3,6 @@ using Simulator;
 using BaseTable;
 using ValtaNix;
 using ValtaNix.Net;
-using Protocol;
 
 /// <summary>
 /// Mission action that completes once the minus button has been clicked ClickNumber times.

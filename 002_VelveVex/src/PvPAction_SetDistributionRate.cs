@@ -1,5 +1,4 @@
 using BaseTable;
-using ClientSimulator;
 using Simulator;
 using System;
 using System.Collections.Generic;

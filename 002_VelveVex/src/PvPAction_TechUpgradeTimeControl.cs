@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BaseTable;
-using StageHelper;
 
 /// <summary>
 /// Action that overwrites the shared tech table's upgrade time for one tech kind; it runs once in

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Protocol;
 using Simulator;
-using ClientSimulator;
 
 /// <summary>
 /// Action that queues a sync kill message for units of the chosen player within Range of (X, Y).

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Protocol;
 using BaseTable;
 using Simulator;
-using ClientSimulator;
 
 /// <summary>
 /// Action that adds or removes the unit kind and the tech kind in the dialog's quest limit list,

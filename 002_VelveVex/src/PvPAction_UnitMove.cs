@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Protocol;
 using Simulator;
-using ClientSimulator;
 
 /// <summary>
 /// Action that sends every non-worker soldier, general and mechanic of one player to (X, Y).

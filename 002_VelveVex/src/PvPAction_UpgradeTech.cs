@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BaseTable;
-using Protocol;
-using StageHelper;
-using ClientSimulator;
 
 /// <summary>
 /// Action that sets a tech's upgrade time in the shared table and then queues that upgrade for the

@@ -1,9 +1,6 @@
 using System;
 using BaseTable;
-using Protocol;
-using ClientSimulator;
 using Simulator;
-using Module.Log;
 
 /// <summary>
 /// Action that optionally switches the weather ID and then starts or ends weather according to

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Security.Cryptography;
 using BaseTable;
-using Protocol;
 using ValtaNix;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using Teldetec.Framework.Stage;
 using System.Security.Cryptography;
 using BaseTable;
-using Protocol;
 using ValtaNix;
 
 /// <summary>

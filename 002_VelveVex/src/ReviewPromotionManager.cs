@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using NrFramework.Scripts.Util;
 
 /// <summary>
 /// <para> 리뷰 프로모션 매니저 </para>

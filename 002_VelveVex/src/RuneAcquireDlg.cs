@@ -8,11 +8,8 @@ using ValtaNix.IO;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using SimDef;
 
-using Protocol;
 using Simulator;
-using NaiveConnApiOBT;
 
 public class RuneAcquireDlg : UIForm
 {

@@ -3,7 +3,6 @@ using System;
 using System.Text;
 using System.Collections;
 using System.Collections.Generic;
-using NkTsShaderChanger;
 using PROTOCOL.GAME;
 using System.Runtime.Serialization.Formatters.Binary;
 using Teldetec.Framework.Stage;
@@ -11,8 +10,6 @@ using ValtaNix;
 using BaseTable;
 using PROTOCOL;
 using Quest;
-using PatternLib;
-using npSDKBridge;
 using Teldetec.Json;
 using System.Linq;
 

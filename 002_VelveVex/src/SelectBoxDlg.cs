@@ -3,8 +3,6 @@ using System.Collections;
 using UnityEngine;
 using ValtaNix;
 using PROTOCOL.COMMON;
-using TsLibs;
-using NkGame.ClientCommon;
 
 /// <summary>
 /// Shows up to five reward boxes as cards. Each card shows its front, flips to its back, moves to
@@ -168,7 +166,7 @@ public class SelectBoxDlg : UIForm
 				// separators. For example, 12345 becomes "12,345".
 				string strFormat = ValtaNix.NTextManager.Instance.GetText("interface", 2788);
 				string strText = string.Empty; 
-				TsLibs.NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strText, strFormat, "param", BoxList[i].i32UnitExp_VipBonus.ToString("n0"));
+				NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strText, strFormat, "param", BoxList[i].i32UnitExp_VipBonus.ToString("n0"));
 				m_tRewardInfo[i].Label_VipPoint.text = strText;
 			}
 
@@ -306,7 +304,7 @@ public class SelectBoxDlg : UIForm
 			{
 				string strFormat = ValtaNix.NTextManager.Instance.GetText("interface", 2788);
 				string strText = string.Empty; 
-				TsLibs.NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strText, strFormat, "param", BoxList[i].i32UnitExp_VipBonus.ToString("n0"));
+				NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strText, strFormat, "param", BoxList[i].i32UnitExp_VipBonus.ToString("n0"));
 				m_tRewardInfo[i].Label_VipPoint.text = strText;
 			}
 
@@ -318,7 +316,7 @@ public class SelectBoxDlg : UIForm
 
 	private void SpriteSetting(int iIDX, PROTOCOL.COMMON.SELECT_BOX_INFO BoxInfo)
 	{
-		NrBattleBoxReward BoxReward = TsLibs.NrTSingleton<TableBattleBoxReward>.Instance.Get(TKString.NEWString(BoxInfo.szBoxType));
+		NrBattleBoxReward BoxReward = NrTSingleton<TableBattleBoxReward>.Instance.Get(TKString.NEWString(BoxInfo.szBoxType));
 		// If the atlas fails to load, the sprite gets a null atlas. The title is still set.
 		GameObject AtlasResource = TsLoaderManager.Instance.Load_Object("ArtResources/UI/Atlas/" + BoxReward.ATLASNAME, TsLoadRequest.LoadType.None);
 		UIAtlas Atlas = null;
@@ -334,7 +332,7 @@ public class SelectBoxDlg : UIForm
 			TKString.NEWString(BoxInfo.szBoxType) == "ITEM_MATERIAL" ||
 			TKString.NEWString(BoxInfo.szBoxType) == "ITEM_MATERIAL2")
 		{
-			BaseTable.NrItemInfo itemInfo = TsLibs.NrTSingleton<BaseTable.TableItem>.Instance.Get(BoxInfo.i32ItemKind, 1);
+			BaseTable.NrItemInfo itemInfo = NrTSingleton<BaseTable.TableItem>.Instance.Get(BoxInfo.i32ItemKind, 1);
 			if(itemInfo != null)
 			{
 				m_tRewardInfo[iIDX].Label_Title.text = ValtaNix.NTextManager.Instance.GetText(itemInfo.ITEM_NAME_Type, itemInfo.ITEM_NAME_Idx, string.Empty);

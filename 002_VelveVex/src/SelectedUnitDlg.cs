@@ -1,7 +1,5 @@
 using UnityEngine;
 using ValtaNix;
-using UIDefine; 
-using NDefine; 
 /// <summary>
 /// Dialog showing the selected unit's portrait and its population cost; the label text and
 /// visibility are set separately by the caller.

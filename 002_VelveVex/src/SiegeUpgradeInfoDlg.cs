@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using LitJson;
 using NDefine;
 using ValtaNix;
 
-using TsPlatform;
 // 성 강화
 public class SiegeUpgradeInfoDlg : UIForm
 {

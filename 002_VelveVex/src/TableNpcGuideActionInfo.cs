@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using ValtaNix;
-using NDataLoader;
-using NDataLoader.BaseTable;
 
-using CountryDefine;
 
 /// <summary>
 /// One step of a guide action, read from fixed columns 0 to 8.

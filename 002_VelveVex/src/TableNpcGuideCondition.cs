@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using ValtaNix;
-using NDataLoader;
-using NDataLoader.BaseTable;
 
-using CountryDefine;
 
 /// <summary>
 /// Column 1 holds conditions joined by '|'. Spaces are removed and empty pieces dropped. Column 3

@@ -1,4 +1,3 @@
-using NDebugLog;
 using ValtaNix;
 using System.Collections.Generic;
 

@@ -1,6 +1,5 @@
 using BaseTable;
 using ValtaNix;
-using NDebugLog;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine; 
 using System.Collections.Generic;
-using NDebugLog;
 using ValtaNix;
 
 public class NrSearchCostInfo : ISetRow

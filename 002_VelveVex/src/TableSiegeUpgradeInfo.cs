@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BaseTable;
-using NDebugLog;
 using ValtaNix;
 
 /// <summary>

@@ -1,13 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using NrUtils;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using GameDefine;
 using BaseTable;
-using NrTables.Tables;
-using ResourceLib;
 
 public class TimeSubtractDlg : UIForm
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ICSharpCode.SharpZipLib.Zip;
 
 /// <summary>
 /// Facade over a per-platform DeviceInfoBase; only the Android implementation is ever created, and

@@ -1,5 +1,4 @@
 using System;
-using ResData;
 using UnityEngine;
 
 public class UIEventAchievement : MonoBehaviour

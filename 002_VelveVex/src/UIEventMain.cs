@@ -1,6 +1,5 @@
 using UnityEngine;
 using Teldetec.Framework.Stage;
-using MaterialEvent;
 using SendPacket = PROTOCOL.SendPacket;
 
 

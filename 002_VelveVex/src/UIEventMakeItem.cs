@@ -3,7 +3,6 @@ using BaseTable;
 using SendPacket = PROTOCOL.SendPacket;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using UnityForms;
 
 ///////////////////////////////////////////////////////////////////////////////////////////////////////////
 // UIEventMakeItem

@@ -1,18 +1,11 @@
 using System;
 using UnityEngine;
-using Protocol;
-using ClientCommon;
-using NDebugLog;
-using FX_SettingEditor.Camera;
 using GameDef;
 using BaseTable;
-using MATWinStore;
 using Simulator;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using TsLibs;
-using Tapjoy;
 /// <summary>
 /// Routes make, cancel and upgrade button presses to the battle HUD dialog when
 /// BattleRoomViewer.IsRTS is set, and otherwise forwards them to MakeUnitDlg.

@@ -1,13 +1,9 @@
 using UnityEngine;
-using Protocol;
-using ClientCommon;
-using FX_SettingEditor.Camera;
 using GameDef;
 using BaseTable;
 using Simulator;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using TsLibs;
 public class UIEventMenu : MonoBehaviour
 {
 	void Start()

@@ -1,15 +1,9 @@
 using UnityEngine;
-using Protocol;
-using ClientCommon;
-using FX_SettingEditor.Camera;
 using GameDef;
 using BaseTable;
-using NDebugLog;
 using Simulator;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using TsLibs;
-using MATWinStore;
 public class UIEventPalaceUpgrade : MonoBehaviour
 {
 	void Start()

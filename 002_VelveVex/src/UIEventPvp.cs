@@ -1,8 +1,6 @@
 using UnityEngine;
 using ValtaNix;
 using Teldetec.Framework.Stage;
-using NkCommon;
-using Con1;
 using Simulator;
 
 /// <summary>

@@ -1,9 +1,7 @@
 using UnityEngine;
 using Teldetec.Framework.Stage;
-using NkCommon;
 using ValtaNix;
 using Quest;
-using Con1;
 
 // 퀘스트
 public class UIEventQuest : MonoBehaviour 

@@ -1,4 +1,3 @@
-using NDebugLog;
 
 namespace Simulator
 {

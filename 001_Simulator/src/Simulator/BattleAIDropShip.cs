@@ -1,4 +1,3 @@
-using Shared;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

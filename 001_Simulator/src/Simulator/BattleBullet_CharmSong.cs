@@ -2,11 +2,7 @@ using System;
 using UnityEngine;
 using Simulator;
 using BaseTable;
-using GameTable;
 using GameDefine;
-using SBattle;
-using LobbyDefine;
-using MagicDefine;
 
 namespace Simulator
 {

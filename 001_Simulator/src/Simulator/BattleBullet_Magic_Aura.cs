@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Simulator;
 using BaseTable;
-using NkDebug;
-using MagicDefine;
 
 namespace Simulator
 {

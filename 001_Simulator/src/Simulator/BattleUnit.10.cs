@@ -1,13 +1,8 @@
 namespace Simulator
 {
     using BaseTable;
-    using EasyMobile;
-    using MiniJSON;
     using NavMeshPlus.Plugin;
     using ValtaNix;
-    using NrDebugString;
-    using P31;
-    using PathologicalGames;
     using System;
     using System.Runtime.CompilerServices;
     using UnityEngine;

@@ -2,15 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BaseTable;
-using AssemblyCSharp;
-using CodeStage.AntiCheat.ObscuredTypes;
 using NavMeshPlus.Plugin;
-using ClientCommon;
-using TALMEVEX.NrLobby;
 using System.Linq;
-using ClientPacket;
-using ClientPacket.Pvp;
-using Common.Enum.PacketEnum.Pvp;
 
 namespace Simulator
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using NkUtil;
 using BaseTable;
-using ModuleCommon;
 using NavMeshPlus.Plugin;
 
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GameDefine;
 
-using NDebugLog;
 using UnityEngine;
 //-----------------defines-----------------
 

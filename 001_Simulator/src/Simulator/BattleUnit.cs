@@ -1,8 +1,6 @@
 namespace Simulator
 {
-    using FSLib.Math;
     using NavMeshPlus.Plugin;
-    using psg;
     using System;
     using System.Collections.Generic;
     using UnityEngine;

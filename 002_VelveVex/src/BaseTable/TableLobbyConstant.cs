@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using ValtaNix;
-using NDataLoader;
-using NDataLoader.BaseTable;
 
 namespace BaseTable
 {

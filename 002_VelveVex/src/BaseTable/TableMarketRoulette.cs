@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using ValtaNix;
 
-using NDataLoader;
-using NDataLoader.BaseTable;
 
-using CountryDefine;
 
 namespace BaseTable
 {

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ValtaNix;
-using NDataLoader;
-using NDataLoader.BaseTable;
 
-using CountryDefine;
 
 namespace BaseTable
 {

@@ -1,7 +1,5 @@
-using Shop;
 using UnityEngine; 
 using System.Collections.Generic;
-using NDebugLog;
 using ValtaNix;
 
 namespace BaseTable

@@ -1,4 +1,3 @@
-using NDebugLog;
 using UnityEngine;
 using System.Collections.Generic;
 using ValtaNix;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using PROTOCOL.COMMON;
 using GAME;
-using TBLDATA;
 
 namespace PROTOCOL
 {

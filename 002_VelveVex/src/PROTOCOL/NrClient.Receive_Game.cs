@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using ValtaNix;
-using ProtoBuf;
 using UnityEngine;
 using PROTOCOL;
 using PROTOCOL.GAME;

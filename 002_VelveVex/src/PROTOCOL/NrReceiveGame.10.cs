@@ -5,15 +5,10 @@ using Simulator;
 using System.Text;
 using PROTOCOL;
 using System;
-using ProtoBuf;
-using ProtoBuf.Meta;
 using PROTOCOL.GAME;
 using PROTOCOL.COMMON;
 using Teldetec.Framework.Stage;
-using SKILL;
-using Enabler;
 using BaseTable;
-using Network;
 
 using PROTOCOL.LOGIN;
 using PROTOCOL.LOGIN.ID;
@@ -21,7 +16,6 @@ using PROTOCOL.LOGIN.ID;
 using PROTOCOL.GAMESERVICE;
 using PROTOCOL.GAMESERVICE.ID;
 
-using TeldeTecPlatformAPI;
 
 using PROTOCOL.GAME.ID;
 

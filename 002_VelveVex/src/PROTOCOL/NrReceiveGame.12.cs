@@ -5,7 +5,6 @@ using PROTOCOL.GAME;
 using PROTOCOL.DEV;
 using PROTOCOL.WORLD;
 using PROTOCOL.GUILD;
-using ePACKET_ID;
 using BaseTable;
 
 namespace PROTOCOL

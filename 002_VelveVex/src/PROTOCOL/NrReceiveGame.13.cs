@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using TeldeTec.Framework;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using Teldetec.Framework.Stage;
 using ValtaNix;
 
-using PreviewLabs;
 
 using Simulator;
 using Simulator.Util;

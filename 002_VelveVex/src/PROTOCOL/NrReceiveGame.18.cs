@@ -3,13 +3,6 @@ using UnityEngine;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
-using OPENUDID;
-using StatePacket;
-using GameEvent;
-using Protocol;
-using StateData;
-using TBLDATA;
-using TsBundle;
 using ValtaNix;
 
 namespace PROTOCOL
@@ -17,7 +10,6 @@ namespace PROTOCOL
 	internal partial class NrReceiveGame
 	{
 		
-		public delegate void ReceivePaketFunction(NkDeserializePacket kDeserializePacket);
 
 		/// <summary>
 		/// Handles a member leaving or being removed. A nonzero result is dropped without any

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Simulator;
 using UnityEngine;
-using UnityForms;
 
 namespace PROTOCOL
 {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TsZLib;
 using Teldetec.Framework.Stage;
 using Teldetec.Memory;
 
-using Network;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;

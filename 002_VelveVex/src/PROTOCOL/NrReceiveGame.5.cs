@@ -8,7 +8,7 @@ namespace PROTOCOL
     ///! Game Zone Receive Class
     ///! </summary>
     ///! 
-    internal class NrReceiveGame
+    internal partial class NrReceiveGame
     {
         public static void GS_QUEST_COMPLETE_ACK(NkDeserializePacket kDeserializePacket)
         {

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using NkProtocolManager;
-using NkProtocolNkPg;
 using ValtaNix;
 using GameDef;
 using PROTOCOL.GAME;
