@@ -1,0 +1,65 @@
+// Stands in for the Unity engine (UnityEngine.Random): a seeded generator; Range(int) excludes max, Range(float) includes it.
+using System;
+
+namespace UnityEngine
+{
+	public static class Random
+	{
+		static System.Random s_Random = new System.Random();
+		static int s_Seed;
+
+		public static int seed
+		{
+			get { return s_Seed; }
+			set { s_Seed = value; s_Random = new System.Random(value); }
+		}
+
+		public static float value { get { return (float)s_Random.Next(0, 16777217) / 16777216f; } }
+
+		public static float Range(float min, float max)
+		{
+			return min + (max - min) * value;
+		}
+
+		public static int Range(int min, int max)
+		{
+			if (max <= min) return min;
+			return s_Random.Next(min, max);
+		}
+
+		public static Vector3 insideUnitSphere
+		{
+			get
+			{
+				Vector3 v;
+				do { v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); } while (v.sqrMagnitude > 1f);
+				return v;
+			}
+		}
+
+		public static Vector2 insideUnitCircle
+		{
+			get
+			{
+				Vector2 v;
+				do { v = new Vector2(Range(-1f, 1f), Range(-1f, 1f)); } while (v.sqrMagnitude > 1f);
+				return v;
+			}
+		}
+
+		public static Vector3 onUnitSphere
+		{
+			get
+			{
+				Vector3 v;
+				do { v = insideUnitSphere; } while (v.sqrMagnitude < 1E-06f);
+				return v.normalized;
+			}
+		}
+
+		public static Quaternion rotation
+		{
+			get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); }
+		}
+	}
+}
