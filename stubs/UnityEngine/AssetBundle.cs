@@ -1,9 +1,66 @@
-// Stands in for the Unity engine (UnityEngine.AssetBundle): a bundle whose assets load as blank placeholders.
+// Stands in for the Unity engine (UnityEngine.AssetBundle, AssetBundleCreateRequest): the repository holds no built
+// bundles, so a bundle's assets load as blank placeholders named as asked.
 using System;
 
 namespace UnityEngine
 {
 	public class AssetBundle : Object
 	{
+		Object m_MainAsset;
+
+		static AssetBundle Make(string name)
+		{
+			AssetBundle b = new AssetBundle();
+			b.m_Name = name ?? string.Empty;
+			b.m_IsAsset = true;
+			return b;
+		}
+
+		public static AssetBundle CreateFromFile(string path)
+		{
+			if (path == null || !System.IO.File.Exists(path)) return null;
+			return Make(System.IO.Path.GetFileNameWithoutExtension(path));
+		}
+
+		public static AssetBundle CreateFromMemoryImmediate(byte[] binary)
+		{
+			if (binary == null) return null;
+			return Make(string.Empty);
+		}
+
+		public static AssetBundleCreateRequest CreateFromMemory(byte[] binary)
+		{
+			AssetBundleCreateRequest r = new AssetBundleCreateRequest();
+			r.m_AssetBundle = CreateFromMemoryImmediate(binary);
+			return r;
+		}
+
+		public Object mainAsset
+		{
+			get
+			{
+				if ((object)m_MainAsset == null) m_MainAsset = Resources.MakePlaceholder(m_Name, typeof(GameObject));
+				return m_MainAsset;
+			}
+		}
+
+		public Object Load(string name) { return Load(name, typeof(Object)); }
+		public Object Load(string name, Type type)
+		{
+			if (m_Destroyed) return null;
+			return Resources.MakePlaceholder(name, type);
+		}
+
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			if (unloadAllLoadedObjects && (object)m_MainAsset != null) Object.DestroyImmediate(m_MainAsset);
+			Object.DestroyImmediate(this);
+		}
+	}
+
+	public sealed class AssetBundleCreateRequest : AsyncOperation
+	{
+		internal AssetBundle m_AssetBundle;
+		public AssetBundle assetBundle { get { return m_AssetBundle; } }
 	}
 }

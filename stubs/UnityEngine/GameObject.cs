@@ -57,6 +57,8 @@ namespace UnityEngine
 			set { m_IsStatic = value; }
 		}
 
+		public Collider collider { get { return GetComponentInternal(typeof(Collider), false) as Collider; } }
+
 		public bool activeSelf { get { return m_ActiveSelf; } }
 
 		public bool activeInHierarchy

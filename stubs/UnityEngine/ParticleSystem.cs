@@ -1,7 +1,17 @@
-// Stands in for the Unity engine (UnityEngine.ParticleSystem): keeps its settings; no particles are drawn.
+// Stands in for the Unity engine (UnityEngine.ParticleSystem): counts what is emitted; no particles are drawn.
 using System;
 
 namespace UnityEngine
 {
-	public class ParticleSystem : Component { }
+	public class ParticleSystem : Component
+	{
+		int m_ParticleCount;
+
+		public int particleCount { get { return m_ParticleCount; } }
+
+		public void Emit(int count)
+		{
+			if (count > 0) m_ParticleCount += count;
+		}
+	}
 }

@@ -77,6 +77,22 @@ namespace UnityEngine
 			}
 		}
 
+		// The image's size is read from a PNG header; any other data gives the engine's 8x8 stand-in image.
+		public Texture2D texture
+		{
+			get
+			{
+				byte[] b = bytes;
+				int w = 8, h = 8;
+				if (b.Length >= 24 && b[0] == 0x89 && b[1] == (byte)'P' && b[2] == (byte)'N' && b[3] == (byte)'G')
+				{
+					w = (b[16] << 24) | (b[17] << 16) | (b[18] << 8) | b[19];
+					h = (b[20] << 24) | (b[21] << 16) | (b[22] << 8) | b[23];
+				}
+				return new Texture2D(w, h);
+			}
+		}
+
 		public void Dispose() { }
 	}
 }
