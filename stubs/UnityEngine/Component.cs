@@ -4,6 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
+#pragma warning disable SYSLIB0050 // the engine's serializer reads [NonSerialized] and [Serializable]
+
 namespace UnityEngine
 {
 	public class Component : Object
@@ -184,7 +186,7 @@ namespace UnityEngine
 				{
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (f.IsNotSerialized || f.IsInitOnly || f.IsLiteral) continue;
+						if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || f.IsLiteral) continue;
 						if (!f.IsPublic && f.GetCustomAttributes(typeof(SerializeField), true).Length == 0) continue;
 						if (!IsSerializableType(f.FieldType)) continue;
 						list.Add(f);
@@ -202,7 +204,7 @@ namespace UnityEngine
 			if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializableType(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableType(t.GetGenericArguments()[0]);
 			if (typeof(Delegate).IsAssignableFrom(t)) return false;
-			return t.IsClass && t.IsSerializable;
+			return t.IsClass && (t.Attributes & TypeAttributes.Serializable) != 0;
 		}
 
 		static object CopyValue(object v)

@@ -193,8 +193,6 @@ namespace UnityEngine
 		int m_CullingMask = -1;
 		float m_FieldOfView = 60f;
 		float m_NearClipPlane = 0.3f;
-		bool m_Orthographic;
-		float m_OrthographicSize = 5f;
 
 		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
 
@@ -230,7 +228,7 @@ namespace UnityEngine
 		float Aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 		float HalfHeightAt(float depth)
 		{
-			return m_Orthographic ? m_OrthographicSize : depth * (float)Math.Tan(m_FieldOfView * Mathf.Deg2Rad * 0.5f);
+			return depth * (float)Math.Tan(m_FieldOfView * Mathf.Deg2Rad * 0.5f);
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
@@ -256,7 +254,6 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
-			if (m_Orthographic) return new Ray(near, transform.forward);
 			Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane + 1f));
 			return new Ray(near, far - near);
 		}
