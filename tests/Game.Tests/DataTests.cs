@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Linq;
+using BaseTable;
+using ValtaNix;
+using Xunit;
+
+public class DataTests
+{
+	static string ShippedNdt(string name)
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(dir, "Game.csproj")))
+			dir = Path.GetDirectoryName(dir);
+		return Path.Combine(dir, "GameData", "Persistent", "ndt", name);
+	}
+
+	[Fact]
+	public void ShippedTableLoadsThroughTheGenericLoader()
+	{
+		bool loaded = NDataGenericLoader.Load(ShippedNdt("battle_constant.txt"), NrTSingleton<TableBattleConstant>.Instance, () => new NrBattleConstant(), true);
+
+		Assert.True(loaded);
+		Assert.Equal(10L, NrTSingleton<TableBattleConstant>.Instance.GetValue("PVP_DEMOLISH_TIME"));
+		Assert.Equal(0.5f, NrTSingleton<TableBattleConstant>.Instance.Get("PVP_DEMOLISH_GET_RICE_RATE").Value);
+	}
+
+	[Fact]
+	public void ReaderFindsSectionsAndWalksTheirRows()
+	{
+		var dr = new NDataReader();
+		Assert.True(dr.LoadFrom("ignored\n[header]\n1\thttp://a\tY\n\n2\thttp://b\tN\n[Table]\nx\n"));
+
+		NDataSection header = dr["header"];
+		Assert.Equal(2, header.DataCount);
+		Assert.Equal(new[] { "1", "2" }, header.Select(r => r.GetColumn(0)).ToArray());
+		// A pass leaves the section at its end until FirstLine goes back.
+		Assert.Empty(header);
+		header.FirstLine();
+		Assert.Equal("1\thttp://a\tY", header.First().ToDataString());
+
+		Assert.True(dr.BeginSection("[Table]"));
+		Assert.Equal("x", dr.GetCurrentRow().GetColumn(0));
+		Assert.False(dr.NextLine());
+		Assert.False(dr.BeginSection("[CommonValue]"));
+		Assert.Null(dr["CommonValue"]);
+	}
+
+	[Fact]
+	public void ShortRowsReadAsDefaultsAndBadNumbersThrow()
+	{
+		var dr = new NDataReader();
+		dr.LoadFrom("[Table]\n7\t\t1.5\tabc\n");
+		Assert.True(dr.BeginSection("[Table]"));
+		NDataReader.Row row = dr.GetCurrentRow();
+
+		int number;
+		float rate;
+		string text;
+		Assert.True(row.GetColumn(0, out number));
+		Assert.Equal(7, number);
+		Assert.True(row.GetColumn(2, out rate));
+		Assert.Equal(1.5f, rate);
+		Assert.False(row.GetColumn(1, out number));
+		Assert.Equal(0, number);
+		Assert.False(row.GetColumn(9, out text));
+		Assert.Equal(string.Empty, text);
+
+		// The ref form keeps the variable when the column is missing.
+		int kept = 42;
+		Assert.False(row.GetColumn(9, ref kept));
+		Assert.Equal(42, kept);
+
+		Assert.Throws<FormatException>(() => row.GetColumn(3, out number));
+	}
+
+	[Fact]
+	public void MissingFileOrSectionLeavesTheTableAsItWas()
+	{
+		TableBattleConstant table = NrTSingleton<TableBattleConstant>.Instance;
+		NDataGenericLoader.Load(ShippedNdt("battle_constant.txt"), table, () => new NrBattleConstant());
+
+		Assert.False(new NDataReader().Load(ShippedNdt("no_such_table.txt")));
+		Assert.False(NDataGenericLoader.Load(ShippedNdt("no_such_table.txt"), table, () => new NrBattleConstant()));
+		Assert.False(NDataGenericLoader.LoadResources("[Other]\nPVP_DEMOLISH_TIME\t99\n", table, () => new NrBattleConstant()));
+		Assert.Equal(10L, table.GetValue("PVP_DEMOLISH_TIME"));
+	}
+}
