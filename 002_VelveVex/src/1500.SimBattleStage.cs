@@ -928,7 +928,7 @@ public class SimBattleStage : AStage
 		{
 			GS_PVP_STANDBY_REQ req = new GS_PVP_STANDBY_REQ();
 			req.i32RoomID = battleRoom.RoomID;
-			PROTOCOL.SendPacket.GetInstance().SendObject( ID.ePACKET_ID.GS_PVP_STANDBY_REQ , req );
+			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_STANDBY_REQ , req );
 
 			NDebug.Log("SendReady");
 		}
@@ -2954,7 +2954,7 @@ public class SimBattleStage : AStage
 		else
 		{
 			//방어측 비콘
-			List<Simulator.BEACON_UNIT_INFO> beaconUnitTable = new List<BEACON_UNIT_INFO>();
+			List<Simulator.BEACON_UNIT_INFO> beaconUnitTable = new List<Simulator.BEACON_UNIT_INFO>();
 			List<Simulator.CAMPGENERAL_INFO> campGeneralTable = new List<CAMPGENERAL_INFO>();
 
 			tempSimulator.EnqueSyncMessage(new SimDeployDefenseUnit(

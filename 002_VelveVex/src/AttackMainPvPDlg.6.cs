@@ -69,7 +69,7 @@ public partial class AttackMainPvPDlg : UIForm {
         req.CheatInfoKind = cheatInfoKind;
         req.CheatUseCount = useCnt;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(ePACKET_ID.GQ_PVP_CHEAT_REQ, req);
+        PROTOCOL.SendPacket.GetInstance().SendObject(ePACKET_ID.GS_PVP_CHEAT_REQ, req);
     }
 
     #endregion 

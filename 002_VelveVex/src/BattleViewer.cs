@@ -1794,7 +1794,7 @@ public class BattleViewer : Simulator.ISimBattleViewer
             req.data20[i] = data[i];
         }
 
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_USEMAP_COMMON20_REQ, req);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_USEMAP_COMMON_20_REQ, req);
     }
 
     // 신규 대화창 사용 영지전 pvp

@@ -179,7 +179,7 @@ public class BeaconSettingDlg : UIForm
         packet.UnitKind = unitKind;
         packet.BeaconLevel = info.i32BeaconLevel;
         packet.ID = info.ID;
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.PG_BEACON_SET_REQ, packet);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_BEACON_SET_REQ, packet);
     }
 
     #region Button Click Event Handler
@@ -567,7 +567,7 @@ public class BeaconSettingDlg : UIForm
         // Requests the list with type 0. The dialog is redrawn from CTerritory data, not from this
         // call.
         _packet.Type = 0;
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.PG_BEACON_FRIEND_LIST_GET_REQ, _packet);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_BEACON_FRIEND_LIST_GET_REQ, _packet);
     }
     #endregion
 

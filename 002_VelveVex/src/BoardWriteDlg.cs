@@ -120,7 +120,7 @@ public class BoardWriteDlg : UIForm
 			TKString.StringChar(NrTSingleton<CUser>.Instance.CharName, ref kPacket.szNickName);
 			TKString.StringChar(strContent, ref kPacket.szCharMsg);
 
-			SendPacket.GetInstance().SendObject(ePACKET_ID.ANNOUNCEMENT_WRITE_REQ, kPacket);
+			SendPacket.GetInstance().SendObject(ePACKET_ID.GS_STORYCHAT_SET_REQ, kPacket);
 			
 		}
 		else if(dlg.WriteType == eWriteType.BOARD_FRIEND)
@@ -144,7 +144,7 @@ public class BoardWriteDlg : UIForm
 				TKString.StringChar(NrTSingleton<CUser>.Instance.CharName, ref kPacket.szNickName);
 				TKString.StringChar(strContent, ref kPacket.szCommentMsg);
 
-				SendPacket.GetInstance().SendObject(ePACKET_ID.B2FRIEND_COMMENT_WRITE_REQ, kPacket);
+				SendPacket.GetInstance().SendObject(ePACKET_ID.GS_STORYCOMMENT_SET_REQ, kPacket);
 				
 				//send;
 				
@@ -187,7 +187,7 @@ public class BoardWriteDlg : UIForm
 			// not being edited is refilled from NewGuildManager to keep it unchanged.
 			kPacket.isRecruit = (NrTSingleton<NewGuildManager>.Instance.isRecruit() == true) ? (byte)1 : (byte)0;
 			TKString.StringChar(NrTSingleton<NewGuildManager>.Instance.GetRecruitMessage(), ref kPacket.szRecruitMessage);
-			SendPacket.GetInstance().SendObject(ePACKET_ID.NEWGUILD_UPDATE_REQ, kPacket);
+			SendPacket.GetInstance().SendObject(ePACKET_ID.GS_NEWGUILD_UPDATE_REQ, kPacket);
 
 			UIFormManager.Instance.CloseUIForm<BoardWriteDlg>();
 		}
@@ -197,7 +197,7 @@ public class BoardWriteDlg : UIForm
 			TKString.StringChar(NrTSingleton<NewGuildManager>.Instance.GetGuildMessage(), ref kPacket.strGuildMessage);
 			kPacket.isRecruit = (NrTSingleton<NewGuildManager>.Instance.isRecruit() == true) ? (byte)1 : (byte)0;
 			TKString.StringChar(strContent, ref kPacket.szRecruitMessage);
-			SendPacket.GetInstance().SendObject(ePACKET_ID.NEWGUILD_UPDATE_REQ, kPacket);
+			SendPacket.GetInstance().SendObject(ePACKET_ID.GS_NEWGUILD_UPDATE_REQ, kPacket);
 
 			UIFormManager.Instance.CloseUIForm<BoardWriteDlg>();
 		}
@@ -205,7 +205,7 @@ public class BoardWriteDlg : UIForm
 		{
 			GS_INTRODUCTION_SET_REQ kPacket = new GS_INTRODUCTION_SET_REQ();
 			TKString.StringChar(strContent, ref kPacket.szIntroduction);
-			SendPacket.GetInstance().SendObject(ePACKET_ID.INTRODUCTION_SET_REQ, kPacket);
+			SendPacket.GetInstance().SendObject(ePACKET_ID.GS_INTRODUCTION_SET_REQ, kPacket);
 
 			UIFormManager.Instance.CloseUIForm<BoardWriteDlg>();
 		}

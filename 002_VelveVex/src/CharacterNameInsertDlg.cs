@@ -165,7 +165,7 @@ public class CharacterNameInsertDlg : UIForm
 
 			TKString.StringChar(input_name.value.ToString(), ref GSNIKSETREQ.NickName);
 		
-			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.ePACKET_ID_GS_NICKNAME_SET_REQ, GSNIKSETREQ);				
+			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NICKNAME_SET_REQ, GSNIKSETREQ);				
 			
 			// The popup stays open after a nickname request. In the lobby the main UI is opened as
 			// well.
@@ -215,7 +215,7 @@ public class CharacterNameInsertDlg : UIForm
 			TKString.StringChar( input_name.value.ToString(), ref GSPVPINVITEREQ.RecvNick );
 			TKString.StringChar( NrTSingleton<CPvproom>.Instance.PassWord, ref GSPVPINVITEREQ.Password );
 			
-			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.ePACKET_ID_GS_PVP_INVITE_REQ, GSPVPINVITEREQ );
+			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_INVITE_REQ, GSPVPINVITEREQ );
 
 			OnClickClose();
 		}
@@ -233,7 +233,7 @@ public class CharacterNameInsertDlg : UIForm
             GSPVPENTERREQ.bySelectGeneral_Nation = (byte)nSelectGeneral_Nation;
 			TKString.StringChar(input_name.value.ToString(), ref GSPVPENTERREQ.Password);
 			
-			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.ePACKET_ID_GS_PVP_ENTERROOM_REQ, GSPVPENTERREQ );
+			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_ENTERROOM_REQ, GSPVPENTERREQ );
 
 			OnClickClose();
 		}

@@ -217,7 +217,7 @@ public class ConquestDlg : UIForm
 		// Cast fails if the button's data was never set, i.e. the target slot got no entry from
 		// the server list.
 		pkt.TargetUID = (long)(((UIButtonEx)UIButton.current).data);
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_CONQUEST_SEARCH_REQ, pkt);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_CONQUEST_TARGET_SEARCH_REQ, pkt);
 		NrTSingleton<CTerritory>.Instance.IsSimulatorBattle = true;
 	}
 }

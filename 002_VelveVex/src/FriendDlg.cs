@@ -197,7 +197,7 @@ public class FriendDlg : UIForm
 		Delete();
 	}
 
-	public void CreateFriendListContentsPrefab(COMMON.FRIEND_INFO info, int iIDX)
+	public void CreateFriendListContentsPrefab(PROTOCOL.COMMON.FRIEND_INFO info, int iIDX)
 	{
 		// Each row is a copy of the hidden template that sits under the grid. The copy is parented
 		// next to the template so the grid lays it out, and scale and position are reset after the
@@ -309,7 +309,7 @@ public class FriendDlg : UIForm
 			m_Label_NoFriend.gameObject.SetActive (false);
 		}
 	}
-	public void CreateWaitingFriendContentsPrefab(COMMON.FRIEND_INFO info, int iIDX)
+	public void CreateWaitingFriendContentsPrefab(PROTOCOL.COMMON.FRIEND_INFO info, int iIDX)
 	{
 	
 		Transform trans = Instantiate(m_WaitingFriendContents) as Transform;
@@ -358,7 +358,7 @@ public class FriendDlg : UIForm
 
 		NrTSingleton<PortraitManager>.Instance.SetUserPortrait(info.i64FriendUID, DownloadWaitingFriendListPortrait, UpdateWaitingFriendListPortrait);
 	}
-	public void CreateRecommendFriendContentsPrefab(COMMON.FRIEND_INFO info, int iIDX)
+	public void CreateRecommendFriendContentsPrefab(PROTOCOL.COMMON.FRIEND_INFO info, int iIDX)
 	{
 	
 		Transform trans = Instantiate(m_RecommendFriendContents) as Transform;
@@ -417,7 +417,7 @@ public class FriendDlg : UIForm
 	/// An accepted request moves from the waiting list to the friend list; the new row's index is
 	/// the current friend row count.
 	/// </summary>
-	public void AcceptFriend(COMMON.FRIEND_INFO info)
+	public void AcceptFriend(PROTOCOL.COMMON.FRIEND_INFO info)
 	{
 	
 		DelWaitingFriendGameObjectList(info.i64FriendUID);
@@ -614,7 +614,7 @@ public class FriendDlg : UIForm
 	{
 		ClearFriendGameObjectList();
 
-		List<COMMON.FRIEND_INFO> listFriend = MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList();
+		List<PROTOCOL.COMMON.FRIEND_INFO> listFriend = MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList();
 		for (int i = 0; i < listFriend.Count; i++)
 		{
 			CreateFriendListContentsPrefab(listFriend[i], i);
@@ -626,7 +626,7 @@ public class FriendDlg : UIForm
 	{
 		ClearWaitingFriendGameObjectList();
 		
-		List<COMMON.FRIEND_INFO> listFriend = MonoBehaviourSingleTon<FriendManager>.Instance.GetWaitingList();
+		List<PROTOCOL.COMMON.FRIEND_INFO> listFriend = MonoBehaviourSingleTon<FriendManager>.Instance.GetWaitingList();
 		for (int i = 0; i < listFriend.Count; i++)
 		{
 			CreateWaitingFriendContentsPrefab(listFriend[i], i);
@@ -639,7 +639,7 @@ public class FriendDlg : UIForm
 	{
 		ClearRecommendFriendGameObjectList();
 		
-		List<COMMON.FRIEND_INFO> listFriend = MonoBehaviourSingleTon<FriendManager>.Instance.GetRecommandList();
+		List<PROTOCOL.COMMON.FRIEND_INFO> listFriend = MonoBehaviourSingleTon<FriendManager>.Instance.GetRecommandList();
 		for (int i = 0; i < listFriend.Count; i++)
 		{
 			CreateRecommendFriendContentsPrefab(listFriend[i], i);
@@ -775,7 +775,7 @@ public class FriendDlg : UIForm
 		// A visit request goes straight out as a packet instead of through FriendManager.
 		GS_TERRITORY_VISIT_REQ kReq = new GS_TERRITORY_VISIT_REQ();
 		kReq.visitUserID = i64UID;
-		PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_TERRITORY_VISIT_REQ, kReq);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORY_VISIT_REQ, kReq);
 		
 		m_TransFriendMoreInfo.gameObject.SetActive(false);
 	}

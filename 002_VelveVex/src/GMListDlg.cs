@@ -272,7 +272,7 @@ public class GMListDlg : UIForm
     {
         GS_QUICKMAKECASH_REQ PacketInfo = new GS_QUICKMAKECASH_REQ();
         TKString.StringChar("<GM_PW_CASH>", ref PacketInfo.PW);
-        SendPacket.GetInstance().SendObject((int)ePACKET_ID.GS_QUICKMAKE_CASH_REQ, PacketInfo);
+        SendPacket.GetInstance().SendObject((int)ePACKET_ID.GS_QUICKMAKECASH_REQ, PacketInfo);
         Close();
     }
 

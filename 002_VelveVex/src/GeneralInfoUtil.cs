@@ -95,7 +95,7 @@ public class GeneralInfoUtil : NrTSingleton<GeneralInfoUtil>
         // The amount is worked out from the current territory level and experience at send time,
         // capped by GetNeedExploit.
         sPakcet.exploit = GetNeedExploit(unitKind);
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_GENERAL_UPGRADE_REQ, sPakcet);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_GENERAL_UPGRADE_REQ, sPakcet);
     }
     
     ////////////////////////////////////////////////////////////////////////
@@ -562,7 +562,7 @@ public class GeneralInfoUtil : NrTSingleton<GeneralInfoUtil>
             pakcet.i32Type[i] = NrTSingleton<CUser>.Instance.UserGeneralTableType[i];
         }
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_USER_GENERAL_TABLE_SET_REQ, pakcet);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_GENERAL_TABLE_SET_REQ, pakcet);
     }
 
     ////////////////////////////////////////////////////////////////////////

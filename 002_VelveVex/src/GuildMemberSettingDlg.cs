@@ -162,7 +162,7 @@ public class GuildMemberSettingDlg : UIForm
 		req.i64PersonID_ChangeRank = working_guildMember.GetPersonID();
 		// The rank goes out as a single byte, so the enum values must fit in 0 to 255.
 		req.i8NewRank = (byte)changeRank;
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.PACKET_ID_GS_NEWGUILD_MEMBER_CHANGE_RANK_REQ, req);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_CHANGE_RANK_REQ, req);
 	}
 
 	void OnClick_Close()
@@ -237,7 +237,7 @@ public class GuildMemberSettingDlg : UIForm
 		PROTOCOL.GAME.GS_NEWGUILD_MEMBER_DISCHARGE_REQ packet = new PROTOCOL.GAME.GS_NEWGUILD_MEMBER_DISCHARGE_REQ();
 		packet.i64DischargePersonID = working_guildMember.GetPersonID();
 
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.PACKET_ID_GS_NEWGUILD_MEMBER_DISCHARGE_REQ, packet);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_DISCHARGE_REQ, packet);
 	}
 
 	void on_change_master_yes(string userdata)

@@ -94,7 +94,7 @@ public class GuildSendPushDlg : UIForm
 		TKString.StringChar(input_message.value, ref req.szPushText);
 		// 0 marks a push that uses the free daily quota rather than paid currency.
 		req.useCash = 0;
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.PACKET_ID_GS_NEWGUILD_SEND_PUSH_REQ, req);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_SEND_PUSH_REQ, req);
 		
 		ChatManager.Instance.SendChatMassage(input_message.value, ChatManager.eChatType.CT_GUILD);
 	}

@@ -29,12 +29,12 @@ public class HuntGetItemController : MonoBehaviour {
 
     public void OnClickButton()
     {
-        GAME.GS_HUNT_ITEM_ADD_REQ req = new GAME.GS_HUNT_ITEM_ADD_REQ();
+        PROTOCOL.GAME.GS_HUNT_ITEM_ADD_REQ req = new PROTOCOL.GAME.GS_HUNT_ITEM_ADD_REQ();
         req.monsterkind = this.monsterKind;
         // Item kind and count are fixed here; monsterGroup is not sent.
         req.itemkind = 300;
         req.itemcount = 1;
-        SendPacket.GetInstance().SendObject(GAME.ID.ePACKET_ID.GS_HUNT_ITEM_ADD_REQ, req); 
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_HUNT_ITEM_ADD_REQ, req); 
         NDebug.Log("PROTOCOL.SendPacket.GetInstance().SendObject(ePACKET_ID.GS_HUNT_ITEM_ADD_REQ, req);");
 
         obj.Remove();

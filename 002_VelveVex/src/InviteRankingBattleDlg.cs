@@ -67,7 +67,7 @@ public class InviteRankingBattleDlg : UIForm
 				//  Move Scene Loading
 				PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY GSMOVE = new PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY();
 				GSMOVE.ScenePos = 2; // Move Scene info
-				PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.ePACKET_ID_GS_MOVE_SCENE_POS_NFY, GSMOVE);
+				PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, GSMOVE);
 				
 				//  Load Scene
 				Teldetec.Framework.Stage.StageSystem.ReserveMoveStage(GlobalFunc.GetLobbyStage);

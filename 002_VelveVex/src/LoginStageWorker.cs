@@ -5,7 +5,6 @@ using ValtaNix;
 using ValtaNix.AuthServer;
 using ValtaNix.AuthServer.PROTOCOL;
 using TeldeTecCommand;
-using BillingPacketType = ValtaNix.BillingServer.PROTOCOL.PACKET_TYPE;
 using ProtocolID = PROTOCOL.GAME;
 using SERVERINFO = ValtaNix.NServerInfo;
 using NPA;

@@ -224,7 +224,7 @@ public class MainFramework : MonoBehaviour
             {
                 GS_LEFTSEAT_REQ sendPacket = new GS_LEFTSEAT_REQ();
                 sendPacket.Isleftseat = 0;
-                PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_LEFTSEAT_REQ, sendPacket);
+                PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_REQ, sendPacket);
 
                 NrTSingleton<MessageBox>.Instance.CloseMessageBox(MessageBox.Type.MESSAGEBOX_TYPE2);
                 // The flag is cleared before the relogin request, so later touches in this session
@@ -248,7 +248,7 @@ public class MainFramework : MonoBehaviour
                 {
                     GS_LEFTSEAT_REQ sendPacket = new GS_LEFTSEAT_REQ();
                     sendPacket.Isleftseat = 1;
-                    PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_LEFTSEAT_REQ, sendPacket);
+                    PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_REQ, sendPacket);
 
                     string strtitle = NTextManager.Instance.GetText("System", "227");
                     string strcontent = NTextManager.Instance.GetText("System", "228");
@@ -348,7 +348,7 @@ public class MainFramework : MonoBehaviour
 
         GS_LEFTSEAT_RELOGIN_REQ sendMsg = new GS_LEFTSEAT_RELOGIN_REQ();
         sendMsg.byType = (byte)eSceneType;
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_REQ, sendMsg);
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_REQ, sendMsg);
     }
 
     /// <summary>
@@ -392,7 +392,7 @@ public class MainFramework : MonoBehaviour
         {
             GS_PVP_PLUNDER_DROPOUT_REQ sendPacket = new GS_PVP_PLUNDER_DROPOUT_REQ();
             sendPacket.i32RoomID = SimBattleStage.battleRoom.RoomID;
-            SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_REQ, sendPacket);
+            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_REQ, sendPacket);
             NDebug.Log("GS_PVP_PLUNDER_DROPOUT_REQ");
         }
         UIFormManager.Instance.CloseUIForm<AttackMainPvPDlg>();
@@ -419,7 +419,7 @@ public class MainFramework : MonoBehaviour
         {
             GS_MOVE_SCENE_POS_NFY sendPacket = new GS_MOVE_SCENE_POS_NFY();
             sendPacket.ScenePos = (byte)2;//lobby
-            SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, sendPacket);
+            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, sendPacket);
 
             BattleRoomViewer.IsRTS = false;
             SimBattleStage.battleRoom = null;

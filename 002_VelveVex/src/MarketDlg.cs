@@ -577,7 +577,7 @@ public class MarketDlg : UIForm
 		// Gold purchases send a zero cash amount and the computed gold total.
 		gS_ITEM_BUY_REQ.UseGold = num;
 		gS_ITEM_BUY_REQ.MarketLevel = this.market_level;
-		SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_ITEM_MARKET_BUY_REQ, gS_ITEM_BUY_REQ);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ITEM_BUY_REQ, gS_ITEM_BUY_REQ);
 	}
 
 	private void OnClickStartMaking()
@@ -636,7 +636,7 @@ public class MarketDlg : UIForm
 		gS_ITEM_MAKE_REQ.Make_ItemGroupNum = this.select_item_num;
 		gS_ITEM_MAKE_REQ.isSecret = false;
 		gS_ITEM_MAKE_REQ.isFree = false;
-		SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_ITEMMAKE_NOW_REQ, gS_ITEM_MAKE_REQ);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ITEM_MAKE_REQ, gS_ITEM_MAKE_REQ);
 		// Clears the selection after sending, so a repeated click does nothing until an item is
 		// chosen again.
 		this.select_item = null;

@@ -89,7 +89,7 @@ public class PVP_GuildBattle_BattleResultDlg : UIForm
         packet.i64GuildID = MyGuildID;
         packet.i64BaseTime = BaseTime;
         
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.PVP_GUILDBATTLE_RESULT_BATTLE_LIST_GET_REQ, packet);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_GUILDBATTLE_RESULT_BATTLE_LIST_GET_REQ, packet);
     }
 
     

@@ -76,7 +76,7 @@ public class PVP_GuildBattle_ParticipateDlg : UIForm
         GS_PVP_GUILDBATTLE_JOINUSER_LIST_GET_REQ packet = new GS_PVP_GUILDBATTLE_JOINUSER_LIST_GET_REQ();
         packet.i64GuildID = guildID;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.PVP_GUILDBATTLE_JOINUSER_LIST_GET_REQ, packet);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_GUILDBATTLE_JOINUSER_LIST_GET_REQ, packet);
     }
 
     public void OnClick_Close()

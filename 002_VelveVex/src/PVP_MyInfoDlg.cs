@@ -419,7 +419,7 @@ public class PVP_MyInfoDlg : UIForm
         // master order는 보내는 타이밍에 체크해준다.
         req.MasterOrder = false;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.S_REQ_GS_PVP_REINFORCEMENT_SET, req);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_REINFORCEMENT_SET_REQ, req);
     }
 
     enum eInfoType

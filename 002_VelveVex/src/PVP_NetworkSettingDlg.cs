@@ -117,7 +117,7 @@ public class PVP_NetworkSettingDlg : UIForm
 		// The byte on the wire is the enum's numeric value (E_LOW 1, E_MIDDLE 2, E_HIGH 3), so
 		// reordering or renumbering E_LATENCY_DLGTYPE changes what the server receives.
 		kPacket.byType = (byte)m_eLatencyType;
-		PROTOCOL.SendPacket.GetInstance().SendObject( ID.ePACKET_ID.GS_PVP_SYNCFRAME_CHANGE_REQ, kPacket );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_SYNCFRAME_CHANGE_REQ, kPacket );
 	}
 
 	//---------------------------------------------------------------------------------------------------

@@ -233,7 +233,7 @@ public class PVP_PartyInviteDlg : UIForm
             TKString.StringChar(strInviteNickName[0].ToString(), ref ReqInfo.RecvNick);
             
             TKString.StringChar(NrTSingleton<CPvproom>.Instance.PassWord, ref ReqInfo.Password);            
-            PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PVP_INVITE_REQ, ReqInfo);
+            PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_INVITE_REQ, ReqInfo);
            
             JoinList[i].Init_JoinList();
             bInvite = true;            

@@ -68,7 +68,7 @@ public class PVP_SelectBattleDlg : UIForm
 		req.byCancel = 0;
 		req.byBattleType = 0;
 		req.SelectGeneral = 1021;
-		PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PVP_RANKINGBATTLE_REQ, req);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_RANKINGBATTLE_REQ, req);
 	}
 
 	void OnClickFreeBattle()
@@ -79,7 +79,7 @@ public class PVP_SelectBattleDlg : UIForm
 
 		PROTOCOL.GAME.GS_PVP_ROOMLIST_REQ req = new PROTOCOL.GAME.GS_PVP_ROOMLIST_REQ();
 		req.i32CurPage = 1;
-		PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PVP_ROOMLIST_REQ, req);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_ROOMLIST_REQ, req);
 
 		UIFormManager.Instance.OpenUIForm<PVP_FreeRoomListDlg>("PVP_FreeRoomList2", TsLoadRequest.LoadType.None, "UI Root (2D)");
 	}

@@ -833,7 +833,7 @@ public class RouletteDlg : UIForm
 				// Sends the ticket counts from before and after the spin with the request.
 				gS_ROULETTE_ACTION_REQ.beforeTicketNum = num;
 				gS_ROULETTE_ACTION_REQ.afterTicketNum = num2;
-				PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.ROULETTE_ACTION_REQ, gS_ROULETTE_ACTION_REQ);
+				PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ROULETTE_ACTION_REQ, gS_ROULETTE_ACTION_REQ);
 			}
 		}
 	}
@@ -1172,7 +1172,7 @@ public class RouletteDlg : UIForm
 				gS_ROULETTE_RESET_REQ.type = (byte)rouletteType;
 				gS_ROULETTE_RESET_REQ.beforeCash = NrTSingleton<CUser>.Instance.Cash;
 				gS_ROULETTE_RESET_REQ.afterCash = NrTSingleton<CUser>.Instance.Cash - num;
-				PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.ROULETTE_RESET_REQ, gS_ROULETTE_RESET_REQ);
+				PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ROULETTE_RESET_REQ, gS_ROULETTE_RESET_REQ);
 				// Leaves Idle so no other action starts while the reset request is pending.
 				InitStateReset();
 			}

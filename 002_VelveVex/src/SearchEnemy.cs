@@ -202,6 +202,6 @@ public class SearchEnemy : NrTSingleton<SearchEnemy>
         GS_PLUNDER_TARGET_SEARCH_REQ packet = new GS_PLUNDER_TARGET_SEARCH_REQ();
         packet.Type = (byte)PlunderType.SIMULATOR_ATTACK;
 
-        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PLUNDER_REQ, packet);
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ, packet);
     }
 }

@@ -503,7 +503,7 @@ public class SecretmarketDlg : UIForm
 		
 		packet.MarketLevel = market_level;
 		
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.E_PT_GS_TO_SHOP_ITEM_BUY_REQ
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_BUY_REQ
 			                                         , packet);
 		
 	}
@@ -561,7 +561,7 @@ public class SecretmarketDlg : UIForm
 		packet.isSecret = true;
 		packet.isFree = false;
 		
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.E_PT_GS_TO_SHOP_ITEM_MAKE_REQ, packet);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_MAKE_REQ, packet);
 		// Clearing the selection after sending stops a second click from repeating the same
 		// request. The setter is not involved, so the labels are not refreshed at this point.
 		select_item = null;

@@ -89,7 +89,7 @@ public class SmartPingManager : MonoBehaviour{
 			// packet's Y field.
 			SendMsg.fPingPosY			= vTargetPos.z;						// 핑 좌표 Z축
 			
-			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GUILD_USE_SMART_PING_REQ, SendMsg);
+			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_USE_SMART_PING_REQ, SendMsg);
 
 			// In solo play the same message is queued into the local simulator with the same
 			// target frame, so the ping is processed locally as well.

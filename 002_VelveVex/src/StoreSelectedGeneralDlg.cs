@@ -160,7 +160,7 @@ public class StoreSelectedGeneralDlg : UIForm
         PktData.GeneralKind = m_i32Kind;
         PktData.byType = (byte)NrStoreGeneral.GENERAL_BUY_TYPE.CASH;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_GENERAL_BUY_REQ, PktData);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_GENERAL_BUY_REQ, PktData);
     }
 
     void OnClickExploit()
@@ -169,7 +169,7 @@ public class StoreSelectedGeneralDlg : UIForm
         PktData.GeneralKind = m_i32Kind;
         PktData.byType = (byte)NrStoreGeneral.GENERAL_BUY_TYPE.HONOR;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_GENERAL_BUY_REQ, PktData);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_GENERAL_BUY_REQ, PktData);
     }
     #endregion
 }

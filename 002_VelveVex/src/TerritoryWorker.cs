@@ -1064,7 +1064,7 @@ class TerritoryWorker : NrTSingleton< TerritoryWorker > {
 				GS_FARM_ACCELERATE_REQ packet = new GS_FARM_ACCELERATE_REQ();
 				packet.buildID = building_farm_accelerate.IDX;
 				packet.useCash = use_cash;
-				SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_FARM_ACCELERATE_REQ , packet);
+				SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_FARM_ACCELERATE_REQ , packet);
 			}				
 			
 			OnAccepted();

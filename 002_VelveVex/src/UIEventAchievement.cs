@@ -98,7 +98,7 @@ public class UIEventAchievement : MonoBehaviour
 
             PROTOCOL.GAME.GS_PVP_ACHIEVEMENT_COMPLETE_REQ tPacket = new PROTOCOL.GAME.GS_PVP_ACHIEVEMENT_COMPLETE_REQ();
             tPacket.KInd = tKindID;
-            PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ACHIEVEMENT_COMPLETE3_REQ, tPacket);
+            PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_ACHIEVEMENT_COMPLETE_REQ, tPacket);
 
             if (sender.name.Equals("RewardGet_Button") == false)
             {

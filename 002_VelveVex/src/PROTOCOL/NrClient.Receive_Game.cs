@@ -614,7 +614,7 @@ namespace PROTOCOL
 				_Ingamepacket.i32RoomID = SimBattleStage.battleRoom.RoomID;
 				_Ingamepacket.msg = strTemp1.ToCharArray();
 
-				SendPacket.GetInstance().SendObject(ePACKET_ID.GC_GAME_MESSAGE_REQ, _Ingamepacket);
+				SendPacket.GetInstance().SendObject(ePACKET_ID.GS_GAME_MESSAGE_REQ, _Ingamepacket);
 			}
 
 			// 약탈 메시지

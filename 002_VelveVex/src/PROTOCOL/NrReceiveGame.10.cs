@@ -262,7 +262,7 @@ namespace PROTOCOL
 				GS_PVP_USEMAP_ACHIEVELIST_GET_REQ sendAchieveReqPacket = new GS_PVP_USEMAP_ACHIEVELIST_GET_REQ();
 				// Custom-map achievement progress may change with the result, so the list is
 				// requested again after each custom-map battle.
-				SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_GS_PVP_USEMAP_ACHIEVELIST_GET_REQ, sendAchieveReqPacket);
+				SendPacket.GetInstance().SendObject(ePACKET_ID.GS_PVP_USEMAP_ACHIEVELIST_GET_REQ, sendAchieveReqPacket);
 			}
 		}
 
@@ -319,12 +319,12 @@ namespace PROTOCOL
 			// lobby move are sent.
 			GS_PVP_PLUNDER_RESULT_EXIT_REQ sendPacket = new GS_PVP_PLUNDER_RESULT_EXIT_REQ();
 			sendPacket.i64UID = NrTSingleton<CUser>.Instance.UID;
-            SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_GS_PVP_PLUNDER_RESULT_EXIT_REQ, sendPacket);
+            SendPacket.GetInstance().SendObject(ePACKET_ID.GS_PVP_PLUNDER_RESULT_EXIT_REQ, sendPacket);
 	
             //OnClick OK
 	      GS_MOVE_SCENE_POS_NFY noti = new GS_MOVE_SCENE_POS_NFY();
 	      noti.ScenePos = (int)GAME.eMOVE_SCENE_POS.eMOVE_SCENE_LOBBY;
-	      SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_GS_MOVE_SCENE_POS_NFY, noti);
+	      SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MOVE_SCENE_POS_NFY, noti);
 	      StageSystem.ReserveMoveStage(GlobalFunc.GetLobbyStage);
 		}
 		
@@ -511,7 +511,7 @@ namespace PROTOCOL
 				{
 					GS_PVP_PLUNDER_RESULT_EXIT_REQ sendPacket = new GS_PVP_PLUNDER_RESULT_EXIT_REQ();
 					sendPacket.i64UID = NrTSingleton<CUser>.Instance.UID;
-					SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_GS_PVP_PLUNDER_RESULT_EXIT_REQ, sendPacket);
+					SendPacket.GetInstance().SendObject(ePACKET_ID.GS_PVP_PLUNDER_RESULT_EXIT_REQ, sendPacket);
 
 					StageSystem.ReserveMoveStage(GlobalFunc.GetLobbyStage);
 				}

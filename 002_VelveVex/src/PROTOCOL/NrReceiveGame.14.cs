@@ -245,7 +245,7 @@ namespace PROTOCOL
 
 			for (int i = 0; i < packet.ItemNum; ++i)
 			{
-				ITEM_INFO item_info = kDeserializePacket.GetPacket<ITEM_INFO>();
+				COMMON.ITEM_INFO item_info = kDeserializePacket.GetPacket<COMMON.ITEM_INFO>();
 				NrTSingleton<Inventory>.Instance.SetItem(item_info.ItemKind, item_info.ItemLevel, item_info.ItemNum);
 			}
 

@@ -97,7 +97,7 @@ namespace PROTOCOL
 			GS_PLUNDER_RESULT_DETAIL_ACK kDetailAck = kDeserializePacket.GetPacket<GS_PLUNDER_RESULT_DETAIL_ACK>();
 			List<PLUNDER_RESULT_UNIT_INFO> UnitInfoList = new List<PLUNDER_RESULT_UNIT_INFO>();
 			List<PLUNDER_RESULT_ITEM_INFO> ItemInfoList = new List<PLUNDER_RESULT_ITEM_INFO>();
-			List<ITEM_INFO> StealItemList = new List<ITEM_INFO>();
+			List<COMMON.ITEM_INFO> StealItemList = new List<COMMON.ITEM_INFO>();
 
 			// The three trailing blocks are read in the fixed order units, items, stolen items;
 			// swapping these loops would misread every later record.
@@ -110,7 +110,7 @@ namespace PROTOCOL
 			for( int i = 0; i < kDetailAck.steal_item_num; ++i )
 			{
 				PLUNDER_RESULT_STEAL_ITEM_INFO ItemInfo = kDeserializePacket.GetPacket<PLUNDER_RESULT_STEAL_ITEM_INFO>();
-				ITEM_INFO Info = new ITEM_INFO();
+				COMMON.ITEM_INFO Info = new COMMON.ITEM_INFO();
 				Info.ItemKind = ItemInfo.itemkind;
 				Info.ItemLevel = ItemInfo.itemlevel;
 				Info.ItemNum = ItemInfo.itemcount;

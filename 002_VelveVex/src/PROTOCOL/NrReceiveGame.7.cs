@@ -137,7 +137,7 @@ namespace PROTOCOL
 				storyChatGetReq.FirstChatID = 0;
 				storyChatGetReq.LastChatID = 0;
 				storyChatGetReq.NextRequest = 0;	// 다음 페이지 보기 : 1 아니면 0		
-				SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_STORYCHAT_GET_REQ, storyChatGetReq);
+				SendPacket.GetInstance().SendObject(GAME.ID.ePACKET_ID.GS_STORYCHAT_GET_REQ, storyChatGetReq);
 			}
 		}
 
@@ -632,7 +632,7 @@ namespace PROTOCOL
 				GAME.GS_HUNT_DESTROY_GROUP_REQ req = new GAME.GS_HUNT_DESTROY_GROUP_REQ();
 				
 				req.GROUP_IDX = packet.GROUP_IDX;
-				SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_HUNT_DESTROY_GROUP_REQ, req);
+				SendPacket.GetInstance().SendObject(GAME.ID.ePACKET_ID.GS_HUNT_DESTROY_GROUP_REQ, req);
 				return;
 			}
 			

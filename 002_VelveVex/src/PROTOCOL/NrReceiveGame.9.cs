@@ -219,7 +219,7 @@ namespace PROTOCOL
             kSendPacket.i64SendUID = NrTSingleton<CUser>.Instance.UID;
             TKString.StringChar(NrTSingleton<CUser>.Instance.CharName, ref kSendPacket.SendNick);
             TKString.StringChar(strcut[2], ref kSendPacket.RecvNick);
-            SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PVP_INVITE_REFUSE_REQ, kSendPacket);
+            SendPacket.GetInstance().SendObject(GAME.ID.ePACKET_ID.GS_PVP_INVITE_REFUSE_REQ, kSendPacket);
         }
 		
 		static void OnClickInviteOK(string strData)
@@ -237,7 +237,7 @@ namespace PROTOCOL
 			// Marks the entry as coming from an invitation rather than from the room list.
 			kSendPacket.byIsInvite = 1;
 
-			SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PVP_ENTERROOM_REQ, kSendPacket);
+			SendPacket.GetInstance().SendObject(GAME.ID.ePACKET_ID.GS_PVP_ENTERROOM_REQ, kSendPacket);
 		}
 		
         public static void GS_PVP_CREATEROOM_ACK(NkDeserializePacket kDeserializePacket)
@@ -294,7 +294,7 @@ namespace PROTOCOL
 				// Scene position 2 is the value sent before the lobby move. Its meaning is not
 				// defined here.
 				kAutoFoghtSlotNfy.ScenePos = 2;
-				SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, kAutoFoghtSlotNfy);
+				SendPacket.GetInstance().SendObject(GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, kAutoFoghtSlotNfy);
 	
 				BattleRoomViewer.IsRTS = false;
 
@@ -521,7 +521,7 @@ namespace PROTOCOL
 				kSendPacket.i64ChiefUID = kPacket.i64ChiedUID;
 				kSendPacket.i32RoomID = kPacket.i32RoomID;
 			
-				SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY, kSendPacket);
+				SendPacket.GetInstance().SendObject(GAME.ID.ePACKET_ID.GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY, kSendPacket);
 				
 				Debug.Log("PVP MATCH SERVER - SAME");
 			}

@@ -1,0 +1,16 @@
+namespace PROTOCOL.COMMON
+{
+	public class BILLING_INFO
+	{
+		public int ITEMTYPE;
+		public int CASHKIND;
+		public int ACCOUNT_BUY_LIMIT;
+		public int AND_COST;
+		public char[] TITLE_TYPE = new char[100];
+		public long TITLE_IDX;
+		public int IOS_COST;
+		public int MAX_PRODUCTPERIOD_DAY;
+		public int PRODUCTPERIOD_DAY;
+		public int VIP_EXP;
+	}
+}

@@ -1,0 +1,15 @@
+namespace PROTOCOL.COMMON
+{
+	public class FRIEND_INFO
+	{
+		public int i32Grade;
+		public long i64FriendUID;
+		public char[] szNickName = new char[21];
+		public char[] szGuildName = new char[21];
+		public int i32PlunderGrade;
+		public int i32PVPGrade;
+		public long i64LogOutTime;
+		public byte byActive;
+		public sbyte i8Application;
+	}
+}

@@ -1,0 +1,6 @@
+namespace PROTOCOL.COMMON
+{
+	public class INVITE_RECOMMEND_USER_INFO
+	{
+	}
+}

@@ -1,0 +1,13 @@
+namespace PROTOCOL.COMMON
+{
+	public class NATURAL_OBJECT_INFO
+	{
+		public int i32Cell_X;
+		public int i32Cell_Y;
+		public int i32Type;
+		public int i32Size_X;
+		public int i32Size_Y;
+		public int i32Kind;
+		public long i64RemoveTime;
+	}
+}

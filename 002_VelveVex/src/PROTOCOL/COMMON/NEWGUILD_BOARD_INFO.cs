@@ -1,0 +1,11 @@
+namespace PROTOCOL.COMMON
+{
+	public class NEWGUILD_BOARD_INFO
+	{
+		public long i64SenderID;
+		public int SenderName;
+		public char[] szMsg = new char[100];
+		public long i64Time;
+		public int iType;
+	}
+}

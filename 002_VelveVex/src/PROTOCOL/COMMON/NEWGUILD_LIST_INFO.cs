@@ -1,0 +1,14 @@
+namespace PROTOCOL.COMMON
+{
+	public class NEWGUILD_LIST_INFO
+	{
+		public long i64GuildID;
+		public char[] strGuildName = new char[21];
+		public short i16CurGuildNum;
+		public short i16Rank;
+		public int leagueRank;
+		public int i32Point;
+		public int leaguePoint;
+		public int isRecruit;
+	}
+}

@@ -1,0 +1,6 @@
+namespace PROTOCOL.COMMON
+{
+	public class NEWGUILD_MEMBER_NEWS_INFO
+	{
+	}
+}

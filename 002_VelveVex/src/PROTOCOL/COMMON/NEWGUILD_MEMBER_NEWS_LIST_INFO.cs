@@ -1,0 +1,7 @@
+namespace PROTOCOL.COMMON
+{
+	public class NEWGUILD_MEMBER_NEWS_LIST_INFO
+	{
+		public int targetID;
+	}
+}

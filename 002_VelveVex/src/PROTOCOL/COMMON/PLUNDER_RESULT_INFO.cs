@@ -1,0 +1,6 @@
+namespace PROTOCOL.COMMON
+{
+	public class PLUNDER_RESULT_INFO
+	{
+	}
+}

@@ -1,0 +1,12 @@
+namespace PROTOCOL.COMMON
+{
+	public class PVP_BATTLE_RECORD_USER_INFO
+	{
+		public long UserID;
+		public int TeamID;
+		public char[] szGuildName = new char[21];
+		public int NickName;
+		public int KillCount;
+		public int SelectGeneralKind;
+	}
+}

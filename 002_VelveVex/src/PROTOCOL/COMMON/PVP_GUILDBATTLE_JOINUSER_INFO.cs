@@ -1,0 +1,11 @@
+namespace PROTOCOL.COMMON
+{
+	public class PVP_GUILDBATTLE_JOINUSER_INFO
+	{
+		public int i32MMR;
+		public int NickName;
+		public int i32Grade;
+		public int i32Index;
+		public long i64UID;
+	}
+}

@@ -1,0 +1,6 @@
+namespace PROTOCOL.COMMON
+{
+	public class PVP_GUILDBATTLE_RESULT_BATTLE
+	{
+	}
+}

@@ -1,0 +1,17 @@
+namespace PROTOCOL.COMMON
+{
+	public class PVP_ROOM_INFO
+	{
+		public int BattleType;
+		public int IsPassword;
+		public int RoomID;
+		public long ChiefUID;
+		public PROTOCOL.COMMON.PVP_USER_INFO[] PVPUserInfos = new PROTOCOL.COMMON.PVP_USER_INFO[5];
+		public int GroundMapKind;
+
+		public PVP_ROOM_INFO()
+		{
+			for (int i = 0; i < PVPUserInfos.Length; i++) PVPUserInfos[i] = new PROTOCOL.COMMON.PVP_USER_INFO();
+		}
+	}
+}

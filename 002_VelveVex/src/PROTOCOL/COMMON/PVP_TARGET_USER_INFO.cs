@@ -1,0 +1,15 @@
+namespace PROTOCOL.COMMON
+{
+	public class PVP_TARGET_USER_INFO
+	{
+		public long i64TargetUID;
+		public int i32TargetGrade;
+		public int i32TargetRankTotalCnt;
+		public int i32TargetRankWinCnt;
+		public int i32TargetNormalTotalCnt;
+		public int i32TargetNormalWinCnt;
+		public char[] szTargetNickName = new char[21];
+		public char[] szTargetGuildName = new char[21];
+		public char[] szTargetIntroduction = new char[100];
+	}
+}

@@ -1,0 +1,23 @@
+namespace PROTOCOL.COMMON
+{
+	public class PVP_USER_INFO
+	{
+		public long UID;
+		public char[] NickName = new char[21];
+		public bool IsSlotInPlayer;
+		public byte Team;
+		public int BalanceScore;
+		public int Score;
+		public byte bySlotIndex;
+		public int Level;
+		public int Nation;
+		public byte IsReady;
+		public int Gold;
+		public int Kind;
+		public byte byIsChief;
+		public byte byUserType;
+		public int BeforeSeasonGrade;
+		public int Grade;
+		public int[] generalTable = new int[10];
+	}
+}

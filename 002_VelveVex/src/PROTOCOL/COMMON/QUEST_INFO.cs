@@ -1,0 +1,13 @@
+namespace PROTOCOL.COMMON
+{
+	public class QUEST_INFO
+	{
+		public byte ui8IsComplete;
+		public int QuestGroupKind;
+		public int QuestKind;
+		public int QuestPackageKind;
+		public int i32Rice;
+		public int i32Star;
+		public int i32Tree;
+	}
+}

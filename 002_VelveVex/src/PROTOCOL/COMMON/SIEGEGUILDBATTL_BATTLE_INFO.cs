@@ -1,0 +1,11 @@
+namespace PROTOCOL.COMMON
+{
+	public class SIEGEGUILDBATTL_BATTLE_INFO
+	{
+		public long i64BattleID;
+		public long i64OffenserUID;
+		public long i64DefenserUID;
+		public char[] szOffenserNickName = new char[21];
+		public char[] szDefenserNickName = new char[21];
+	}
+}

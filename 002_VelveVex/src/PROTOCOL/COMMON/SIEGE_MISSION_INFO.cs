@@ -1,0 +1,10 @@
+namespace PROTOCOL.COMMON
+{
+	public class SIEGE_MISSION_INFO
+	{
+		public byte ui8Enable;
+		public byte ui8Complete;
+		public int i32Kind;
+		public int i32Value;
+	}
+}

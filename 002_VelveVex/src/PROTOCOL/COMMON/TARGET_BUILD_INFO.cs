@@ -1,0 +1,14 @@
+namespace PROTOCOL.COMMON
+{
+	public class TARGET_BUILD_INFO
+	{
+		public long i64IDX;
+		public short i16Cell_X;
+		public short i16Cell_Y;
+		public int i32BuildKind;
+		public int i32Level;
+		public sbyte i8BuildStatus;
+		public int i32CollectCnt;
+		public int i32SubKind;
+	}
+}

@@ -1,0 +1,16 @@
+namespace PROTOCOL.COMMON
+{
+	public class TARGET_QUEST_BUILD_INFO
+	{
+		public int TeamNumber;
+		public int i32BuildKind;
+		public long i64IDX;
+		public short i16Cell_X;
+		public short i16Cell_Y;
+		public int i32Level;
+		public sbyte i8BuildStatus;
+		public int i32CollectCnt;
+		public int i32SubKind;
+		public int i32HpLevel;
+	}
+}

@@ -1,0 +1,10 @@
+namespace PROTOCOL.COMMON
+{
+	public class TARGET_UNIT_INFO
+	{
+		public int i32UnitKind;
+		public int i32Cnt;
+		public short i16Level;
+		public short i16BUID;
+	}
+}

@@ -1,0 +1,19 @@
+namespace PROTOCOL.COMMON
+{
+	public class TERRITORY_INFO
+	{
+		public short i16MapUniq;
+		public int i32Score;
+		public int i32Rice;
+		public int i32Tree;
+		public int i32Stone;
+		public int i32Iron;
+		public short i16Prisoner;
+		public long i64GuardTime;
+		public int isDestory;
+		public int HorseNum;
+		public int deposit_resource;
+		public sbyte i8TerritoryChange;
+		public sbyte i8AddWorkerCount;
+	}
+}

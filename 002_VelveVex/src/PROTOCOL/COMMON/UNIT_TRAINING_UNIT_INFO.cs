@@ -1,0 +1,9 @@
+namespace PROTOCOL.COMMON
+{
+	public class UNIT_TRAINING_UNIT_INFO
+	{
+		public int buildID;
+		public int unitKind;
+		public int unitNum;
+	}
+}

@@ -1,0 +1,9 @@
+namespace PROTOCOL.COMMON
+{
+	public class UNIT_TRAINING_WORKER_INFO
+	{
+		public int buildID;
+		public int latestTrainingCompleted;
+		public long beginTrainingTime;
+	}
+}

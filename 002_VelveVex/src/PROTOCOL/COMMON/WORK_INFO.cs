@@ -1,0 +1,15 @@
+namespace PROTOCOL.COMMON
+{
+	public class WORK_INFO
+	{
+		public long i64CompleteTime;
+		public long i64Target_IDX;
+		public long i64IDX;
+		public long i64UID;
+		public int i32Kind;
+		public int i32SkillKind;
+		public int uiCommandType;
+		public sbyte i8Prisoner;
+		public int CASH_WORKER;
+	}
+}

@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ATTENDANCE_SET_ACK
+	{
+		public int reward_count;
+		public bool isRewardComplete;
+		public long next_attendance_time;
+	}
+}

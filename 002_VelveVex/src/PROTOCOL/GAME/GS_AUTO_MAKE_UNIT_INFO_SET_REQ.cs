@@ -1,0 +1,8 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_AUTO_MAKE_UNIT_INFO_SET_REQ
+	{
+		public int[] unitkind = new int[10];
+		public int[] unitnum = new int[10];
+	}
+}

@@ -1,0 +1,8 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_BATTLEFIELD_REWARD_NFY
+	{
+		public int cash;
+		public int groupkind;
+	}
+}

@@ -1,0 +1,10 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_CLIENT_PVP_FRAME_SYNC_NFY
+	{
+		public int[] i32Ping = new int[4];
+		public short i16EventCount;
+		public int i32SrvFrame;
+		public long[] i64UIDs = new long[10];
+	}
+}

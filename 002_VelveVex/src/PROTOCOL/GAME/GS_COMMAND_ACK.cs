@@ -1,0 +1,23 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_COMMAND_ACK
+	{
+		public int Rice;
+		public int Result;
+		public int CommandType;
+		public long CompleteTime;
+		public long TARGETIDX;
+		public int SkillKind;
+		public long WORKIDX;
+		public int IsPrisoner;
+		public int useCashWorker;
+		public int Iron;
+		public int Stone;
+		public int Tree;
+		public int Cash;
+		public int PrisonerCnt;
+		public int Cell_X;
+		public int Cell_Y;
+		public int Kind;
+	}
+}

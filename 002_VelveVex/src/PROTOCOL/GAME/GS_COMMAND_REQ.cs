@@ -1,0 +1,16 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_COMMAND_REQ
+	{
+		public int Cell_X;
+		public int Cell_Y;
+		public int Kind;
+		public int SkillKind;
+		public int CommandType;
+		public int Level;
+		public int UserPrisonerCnt;
+		public bool useCashWorker;
+		public int IsLackResource;
+		public int CostCash;
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_COMMUNITYSRV_DOWN_NFY
+	{
+		public int param;
+	}
+}

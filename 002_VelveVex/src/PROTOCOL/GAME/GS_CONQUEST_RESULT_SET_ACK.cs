@@ -1,0 +1,24 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_CONQUEST_RESULT_SET_ACK
+	{
+		public int DestroyPercent;
+		public int Result;
+		public int[] UsedUnitKind = new int[10];
+		public int[] UsedUnitCnt = new int[10];
+		public int[] UsedUnitLevel = new int[10];
+		public int[] UsedUnitType = new int[10];
+		public int[] offense_used_item_kind = new int[10];
+		public int[] offense_used_item_level = new int[10];
+		public int[] offense_used_item_num = new int[10];
+		public int UpdateScore;
+		public int AddRice;
+		public int TargetRice;
+		public int TotalRice;
+		public int ItemNum;
+		public int SIMULATEVALID;
+		public int i32DestroyPercent_Cur;
+		public int i32PlunderGold_Cur;
+		public long i64DefenserUID;
+	}
+}

@@ -1,0 +1,20 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_CONQUEST_RESULT_SET_REQ
+	{
+		public int AddRice;
+		public int BreakPoint;
+		public int DestroyPercent;
+		public int IsWinner;
+		public int EndTimeElapsed;
+		public long i64FrameSync;
+		public long[] CollectBIDX = new long[10];
+		public int[] CollectLootCnt = new int[10];
+		public int[] UsedGeneralKind = new int[10];
+		public int[] UsedGeneralHP = new int[10];
+		public int[] ResultDestroyTID = new int[5];
+		public int[] ResultDestroyCnt = new int[5];
+		public long[] ResultLootUserID = new long[5];
+		public int[] ResultLootAmount = new int[5];
+	}
+}

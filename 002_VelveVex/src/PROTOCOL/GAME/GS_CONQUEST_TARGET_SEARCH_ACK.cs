@@ -1,0 +1,31 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_CONQUEST_TARGET_SEARCH_ACK
+	{
+		public long DefenseUID;
+		public int MapUniq;
+		public int RandSeed;
+		public int Rice;
+		public int Treasurechest_Bonus_Gold;
+		public int WinSocre;
+		public int LoseSocre;
+		public int rankinggroupkind;
+		public int generalTable;
+		public int DefensePalaceLevel;
+		public int BuildCnt;
+		public int BeaconUnitCnt_Defender;
+		public int BeaconUnitCnt_Attacker;
+		public int CampUnitDataCnt;
+		public int CampGeneralDataCnt;
+		public int ItemNum;
+		public int UnitCnt;
+		public int AttackBalanceScore;
+		public int AttackFootControlPoint;
+		public int AttackerMatchingScore;
+		public int DefenseBalanceScore;
+		public int DefenseFootControlPoint;
+		public int DefenseMatchingScore;
+		public int MapHash;
+		public int Result;
+	}
+}

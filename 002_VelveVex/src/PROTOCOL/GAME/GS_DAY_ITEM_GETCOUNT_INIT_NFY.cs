@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_DAY_ITEM_GETCOUNT_INIT_NFY
+	{
+		public int type;
+	}
+}

@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_GAME_MESSAGE_NFY
+	{
+		public int i32FrameSync;
+		public int i32MsgDelay;
+		public int i32MsgType;
+		public long i64UID;
+		public char[] msg = new char[100];
+	}
+}

@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_GAME_MESSAGE_REQ
+	{
+		public long i64UID;
+		public int isSoloPlay;
+		public int i32FrameSync;
+		public int i32RoomID;
+		public char[] msg = new char[100];
+	}
+}

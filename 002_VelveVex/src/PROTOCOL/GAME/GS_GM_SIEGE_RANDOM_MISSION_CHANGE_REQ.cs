@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_GM_SIEGE_RANDOM_MISSION_CHANGE_REQ
+	{
+		public int i32Kind;
+	}
+}

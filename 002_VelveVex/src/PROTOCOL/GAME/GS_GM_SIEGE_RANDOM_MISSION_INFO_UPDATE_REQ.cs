@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_GM_SIEGE_RANDOM_MISSION_INFO_UPDATE_REQ
+	{
+		public int i32Kind;
+	}
+}

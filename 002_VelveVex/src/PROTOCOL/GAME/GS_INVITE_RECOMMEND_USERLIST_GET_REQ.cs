@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_INVITE_RECOMMEND_USERLIST_GET_REQ
+	{
+	}
+}

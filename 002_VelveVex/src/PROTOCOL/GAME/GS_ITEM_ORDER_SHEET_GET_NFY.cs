@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ITEM_ORDER_SHEET_GET_NFY
+	{
+		public int cash;
+		public long ProductionStartTime;
+		public int[] order_sheet = new int[10];
+	}
+}

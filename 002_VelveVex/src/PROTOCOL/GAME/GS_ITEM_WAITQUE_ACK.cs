@@ -1,0 +1,12 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ITEM_WAITQUE_ACK
+	{
+		public int Result;
+		public int WAITQUECNT;
+		public long FirstRegTime;
+		public int ITEMKIND;
+		public int[] RecipeItemKind = new int[3];
+		public int[] RecipeItemCnt = new int[3];
+	}
+}

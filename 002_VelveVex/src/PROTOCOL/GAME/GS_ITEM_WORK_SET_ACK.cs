@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ITEM_WORK_SET_ACK
+	{
+		public int Result;
+		public long CompleteTime;
+		public int Kind;
+		public long WORKIDX;
+		public int Cash;
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_KEEP_ALIVE_ACK
+	{
+		public int dummy;
+	}
+}

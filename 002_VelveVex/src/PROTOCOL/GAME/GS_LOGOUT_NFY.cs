@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_LOGOUT_NFY
+	{
+		public int Result;
+	}
+}

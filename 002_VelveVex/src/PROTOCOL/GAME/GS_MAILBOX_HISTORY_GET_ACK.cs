@@ -1,0 +1,29 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_MAILBOX_HISTORY_GET_ACK
+	{
+		public long MailID;
+		public int MailType;
+		public int i32ExploitBoostKind;
+		public long i64CashWorkerTime;
+		public int i32RuneKind;
+		public bool Cash;
+		public bool Rice;
+		public bool Tree;
+		public bool ItemKind;
+		public bool UnitKind;
+		public bool buildTimeSubtract;
+		public int i32Exploit;
+		public bool RouletteTicketNum;
+		public int BoxKind;
+		public int timeSubtractType;
+		public char[] CharName_Send = new char[21];
+		public int RouletteTicketType;
+		public int ItemNum;
+		public int ItemLevel;
+		public int UnitNum;
+		public int i32RuneLevel;
+		public char[] Msg = new char[100];
+		public int Result;
+	}
+}

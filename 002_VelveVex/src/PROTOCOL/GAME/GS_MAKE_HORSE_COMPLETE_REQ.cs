@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_MAKE_HORSE_COMPLETE_REQ
+	{
+		public int buildid;
+	}
+}

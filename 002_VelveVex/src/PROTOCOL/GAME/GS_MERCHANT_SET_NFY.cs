@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_MERCHANT_SET_NFY
+	{
+		public long i64MerchantUID;
+		public long i64Elimination;
+		public char[] NickName = new char[21];
+	}
+}

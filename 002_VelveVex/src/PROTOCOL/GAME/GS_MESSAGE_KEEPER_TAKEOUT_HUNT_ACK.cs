@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_MESSAGE_KEEPER_TAKEOUT_HUNT_ACK
+	{
+		public int[] itemkind = new int[10];
+		public int[] itemnum = new int[10];
+		public int horsenum;
+	}
+}

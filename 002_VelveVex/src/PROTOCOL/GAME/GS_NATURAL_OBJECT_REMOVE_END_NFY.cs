@@ -1,0 +1,15 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_NATURAL_OBJECT_REMOVE_END_NFY
+	{
+		public long i64Idx;
+		public long i64WorkerIDX;
+		public int i32Result;
+		public int i32Cash_Add;
+		public int i32Cash_Cur;
+		public int i32Gold_Add;
+		public int i32Gold_Cur;
+		public int i32Exploit_Add;
+		public int i32Exploit_Cur;
+	}
+}

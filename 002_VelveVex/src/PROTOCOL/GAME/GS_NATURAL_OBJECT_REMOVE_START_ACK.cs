@@ -1,0 +1,14 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_NATURAL_OBJECT_REMOVE_START_ACK
+	{
+		public int i32Result;
+		public int i32State;
+		public long i64Idx;
+		public long i64RemoveCompleteTime;
+		public byte byIsCashWorker;
+		public byte byWorkType;
+		public int i32Kind;
+		public long i64WorkerIDX;
+	}
+}

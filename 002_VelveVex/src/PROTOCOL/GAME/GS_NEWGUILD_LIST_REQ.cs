@@ -1,0 +1,10 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_LIST_REQ
+	{
+		public short i16CurPageNum;
+		public int sortLeagueRanking;
+		public char[] strGuildName = new char[21];
+		public int onlyRecruit;
+	}
+}

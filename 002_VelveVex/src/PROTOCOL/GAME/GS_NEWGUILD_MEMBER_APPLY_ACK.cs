@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_MEMBER_APPLY_ACK
+	{
+		public char[] strGuildName = new char[21];
+		public int i32Result;
+		public int ApplicantInfo;
+	}
+}

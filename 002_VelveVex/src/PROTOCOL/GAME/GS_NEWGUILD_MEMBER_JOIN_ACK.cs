@@ -1,0 +1,13 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_MEMBER_JOIN_ACK
+	{
+		public int i32Result;
+		public long i64PersonID_NewMember;
+		public bool bApprove;
+		public char[] strName_NewMember = new char[21];
+		public int NewGuildMemberInfo;
+		public char[] strGuildName = new char[21];
+		public long i64CurGuildID;
+	}
+}

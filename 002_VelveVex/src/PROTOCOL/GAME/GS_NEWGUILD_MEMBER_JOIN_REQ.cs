@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_MEMBER_JOIN_REQ
+	{
+		public long i64PersonID_NewMember;
+		public char[] strName_NewMember = new char[21];
+		public bool bApprove;
+	}
+}

@@ -1,0 +1,14 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_MEMBER_NEWS_DEL_ACK
+	{
+		public int result;
+		public int cur_gold;
+		public int cur_cash;
+		public PROTOCOL.COMMON.ITEM_INFO rewardItem;
+		public int newsID;
+		public long reward_basetime;
+		public int reward_count;
+		public long targetUID;
+	}
+}

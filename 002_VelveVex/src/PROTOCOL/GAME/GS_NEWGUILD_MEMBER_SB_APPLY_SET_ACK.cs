@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_MEMBER_SB_APPLY_SET_ACK
+	{
+		public byte byIsSiegeBattleApply;
+		public long i64UID;
+		public int NickName;
+	}
+}

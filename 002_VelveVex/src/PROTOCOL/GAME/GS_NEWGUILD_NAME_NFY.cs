@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_NAME_NFY
+	{
+		public long i64GuildID;
+	}
+}

@@ -1,0 +1,10 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_UPDATE_ACK
+	{
+		public int i32Result;
+		public char[] strGuildMessage = new char[100];
+		public char[] szRecruitMessage = new char[100];
+		public int isRecruit;
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_NOWBATTLETIME_NFY
+	{
+		public int Type;
+	}
+}

@@ -1,0 +1,8 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PATCH_END_REQ
+	{
+		public short i16SSNID;
+		public char[] szNation = new char[8];
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PLUNDER_RESET_SET_NFY
+	{
+		public int dummy;
+	}
+}

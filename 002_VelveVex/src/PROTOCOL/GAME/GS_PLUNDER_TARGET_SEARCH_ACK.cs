@@ -1,0 +1,35 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PLUNDER_TARGET_SEARCH_ACK
+	{
+		public int MapUniq;
+		public int RandSeed;
+		public int Rice;
+		public int Treasurechest_Bonus_Gold;
+		public int PlunderID;
+		public int WinSocre;
+		public int LoseSocre;
+		public char[] ID = new char[21];
+		public int rankinggroupkind;
+		public long DefenseUID;
+		public int generalTable;
+		public int DefensePalaceLevel;
+		public int BuildCnt;
+		public int BeaconUnitCnt_Defender;
+		public int BeaconUnitCnt_Attacker;
+		public int CampUnitDataCnt;
+		public int CampGeneralDataCnt;
+		public int ItemNum;
+		public int UnitCnt;
+		public int i32PlunderGrade_Bonus_Gold;
+		public int AttackBalanceScore;
+		public int AttackFootControlPoint;
+		public int AttackerMatchingScore;
+		public int DefenseBalanceScore;
+		public int DefenseFootControlPoint;
+		public int DefenseMatchingScore;
+		public int MapHash;
+		public int Result;
+		public int SearchOwnerCostSub_TotalRice;
+	}
+}

@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PRODUCTION_ALL_ACK
+	{
+		public int Result;
+		public long[] BIDX = new long[10];
+		public int[] CollectCount_Cur = new int[10];
+		public long[] productionStartTime = new long[10];
+		public int TotalResourceCnt;
+	}
+}

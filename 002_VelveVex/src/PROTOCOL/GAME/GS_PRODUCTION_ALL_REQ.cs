@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PRODUCTION_ALL_REQ
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_CAMPUNITPLAN_REQ
+	{
+		public long i64UserID;
+		public int i32RoomID;
+		public int i32GeneralKind;
+		public int[] i32UnitKind = new int[20];
+		public short[] i16Rate = new short[20];
+	}
+}

@@ -1,0 +1,16 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_CHEAT_NFY
+	{
+		public char[] CheatValue = new char[21];
+		public int CheatKind;
+		public long CheatSetOptionIdx;
+		public int CheatUseCount;
+		public int CostType;
+		public int CostValue;
+		public int FrameCnt;
+		public long TargetUid;
+		public int UseSuccess;
+		public int Notify;
+	}
+}

@@ -1,0 +1,18 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_CREATEROOM_ACK
+	{
+		public int i32RoomID;
+		public byte byBattleType;
+		public byte byPlayerCountType;
+		public byte byRoomType;
+		public byte byUserType;
+		public byte bySelectGeneral_Nation;
+		public byte byTeamType;
+		public int i32GroundMapKind;
+		public int i32MaxRoomUser;
+		public int i32PvpMapKind;
+		public int i32SelectGeneral;
+		public char[] Password = new char[21];
+	}
+}

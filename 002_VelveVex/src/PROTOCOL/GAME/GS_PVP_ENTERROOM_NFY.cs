@@ -1,0 +1,19 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_ENTERROOM_NFY
+	{
+		public long i64EnterUserUID;
+		public PROTOCOL.COMMON.PVP_USER_INFO[] SlotInfo = new PROTOCOL.COMMON.PVP_USER_INFO[5];
+		public byte byBattleType;
+		public char[] i32GroundMapKind = new char[21];
+		public char[] i32MaxRoomUser = new char[21];
+		public int i32RoomID;
+		public byte byIsInvite;
+		public int i32Result;
+
+		public GS_PVP_ENTERROOM_NFY()
+		{
+			for (int i = 0; i < SlotInfo.Length; i++) SlotInfo[i] = new PROTOCOL.COMMON.PVP_USER_INFO();
+		}
+	}
+}

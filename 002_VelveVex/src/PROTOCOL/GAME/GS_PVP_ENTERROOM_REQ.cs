@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_ENTERROOM_REQ
+	{
+		public int i32RoomID;
+		public int i32SelectGeneral;
+		public byte bySelectGeneral_Nation;
+		public char[] Password = new char[21];
+		public byte byIsInvite;
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_GAMESTART_COUNTDOWN_NFY
+	{
+		public long i64ChiefUID;
+	}
+}

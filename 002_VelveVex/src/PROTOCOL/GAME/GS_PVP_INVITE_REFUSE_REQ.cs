@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_INVITE_REFUSE_REQ
+	{
+		public long i64SendUID;
+		public char[] SendNick = new char[21];
+		public char[] RecvNick = new char[21];
+	}
+}

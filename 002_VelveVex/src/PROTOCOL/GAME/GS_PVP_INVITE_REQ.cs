@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_INVITE_REQ
+	{
+		public int i32RoomID;
+		public long i64SendUID;
+		public char[] SendNick = new char[21];
+		public char[] RecvNick = new char[21];
+		public char[] Password = new char[21];
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_MAP_ACHIEVE_SET_NFY
+	{
+		public PROTOCOL.COMMON.PVP_MAP_ACHIEVE_INFO Map_Achieve_Info;
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_RANKINGBATTLE_ADVICE_NFY
+	{
+		public long i64TargetCount;
+	}
+}

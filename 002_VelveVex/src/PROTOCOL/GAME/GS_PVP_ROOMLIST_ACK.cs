@@ -1,0 +1,15 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_ROOMLIST_ACK
+	{
+		public byte byMapType;
+		public int i32CurPage;
+		public int i32MaxPage;
+		public PROTOCOL.COMMON.PVP_ROOM_INFO[] sRoomInfos = new PROTOCOL.COMMON.PVP_ROOM_INFO[10];
+
+		public GS_PVP_ROOMLIST_ACK()
+		{
+			for (int i = 0; i < sRoomInfos.Length; i++) sRoomInfos[i] = new PROTOCOL.COMMON.PVP_ROOM_INFO();
+		}
+	}
+}

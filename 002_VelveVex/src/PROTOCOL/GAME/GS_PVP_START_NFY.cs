@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_START_NFY
+	{
+		public long i64ChiedUID;
+	}
+}

@@ -1,0 +1,16 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_QUEST_BATTLE_ENTER_ACK
+	{
+		public int MapUniq;
+		public int Rice;
+		public int QuestGroupKind;
+		public int QuestKind;
+		public int QuestPackageKind;
+		public int BuildCnt;
+		public int generalTable;
+		public int UnitCnt;
+		public int Maphashkey;
+		public int Result;
+	}
+}

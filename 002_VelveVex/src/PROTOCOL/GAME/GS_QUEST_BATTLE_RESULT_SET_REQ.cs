@@ -1,0 +1,13 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_QUEST_BATTLE_RESULT_SET_REQ
+	{
+		public int TakeRice;
+		public int TakeTree;
+		public int Complete;
+		public long i64EndTimeElapsed;
+		public int BuildingDestroyRate;
+		public int[] UsedGeneralKind = new int[10];
+		public int[] UsedGeneralHP = new int[10];
+	}
+}

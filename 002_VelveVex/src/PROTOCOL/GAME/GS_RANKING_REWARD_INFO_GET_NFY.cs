@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_RANKING_REWARD_INFO_GET_NFY
+	{
+		public int i32Count;
+	}
+}

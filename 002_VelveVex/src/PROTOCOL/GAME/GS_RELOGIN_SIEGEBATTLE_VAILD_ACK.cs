@@ -1,0 +1,12 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_RELOGIN_SIEGEBATTLE_VAILD_ACK
+	{
+		public int Result;
+
+		public enum eRESULT
+		{
+			SUCCESS = 0,
+		}
+	}
+}

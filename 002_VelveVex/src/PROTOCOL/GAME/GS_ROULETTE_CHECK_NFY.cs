@@ -1,0 +1,8 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ROULETTE_CHECK_NFY
+	{
+		public int type;
+		public int uid;
+	}
+}

@@ -1,0 +1,21 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ROULETTE_GET_NFY
+	{
+		public int type;
+		public int ticketNum;
+		public int ticketDailyNum;
+		public int ticketVipNum;
+		public long ticketDailyTime;
+		public long ticketVipTime;
+		public long rouletteResetTime;
+		public PROTOCOL.COMMON.ROULETTE_REWARD[] reward = new PROTOCOL.COMMON.ROULETTE_REWARD[10];
+		public int subType;
+		public int uid;
+
+		public GS_ROULETTE_GET_NFY()
+		{
+			for (int i = 0; i < reward.Length; i++) reward[i] = new PROTOCOL.COMMON.ROULETTE_REWARD();
+		}
+	}
+}

@@ -1,0 +1,17 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ROULETTE_RESET_ACK
+	{
+		public int result;
+		public int uid;
+		public int type;
+		public int nowCash;
+		public long rouletteResetTime;
+		public PROTOCOL.COMMON.ROULETTE_REWARD[] reward = new PROTOCOL.COMMON.ROULETTE_REWARD[10];
+
+		public GS_ROULETTE_RESET_ACK()
+		{
+			for (int i = 0; i < reward.Length; i++) reward[i] = new PROTOCOL.COMMON.ROULETTE_REWARD();
+		}
+	}
+}

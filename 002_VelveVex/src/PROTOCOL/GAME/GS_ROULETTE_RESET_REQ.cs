@@ -1,0 +1,10 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ROULETTE_RESET_REQ
+	{
+		public int uid;
+		public int type;
+		public int beforeCash;
+		public int afterCash;
+	}
+}

@@ -1,0 +1,12 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ROULETTE_TICKET_BUY_REQ
+	{
+		public int uid;
+		public int beforeCash;
+		public int beforeTicketNum;
+		public int afterCash;
+		public int afterTicketNum;
+		public int itemKind;
+	}
+}

@@ -1,0 +1,14 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ROULETTE_TICKET_NFY
+	{
+		public int type;
+		public int ticketNum;
+		public int ticketDailyNum;
+		public int ticketVipNum;
+		public long ticketDailyTime;
+		public long ticketVipTime;
+		public int subType;
+		public int uid;
+	}
+}

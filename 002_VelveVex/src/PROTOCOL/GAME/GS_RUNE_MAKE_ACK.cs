@@ -1,0 +1,16 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_RUNE_MAKE_ACK
+	{
+		public int result;
+		public int[] rune_id = new int[11];
+		public int[] rune_kind = new int[11];
+		public int[] rune_level = new int[11];
+		public int cash;
+		public int exploit;
+		public long item_box_buy_time;
+		public int item_box_kind;
+		public int[] description_rune_kind = new int[11];
+		public int fix_item_kind;
+	}
+}

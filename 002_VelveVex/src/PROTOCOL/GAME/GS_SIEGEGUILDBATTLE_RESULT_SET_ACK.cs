@@ -1,0 +1,18 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_SIEGEGUILDBATTLE_RESULT_SET_ACK
+	{
+		public int DestroyPercent;
+		public int Result;
+		public int[] UsedUnitKind = new int[30];
+		public int[] UsedUnitCnt = new int[30];
+		public int[] UsedUnitLevel = new int[30];
+		public int[] UsedUnitType = new int[30];
+		public int[] offense_used_item_kind = new int[10];
+		public int[] offense_used_item_level = new int[10];
+		public int[] offense_used_item_num = new int[10];
+		public int AddRice;
+		public int PlunderID;
+		public int ItemNum;
+	}
+}

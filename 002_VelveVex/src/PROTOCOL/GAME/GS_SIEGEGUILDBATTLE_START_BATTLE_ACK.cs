@@ -1,0 +1,13 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_SIEGEGUILDBATTLE_START_BATTLE_ACK
+	{
+		public int i32Result;
+		public long i64BattleID;
+		public long i64OffenserUID;
+		public long i64DefenserUID;
+		public int OffenserNickName;
+		public int DefenserNickName;
+		public int i32Frame;
+	}
+}

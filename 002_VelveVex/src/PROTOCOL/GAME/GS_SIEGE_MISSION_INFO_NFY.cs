@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_SIEGE_MISSION_INFO_NFY
+	{
+		public int Cnt;
+	}
+}

@@ -1,0 +1,10 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_SIEGE_MISSION_INFO_UPDATE_NFY
+	{
+		public int Result;
+		public bool IsEnable;
+		public bool Kind;
+		public int i32Value;
+	}
+}

@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_SIEGE_RANDOM_MISSION_INFO_UPDATE_NFY
+	{
+		public int Result;
+		public bool Kind;
+		public int Value;
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_STORE_PACKAGE_LIST_GET_NFY
+	{
+		public int i32Count;
+	}
+}

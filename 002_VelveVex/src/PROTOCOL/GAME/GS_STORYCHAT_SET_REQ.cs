@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_STORYCHAT_SET_REQ
+	{
+		public long UID;
+		public int ChatID;
+		public int UserLevel;
+		public char[] szNickName = new char[21];
+		public char[] szCharMsg = new char[100];
+	}
+}

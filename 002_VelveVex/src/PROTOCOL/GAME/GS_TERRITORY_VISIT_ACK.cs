@@ -1,0 +1,20 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_TERRITORY_VISIT_ACK
+	{
+		public int MapUniq;
+		public int Score;
+		public int Rice;
+		public int Tree;
+		public long GuardTime;
+		public char[] NickName = new char[21];
+		public int RankingGroupKind;
+		public int BuildCnt;
+		public int CampGeneralDataCnt;
+		public int CampUnitDataCnt;
+		public long OwnerUID;
+		public int UnitCnt;
+		public int beaconUnitCnt;
+		public int workCnt;
+	}
+}

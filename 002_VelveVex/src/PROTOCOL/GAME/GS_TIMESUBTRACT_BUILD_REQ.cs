@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_TIMESUBTRACT_BUILD_REQ
+	{
+		public int mailID;
+		public int timeSubtractType;
+		public int timeSubtract;
+		public int buildID;
+		public int workID;
+	}
+}

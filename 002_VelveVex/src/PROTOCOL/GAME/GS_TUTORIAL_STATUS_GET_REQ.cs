@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_TUTORIAL_STATUS_GET_REQ
+	{
+	}
+}

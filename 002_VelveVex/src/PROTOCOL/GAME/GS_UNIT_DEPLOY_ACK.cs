@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_UNIT_DEPLOY_ACK
+	{
+		public int Result;
+	}
+}

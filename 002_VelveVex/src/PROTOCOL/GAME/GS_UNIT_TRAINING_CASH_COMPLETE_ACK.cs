@@ -1,0 +1,13 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_UNIT_TRAINING_CASH_COMPLETE_ACK
+	{
+		public int buildID;
+		public int latestTrainingCompleted;
+		public long beginTrainingTime;
+		public int[] unitKind_training = new int[30];
+		public int[] unitNum_training = new int[30];
+		public int unitNum;
+		public int cash;
+	}
+}

@@ -1,0 +1,14 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_UNIT_TRAINING_START_ACK
+	{
+		public int result;
+		public int buildID;
+		public int gold;
+		public int horse;
+		public int latestTrainingCompleted;
+		public long beginTrainingTime;
+		public int[] unitkind = new int[10];
+		public int[] unitnum = new int[10];
+	}
+}

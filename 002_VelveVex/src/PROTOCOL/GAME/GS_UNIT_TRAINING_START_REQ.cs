@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_UNIT_TRAINING_START_REQ
+	{
+		public int buildID;
+		public int[] unitkind = new int[10];
+		public int[] unitnum = new int[10];
+	}
+}

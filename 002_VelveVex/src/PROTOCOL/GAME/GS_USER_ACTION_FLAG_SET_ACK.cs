@@ -1,0 +1,8 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_USER_ACTION_FLAG_SET_ACK
+	{
+		public int result;
+		public int actionFlag;
+	}
+}

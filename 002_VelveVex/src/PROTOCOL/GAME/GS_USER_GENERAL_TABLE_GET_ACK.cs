@@ -1,0 +1,8 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_USER_GENERAL_TABLE_GET_ACK
+	{
+		public int[] i32Slot = new int[7];
+		public int[] i32Type = new int[7];
+	}
+}

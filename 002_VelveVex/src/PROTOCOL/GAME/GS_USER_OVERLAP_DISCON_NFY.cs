@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_USER_OVERLAP_DISCON_NFY
+	{
+		public int uid;
+	}
+}

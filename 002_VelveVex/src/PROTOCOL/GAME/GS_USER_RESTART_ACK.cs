@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_USER_RESTART_ACK
+	{
+		public int result;
+	}
+}

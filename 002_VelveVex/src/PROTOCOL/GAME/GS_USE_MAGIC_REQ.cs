@@ -1,0 +1,12 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_USE_MAGIC_REQ
+	{
+		public int i32SoloClientFrame;
+		public int UnitID;
+		public int MagicNum;
+		public int MagicPosX;
+		public int MagicPosY;
+		public int TargetID;
+	}
+}

@@ -1,0 +1,8 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_VIP_EXP_NFY
+	{
+		public int VipExp;
+		public long i64NextCheckTime;
+	}
+}

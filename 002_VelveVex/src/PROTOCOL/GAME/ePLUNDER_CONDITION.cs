@@ -1,0 +1,15 @@
+namespace PROTOCOL.GAME
+{
+	/// <summary>
+	/// Why a plunder target can or cannot be attacked (result of GS_PLUNDER_TARGET_SEARCH_ACK).
+	/// </summary>
+	public enum ePLUNDER_CONDITION
+	{
+		PLUNDER_CONDITION_SUCCESS = 0,
+		PLUNDER_CONDITION_SHIELD,
+		PLUNDER_CONDITION_PRINCESS,
+		PLUNDER_CONDITION_KING,
+		PLUNDER_CONDITION_REVENGE,
+		PLUNDER_CONDITION_NEST_PROTECT_TIME,
+	}
+}
