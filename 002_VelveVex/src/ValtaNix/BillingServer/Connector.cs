@@ -1,0 +1,21 @@
+namespace ValtaNix.BillingServer
+{
+    /// <summary>
+    /// The client of the billing server. Purchases travel through the game server here
+    /// (GS_ITEM_PURCHASE_INFO_*) and the store SDK, so nothing in this client starts it; the
+    /// server-change logout releases it with the other connectors all the same.
+    /// </summary>
+    public class Connector
+    {
+        private static NServerConnector s_kInstance = null;
+
+        public static void Release()
+        {
+            if (s_kInstance != null)
+            {
+                s_kInstance.Close();
+                s_kInstance = null;
+            }
+        }
+    }
+}
