@@ -411,7 +411,7 @@ public partial class AttackMainPvPDlg : UIForm
 
         Transform pTransInfo = _bottomLeftCtrl.Gameobj_ButtonBasicInfo.transform;
         UISprite sprite_HP = null;
-        UIForm.BindControl(pTransInfo, out sprite_HP, "Foreground_HP");
+        UIForm.BindControl(pTransInfo, ref sprite_HP, "Foreground_HP");
         if (sprite_HP != null)
         {
             if (TeamManager.Instance.GetMultiTeam())
@@ -442,7 +442,7 @@ public partial class AttackMainPvPDlg : UIForm
         {
             Transform pTransChild = pTransGrid.GetChild(i);
             UISprite sprite_HP = null;
-            UIForm.BindControl(pTransChild, out sprite_HP, "Foreground_HP");
+            UIForm.BindControl(pTransChild, ref sprite_HP, "Foreground_HP");
             // A return rather than a continue: the first child without a Foreground_HP sprite
             // stops colouring for every child after it.
             if (sprite_HP == null)
@@ -498,8 +498,8 @@ public partial class AttackMainPvPDlg : UIForm
 		AttackMainPvPDlg.TopCtrl	pControlTop = new TopCtrl();
 		
 		//최상단 정보 카운트 다운	
-		UIForm.BindControl(pTransTop, out pControlTop.Label_CountDown, "Label_CountDown");
-		UIForm.BindControl(pTransTop, out pControlTop.Label_CountDownText, "Label_CountDownText");
+		UIForm.BindControl(pTransTop, ref pControlTop.Label_CountDown, "Label_CountDown");
+		UIForm.BindControl(pTransTop, ref pControlTop.Label_CountDownText, "Label_CountDownText");
 		
 		pControlTop.Label_CountDown.text = string.Empty;
 		pControlTop.Label_CountDownText.text = string.Empty;
@@ -522,23 +522,23 @@ public partial class AttackMainPvPDlg : UIForm
 		AttackMainPvPDlg.TopLeftCtrl	pControlTop = new TopLeftCtrl();
 		//리소스
 		Transform pResourceRoot = NkUtil.GetChildNoRecursive(pTransTop,"Resource1");
-		UIForm.BindControl(pResourceRoot, out pControlTop.Label_ResourceQty, "Label_Resource1Qty");
-		UIForm.BindControl(pResourceRoot, out pControlTop.Slider_Resource, "ProgressBar_Resource1");
+		UIForm.BindControl(pResourceRoot, ref pControlTop.Label_ResourceQty, "Label_Resource1Qty");
+		UIForm.BindControl(pResourceRoot, ref pControlTop.Slider_Resource, "ProgressBar_Resource1");
 		//약탈 누적쿼티
 		Transform	pDropLimitRoot = NkUtil.GetChildNoRecursive(pTransTop,"DropLimit_PvP");
-		UIForm.BindControl(pDropLimitRoot, out pControlTop.Label_DropLimitText, "DropLimitText");
-		UIForm.BindControl(pDropLimitRoot, out pControlTop.Label_DropLimitTitleText, "DropLimitTitleText");
-		UIForm.BindControl(pDropLimitRoot, out pControlTop.Slider_DropLimit, "ProgressBar_DropLimit");
+		UIForm.BindControl(pDropLimitRoot, ref pControlTop.Label_DropLimitText, "DropLimitText");
+		UIForm.BindControl(pDropLimitRoot, ref pControlTop.Label_DropLimitTitleText, "DropLimitTitleText");
+		UIForm.BindControl(pDropLimitRoot, ref pControlTop.Slider_DropLimit, "ProgressBar_DropLimit");
 		
 		//WIN GuideCondition
 		Transform pTrans_GuideCondition_Win = NkUtil.GetChildNoRecursive(pTransTop,"GuideCondition_WIN");
 		pControlTop.Trans_RewardGet_Button2 = NkUtil.GetChildNoRecursive(pTrans_GuideCondition_Win,"RewardGet_Button2");
 		UIButtonEx btn =null;
-		UIForm.BindControl(pTrans_GuideCondition_Win, out btn, "RewardGet_Button2");
+		UIForm.BindControl(pTrans_GuideCondition_Win, ref btn, "RewardGet_Button2");
 		UIForm.BindEvent(btn, new EventDelegate.Callback(this.ShowGuideInfo));
-		UIForm.BindControl(pTrans_GuideCondition_Win, out pControlTop.Label_GuideConditionInfo, "Label_GuideConditionInfo");
+		UIForm.BindControl(pTrans_GuideCondition_Win, ref pControlTop.Label_GuideConditionInfo, "Label_GuideConditionInfo");
 		pControlTop.Gameobj_GuideCondition_WIN = pTrans_GuideCondition_Win.gameObject;
-		UIForm.BindControl(pTrans_GuideCondition_Win, out pControlTop.Label_GuideCondition, "Label_GuideCondition");
+		UIForm.BindControl(pTrans_GuideCondition_Win, ref pControlTop.Label_GuideCondition, "Label_GuideCondition");
 		pControlTop.Gameobj_GuideCondition_WIN.SetActive(false);
 		
 		//fps
@@ -551,8 +551,8 @@ public partial class AttackMainPvPDlg : UIForm
         pControlTop.Trans_Icon1 = NkUtil.GetChildNoRecursive(Trans_ButtonSide, "Sprite_Icon1");
         pControlTop.Trans_Icon2 = NkUtil.GetChildNoRecursive(Trans_ButtonSide, "Sprite_Icon2");
         // 버튼 연결.
-        UIForm.BindControl(pControlTop.Trans_NetworkStatus, out pControlTop.Btn_Side, "Btn_Side");
-        UIForm.BindControl(pControlTop.Trans_NetworkStatus, out pControlTop.Btn_KillCount, "Btn_Open_Popup");
+        UIForm.BindControl(pControlTop.Trans_NetworkStatus, ref pControlTop.Btn_Side, "Btn_Side");
+        UIForm.BindControl(pControlTop.Trans_NetworkStatus, ref pControlTop.Btn_KillCount, "Btn_Open_Popup");
         UIForm.BindEvent(pControlTop.Btn_Side, OnClick_Ping);
         UIForm.BindEvent(pControlTop.Btn_KillCount, OnClick_PingDetail);
 
@@ -585,14 +585,14 @@ public partial class AttackMainPvPDlg : UIForm
         for( int i = 0; i < 5; i ++ )
 		{
 			string strTrName = string.Format( "Sprite_ping{0}", (i+1));
-			UIForm.BindControl(kControl.Trans_PingRoot, out kControl.Sprite_Ping[i], strTrName);
+			UIForm.BindControl(kControl.Trans_PingRoot, ref kControl.Sprite_Ping[i], strTrName);
 		}
 
         Transform Tr_killCount = NkUtil.GetChildNoRecursive(TransRoot, "KillCount");
         // The kill count reuses a label named Label_GuideCondition under KillCount; this is a
         // different object from the guide condition label in the top-left section.
-        UIForm.BindControl(Tr_killCount, out kControl.Label_KillCount, "Label_GuideCondition");
-        UIForm.BindControl(TransRoot, out kControl.Sprite_TeamColor, "Sprite_icon");
+        UIForm.BindControl(Tr_killCount, ref kControl.Label_KillCount, "Label_GuideCondition");
+        UIForm.BindControl(TransRoot, ref kControl.Sprite_TeamColor, "Sprite_icon");
 
         return kControl;
     }
@@ -603,10 +603,10 @@ public partial class AttackMainPvPDlg : UIForm
 		TopRightCtrl pControlTopRight = new TopRightCtrl();
 
         //general icons
-        UIForm.BindControl(pTransTop, out pControlTopRight.scrollView_General, "DragPanel_General");
+        UIForm.BindControl(pTransTop, ref pControlTopRight.scrollView_General, "DragPanel_General");
         // The general grid is looked up under the scroll view, so scrollView_General must bind
         // first or this line throws.
-        UIForm.BindControl(pControlTopRight.scrollView_General.transform, out pControlTopRight.Gird_GeneralControl, "Grid_PvpGeneral");
+        UIForm.BindControl(pControlTopRight.scrollView_General.transform, ref pControlTopRight.Gird_GeneralControl, "Grid_PvpGeneral");
 
         Transform pBtn_AllGeneralSelect = NkUtil.GetChildNoRecursive(pTransTop, "Btn_AllGeneralSelect");
 		// The all-select button forwards its press to OnPressGeneralAllSelect on UIObject by
@@ -658,8 +658,8 @@ public partial class AttackMainPvPDlg : UIForm
         // The palace selection highlight starts hidden.
         pControlTopRight.Gameobj_SelctPalace.SetActive(false);
         pControlTopRight.Trans_Palace = pBtn_MyPalace;
-        UIForm.BindControl(pBtn_MyPalace, out pControlTopRight.FilledSprite_Palace, "FilledSprite (GaugeBlackBack)");
-        UIForm.BindControl(pBtn_MyPalace, out pControlTopRight.Sprite_Palace, "Pot_General");
+        UIForm.BindControl(pBtn_MyPalace, ref pControlTopRight.FilledSprite_Palace, "FilledSprite (GaugeBlackBack)");
+        UIForm.BindControl(pBtn_MyPalace, ref pControlTopRight.Sprite_Palace, "Pot_General");
 
         // The palace reacts on press rather than on click, matching the other top-right buttons.
         UIButtonMessage MyPalace_mesg = pBtn_MyPalace.gameObject.GetComponent<UIButtonMessage>();

@@ -32,11 +32,11 @@ public class CBTNoticeDlg : UIForm
     /// </summary>
     public override void SetControl()
     {
-        BindControl(UIObject.transform, out _buttonYes, "Button_Yes");
+        BindControl(UIObject.transform, ref _buttonYes, "Button_Yes");
 
         // Win 안에 있는 버튼 처리 
         Transform TF_Frame = NkUtil.GetChildNoRecursive(UIObject.transform, "Win");
-        BindControl(TF_Frame, out _buttonClose, "CloseButton");
+        BindControl(TF_Frame, ref _buttonClose, "CloseButton");
 
         GameObject MainSystems = GameObject.Find("UIEventCommon");
         MonoBehaviour mb = MainSystems.GetComponent<MonoBehaviour>();

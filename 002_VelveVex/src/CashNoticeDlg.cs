@@ -25,8 +25,8 @@ public class CashNoticeDlg : MessageBoxDlg
         base.BindUIControls();
         // The cost label and icon are children of the Yes button, so they are bound after the base
         // binds btn_yes.
-        BindControl(btn_yes.transform, out lb_cost, "Label_Cost");
-        BindControl(btn_yes.transform, out spr_icon, "Sprite (icon_06Jade)");
+        BindControl(btn_yes.transform, ref lb_cost, "Label_Cost");
+        BindControl(btn_yes.transform, ref spr_icon, "Sprite (icon_06Jade)");
     }
 
     public override void BindUIEvents()

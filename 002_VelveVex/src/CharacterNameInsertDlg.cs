@@ -35,17 +35,17 @@ public class CharacterNameInsertDlg : UIForm
     */
     public override void BindUIControls()
     {
-        BindControl(UIObject.transform, out _buttonOk, "Button_OK");
-        BindControl(UIObject.transform, out _buttonClose, "CloseButton");
-        BindControl(UIObject.transform, out input_name, "InputText");
+        BindControl(UIObject.transform, ref _buttonOk, "Button_OK");
+        BindControl(UIObject.transform, ref _buttonClose, "CloseButton");
+        BindControl(UIObject.transform, ref input_name, "InputText");
 		// The label references must exist before SetType at the end writes their text.
-		BindControl(_buttonOk.transform, out _LabelOK, "Label");
+		BindControl(_buttonOk.transform, ref _LabelOK, "Label");
 		
 		Transform TF_Frame = NkUtil.GetChildNoRecursive(UIObject.transform, "Win");
-		BindControl(TF_Frame.transform, out _LabelTitle, "Label_Title");
+		BindControl(TF_Frame.transform, ref _LabelTitle, "Label_Title");
 
 		Transform TF_Input = NkUtil.GetChildNoRecursive(UIObject.transform, "InputText");
-		BindControl(TF_Input.transform, out _LabelInput, "Label");
+		BindControl(TF_Input.transform, ref _LabelInput, "Label");
 
 		_buttonOk.option = UIButton.ButtonOptions.None;
 

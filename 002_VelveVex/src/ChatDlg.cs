@@ -82,10 +82,10 @@ public class ChatDlg : UIForm {
 		m_tDragPanel.ChatGrid = new ScrollGrid.CustomGrid[(int)eGridType.GT_MAX];
 		m_tDragPanel.Trans_ChatContent = new Transform[(int)eGridType.GT_MAX];
 
-		BindControl<UIScrollViewEx>( this.UIObject.transform, out m_tDragPanel.ScrollView, "DragPanel" );
-		BindControl<ScrollGrid.CustomGrid>( m_tDragPanel.ScrollView.transform.transform, out m_tDragPanel.ChatGrid[(int)eGridType.GT_ALL], "ChatGrid" );
-		BindControl<ScrollGrid.CustomGrid>( m_tDragPanel.ScrollView.transform, out m_tDragPanel.ChatGrid[(int)eGridType.GT_GUILD], "GuildChatGrid" );
-		BindControl<ScrollGrid.CustomGrid>( m_tDragPanel.ScrollView.transform, out m_tDragPanel.ChatGrid[(int)eGridType.GT_BATTLEROOM], "BattleRoomChatGrid" );
+		BindControl<UIScrollViewEx>( this.UIObject.transform, ref m_tDragPanel.ScrollView, "DragPanel" );
+		BindControl<ScrollGrid.CustomGrid>( m_tDragPanel.ScrollView.transform.transform, ref m_tDragPanel.ChatGrid[(int)eGridType.GT_ALL], "ChatGrid" );
+		BindControl<ScrollGrid.CustomGrid>( m_tDragPanel.ScrollView.transform, ref m_tDragPanel.ChatGrid[(int)eGridType.GT_GUILD], "GuildChatGrid" );
+		BindControl<ScrollGrid.CustomGrid>( m_tDragPanel.ScrollView.transform, ref m_tDragPanel.ChatGrid[(int)eGridType.GT_BATTLEROOM], "BattleRoomChatGrid" );
 
 		for( int i = 0; i < (int)eGridType.GT_MAX; ++i ) {
 			if( m_tDragPanel.ChatGrid[i] == null ) {
@@ -99,22 +99,22 @@ public class ChatDlg : UIForm {
 
 		m_tInputContents.Trans_InputContents = NkUtil.GetChildNoRecursive( UIObject.transform, "InputContents" );
 		m_tInputContents.Checkbox_To =  new UIButton[CHAT_TYPE_MAX];
-		BindControl<UIButton>( m_tInputContents.Trans_InputContents, out m_tInputContents.Checkbox_To[(int)ChatManager.eChatType.CT_ALL], "Checkbox_ToChatAll" );
-		BindControl<UIButton>( m_tInputContents.Trans_InputContents, out m_tInputContents.Checkbox_To[(int)ChatManager.eChatType.CT_GUILD], "Checkbox_ToChatGuild" );
-		BindControl<UIButton>( m_tInputContents.Trans_InputContents, out m_tInputContents.Checkbox_To[(int)eGridType.GT_BATTLEROOM], "Checkbox_ToMakeRoom" );
-		BindControl<UIButton>( m_tInputContents.Trans_InputContents, out m_tInputContents.Checkbox_To[(int)eGridType.GT_PARTY], "Checkbox_ToBattleRoom" );
-		BindControl<UIButtonEx>( m_tInputContents.Trans_InputContents, out m_tInputContents.Btn_ChatEnter, "Button_ChatEnter" );
+		BindControl<UIButton>( m_tInputContents.Trans_InputContents, ref m_tInputContents.Checkbox_To[(int)ChatManager.eChatType.CT_ALL], "Checkbox_ToChatAll" );
+		BindControl<UIButton>( m_tInputContents.Trans_InputContents, ref m_tInputContents.Checkbox_To[(int)ChatManager.eChatType.CT_GUILD], "Checkbox_ToChatGuild" );
+		BindControl<UIButton>( m_tInputContents.Trans_InputContents, ref m_tInputContents.Checkbox_To[(int)eGridType.GT_BATTLEROOM], "Checkbox_ToMakeRoom" );
+		BindControl<UIButton>( m_tInputContents.Trans_InputContents, ref m_tInputContents.Checkbox_To[(int)eGridType.GT_PARTY], "Checkbox_ToBattleRoom" );
+		BindControl<UIButtonEx>( m_tInputContents.Trans_InputContents, ref m_tInputContents.Btn_ChatEnter, "Button_ChatEnter" );
 
 		m_tInputContents.Trans_SelectTarget = NkUtil.GetChildNoRecursive( m_tInputContents.Trans_InputContents, "SelectTarget" );
 		m_tInputContents.Btn_SelectTarget = new UIButton[CHAT_TYPE_MAX];
-		BindControl<UIButton>( m_tInputContents.Trans_SelectTarget, out m_tInputContents.Btn_SelectTarget[(int)ChatManager.eChatType.CT_ALL], "Label_ToAll" );
-		BindControl<UIButton>( m_tInputContents.Trans_SelectTarget, out m_tInputContents.Btn_SelectTarget[(int)ChatManager.eChatType.CT_GUILD], "Label_ToGuild" );
-		BindControl<UIButton>( m_tInputContents.Trans_SelectTarget, out m_tInputContents.Btn_SelectTarget[(int)eGridType.GT_BATTLEROOM], "Label_ToMakeRoom" );
-		BindControl<UIButton>( m_tInputContents.Trans_SelectTarget, out m_tInputContents.Btn_SelectTarget[(int)eGridType.GT_PARTY], "Label_ToBattleRoom" );
+		BindControl<UIButton>( m_tInputContents.Trans_SelectTarget, ref m_tInputContents.Btn_SelectTarget[(int)ChatManager.eChatType.CT_ALL], "Label_ToAll" );
+		BindControl<UIButton>( m_tInputContents.Trans_SelectTarget, ref m_tInputContents.Btn_SelectTarget[(int)ChatManager.eChatType.CT_GUILD], "Label_ToGuild" );
+		BindControl<UIButton>( m_tInputContents.Trans_SelectTarget, ref m_tInputContents.Btn_SelectTarget[(int)eGridType.GT_BATTLEROOM], "Label_ToMakeRoom" );
+		BindControl<UIButton>( m_tInputContents.Trans_SelectTarget, ref m_tInputContents.Btn_SelectTarget[(int)eGridType.GT_PARTY], "Label_ToBattleRoom" );
 		m_tInputContents.Trans_SelectTarget.gameObject.SetActive( false );
 
-		BindControl<CustomUIInput>( m_tInputContents.Trans_InputContents, out m_tInputContents.InputLabel, "Input" );
-		BindControl<UILabel>( m_tInputContents.Trans_InputContents, out m_tInputContents.NonChatLabel, "NoGuildLabel" );
+		BindControl<CustomUIInput>( m_tInputContents.Trans_InputContents, ref m_tInputContents.InputLabel, "Input" );
+		BindControl<UILabel>( m_tInputContents.Trans_InputContents, ref m_tInputContents.NonChatLabel, "NoGuildLabel" );
 		UILabel cLabel = m_tInputContents.InputLabel.transform.Find( "Label" ).GetComponent<UILabel>();
 		// A single-line input label keeps the visible text on one line.
 		cLabel.maxLineCount = 1;
@@ -122,29 +122,29 @@ public class ChatDlg : UIForm {
 		m_tTab.Trans_Tab = NkUtil.GetChildNoRecursive( UIObject.transform, "Tab" );
 		m_tTab.Grid_Tab = m_tTab.Trans_Tab.GetComponent<UIGrid>();
 		m_tTab.Btn_Tab = new UIButton[CHAT_TYPE_MAX];
-		BindControl<UIButton>( m_tTab.Trans_Tab, out m_tTab.Btn_Tab[(int)ChatManager.eChatType.CT_ALL], "Checkbox_ChatAll" );
-		BindControl<UIButton>( m_tTab.Trans_Tab, out m_tTab.Btn_Tab[(int)ChatManager.eChatType.CT_GUILD], "Checkbox_ChatGuild" );
-		BindControl<UIButton>( m_tTab.Trans_Tab, out m_tTab.Btn_Tab[(int)eGridType.GT_BATTLEROOM], "Checkbox_MakeRoom" );
-		BindControl<UIButton>( m_tTab.Trans_Tab, out m_tTab.Btn_Tab[(int)eGridType.GT_PARTY], "Checkbox_BattleRoom" );
+		BindControl<UIButton>( m_tTab.Trans_Tab, ref m_tTab.Btn_Tab[(int)ChatManager.eChatType.CT_ALL], "Checkbox_ChatAll" );
+		BindControl<UIButton>( m_tTab.Trans_Tab, ref m_tTab.Btn_Tab[(int)ChatManager.eChatType.CT_GUILD], "Checkbox_ChatGuild" );
+		BindControl<UIButton>( m_tTab.Trans_Tab, ref m_tTab.Btn_Tab[(int)eGridType.GT_BATTLEROOM], "Checkbox_MakeRoom" );
+		BindControl<UIButton>( m_tTab.Trans_Tab, ref m_tTab.Btn_Tab[(int)eGridType.GT_PARTY], "Checkbox_BattleRoom" );
 		m_tTab.Toggle_Tab = new UIToggle[CHAT_TYPE_MAX];
-		BindControl<UIToggle>( m_tTab.Trans_Tab, out m_tTab.Toggle_Tab[(int)ChatManager.eChatType.CT_ALL], "Checkbox_ChatAll" );
-		BindControl<UIToggle>( m_tTab.Trans_Tab, out m_tTab.Toggle_Tab[(int)ChatManager.eChatType.CT_GUILD], "Checkbox_ChatGuild" );
-		BindControl<UIToggle>( m_tTab.Trans_Tab, out m_tTab.Toggle_Tab[(int)eGridType.GT_BATTLEROOM], "Checkbox_MakeRoom" );
-		BindControl<UIToggle>( m_tTab.Trans_Tab, out m_tTab.Toggle_Tab[(int)eGridType.GT_PARTY], "Checkbox_BattleRoom" );
+		BindControl<UIToggle>( m_tTab.Trans_Tab, ref m_tTab.Toggle_Tab[(int)ChatManager.eChatType.CT_ALL], "Checkbox_ChatAll" );
+		BindControl<UIToggle>( m_tTab.Trans_Tab, ref m_tTab.Toggle_Tab[(int)ChatManager.eChatType.CT_GUILD], "Checkbox_ChatGuild" );
+		BindControl<UIToggle>( m_tTab.Trans_Tab, ref m_tTab.Toggle_Tab[(int)eGridType.GT_BATTLEROOM], "Checkbox_MakeRoom" );
+		BindControl<UIToggle>( m_tTab.Trans_Tab, ref m_tTab.Toggle_Tab[(int)eGridType.GT_PARTY], "Checkbox_BattleRoom" );
 
 		m_tTilte.Trans_Title = NkUtil.GetChildNoRecursive( UIObject.transform, "Title" );
-		BindControl<UIButton>( m_tTilte.Trans_Title, out m_tTilte.Bnt_Close, "CloseButton" );
+		BindControl<UIButton>( m_tTilte.Trans_Title, ref m_tTilte.Bnt_Close, "CloseButton" );
 
 		m_tNotice[(int)eGridType.GT_ALL].Trans_Notice = NkUtil.GetChildNoRecursive( UIObject.transform, "Notice" );
-		BindControl( m_tNotice[(int)eGridType.GT_ALL].Trans_Notice, out m_tNotice[(int)eGridType.GT_ALL].Label_Chat, "Label_chat" );
+		BindControl( m_tNotice[(int)eGridType.GT_ALL].Trans_Notice, ref m_tNotice[(int)eGridType.GT_ALL].Label_Chat, "Label_chat" );
 
 		m_tNotice[(int)eGridType.GT_GUILD].Trans_Notice = NkUtil.GetChildNoRecursive( UIObject.transform, "GuildNotice" );
-		BindControl( m_tNotice[(int)eGridType.GT_GUILD].Trans_Notice, out m_tNotice[(int)eGridType.GT_GUILD].Label_Name, "Label_name" );
-		BindControl( m_tNotice[(int)eGridType.GT_GUILD].Trans_Notice, out m_tNotice[(int)eGridType.GT_GUILD].Label_Chat, "Label_chat" );
+		BindControl( m_tNotice[(int)eGridType.GT_GUILD].Trans_Notice, ref m_tNotice[(int)eGridType.GT_GUILD].Label_Name, "Label_name" );
+		BindControl( m_tNotice[(int)eGridType.GT_GUILD].Trans_Notice, ref m_tNotice[(int)eGridType.GT_GUILD].Label_Chat, "Label_chat" );
 
 		m_tNotice[(int)eGridType.GT_PARTY].Trans_Notice = NkUtil.GetChildNoRecursive( UIObject.transform, "PartyNotice" );
-		BindControl( m_tNotice[(int)eGridType.GT_PARTY].Trans_Notice, out m_tNotice[(int)eGridType.GT_PARTY].Label_Name, "Label_name" );
-		BindControl( m_tNotice[(int)eGridType.GT_PARTY].Trans_Notice, out m_tNotice[(int)eGridType.GT_PARTY].Label_Chat, "Label_chat" );
+		BindControl( m_tNotice[(int)eGridType.GT_PARTY].Trans_Notice, ref m_tNotice[(int)eGridType.GT_PARTY].Label_Name, "Label_name" );
+		BindControl( m_tNotice[(int)eGridType.GT_PARTY].Trans_Notice, ref m_tNotice[(int)eGridType.GT_PARTY].Label_Chat, "Label_chat" );
 
 		// Only notices with a chat label are reset. The indices that were never bound stay null
 		// and are skipped.

@@ -36,17 +36,17 @@ public class GeneralBuyNotifyDlg : UIForm
 	
 	public override void SetControl()
 	{
-		BindControl(UIObject.transform, out _buttonYes, "Button_Yes");
-		BindControl(UIObject.transform, out _buttonNo, "Button_No");
+		BindControl(UIObject.transform, ref _buttonYes, "Button_Yes");
+		BindControl(UIObject.transform, ref _buttonNo, "Button_No");
 
-		BindControl(UIObject.transform, out _labelName, "Label_GeneralName");
-		BindControl(UIObject.transform, out _labeExplain, "Label_GeneralExplain");
+		BindControl(UIObject.transform, ref _labelName, "Label_GeneralName");
+		BindControl(UIObject.transform, ref _labeExplain, "Label_GeneralExplain");
 
-		BindControl(UIObject.transform, out _spriteFace, "Sprite_PortUnit");
+		BindControl(UIObject.transform, ref _spriteFace, "Sprite_PortUnit");
 
 		// Win 안에 있는 버튼 처리 
 		Transform TF_Frame = NkUtil.GetChildNoRecursive(UIObject.transform, "Win");
-		BindControl(TF_Frame, out _buttonClose, "CloseButton");
+		BindControl(TF_Frame, ref _buttonClose, "CloseButton");
 
 		// GameObject.Find fails with a null reference if either handler object is missing from the
 		// scene.

@@ -14,7 +14,7 @@ public class InviteRankingBattleDlg : UIForm
 	public override void BindUIControls()
 	{
 		base.BindUIControls();
-		BindControl( UIObject.transform, out Label_Guide, "Label_Guide" );
+		BindControl( UIObject.transform, ref Label_Guide, "Label_Guide" );
 		
 		Transform TF_Checker = UIObject.transform.FindChild("Button_Yes");
 		// A missing child stops binding early, leaving later controls null for BindUIEvents.
@@ -22,8 +22,8 @@ public class InviteRankingBattleDlg : UIForm
 		{
 			return;
 		}
-		BindControl( TF_Checker, out Button_Yes, "Sprite_Yes" );
-		BindControl( TF_Checker, out Label_Yes, "Label_Yes" );
+		BindControl( TF_Checker, ref Button_Yes, "Sprite_Yes" );
+		BindControl( TF_Checker, ref Label_Yes, "Label_Yes" );
 		
 		TF_Checker = UIObject.transform.FindChild("Button_Hide");
 		if( TF_Checker == null )
@@ -31,7 +31,7 @@ public class InviteRankingBattleDlg : UIForm
 			return ;
 		}
 		
-		BindControl( TF_Checker, out Button_Hide, "Sprite_No" );
+		BindControl( TF_Checker, ref Button_Hide, "Sprite_No" );
 	}
 	
 	public override void BindUIEvents()

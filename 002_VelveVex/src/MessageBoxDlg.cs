@@ -26,15 +26,15 @@ public class MessageBoxDlg : UIForm
     public override void BindUIControls()
     {
         Transform tfFrame = NkUtil.GetChildNoRecursive(UIObject.transform, "Win");
-        BindControl(tfFrame, out lb_title, "Label_Title");
-        BindControl(tfFrame, out btn_close, "CloseButton");
+        BindControl(tfFrame, ref lb_title, "Label_Title");
+        BindControl(tfFrame, ref btn_close, "CloseButton");
 
-        BindControl(UIObject.transform, out lb_contents, "Label_Contents");
-        BindControl(UIObject.transform, out btn_yes, "Button_Yes");
+        BindControl(UIObject.transform, ref lb_contents, "Label_Contents");
+        BindControl(UIObject.transform, ref btn_yes, "Button_Yes");
 
         
         Transform tfChecker = UIObject.transform.FindChild("Button_Yes");
-        BindControl(tfChecker, out lb_yes, "Label");
+        BindControl(tfChecker, ref lb_yes, "Label");
 
 
 
@@ -42,7 +42,7 @@ public class MessageBoxDlg : UIForm
         bool bCheck = NkUtil.GetChildNoRecursive(UIObject.transform, "Button_No");
         if (bCheck)
         {
-            BindControl(UIObject.transform, out btn_no, "Button_No");
+            BindControl(UIObject.transform, ref btn_no, "Button_No");
         }
      
         NTextKeyForUILabel str = lb_yes.GetComponent<NTextKeyForUILabel>();

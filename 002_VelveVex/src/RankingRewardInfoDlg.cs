@@ -114,9 +114,9 @@ public class RankingRewardInfoDlg : UIForm
 			RewardItem_Info		Reward_Info = new RewardItem_Info();
 			Reward_Info.Trans_Root = Trans_Child;
 
-			BindControl(Trans_Child, out Reward_Info.Sprite_Icon, "Sprite_Face");
-			BindControl(Trans_Child, out Reward_Info.Label_Level, "Label_Level");
-			BindControl(Trans_Child, out Reward_Info.Label_Num, "Label_count");
+			BindControl(Trans_Child, ref Reward_Info.Sprite_Icon, "Sprite_Face");
+			BindControl(Trans_Child, ref Reward_Info.Label_Level, "Label_Level");
+			BindControl(Trans_Child, ref Reward_Info.Label_Num, "Label_count");
 
 			return Reward_Info;
 		}
@@ -301,11 +301,11 @@ public class RankingRewardInfoDlg : UIForm
 			// Only the rank block is searched directly under the root; the item template is found
 			// recursively below the drag panel.
 			Trans_Rank = NkUtil.GetChildNoRecursive(RootObject.transform, "Realm_Rank");
-			BindControl(Trans_Rank, out Label_Rank, "Label_RealmScore");
-			BindControl(Trans_Rank, out Sprite_RankIcon, "Sprite_Realm_Rank");
+			BindControl(Trans_Rank, ref Label_Rank, "Label_RealmScore");
+			BindControl(Trans_Rank, ref Sprite_RankIcon, "Sprite_Realm_Rank");
 
 			Transform	TransItemGrid = NkUtil.GetChildNoRecursive(Trans_Rank, "DragPanel_Realm_Item");
-			BindControl(TransItemGrid, out Grid_ItemList, "ItemGrid");		
+			BindControl(TransItemGrid, ref Grid_ItemList, "ItemGrid");		
 
 			Trans_CopyObj = NkUtil.GetChild(TransItemGrid, "ItemList");
 			// The template is hidden so it never appears in the grid itself.
@@ -314,7 +314,7 @@ public class RankingRewardInfoDlg : UIForm
 			Trans_Start = NkUtil.GetChildNoRecursive(RootObject.transform, "Button_RealmStart");
 			// Trans_Start and Btn_StartOn are the same object, so Active_ExistGrade also shows or
 			// hides this button.
-			BindControl(RootObject.transform, out Btn_StartOn, "Button_RealmStart");
+			BindControl(RootObject.transform, ref Btn_StartOn, "Button_RealmStart");
 
             List_RewardItemInfo = new List<RewardItem_Info>();
 		}
@@ -325,17 +325,17 @@ public class RankingRewardInfoDlg : UIForm
 		public Strategy_Info_UI(GameObject RootObject) : base(RootObject)
 		{
 			Trans_Rank = NkUtil.GetChildNoRecursive(RootObject.transform, "Strategy_Rank");
-			BindControl(Trans_Rank, out Label_Rank, "Label_StrategyScore");
-			BindControl(Trans_Rank, out Sprite_RankIcon, "Sprite_Strategy_Rank");
+			BindControl(Trans_Rank, ref Label_Rank, "Label_StrategyScore");
+			BindControl(Trans_Rank, ref Sprite_RankIcon, "Sprite_Strategy_Rank");
 	
 			Transform	TransItemGrid = NkUtil.GetChildNoRecursive(Trans_Rank, "DragPanel_Strategy_Item");
-			BindControl(TransItemGrid, out Grid_ItemList, "ItemGrid");		
+			BindControl(TransItemGrid, ref Grid_ItemList, "ItemGrid");		
 			
 			Trans_CopyObj = NkUtil.GetChild(TransItemGrid, "ItemList");
 			Trans_CopyObj.gameObject.SetActive(false);
 
 			Trans_Start = NkUtil.GetChildNoRecursive(RootObject.transform, "Button_StrategyStart");
-			BindControl(RootObject.transform, out Btn_StartOn, "Button_StrategyStart");
+			BindControl(RootObject.transform, ref Btn_StartOn, "Button_StrategyStart");
 
             List_RewardItemInfo = new List<RewardItem_Info>();
 		}
@@ -354,7 +354,7 @@ public class RankingRewardInfoDlg : UIForm
 		obj = NkUtil.GetChildNoRecursive(UIObject.transform, "Strategy");
 		m_Strategy_Info_UI = new Strategy_Info_UI(obj.gameObject);
 
-		BindControl(UIObject.transform, out m_Btn_Close, "CloseButton");
+		BindControl(UIObject.transform, ref m_Btn_Close, "CloseButton");
 	}
 
 	public override void BindUIEvents()

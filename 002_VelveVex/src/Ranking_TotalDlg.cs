@@ -42,7 +42,7 @@ public class Ranking_TotalDlg : UIForm
 		{
 			Transform	TopRect	= NkUtil.GetChildNoRecursive(uiObject.transform, "Top");
 			GO_Root = TopRect.gameObject;
-			BindControl(TopRect, out Label_Title, "Label_RankingTitle");
+			BindControl(TopRect, ref Label_Title, "Label_RankingTitle");
 		}
 	
 		public void Initialize()
@@ -65,7 +65,7 @@ public class Ranking_TotalDlg : UIForm
 			Transform	TopLeftRect	= NkUtil.GetChildNoRecursive(uiObject.transform, "TopLeft");
 			GO_Root = TopLeftRect.gameObject;
 			
-			BindControl(TopLeftRect, out Btn_Back, "Back");
+			BindControl(TopLeftRect, ref Btn_Back, "Back");
 		}
 
 		// 초기화
@@ -101,21 +101,21 @@ public class Ranking_TotalDlg : UIForm
 			Transform	GridRoot	= NkUtil.GetChildNoRecursive(CenterRect, "ContentsGrid");
 			Transform	TeritoryRank	= NkUtil.GetChildNoRecursive(GridRoot, "Castle");
 			
-			BindControl(GridRoot, out Btn_Siege_RankOpen, "Castle");
+			BindControl(GridRoot, ref Btn_Siege_RankOpen, "Castle");
 			Transform	ClassRect	= NkUtil.GetChildNoRecursive(TeritoryRank, "MyInfo");
 
-			BindControl(ClassRect, out Sprite_SiegeIcon, "Sprite_SiezeClassIcon");
-			BindControl(ClassRect, out Label_Siege_Grade, "Label_SiezeClass");
-			BindControl(ClassRect, out Label_Siege_Ranking, "Label_CastleRanking");
+			BindControl(ClassRect, ref Sprite_SiegeIcon, "Sprite_SiezeClassIcon");
+			BindControl(ClassRect, ref Label_Siege_Grade, "Label_SiezeClass");
+			BindControl(ClassRect, ref Label_Siege_Ranking, "Label_CastleRanking");
 			
 			Transform	PVPRank		= NkUtil.GetChildNoRecursive(GridRoot, "Strategy");
 
-			BindControl(GridRoot, out Btn_PVP_RankOpen, "Strategy");
+			BindControl(GridRoot, ref Btn_PVP_RankOpen, "Strategy");
 			Transform	PVPClassRect	= NkUtil.GetChildNoRecursive(PVPRank, "MyInfo");
 
-			BindControl(PVPClassRect, out Sprite_PVPIcon, "Sprite_StrategyClassIcon");
-			BindControl(PVPClassRect, out Label_PVP_Grade, "Label_StrategyClass");
-			BindControl(PVPClassRect, out Label_PVP_Ranking, "Label_StrategyRanking");
+			BindControl(PVPClassRect, ref Sprite_PVPIcon, "Sprite_StrategyClassIcon");
+			BindControl(PVPClassRect, ref Label_PVP_Grade, "Label_StrategyClass");
+			BindControl(PVPClassRect, ref Label_PVP_Ranking, "Label_StrategyRanking");
 		}
 		
 		// 초기화
@@ -134,11 +134,11 @@ public class Ranking_TotalDlg : UIForm
 		topleftCtrl = new TopLeftCtrl (UIObject);
 		centerCtrl = new CenterCtrl (UIObject);
 
-		BindControl(UIObject.transform, out Btn_RankingReward, "Button_RankingBonus");
-		BindControl(UIObject.transform, out Btn_RankingReward_Failed, "Button_RankingBonus_Fail");
-		BindControl(UIObject.transform, out Btn_RankingReward_Info, "Button_RankingBonusInfo");
+		BindControl(UIObject.transform, ref Btn_RankingReward, "Button_RankingBonus");
+		BindControl(UIObject.transform, ref Btn_RankingReward_Failed, "Button_RankingBonus_Fail");
+		BindControl(UIObject.transform, ref Btn_RankingReward_Info, "Button_RankingBonusInfo");
 
-		BindControl(UIObject.transform, out Label_RankingReward_Time, "Label_Time");
+		BindControl(UIObject.transform, ref Label_RankingReward_Time, "Label_Time");
 	}
 
 	public override void BindUIEvents()

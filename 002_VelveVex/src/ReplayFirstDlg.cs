@@ -23,19 +23,19 @@ public class ReplayFirstDlg : UIForm
 	public override void BindUIControls ()
 	{
 		Transform obj_text = NkUtil.GetChildNoRecursive( UIObject.transform, "Text" );
-		BindControl( obj_text, out lb_date, "Label_Date" );
+		BindControl( obj_text, ref lb_date, "Label_Date" );
 
 		Transform obj_attack = NkUtil.GetChildNoRecursive( obj_text, "AttackerInfo" );
-		BindControl( obj_attack, out lb_name_attack, "Label_Name" );
-		BindControl( obj_attack, out spr_groupkind_attack, "Sprite_AttackerBattleField" );
-		BindControl( obj_attack, out lb_guildname_attack, "Label_GuildName" );
+		BindControl( obj_attack, ref lb_name_attack, "Label_Name" );
+		BindControl( obj_attack, ref spr_groupkind_attack, "Sprite_AttackerBattleField" );
+		BindControl( obj_attack, ref lb_guildname_attack, "Label_GuildName" );
 
 		Transform obj_defense = NkUtil.GetChildNoRecursive( obj_text, "DefenderInfo" );
-		BindControl( obj_defense, out lb_name_defense, "Label_Name" );
-		BindControl( obj_defense, out spr_groupkind_defense, "Sprite_DefenderBattleField" );
-		BindControl( obj_defense, out lb_guildname_defense, "Label_GuildName" );
+		BindControl( obj_defense, ref lb_name_defense, "Label_Name" );
+		BindControl( obj_defense, ref spr_groupkind_defense, "Sprite_DefenderBattleField" );
+		BindControl( obj_defense, ref lb_guildname_defense, "Label_GuildName" );
 
-		BindControl( UIObject.transform, out btn_exit, "Button_Back" );
+		BindControl( UIObject.transform, ref btn_exit, "Button_Back" );
 		btn_exit.gameObject.SetActive(true);
 	}
 
