@@ -48,7 +48,7 @@ public class MessageBoxDlg : UIForm
         NTextKeyForUILabel str = lb_yes.GetComponent<NTextKeyForUILabel>();
         if(str != null)
         {   
-            str_remember_yes = ValtaNix.NTextManager.Instance.GetText(str.GroupKey());
+            str_remember_yes = ValtaNix.NTextManager.Instance.GetText(str.GroupKey(), str.TextKey());
         }
         else
             str_remember_yes = lb_yes.text;
