@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 using PROTOCOL.GAME;
-using GameMessage;
 
 
 // 타공 화면에서 하단 Left 버튼의 기능을 가진 Part

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PROTOCOL.GAME;
-using GameDef;
 
 public class GuildCreateDlg : UIForm
 {

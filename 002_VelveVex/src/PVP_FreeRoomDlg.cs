@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using BaseTable;
-using GameDef;
 using RPU;
 using PROTOCOL;
 using PROTOCOL.COMMON;

@@ -7,7 +7,6 @@ using PROTOCOL.GAME.ID;
 using PROTOCOL.GAME.UP_PROTOCOLS.Dealer;
 using PROTOCOL.UPDATE;
 using PROTOCOL.WORLD;
-using GameDef;
 
 public class PVP_FreeRoom_NationSelectDlg : UIForm
 {

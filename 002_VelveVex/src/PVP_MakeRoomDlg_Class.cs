@@ -2,7 +2,6 @@ using UnityEngine;
 
 using BaseTable;
 
-using GameDef;
 
 using PROTOCOL.GAME;
 

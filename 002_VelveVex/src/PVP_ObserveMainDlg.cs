@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Teldetec.Framework.Stage;
 using Simulator;
-using GameMessage;
 
 public partial class PVP_ObserveMainDlg : UIForm
 {

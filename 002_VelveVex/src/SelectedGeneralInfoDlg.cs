@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BaseTable;
-using GameMessage;
 using ValtaNix;
 using PROTOCOL.GAME;
 using Simulator;
