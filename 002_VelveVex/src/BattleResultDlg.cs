@@ -1585,7 +1585,7 @@ public class BattleResultDlg : UIForm
             {
                 rewardUnitCtrl._goRewardUnit.SetActive(true);
 
-                if ((int)RewardType.UNIT == (int)rewardData[nDistributeCount]._Type)
+                if ((int)RewardData.RewardType.Unit == (int)rewardData[nDistributeCount]._Type)
                 {
                     rewardUnitCtrl._labelCount.text = string.Format("{0:N0}", rewardData[nDistributeCount]._Count);
                     

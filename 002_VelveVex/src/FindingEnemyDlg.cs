@@ -1,28 +1,23 @@
 using UnityEngine;
 
 /// <summary>
-/// Full screen "finding an enemy" cover shown while the battle stage searches for a target; its
-/// start and close clips are played by name.
+/// Full screen "finding an enemy" cover shown while the battle stage searches for a target; the
+/// start and close states of its Animator are played by name.
 /// </summary>
 public class FindingEnemyDlg : UIForm
 {
 	public static string UI_NAME = "FindingEnemy";
 
-	private Animation m_Animation;
+	private Animator m_Animator;
 
 	public override void BindUIControls()
 	{
-		m_Animation = UIObject.GetComponent<Animation>();
+		m_Animator = UIObject.GetComponent<Animator>();
 	}
 
-	public void PlayAnimation(string clipName)
+	public void PlayAnimation(string stateName)
 	{
-		if (m_Animation == null || m_Animation.GetClip(clipName) == null)
-		{
-			Debug.LogWarning(string.Format("FindingEnemyDlg: no clip {0}", clipName));
-			return;
-		}
-
-		m_Animation.Play(clipName);
+		if (m_Animator != null)
+			m_Animator.Play(stateName, 0);
 	}
 }

@@ -1,34 +1,40 @@
 using UnityEngine;
 
 /// <summary>
-/// Open and close animation of a form without pattern components: plays the clip named
-/// "{object name}_{open|close}" when the object's Animation holds it. After a close clip the
-/// object is deactivated.
+/// Open and close animation of a form without pattern components. The prefab names the open and
+/// close states of the form's Animator; a form without them plays nothing. After the close
+/// animation (closeTime seconds) the object is deactivated.
 /// </summary>
 public class UIAnimation : MonoBehaviour
 {
+	public string openState = string.Empty;
+	public string closeState = string.Empty;
+	public float closeTime = 0f;
+
 	private GameObject m_CloseTarget = null;
 
+	/// <summary>
+	/// Plays the form's "open" or "close" state; false when the form has none for that type.
+	/// </summary>
 	public bool UIAnimationCheck(GameObject obj, string aniType, TsLoadRequest.LoadType eLoadType)
 	{
 		if (obj == null)
 			return false;
 
-		Animation ani = obj.GetComponent<Animation>();
-		if (ani == null)
+		string state = (aniType == "close") ? closeState : ((aniType == "open") ? openState : string.Empty);
+		if (string.IsNullOrEmpty(state))
 			return false;
 
-		string clipName = string.Format("{0}_{1}", obj.name, aniType);
-		AnimationClip clip = ani.GetClip(clipName);
-		if (clip == null)
+		Animator animator = obj.GetComponent<Animator>();
+		if (animator == null)
 			return false;
 
-		ani.Play(clipName);
+		animator.Play(state, 0);
 
 		if (aniType == "close")
 		{
 			m_CloseTarget = obj;
-			Invoke("OnCloseAnimationEnd", clip.length);
+			Invoke("OnCloseAnimationEnd", closeTime);
 		}
 
 		return true;
