@@ -53,8 +53,8 @@ namespace UnityEngine
 
 		public void Unload(bool unloadAllLoadedObjects)
 		{
-			if (unloadAllLoadedObjects && (object)m_MainAsset != null) Object.DestroyImmediate(m_MainAsset);
-			Object.DestroyImmediate(this);
+			if (unloadAllLoadedObjects && (object)m_MainAsset != null) Object.DestroyImmediate(m_MainAsset, true);
+			Object.DestroyImmediate(this, true);
 		}
 	}
 

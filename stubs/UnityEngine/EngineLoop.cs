@@ -28,7 +28,7 @@ namespace UnityEngine
 		static bool s_QuitRequested;
 		static bool s_QuitNotified;
 
-		static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
+		static readonly LinkedList<MonoBehaviour> s_Behaviours = new LinkedList<MonoBehaviour>();
 		static readonly List<MonoBehaviour> s_StartQueue = new List<MonoBehaviour>();
 		static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
@@ -104,7 +104,7 @@ namespace UnityEngine
 			if (s_QuitRequested && !s_QuitNotified)
 			{
 				s_QuitNotified = true;
-				foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+				foreach (MonoBehaviour mb in Behaviours())
 				{
 					if (!mb.m_Destroyed) CallHook(mb, "OnApplicationQuit");
 				}
@@ -124,7 +124,7 @@ namespace UnityEngine
 			{
 				if (!o.m_Destroyed) o.m_Destroyed = true;
 			}
-			lock (Object.s_Live) Object.s_Live.Clear();
+			foreach (Object o in Object.Snapshot()) o.RemoveLive();
 			s_Behaviours.Clear();
 			s_StartQueue.Clear();
 			s_Coroutines.Clear();
@@ -148,13 +148,21 @@ namespace UnityEngine
 
 		internal static void Register(MonoBehaviour mb)
 		{
-			if (!s_Behaviours.Contains(mb)) s_Behaviours.Add(mb);
+			if (mb.m_BehaviourNode == null) mb.m_BehaviourNode = s_Behaviours.AddLast(mb);
 		}
 
 		internal static void Unregister(MonoBehaviour mb)
 		{
-			s_Behaviours.Remove(mb);
+			if (mb.m_BehaviourNode != null && mb.m_BehaviourNode.List != null) s_Behaviours.Remove(mb.m_BehaviourNode);
+			mb.m_BehaviourNode = null;
 			s_StartQueue.Remove(mb);
+		}
+
+		static MonoBehaviour[] Behaviours()
+		{
+			MonoBehaviour[] list = new MonoBehaviour[s_Behaviours.Count];
+			s_Behaviours.CopyTo(list, 0);
+			return list;
 		}
 
 		internal static void QueueStart(MonoBehaviour mb)
@@ -188,7 +196,7 @@ namespace UnityEngine
 
 		static void CallAll(string hook)
 		{
-			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (mb.m_Destroyed || !mb.m_EnabledActive || !mb.m_Started) continue;
 				MethodInfo mi = FindHook(mb.GetType(), hook, 0);
@@ -198,12 +206,12 @@ namespace UnityEngine
 
 		// ---- reflection ----
 
-		static readonly Dictionary<string, MethodInfo> s_Hooks = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<ValueTuple<Type, string, int>, MethodInfo> s_Hooks = new Dictionary<ValueTuple<Type, string, int>, MethodInfo>();
 		static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 
 		internal static MethodInfo FindHook(Type type, string name, int paramCount)
 		{
-			string key = type.AssemblyQualifiedName + "|" + name + "|" + paramCount;
+			ValueTuple<Type, string, int> key = new ValueTuple<Type, string, int>(type, name, paramCount);
 			MethodInfo found;
 			lock (s_Hooks)
 			{
@@ -532,7 +540,7 @@ namespace UnityEngine
 			s_TimeSinceLevelLoad = 0f;
 			Action<string> hook = LevelLoaded;
 			if (hook != null) hook(name);
-			foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (mb.m_Destroyed) continue;
 				MethodInfo mi = FindHook(mb.GetType(), "OnLevelWasLoaded", 1);

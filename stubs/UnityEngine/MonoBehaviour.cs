@@ -13,6 +13,7 @@ namespace UnityEngine
 		internal bool m_Started;
 		internal bool m_StartQueued;
 		internal bool m_EnabledActive;
+		internal LinkedListNode<MonoBehaviour> m_BehaviourNode;
 		bool m_UseGUILayout = true;
 
 		public bool useGUILayout { get { return m_UseGUILayout; } set { m_UseGUILayout = value; } }
@@ -23,6 +24,7 @@ namespace UnityEngine
 			m_Started = false;
 			m_StartQueued = false;
 			m_EnabledActive = false;
+			m_BehaviourNode = null;
 		}
 
 		internal override void UpdateLifecycle(bool live)

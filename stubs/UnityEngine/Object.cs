@@ -23,7 +23,8 @@ namespace UnityEngine
 	public class Object
 	{
 		static int s_NextInstanceID;
-		internal static readonly List<Object> s_Live = new List<Object>();
+		internal static readonly LinkedList<Object> s_Live = new LinkedList<Object>();
+		LinkedListNode<Object> m_LiveNode;
 
 		internal int m_InstanceID;
 		internal bool m_Destroyed;
@@ -38,7 +39,21 @@ namespace UnityEngine
 		public Object()
 		{
 			m_InstanceID = ++s_NextInstanceID;
-			lock (s_Live) s_Live.Add(this);
+			AddLive();
+		}
+
+		internal void AddLive()
+		{
+			lock (s_Live) m_LiveNode = s_Live.AddLast(this);
+		}
+
+		internal void RemoveLive()
+		{
+			lock (s_Live)
+			{
+				if (m_LiveNode != null && m_LiveNode.List != null) s_Live.Remove(m_LiveNode);
+				m_LiveNode = null;
+			}
 		}
 
 		internal virtual string GetNameInternal() { return m_Name; }
@@ -91,6 +106,11 @@ namespace UnityEngine
 		public static void Destroy(Object obj, float t)
 		{
 			if ((object)obj == null || obj.m_Destroyed) return;
+			if (obj.m_IsAsset)
+			{
+				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+				return;
+			}
 			EngineLoop.ScheduleDestroy(obj, t);
 		}
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
@@ -99,6 +119,11 @@ namespace UnityEngine
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
 		{
 			if ((object)obj == null || obj.m_Destroyed) return;
+			if (obj.m_IsAsset && !allowDestroyingAssets)
+			{
+				Debug.LogError("Destroying assets is not permitted to avoid data loss.");
+				return;
+			}
 			obj.DestroyNow();
 		}
 
@@ -106,7 +131,7 @@ namespace UnityEngine
 		{
 			if (m_Destroyed) return;
 			m_Destroyed = true;
-			lock (s_Live) s_Live.Remove(this);
+			RemoveLive();
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -213,7 +238,7 @@ namespace UnityEngine
 			copy.m_IsAsset = false;
 			copy.m_DestroyPending = false;
 			copy.m_Name = original.m_Name + "(Clone)";
-			lock (s_Live) s_Live.Add(copy);
+			copy.AddLive();
 			copy.OnCloned(original);
 			return copy;
 		}
@@ -224,7 +249,7 @@ namespace UnityEngine
 		internal void NewIdentity()
 		{
 			m_InstanceID = ++s_NextInstanceID;
-			lock (s_Live) s_Live.Add(this);
+			AddLive();
 		}
 	}
 }
