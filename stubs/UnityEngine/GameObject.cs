@@ -376,9 +376,10 @@ namespace UnityEngine
 			return received;
 		}
 
+		// Messages reach every script of an active object, enabled or not; an inactive object gets none.
 		internal bool Deliver(string methodName, object value)
 		{
-			if (m_Destroyed) return false;
+			if (m_Destroyed || !activeInHierarchy) return false;
 			bool received = false;
 			foreach (Component c in m_Components.ToArray())
 			{

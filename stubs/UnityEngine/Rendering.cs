@@ -99,6 +99,7 @@ namespace UnityEngine
 		Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 		Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
 
+		internal Material() { }
 		public Material(string contents) { m_Shader = Shader.Find(string.Empty); }
 		public Material(Shader shader) { m_Shader = shader; }
 		public Material(Material source)
@@ -175,11 +176,13 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
+		internal Texture2D() { }
 		public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
 	}
 
 	public class RenderTexture : Texture
 	{
+		internal RenderTexture() { }
 		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; }
 
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
