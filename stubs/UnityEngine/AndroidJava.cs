@@ -16,8 +16,6 @@ namespace UnityEngine
 		public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) { return default(ReturnType); }
 		public FieldType Get<FieldType>(string fieldName) { return default(FieldType); }
 		public void Set<FieldType>(string fieldName, FieldType val) { }
-		public FieldType GetStatic<FieldType>(string fieldName) { return default(FieldType); }
-		public void SetStatic<FieldType>(string fieldName, FieldType val) { }
 
 		public void Dispose() { }
 	}

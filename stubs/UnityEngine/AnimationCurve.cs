@@ -4,40 +4,26 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode
-	{
-		Once = 1,
-		Loop = 2,
-		PingPong = 4,
-		Default = 0,
-		ClampForever = 8,
-		Clamp = 1
-	}
-
 	public struct Keyframe
 	{
 		float m_Time;
 		float m_Value;
 		float m_InTangent;
 		float m_OutTangent;
-		int m_TangentMode;
 
-		public Keyframe(float time, float value) { m_Time = time; m_Value = value; m_InTangent = 0f; m_OutTangent = 0f; m_TangentMode = 0; }
-		public Keyframe(float time, float value, float inTangent, float outTangent) { m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent; m_TangentMode = 0; }
+		public Keyframe(float time, float value) { m_Time = time; m_Value = value; m_InTangent = 0f; m_OutTangent = 0f; }
+		public Keyframe(float time, float value, float inTangent, float outTangent) { m_Time = time; m_Value = value; m_InTangent = inTangent; m_OutTangent = outTangent; }
 
 		public float time { get { return m_Time; } set { m_Time = value; } }
 		public float value { get { return m_Value; } set { m_Value = value; } }
-		public float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
-		public float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
-		public int tangentMode { get { return m_TangentMode; } set { m_TangentMode = value; } }
+		internal float inTangent { get { return m_InTangent; } set { m_InTangent = value; } }
+		internal float outTangent { get { return m_OutTangent; } set { m_OutTangent = value; } }
 	}
 
 	[Serializable]
 	public class AnimationCurve
 	{
 		readonly List<Keyframe> m_Keys = new List<Keyframe>();
-		WrapMode m_PreWrapMode = WrapMode.ClampForever;
-		WrapMode m_PostWrapMode = WrapMode.ClampForever;
 
 		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys)
@@ -55,11 +41,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
-		public int length { get { return m_Keys.Count; } }
-		public WrapMode preWrapMode { get { return m_PreWrapMode; } set { m_PreWrapMode = value; } }
-		public WrapMode postWrapMode { get { return m_PostWrapMode; } set { m_PostWrapMode = value; } }
-
 		public int AddKey(Keyframe key)
 		{
 			for (int i = 0; i < m_Keys.Count; i++)
@@ -74,23 +55,7 @@ namespace UnityEngine
 			m_Keys.Add(key);
 			return m_Keys.Count - 1;
 		}
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
 
-		public int MoveKey(int index, Keyframe key)
-		{
-			m_Keys.RemoveAt(index);
-			return AddKey(key);
-		}
-		public void RemoveKey(int index) { m_Keys.RemoveAt(index); }
-
-		static float Wrap(float t, float start, float end, WrapMode mode)
-		{
-			float len = end - start;
-			if (len <= 0f) return start;
-			if (mode == WrapMode.Loop) return start + Mathf.Repeat(t - start, len);
-			if (mode == WrapMode.PingPong) return start + Mathf.PingPong(t - start, len);
-			return Mathf.Clamp(t, start, end);
-		}
 
 		public float Evaluate(float time)
 		{
@@ -98,8 +63,7 @@ namespace UnityEngine
 			if (n == 0) return 0f;
 			if (n == 1) return m_Keys[0].value;
 			float start = m_Keys[0].time, end = m_Keys[n - 1].time;
-			if (time < start) time = Wrap(time, start, end, m_PreWrapMode);
-			else if (time > end) time = Wrap(time, start, end, m_PostWrapMode);
+			time = Mathf.Clamp(time, start, end);
 			int i = 0;
 			while (i < n - 2 && time > m_Keys[i + 1].time) i++;
 			Keyframe k0 = m_Keys[i], k1 = m_Keys[i + 1];
@@ -122,9 +86,5 @@ namespace UnityEngine
 			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, tangent), new Keyframe(timeEnd, valueEnd, tangent, 0f));
 		}
 
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
 	}
 }

@@ -53,10 +53,6 @@ namespace UnityEngine
 			set { s_QuitRequested = value; }
 		}
 
-		/// <summary>Called with the level's name when a level has been loaded (the objects not kept are gone):
-		/// the host may build the level's objects here, as the engine would from the scene file.</summary>
-		public static Action<string> LevelLoaded;
-
 		/// <summary>Runs one frame that lasted deltaTime seconds of real time.</summary>
 		public static void RunFrame(float deltaTime)
 		{
@@ -365,6 +361,8 @@ namespace UnityEngine
 					co.m_Stack.Push(nested);
 					continue;
 				}
+				Coroutine awaited = y as Coroutine;
+				if (awaited != null && awaited.m_Done) continue;
 				co.m_Wait = y;
 				co.m_ResumeFrame = s_FrameCount + 1;
 				WaitForSeconds ws = y as WaitForSeconds;
@@ -386,7 +384,7 @@ namespace UnityEngine
 			if (w is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
 			if (w is WaitForFixedUpdate) return phase == Phase.Fixed;
 			if (phase != Phase.Update) return false;
-			if (w is WaitForSeconds) return s_Time >= co.m_ResumeTime;
+			if (w is WaitForSeconds) return s_FrameCount >= co.m_ResumeFrame && s_Time >= co.m_ResumeTime;
 			Coroutine other = w as Coroutine;
 			if (other != null) return other.m_Done;
 			WWW www = w as WWW;
@@ -538,8 +536,6 @@ namespace UnityEngine
 			RunDestroys();
 			int level = Application.SetLoadedLevel(name);
 			s_TimeSinceLevelLoad = 0f;
-			Action<string> hook = LevelLoaded;
-			if (hook != null) hook(name);
 			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (mb.m_Destroyed) continue;
@@ -558,16 +554,8 @@ namespace UnityEngine
 	{
 		public static float time { get { return EngineLoop.s_InFixedUpdate ? EngineLoop.s_FixedTime : EngineLoop.s_Time; } }
 		public static float deltaTime { get { return EngineLoop.s_InFixedUpdate ? EngineLoop.s_FixedDeltaTime : EngineLoop.s_DeltaTime; } }
-		public static float unscaledTime { get { return EngineLoop.s_UnscaledTime; } }
-		public static float unscaledDeltaTime { get { return EngineLoop.s_UnscaledDeltaTime; } }
-		public static float smoothDeltaTime { get { return EngineLoop.s_DeltaTime; } }
-		public static float fixedTime { get { return EngineLoop.s_FixedTime; } }
 		public static float realtimeSinceStartup { get { return EngineLoop.s_RealtimeSinceStartup; } }
-		public static float timeSinceLevelLoad { get { return EngineLoop.s_TimeSinceLevelLoad; } }
 		public static int frameCount { get { return EngineLoop.s_FrameCount; } }
-		public static int renderedFrameCount { get { return EngineLoop.s_FrameCount; } }
-		public static float fixedDeltaTime { get { return EngineLoop.s_FixedDeltaTime; } set { EngineLoop.s_FixedDeltaTime = value; } }
-		public static float maximumDeltaTime { get { return EngineLoop.s_MaximumDeltaTime; } set { EngineLoop.s_MaximumDeltaTime = value; } }
 		public static float timeScale
 		{
 			get { return EngineLoop.s_TimeScale; }
@@ -577,6 +565,5 @@ namespace UnityEngine
 				EngineLoop.s_TimeScale = value;
 			}
 		}
-		public static int captureFramerate { get; set; }
 	}
 }

@@ -84,15 +84,6 @@ namespace UnityEngine
 			UpdateActiveStateTree();
 		}
 
-		public void SetActiveRecursively(bool state)
-		{
-			m_ActiveSelf = state;
-			foreach (Transform c in m_Transform.m_Children.ToArray()) c.gameObject.SetActiveRecursively(state);
-			UpdateActiveStateTree();
-		}
-
-		public bool CompareTag(string tag) { return m_Tag == tag; }
-
 		// ---- lifecycle of the components of this object and its children ----
 
 		internal void UpdateActiveStateTree()
@@ -309,26 +300,6 @@ namespace UnityEngine
 		}
 		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 
-		public Component[] GetComponentsInParent(Type type) { return GetComponentsInParent(type, false); }
-		public Component[] GetComponentsInParent(Type type, bool includeInactive)
-		{
-			List<Component> list = new List<Component>();
-			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-			{
-				if (!includeInactive && !t.gameObject.activeInHierarchy) continue;
-				t.gameObject.GetComponentsInternal(type, list);
-			}
-			return list.ToArray();
-		}
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			Component[] all = GetComponentsInParent(typeof(T), includeInactive);
-			T[] result = new T[all.Length];
-			for (int i = 0; i < all.Length; i++) result[i] = (T)(object)all[i];
-			return result;
-		}
-
 		// ---- messages ----
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -337,20 +308,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = Deliver(methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			for (Transform t = m_Transform; (object)t != null; t = t.m_Parent)
-			{
-				if (t.gameObject.Deliver(methodName, value)) received = true;
-			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
@@ -446,26 +403,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in SceneObjects())
-			{
-				if (go.m_Tag == tag && go.activeInHierarchy) list.Add(go);
-			}
-			return list.ToArray();
-		}
-
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<MeshFilter>();
-			go.AddComponent<MeshRenderer>();
-			if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>();
-			else if (type == PrimitiveType.Capsule) go.AddComponent<CapsuleCollider>();
-			else go.AddComponent<BoxCollider>();
-			return go;
-		}
 
 		// ---- destroy ----
 
@@ -531,13 +468,4 @@ namespace UnityEngine
 		}
 	}
 
-	public enum PrimitiveType
-	{
-		Sphere = 0,
-		Capsule = 1,
-		Cylinder = 2,
-		Cube = 3,
-		Plane = 4,
-		Quad = 5
-	}
 }

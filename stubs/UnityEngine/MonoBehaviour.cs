@@ -14,9 +14,7 @@ namespace UnityEngine
 		internal bool m_StartQueued;
 		internal bool m_EnabledActive;
 		internal LinkedListNode<MonoBehaviour> m_BehaviourNode;
-		bool m_UseGUILayout = true;
 
-		public bool useGUILayout { get { return m_UseGUILayout; } set { m_UseGUILayout = value; } }
 
 		internal override void ResetAfterCopy()
 		{
@@ -80,7 +78,6 @@ namespace UnityEngine
 			if (routine == null) return null;
 			return EngineLoop.StartCoroutine(this, routine, null);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
@@ -175,11 +172,9 @@ namespace UnityEngine
 		internal bool m_IsDone = true;
 		internal float m_Progress = 1f;
 		int m_Priority;
-		bool m_AllowSceneActivation = true;
 
 		public bool isDone { get { return m_IsDone; } }
 		public float progress { get { return m_Progress; } }
 		public int priority { get { return m_Priority; } set { m_Priority = value; } }
-		public bool allowSceneActivation { get { return m_AllowSceneActivation; } set { m_AllowSceneActivation = value; } }
 	}
 }

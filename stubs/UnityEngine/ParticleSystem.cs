@@ -1,17 +1,10 @@
-// Stands in for the Unity engine (UnityEngine.ParticleSystem): counts what is emitted; no particles are drawn.
+// Stands in for the Unity engine (UnityEngine.ParticleSystem): nothing is drawn, so emitted particles go nowhere.
 using System;
 
 namespace UnityEngine
 {
 	public class ParticleSystem : Component
 	{
-		int m_ParticleCount;
-
-		public int particleCount { get { return m_ParticleCount; } }
-
-		public void Emit(int count)
-		{
-			if (count > 0) m_ParticleCount += count;
-		}
+		public void Emit(int count) { }
 	}
 }

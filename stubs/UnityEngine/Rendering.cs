@@ -194,10 +194,12 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		int m_CullingMask = -1;
+		float m_OrthographicSize = 5f;
 		float m_FieldOfView = 60f;
 		float m_NearClipPlane = 0.3f;
 
 		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
+		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
 
 		public static Camera main
 		{
@@ -272,9 +274,7 @@ namespace UnityEngine
 
 	public static class GL
 	{
-		public const int TRIANGLES = 4;
 		public const int TRIANGLE_STRIP = 5;
-		public const int QUADS = 7;
 		public const int LINES = 1;
 
 		public static void Begin(int mode) { }
@@ -297,8 +297,7 @@ namespace UnityEngine
 	public enum AnisotropicFiltering
 	{
 		Disable = 0,
-		Enable = 1,
-		ForceEnable = 2
+		Enable = 1
 	}
 
 	public enum BlendWeights
@@ -318,7 +317,6 @@ namespace UnityEngine
 		static BlendWeights s_BlendWeights = BlendWeights.FourBones;
 
 		public static void SetQualityLevel(int index) { s_Level = index; }
-		public static int GetQualityLevel() { return s_Level; }
 		public static int antiAliasing { get { return s_AntiAliasing; } set { s_AntiAliasing = value; } }
 		public static int pixelLightCount { get { return s_PixelLightCount; } set { s_PixelLightCount = value; } }
 		public static AnisotropicFiltering anisotropicFiltering { get { return s_Anisotropic; } set { s_Anisotropic = value; } }

@@ -114,21 +114,6 @@ namespace UnityEngine
 			return r;
 		}
 
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			List<Object> list = new List<Object>();
-			string folder = Path.Combine(Path.Combine(Application.Root, "Resources"), path ?? string.Empty);
-			if (Directory.Exists(folder) && (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(TextAsset)))
-			{
-				foreach (string file in Directory.GetFiles(folder))
-				{
-					list.Add(MarkAsset(new TextAsset(Path.GetFileNameWithoutExtension(file), File.ReadAllBytes(file))));
-				}
-			}
-			return list.ToArray();
-		}
-
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfTypeAll(type); }
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object
 		{
@@ -139,6 +124,5 @@ namespace UnityEngine
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
-		public static void UnloadAsset(Object assetToUnload) { }
 	}
 }
