@@ -1,0 +1,67 @@
+// Stand-in for NGUI's UIButton. It runs onClick when it receives the OnClick message (the one
+// the event system sends on a tap: gameObject.SendMessage("OnClick")), with UIButton.current set
+// to it during the call; a disabled button ignores it.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIButton : UIButtonColor
+{
+	public enum ButtonOptions
+	{
+		None,
+		NONE,
+		PlayEffect,
+		DisableCollider,
+		Enabled,
+		CLICK_ONLY,
+		DRAG_AND_CLICK
+	}
+
+	/// <summary>
+	/// The button whose onClick is running.
+	/// </summary>
+	public static UIButton current;
+
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	public string normalSprite;
+
+	public ButtonOptions option = ButtonOptions.None;
+
+	private bool mEnabled = true;
+
+	public bool isEnabled
+	{
+		get { return mEnabled && enabled; }
+		set
+		{
+			mEnabled = value;
+			SetState(value ? State.Normal : State.Disabled, false);
+		}
+	}
+
+	protected virtual void OnPress(bool isPressed)
+	{
+		if (isEnabled)
+		{
+			SetState(isPressed ? State.Pressed : State.Normal, false);
+		}
+	}
+
+	protected virtual void OnClick()
+	{
+		if (!isEnabled || current != null)
+		{
+			return;
+		}
+		current = this;
+		try
+		{
+			EventDelegate.Execute(onClick);
+		}
+		finally
+		{
+			current = null;
+		}
+	}
+}

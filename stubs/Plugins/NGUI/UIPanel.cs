@@ -1,0 +1,69 @@
+// Stand-in for NGUI's UIPanel: the container that draws its widgets; keeps its alpha, depth and
+// clipping rectangle.
+using UnityEngine;
+
+public class UIPanel : MonoBehaviour
+{
+	/// <summary>
+	/// The camera that draws the panel; null lets the panel find one.
+	/// </summary>
+	public Camera mCamera;
+
+	private float mAlpha = 1f;
+
+	private int mDepth;
+
+	private UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
+
+	private Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
+
+	private Vector2 mClipOffset = Vector2.zero;
+
+	public float alpha
+	{
+		get { return mAlpha; }
+		set { mAlpha = Mathf.Clamp01(value); }
+	}
+
+	public int depth
+	{
+		get { return mDepth; }
+		set { mDepth = value; }
+	}
+
+	public UIDrawCall.Clipping clipping
+	{
+		get { return mClipping; }
+		set { mClipping = value; }
+	}
+
+	/// <summary>
+	/// The clipping rectangle as (centre x, centre y, width, height).
+	/// </summary>
+	public Vector4 baseClipRegion
+	{
+		get { return mClipRange; }
+		set { mClipRange = value; }
+	}
+
+	public Vector2 clipOffset
+	{
+		get { return mClipOffset; }
+		set { mClipOffset = value; }
+	}
+
+	/// <summary>
+	/// The clipping rectangle moved by the clip offset.
+	/// </summary>
+	public Vector4 finalClipRegion
+	{
+		get { return new Vector4(mClipRange.x + mClipOffset.x, mClipRange.y + mClipOffset.y, mClipRange.z, mClipRange.w); }
+	}
+
+	/// <summary>
+	/// Rebuilds the draw calls; nothing is drawn here, so there is nothing to rebuild.
+	/// </summary>
+	public void Refresh()
+	{
+	}
+}

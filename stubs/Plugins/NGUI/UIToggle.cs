@@ -1,0 +1,91 @@
+// Stand-in for NGUI's UIToggle: an on/off switch. A tap (the OnClick message) switches it; an
+// active one is switched off by a tap only when optionCanBeNone. Each change runs onChange with
+// UIToggle.current set to it.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIToggle : MonoBehaviour
+{
+	public enum ToggleOptions
+	{
+		None,
+		PlayEffect,
+		_1
+	}
+
+	/// <summary>
+	/// How the last change came about.
+	/// </summary>
+	public enum TOGGLE_RECENT_STATE
+	{
+		NONE,
+		BE_TRUE_FROM_OTHER,
+		BE_FALSE_FROM_TRUE
+	}
+
+	/// <summary>
+	/// The toggle whose onChange is running.
+	/// </summary>
+	public static UIToggle current;
+
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	public bool startsActive;
+
+	public bool optionCanBeNone;
+
+	public bool instantTween;
+
+	public ToggleOptions option = ToggleOptions.None;
+
+	public TOGGLE_RECENT_STATE _RecentState = TOGGLE_RECENT_STATE.NONE;
+
+	private bool mIsActive;
+
+	private bool mSet;
+
+	public bool value
+	{
+		get { return mIsActive; }
+		set { Set(value); }
+	}
+
+	private void Start()
+	{
+		// startsActive is the value a toggle starts with when the game has not set one.
+		if (!mSet)
+		{
+			mIsActive = startsActive;
+		}
+	}
+
+	private void OnClick()
+	{
+		if (!enabled || (mIsActive && !optionCanBeNone))
+		{
+			return;
+		}
+		value = !mIsActive;
+	}
+
+	private void Set(bool state)
+	{
+		mSet = true;
+		if (mIsActive == state)
+		{
+			return;
+		}
+		mIsActive = state;
+		_RecentState = state ? TOGGLE_RECENT_STATE.BE_TRUE_FROM_OTHER : TOGGLE_RECENT_STATE.BE_FALSE_FROM_TRUE;
+		UIToggle prev = current;
+		current = this;
+		try
+		{
+			EventDelegate.Execute(onChange);
+		}
+		finally
+		{
+			current = prev;
+		}
+	}
+}
