@@ -24,14 +24,14 @@ public class EventDelegate
 		{
 			get
 			{
-				if (obj != null && !string.IsNullOrEmpty(field))
+				if (obj != null && !string.IsNullOrEmpty(this.field))
 				{
-					FieldInfo fi = obj.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					FieldInfo fi = obj.GetType().GetField(this.field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (fi != null)
 					{
 						return fi.GetValue(obj);
 					}
-					PropertyInfo pi = obj.GetType().GetProperty(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					PropertyInfo pi = obj.GetType().GetProperty(this.field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 					if (pi != null)
 					{
 						return pi.GetValue(obj, null);

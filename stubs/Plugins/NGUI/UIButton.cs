@@ -1,6 +1,6 @@
-// Stand-in for NGUI's UIButton. It runs onClick when it receives the OnClick message (the one
-// the event system sends on a tap: gameObject.SendMessage("OnClick")), with UIButton.current set
-// to it during the call; a disabled button ignores it.
+// Stand-in for NGUI's UIButton. It runs onClick when it receives the OnClick message (the one the
+// event system sends on a tap: gameObject.SendMessage("OnClick")) and onPress on OnPress(true),
+// with UIButton.current set to it during the call; a disabled button ignores both.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -24,6 +24,11 @@ public class UIButton : UIButtonColor
 
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
+	/// <summary>
+	/// Runs when the button is pressed down (the OnPress(true) message).
+	/// </summary>
+	public List<EventDelegate> onPress = new List<EventDelegate>();
+
 	public string normalSprite;
 
 	public ButtonOptions option = ButtonOptions.None;
@@ -42,9 +47,22 @@ public class UIButton : UIButtonColor
 
 	protected virtual void OnPress(bool isPressed)
 	{
-		if (isEnabled)
+		if (!isEnabled)
 		{
-			SetState(isPressed ? State.Pressed : State.Normal, false);
+			return;
+		}
+		SetState(isPressed ? State.Pressed : State.Normal, false);
+		if (isPressed && current == null)
+		{
+			current = this;
+			try
+			{
+				EventDelegate.Execute(onPress);
+			}
+			finally
+			{
+				current = null;
+			}
 		}
 	}
 

@@ -61,6 +61,43 @@ public class UIPanel : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The move that brings the rectangle min..max (in the panel's space) inside the clipping
+	/// rectangle: a rectangle larger than the clipping one is moved until it covers it.
+	/// </summary>
+	public Vector3 CalculateConstrainOffset(Vector2 min, Vector2 max)
+	{
+		Vector4 cr = finalClipRegion;
+		float hw = cr.z * 0.5f;
+		float hh = cr.w * 0.5f;
+		return new Vector3(Constrain(min.x, max.x, cr.x - hw, cr.x + hw), Constrain(min.y, max.y, cr.y - hh, cr.y + hh), 0f);
+	}
+
+	private static float Constrain(float cmin, float cmax, float amin, float amax)
+	{
+		if (cmax - cmin > amax - amin)
+		{
+			if (cmin > amin)
+			{
+				return amin - cmin;
+			}
+			if (cmax < amax)
+			{
+				return amax - cmax;
+			}
+			return 0f;
+		}
+		if (cmin < amin)
+		{
+			return amin - cmin;
+		}
+		if (cmax > amax)
+		{
+			return amax - cmax;
+		}
+		return 0f;
+	}
+
+	/// <summary>
 	/// Rebuilds the draw calls; nothing is drawn here, so there is nothing to rebuild.
 	/// </summary>
 	public void Refresh()
