@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UICamera: the event system that turns touches into messages. It answers
-// as a screen that nobody touches: no object hovered or selected, no current touch or camera.
+// as a screen that nobody touches: no object hovered or selected, no current touch. Its camera is
+// the one on the object of the first UICamera.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -37,5 +38,13 @@ public class UICamera : MonoBehaviour
 	{
 		get { return mSelected; }
 		set { mSelected = value; }
+	}
+
+	private void Awake()
+	{
+		if (currentCamera == null)
+		{
+			currentCamera = GetComponent<Camera>();
+		}
 	}
 }
