@@ -10,35 +10,17 @@ public class EventDelegate
 	public delegate void Callback();
 
 	/// <summary>
-	/// One argument of a method named by string: the object given, or the value of its field.
+	/// One argument of a method named by string: the object given.
 	/// </summary>
 	public class Parameter
 	{
 		public UnityEngine.Object obj;
 
-		public string field;
-
 		public Type expectedType = typeof(void);
 
 		public object value
 		{
-			get
-			{
-				if (obj != null && !string.IsNullOrEmpty(this.field))
-				{
-					FieldInfo fi = obj.GetType().GetField(this.field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-					if (fi != null)
-					{
-						return fi.GetValue(obj);
-					}
-					PropertyInfo pi = obj.GetType().GetProperty(this.field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-					if (pi != null)
-					{
-						return pi.GetValue(obj, null);
-					}
-				}
-				return obj;
-			}
+			get { return obj; }
 		}
 	}
 
@@ -47,8 +29,6 @@ public class EventDelegate
 	private Callback mCallback;
 
 	private MonoBehaviour mTarget;
-
-	private string mMethodName;
 
 	private MethodInfo mMethod;
 
@@ -66,7 +46,6 @@ public class EventDelegate
 	public EventDelegate(MonoBehaviour target, string methodName)
 	{
 		mTarget = target;
-		mMethodName = methodName;
 		if (target != null && !string.IsNullOrEmpty(methodName))
 		{
 			for (Type t = target.GetType(); t != null && mMethod == null; t = t.BaseType)
@@ -87,16 +66,6 @@ public class EventDelegate
 	public Parameter[] parameters
 	{
 		get { return mParameters; }
-	}
-
-	public MonoBehaviour target
-	{
-		get { return mTarget; }
-	}
-
-	public string methodName
-	{
-		get { return mMethodName; }
 	}
 
 	/// <summary>

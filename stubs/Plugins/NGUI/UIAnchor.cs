@@ -1,24 +1,7 @@
-// Stand-in for NGUI's UIAnchor: keeps its object at a side or corner of the screen or a widget.
+// Stand-in for NGUI's UIAnchor: keeps its object at a side or corner of the screen or of a
+// widget. There is no screen layout here, so enabling it places nothing.
 using UnityEngine;
 
 public class UIAnchor : MonoBehaviour
 {
-	public enum Side
-	{
-		BottomLeft,
-		Left,
-		TopLeft,
-		Top,
-		TopRight,
-		Right,
-		BottomRight,
-		Bottom,
-		Center
-	}
-
-	public Side side = Side.Center;
-
-	public Vector2 relativeOffset = Vector2.zero;
-
-	public Vector2 pixelOffset = Vector2.zero;
 }

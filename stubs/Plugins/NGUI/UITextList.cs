@@ -6,17 +6,10 @@ public class UITextList : MonoBehaviour
 {
 	public UIProgressBar scrollBar;
 
-	/// <summary>
-	/// The most lines kept; the oldest go first.
-	/// </summary>
-	public int paragraphHistory = 100;
+	// The most lines kept; the oldest go first.
+	private const int paragraphHistory = 100;
 
 	private List<string> mParagraphs = new List<string>();
-
-	public List<string> paragraphs
-	{
-		get { return mParagraphs; }
-	}
 
 	public void Add(string text)
 	{

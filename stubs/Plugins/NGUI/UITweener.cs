@@ -56,7 +56,7 @@ public abstract class UITweener : MonoBehaviour
 
 	private float mFactor;
 
-	public float amountPerDelta
+	private float amountPerDelta
 	{
 		get
 		{
@@ -67,15 +67,6 @@ public abstract class UITweener : MonoBehaviour
 			}
 			return mAmountPerDelta;
 		}
-	}
-
-	/// <summary>
-	/// How far the tween is, from 0 to 1.
-	/// </summary>
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
 	}
 
 	protected virtual void Start()
