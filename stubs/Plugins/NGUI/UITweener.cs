@@ -69,11 +69,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	protected virtual void Start()
-	{
-		Update();
-	}
-
 	private void Update()
 	{
 		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
