@@ -35,17 +35,17 @@ public class CharacterNameInsertDlg : UIForm
     */
     public override void BindUIControls()
     {
-        BindControl(UIObject.transform, out _buttonOk, "Button_OK");
-        BindControl(UIObject.transform, out _buttonClose, "CloseButton");
-        BindControl(UIObject.transform, out input_name, "InputText");
+        BindControl(UIObject.transform, ref _buttonOk, "Button_OK");
+        BindControl(UIObject.transform, ref _buttonClose, "CloseButton");
+        BindControl(UIObject.transform, ref input_name, "InputText");
 		// The label references must exist before SetType at the end writes their text.
-		BindControl(_buttonOk.transform, out _LabelOK, "Label");
+		BindControl(_buttonOk.transform, ref _LabelOK, "Label");
 		
 		Transform TF_Frame = NkUtil.GetChildNoRecursive(UIObject.transform, "Win");
-		BindControl(TF_Frame.transform, out _LabelTitle, "Label_Title");
+		BindControl(TF_Frame.transform, ref _LabelTitle, "Label_Title");
 
 		Transform TF_Input = NkUtil.GetChildNoRecursive(UIObject.transform, "InputText");
-		BindControl(TF_Input.transform, out _LabelInput, "Label");
+		BindControl(TF_Input.transform, ref _LabelInput, "Label");
 
 		_buttonOk.option = UIButton.ButtonOptions.None;
 
@@ -165,7 +165,7 @@ public class CharacterNameInsertDlg : UIForm
 
 			TKString.StringChar(input_name.value.ToString(), ref GSNIKSETREQ.NickName);
 		
-			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.ePACKET_ID_GS_NICKNAME_SET_REQ, GSNIKSETREQ);				
+			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NICKNAME_SET_REQ, GSNIKSETREQ);				
 			
 			// The popup stays open after a nickname request. In the lobby the main UI is opened as
 			// well.
@@ -215,7 +215,7 @@ public class CharacterNameInsertDlg : UIForm
 			TKString.StringChar( input_name.value.ToString(), ref GSPVPINVITEREQ.RecvNick );
 			TKString.StringChar( NrTSingleton<CPvproom>.Instance.PassWord, ref GSPVPINVITEREQ.Password );
 			
-			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.ePACKET_ID_GS_PVP_INVITE_REQ, GSPVPINVITEREQ );
+			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_INVITE_REQ, GSPVPINVITEREQ );
 
 			OnClickClose();
 		}
@@ -233,7 +233,7 @@ public class CharacterNameInsertDlg : UIForm
             GSPVPENTERREQ.bySelectGeneral_Nation = (byte)nSelectGeneral_Nation;
 			TKString.StringChar(input_name.value.ToString(), ref GSPVPENTERREQ.Password);
 			
-			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.ePACKET_ID_GS_PVP_ENTERROOM_REQ, GSPVPENTERREQ );
+			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_ENTERROOM_REQ, GSPVPENTERREQ );
 
 			OnClickClose();
 		}
