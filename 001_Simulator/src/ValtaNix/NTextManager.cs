@@ -97,6 +97,34 @@ namespace ValtaNix
 		}
 
 		/// <summary>
+		/// Loads a group from the engine's resources: the text asset filePath + fileName (the MD5
+		/// name of fileName with useMD5). False when there is no such text or it has no [Table].
+		/// </summary>
+		public bool LoadTextGroupFromResource( string groupKey, string fileName, string filePath, bool useMD5 )
+		{
+			string text = LoadTextResources( filePath + ( useMD5 ? NDataReader.GetMD5( fileName ) : fileName ) );
+
+			NDataReader dr = new NDataReader();
+			if( !dr.LoadFrom( text ) )
+				return false;
+
+			RegistTextGroup( groupKey, false );
+			return AddTexts( groupKey, dr );
+		}
+
+		/// <summary>
+		/// The text of a text asset of the engine's resources; null when there is none.
+		/// </summary>
+		public string LoadTextResources( string path )
+		{
+			string text;
+			if( !new ContextLoader.AtUnityResource().Load( path, out text ) )
+				return null;
+
+			return text;
+		}
+
+		/// <summary>
 		/// Adds the [Table] rows of a data text to a group. False when the text has no [Table].
 		/// </summary>
 		private bool AddTexts( string groupKey, NDataReader dr )
