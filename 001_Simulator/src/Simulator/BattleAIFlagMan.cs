@@ -1,6 +1,3 @@
-using NkBattleNetwork;
-using NMTool;
-using Shared;
 using System;
 using UnityEngine;
 using BaseTable;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Simulator;
 using BaseTable;
-using GameDefine;
 
 namespace Simulator
 {

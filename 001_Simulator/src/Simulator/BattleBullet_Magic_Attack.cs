@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Simulator;
 using BaseTable;
-using GameDefine;
 
 namespace Simulator
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GAME;
+using expedition;
 using BaseTable;
 using NavMeshPlus.Plugin;
 

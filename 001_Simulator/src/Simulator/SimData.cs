@@ -817,6 +817,13 @@ namespace Simulator
 	
 	public class SimMsgBuildRemove : ISimMessage
 	{
+		/// <summary>What type asks for: take the building down, or stop taking it down.</summary>
+		public enum eBuildType
+		{
+			REMOVE = 0,
+			REMOVE_CANCEL = 1,
+		}
+
 		public int frame { get; set; }
 
 		public byte type;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ClientCommon;
 using NavMeshPlus.Plugin;
 using UnityEngine;
 

@@ -25,9 +25,8 @@ namespace NavMeshPlus.Plugin {
 
 
 
-            // The path uses a backslash separator, so the file is looked up under the "@server"
-            // subfolder of path.
-            var fileName = string.Format("{0}\\@server\\gridinfo_{1}.json", path, name);
+            // The file is looked up under the "@server" subfolder of path.
+            var fileName = Path.Combine(path, "@server", string.Format("gridinfo_{0}.json", name));
             var _json = string.Empty;
             try
             {
@@ -107,7 +106,7 @@ namespace NavMeshPlus.Plugin {
 
         public static bool AddRoadPoint(int id, string path)
         {
-            var roadPointFN = string.Format("{0}\\rpData\\RoadPoint_{1}.json", path, id.ToString());
+            var roadPointFN = Path.Combine(path, "rpData", string.Format("RoadPoint_{0}.json", id.ToString()));
             // A missing file returns false before the duplicate check, so no warning is logged for
             // it.
             if (!System.IO.File.Exists(roadPointFN)) return false;

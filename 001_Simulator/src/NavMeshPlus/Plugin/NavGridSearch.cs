@@ -172,7 +172,7 @@ namespace NavMeshPlus.Plugin
 					return false;
 				}
 				
-				if(gridCells.CheckBlockSize1(cur, agent)==false)
+				if(gridCells.CheckBlockSize1(cur, agent, 0)==false)
 				{
 					return false;
 				}
