@@ -12,5 +12,6 @@ namespace PROTOCOL.COMMON
 		public int i32BeaconUnitLimitKind;
 		public long i64FriendUID;
 		public long i64RegDate;
+		public long i64UnitSupportedTime;
 	}
 }

@@ -7,7 +7,7 @@ namespace PROTOCOL.COMMON
 		public int ACCOUNT_BUY_LIMIT;
 		public int AND_COST;
 		public char[] TITLE_TYPE = new char[100];
-		public long TITLE_IDX;
+		public int TITLE_IDX;
 		public int IOS_COST;
 		public int MAX_PRODUCTPERIOD_DAY;
 		public int PRODUCTPERIOD_DAY;

@@ -10,6 +10,6 @@ namespace PROTOCOL.COMMON
 		public int i32PVPGrade;
 		public long i64LogOutTime;
 		public byte byActive;
-		public sbyte i8Application;
+		public byte i8Application;
 	}
 }

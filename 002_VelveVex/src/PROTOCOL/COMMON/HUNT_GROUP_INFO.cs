@@ -3,8 +3,8 @@ namespace PROTOCOL.COMMON
 	public class HUNT_GROUP_INFO
 	{
 		public int GroupKind;
-		public int[] MonsterKind = new int[10];
-		public int[] MonsterLevel = new int[10];
-		public int[] MonsterNum = new int[10];
+		public int[] MonsterKind = new int[3];
+		public int[] MonsterLevel = new int[3];
+		public int[] MonsterNum = new int[3];
 	}
 }

@@ -2,17 +2,17 @@ namespace PROTOCOL.COMMON
 {
 	public class MAILBOX_INFO
 	{
-		public bool buildTimeSubtract;
+		public int buildTimeSubtract;
 		public int timeSubtractType;
-		public bool Cash;
-		public bool ItemKind;
-		public bool Rice;
-		public bool Tree;
-		public bool UnitKind;
+		public int Cash;
+		public int ItemKind;
+		public int Rice;
+		public int Tree;
+		public int UnitKind;
 		public int i32Exploit;
 		public long i64CashWorkerTime;
 		public int ItemBoxKind;
-		public bool RouletteTicketNum;
+		public int RouletteTicketNum;
 		public int i32ExploitBoostKind;
 		public int i32RuneKind;
 		public int MailType;

@@ -9,5 +9,7 @@ namespace PROTOCOL.COMMON
 		public int i32Size_Y;
 		public int i32Kind;
 		public long i64RemoveTime;
+		public long i64Idx;
+		public int i32Level;
 	}
 }

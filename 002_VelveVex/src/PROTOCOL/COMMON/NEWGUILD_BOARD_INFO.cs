@@ -3,7 +3,7 @@ namespace PROTOCOL.COMMON
 	public class NEWGUILD_BOARD_INFO
 	{
 		public long i64SenderID;
-		public int SenderName;
+		public char[] SenderName = new char[21];
 		public char[] szMsg = new char[100];
 		public long i64Time;
 		public int iType;

@@ -2,6 +2,7 @@ namespace PROTOCOL.COMMON
 {
 	public class NEWGUILD_MEMBER_NEWS_LIST_INFO
 	{
-		public int targetID;
+		public long targetID;
+		public long newsID;
 	}
 }

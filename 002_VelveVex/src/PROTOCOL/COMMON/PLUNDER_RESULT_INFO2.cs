@@ -2,7 +2,7 @@ namespace PROTOCOL.COMMON
 {
 	public class PLUNDER_RESULT_INFO2
 	{
-		public int UserID_Attack;
+		public long UserID_Attack;
 		public long AttackTime;
 		public int winGold_Attack;
 		public int winGold_Defense;
@@ -13,9 +13,9 @@ namespace PROTOCOL.COMMON
 		public char[] szID_Defense = new char[21];
 		public int winScore_Attack;
 		public int winScore_Defense;
-		public int UserID_Defense;
+		public long UserID_Defense;
 		public char[] AttackDate = new char[21];
-		public int PlunderID;
+		public long PlunderID;
 		public char[] szGuildName_attack = new char[21];
 		public char[] szGuildName_defense = new char[21];
 		public int IsRevenge;

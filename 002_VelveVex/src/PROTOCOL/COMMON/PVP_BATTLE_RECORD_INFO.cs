@@ -6,7 +6,7 @@ namespace PROTOCOL.COMMON
 		public int GroundMapKind;
 		public char[] AttackDate = new char[21];
 		public int EndTimeElapse;
-		public int PlunderID;
+		public long PlunderID;
 		public int WinTeamID;
 
 		public PVP_BATTLE_RECORD_INFO()

@@ -5,7 +5,7 @@ namespace PROTOCOL.COMMON
 		public long UserID;
 		public int TeamID;
 		public char[] szGuildName = new char[21];
-		public int NickName;
+		public char[] NickName = new char[21];
 		public int KillCount;
 		public int SelectGeneralKind;
 	}

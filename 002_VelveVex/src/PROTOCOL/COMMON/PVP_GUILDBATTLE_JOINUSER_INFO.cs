@@ -3,7 +3,7 @@ namespace PROTOCOL.COMMON
 	public class PVP_GUILDBATTLE_JOINUSER_INFO
 	{
 		public int i32MMR;
-		public int NickName;
+		public char[] NickName = new char[21];
 		public int i32Grade;
 		public int i32Index;
 		public long i64UID;

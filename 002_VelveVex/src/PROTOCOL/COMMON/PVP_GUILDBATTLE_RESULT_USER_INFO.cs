@@ -5,7 +5,7 @@ namespace PROTOCOL.COMMON
 		public int i32GuildBattleRank;
 		public long i64UID;
 		public int i32Grade;
-		public int NickName;
+		public char[] NickName = new char[21];
 		public int i32UpdateGuildLP;
 	}
 }

@@ -2,12 +2,17 @@ namespace PROTOCOL.COMMON
 {
 	public class PVP_ROOM_INFO
 	{
-		public int BattleType;
+		public byte BattleType;
 		public int IsPassword;
 		public int RoomID;
 		public long ChiefUID;
 		public PROTOCOL.COMMON.PVP_USER_INFO[] PVPUserInfos = new PROTOCOL.COMMON.PVP_USER_INFO[5];
 		public int GroundMapKind;
+		public byte PlayerCountType;
+		public byte RoomType;
+		public byte TeamType;
+		public int PvpMapKind;
+		public int i32MaxRoomUser;
 
 		public PVP_ROOM_INFO()
 		{

@@ -19,5 +19,6 @@ namespace PROTOCOL.COMMON
 		public int BeforeSeasonGrade;
 		public int Grade;
 		public int[] generalTable = new int[10];
+		public int MapPosIndex;
 	}
 }

@@ -2,5 +2,8 @@ namespace PROTOCOL.COMMON
 {
 	public class RANKING_EVENT_INFO
 	{
+		public char[] szNickName = new char[21];
+		public char[] szGuildName = new char[21];
+		public int i32Score;
 	}
 }

@@ -10,5 +10,6 @@ namespace PROTOCOL.COMMON
 		public int i32ItemKind;
 		public int i32ItemLevel;
 		public int i32BoxGroup;
+		public int i32UnitExp_VipBonus;
 	}
 }

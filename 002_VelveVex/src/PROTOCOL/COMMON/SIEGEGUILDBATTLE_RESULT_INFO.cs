@@ -4,5 +4,9 @@ namespace PROTOCOL.COMMON
 	{
 		public long i64DefenserUID;
 		public long i64AttackerUID;
+		public long i64AttackerGuildID;
+		public long i64DefenserGuildID;
+		public char[] szDefenserNickName = new char[21];
+		public int i32DailySiegeGuildBattleScore;
 	}
 }

@@ -8,7 +8,7 @@ namespace PROTOCOL.COMMON
 		public short i16Cell_X;
 		public short i16Cell_Y;
 		public int i32Level;
-		public sbyte i8BuildStatus;
+		public byte i8BuildStatus;
 		public int i32CollectCnt;
 		public int i32SubKind;
 		public int i32HpLevel;

@@ -13,7 +13,7 @@ namespace PROTOCOL.COMMON
 		public int isDestory;
 		public int HorseNum;
 		public int deposit_resource;
-		public sbyte i8TerritoryChange;
-		public sbyte i8AddWorkerCount;
+		public byte i8TerritoryChange;
+		public byte i8AddWorkerCount;
 	}
 }

@@ -2,7 +2,7 @@ namespace PROTOCOL.COMMON
 {
 	public class UNIT_TRAINING_UNIT_INFO
 	{
-		public int buildID;
+		public long buildID;
 		public int unitKind;
 		public int unitNum;
 	}

@@ -2,7 +2,7 @@ namespace PROTOCOL.COMMON
 {
 	public class UNIT_TRAINING_WORKER_INFO
 	{
-		public int buildID;
+		public long buildID;
 		public int latestTrainingCompleted;
 		public long beginTrainingTime;
 	}

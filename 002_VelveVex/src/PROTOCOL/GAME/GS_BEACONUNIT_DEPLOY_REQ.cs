@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_BEACONUNIT_DEPLOY_REQ
 	{
-		public int BeaconID;
+		public long BeaconID;
 	}
 }

@@ -5,6 +5,6 @@ namespace PROTOCOL.GAME
 		public long UID;
 		public int UnitKind;
 		public int BeaconLevel;
-		public int ID;
+		public char[] ID = new char[21];
 	}
 }

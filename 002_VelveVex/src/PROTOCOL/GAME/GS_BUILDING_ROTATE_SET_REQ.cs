@@ -3,6 +3,6 @@ namespace PROTOCOL.GAME
 	public class GS_BUILDING_ROTATE_SET_REQ
 	{
 		public long BIDX;
-		public int Angle;
+		public float Angle;
 	}
 }

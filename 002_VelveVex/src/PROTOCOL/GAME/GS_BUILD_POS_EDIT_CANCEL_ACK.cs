@@ -4,8 +4,8 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public long[] BIDX = new long[250];
-		public int[] CellX = new int[250];
-		public int[] CellY = new int[250];
+		public short[] CellX = new short[250];
+		public short[] CellY = new short[250];
 		public int[] SubKind = new int[250];
 	}
 }

@@ -4,9 +4,9 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public long[] CASTLEGATE_BIDX = new long[10];
-		public int[] CASTLEGATE_CELLX = new int[10];
-		public int[] CASTLEGATE_CELLY = new int[10];
-		public long CASTLEIDX;
+		public short[] CASTLEGATE_CELLX = new short[10];
+		public short[] CASTLEGATE_CELLY = new short[10];
+		public short CASTLEIDX;
 		public int TotalTreeCnt;
 	}
 }

@@ -3,8 +3,8 @@ namespace PROTOCOL.GAME
 	public class GS_CHAT_ACK
 	{
 		public long SenderUID;
-		public int SenderName;
-		public int Msg;
+		public char[] SenderName = new char[21];
+		public char[] Msg = new char[100];
 		public long iTime;
 		public int ChatType;
 	}

@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_CHAT_REQ
 	{
 		public int ChatType;
-		public int RoomUnique;
+		public long RoomUnique;
 		public int Color;
 		public long i64GuildID;
 		public char[] ChatStr = new char[21];

@@ -3,6 +3,6 @@ namespace PROTOCOL.GAME
 	public class GS_CLIENT_PING_CHECK_NFY
 	{
 		public int Ping;
-		public bool UID;
+		public long UID;
 	}
 }

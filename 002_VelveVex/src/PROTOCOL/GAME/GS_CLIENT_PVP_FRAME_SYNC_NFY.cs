@@ -5,6 +5,6 @@ namespace PROTOCOL.GAME
 		public int[] i32Ping = new int[4];
 		public short i16EventCount;
 		public int i32SrvFrame;
-		public long[] i64UIDs = new long[10];
+		public long[] i64UIDs = new long[4];
 	}
 }

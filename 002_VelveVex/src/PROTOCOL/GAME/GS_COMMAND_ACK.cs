@@ -10,7 +10,7 @@ namespace PROTOCOL.GAME
 		public int SkillKind;
 		public long WORKIDX;
 		public int IsPrisoner;
-		public int useCashWorker;
+		public bool useCashWorker;
 		public int Iron;
 		public int Stone;
 		public int Tree;

@@ -3,6 +3,6 @@ namespace PROTOCOL.GAME
 	public class GS_COMMAND_CANCEL_REQ
 	{
 		public long BIDX;
-		public int CommandType;
+		public byte CommandType;
 	}
 }

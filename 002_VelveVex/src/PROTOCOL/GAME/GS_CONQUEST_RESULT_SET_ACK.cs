@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 		public int[] UsedUnitKind = new int[10];
 		public int[] UsedUnitCnt = new int[10];
 		public int[] UsedUnitLevel = new int[10];
-		public int[] UsedUnitType = new int[10];
+		public byte[] UsedUnitType = new byte[10];
 		public int[] offense_used_item_kind = new int[10];
 		public int[] offense_used_item_level = new int[10];
 		public int[] offense_used_item_num = new int[10];

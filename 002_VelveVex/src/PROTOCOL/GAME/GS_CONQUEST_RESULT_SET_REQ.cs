@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 		public int BreakPoint;
 		public int DestroyPercent;
 		public int IsWinner;
-		public int EndTimeElapsed;
+		public float EndTimeElapsed;
 		public long i64FrameSync;
 		public long[] CollectBIDX = new long[10];
 		public int[] CollectLootCnt = new int[10];

@@ -3,10 +3,15 @@ namespace PROTOCOL.GAME
 	public class GS_CONQUEST_START_ACK
 	{
 		public int result;
-		public int[] conquest_target_info = new int[7];
+		public PROTOCOL.COMMON.CONQUEST_TARGET_INFO[] conquest_target_info = new PROTOCOL.COMMON.CONQUEST_TARGET_INFO[7];
 		public long finishTime;
 		public int state;
 		public int step;
 		public int cash;
+
+		public GS_CONQUEST_START_ACK()
+		{
+			for (int i = 0; i < conquest_target_info.Length; i++) conquest_target_info[i] = new PROTOCOL.COMMON.CONQUEST_TARGET_INFO();
+		}
 	}
 }

@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 		public int result;
 		public int rice_cur;
 		public int deposit_cur;
-		public int buildid;
-		public int time_cur;
+		public long buildid;
+		public long time_cur;
 	}
 }

@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int result;
 		public int cash;
-		public int buildID;
+		public long buildID;
 		public int accelerateEnd;
 		public int accelerateStart;
 	}

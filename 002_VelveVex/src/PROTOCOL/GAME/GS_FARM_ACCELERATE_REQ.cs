@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_FARM_ACCELERATE_REQ
 	{
-		public int buildID;
+		public long buildID;
 		public int useCash;
 	}
 }

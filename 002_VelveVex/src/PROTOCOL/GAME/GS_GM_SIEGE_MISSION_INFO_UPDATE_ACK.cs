@@ -3,8 +3,8 @@ namespace PROTOCOL.GAME
 	public class GS_GM_SIEGE_MISSION_INFO_UPDATE_ACK
 	{
 		public int i32Result;
-		public int IsComplete;
-		public int IsEnable;
+		public bool IsComplete;
+		public bool IsEnable;
 		public int i32Kind;
 		public int i32Value;
 	}

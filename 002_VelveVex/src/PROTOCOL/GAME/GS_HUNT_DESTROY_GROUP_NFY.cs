@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_HUNT_DESTROY_GROUP_NFY
 	{
-		public long GROUP_IDX;
+		public int GROUP_IDX;
 	}
 }

@@ -2,8 +2,8 @@ namespace PROTOCOL.GAME
 {
 	public class GS_HUNT_START_ACK
 	{
-		public long groupidx;
+		public int groupidx;
 		public int recordcount;
-		public int isWin;
+		public bool isWin;
 	}
 }

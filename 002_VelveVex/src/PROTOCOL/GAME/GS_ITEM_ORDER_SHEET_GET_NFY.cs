@@ -4,6 +4,6 @@ namespace PROTOCOL.GAME
 	{
 		public int cash;
 		public long ProductionStartTime;
-		public int[] order_sheet = new int[10];
+		public int[] order_sheet = new int[20];
 	}
 }

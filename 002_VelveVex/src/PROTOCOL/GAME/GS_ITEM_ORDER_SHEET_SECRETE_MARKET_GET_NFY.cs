@@ -3,6 +3,6 @@ namespace PROTOCOL.GAME
 	public class GS_ITEM_ORDER_SHEET_SECRETE_MARKET_GET_NFY
 	{
 		public int cash;
-		public int[] order_sheet = new int[10];
+		public int[] order_sheet = new int[20];
 	}
 }

@@ -5,6 +5,6 @@ namespace PROTOCOL.GAME
 		public long UID;
 		public int ItemKind;
 		public int ItemLevel;
-		public int use_suppported;
+		public bool use_suppported;
 	}
 }

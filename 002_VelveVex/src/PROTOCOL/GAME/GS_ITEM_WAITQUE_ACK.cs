@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_ITEM_WAITQUE_ACK
 	{
 		public int Result;
-		public int WAITQUECNT;
+		public short WAITQUECNT;
 		public long FirstRegTime;
 		public int ITEMKIND;
 		public int[] RecipeItemKind = new int[3];

@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 		public int Rice;
 		public int RouletteTicketNum;
 		public int RouletteTicketType;
-		public bool UnitKind;
+		public int UnitKind;
 		public int ItemKind;
 		public int ItemLevel;
 		public int i32Exploit;

@@ -3,8 +3,8 @@ namespace PROTOCOL.GAME
 	public class GS_MAKE_HORSE_COMPLETE_NFY
 	{
 		public int result;
-		public int buildid;
-		public int time_cur;
+		public long buildid;
+		public long time_cur;
 		public int horseCnt;
 		public int cash;
 	}

@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_MAKE_HORSE_COMPLETE_REQ
 	{
-		public int buildid;
+		public long buildid;
 	}
 }

@@ -3,6 +3,6 @@ namespace PROTOCOL.GAME
 	public class GS_MESSAGE_KEEPER_TAKEOUT_REQ
 	{
 		public int type;
-		public int isWin;
+		public bool isWin;
 	}
 }

@@ -3,8 +3,8 @@ namespace PROTOCOL.GAME
 	public class GS_NEWGUILD_LIST_REQ
 	{
 		public short i16CurPageNum;
-		public int sortLeagueRanking;
+		public bool sortLeagueRanking;
 		public char[] strGuildName = new char[21];
-		public int onlyRecruit;
+		public bool onlyRecruit;
 	}
 }

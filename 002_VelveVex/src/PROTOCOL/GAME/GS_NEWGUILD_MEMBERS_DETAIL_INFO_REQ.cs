@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ
 	{
-		public int isApplicant;
+		public bool isApplicant;
 	}
 }

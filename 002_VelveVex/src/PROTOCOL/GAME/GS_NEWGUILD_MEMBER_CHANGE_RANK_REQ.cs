@@ -3,6 +3,6 @@ namespace PROTOCOL.GAME
 	public class GS_NEWGUILD_MEMBER_CHANGE_RANK_REQ
 	{
 		public long i64PersonID_ChangeRank;
-		public sbyte i8NewRank;
+		public byte i8NewRank;
 	}
 }

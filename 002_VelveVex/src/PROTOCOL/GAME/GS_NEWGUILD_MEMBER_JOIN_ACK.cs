@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int i32Result;
 		public long i64PersonID_NewMember;
-		public bool bApprove;
+		public byte bApprove;
 		public char[] strName_NewMember = new char[21];
 		public int NewGuildMemberInfo;
 		public char[] strGuildName = new char[21];

@@ -4,6 +4,6 @@ namespace PROTOCOL.GAME
 	{
 		public long i64PersonID_NewMember;
 		public char[] strName_NewMember = new char[21];
-		public bool bApprove;
+		public byte bApprove;
 	}
 }

@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 		public int cur_gold;
 		public int cur_cash;
 		public PROTOCOL.COMMON.ITEM_INFO rewardItem;
-		public int newsID;
+		public long newsID;
 		public long reward_basetime;
 		public int reward_count;
 		public long targetUID;

@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_NEWGUILD_MEMBER_NEWS_DEL_REQ
 	{
-		public int newsID;
+		public long newsID;
 		public int reward_gold;
 		public int reward_cash;
 		public long old_reward_baseTime;

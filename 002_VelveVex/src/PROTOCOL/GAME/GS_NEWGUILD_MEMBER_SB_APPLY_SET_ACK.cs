@@ -4,6 +4,6 @@ namespace PROTOCOL.GAME
 	{
 		public byte byIsSiegeBattleApply;
 		public long i64UID;
-		public int NickName;
+		public char[] NickName = new char[21];
 	}
 }

@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PING_REQ
 	{
-		public int param;
+		public long param;
 	}
 }

@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 		public int unit_num;
 		public int item_num;
 		public int steal_item_num;
-		public int plunderid;
+		public long plunderid;
 		public int i32RewardHorse;
 		public int i32RewardPrisoner;
 	}

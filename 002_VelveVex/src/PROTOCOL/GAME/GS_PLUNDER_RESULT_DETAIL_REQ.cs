@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PLUNDER_RESULT_DETAIL_REQ
 	{
-		public int plunderid;
+		public long plunderid;
 	}
 }

@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_PLUNDER_RESULT_SET_ACK
 	{
 		public int DestroyPercent;
-		public bool Result;
+		public int Result;
 		public int Prisoner;
 		public int HorseNum;
 		public int[] offense_steal_item_kind = new int[3];
@@ -13,7 +13,7 @@ namespace PROTOCOL.GAME
 		public int[] UsedUnitCnt = new int[30];
 		public int[] UsedUnitLevel = new int[30];
 		public int[] UsedUnitExpAdd = new int[30];
-		public int[] UsedUnitType = new int[30];
+		public byte[] UsedUnitType = new byte[30];
 		public int[] offense_used_item_kind = new int[10];
 		public int[] offense_used_item_level = new int[10];
 		public int[] offense_used_item_num = new int[10];
@@ -28,12 +28,12 @@ namespace PROTOCOL.GAME
 		public int TotalTree;
 		public int TotalStone;
 		public int TotalIron;
-		public int ProtectTime_Attack;
+		public long ProtectTime_Attack;
 		public int DefenseGeneralKillCnt;
 		public int ItemNum;
 		public int ActionFlag1;
 		public int ActionFlag2;
-		public int PlunderID;
+		public long PlunderID;
 		public int SIMULATEVALID;
 		public int i32Plunder_Grade;
 		public int i32SelectBoxCnt;

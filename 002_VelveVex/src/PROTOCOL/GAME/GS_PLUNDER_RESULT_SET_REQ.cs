@@ -8,7 +8,7 @@ namespace PROTOCOL.GAME
 		public int BreakPoint;
 		public int DestroyPercent;
 		public int IsWinner;
-		public int EndTimeElapsed;
+		public float EndTimeElapsed;
 		public long i64FrameSync;
 		public byte byAnnul;
 		public long[] CollectBIDX = new long[10];

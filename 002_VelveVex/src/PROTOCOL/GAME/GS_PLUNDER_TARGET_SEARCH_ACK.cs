@@ -2,11 +2,11 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PLUNDER_TARGET_SEARCH_ACK
 	{
-		public int MapUniq;
+		public short MapUniq;
 		public int RandSeed;
 		public int Rice;
 		public int Treasurechest_Bonus_Gold;
-		public int PlunderID;
+		public long PlunderID;
 		public int WinSocre;
 		public int LoseSocre;
 		public char[] ID = new char[21];

@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public long UID;
 		public long DefenseUIDX;
-		public int PlunderID;
+		public long PlunderID;
 		public int Type;
 		public char[] ID = new char[21];
 

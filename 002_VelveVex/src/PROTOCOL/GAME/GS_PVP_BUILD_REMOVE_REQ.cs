@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int i32RoomID;
 		public int i32BuildID;
-		public int Type;
+		public byte Type;
 		public int i32SoloClientFrame;
 	}
 }

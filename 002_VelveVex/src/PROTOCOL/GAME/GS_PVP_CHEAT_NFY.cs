@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public char[] CheatValue = new char[21];
 		public int CheatKind;
-		public long CheatSetOptionIdx;
+		public int CheatSetOptionIdx;
 		public int CheatUseCount;
 		public int CostType;
 		public int CostValue;

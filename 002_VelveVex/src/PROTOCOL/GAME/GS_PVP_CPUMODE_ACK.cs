@@ -4,6 +4,6 @@ namespace PROTOCOL.GAME
 	{
 		public int i32SrvFrame;
 		public long i64OwnerUID;
-		public int iscpumode;
+		public bool iscpumode;
 	}
 }

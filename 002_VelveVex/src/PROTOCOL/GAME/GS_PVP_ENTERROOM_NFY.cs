@@ -5,8 +5,8 @@ namespace PROTOCOL.GAME
 		public long i64EnterUserUID;
 		public PROTOCOL.COMMON.PVP_USER_INFO[] SlotInfo = new PROTOCOL.COMMON.PVP_USER_INFO[5];
 		public byte byBattleType;
-		public char[] i32GroundMapKind = new char[21];
-		public char[] i32MaxRoomUser = new char[21];
+		public int i32GroundMapKind;
+		public int i32MaxRoomUser;
 		public int i32RoomID;
 		public byte byIsInvite;
 		public int i32Result;

@@ -2,6 +2,11 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PVP_FREEROOM_SLOT_CHANGE_NFY
 	{
-		public int[] SlotInfo = new int[5];
+		public PROTOCOL.COMMON.PVP_USER_INFO[] SlotInfo = new PROTOCOL.COMMON.PVP_USER_INFO[5];
+
+		public GS_PVP_FREEROOM_SLOT_CHANGE_NFY()
+		{
+			for (int i = 0; i < SlotInfo.Length; i++) SlotInfo[i] = new PROTOCOL.COMMON.PVP_USER_INFO();
+		}
 	}
 }

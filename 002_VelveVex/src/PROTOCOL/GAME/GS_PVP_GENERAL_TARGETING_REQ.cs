@@ -5,8 +5,8 @@ namespace PROTOCOL.GAME
 		public int i32RoomID;
 		public int i32UnitID;
 		public int i32SelUnitID;
-		public int x;
-		public int y;
+		public float x;
+		public float y;
 		public int i32SoloClientFrame;
 	}
 }

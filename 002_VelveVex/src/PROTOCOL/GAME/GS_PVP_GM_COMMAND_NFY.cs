@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PVP_GM_COMMAND_NFY
 	{
-		public long CommandIDX;
+		public int CommandIDX;
 		public int i32SrvFrame;
 	}
 }

@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PVP_PLUNDER_RESULT_EXIT_NFY
 	{
-		public int NickName;
+		public char[] NickName = new char[21];
 	}
 }

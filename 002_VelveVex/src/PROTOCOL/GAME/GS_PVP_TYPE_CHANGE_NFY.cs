@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_PVP_TYPE_CHANGE_NFY
 	{
 		public byte bySlotPos;
-		public int userslot;
+		public PROTOCOL.COMMON.PVP_USER_INFO userslot;
 		public int i32RoomChangeType;
 		public int i32SelectIndex;
 	}

@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PVP_UNIT_CREATE_REQ
 	{
-		public int Type;
+		public byte Type;
 		public long i64BuildID;
 		public int i32Value;
 		public int i32UnitCnt;

@@ -14,7 +14,7 @@ namespace PROTOCOL.GAME
 		public int targetItemLevel;
 		public int targetItemNum;
 		public PROTOCOL.COMMON.ROULETTE_REWARD[] reward = new PROTOCOL.COMMON.ROULETTE_REWARD[10];
-		public int uid;
+		public long uid;
 
 		public GS_ROULETTE_ACTION_ACK()
 		{

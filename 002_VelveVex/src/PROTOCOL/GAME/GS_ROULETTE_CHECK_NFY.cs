@@ -3,6 +3,6 @@ namespace PROTOCOL.GAME
 	public class GS_ROULETTE_CHECK_NFY
 	{
 		public int type;
-		public int uid;
+		public long uid;
 	}
 }

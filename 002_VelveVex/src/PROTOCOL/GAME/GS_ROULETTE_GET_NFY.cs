@@ -11,7 +11,7 @@ namespace PROTOCOL.GAME
 		public long rouletteResetTime;
 		public PROTOCOL.COMMON.ROULETTE_REWARD[] reward = new PROTOCOL.COMMON.ROULETTE_REWARD[10];
 		public int subType;
-		public int uid;
+		public long uid;
 
 		public GS_ROULETTE_GET_NFY()
 		{

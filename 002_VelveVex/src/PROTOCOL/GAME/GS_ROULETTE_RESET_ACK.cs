@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_ROULETTE_RESET_ACK
 	{
 		public int result;
-		public int uid;
+		public long uid;
 		public int type;
 		public int nowCash;
 		public long rouletteResetTime;

@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_ROULETTE_RESET_REQ
 	{
-		public int uid;
+		public long uid;
 		public int type;
 		public int beforeCash;
 		public int afterCash;

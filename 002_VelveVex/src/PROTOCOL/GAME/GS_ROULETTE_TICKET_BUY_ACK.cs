@@ -10,6 +10,6 @@ namespace PROTOCOL.GAME
 		public int ticketVipNum;
 		public long ticketDailyTime;
 		public long ticketVipTime;
-		public int uid;
+		public long uid;
 	}
 }

@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_ROULETTE_TICKET_BUY_REQ
 	{
-		public int uid;
+		public long uid;
 		public int beforeCash;
 		public int beforeTicketNum;
 		public int afterCash;

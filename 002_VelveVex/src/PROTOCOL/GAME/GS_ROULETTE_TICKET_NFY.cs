@@ -9,6 +9,6 @@ namespace PROTOCOL.GAME
 		public long ticketDailyTime;
 		public long ticketVipTime;
 		public int subType;
-		public int uid;
+		public long uid;
 	}
 }

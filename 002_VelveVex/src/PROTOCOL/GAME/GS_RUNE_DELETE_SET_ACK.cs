@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int cash;
 		public int exploit;
-		public int[] rune_id = new int[6];
+		public long[] rune_id = new long[6];
 		public int delete_type;
 	}
 }

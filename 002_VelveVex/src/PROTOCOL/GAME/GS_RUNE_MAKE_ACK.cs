@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_RUNE_MAKE_ACK
 	{
 		public int result;
-		public int[] rune_id = new int[11];
+		public long[] rune_id = new long[11];
 		public int[] rune_kind = new int[11];
 		public int[] rune_level = new int[11];
 		public int cash;

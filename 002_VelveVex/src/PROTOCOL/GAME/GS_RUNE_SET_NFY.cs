@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_RUNE_SET_NFY
 	{
-		public int[] rune_id = new int[6];
+		public long[] rune_id = new long[6];
 		public int[] rune_state = new int[6];
 		public int[] rune_kind = new int[6];
 		public int[] rune_level = new int[6];

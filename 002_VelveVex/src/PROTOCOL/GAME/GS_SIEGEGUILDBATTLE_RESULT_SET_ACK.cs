@@ -7,12 +7,12 @@ namespace PROTOCOL.GAME
 		public int[] UsedUnitKind = new int[30];
 		public int[] UsedUnitCnt = new int[30];
 		public int[] UsedUnitLevel = new int[30];
-		public int[] UsedUnitType = new int[30];
+		public byte[] UsedUnitType = new byte[30];
 		public int[] offense_used_item_kind = new int[10];
 		public int[] offense_used_item_level = new int[10];
 		public int[] offense_used_item_num = new int[10];
 		public int AddRice;
-		public int PlunderID;
+		public long PlunderID;
 		public int ItemNum;
 	}
 }

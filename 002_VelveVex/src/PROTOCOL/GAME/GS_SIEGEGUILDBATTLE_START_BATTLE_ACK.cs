@@ -6,8 +6,8 @@ namespace PROTOCOL.GAME
 		public long i64BattleID;
 		public long i64OffenserUID;
 		public long i64DefenserUID;
-		public int OffenserNickName;
-		public int DefenserNickName;
+		public char[] OffenserNickName = new char[21];
+		public char[] DefenserNickName = new char[21];
 		public int i32Frame;
 	}
 }

@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_SIEGEGUILDBATTLE_TARGET_SEARCH_ACK
 	{
-		public int MapUniq;
+		public short MapUniq;
 		public int RandSeed;
 		public int Rice;
 		public int Treasurechest_Bonus_Gold;

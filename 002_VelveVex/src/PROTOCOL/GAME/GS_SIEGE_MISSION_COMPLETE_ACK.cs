@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 		public int Cash;
 		public int Gold;
 		public int Exploit;
-		public int IsComplete;
+		public bool IsComplete;
 		public int Kind;
 		public int i32Value;
 	}

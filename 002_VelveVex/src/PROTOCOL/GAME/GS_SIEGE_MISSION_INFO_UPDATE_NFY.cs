@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public bool IsEnable;
-		public bool Kind;
+		public int Kind;
 		public int i32Value;
 	}
 }

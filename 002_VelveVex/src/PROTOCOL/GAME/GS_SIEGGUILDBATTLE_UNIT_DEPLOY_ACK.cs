@@ -11,7 +11,7 @@ namespace PROTOCOL.GAME
 		public int LEVEL;
 		public long i64BattleID;
 		public long i64DefenserUID;
-		public int OffenserNickName;
-		public int DefenserNickName;
+		public char[] OffenserNickName = new char[21];
+		public char[] DefenserNickName = new char[21];
 	}
 }

@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_START_MILL_ACK
 	{
 		public int result;
-		public int buildid;
-		public int time_cur;
+		public long buildid;
+		public long time_cur;
 	}
 }

@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_START_MILL_REQ
 	{
-		public int buildid;
+		public long buildid;
 	}
 }

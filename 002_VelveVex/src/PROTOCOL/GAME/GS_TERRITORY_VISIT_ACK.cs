@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_TERRITORY_VISIT_ACK
 	{
-		public int MapUniq;
+		public short MapUniq;
 		public int Score;
 		public int Rice;
 		public int Tree;

@@ -2,10 +2,10 @@ namespace PROTOCOL.GAME
 {
 	public class GS_TIMESUBTRACT_BUILD_REQ
 	{
-		public int mailID;
+		public long mailID;
 		public int timeSubtractType;
 		public int timeSubtract;
-		public int buildID;
-		public int workID;
+		public long buildID;
+		public long workID;
 	}
 }

@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_TIMESUBTRACT_GENERALTREAT_REQ
 	{
-		public int mailID;
+		public long mailID;
 		public int timeSubtractType;
 		public int timeSubtract;
 		public int generalKind;

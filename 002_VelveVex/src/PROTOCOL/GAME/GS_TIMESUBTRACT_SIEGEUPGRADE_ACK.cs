@@ -3,8 +3,8 @@ namespace PROTOCOL.GAME
 	public class GS_TIMESUBTRACT_SIEGEUPGRADE_ACK
 	{
 		public int result;
-		public int buildID;
-		public int workID;
+		public long buildID;
+		public long workID;
 		public long new_completeTime;
 	}
 }

@@ -2,9 +2,9 @@ namespace PROTOCOL.GAME
 {
 	public class GS_TIMESUBTRACT_UNITTRAINING_REQ
 	{
-		public int mailID;
+		public long mailID;
 		public int timeSubtractType;
 		public int timeSubtract;
-		public int buildID;
+		public long buildID;
 	}
 }

@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_TRAP_RECHARGE_ACK
 	{
 		public int result;
-		public int[] buildid = new int[30];
+		public long[] buildid = new long[30];
 		public int[] subkind = new int[30];
 		public int rice_cur;
 		public int cash_cur;

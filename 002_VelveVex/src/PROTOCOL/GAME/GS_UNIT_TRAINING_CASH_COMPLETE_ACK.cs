@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_UNIT_TRAINING_CASH_COMPLETE_ACK
 	{
-		public int buildID;
+		public long buildID;
 		public int latestTrainingCompleted;
 		public long beginTrainingTime;
 		public int[] unitKind_training = new int[30];

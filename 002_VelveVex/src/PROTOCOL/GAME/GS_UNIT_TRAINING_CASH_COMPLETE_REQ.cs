@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_UNIT_TRAINING_CASH_COMPLETE_REQ
 	{
-		public int buildID;
+		public long buildID;
 		public int cash_use;
 	}
 }

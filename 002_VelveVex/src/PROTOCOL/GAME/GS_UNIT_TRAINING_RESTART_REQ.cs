@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_UNIT_TRAINING_RESTART_REQ
 	{
-		public int buildID;
+		public long buildID;
 	}
 }

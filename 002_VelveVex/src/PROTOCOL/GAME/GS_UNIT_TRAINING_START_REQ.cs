@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_UNIT_TRAINING_START_REQ
 	{
-		public int buildID;
+		public long buildID;
 		public int[] unitkind = new int[10];
 		public int[] unitnum = new int[10];
 	}

@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_USEMAP_COMMON_20_NFY
 	{
-		public int[] data20 = new int[10];
+		public int[] data20 = new int[20];
 		public int i32FrameNum;
 		public int i32Type;
 	}

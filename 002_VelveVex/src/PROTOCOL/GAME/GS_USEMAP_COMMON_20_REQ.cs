@@ -3,6 +3,6 @@ namespace PROTOCOL.GAME
 	public class GS_USEMAP_COMMON_20_REQ
 	{
 		public int i32Type;
-		public int[] data20 = new int[10];
+		public int[] data20 = new int[20];
 	}
 }

@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_USER_OVERLAP_DISCON_NFY
 	{
-		public int uid;
+		public long uid;
 	}
 }

@@ -5,8 +5,8 @@ namespace PROTOCOL.GAME
 		public int i32SoloClientFrame;
 		public int UnitID;
 		public int MagicNum;
-		public int MagicPosX;
-		public int MagicPosY;
+		public float MagicPosX;
+		public float MagicPosY;
 		public int TargetID;
 	}
 }
