@@ -2,7 +2,12 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
 using PROTOCOL;
+using ValtaNix.AuthServer;
+using ValtaNix.AuthServer.PROTOCOL;
 using Xunit;
 
 public class NetworkTests
@@ -107,8 +112,8 @@ public class NetworkTests
 			serverRecv.SetKey(11, 3, false);
 			SendPacket.GetInstance().SetEncryptKey(11, 3, false);
 			Assert.True(SendPacket.GetInstance().SendObject(321, MakePacket()));
-			byte[] header = ReadBytes(stream, NkPacketFormat.HEADER_SIZE);
-			Assert.True(NkPacketFormat.ReadHeader(header, 0, out int size, out int id));
+			byte[] head = ReadBytes(stream, NkPacketFormat.HEADER_SIZE);
+			Assert.True(NkPacketFormat.ReadHeader(head, 0, out int size, out int id));
 			Assert.Equal(321, id);
 			byte[] body = ReadBytes(stream, size - NkPacketFormat.HEADER_SIZE);
 			serverRecv.Apply(body, 0, body.Length);
@@ -130,8 +135,9 @@ public class NetworkTests
 			DateTime until = DateTime.UtcNow.AddSeconds(10);
 			while (received < 3 && DateTime.UtcNow < until)
 			{
-				BaseNet_Game.GetInstance().Dispatch((buffer, index, packetID) =>
+				BaseNet_Game.GetInstance().Dispatch((buffer, index, header) =>
 				{
+					int packetID = header.type;
 					NkDeserializePacket packet = new NkDeserializePacket(buffer, index);
 					if (received == 0)
 					{
@@ -192,5 +198,89 @@ public class NetworkTests
 			offset += read;
 		}
 		return buffer;
+	}
+
+	class RecordingAuthHandler : AuthServerHandler
+	{
+		public List<object> Replies = new List<object>();
+		public List<PACKETERRORTYPE> Errors = new List<PACKETERRORTYPE>();
+		public List<string> SettingErrors = new List<string>();
+
+		public override void OnWebViewCheckGet(SU_Board_PGList_ACK packet) { Replies.Add(packet); }
+		public override void OnLogin(SU_LOGIN_ACK packet) { Replies.Add(packet); }
+		public override void OnServerInfo(SU_SERVERINFO_ACK packet) { Replies.Add(packet); }
+		public override void OnPushTokenSet(SU_PushToken_Set_ACK packet) { Replies.Add(packet); }
+		public override void OnOTP_AuthKey(SU_OTP_Auth_Set_ACK packet) { Replies.Add(packet); }
+		public override void OnOTP_RegionSchool(SU_OTP_Region_School_Set_ACK packet) { Replies.Add(packet); }
+		public override void Occur_PacketError(PACKETERRORTYPE type) { Errors.Add(type); }
+		public override void Occur_SettingError(string msg) { SettingErrors.Add(msg); }
+	}
+
+	static void Pump(Func<bool> done)
+	{
+		DateTime until = DateTime.UtcNow.AddSeconds(15);
+		while (!done() && DateTime.UtcNow < until)
+		{
+			Connector.Instance.SendUpdate();
+			Connector.Instance.RecvUpdate();
+			Thread.Sleep(10);
+		}
+	}
+
+	[Fact]
+	public void AuthConnectorPostsToItsAddressHandsRepliesToItsHandlerAndReportsAMissingServer()
+	{
+		RecordingAuthHandler handler = new RecordingAuthHandler();
+		Assert.False(Connector.Start("AuthServer", "Auth", handler, "", "not an address", false, false, true));
+		Assert.Single(handler.SettingErrors);
+
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		string root = "http://127.0.0.1:" + port + "/live";
+		HttpListener server = new HttpListener();
+		server.Prefixes.Add(root + "/");
+		server.Start();
+		try
+		{
+			Task serve = Task.Run(() =>
+			{
+				HttpListenerContext context = server.GetContext();
+				Assert.Equal("/live/Auth", context.Request.Url.AbsolutePath);
+				MemoryStream body = new MemoryStream();
+				context.Request.InputStream.CopyTo(body);
+				byte[] request = body.ToArray();
+				Assert.True(NkPacketFormat.ReadHeader(request, 0, out int size, out int id));
+				Assert.Equal((int)Connector.ePACKET_ID.SERVERINFO_REQ, id);
+				Connector.USER_REQ req = new NkDeserializePacket(request, NkPacketFormat.HEADER_SIZE).GetPacket<Connector.USER_REQ>();
+				Assert.Equal(77, req.userSN);
+
+				SU_SERVERINFO_ACK ack = new SU_SERVERINFO_ACK { serverListCount = 1, serverList = "1 1 127.0.0.1 4001" };
+				byte[] reply = NkPacketFormat.MakePacket((int)Connector.ePACKET_ID.SERVERINFO_ACK, ack);
+				context.Response.OutputStream.Write(reply, 0, reply.Length);
+				context.Response.Close();
+			});
+
+			Assert.True(Connector.Start("AuthServer", "Auth", handler, "", root, false, false, true));
+			Connector.Instance.ServerInfo(77);
+			Pump(() => handler.Replies.Count > 0 || handler.Errors.Count > 0);
+			serve.Wait();
+			SU_SERVERINFO_ACK got = Assert.IsType<SU_SERVERINFO_ACK>(Assert.Single(handler.Replies));
+			Assert.Equal(1, got.serverListCount);
+			Assert.Equal("1 1 127.0.0.1 4001", got.serverList);
+			Assert.Empty(handler.Errors);
+
+			// With no server at the address, the request ends in the handler's packet error.
+			server.Stop();
+			Connector.Instance.WebViewCheckGet();
+			Pump(() => handler.Errors.Count > 0);
+			Assert.Equal(PACKETERRORTYPE.CONNECT_FAILED, Assert.Single(handler.Errors));
+		}
+		finally
+		{
+			Connector.Release();
+			server.Close();
+		}
 	}
 }

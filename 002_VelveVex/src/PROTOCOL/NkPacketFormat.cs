@@ -10,8 +10,8 @@ namespace PROTOCOL
     /// <summary>
     /// The one wire format of the game's packets, shared by the client and any server stand-in.
     /// Numbers are little-endian, chars are 2 bytes (UTF-16 code units), nothing is padded.
-    /// A packet on the wire is a 6-byte header (int32 size of the whole packet, header included,
-    /// then uint16 packet id) followed by its body. A body is the public instance fields of the
+    /// A packet on the wire is a 6-byte header, the fields of PROTOCOL.BASE.PacketHeader (int32 size
+    /// of the whole packet, header included, then int16 packet id), followed by its body. A body is the public instance fields of the
     /// packet class in declaration order (base class fields first):
     /// bool 1 byte; byte/sbyte 1; short/ushort/char 2; int/uint/float 4; long/ulong/double 8;
     /// an enum as its underlying type; a nested class or struct as its own fields; an array as
@@ -29,7 +29,7 @@ namespace PROTOCOL
         public static void WriteHeader(byte[] buffer, int offset, int packetSize, int packetID)
         {
             BinaryPrimitives.WriteInt32LittleEndian(new Span<byte>(buffer, offset, 4), packetSize);
-            BinaryPrimitives.WriteUInt16LittleEndian(new Span<byte>(buffer, offset + 4, 2), (ushort)packetID);
+            BinaryPrimitives.WriteInt16LittleEndian(new Span<byte>(buffer, offset + 4, 2), (short)packetID);
         }
 
         /// <summary>
@@ -38,7 +38,7 @@ namespace PROTOCOL
         public static bool ReadHeader(byte[] buffer, int offset, out int packetSize, out int packetID)
         {
             packetSize = BinaryPrimitives.ReadInt32LittleEndian(new ReadOnlySpan<byte>(buffer, offset, 4));
-            packetID = BinaryPrimitives.ReadUInt16LittleEndian(new ReadOnlySpan<byte>(buffer, offset + 4, 2));
+            packetID = BinaryPrimitives.ReadInt16LittleEndian(new ReadOnlySpan<byte>(buffer, offset + 4, 2));
             return packetSize >= HEADER_SIZE && packetSize <= MAX_PACKET_SIZE;
         }
 

@@ -50,6 +50,11 @@ namespace PROTOCOL
             }
         }
 
+        public bool SendObject(PROTOCOL.GAME.ID.ePACKET_ID packetID, object packet)
+        {
+            return SendObject((int)packetID, packet);
+        }
+
         /// <summary>
         /// Sends packet under the id; false when there is no connection to send on.
         /// </summary>
