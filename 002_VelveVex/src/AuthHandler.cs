@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using ValtaNix;
 using ValtaNix.AuthServer;
 using ValtaNix.AuthServer.PROTOCOL;
-using GameDef;
+using static GameDef;
 using UnityEngine;
 
 /// <summary>

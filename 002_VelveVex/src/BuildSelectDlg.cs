@@ -4,7 +4,7 @@ using ValtaNix;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using System.Text;
-using GameDef;
+using static GameDef;
 using BaseTable;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using PROTOCOL.COMMON;
-using GameDef;
+using static GameDef;
 
 /// <summary>
 /// One row of the mailbox grid. It switches between a receive layout and a history layout, and

@@ -1,5 +1,5 @@
 using BaseTable;
-using GameDef;
+using static GameDef;
 using Teldetec.Framework.Stage;
 using ValtaNix;
 using System;

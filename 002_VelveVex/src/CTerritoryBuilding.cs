@@ -549,7 +549,7 @@ public class CTerritoryBuilding
 
     public bool IsPalaceUpgradeComplete()
     {
-        if ( GetCommandType() == BaseTable.GameDef.eCOMMAND_TYPE.UPGRADE 
+        if ( GetCommandType() == GameDef.eCOMMAND_TYPE.UPGRADE 
 			 && GetWorkRemainTime() == 0 
 			 && kind == 15
             )
@@ -564,7 +564,7 @@ public class CTerritoryBuilding
     {
         // With no queued work, training time counts as the remaining time; with a timed command
         // the value is clamped at zero once the complete time passes.
-        if (GetCommandType() == BaseTable.GameDef.eCOMMAND_TYPE.NONE)
+        if (GetCommandType() == GameDef.eCOMMAND_TYPE.NONE)
         {
             if (unitTrainingWorker != null &&
                 unitTrainingWorker.getTrainingUnitKindNum() > 0)
@@ -572,12 +572,12 @@ public class CTerritoryBuilding
                 return unitTrainingWorker.remainTrainingTime();
             }
         }
-        else if (GetCommandType() == BaseTable.GameDef.eCOMMAND_TYPE.UPGRADE_TROOPS
-            || GetCommandType() == BaseTable.GameDef.eCOMMAND_TYPE.UPGRADE_ITEM
-            || GetCommandType() == BaseTable.GameDef.eCOMMAND_TYPE.UPGRADE
-            || GetCommandType() == BaseTable.GameDef.eCOMMAND_TYPE.REINFORCE
-            || GetCommandType() == BaseTable.GameDef.eCOMMAND_TYPE.BUILDING
-            || GetCommandType() == BaseTable.GameDef.eCOMMAND_TYPE.SIEGE_UPGRADE
+        else if (GetCommandType() == GameDef.eCOMMAND_TYPE.UPGRADE_TROOPS
+            || GetCommandType() == GameDef.eCOMMAND_TYPE.UPGRADE_ITEM
+            || GetCommandType() == GameDef.eCOMMAND_TYPE.UPGRADE
+            || GetCommandType() == GameDef.eCOMMAND_TYPE.REINFORCE
+            || GetCommandType() == GameDef.eCOMMAND_TYPE.BUILDING
+            || GetCommandType() == GameDef.eCOMMAND_TYPE.SIEGE_UPGRADE
             )
         {
             long remainTime = 0L;
@@ -840,7 +840,7 @@ public class CTerritoryBuilding
 
         bool show = false;
         GameDef.eCOMMAND_TYPE cmd = GetCommandType();
-        if (cmd == BaseTable.GameDef.eCOMMAND_TYPE.BUILDING || cmd == BaseTable.GameDef.eCOMMAND_TYPE.UPGRADE )
+        if (cmd == GameDef.eCOMMAND_TYPE.BUILDING || cmd == GameDef.eCOMMAND_TYPE.UPGRADE )
         {
             show = true;
 
@@ -871,7 +871,7 @@ public class CTerritoryBuilding
             isHeroCheckFail = IsWorkPrisoner_used();
             
         }
-        else if (cmd == BaseTable.GameDef.eCOMMAND_TYPE.REINFORCE)
+        else if (cmd == GameDef.eCOMMAND_TYPE.REINFORCE)
         {
             show = true;
             NrBuildingInfo info = NrTSingleton<TableBuildingInfo>.Instance.Get(GetWorkKind(), this.level, NrBuildingInfoType.DEFAULT);
@@ -880,7 +880,7 @@ public class CTerritoryBuilding
             portraitId = string.Empty;
             isHeroCheckFail = IsWorkPrisoner_used();
         }
-        else if (cmd == BaseTable.GameDef.eCOMMAND_TYPE.UPGRADE_TROOPS)
+        else if (cmd == GameDef.eCOMMAND_TYPE.UPGRADE_TROOPS)
         {
             show = true;
             NrUpgradeInfo info = NrTSingleton<TableUpgradeInfo>.Instance.Get(GetWorkKind(), NrTSingleton<CTerritory>.Instance.GetUnitLevel(GetWorkKind()) + 1);
@@ -892,7 +892,7 @@ public class CTerritoryBuilding
             portraitId = string.Format("portrate_{0}", info.UNITCODE);
             
         }
-        else if (cmd == BaseTable.GameDef.eCOMMAND_TYPE.SIEGE_UPGRADE)
+        else if (cmd == GameDef.eCOMMAND_TYPE.SIEGE_UPGRADE)
         {
             show = true;
             NrSiegeUpgradeInfo info = NrTSingleton<TableSiegeUpgradeInfo>.Instance.Get(GetWorkKind(), NrTSingleton<CTerritory>.Instance.GetSiegeLevel(GetWorkKind()) + 1);
@@ -903,7 +903,7 @@ public class CTerritoryBuilding
             lastTime = GetCompleteTime();
             portraitId = string.Format("Pot_{0}", info.upgrade_img);
         }
-        else if (cmd == BaseTable.GameDef.eCOMMAND_TYPE.UPGRADE_ITEM)
+        else if (cmd == GameDef.eCOMMAND_TYPE.UPGRADE_ITEM)
         {
             show = true;
             NrItemInfo info = NrTSingleton<BaseTable.TableItem>.Instance.Get(GetWorkKind(), NrTSingleton<CTerritory>.Instance.GetUnitLevel(GetWorkKind()) + 1);
@@ -911,7 +911,7 @@ public class CTerritoryBuilding
             lastTime = GetCompleteTime();
             portraitId = info.ITEM_IMAGE;           
         }
-        else if (cmd == BaseTable.GameDef.eCOMMAND_TYPE.DESTROY)
+        else if (cmd == GameDef.eCOMMAND_TYPE.DESTROY)
         {
             show = true;
             NrBuildingInfo info = NrTSingleton<TableBuildingInfo>.Instance.Get(GetWorkKind(), this.level, NrBuildingInfoType.DEFAULT);
@@ -1170,7 +1170,7 @@ public class CTerritoryBuilding
 
 	public bool IsBuilding()
 	{
-		if (this.GetCommandType() == BaseTable.GameDef.eCOMMAND_TYPE.BUILDING)
+		if (this.GetCommandType() == GameDef.eCOMMAND_TYPE.BUILDING)
 		{
 			return true;
 		}
@@ -1180,7 +1180,7 @@ public class CTerritoryBuilding
 
 	public bool IsUpgrading()
 	{
-		if (this.GetCommandType() == BaseTable.GameDef.eCOMMAND_TYPE.UPGRADE)
+		if (this.GetCommandType() == GameDef.eCOMMAND_TYPE.UPGRADE)
 		{
 			return true;
 		}
@@ -1190,7 +1190,7 @@ public class CTerritoryBuilding
 
     public bool IsReinforcing()
     {
-        if (this.GetCommandType() == BaseTable.GameDef.eCOMMAND_TYPE.REINFORCE)
+        if (this.GetCommandType() == GameDef.eCOMMAND_TYPE.REINFORCE)
         {
             return true;
         }
@@ -1248,9 +1248,9 @@ public class CTerritoryBuilding
 			return;
 		}
 
-		if( GetWorkCommand() != BaseTable.GameDef.eCOMMAND_TYPE.BUILDING
-			&& GetWorkCommand() != BaseTable.GameDef.eCOMMAND_TYPE.UPGRADE
-			&& GetWorkCommand() != BaseTable.GameDef.eCOMMAND_TYPE.REINFORCE
+		if( GetWorkCommand() != GameDef.eCOMMAND_TYPE.BUILDING
+			&& GetWorkCommand() != GameDef.eCOMMAND_TYPE.UPGRADE
+			&& GetWorkCommand() != GameDef.eCOMMAND_TYPE.REINFORCE
 			&& NrTSingleton<TSelectBuildingManager>.Instance.FocusObj == null
 			)
         {
@@ -1425,7 +1425,7 @@ public class CTerritoryBuilding
         if (kind != 22)
 			return false;
 
-		if (GetWorkCommand() != BaseTable.GameDef.eCOMMAND_TYPE.NONE)
+		if (GetWorkCommand() != GameDef.eCOMMAND_TYPE.NONE)
 		{
 			if(    GetWorkCommand() == GameDef.eCOMMAND_TYPE.UPGRADE_TROOPS
 				|| GetWorkCommand() == GameDef.eCOMMAND_TYPE.SIEGE_UPGRADE
@@ -1523,12 +1523,12 @@ public class CTerritoryBuilding
     {        
         bool isplayable = false;
 
-        if (GetWorkCommand() == BaseTable.GameDef.eCOMMAND_TYPE.UPGRADE_TROOPS || GetWorkCommand() == BaseTable.GameDef.eCOMMAND_TYPE.SIEGE_UPGRADE)
+        if (GetWorkCommand() == GameDef.eCOMMAND_TYPE.UPGRADE_TROOPS || GetWorkCommand() == GameDef.eCOMMAND_TYPE.SIEGE_UPGRADE)
         {
             isplayable = true;
         }
 
-        if (GetWorkCommand() == BaseTable.GameDef.eCOMMAND_TYPE.NONE)
+        if (GetWorkCommand() == GameDef.eCOMMAND_TYPE.NONE)
         {
             if (unitTrainingWorker != null
                 && unitTrainingWorker.getTrainingUnitKindNum() > 0)

@@ -4,7 +4,7 @@ using System.Linq;
 using Teldetec.Framework.Stage;
 using UnityEngine;
 using PROTOCOL.TERRITORY;
-using GameDef;
+using static GameDef;
 using BaseTable;
 using ValtaNix;
 using BaseTable;

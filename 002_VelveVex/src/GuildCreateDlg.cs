@@ -1,6 +1,6 @@
 using UnityEngine;
 using PROTOCOL.GAME;
-using GameDef;
+using static GameDef;
 
 public class GuildCreateDlg : UIForm
 {

@@ -9,7 +9,7 @@ using ValtaNix;
 using GameDefine;
 using GAME.NewGuildDefine;
 using BaseTable;
-using GameDef;
+using static GameDef;
 
 //=====================================================================================
 // GuildDlg

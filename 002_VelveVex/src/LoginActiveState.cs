@@ -332,7 +332,7 @@ public class NPAChecking : LoginActiveState
 			return false;
 
         // A failed check falls back to waiting for input.
-        OwnerEnqueue(new InputWaiting(eAuthPlatformType.PFType_Cyletix));
+        OwnerEnqueue(new InputWaiting(eAuthPlatformType.Ap_None));
 		return false;
 	}
 }

@@ -460,7 +460,7 @@ public class LoginDlg : UIForm
 			return;
 		}
 
-		NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType(ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AT_TRY_INHOUSE);
+		NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType(ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.Ap_Teldetec);
 	}
 
 	void OnClickGuestLogin()

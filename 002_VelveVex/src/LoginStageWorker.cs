@@ -371,7 +371,7 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
 	{
 		// Yes and close share one handler. Both force a full logout back to LoginStage, and the
 		// login restarts at InputWaiting.
-		NrTSingleton<LoginStageWorker>.Instance.SetStartLoginActive( new InputWaiting( eAuthPlatformType.APT_TENCENT ) );
+		NrTSingleton<LoginStageWorker>.Instance.SetStartLoginActive( new InputWaiting( eAuthPlatformType.Ap_None ) );
 		NrTSingleton<LoginStageWorker>.Instance.LogoutProgress( new LoginStage() );
 	}
 
@@ -759,8 +759,8 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
 		{
 			switch( NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() )
 			{
-				case eAuthPlatformType.APT_GUEST:		{		strMessageKey = "Login_Guest";	}	break;
-				case eAuthPlatformType.APT_GOOGLE:		{		strMessageKey = "Login_Google";	}	break;
+				case eAuthPlatformType.Ap_Guest:		{		strMessageKey = "Login_Guest";	}	break;
+				case eAuthPlatformType.Ap_Google:		{		strMessageKey = "Login_Google";	}	break;
 			}
 		}
 		return strMessageKey;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using Protocol;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
@@ -11,7 +10,7 @@ using Simulator;
 using ValtaNix;
 using BaseTable;
 
-using GameDef;
+using static GameDef;
 
 /// <summary>
 /// Client-side cache of the player's reinforcement levels and of the runes equipped per unit and

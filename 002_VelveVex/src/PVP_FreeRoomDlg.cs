@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using BaseTable;
-using GameDef;
+using static GameDef;
 using RPU;
 using PROTOCOL;
 using PROTOCOL.COMMON;

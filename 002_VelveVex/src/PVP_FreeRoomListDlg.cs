@@ -7,7 +7,7 @@ using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using BaseTable;
-using GameDef;
+using static GameDef;
 using LevelResource;
 using NkTS.TSCode;
 using NkTS.TSCode.Net50;

@@ -7,7 +7,7 @@ using PROTOCOL.GAME.ID;
 using PROTOCOL.GAME.UP_PROTOCOLS.Dealer;
 using PROTOCOL.UPDATE;
 using PROTOCOL.WORLD;
-using GameDef;
+using static GameDef;
 
 public class PVP_FreeRoom_NationSelectDlg : UIForm
 {

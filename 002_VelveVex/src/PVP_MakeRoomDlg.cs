@@ -2,7 +2,7 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using GameDef;
+using static GameDef;
 
 using ValtaNix;
 

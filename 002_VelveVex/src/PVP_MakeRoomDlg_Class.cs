@@ -2,7 +2,7 @@ using UnityEngine;
 
 using BaseTable;
 
-using GameDef;
+using static GameDef;
 
 using PROTOCOL.GAME;
 

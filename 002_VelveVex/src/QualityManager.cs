@@ -51,7 +51,7 @@ public class QualityManager : MonoBehaviourSingleTon<QualityManager>
 
 
 		//set type
-		SetQualityType((eQualityType) NrTSingleton<GameSetting>.Instance.quality);
+		SetQualityType((eQualityType) NrTSingleton<GameSetting>.Instance.get_quality());
 	}
 
 	/// <summary>

@@ -1,5 +1,5 @@
 using System;
-using GameDef;
+using static GameDef;
 using Teldetec.Framework.Stage;
 using UnityEngine;
 using PROTOCOL.GAME;

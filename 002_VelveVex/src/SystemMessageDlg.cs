@@ -1,5 +1,5 @@
 using System;
-using GameDef;
+using static GameDef;
 using UnityEngine;
 using System.Collections.Generic;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using Teldetec.Framework.Stage;
 using BaseTable;
 using Simulator;
-using GameDef;
+using static GameDef;
 
 /// <summary>
 /// Click and toggle handlers for the battle screen: finding a target, placing units and items,

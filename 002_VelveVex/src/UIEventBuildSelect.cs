@@ -4,7 +4,7 @@ using ValtaNix;
 using UnityEngine;
 using PROTOCOL.GAME;
 using BaseTable;
-using GameDef;
+using static GameDef;
 using Teldetec.Framework.Stage;
 using PROTOCOL;
 

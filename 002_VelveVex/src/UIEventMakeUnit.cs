@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using GameDef;
+using static GameDef;
 using BaseTable;
 using Simulator;
 using PROTOCOL;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameDef;
+using static GameDef;
 using BaseTable;
 using Simulator;
 using PROTOCOL;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GameDef;
+using static GameDef;
 using kindType = System.Int32;
 
 namespace BaseTable {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Simulator;
-using GameDef;
+using static GameDef;
 using ValtaNix;
 
 namespace BaseTable {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using BaseTable;
-using AC;
 using ValtaNix;
 using UnityEngine;
 
@@ -50,7 +49,7 @@ namespace Simulator
 			/// </summary>
 			public void UpdateACK(int nk)
 			{
-				AC.AC.Instance.Check(this);
+				AC.Instance.Check(this);
 				_Set(this, nk);
 			}
 
@@ -312,7 +311,7 @@ namespace Simulator
 			{
 				acstat.Clear();
 			}
-			AC.AC.Instance.AddACO(acstat);
+			AC.Instance.AddACO(acstat);
 
 			playerType = type;
 

@@ -1,4 +1,3 @@
-using NkUtil = ValtaNix.NkUtil;
 using NTextManager = ValtaNix.NTextManager;
 using System;
 using System.Collections.Generic;

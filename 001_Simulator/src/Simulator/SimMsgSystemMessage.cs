@@ -1,4 +1,4 @@
-using GameDef;
+using static GameDef;
 namespace Simulator
 {
 	/// <summary>

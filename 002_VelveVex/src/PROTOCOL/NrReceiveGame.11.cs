@@ -1,5 +1,5 @@
 using BaseTable;
-using GameDef;
+using static GameDef;
 using Simulator;
 using ValtaNix;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameDef;
+using static GameDef;
 
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using ValtaNix;
-using GameDef;
+using static GameDef;
 using PROTOCOL.GAME;
 using PROTOCOL.COMMON;
 using PROTOCOL;

@@ -1,0 +1,16 @@
+/// <summary>
+/// The project's own build settings (NBuildSettings): which service the build is made for
+/// ("dev", "qa", "livebackup" or "live") and the service options GlobalFunc reports.
+/// </summary>
+public class BS_ProjectKC
+{
+	public string ServiceType = "live";
+
+	public string GCMSenderID = string.Empty;
+
+	public bool ToyLogin = false;
+
+	public bool FiveRocks = false;
+
+	public bool LeagueServerJoin = false;
+}

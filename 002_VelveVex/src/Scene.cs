@@ -1,0 +1,123 @@
+namespace Teldetec.Framework.Stage
+{
+	/// <summary>
+	/// The kind of the current scene. A stage reserves its type when the change is prepared
+	/// (ResScene) and changes to it once its scene is entered (CurScene); PreScene keeps the type
+	/// that was current before the last change.
+	/// </summary>
+	public static class Scene
+	{
+		public enum Type
+		{
+			NONE = 0,
+			LOAD,
+			LOGIN,
+			Title,
+			MAIN,
+			Main,
+			MAIN_2,
+			LOBBY,
+			Lobby,
+			LOBBY_BOARD,
+			TOPMENU,
+			BASE,
+			TOWN,
+			TOWNLOAD01,
+			TERRITORY,
+			Territory,
+			TERRITORY_EDIT,
+			TERRITORY_EDIT_SIEGE,
+			TERRITORY_EX,
+			TERRITORY_EX_RESOURCE,
+			VISIT,
+			VISIT_TERRITORY,
+			VisitTerritory,
+			QUEST,
+			QUEST_EDIT,
+			QUEST_TERRITORY,
+			QUEST_TUTORIAL,
+			QuestTerritoryEdit,
+			REALM,
+			TRIBE,
+			MYROOM,
+			UNIT_NURTURE_ROOM,
+			ETERNIUM,
+			GUILD_DUNGEON,
+			SEIGE_RANDOM_MISSION_UI,
+			SIEGE,
+			SIEGE_GUILD_BATTLE,
+			ATTACK,
+			COMBAT,
+			BATTLE,
+			Battle,
+			BATTLE11,
+			BATTLEROOM,
+			BATTLE_READY,
+			BATTLE_START,
+			BATTLE_TEST,
+			BATTLE_TUTORIAL,
+			BATTLE_INGAME,
+			BATTLE_INGAME_RTS,
+			BATTLE_SIMULATION,
+			BATTLEDEFENSE,
+			BATTLE_DEFENSE,
+			INGAME,
+			SIMULATION,
+			SIMBATTLE,
+			SimBattle,
+			SimBattleReplay,
+			BattleReplay,
+			REPLAY,
+			REPLAY10,
+			PVP,
+			PVP_STAGE,
+			PVP_ZOOM,
+			PVP_REPLAY,
+			PLAY_PVP,
+			LOADING_PVP,
+			EVENTPVP,
+			STRATEGY_PVP,
+			RTS,
+			RTS_BATTLE_OBSERVER,
+			MONSTER,
+			MONSTER_BEHAVIOR,
+			TUTORIAL,
+			TUTORIALBATTLEROOM,
+			MAX
+		}
+
+		static Type m_eCurScene = Type.NONE;
+		static Type m_ePreScene = Type.NONE;
+		static Type m_eResScene = Type.NONE;
+
+		public static Type CurScene
+		{
+			get { return m_eCurScene; }
+		}
+
+		public static Type PreScene
+		{
+			get { return m_ePreScene; }
+		}
+
+		/// <summary>
+		/// The type reserved by a stage whose scene change is pending; NONE once the change is made.
+		/// </summary>
+		public static Type ResScene
+		{
+			get { return m_eResScene; }
+		}
+
+		public static void ReservedSceneType( Type eType )
+		{
+			m_eResScene = eType;
+		}
+
+		public static void ChangeSceneType( Type eType )
+		{
+			m_ePreScene = m_eCurScene;
+			m_eCurScene = eType;
+			m_eResScene = Type.NONE;
+		}
+	}
+}
