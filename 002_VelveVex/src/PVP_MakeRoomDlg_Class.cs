@@ -2,7 +2,6 @@ using UnityEngine;
 
 using BaseTable;
 
-using static GameDef;
 
 using PROTOCOL.GAME;
 
