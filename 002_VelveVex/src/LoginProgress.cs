@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using ValtaNix;
 using System;
 using Teldetec.Framework.Stage;
-using Teldetec.Pooling;
-using Teldetec.Memory;
 using PROTOCOL;
-using PROTOCOL.AUTH;
 using PROTOCOL.GAME;
 using Teldetec.Framework;
 

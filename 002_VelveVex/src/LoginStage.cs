@@ -1,7 +1,6 @@
 using System.Collections;
 using InHouse.Framework.ActiveState;
 using Teldetec.Framework.Stage;
-using Teldetec.Memory;
 using UnityEngine;
 
 

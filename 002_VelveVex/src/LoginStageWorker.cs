@@ -4,11 +4,9 @@ using System.IO;
 using ValtaNix;
 using ValtaNix.AuthServer;
 using ValtaNix.AuthServer.PROTOCOL;
-using TeldeTecCommand;
 using ProtocolID = PROTOCOL.GAME;
 using SERVERINFO = ValtaNix.NServerInfo;
 using NPA;
-using NPCommon;
 
 /// <summary>
 /// Singleton that holds the login flow state: login credentials, session key, nation, the chosen
