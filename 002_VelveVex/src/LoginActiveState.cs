@@ -1,6 +1,5 @@
 using UnityEngine;
 using InHouse.Framework.ActiveState;
-using InHouse.CyletixPlatformSDK;
 using ValtaNix.AuthServer.PROTOCOL;
 using PatchDefine = DEFINE.PatchDefine;
 

@@ -5,7 +5,6 @@ using ValtaNix;
 using ValtaNix.AuthServer;
 using ValtaNix.AuthServer.PROTOCOL;
 using ProtocolID = PROTOCOL.GAME;
-using SERVERINFO = ValtaNix.NServerInfo;
 using NPA;
 
 /// <summary>

@@ -37,12 +37,9 @@ public static class NkUtil
 		if ( parent == null )
 			return null;
 
-		for ( int i = 0; i < parent.childCount; ++i )
-		{
-			Transform child = parent.GetChild( i );
-			if ( child.name == name )
-				return child;
-		}
+		Transform direct = parent.Find( name );
+		if ( direct != null )
+			return direct;
 
 		for ( int i = 0; i < parent.childCount; ++i )
 		{
