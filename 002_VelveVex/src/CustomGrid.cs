@@ -105,7 +105,7 @@ namespace ScrollGrid
 
 		public void SetLimitOverCallback(ScrollViewLimitOverChecker.FrontOverCallback frontCallback, ScrollViewLimitOverChecker.RearOverCallback rearCallback)
 		{
-			UIScrollView scrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
+			UIScrollView scrollView = GetComponentInParent<UIScrollView>();
 			if (scrollView == null)
 				return;
 
@@ -113,34 +113,69 @@ namespace ScrollGrid
 			if (checker == null)
 				checker = scrollView.gameObject.AddComponent<ScrollViewLimitOverChecker>();
 
-			checker.SetCallback(frontCallback, rearCallback);
+			checker.SetCallback(this, frontCallback, rearCallback);
 		}
 
 		/// <summary>
-		/// Moves the surrounding scroll view so that the row of the index sits at its centre.
+		/// True when the rows run along x (one horizontal line, or vertical lines side by side).
+		/// </summary>
+		public bool IsHorizontalScroll()
+		{
+			return (arrangement == Arrangement.Horizontal) == (maxPerLine <= 0);
+		}
+
+		/// <summary>
+		/// Length of the laid out rows along the scrolling direction.
+		/// </summary>
+		public float GetContentLength()
+		{
+			int count = m_Rows.Count;
+			int lines = (maxPerLine > 0) ? (count + maxPerLine - 1) / maxPerLine : count;
+
+			return lines * (IsHorizontalScroll() ? cellWidth : cellHeight);
+		}
+
+		/// <summary>
+		/// Moves the clipping of the surrounding scroll view so that the row of the index sits at
+		/// its centre.
 		/// </summary>
 		public void CenterOnTarget(int index)
 		{
 			if (index < 0 || index >= m_Rows.Count)
 				return;
 
-			UIScrollView scrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
-			if (scrollView == null)
+			UIScrollView scrollView = GetComponentInParent<UIScrollView>();
+			if (scrollView == null || scrollView.panel == null)
 				return;
 
-			Vector3 rowPos = scrollView.transform.InverseTransformPoint(m_Rows[index].transform.position);
-			scrollView.MoveRelative(-rowPos);
+			Reposition();
+
+			Vector3 target = scrollView.transform.InverseTransformPoint(m_Rows[index].transform.position);
+			Vector4 clip = scrollView.panel.baseClipRegion;
+			Vector2 offset = scrollView.panel.clipOffset;
+
+			if (IsHorizontalScroll())
+				offset.x = target.x - clip.x;
+			else
+				offset.y = target.y - clip.y;
+
+			scrollView.panel.clipOffset = offset;
 		}
 
 		private void RefreshRows(int fromIndex)
 		{
-			for (int i = fromIndex; i < m_Rows.Count; ++i)
+			// Rows are kept last among the children, in data order, for the layout.
+			for (int i = 0; i < m_Rows.Count; ++i)
 			{
 				GameObject row = m_Rows[i];
 				if (row == null)
 					continue;
 
 				row.name = string.Format("{0}_{1:D4}", m_Content.name, i);
+				row.transform.SetAsLastSibling();
+
+				if (i < fromIndex)
+					continue;
 
 				CustomGridFunction function = row.GetComponent<CustomGridFunction>();
 				if (function != null)

@@ -1,8 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Sits on a scroll view. When a drag ends with the content pulled past its first end the front
-/// callback runs, past its last end the rear callback (lists use it to ask for the next page).
+/// Sits on the scroll view of a CustomGrid and watches its clipping: when the view is pulled before
+/// the first row the front callback runs, when it reaches the end of the last row the rear
+/// callback (lists use it to ask for the next page). Each runs once per arrival; the rear one
+/// again after the list has grown.
 /// </summary>
 public class ScrollViewLimitOverChecker : MonoBehaviour
 {
@@ -12,42 +14,44 @@ public class ScrollViewLimitOverChecker : MonoBehaviour
 
 	private FrontOverCallback m_FrontCallback = null;
 	private RearOverCallback m_RearCallback = null;
-	private UIScrollView m_ScrollView = null;
+	private ScrollGrid.CustomGrid m_Grid = null;
+	private UIPanel m_Panel = null;
 
-	public void SetCallback(FrontOverCallback frontCallback, RearOverCallback rearCallback)
+	private bool m_bAtFront = false;
+	private bool m_bAtRear = false;
+	private float m_fRearLength = -1f;
+
+	public void SetCallback(ScrollGrid.CustomGrid grid, FrontOverCallback frontCallback, RearOverCallback rearCallback)
 	{
+		m_Grid = grid;
 		m_FrontCallback = frontCallback;
 		m_RearCallback = rearCallback;
-
-		if (m_ScrollView == null)
-		{
-			m_ScrollView = GetComponent<UIScrollView>();
-			if (m_ScrollView != null)
-				m_ScrollView.onDragFinished += OnDragFinished;
-		}
+		m_Panel = GetComponent<UIPanel>();
 	}
 
-	private void OnDragFinished()
+	void Update()
 	{
-		if (m_ScrollView == null || m_ScrollView.panel == null)
+		if (m_Grid == null || m_Panel == null)
 			return;
 
-		Bounds b = m_ScrollView.bounds;
-		Vector3 constraint = m_ScrollView.panel.CalculateConstrainOffset(b.min, b.max);
+		bool horizontal = m_Grid.IsHorizontalScroll();
+		Vector4 clip = m_Panel.finalClipRegion;
+		float viewLength = horizontal ? clip.z : clip.w;
+		// How far the view has moved into the list (NGUI lists grow to the right and downwards).
+		float scrolled = horizontal ? m_Panel.clipOffset.x : -m_Panel.clipOffset.y;
+		float contentLength = m_Grid.GetContentLength();
 
-		// The offset is the move that brings the content back: content dragged past its last row
-		// must come back down (vertical) or right (horizontal).
-		float over = (m_ScrollView.movement == UIScrollView.Movement.Horizontal) ? -constraint.x : constraint.y;
+		bool atFront = scrolled < 0f;
+		if (atFront && !m_bAtFront && m_FrontCallback != null)
+			m_FrontCallback();
+		m_bAtFront = atFront;
 
-		if (over > 0.001f)
+		bool atRear = contentLength > viewLength && scrolled + viewLength >= contentLength;
+		if (atRear && (!m_bAtRear || contentLength != m_fRearLength) && m_RearCallback != null)
 		{
-			if (m_FrontCallback != null)
-				m_FrontCallback();
+			m_fRearLength = contentLength;
+			m_RearCallback();
 		}
-		else if (over < -0.001f)
-		{
-			if (m_RearCallback != null)
-				m_RearCallback();
-		}
+		m_bAtRear = atRear;
 	}
 }
