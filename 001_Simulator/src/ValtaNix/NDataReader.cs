@@ -443,130 +443,131 @@ namespace ValtaNix
 			return name;
 		}
 	}
+}
 
 
-	/// <summary>
-	/// The files of the simulator part read a column into an out variable and the files of the
-	/// client part into a ref variable. The ref forms read by the same rules, except that a column
-	/// past the end of the row (or an empty cell, for a number) leaves the variable as it was.
-	/// </summary>
-	public static class NDataReaderRowRef
+/// <summary>
+/// The files of the simulator part read a column into an out variable and the files of the
+/// client part into a ref variable. The ref forms read by the same rules, except that a column
+/// past the end of the row (or an empty cell, for a number) leaves the variable as it was.
+/// The class is in the global namespace so that files without "using ValtaNix" find it too.
+/// </summary>
+public static class NDataReaderRowRef
+{
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref string value )
 	{
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref string value )
-		{
-			string read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+		string read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
+	}
 
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref int value )
-		{
-			int read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref int value )
+	{
+		int read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
+	}
 
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref uint value )
-		{
-			uint read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref uint value )
+	{
+		uint read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
+	}
 
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref long value )
-		{
-			long read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref long value )
+	{
+		long read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
+	}
 
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref ulong value )
-		{
-			ulong read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref ulong value )
+	{
+		ulong read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
+	}
 
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref short value )
-		{
-			short read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref short value )
+	{
+		short read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
+	}
 
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref ushort value )
-		{
-			ushort read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref ushort value )
+	{
+		ushort read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
+	}
 
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref byte value )
-		{
-			byte read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref byte value )
+	{
+		byte read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
+	}
 
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref sbyte value )
-		{
-			sbyte read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref sbyte value )
+	{
+		sbyte read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
+	}
 
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref float value )
-		{
-			float read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref float value )
+	{
+		float read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
+	}
 
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref double value )
-		{
-			double read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref double value )
+	{
+		double read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
+	}
 
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref bool value )
-		{
-			bool read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref bool value )
+	{
+		bool read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
+	}
 
-		public static bool GetColumn( this NDataReader.Row row, int idx, ref char value )
-		{
-			char read;
-			if( !row.GetColumn( idx, out read ) )
-				return false;
-			value = read;
-			return true;
-		}
+	public static bool GetColumn( this ValtaNix.NDataReader.Row row, int idx, ref char value )
+	{
+		char read;
+		if( !row.GetColumn( idx, out read ) )
+			return false;
+		value = read;
+		return true;
 	}
 }
