@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-public static class GameDef
+public static partial class GameDef
 {
     public enum eBattleType
     {

@@ -32,6 +32,28 @@ namespace UnityEngine
 		public static Vector2d operator *(Vector2d a, double d) { return new Vector2d(a.x * d, a.y * d); }
 		public static Vector2d operator /(Vector2d a, double d) { return new Vector2d(a.x / d, a.y / d); }
 
+		public static bool operator ==(Vector2d lhs, Vector2d rhs)
+		{
+			return (lhs - rhs).sqrMagnitude < Vector3d.kEpsilon * Vector3d.kEpsilon;
+		}
+
+		public static bool operator !=(Vector2d lhs, Vector2d rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Vector2d)) return false;
+			Vector2d v = (Vector2d)other;
+			return x.Equals(v.x) && y.Equals(v.y);
+		}
+
+		public override int GetHashCode()
+		{
+			return x.GetHashCode() ^ (y.GetHashCode() << 2);
+		}
+
 		public override string ToString()
 		{
 			return "(" + x + ", " + y + ")";

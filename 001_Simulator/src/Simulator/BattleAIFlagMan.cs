@@ -132,7 +132,7 @@ namespace Simulator
                 }
 
                 // A target already in attack range clears targetPos so the unit stops chasing.
-                if (_unit.CanAttack(_unit.Target) == NrCharEnemyAttackType.eAttackStatus.Success)
+                if (_unit.CanAttack(_unit.Target) == BattleUnit.eCanAttackResult.SUCCESS)
                     _unit.targetPos = Vector3d.zero;
             }
 

@@ -121,7 +121,7 @@ namespace Simulator
 
 				// Cleared when the unit cannot attack the target, so no path is requested toward
 				// it this tick.
-				if ( _unit.CanAttack( _unit.Target ) != BattleUnit.eAttackable.Able )
+				if ( _unit.CanAttack( _unit.Target ) != BattleUnit.eCanAttackResult.SUCCESS )
 				{
 					_unit.targetPos = Vector3d.zero;
 				}

@@ -141,7 +141,7 @@ namespace Simulator
 				}
 				if (this._home == null && GameDef.IsTargetLive(this._unit.Target))
 				{
-					if (this._unit.CanAttack(this._unit.Target) == BattleUnit.eOrder.OK)
+					if (this._unit.CanAttack(this._unit.Target) == BattleUnit.eCanAttackResult.SUCCESS)
 					{
 						if (SyncData.IsT1OverT2(this._unit.BattleRoom.ElapsedTime, this.attackTime))
 						{
@@ -160,7 +160,7 @@ namespace Simulator
 			{
 				if (this._unit.Target.Kind == 3001 || this._unit.Target.Kind == 3002)
 				{
-					if (this._unit.CanAttack(this._unit.Target) == BattleUnit.eOrder.OK)
+					if (this._unit.CanAttack(this._unit.Target) == BattleUnit.eCanAttackResult.SUCCESS)
 					{
 						if (SyncData.IsT1OverT2(this._unit.BattleRoom.ElapsedTime, this.attackTime))
 						{

@@ -301,7 +301,7 @@ namespace Simulator
 				// Gauge fill runs from 0 to 1 over CASTING_TIME + MAGIC_TIME. Example: with a
 				// total of 2 and 0.5 left, it shows 0.75.
 				double num2 = 1.0 - SyncData.Round3((magicKeyTime - (double)owner.BattleRoom.ElapsedTime) / (double)(magicInfo.CASTING_TIME + magicInfo.MAGIC_TIME));
-				owner.simViewer.ShowGauge(_enable: true, (float)num2, 1f, magicInfo.CASTING_GAUGE);
+				owner.simViewer.ShowGauge(true, (float)num2, 1f, magicInfo.CASTING_GAUGE);
 			}
 			// Everything below runs only once per cast, on the first tick after magicKeyTime has
 			// passed; clearing magicKeyTime below stops it from running again.
@@ -311,7 +311,7 @@ namespace Simulator
 			}
 			if (magicInfo.CASTING_GAUGE > 0)
 			{
-				owner.simViewer.ShowGauge(_enable: false, 1f, 1f, magicInfo.CASTING_GAUGE);
+				owner.simViewer.ShowGauge(false, 1f, 1f, magicInfo.CASTING_GAUGE);
 			}
 			castingMagic = false;
 			magicKeyTime = 0.0;
@@ -345,7 +345,7 @@ namespace Simulator
 			}
 			if (magicInfo.MAGIC_SOUND != "NONE")
 			{
-				owner.simViewer.PlayAudio(_mute: false, magicInfo.MAGIC_SOUND);
+				owner.simViewer.PlayAudio(false, magicInfo.MAGIC_SOUND);
 			}
 			bool flag = MagicAction();
 			if (flag && magicInfo.CHANGE_MAGIC >= 0)
@@ -595,11 +595,11 @@ namespace Simulator
 			{
 				if (magicInfo.CASTING_SOUND != "NONE")
 				{
-					owner.simViewer.PlayAudio(_mute: false, magicInfo.CASTING_SOUND);
+					owner.simViewer.PlayAudio(false, magicInfo.CASTING_SOUND);
 				}
 				if (magicInfo.CASTING_EFFECT != string.Empty && magicInfo.CASTING_EFFECT != "NONE")
 				{
-					owner.simViewer.MakeInstantObject($"Prefabs/Effects/{magicInfo.CASTING_EFFECT}", Vector3d.down, 1f, (double)magicInfo.CASTING_TIME + (double)magicInfo.MAGIC_TIME, owner.ID);
+					owner.simViewer.MakeInstantObject($"Prefabs/Effects/{magicInfo.CASTING_EFFECT}", Vector3d.down, 1f, (float)magicInfo.CASTING_TIME + (float)magicInfo.MAGIC_TIME, owner.ID);
 				}
 				if (magicInfo.CASTING_TARGET_EFFECT != string.Empty && magicInfo.CASTING_TARGET_EFFECT != "NONE")
 				{

@@ -1239,7 +1239,7 @@ namespace Simulator
 			{
 				BattleTeam curTeam = battleRoom.GetTeam(teamID);
 
-				if (curTeam.Type == BattleTeam.eType.Attack)
+				if (curTeam.Type == BattleTeam.eTeamType.Attack)
 				{
 					if (CanGeneralDeploy(kind))
 					{

@@ -20,7 +20,13 @@ namespace Simulator
             Remove,
             Dead,
             ReserveDestroy,
-            EndBattle
+            EndBattle,
+            None,
+            Ready,
+            DownPassenger,
+            FREEZING,
+            Build = Buildup,
+            Die = Dead
         }
 
         public enum eCanAttackResult

@@ -116,7 +116,7 @@ namespace Simulator
 					string[] token = createParam[i+1].Split(',');
 					UnityEngine.Vector3d pos = new UnityEngine.Vector3d(double.Parse(token[0]), 0, double.Parse(token[1]));
 
-					CallSoldier(pos, 2);
+					CallSoldier(pos, 2, false);
 				}	
 				else if(createParam[i] == "WORKER")
 				{

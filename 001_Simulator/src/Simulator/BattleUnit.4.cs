@@ -338,7 +338,7 @@ namespace Simulator
 							targetPos = attackablePos;
 						}
 
-						if (CanAttack(Target) >= BattleUnit.eAttackablePosition.PATHFIND_POSSIBLE)
+						if (CanAttack(Target) >= BattleUnit.eCanAttackResult.FAIL_Range)
 						{
 							RequestPathFind(targetPos, true);
 						}
@@ -373,7 +373,7 @@ namespace Simulator
 			return agent.PathDepth < CALLBACKPATHFIND_LEASTTOKEN ? CALLBACKPATHFIND_LEASTTOKEN : agent.PathDepth;
 		}
 
-		public void RequestPathFind(Vector3d pos, bool _useRP)
+		public void RequestPathFind(Vector3d pos, bool _useRP = true)
 		{
 			if (GameDef.IsTargetDead(this) == true)
 				return;

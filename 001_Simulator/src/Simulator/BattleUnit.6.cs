@@ -433,7 +433,7 @@ namespace Simulator
 			}
 		}
 
-		public void StatusChange_Hp(int value, bool byMagic)
+		public void StatusChange_Hp(int value, bool byMagic = false)
 		{
 			StatusChange_Hp(value, null, null, byMagic);
 		}
@@ -441,7 +441,7 @@ namespace Simulator
 		{
 			StatusChange_Hp(value, null, attackPlayer, byMagic);
 		}
-		public void StatusChange_Hp(int value, BattleUnit attacker, bool byMagic)
+		public void StatusChange_Hp(int value, BattleUnit attacker, bool byMagic = false)
 		{
 			StatusChange_Hp(value, attacker, null, byMagic);
 		}
@@ -831,7 +831,7 @@ namespace Simulator
 			// 타겟 설정과 공격 가능 확인은 따로 뺀다.
 			// 공성병기에서 중간에 타겟이 바뀌는 케이스가 있음.
 			BattleUnit.eCanAttackResult canAttack = CanAttack(Target);
-			if (canAttack == eCanAttackResult.Success)
+			if (canAttack == eCanAttackResult.SUCCESS)
 			{
 				Attack();
 				Alert();

@@ -624,8 +624,8 @@ namespace Simulator
                 BattleUnitFindEnemy(this, false);
                 // Moves only when no target was found or the target cannot be hit from here. This
                 // relies on eCanAttackResult being ordered so that failures at or after
-                // FAIL_OUTOFRANGE mean the unit has to move.
-                if (Target == null || CanAttack(Target) >= eCanAttackResult.FAIL_OUTOFRANGE)
+                // FAIL_Range mean the unit has to move.
+                if (Target == null || CanAttack(Target) >= eCanAttackResult.FAIL_Range)
                     MoveTo(pos, true);
             }
             // 땅 클릭
@@ -791,7 +791,7 @@ namespace Simulator
                 // 쿨타임중이면 취소하지 않음 - 쿨타임종료 후 자동으로 시전됨
                 else if (result == GameDef.eMAGIC_RESULT.COOLTIME)
                     continue;
-                else if (result == GameDef.eMAGIC_RESULT.FAIL)
+                else if (result == GameDef.eMAGIC_RESULT.NO_TARGET)
                     continue;                                       // 다른 스킬이 사용중이면 미체크상태로 다시 공격 시도
             }
         }

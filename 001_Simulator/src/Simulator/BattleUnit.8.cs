@@ -469,7 +469,7 @@ namespace Simulator
 
 			GridCell targetCell = battleRoom.NavService.GetCell(_target.Pos);
 			BattleTeam team = battleRoom.GetTeam(teamID);
-			if (team.Type == BattleTeam.eType.BT_DEF)
+			if (team.Type == BattleTeam.eTeamType.Defense)
 				return false;
 
 			if (_target == null || targetCell == null || targetCell.GetUserInfoFlag() > 0)

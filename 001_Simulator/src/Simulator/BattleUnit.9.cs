@@ -709,7 +709,7 @@ namespace Simulator
             _target.vehicleRide.Remove(this);          //탈것에서 제거.
             // A unit that cannot be warped to the drop point is killed, but the remaining steps
             // still run.
-            if (Warp(pos) == false)  // 이동할 위치에 Warp를 하지 못했다면
+            if (Warp(pos, string.Empty, 0, 0) == false)  // 이동할 위치에 Warp를 하지 못했다면
                 Die();  // 유닛을 죽입니다.
 
             lastTargetingPosition = Vector3d.zero; //배치할때도 사용하는 값, 배치는 움직이구 하는 명렁이 있으면 그곳을 스스로 이동하도록 맞춰져있음
@@ -1027,7 +1027,7 @@ namespace Simulator
 
             BattleMagicAction magicAction = new BattleMagicAction(activeUnit, buffObject.magicKind);
             bulletMgr.Create(new BattleBullet_Magic(activeUnit, CenterPos, buffObject.magicKind, magicAction));
-            battleRoom.simBattleViewer.MakeInstantObjectForEndPlay(magicData.MAGIC_EFFECT, CenterPos, magicData.TARGET_AREA * 2, magicData.KEEPTIME, buffObject.removeTime);
+            battleRoom.simBattleViewer.MakeInstantObjectForEndPlay(magicData.MAGIC_EFFECT, CenterPos, magicData.TARGET_AREA * 2, magicData.KEEPTIME, (float)buffObject.removeTime);
             buffObjectRemoveTime = elapsedTime + buffObject.removeTime;
             simViewer.DeActiveTarget(true);
             invincible = true;

@@ -608,7 +608,7 @@ namespace Simulator
 				}
 				else
 				{
-					battleUnit.UnitTargeting(-10000L, (double)this.locationList[locationDstIndex].center.x, (double)this.locationList[locationDstIndex].center.z);
+					battleUnit.UnitTargeting(-10000, (double)this.locationList[locationDstIndex].center.x, (double)this.locationList[locationDstIndex].center.z);
 				}
 			}
 		}
@@ -1351,7 +1351,7 @@ namespace Simulator
 			{
 				// -1 as the target uid gives a move order. OrderAttack uses -10000 for an
 				// attack-move.
-				unitInLocation[i].UnitTargeting(-1L, (double)this.locationList[locationDstIdx].center2.x, (double)this.locationList[locationDstIdx].center2.y);
+				unitInLocation[i].UnitTargeting(-1, (double)this.locationList[locationDstIdx].center2.x, (double)this.locationList[locationDstIdx].center2.y);
 			}
 		}
 
@@ -1362,7 +1362,7 @@ namespace Simulator
 			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, unitKind, unitNum, locationSrcIdx);
 			for (int i = 0; i < unitInLocation.Count; i++)
 			{
-				unitInLocation[i].UnitTargeting(-10000L, (double)this.locationList[locationDstIdx].center2.x, (double)this.locationList[locationDstIdx].center2.y);
+				unitInLocation[i].UnitTargeting(-10000, (double)this.locationList[locationDstIdx].center2.x, (double)this.locationList[locationDstIdx].center2.y);
 			}
 		}
 

@@ -22,7 +22,7 @@ namespace Simulator
 
 		void SetSystemMessageForTeamUseParser(string msg, GameDef.eSYSTEM_MESSAGE_TYPE type, long time, int teamID, string parsStr, string changeStr);
 
-		void SetSystemNotifyMessage(int notifyKey, string paramMain, string paramSub, long uid);
+		void SetSystemNotifyMessage(int notifyKey, string paramMain, string paramSub, long uid = -1);
 
 		void SetSystemNotifyMessageTeam(int notifyKey, string paramMain, string paramSub, int teamID);
 
@@ -34,7 +34,7 @@ namespace Simulator
 		/// </summary>
 		void MakeInstantObject(string prefName, Vector3d makePos, Vector3d centerPos, Vector3d LookPos, float time, float scale);
 
-		void MakeInstantObjectForEndPlay(string prefName, Vector3d position, float scale, float time, float endTime, short id);
+		void MakeInstantObjectForEndPlay(string prefName, Vector3d position, float scale, float time, float endTime = 0f, short id = -1);
 
 		void MakeInstantObjectForEndPlayDirection(string prefName, Vector3d position, float scale, float time, float endTime, float direction, short id);
 
@@ -76,7 +76,7 @@ namespace Simulator
 
 		void SendBeaconUnitDeploy(long beaconid);
 
-		void PlayAudio(Vector3d targetPos, string audioName, long uid);
+		void PlayAudio(Vector3d targetPos, string audioName, long uid = -1);
 
 		void PlayAudio2D(string audioName, bool randompitch = true);
 

@@ -41,7 +41,7 @@ namespace Simulator
 
 		void Move();
 
-		void Attack(short id, bool playAttackSound);
+		void Attack(short id, bool playAttackSound = true);
 
 		void ShowHP(float hp, float maxhp, float time);
 
@@ -62,7 +62,7 @@ namespace Simulator
 
 		void Knockback(Vector3d pos, float distance, float speed);
 
-		void ShowBullet(short target_id, Vector3d targetPos, int hitCode, double randSize);
+		void ShowBullet(short target_id, Vector3d targetPos, int hitCode, double randSize = 0);
 
 		void ShowBullet(int hitCode, BattleBullet bullet);
 
@@ -76,9 +76,9 @@ namespace Simulator
 
 		void ChangeCatapultTargetBlink(long targetID, long newtargetID);
 
-		void ShowEffect(string prefName, Vector3d position, float scale, float time, short id);
+		void ShowEffect(string prefName, Vector3d position, float scale, float time, short id = -1);
 
-		void ShowEffectLook(string prefName, Vector3d posOwner, Vector3d posTarget, float scale, float time, short id);
+		void ShowEffectLook(string prefName, Vector3d posOwner, Vector3d posTarget, float scale, float time, short id = -1);
 
 		void ShowEffectLookAllyColor(string prefName, Vector3d posOwner, Vector3d posTarget, int teamID, float scale, float time, short id);
 
@@ -94,7 +94,7 @@ namespace Simulator
 
 		void ShowLookDmAttackEffectForItem(string prefName, string audioName, Vector3d pos, float scale, float time, short id);
 
-		void ShowEffectEndTime(string prefName, Vector3d position, float scale, float time, float endTime, short id);
+		void ShowEffectEndTime(string prefName, Vector3d position, float scale, float time, float endTime, short id = -1);
 
 		void ShowEffectKey(string prefName, Vector3d position, float scale, float time, float endtime, short id, int key, bool show);
 
@@ -192,7 +192,7 @@ namespace Simulator
 
 		void ShowRotateUI(bool show);
 
-		void ShowUpgrade(bool show, bool extension);
+		void ShowUpgrade(bool show, bool extension = false);
 
 		void SetBuildUp(bool isBuidup);
 
@@ -218,7 +218,7 @@ namespace Simulator
 
 		void UpdateReservedBuildCountUI();
 
-		void ShowGeneralCapacity(int cur_soldier_num, int max_soldier_num, bool show);
+		void ShowGeneralCapacity(int cur_soldier_num, int max_soldier_num, bool show = true);
 
 		void DeleteBuildingHeadup();
 

@@ -37,6 +37,8 @@ public class MapCell
 	public int BlockCount;
 	/// <summary>How many rice objects have the cell in their area.</summary>
 	public int RiceAreaCnt;
+	/// <summary>How many units have picked the cell as their place on the wall (they spread out).</summary>
+	public int cellValue;
 
 	public MapCell(int x, int y)
 	{
@@ -54,6 +56,19 @@ public class MapCell
 		Block = false;
 		BlockCount = 0;
 		RiceAreaCnt = 0;
+		cellValue = 0;
+	}
+
+	/// <summary>Inside the castle or on its walls: the castle's ground (where no unit may be dropped) and the wall floor.</summary>
+	public bool IsBattleInsideWithWall()
+	{
+		return IsATB(eCELLATB.CELLATB_UNITDROPLIMIT) || IsATB(eCELLATB.CELLATB_WALLFLOOR);
+	}
+
+	/// <summary>Outside the castle and its walls.</summary>
+	public bool IsBattleOutside()
+	{
+		return !IsBattleInsideWithWall();
 	}
 
 	public bool IsATB(eCELLATB atb)

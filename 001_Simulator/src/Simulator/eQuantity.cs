@@ -14,7 +14,7 @@ namespace Simulator
 
 	public enum eSoundType
 	{
-		se,
+		sfx,
 		bgm,
 		amb
 	}
@@ -28,13 +28,13 @@ namespace Simulator
 
 	public enum ePlayer
 	{
-		NPC,
+		NPCCharacter,
 		Player
 	}
 
 	public enum eQuantity
 	{
-		most,			// 이상
+		highThan,		// 이상
 		exactly,		// 정확히
 		least			// 이하
 	}

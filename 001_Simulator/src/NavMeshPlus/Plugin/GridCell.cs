@@ -11,6 +11,13 @@ namespace NavMeshPlus.Plugin
 	[Serializable]
 	public class GridCell
 	{
+		/// <summary>Attribute bits a unit checks on the cell it stands on: forest hides, a moat traps.</summary>
+		public enum eFlag
+		{
+			hide = 1 << 8,
+			trap = 1 << 11,
+		}
+
 		public const int FLAG_NAVIGABLE = 1 << 16;
 		public const int FLAG_BOUNDARY = 1 << 17;
 
@@ -82,6 +89,32 @@ namespace NavMeshPlus.Plugin
 		public bool GetFlagMask(int mask)
 		{
 			return (bitFlag & mask) != 0;
+		}
+
+		public bool GetFlagMask(eFlag flag)
+		{
+			return GetFlagMask((int)flag);
+		}
+
+		public bool GetFlagMask(NavMeshFlags flag)
+		{
+			return GetFlagMask((int)flag);
+		}
+
+		/// <summary>Sets the cell's 16 attribute bits (MAPCELLATB), keeping its navigation marks.</summary>
+		public void SetFlagMask(ushort mask)
+		{
+			bitFlag = (bitFlag & ~0xFFFF) | mask;
+		}
+
+		/// <summary>What units put on the cell: 1 when a building or obstacle holds it, 2 when it is a barricade, else 0.</summary>
+		public int GetUserInfoFlag()
+		{
+			if (isBarricade)
+			{
+				return 2;
+			}
+			return obstacleID >= 0 ? 1 : 0;
 		}
 
 		public void SetNavigable(bool navigable)

@@ -14,6 +14,7 @@ namespace NavMeshPlus.Plugin
 		int AttackRange { get; set; }
 		int PathDepth { get; set; }
 		GridCell Cell { get; set; }
+		UnityEngine.Vector3d Position { get; }
 		PathFindType PathType { get; set; }
 		UnitType UnitType { get; set; }
 		ActionState State { get; set; }
