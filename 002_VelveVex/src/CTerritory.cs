@@ -14,8 +14,6 @@ using BaseTable;
 using Quest;
 
 using P = PROTOCOL;
-using PArticle = PROTOCOL.ARTICLE;
-using PMAP = PROTOCOL.MAP;
 
 //---------------------------------------------------------------------------
 #region [2012.07.18] ### HIGH ###

@@ -11,8 +11,6 @@ using BaseTable;
 using Quest;
 
 using P = PROTOCOL;
-using PArticle = PROTOCOL.ARTICLE;
-using PMAP = PROTOCOL.MAP;
 
 internal partial class CTerritory : NrTSingleton<CTerritory>
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Teldetec.Framework.Stage;
 using UnityEngine;
-using PROTOCOL.TERRITORY;
 using GameDef;
 using BaseTable;
 using ValtaNix;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ValtaNix;
 using GameDefine;
-using PROTOCOL.GAME.ClientToWorld;
 using PROTOCOL;
 
 public class Castle_GuildWarDlg : UIForm {

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using PROTOCOL.LOBBY;
 
 /// <summary>
 /// Tester overlay showing the last 40 log messages, or stats of one battle unit, in one label.

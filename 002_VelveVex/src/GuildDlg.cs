@@ -1071,7 +1071,7 @@ public class GuildDlg : UIForm
 			TKString.StringChar( NrTSingleton<NewGuildManager>.Instance.GetGuildMessage(), ref sPacket.strGuildMessage );			
 			sPacket.isRecruit = (uitoggle.value) ? (byte)1:(byte)0;
 			TKString.StringChar( NrTSingleton<NewGuildManager>.Instance.GetRecruitMessage(), ref sPacket.szRecruitMessage );
-			PROTOCOL.SendPacket.GetInstance().SendObject( ID.ePACKET_ID.GS_NEWGUILD_UPDATE_REQ, sPacket );
+			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_UPDATE_REQ, sPacket );
 		}		
 	}
 
@@ -1230,7 +1230,7 @@ public class GuildDlg : UIForm
 		PROTOCOL.GAME.GS_NEWGUILD_MEMBER_DISCHARGE_REQ		sPacket = new PROTOCOL.GAME.GS_NEWGUILD_MEMBER_DISCHARGE_REQ();
 		sPacket.i64DischargePersonID = personid;
 
-		PROTOCOL.SendPacket.GetInstance().SendObject( ID.ePACKET_ID.GS_NEWGUILD_MEMBER_DISCHARGE_REQ, sPacket );		
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_DISCHARGE_REQ, sPacket );		
 	}
 
 	#endregion
@@ -2195,7 +2195,7 @@ public class GuildDlg : UIForm
 	{
 		PROTOCOL.GAME.GS_NEWGUILD_MEMBER_APPLY_REQ		sPacket = new PROTOCOL.GAME.GS_NEWGUILD_MEMBER_APPLY_REQ();
 		sPacket.i64GuildID = guildID;
-		PROTOCOL.SendPacket.GetInstance().SendObject( ID.ePACKET_ID.GS_NEWGUILD_MEMBER_APPLY_REQ, sPacket );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_APPLY_REQ, sPacket );
 	}
 
 	private void send_gs_newguild_applicant_info_req(long guildID, string guildName)
@@ -2203,7 +2203,7 @@ public class GuildDlg : UIForm
 		PROTOCOL.GAME.GS_NEWGUILD_APPLICANT_INFO_REQ	sPacket = new PROTOCOL.GAME.GS_NEWGUILD_APPLICANT_INFO_REQ();
 		sPacket.applicantGuildID = guildID;
 		TKString.StringChar(guildName, ref sPacket.applicantGuildName );
-		PROTOCOL.SendPacket.GetInstance().SendObject( ID.ePACKET_ID.GS_NEWGUILD_APPLICANT_INFO_REQ, sPacket);
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_APPLICANT_INFO_REQ, sPacket);
 	}
 
 	private void send_gs_newguild_list_req(short page)
@@ -2219,14 +2219,14 @@ public class GuildDlg : UIForm
 		// The recruit-only filter is read from the toggle when the request is sent.
 		sPacket.onlyRecruit = guildListData.toggle_onlyRecruit.value;
 
-		PROTOCOL.SendPacket.GetInstance().SendObject( ID.ePACKET_ID.GS_NEWGUILD_LIST_REQ, sPacket );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_LIST_REQ, sPacket );
 		GlobalFunc.ShowLoadingSpin(true, LoadingAniDlg.eMode.CENTER, false);
 	}
 
 	private void send_gs_newguild_info_req()
 	{
 		PROTOCOL.GAME.GS_NEWGUILD_INFO_REQ	sPacket = new PROTOCOL.GAME.GS_NEWGUILD_INFO_REQ();
-		PROTOCOL.SendPacket.GetInstance().SendObject( ID.ePACKET_ID.GS_NEWGUILD_INFO_REQ, sPacket );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_INFO_REQ, sPacket );
 
 		// Asking for the player's own guild also requests its detail info, which drives the info
 		// tab's display.
@@ -2237,7 +2237,7 @@ public class GuildDlg : UIForm
 	{
 		PROTOCOL.GAME.GS_NEWGUILD_DETAILINFO_REQ	sPacket = new PROTOCOL.GAME.GS_NEWGUILD_DETAILINFO_REQ();
 		sPacket.i64GuildID = guildid;
-		PROTOCOL.SendPacket.GetInstance().SendObject( ID.ePACKET_ID.GS_NEWGUILD_DETAILINFO_REQ, sPacket );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_DETAILINFO_REQ, sPacket );
 		GlobalFunc.ShowLoadingSpin(true, LoadingAniDlg.eMode.CENTER, false);
 	}
 
@@ -2247,14 +2247,14 @@ public class GuildDlg : UIForm
 		sPacket.i64PersonID_NewMember = uid;
 		TKString.StringChar(charname, ref sPacket.strName_NewMember );
 		sPacket.bApprove = (approve) ? (byte)1:(byte)0;
-		PROTOCOL.SendPacket.GetInstance().SendObject( ID.ePACKET_ID.GS_NEWGUILD_MEMBER_JOIN_REQ, sPacket );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_JOIN_REQ, sPacket );
 	}
 
 	private void send_gs_newguild_members_detail_info_req(bool isApplicant)
 	{
 		PROTOCOL.GAME.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ	sPacket = new PROTOCOL.GAME.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ();
 		sPacket.isApplicant = isApplicant;
-		PROTOCOL.SendPacket.GetInstance().SendObject( ID.ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ, sPacket );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ, sPacket );
 		GlobalFunc.ShowLoadingSpin(true, LoadingAniDlg.eMode.CENTER, false);
 	}
 	#endregion

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ValtaNix.Network;
 using BaseTable;
 
 /// <summary>

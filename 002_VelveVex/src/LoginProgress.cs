@@ -7,7 +7,6 @@ using Teldetec.Framework.Stage;
 using Teldetec.Pooling;
 using Teldetec.Memory;
 using PROTOCOL;
-using PROTOCOL.AUTH;
 using PROTOCOL.GAME;
 using Teldetec.Framework;
 

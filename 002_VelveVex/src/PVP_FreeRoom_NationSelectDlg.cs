@@ -4,9 +4,6 @@ using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using PROTOCOL.GAME.UP_PROTOCOLS.Dealer;
-using PROTOCOL.UPDATE;
-using PROTOCOL.WORLD;
 
 public class PVP_FreeRoom_NationSelectDlg : UIForm
 {

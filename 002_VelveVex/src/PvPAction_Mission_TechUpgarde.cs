@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Simulator;
 using BaseTable;
 using ValtaNix;
-using ValtaNix.Net;
 
 /// <summary>
 /// Mission action that completes when tech TechKind is finished, either player-wide or on every

@@ -2,7 +2,6 @@ using EventTriggerSystem;
 using Simulator;
 using BaseTable;
 using ValtaNix;
-using ValtaNix.Net;
 
 /// <summary>
 /// Mission action that completes once the auto-make button has been clicked ClickNumber times, with

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PROTOCOL.GAME;
-using PROTOCOL.BATTLE;
 using PROTOCOL.COMMON;
 
 /// <summary>

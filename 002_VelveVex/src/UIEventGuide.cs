@@ -5,7 +5,6 @@ using PROTOCOL.GAME;
 using PROTOCOL;
 using PROTOCOL.GAME.ID;
 using BaseTable;
-using PROTOCOL.AUTH;
 
 /// <summary>
 /// Handlers for the NPC guide button, its dialog, and siege mission reward buttons.

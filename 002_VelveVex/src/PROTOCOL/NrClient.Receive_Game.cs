@@ -5,7 +5,6 @@ using UnityEngine;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using PROTOCOL.GAME.eTicker;
 using PROTOCOL.COMMON;
 using SimStruct;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Teldetec.Framework.Stage;
 using UnityEngine;
-using ValtaNix.PACKET;
 using PROTOCOL;
 using PROTOCOL.GAME.ID;
 using PROTOCOL.GAME;

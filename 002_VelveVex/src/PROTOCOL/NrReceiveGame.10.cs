@@ -10,11 +10,7 @@ using PROTOCOL.COMMON;
 using Teldetec.Framework.Stage;
 using BaseTable;
 
-using PROTOCOL.LOGIN;
-using PROTOCOL.LOGIN.ID;
 
-using PROTOCOL.GAMESERVICE;
-using PROTOCOL.GAMESERVICE.ID;
 
 
 using PROTOCOL.GAME.ID;

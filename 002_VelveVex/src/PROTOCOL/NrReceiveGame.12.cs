@@ -2,9 +2,6 @@ using UnityEngine;
 using ValtaNix;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using PROTOCOL.DEV;
-using PROTOCOL.WORLD;
-using PROTOCOL.GUILD;
 using BaseTable;
 
 namespace PROTOCOL

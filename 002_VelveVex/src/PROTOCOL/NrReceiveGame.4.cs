@@ -6,8 +6,6 @@ using Teldetec.Memory;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
-using PacketDef = PROTOCOL.GAME.Packet;
-using PROTOCOL.WORLD;
 using Simulator;
 using BaseTable;
 

@@ -1,0 +1,14 @@
+namespace PROTOCOL.GAME
+{
+	/// <summary>
+	/// Change asked for a free-room slot in GS_PVP_TYPE_CHANGE_REQ.
+	/// </summary>
+	public enum PVPROOM_TYPE_CHANGE
+	{
+		EM_PVPROOM_TYPE_CHANGE_IN = 0,
+		EM_PVPROOM_TYPE_CHANGE_READY,
+		EM_PVPROOM_TYPE_CHANGE_NOTREADY,
+		EM_PVPROOM_TYPE_CHANGE_NPC,
+		EM_PVPROOM_TYPE_CHANGE_USER,
+	}
+}
