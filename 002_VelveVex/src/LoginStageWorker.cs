@@ -245,7 +245,7 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
 
 	public void send_login()
 	{
-		GS_LOGIN_REQ kReq = new GS_LOGIN_REQ();
+		PROTOCOL.GAME.GS_LOGIN_REQ kReq = new PROTOCOL.GAME.GS_LOGIN_REQ();
 
 		NDebug.Log("Auth Login REQ  ID : {0} SN : {1}", GetUserLoginID(),GetUserSN());
 

@@ -18,7 +18,7 @@ namespace PROTOCOL.GAME
 		public byte[] byElevateStatus = new byte[5];
 		public int[] i32TotalRankBattleCnt = new int[5];
 		public int[] i32WinRankBattleCnt = new int[5];
-		public int[] i32WinBoostCnt = new int[10];
+		public int[] i32WinBoostCnt = new int[5];
 		public int i32SelectBoxCnt;
 		public int i32PVPGroundMapID;
 	}
