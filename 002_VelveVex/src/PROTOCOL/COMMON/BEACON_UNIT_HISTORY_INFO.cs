@@ -3,8 +3,8 @@ namespace PROTOCOL.COMMON
 	public class BEACON_UNIT_HISTORY_INFO
 	{
 		public char[] szNickName = new char[21];
-		public int[] UnitKind = new int[10];
-		public int[] UnitCnt = new int[10];
+		public int[] UnitKind = new int[5];
+		public int[] UnitCnt = new int[5];
 		public long SendTime;
 	}
 }

@@ -18,7 +18,13 @@ namespace PROTOCOL.COMMON
 		public byte byUserType;
 		public int BeforeSeasonGrade;
 		public int Grade;
+		public Simulator.PVP_REINFORCEMENT_INFO[] Reinforcmentinfo = new Simulator.PVP_REINFORCEMENT_INFO[50];
 		public int[] generalTable = new int[10];
 		public int MapPosIndex;
+
+		public PVP_USER_INFO()
+		{
+			for (int i = 0; i < Reinforcmentinfo.Length; i++) Reinforcmentinfo[i] = new Simulator.PVP_REINFORCEMENT_INFO();
+		}
 	}
 }

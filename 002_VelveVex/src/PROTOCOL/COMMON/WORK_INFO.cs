@@ -8,8 +8,8 @@ namespace PROTOCOL.COMMON
 		public long i64UID;
 		public int i32Kind;
 		public int i32SkillKind;
-		public int uiCommandType;
+		public byte uiCommandType;
 		public sbyte i8Prisoner;
-		public int CASH_WORKER;
+		public byte CASH_WORKER;
 	}
 }

@@ -9,8 +9,8 @@ namespace PROTOCOL.GAME
 		public int UpdateScore;
 		public int DestroyPercent;
 		public int IsWinner;
-		public long[] CollectBIDX = new long[10];
-		public int[] CollectLootCnt = new int[10];
+		public long[] CollectBIDX = new long[50];
+		public int[] CollectLootCnt = new int[50];
 		public int LastSec;
 	}
 }

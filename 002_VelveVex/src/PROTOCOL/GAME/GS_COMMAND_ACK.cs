@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Rice;
 		public int Result;
-		public int CommandType;
+		public byte CommandType;
 		public long CompleteTime;
 		public long TARGETIDX;
 		public int SkillKind;

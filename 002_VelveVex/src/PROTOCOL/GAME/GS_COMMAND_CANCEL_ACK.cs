@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public long BIDX;
-		public int CommandType;
+		public byte CommandType;
 		public int Rice;
 		public int Tree;
 		public int Stone;

@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 		public int Cell_Y;
 		public int Kind;
 		public int SkillKind;
-		public int CommandType;
+		public byte CommandType;
 		public int Level;
 		public int UserPrisonerCnt;
 		public bool useCashWorker;

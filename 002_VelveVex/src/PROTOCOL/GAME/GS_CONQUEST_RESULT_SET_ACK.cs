@@ -4,10 +4,10 @@ namespace PROTOCOL.GAME
 	{
 		public int DestroyPercent;
 		public int Result;
-		public int[] UsedUnitKind = new int[10];
-		public int[] UsedUnitCnt = new int[10];
-		public int[] UsedUnitLevel = new int[10];
-		public byte[] UsedUnitType = new byte[10];
+		public int[] UsedUnitKind = new int[30];
+		public int[] UsedUnitCnt = new int[30];
+		public int[] UsedUnitLevel = new int[30];
+		public byte[] UsedUnitType = new byte[30];
 		public int[] offense_used_item_kind = new int[10];
 		public int[] offense_used_item_level = new int[10];
 		public int[] offense_used_item_num = new int[10];

@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_CONQUEST_TARGET_SEARCH_ACK
 	{
 		public long DefenseUID;
-		public int MapUniq;
+		public short MapUniq;
 		public int RandSeed;
 		public int Rice;
 		public int Treasurechest_Bonus_Gold;

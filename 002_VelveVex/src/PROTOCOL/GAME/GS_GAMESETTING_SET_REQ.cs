@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_GAMESETTING_SET_REQ
 	{
-		public int[] push = new int[10];
+		public byte[] push = new byte[8];
 	}
 }

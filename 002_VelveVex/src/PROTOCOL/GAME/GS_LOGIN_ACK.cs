@@ -20,7 +20,7 @@ namespace PROTOCOL.GAME
 		public int BestTacticsPoint;
 		public int BestEnemyPoint;
 		public int i32_rune_inventory_slotcount;
-		public byte[] push = new byte[10];
+		public byte[] push = new byte[8];
 		public int MasterLevel;
 		public long UserID;
 		public int Cash;

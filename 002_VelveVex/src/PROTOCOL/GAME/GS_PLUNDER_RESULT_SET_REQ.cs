@@ -11,8 +11,8 @@ namespace PROTOCOL.GAME
 		public float EndTimeElapsed;
 		public long i64FrameSync;
 		public byte byAnnul;
-		public long[] CollectBIDX = new long[10];
-		public int[] CollectLootCnt = new int[10];
+		public long[] CollectBIDX = new long[50];
+		public int[] CollectLootCnt = new int[50];
 		public int[] UsedGeneralKind = new int[10];
 		public int[] UsedGeneralHP = new int[10];
 		public int[] ResultDestroyTID = new int[5];

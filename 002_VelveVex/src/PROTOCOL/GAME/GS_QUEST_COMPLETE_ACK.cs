@@ -20,9 +20,9 @@ namespace PROTOCOL.GAME
 		public int RewardStar;
 		public int RewardTree;
 		public PROTOCOL.COMMON.UNIT_INFO[] UnitInfo = new PROTOCOL.COMMON.UNIT_INFO[10];
-		public int[] UsedUnitKind = new int[10];
-		public int[] UsedUnitCnt = new int[10];
-		public int[] UsedUnitLevel = new int[10];
+		public int[] UsedUnitKind = new int[30];
+		public int[] UsedUnitCnt = new int[30];
+		public int[] UsedUnitLevel = new int[30];
 		public int[] offense_used_item_kind = new int[10];
 		public int[] offense_used_item_level = new int[10];
 		public int[] offense_used_item_num = new int[10];

@@ -8,7 +8,7 @@ namespace PROTOCOL.GAME
 		public int horse;
 		public int latestTrainingCompleted;
 		public long beginTrainingTime;
-		public int[] unitkind = new int[10];
-		public int[] unitnum = new int[10];
+		public int[] unitkind = new int[30];
+		public int[] unitnum = new int[30];
 	}
 }

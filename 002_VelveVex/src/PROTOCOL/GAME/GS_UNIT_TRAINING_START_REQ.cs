@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_UNIT_TRAINING_START_REQ
 	{
 		public long buildID;
-		public int[] unitkind = new int[10];
-		public int[] unitnum = new int[10];
+		public int[] unitkind = new int[30];
+		public int[] unitnum = new int[30];
 	}
 }

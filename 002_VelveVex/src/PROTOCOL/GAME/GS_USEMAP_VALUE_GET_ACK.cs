@@ -4,6 +4,6 @@ namespace PROTOCOL.GAME
 	{
 		public long UserID;
 		public int FrameSync;
-		public int[] Param = new int[10];
+		public int[] Param = new int[30];
 	}
 }
