@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using ValtaNix;
 using System;
 using Teldetec.Framework.Stage;
-using Teldetec.Pooling;
-using Teldetec.Memory;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using Teldetec.Framework;
