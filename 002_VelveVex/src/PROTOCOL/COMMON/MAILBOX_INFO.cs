@@ -17,8 +17,8 @@ namespace PROTOCOL.COMMON
 		public int i32RuneKind;
 		public int MailType;
 		public char[] CharName_Send = new char[21];
-		public int DateVary_Send;
-		public int DateVary_End;
+		public long DateVary_Send;
+		public long DateVary_End;
 		public int RouletteTicketType;
 		public int ItemNum;
 		public int ItemLevel;

@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_PROTECTTIME_BUY_ACK
 	{
 		public int Result;
-		public int protecttime_new;
+		public long protecttime_new;
 		public int cash_cur;
 		public int i32ProtectTimeDay;
 	}

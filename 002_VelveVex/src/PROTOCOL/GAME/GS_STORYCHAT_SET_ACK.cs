@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_STORYCHAT_SET_ACK
 	{
-		public int CommentID;
+		public long CommentID;
 	}
 }

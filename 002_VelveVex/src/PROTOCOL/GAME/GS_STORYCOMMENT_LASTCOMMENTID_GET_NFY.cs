@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_STORYCOMMENT_LASTCOMMENTID_GET_NFY
 	{
-		public int LastCommentID;
+		public long LastCommentID;
 	}
 }

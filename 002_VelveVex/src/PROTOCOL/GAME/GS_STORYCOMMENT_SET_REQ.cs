@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_STORYCOMMENT_SET_REQ
 	{
-		public int CommentID;
+		public long CommentID;
 		public int ChatID;
 		public long UserID;
 		public int UserLevel;
