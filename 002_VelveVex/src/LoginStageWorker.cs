@@ -4,11 +4,8 @@ using System.IO;
 using ValtaNix;
 using ValtaNix.AuthServer;
 using ValtaNix.AuthServer.PROTOCOL;
-using TeldeTecCommand;
 using ProtocolID = PROTOCOL.GAME;
-using SERVERINFO = ValtaNix.NServerInfo;
 using NPA;
-using NPCommon;
 
 /// <summary>
 /// Singleton that holds the login flow state: login credentials, session key, nation, the chosen
@@ -370,7 +367,7 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
 	{
 		// Yes and close share one handler. Both force a full logout back to LoginStage, and the
 		// login restarts at InputWaiting.
-		NrTSingleton<LoginStageWorker>.Instance.SetStartLoginActive( new InputWaiting( eAuthPlatformType.APT_TENCENT ) );
+		NrTSingleton<LoginStageWorker>.Instance.SetStartLoginActive( new InputWaiting( eAuthPlatformType.Ap_None ) );
 		NrTSingleton<LoginStageWorker>.Instance.LogoutProgress( new LoginStage() );
 	}
 
@@ -758,8 +755,8 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
 		{
 			switch( NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() )
 			{
-				case eAuthPlatformType.APT_GUEST:		{		strMessageKey = "Login_Guest";	}	break;
-				case eAuthPlatformType.APT_GOOGLE:		{		strMessageKey = "Login_Google";	}	break;
+				case eAuthPlatformType.Ap_Guest:		{		strMessageKey = "Login_Guest";	}	break;
+				case eAuthPlatformType.Ap_Google:		{		strMessageKey = "Login_Google";	}	break;
 			}
 		}
 		return strMessageKey;
