@@ -76,7 +76,7 @@ namespace PROTOCOL
                 {
                     m_fWaitingSince = now;
                 }
-                SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_REQ, new PROTOCOL.GAME.GS_KEEP_ALIVE_REQ());
+                NrTSingleton<KeepAliveSender>.Instance.SendKeepAliveReq();
             }
         }
     }
