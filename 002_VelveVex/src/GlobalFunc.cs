@@ -249,4 +249,39 @@ public static partial class GlobalFunc
 	{
 		return GameObject.Find( "UI Root (2D)" );
 	}
+	/// <summary>
+	/// Schedules a local notification: shown after time_ms milliseconds under the given id (an id
+	/// replaces the earlier one of that id).
+	/// </summary>
+	public static void SendLocalPush( int id, long time_ms, string message )
+	{
+		NrTSingleton<NrPushManager>.Instance.getNrPush().SendLocalPush( id, time_ms, message );
+	}
+
+	public static void CancelLocalPush( int id )
+	{
+		NrTSingleton<NrPushManager>.Instance.getNrPush().CancelLocalPush( id );
+	}
+
+	static GameObject s_kTimerRoot = null;
+
+	/// <summary>
+	/// Calls callback(arg) after waitTime seconds, on a timer kept across level loads.
+	/// </summary>
+	public static void WaitFunc( float waitTime, WaitTimerFunc.TimerCallBackFunc callback, object arg )
+	{
+		if ( s_kTimerRoot == null )
+		{
+			s_kTimerRoot = new GameObject( "@WaitTimerFunc" );
+			Object.DontDestroyOnLoad( s_kTimerRoot );
+		}
+
+		WaitTimerFunc kTimer = s_kTimerRoot.AddComponent<WaitTimerFunc>();
+		kTimer.SetWaitTimerFunc( waitTime, delegate( object timerArg )
+		{
+			Object.Destroy( kTimer );
+			if ( callback != null )
+				callback( timerArg );
+		}, arg );
+	}
 }
