@@ -273,13 +273,13 @@ public static partial class GlobalFunc
 		if ( s_kTimerRoot == null )
 		{
 			s_kTimerRoot = new GameObject( "@WaitTimerFunc" );
-			Object.DontDestroyOnLoad( s_kTimerRoot );
+			UnityEngine.Object.DontDestroyOnLoad( s_kTimerRoot );
 		}
 
 		WaitTimerFunc kTimer = s_kTimerRoot.AddComponent<WaitTimerFunc>();
 		kTimer.SetWaitTimerFunc( waitTime, delegate( object timerArg )
 		{
-			Object.Destroy( kTimer );
+			UnityEngine.Object.Destroy( kTimer );
 			if ( callback != null )
 				callback( timerArg );
 		}, arg );

@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using BaseTable;
+using static AC;
 using ValtaNix;
 using UnityEngine;
 
