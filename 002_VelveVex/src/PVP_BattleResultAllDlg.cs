@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PROTOCOL.GAME;
+using PROTOCOL.COMMON;
 
 /// <summary>
 /// Team result of a PvP battle ("pvp_battleresultall2"): one member row per room slot with the
