@@ -1,6 +1,5 @@
 using UnityEngine;
 using InHouse.Framework.ActiveState;
-using InHouse.CyletixPlatformSDK;
 using ValtaNix.AuthServer.PROTOCOL;
 using PatchDefine = DEFINE.PatchDefine;
 
@@ -332,7 +331,7 @@ public class NPAChecking : LoginActiveState
 			return false;
 
         // A failed check falls back to waiting for input.
-        OwnerEnqueue(new InputWaiting(eAuthPlatformType.PFType_Cyletix));
+        OwnerEnqueue(new InputWaiting(eAuthPlatformType.Ap_None));
 		return false;
 	}
 }

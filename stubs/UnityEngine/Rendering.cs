@@ -99,6 +99,7 @@ namespace UnityEngine
 		Dictionary<string, Vector2> m_Offsets = new Dictionary<string, Vector2>();
 		Dictionary<string, Vector2> m_Scales = new Dictionary<string, Vector2>();
 
+		internal Material() { }
 		public Material(string contents) { m_Shader = Shader.Find(string.Empty); }
 		public Material(Shader shader) { m_Shader = shader; }
 		public Material(Material source)
@@ -175,11 +176,13 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
+		internal Texture2D() { }
 		public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
 	}
 
 	public class RenderTexture : Texture
 	{
+		internal RenderTexture() { }
 		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; }
 
 		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
@@ -193,8 +196,6 @@ namespace UnityEngine
 		int m_CullingMask = -1;
 		float m_FieldOfView = 60f;
 		float m_NearClipPlane = 0.3f;
-		bool m_Orthographic;
-		float m_OrthographicSize = 5f;
 
 		public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
 
@@ -230,7 +231,7 @@ namespace UnityEngine
 		float Aspect { get { return Screen.height > 0 ? (float)Screen.width / Screen.height : 1f; } }
 		float HalfHeightAt(float depth)
 		{
-			return m_Orthographic ? m_OrthographicSize : depth * (float)Math.Tan(m_FieldOfView * Mathf.Deg2Rad * 0.5f);
+			return depth * (float)Math.Tan(m_FieldOfView * Mathf.Deg2Rad * 0.5f);
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
@@ -256,7 +257,6 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
-			if (m_Orthographic) return new Ray(near, transform.forward);
 			Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane + 1f));
 			return new Ray(near, far - near);
 		}
