@@ -4,7 +4,7 @@ using UnityEngine;
 /// Base for a window component. UIFormManager adds it to a loaded prefab and sets Owner before any
 /// of the virtual setup hooks run, so the Open, Close and Delete calls below need that Owner.
 /// </summary>
-public class UIForm : MonoBehaviour {
+public partial class UIForm : MonoBehaviour {
 
     public delegate void CallBackClose();
 
