@@ -1,6 +1,3 @@
-using NkBattleNetwork;
-using NMTool;
-using Shared;
 using System;
 using UnityEngine;
 using BaseTable;
@@ -135,7 +132,7 @@ namespace Simulator
                 }
 
                 // A target already in attack range clears targetPos so the unit stops chasing.
-                if (_unit.CanAttack(_unit.Target) == NrCharEnemyAttackType.eAttackStatus.Success)
+                if (_unit.CanAttack(_unit.Target) == BattleUnit.eCanAttackResult.SUCCESS)
                     _unit.targetPos = Vector3d.zero;
             }
 

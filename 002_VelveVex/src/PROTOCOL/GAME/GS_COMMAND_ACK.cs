@@ -4,13 +4,13 @@ namespace PROTOCOL.GAME
 	{
 		public int Rice;
 		public int Result;
-		public int CommandType;
+		public byte CommandType;
 		public long CompleteTime;
 		public long TARGETIDX;
 		public int SkillKind;
 		public long WORKIDX;
 		public int IsPrisoner;
-		public int useCashWorker;
+		public bool useCashWorker;
 		public int Iron;
 		public int Stone;
 		public int Tree;

@@ -3,12 +3,12 @@ namespace PROTOCOL.GAME
 	public class GS_UNIT_TRAINING_START_ACK
 	{
 		public int result;
-		public int buildID;
+		public long buildID;
 		public int gold;
 		public int horse;
 		public int latestTrainingCompleted;
 		public long beginTrainingTime;
-		public int[] unitkind = new int[10];
-		public int[] unitnum = new int[10];
+		public int[] unitkind = new int[30];
+		public int[] unitnum = new int[30];
 	}
 }

@@ -1,7 +1,7 @@
 namespace ValtaNix.AuthServer.PROTOCOL
 {
 	/// <summary>
-	/// Result code of an auth-server login (SU_LOGIN_ACK.resultCode).
+	/// Result codes of an auth server login; failures are negative.
 	/// </summary>
 	public enum e_AUTHRESULTTYPE
 	{
