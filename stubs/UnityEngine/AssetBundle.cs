@@ -1,12 +1,14 @@
 // Stands in for the Unity engine (UnityEngine.AssetBundle, AssetBundleCreateRequest): the repository holds no built
 // bundles, so a bundle's assets load as blank placeholders named as asked.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class AssetBundle : Object
 	{
 		Object m_MainAsset;
+		readonly Dictionary<string, Object> m_Loaded = new Dictionary<string, Object>();
 
 		static AssetBundle Make(string name)
 		{
@@ -48,7 +50,12 @@ namespace UnityEngine
 		public Object Load(string name, Type type)
 		{
 			if (m_Destroyed) return null;
-			return Resources.MakePlaceholder(name, type);
+			string key = name + "|" + (type == null ? string.Empty : type.FullName);
+			Object o;
+			if (m_Loaded.TryGetValue(key, out o) && !o.m_Destroyed) return o;
+			o = Resources.MakePlaceholder(name, type);
+			if ((object)o != null) m_Loaded[key] = o;
+			return o;
 		}
 
 		public void Unload(bool unloadAllLoadedObjects)

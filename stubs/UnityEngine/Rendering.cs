@@ -80,13 +80,23 @@ namespace UnityEngine
 		// No graphics device: no shader runs.
 		public bool isSupported { get { return false; } }
 
+		static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
+
+		// The repository holds no shaders: each name gives one blank shader, the same on every call.
 		public static Shader Find(string name)
 		{
-			Shader s = new Shader();
-			s.m_Name = name;
-			s.m_IsAsset = true;
-			s.m_IsPlaceholder = true;
-			return s;
+			string key = name ?? string.Empty;
+			lock (s_Shaders)
+			{
+				Shader s;
+				if (s_Shaders.TryGetValue(key, out s) && !s.m_Destroyed) return s;
+				s = new Shader();
+				s.m_Name = key;
+				s.m_IsAsset = true;
+				s.m_IsPlaceholder = true;
+				s_Shaders[key] = s;
+				return s;
+			}
 		}
 	}
 

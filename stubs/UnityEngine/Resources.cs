@@ -63,6 +63,22 @@ namespace UnityEngine
 			return o;
 		}
 
+		static readonly Dictionary<string, Object> s_Placeholders = new Dictionary<string, Object>();
+
+		// One placeholder per path and type, as the engine gives the same asset to every load of it.
+		static Object LoadPlaceholder(string path, Type type)
+		{
+			string key = path + "|" + (type == null ? string.Empty : type.FullName);
+			lock (s_Placeholders)
+			{
+				Object o;
+				if (s_Placeholders.TryGetValue(key, out o) && !o.m_Destroyed) return o;
+				o = MakePlaceholder(path, type);
+				if ((object)o != null) s_Placeholders[key] = o;
+				return o;
+			}
+		}
+
 		// A blank stand-in for an asset the repository does not hold: a GameObject for a prefab, else an empty object of the asked type.
 		internal static Object MakePlaceholder(string path, Type type)
 		{
@@ -101,7 +117,7 @@ namespace UnityEngine
 				TextAsset ta = LoadTextFile(Path.Combine(Application.Root, "Resources"), path);
 				if ((object)ta != null) return ta;
 			}
-			return MakePlaceholder(path, systemTypeInstance);
+			return LoadPlaceholder(path, systemTypeInstance);
 		}
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
