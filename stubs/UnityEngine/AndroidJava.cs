@@ -1,4 +1,4 @@
-// Stands in for the Unity engine (UnityEngine.AndroidJavaObject, AndroidJavaClass): a machine without Android,
+// Stands in for the Unity engine (UnityEngine.AndroidJavaObject): a machine without Android,
 // so every Java call does nothing and returns its type's default.
 using System;
 
@@ -18,10 +18,5 @@ namespace UnityEngine
 		public void Set<FieldType>(string fieldName, FieldType val) { }
 
 		public void Dispose() { }
-	}
-
-	public class AndroidJavaClass : AndroidJavaObject
-	{
-		public AndroidJavaClass(string className) : base(className) { }
 	}
 }

@@ -153,7 +153,7 @@ namespace UnityEngine
 			}
 			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+				foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1 })
 				{
 					if (req != null && !req.IsAbstract && GetComponentInternal(req, false) == null) AddComponent(req);
 				}

@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's rendering (UnityEngine.Renderer, Camera, Material, Shader, Texture, Mesh, Graphics, GL,
+// Stands in for the Unity engine's rendering (UnityEngine.Renderer, Camera, Material, Shader, Texture, Graphics, GL,
 // Gizmos, QualitySettings, SystemInfo, Profiler): keeps what the game sets on them; nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -46,7 +46,6 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
-	public class MeshFilter : Component { }
 
 	public class LineRenderer : Renderer
 	{
@@ -68,8 +67,6 @@ namespace UnityEngine
 			m_Positions = (Vector3[])m_Positions.Clone();
 		}
 	}
-
-	public class Mesh : Object { }
 
 	public class Shader : Object
 	{
@@ -273,8 +270,6 @@ namespace UnityEngine
 			return new Ray(near, far - near);
 		}
 	}
-
-	public class Light : Behaviour { }
 
 	public static class Graphics
 	{

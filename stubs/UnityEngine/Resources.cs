@@ -34,12 +34,6 @@ namespace UnityEngine
 		public override string ToString() { return text; }
 	}
 
-	public sealed class ResourceRequest : AsyncOperation
-	{
-		internal Object m_Asset;
-		public Object asset { get { return m_Asset; } }
-	}
-
 	public static class Resources
 	{
 		static readonly string[] s_TextExtensions = { ".txt", ".json", ".bytes" };
@@ -121,14 +115,6 @@ namespace UnityEngine
 		}
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync(string path, Type type)
-		{
-			ResourceRequest r = new ResourceRequest();
-			r.m_Asset = Load(path, type);
-			return r;
-		}
 
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfTypeAll(type); }
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object
