@@ -13,10 +13,8 @@ namespace UnityEngine
 		// ---- time ----
 		internal static float s_Time;
 		internal static float s_DeltaTime;
-		internal static float s_UnscaledTime;
 		internal static float s_UnscaledDeltaTime;
 		internal static float s_RealtimeSinceStartup;
-		internal static float s_TimeSinceLevelLoad;
 		internal static float s_FixedTime;
 		internal static float s_FixedDeltaTime = 0.02f;
 		internal static float s_MaximumDeltaTime = 0.3333333f;
@@ -59,12 +57,10 @@ namespace UnityEngine
 			if (deltaTime < 0f) deltaTime = 0f;
 			s_FrameCount++;
 			s_UnscaledDeltaTime = deltaTime;
-			s_UnscaledTime += deltaTime;
 			s_RealtimeSinceStartup += deltaTime;
 			float scaled = Math.Min(deltaTime, s_MaximumDeltaTime) * s_TimeScale;
 			s_DeltaTime = scaled;
 			s_Time += scaled;
-			s_TimeSinceLevelLoad += scaled;
 
 			RunStarts();
 
@@ -129,8 +125,8 @@ namespace UnityEngine
 			s_TimedDestroys.Clear();
 			s_PendingLevel = null;
 			s_PendingLevelOp = null;
-			s_Time = s_DeltaTime = s_UnscaledTime = s_UnscaledDeltaTime = s_RealtimeSinceStartup = 0f;
-			s_TimeSinceLevelLoad = s_FixedTime = s_FixedAccumulator = 0f;
+			s_Time = s_DeltaTime = s_UnscaledDeltaTime = s_RealtimeSinceStartup = 0f;
+			s_FixedTime = s_FixedAccumulator = 0f;
 			s_FixedDeltaTime = 0.02f;
 			s_TimeScale = 1f;
 			s_FrameCount = 0;
@@ -535,7 +531,6 @@ namespace UnityEngine
 			}
 			RunDestroys();
 			int level = Application.SetLoadedLevel(name);
-			s_TimeSinceLevelLoad = 0f;
 			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (mb.m_Destroyed) continue;
