@@ -7,7 +7,7 @@ namespace BaseTable
 	/// One unit row with stats, build requirements, costs and attack settings, read from a fixed
 	/// column order.
 	/// </summary>
-	public class NrUnitInfo : ISetRow
+	public partial class NrUnitInfo : ISetRow
 	{
 		public enum eMoveType
 		{

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace BaseTable
 {
-	public class NrPvpContentsInfo : ValtaNix.ISetRow
+	public partial class NrPvpContentsInfo : ValtaNix.ISetRow
 	{
 		public int m_iKind;
 		public string m_strName;

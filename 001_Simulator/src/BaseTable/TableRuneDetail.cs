@@ -1,6 +1,6 @@
 namespace BaseTable
 {
-    public class NrRuneDetailInfo : ValtaNix.ISetRow
+    public partial class NrRuneDetailInfo : ValtaNix.ISetRow
 	{
         /// <summary>
         /// The order matters: the numbers in the comments are the implicit values, so inserting a
