@@ -593,7 +593,12 @@ public static partial class GameDef
         RUNEATB_STRATEGY 	= 2,
         RUNEATB_GENERAL	 	= 4,
         RUNEATB_SOLDIER		= 8,
-        RUNEATB_BUILDING	= 16
+        RUNEATB_BUILDING	= 16,
+        ATTACK				= 32,
+        DEFENCE				= 64,
+        ARROWHEAD			= 128,
+        CIRCLE				= 256,
+        RHOMBUS				= 512
     }
     
     public const int RUNE_PARAM_TYPE_MAX = 5;

@@ -85,7 +85,7 @@ namespace Simulator
 			// The hitTime >= 0 guard keeps homing bullets out of the wait.
 			if ( SyncData.IsT1OverT2( hitTime, elapsedTime ) == true && this.hitTime >= 0 ) 
 			{
-				result	= BaseTable.STATE_BULLET.REUSE; 
+				result	= STATE_BULLET.REUSE; 
 				return this;
 			}
 
@@ -99,7 +99,7 @@ namespace Simulator
 						// reuse time as its new cooldown.
 						owner.magics[0].SetMagicCoolTime( this.owner.magics[0].GetReuseTime() / 2 );
 					}
-                    result	= BaseTable.STATE_BULLET.REMOVE; 
+                    result	= STATE_BULLET.REMOVE; 
 					return this;
 				}
 
@@ -116,7 +116,7 @@ namespace Simulator
 					Vector3d dir =  Vector3d.Normalize(this.target.CenterPos - this.bulletPosition) * delta;
 					bulletPosition += dir;
                     
-                    result	= BaseTable.STATE_BULLET.REUSE;
+                    result	= STATE_BULLET.REUSE;
 					return this;
 				}
 			}

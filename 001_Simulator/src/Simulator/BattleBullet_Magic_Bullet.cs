@@ -121,7 +121,7 @@ namespace Simulator
 			
 			if ( this.bulletPosition != this.targetPosition )
 			{				
-				result	= BaseTable.STATE_BULLET.REUSE; 
+				result	= STATE_BULLET.REUSE; 
 				return this;
 			}
 			
@@ -235,7 +235,7 @@ namespace Simulator
 													, finishAction, Info);
                 }
 
-                result	= BaseTable.STATE_BULLET.REMOVE;
+                result	= STATE_BULLET.REMOVE;
                 return this;
 			}
             result = STATE_BULLET.REUSE;

@@ -43,7 +43,7 @@ namespace Simulator
 		{
 			if ( SyncData.IsT1OverT2( hitTime, elapsedTime ) == true ) 
 			{
-				result	= BaseTable.STATE_BULLET.REUSE; 
+				result	= STATE_BULLET.REUSE; 
 				return this;
 			}
             
@@ -63,7 +63,7 @@ namespace Simulator
                     owner.Hit(false, target);
             }
 
-			result = BaseTable.STATE_BULLET.REMOVE;
+			result = STATE_BULLET.REMOVE;
 			return this;
 		}			
 	}
