@@ -1,5 +1,8 @@
 namespace ValtaNix.CyletixAgent.PROTOCOL
 {
+	/// <summary>
+	/// Reply of the Cyletix agent, passed to CyletixHandler.
+	/// </summary>
 	public class CN_PLAYLOCK_REWARD_ACK
 	{
 		public bool result;

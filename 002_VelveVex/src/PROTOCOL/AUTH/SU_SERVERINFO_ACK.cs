@@ -1,5 +1,8 @@
 namespace ValtaNix.AuthServer.PROTOCOL
 {
+	/// <summary>
+	/// Reply of the auth server, passed to AuthHandler.
+	/// </summary>
 	public class SU_SERVERINFO_ACK
 	{
 		public int serverListCount;

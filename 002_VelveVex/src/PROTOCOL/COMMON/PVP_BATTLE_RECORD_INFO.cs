@@ -1,5 +1,8 @@
 namespace PROTOCOL.COMMON
 {
+	/// <summary>
+	/// Record of the game protocol, carried inside a packet or read after one.
+	/// </summary>
 	public class PVP_BATTLE_RECORD_INFO
 	{
 		public PROTOCOL.COMMON.PVP_BATTLE_RECORD_USER_INFO[] UserInfo = new PROTOCOL.COMMON.PVP_BATTLE_RECORD_USER_INFO[4];

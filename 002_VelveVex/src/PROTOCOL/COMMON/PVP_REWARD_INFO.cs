@@ -1,5 +1,8 @@
 namespace PROTOCOL.COMMON
 {
+	/// <summary>
+	/// Record of the game protocol, carried inside a packet or read after one.
+	/// </summary>
 	public class PVP_REWARD_INFO
 	{
 	}

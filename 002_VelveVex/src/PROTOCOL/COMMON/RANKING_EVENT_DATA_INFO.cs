@@ -1,5 +1,8 @@
 namespace PROTOCOL.COMMON
 {
+	/// <summary>
+	/// Record of the game protocol, carried inside a packet or read after one.
+	/// </summary>
 	public class RANKING_EVENT_DATA_INFO
 	{
 		public long i64StartTime;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_ALL_OBJLIST_NFY reads it.
+	/// </summary>
 	public class GS_ALL_OBJLIST_NFY
 	{
 		public int BuildCnt;

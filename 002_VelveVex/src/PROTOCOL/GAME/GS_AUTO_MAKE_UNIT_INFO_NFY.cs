@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_AUTO_MAKE_UNIT_INFO_NFY reads it.
+	/// </summary>
 	public class GS_AUTO_MAKE_UNIT_INFO_NFY
 	{
 		public int[] unitkind = new int[10];

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_BARRICADE_LINE_MOVE_ACK reads it.
+	/// </summary>
 	public class GS_BARRICADE_LINE_MOVE_ACK
 	{
 		public int Result;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The client sends it to the game server as ePACKET_ID.GS_BATTLE_SYNC_NFY.
+	/// </summary>
 	public class GS_BATTLE_SYNC_NFY
 	{
 		public int AddRice;

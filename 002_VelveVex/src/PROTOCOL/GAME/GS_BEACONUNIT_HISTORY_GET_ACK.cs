@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_BEACONUNIT_HISTORY_GET_ACK reads it.
+	/// </summary>
 	public class GS_BEACONUNIT_HISTORY_GET_ACK
 	{
 		public int Cnt;

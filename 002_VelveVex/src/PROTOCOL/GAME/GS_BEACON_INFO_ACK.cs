@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_BEACON_INFO_ACK reads it.
+	/// </summary>
 	public class GS_BEACON_INFO_ACK
 	{
 		public int LimitInfo_Cnt;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_BUILD_DESTROY_ACK reads it.
+	/// </summary>
 	public class GS_BUILD_DESTROY_ACK
 	{
 		public int Prisoner;

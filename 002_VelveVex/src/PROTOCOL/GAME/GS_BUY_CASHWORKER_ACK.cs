@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_BUY_CASHWORKER_ACK reads it.
+	/// </summary>
 	public class GS_BUY_CASHWORKER_ACK
 	{
 		public int result;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_BUY_STORE_PACKAGE_NFY reads it.
+	/// </summary>
 	public class GS_BUY_STORE_PACKAGE_NFY
 	{
 		public int i32Result;

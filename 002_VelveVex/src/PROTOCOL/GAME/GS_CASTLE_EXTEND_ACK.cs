@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_CASTLE_EXTEND_ACK reads it.
+	/// </summary>
 	public class GS_CASTLE_EXTEND_ACK
 	{
 		public int Result;

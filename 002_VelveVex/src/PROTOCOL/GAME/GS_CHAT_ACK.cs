@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_CHAT_ACK reads it.
+	/// </summary>
 	public class GS_CHAT_ACK
 	{
 		public long SenderUID;

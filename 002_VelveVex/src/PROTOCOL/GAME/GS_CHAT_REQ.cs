@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// Packet of the game server connection.
+	/// </summary>
 	public class GS_CHAT_REQ
 	{
 		public int ChatType;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_CLIENT_PVP_FRAME_SYNC_NFY reads it.
+	/// </summary>
 	public class GS_CLIENT_PVP_FRAME_SYNC_NFY
 	{
 		public int[] i32Ping = new int[4];

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_COMMAND_ACK reads it.
+	/// </summary>
 	public class GS_COMMAND_ACK
 	{
 		public int Rice;

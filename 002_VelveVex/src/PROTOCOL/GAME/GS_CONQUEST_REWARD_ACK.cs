@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_CONQUEST_REWARD_ACK reads it.
+	/// </summary>
 	public class GS_CONQUEST_REWARD_ACK
 	{
 		public int result;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_ENCRYPTKEY_NFY reads it.
+	/// </summary>
 	public class GS_ENCRYPTKEY_NFY
 	{
 		public byte ui8Key1_send;

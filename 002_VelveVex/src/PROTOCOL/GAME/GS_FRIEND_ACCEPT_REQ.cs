@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The client sends it to the game server as ePACKET_ID.GS_FRIEND_ACCEPT_REQ.
+	/// </summary>
 	public class GS_FRIEND_ACCEPT_REQ
 	{
 		public long i64TargetUID;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_GAME_MESSAGE_NFY reads it.
+	/// </summary>
 	public class GS_GAME_MESSAGE_NFY
 	{
 		public int i32FrameSync;

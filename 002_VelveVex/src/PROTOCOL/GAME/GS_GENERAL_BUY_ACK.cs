@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_GENERAL_BUY_ACK reads it.
+	/// </summary>
 	public class GS_GENERAL_BUY_ACK
 	{
 		public int i32Result;

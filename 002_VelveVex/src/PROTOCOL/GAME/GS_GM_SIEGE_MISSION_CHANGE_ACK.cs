@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_GM_SIEGE_MISSION_CHANGE_ACK reads it.
+	/// </summary>
 	public class GS_GM_SIEGE_MISSION_CHANGE_ACK
 	{
 		public int i32Result;

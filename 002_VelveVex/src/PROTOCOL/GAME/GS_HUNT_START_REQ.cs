@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The client sends it to the game server as ePACKET_ID.GS_HUNT_START_REQ.
+	/// </summary>
 	public class GS_HUNT_START_REQ
 	{
 		public long groupidx;

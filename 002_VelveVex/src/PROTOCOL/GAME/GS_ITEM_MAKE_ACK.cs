@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_ITEM_MAKE_ACK reads it.
+	/// </summary>
 	public class GS_ITEM_MAKE_ACK
 	{
 		public int Result;

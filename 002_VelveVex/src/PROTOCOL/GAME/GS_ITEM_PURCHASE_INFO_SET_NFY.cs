@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_ITEM_PURCHASE_INFO_SET_NFY reads it.
+	/// </summary>
 	public class GS_ITEM_PURCHASE_INFO_SET_NFY
 	{
 		public int i32ItemType;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The client sends it to the game server as ePACKET_ID.GS_LEFTSEAT_RELOGIN_REQ.
+	/// </summary>
 	public class GS_LEFTSEAT_RELOGIN_REQ
 	{
 		public byte byType;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_LOGIN_ACK reads it.
+	/// </summary>
 	public class GS_LOGIN_ACK
 	{
 		public int Result;

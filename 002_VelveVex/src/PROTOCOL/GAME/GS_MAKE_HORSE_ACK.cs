@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_MAKE_HORSE_ACK reads it.
+	/// </summary>
 	public class GS_MAKE_HORSE_ACK
 	{
 		public int result;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// Packet of the game server connection.
+	/// </summary>
 	public class GS_NATURAL_OBJECT_REMOVE_START_REQ
 	{
 		public long i64Idx;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_NATURAL_OBJECT_RESETPOSITION_NFY reads it.
+	/// </summary>
 	public class GS_NATURAL_OBJECT_RESETPOSITION_NFY
 	{
 		public int i32Result;

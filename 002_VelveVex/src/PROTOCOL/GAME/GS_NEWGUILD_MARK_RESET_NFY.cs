@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_NEWGUILD_MARK_RESET_NFY reads it.
+	/// </summary>
 	public class GS_NEWGUILD_MARK_RESET_NFY
 	{
 		public long i64GuildID;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_NEWGUILD_MEMBER_APPLY_ACK reads it.
+	/// </summary>
 	public class GS_NEWGUILD_MEMBER_APPLY_ACK
 	{
 		public char[] strGuildName = new char[21];

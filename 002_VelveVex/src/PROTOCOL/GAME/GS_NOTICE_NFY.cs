@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_NOTICE_NFY reads it.
+	/// </summary>
 	public class GS_NOTICE_NFY
 	{
 		public char[] Notice = new char[100];

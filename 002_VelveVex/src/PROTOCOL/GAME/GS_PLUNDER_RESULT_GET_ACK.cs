@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_PLUNDER_RESULT_GET_ACK reads it.
+	/// </summary>
 	public class GS_PLUNDER_RESULT_GET_ACK
 	{
 		public int page_battle_records_num;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The client sends it to the game server as ePACKET_ID.GS_PLUNDER_RESULT_SET_REQ.
+	/// </summary>
 	public class GS_PLUNDER_RESULT_SET_REQ
 	{
 		public int AddRice;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_PRODUCTION_ALL_ACK reads it.
+	/// </summary>
 	public class GS_PRODUCTION_ALL_ACK
 	{
 		public int Result;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_QUEST_BATTLE_ENTER_ACK reads it.
+	/// </summary>
 	public class GS_QUEST_BATTLE_ENTER_ACK
 	{
 		public int MapUniq;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_REPOSITION_BUILD_NFY reads it.
+	/// </summary>
 	public class GS_REPOSITION_BUILD_NFY
 	{
 		public int IsLast;

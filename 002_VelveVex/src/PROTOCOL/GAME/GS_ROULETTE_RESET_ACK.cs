@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_ROULETTE_RESET_ACK reads it.
+	/// </summary>
 	public class GS_ROULETTE_RESET_ACK
 	{
 		public int result;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_RUNE_MAKE_ACK reads it.
+	/// </summary>
 	public class GS_RUNE_MAKE_ACK
 	{
 		public int result;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_RUNE_SET_NFY reads it.
+	/// </summary>
 	public class GS_RUNE_SET_NFY
 	{
 		public long[] rune_id = new long[6];

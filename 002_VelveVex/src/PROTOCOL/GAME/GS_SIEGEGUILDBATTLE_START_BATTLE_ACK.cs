@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_SIEGEGUILDBATTLE_START_BATTLE_ACK reads it.
+	/// </summary>
 	public class GS_SIEGEGUILDBATTLE_START_BATTLE_ACK
 	{
 		public int i32Result;

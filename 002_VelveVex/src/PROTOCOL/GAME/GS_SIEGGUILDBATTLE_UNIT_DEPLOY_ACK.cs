@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_SIEGGUILDBATTLE_UNIT_DEPLOY_ACK reads it.
+	/// </summary>
 	public class GS_SIEGGUILDBATTLE_UNIT_DEPLOY_ACK
 	{
 		public int Result;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_TERRITORYINFO_NFY reads it.
+	/// </summary>
 	public class GS_TERRITORYINFO_NFY
 	{
 		public short MapUniq;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_TERRITORY_VISIT_ACK reads it.
+	/// </summary>
 	public class GS_TERRITORY_VISIT_ACK
 	{
 		public short MapUniq;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The client sends it to the game server as ePACKET_ID.GS_TIMESUBTRACT_BUILD_REQ.
+	/// </summary>
 	public class GS_TIMESUBTRACT_BUILD_REQ
 	{
 		public long mailID;

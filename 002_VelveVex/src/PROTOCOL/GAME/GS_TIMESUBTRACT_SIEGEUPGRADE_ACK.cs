@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_TIMESUBTRACT_SIEGEUPGRADE_ACK reads it.
+	/// </summary>
 	public class GS_TIMESUBTRACT_SIEGEUPGRADE_ACK
 	{
 		public int result;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_TRAP_RECHARGE_ACK reads it.
+	/// </summary>
 	public class GS_TRAP_RECHARGE_ACK
 	{
 		public int result;

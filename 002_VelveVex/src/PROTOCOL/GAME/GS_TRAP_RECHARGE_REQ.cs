@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The client sends it to the game server as ePACKET_ID.GS_TRAP_RECHARGE_REQ.
+	/// </summary>
 	public class GS_TRAP_RECHARGE_REQ
 	{
 		public long[] buildid = new long[30];

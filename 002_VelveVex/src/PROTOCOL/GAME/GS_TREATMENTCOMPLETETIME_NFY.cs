@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_TREATMENTCOMPLETETIME_NFY reads it.
+	/// </summary>
 	public class GS_TREATMENTCOMPLETETIME_NFY
 	{
 		public int[] GeneralKind = new int[10];

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The client sends it to the game server as ePACKET_ID.GS_UNIT_TRAINING_START_REQ.
+	/// </summary>
 	public class GS_UNIT_TRAINING_START_REQ
 	{
 		public long buildID;

@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_USE_SMART_PING_ACK reads it.
+	/// </summary>
 	public class GS_USE_SMART_PING_ACK
 	{
 		public int SrvFrame;

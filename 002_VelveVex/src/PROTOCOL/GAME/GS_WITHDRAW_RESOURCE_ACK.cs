@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_WITHDRAW_RESOURCE_ACK reads it.
+	/// </summary>
 	public class GS_WITHDRAW_RESOURCE_ACK
 	{
 		public int result;

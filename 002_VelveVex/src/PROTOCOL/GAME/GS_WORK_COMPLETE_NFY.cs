@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_WORK_COMPLETE_NFY reads it.
+	/// </summary>
 	public class GS_WORK_COMPLETE_NFY
 	{
 		public byte CommandType;
