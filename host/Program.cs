@@ -1,0 +1,37 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The host example: does the engine's part of starting the game. It makes the first scene's
+/// object "@Startup" with the Startup component and runs frames until the game quits, or until
+/// the frame limit given with --frames N.
+/// </summary>
+public static class Program
+{
+	const float FRAME_TIME = 1.0f / 30.0f;
+
+	public static int Main( string[] args )
+	{
+		int maxFrames = -1;
+		for ( int i = 0; i < args.Length; ++i )
+		{
+			if ( args[i] == "--frames" && i + 1 < args.Length )
+			{
+				maxFrames = int.Parse( args[++i] );
+			}
+		}
+
+		GameObject startupObject = new GameObject( "@Startup" );
+		startupObject.AddComponent<Startup>();
+
+		int frame = 0;
+		while ( !EngineLoop.QuitRequested && ( maxFrames < 0 || frame < maxFrames ) )
+		{
+			EngineLoop.RunFrame( FRAME_TIME );
+			++frame;
+		}
+
+		Console.WriteLine( "Host: {0} frames run", frame );
+		return 0;
+	}
+}
