@@ -1,4 +1,4 @@
-using AC;
+using static AC;
 using ValtaNix;
 using Teldetec.Framework.Stage;
 using PROTOCOL;
