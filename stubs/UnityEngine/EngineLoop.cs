@@ -554,6 +554,7 @@ namespace UnityEngine
 	{
 		public static float time { get { return EngineLoop.s_InFixedUpdate ? EngineLoop.s_FixedTime : EngineLoop.s_Time; } }
 		public static float deltaTime { get { return EngineLoop.s_InFixedUpdate ? EngineLoop.s_FixedDeltaTime : EngineLoop.s_DeltaTime; } }
+		public static float unscaledDeltaTime { get { return EngineLoop.s_UnscaledDeltaTime; } }
 		public static float realtimeSinceStartup { get { return EngineLoop.s_RealtimeSinceStartup; } }
 		public static int frameCount { get { return EngineLoop.s_FrameCount; } }
 		public static float timeScale
