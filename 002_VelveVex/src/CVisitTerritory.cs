@@ -3,12 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Teldetec.Framework.Stage;
 using UnityEngine;
-<<<<<<< HEAD
-using GameDef;
-=======
-using PROTOCOL.TERRITORY;
 using static GameDef;
->>>>>>> main
 using BaseTable;
 using ValtaNix;
 using BaseTable;
