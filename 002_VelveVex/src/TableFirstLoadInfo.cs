@@ -32,5 +32,4 @@ public class TableFirstLoadInfo : NrTSingleton<TableFirstLoadInfo>
 			m_kTexts[kind] = text;
 		}
 	}
-
 }
