@@ -561,6 +561,15 @@ public static partial class GameDef
         REINFORCED = 4								
     }
     
+    /// <summary>
+    /// Keys of the battle notices (SetSystemNotifyMessage) that the simulator sends by name.
+    /// </summary>
+    public static class eSystemMessage
+    {
+        /// <summary>An enemy put a unit of type 2 on the field.</summary>
+        public const int UNIT_DEPLOY = 53;
+    }
+
     public enum eMAGIC_RESULT
     {
     	SUCCESS,

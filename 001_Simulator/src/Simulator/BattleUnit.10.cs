@@ -42,6 +42,15 @@ namespace Simulator
             FAIL_BATTLEPRIORITY
         }
 
+        /// <summary>
+        /// Sub kinds of a unit (its SubKind): NONE is a unit with no sub kind, such as a trap or
+        /// caltrop that was never set up by its builder.
+        /// </summary>
+        public static class eSubKind
+        {
+            public const int NONE = 0;
+        }
+
         public delegate void ATTACKACTION(BattleUnit _target);
 
         public delegate void BulletRemoveCallBack(BattleBullet bullet);

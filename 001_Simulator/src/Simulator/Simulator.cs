@@ -150,7 +150,7 @@ namespace Simulator {
 		}
 
 		public void SetInteropCallback(Func<ISimUnitViewer> cUnitViewerCtor, Func<ISimBattleViewer> cBattleVieweCtor,
-												Action<int> cAnswerSync, Action<int,ISimMessage[]> svrSendSync)
+												Action<int> cAnswerSync = null, Action<int,ISimMessage[]> svrSendSync = null)
 		{
 			this._UnitViewerCtor = cUnitViewerCtor;
 			this._BattleViewerCtor = cBattleVieweCtor;
