@@ -8,7 +8,8 @@ public static partial class GameDef
         NONE,
         SIEGE,
         RTS,
-        USEMAP
+        USEMAP,
+        UseMap = USEMAP
     }
     
     public const int SEND_KEEPALIVE_TICK = 20000;
@@ -416,7 +417,9 @@ public static partial class GameDef
         ALL,
         NORMAL,
         CAVALRY,
-        MECHANIC
+        MECHANIC,
+        // The unit table's Type of a general (eUnitType.General).
+        GENERAL = (int)eUnitType.General
     }
 
     public enum eGM_COMMAND

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
 
     /// <summary>
     /// Sets an obstacle's footprint size and cell attribute within a level.

@@ -2,7 +2,6 @@ using BaseTable;
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.Profiling;
 using NavMeshPlus.Plugin;
 
 namespace Simulator
