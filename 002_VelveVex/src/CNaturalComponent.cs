@@ -286,7 +286,7 @@ public class CNaturalComponent : MonoBehaviour
 			kNetPacket.i64Idx = i64Idx;
 			kNetPacket.i32Kind = i32Kind;
 			kNetPacket.i32Level = i32Level;
-			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NATURAL_OBJECT_INFO_REMOVE_START, (System.Object)kNetPacket );
+			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NATURAL_OBJECT_REMOVE_START_REQ, (System.Object)kNetPacket );
 
 			NrTSingleton<TSelectBuildingManager>.Instance.ReleaseCancelSelectBuilding();
 		}

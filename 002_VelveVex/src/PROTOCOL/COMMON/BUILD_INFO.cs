@@ -13,8 +13,8 @@ namespace PROTOCOL.COMMON
 		public int i32SubKind;
 		public int uiStatus;
 		public long i64Production_StartTime;
-		public int accelerate_start;
-		public int accelerate_end;
+		public long accelerate_start;
+		public long accelerate_end;
 		public int i32CollectCnt;
 	}
 }

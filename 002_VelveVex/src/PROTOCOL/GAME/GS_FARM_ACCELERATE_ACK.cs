@@ -8,7 +8,7 @@ namespace PROTOCOL.GAME
 		public int result;
 		public int cash;
 		public long buildID;
-		public int accelerateEnd;
-		public int accelerateStart;
+		public long accelerateEnd;
+		public long accelerateStart;
 	}
 }

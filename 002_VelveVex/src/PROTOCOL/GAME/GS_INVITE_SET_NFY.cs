@@ -5,6 +5,6 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_INVITE_SET_NFY
 	{
-		public int flag;
+		public byte flag;
 	}
 }
