@@ -9,6 +9,6 @@ namespace PROTOCOL.GAME
 		public long RoomUnique;
 		public int Color;
 		public long i64GuildID;
-		public char[] ChatStr = new char[21];
+		public char[] ChatStr = new char[100];
 	}
 }

@@ -10,6 +10,6 @@ namespace PROTOCOL.GAME
 		public bool dontInsertChatWindow;
 		public long i64Time;
 		public bool closeLoadingSpin;
-		public char[] closeUIName = new char[21];
+		public char[] closeUIName = new char[64];
 	}
 }

@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_PVP_CHEAT_NFY
 	{
-		public char[] CheatValue = new char[21];
+		public char[] CheatValue = new char[100];
 		public int CheatKind;
 		public int CheatSetOptionIdx;
 		public int CheatUseCount;
