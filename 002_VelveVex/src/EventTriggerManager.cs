@@ -39,16 +39,6 @@ namespace EventTriggerSystem
 			m_kTriggers.Remove( kTrigger );
 		}
 
-		public void Clear()
-		{
-			foreach ( EventTrigger kTrigger in m_kTriggers.ToArray() )
-			{
-				kTrigger.DeActive();
-			}
-			m_kTriggers.Clear();
-			m_kEvents.Clear();
-		}
-
 		/// <summary>
 		/// The triggers whose actions are running now.
 		/// </summary>

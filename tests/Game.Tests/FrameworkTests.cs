@@ -2,6 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using InHouse.Framework.ActiveState;
 using Teldetec.Framework.Stage;
+using EventTriggerSystem;
+using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
@@ -92,4 +94,63 @@ public class FrameworkTests
 		Assert.Equal(new[] { "LOBBY prepare (current LOGIN)", "LOGIN exit", "LOBBY enter", "load 0", "watch 0" }, log);
 		Assert.Equal(Scene.Type.LOBBY, Scene.ResScene);
 	}
+
+	[Fact]
+	public void TriggerRunsItsActionsInOrderOnceItsEventIsVerified()
+	{
+		var gated = new EventTrigger("gated");
+		gated.AddItem(new Event_TestGate { Threshold = 3 });
+		gated.AddItem(new Action_BattlePause());
+		var sequence = new EventTrigger("sequence");
+		sequence.AddItem(new Action_BattlePause());
+		sequence.AddItem(new Action_BattleResume());
+		try
+		{
+			Time.timeScale = 1f;
+			EventTriggerManager.Instance.AddTrigger(gated);
+			EventTriggerManager.Instance.Update();
+			EventTriggerManager.Instance.OnEvent(typeof(Event_TestGate), 1);
+			EventTriggerManager.Instance.Update();
+			Assert.Equal(1f, Time.timeScale);
+			Assert.False(gated.IsFinished);
+
+			// The event's values reach Verify through EventValue_TestGate.
+			EventTriggerManager.Instance.OnEvent(typeof(Event_TestGate), 5);
+			EventTriggerManager.Instance.Update();
+			Assert.Equal(0f, Time.timeScale);
+			EventTriggerManager.Instance.Update();
+			Assert.True(gated.IsFinished);
+			Assert.DoesNotContain(gated, EventTriggerManager.Instance.Triggers);
+
+			// A trigger without events starts at once; each action starts when the one before is done.
+			EventTriggerManager.Instance.AddTrigger(sequence);
+			EventTriggerManager.Instance.Update();
+			EventTriggerManager.Instance.Update();
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(sequence.IsFinished);
+		}
+		finally
+		{
+			EventTriggerManager.Instance.RemoveTrigger(gated);
+			EventTriggerManager.Instance.RemoveTrigger(sequence);
+			Time.timeScale = 1f;
+		}
+	}
+}
+
+public class EventValue_TestGate : EventValue
+{
+	public int Value;
+	public override void SetValue(params object[] values) { Value = (int)values[0]; }
+}
+
+public class Event_TestGate : EventTriggerSystem.Event
+{
+	public int Threshold;
+	public override bool Verify(System.EventArgs e)
+	{
+		var value = e as EventValue_TestGate;
+		return value != null && value.Value >= Threshold;
+	}
+	public override string GetComment() { return "value at least " + Threshold; }
 }
