@@ -4,7 +4,6 @@ using System;
 using UnityEngine;
 using ValtaNix;
 using Simulator;
-using Simulator.Util;
 
 public partial class AttackMainPvPDlg : UIForm
 {	

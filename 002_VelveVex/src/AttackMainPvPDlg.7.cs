@@ -1,9 +1,7 @@
-using ClientCommon;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using PROTOCOL.GAME;
 using PROTOCOL;
 using BaseTable;

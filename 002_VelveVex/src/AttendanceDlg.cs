@@ -3,9 +3,7 @@ using ValtaNix;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using NrKappaTime;
 using BaseTable;
-using NrTown;
 
 public class AttendanceDlg : UIForm
 {

@@ -3,7 +3,6 @@ using PROTOCOL;
 using PROTOCOL.COMMON;
 using System.Collections.Generic;
 using ScrollGrid;
-using ClassDefine;
 
 /// <summary>
 /// 전투 이력

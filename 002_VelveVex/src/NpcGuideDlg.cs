@@ -4,7 +4,6 @@ using Teldetec.Framework.Stage;
 using System.Security.Cryptography;
 using BaseTable;
 using ValtaNix;
-using ValtaNix.DS;
 
 /// <summary>
 /// Guide dialog with several layouts chosen by the SetMessageType methods; each one sets the

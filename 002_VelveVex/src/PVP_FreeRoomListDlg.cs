@@ -1,20 +1,12 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ValtaNix;
-using ValtaNix.Extension;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using BaseTable;
 using static GameDef;
-using LevelResource;
-using NkTS.TSCode;
-using NkTS.TSCode.Net50;
-using NkTS.TSCode.P89;
-using NkTS.TSCode.P92;
-using NkTS.TSCode.P99;
-using Ready;
 using ScrollGrid;
 
 public class PVP_FreeRoomListDlg : UIForm

@@ -7,7 +7,6 @@ using UnityEngine;
 using System.Security.Cryptography;
 
 using BaseTable;
-using ValtaNix.DS;
 using ValtaNix;
 using Teldetec.Framework.Stage;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Security.Cryptography;
 using ValtaNix;
-using ValtaNix.Tool;
 using Teldetec.Framework.Stage;
 using PROTOCOL;
 using Simulator;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Teldetec.Framework.Stage;
-using Teldetec.SoundUtil;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using ValtaNix;

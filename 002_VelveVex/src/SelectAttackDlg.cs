@@ -10,7 +10,6 @@ using ValtaNix;
 using BaseTable;
 using PROTOCOL;
 using Quest;
-using Teldetec.Json;
 using System.Linq;
 
 public class SelectAttackDlg : UIForm

@@ -1,5 +1,4 @@
 using UnityEngine;
-using StageHelper;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using NDefine;
 using ValtaNix;
 
 // 성 강화
