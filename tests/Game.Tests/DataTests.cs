@@ -85,4 +85,23 @@ public class DataTests
 		Assert.False(NDataGenericLoader.LoadResources("[Other]\nPVP_DEMOLISH_TIME\t99\n", table, () => new NrBattleConstant()));
 		Assert.Equal(10L, table.GetValue("PVP_DEMOLISH_TIME"));
 	}
+
+	[Fact]
+	public void TextGroupsLoadFromTheListAndFillTheirArguments()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "DataTests_" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "TextGroupList.txt"), "[TextFiles]\nInterface\ttext_interface.txt\nMissing\tno_such_file.txt\n");
+		File.WriteAllText(Path.Combine(dir, "text_interface.txt"), "[Table]\n670\tLv.{0} {param}\n");
+
+		Assert.False(NTextManager.Instance.LoadFromGroupList(Path.Combine(dir, "TextGroupList.txt"), false, "[TextFiles]"));
+		Assert.Equal("Lv.3 {param}", NTextManager.Instance.GetText("interface", 670, 3));
+		Assert.Equal(string.Empty, NTextManager.Instance.GetText("Interface", "671"));
+		Assert.Equal(string.Empty, NTextManager.Instance.GetText("Missing", "1"));
+
+		string replaced = string.Empty;
+		NrTSingleton<CTextParser>.Instance.ReplaceParam(ref replaced, NTextManager.Instance.GetText("Interface", "670"), "param", "Kim");
+		Assert.Equal("Lv.{0} Kim", replaced);
+		Directory.Delete(dir, true);
+	}
 }
