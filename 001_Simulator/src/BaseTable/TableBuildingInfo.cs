@@ -8,7 +8,7 @@ namespace BaseTable
 	/// Clear, Release and Add work on the set that useInfoType names, so it is set before each
 	/// load; the Get calls name their set.
 	/// </summary>
-	public class TableBuildingInfo : NrTSingleton<TableBuildingInfo>, ITable
+	public partial class TableBuildingInfo : NrTSingleton<TableBuildingInfo>, ITable
 	{
 		public NrBuildingInfoType useInfoType = NrBuildingInfoType.SIEGE;
 

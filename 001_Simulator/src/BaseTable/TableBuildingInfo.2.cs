@@ -1,0 +1,55 @@
+namespace BaseTable
+{
+	/// <summary>
+	/// The calls of TableBuildingInfo that name a battle room type.
+	/// </summary>
+	public partial class TableBuildingInfo
+	{
+		/// <summary>
+		/// The set a battle room type reads: the PvP rows for the RTS rooms, the custom-map rows for
+		/// USEMAP, the siege rows for every other room.
+		/// </summary>
+		public NrBuildingInfoType GetInfoType(Simulator.SimBattleRoom.eType battleType)
+		{
+			switch (GameDef.GetBattleType(battleType))
+			{
+				case GameDef.eBattleType.RTS:
+					return NrBuildingInfoType.PVP;
+				case GameDef.eBattleType.USEMAP:
+					return NrBuildingInfoType.USEMAP;
+				default:
+					return NrBuildingInfoType.SIEGE;
+			}
+		}
+
+		public NrBuildingInfo Get(int kind, Simulator.SimBattleRoom.eType battleType)
+		{
+			return Get(kind, GetInfoType(battleType));
+		}
+
+		public NrBuildingInfo Get(int kind, int level, Simulator.SimBattleRoom.eType battleType)
+		{
+			return Get(kind, level, GetInfoType(battleType));
+		}
+
+		/// <summary>
+		/// The soldiers a building trains: barracks and temples normal soldiers, horse houses
+		/// cavalry, workshops machines; ALL for any other kind.
+		/// </summary>
+		public static GameDef.eSOLIDER_TYPE get_soldier_type(int buildingKind)
+		{
+			switch (buildingKind)
+			{
+				case GameDef.KIND_BARRACK:
+				case GameDef.KIND_TEMPLE:
+					return GameDef.eSOLIDER_TYPE.NORMAL;
+				case GameDef.KIND_HORSEHOUSE:
+					return GameDef.eSOLIDER_TYPE.CAVALRY;
+				case GameDef.KIND_WORKSHOP:
+					return GameDef.eSOLIDER_TYPE.MECHANIC;
+				default:
+					return GameDef.eSOLIDER_TYPE.ALL;
+			}
+		}
+	}
+}
