@@ -251,14 +251,13 @@ namespace Simulator
 			}
 		}
 
-		/// <summary>A unit is gone for good: it leaves the lists at the end of the frame.</summary>
+		/// <summary>
+		/// A unit is gone for good: it leaves the room's lists at the end of the frame (its
+		/// player and its agent were let go by the unit itself).
+		/// </summary>
 		public void RemoveUnit(BattleUnit unit)
 		{
 			unitList.Remove(unit);
-			if (unit.CurPlayer != null)
-			{
-				unit.CurPlayer.RemoveUnit(unit);
-			}
 		}
 
 		/// <summary>Kills a unit at once, with nobody credited.</summary>

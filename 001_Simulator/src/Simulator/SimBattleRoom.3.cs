@@ -81,6 +81,10 @@ namespace Simulator
 
 			CheckEndGame();
 			RecordHash(curSimFrame);
+			if (callBackUpdate != null)
+			{
+				callBackUpdate(elapsedTime);
+			}
 
 			elapsedTime = SyncData.Round3(elapsedTime + dt);
 		}
@@ -267,6 +271,10 @@ namespace Simulator
 				return;
 			}
 			breakPoint.AddPoint(teamID, GetBreakPointValue(kind));
+			if (callBackChangeBreakPoint != null)
+			{
+				callBackChangeBreakPoint(teamID, GetBreakProgress(teamID));
+			}
 		}
 
 		public double GetBreakProgress(int teamID)

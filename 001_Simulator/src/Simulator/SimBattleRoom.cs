@@ -379,6 +379,10 @@ namespace Simulator
 			{
 				player.SetCPUMode(ainame);
 			}
+			if (callBackAddPlayer != null)
+			{
+				callBackAddPlayer(player, teamid);
+			}
 		}
 
 		/// <summary>Runs once all players are in: the map positions and the fog tables are set up.</summary>
