@@ -104,8 +104,8 @@ namespace PROTOCOL
                         nfy.i32ClientFrame = SimBattleStage.battleRoom.SimFrame;
                         // The hash is taken at the server frame, not the client frame, so both
                         // sides compare simulator state at the same point in time.
-                        SimBattleStage.battleRoom.GetSimulatorHashValue(nfy.i32SrvFrame, ref nfy.i64HashValue, ref nfy.fHashPos, ref nfy.i32HashState,
-                            ref nfy.i32HashAmount, ref nfy.i32HashUsemap, ref nfy.i32HashMsgcnt, ref nfy.i32HashRandNum);
+                        SimBattleStage.battleRoom.GetSimulatorHashValue(nfy.i32SrvFrame, out nfy.i64HashValue, out nfy.fHashPos, out nfy.i32HashState,
+                            out nfy.i32HashAmount, out nfy.i32HashUsemap, out nfy.i32HashMsgcnt, out nfy.i32HashRandNum);
 
                         SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY, nfy);
                         break;

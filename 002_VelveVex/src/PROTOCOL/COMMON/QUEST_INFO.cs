@@ -6,9 +6,9 @@ namespace PROTOCOL.COMMON
 	public class QUEST_INFO
 	{
 		public byte ui8IsComplete;
-		public int QuestGroupKind;
-		public int QuestKind;
-		public int QuestPackageKind;
+		public byte QuestGroupKind;
+		public short QuestKind;
+		public byte QuestPackageKind;
 		public int i32Rice;
 		public int i32Star;
 		public int i32Tree;

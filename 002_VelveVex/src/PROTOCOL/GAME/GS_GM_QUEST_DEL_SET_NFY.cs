@@ -6,6 +6,6 @@ namespace PROTOCOL.GAME
 	public class GS_GM_QUEST_DEL_SET_NFY
 	{
 		public int Type;
-		public int QuestPackageKind;
+		public byte QuestPackageKind;
 	}
 }

@@ -5,8 +5,8 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_GM_QUEST_PASS_REQ
 	{
-		public int QuestPackageKind;
-		public int QuestGroupKind;
-		public int QuestKind;
+		public byte QuestPackageKind;
+		public byte QuestGroupKind;
+		public short QuestKind;
 	}
 }

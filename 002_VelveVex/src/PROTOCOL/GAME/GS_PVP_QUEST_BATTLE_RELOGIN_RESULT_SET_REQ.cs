@@ -5,9 +5,9 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_PVP_QUEST_BATTLE_RELOGIN_RESULT_SET_REQ
 	{
-		public int QuestPackageKind;
-		public int QuestGroupKind;
-		public int QuestKind;
+		public byte QuestPackageKind;
+		public byte QuestGroupKind;
+		public short QuestKind;
 		public int Complete;
 		public int TakeRice;
 		public int TakeTree;

@@ -7,9 +7,9 @@ namespace PROTOCOL.GAME
 	{
 		public int MapUniq;
 		public int Rice;
-		public int QuestGroupKind;
-		public int QuestKind;
-		public int QuestPackageKind;
+		public byte QuestGroupKind;
+		public short QuestKind;
+		public byte QuestPackageKind;
 		public int BuildCnt;
 		public int generalTable;
 		public int UnitCnt;

@@ -7,9 +7,9 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public int MapUniq;
-		public int QuestGroupKind;
-		public int QuestKind;
-		public int QuestPackageKind;
+		public byte QuestGroupKind;
+		public short QuestKind;
+		public byte QuestPackageKind;
 		public int BuildCnt;
 	}
 }

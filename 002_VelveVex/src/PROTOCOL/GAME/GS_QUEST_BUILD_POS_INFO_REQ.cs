@@ -5,9 +5,9 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_QUEST_BUILD_POS_INFO_REQ
 	{
-		public int QuestPackageKind;
-		public int QuestGroupKind;
-		public int QuestKind;
+		public byte QuestPackageKind;
+		public byte QuestGroupKind;
+		public short QuestKind;
 		public int MapUniq;
 	}
 }

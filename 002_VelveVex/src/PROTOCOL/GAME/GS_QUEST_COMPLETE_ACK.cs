@@ -6,10 +6,10 @@ namespace PROTOCOL.GAME
 	public class GS_QUEST_COMPLETE_ACK
 	{
 		public int Result;
-		public int QuestPackageKind;
+		public byte QuestPackageKind;
 		public int Complete;
-		public int QuestGroupKind;
-		public int QuestKind;
+		public byte QuestGroupKind;
+		public short QuestKind;
 		public int TakeCash;
 		public int TotalCash;
 		public int ItemNum;
