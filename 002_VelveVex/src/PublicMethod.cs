@@ -152,4 +152,64 @@ public static class PublicMethod
 		int b = Mathf.Clamp( Mathf.RoundToInt( color.b * 255f ), 0, 255 );
 		return string.Format( "{0:x2}{1:x2}{2:x2}", r, g, b );
 	}
+	/// <summary>
+	/// Seconds as "hh:mm:ss" (hours past 24 keep counting); below zero shows as zero.
+	/// </summary>
+	public static string ConvertTimeDigitString( long seconds )
+	{
+		if ( seconds < 0 )
+			seconds = 0;
+
+		return string.Format( "{0:00}:{1:00}:{2:00}", seconds / 3600, ( seconds % 3600 ) / 60, seconds % 60 );
+	}
+
+	public static string ConvertTime( long seconds )
+	{
+		return ConvertTimeDigitString( seconds );
+	}
+
+	/// <summary>
+	/// Seconds as days, hours, minutes and seconds, e.g. 93784 gives "1d 2h 3m 4s"; with bShort
+	/// only the two largest units that are not zero, e.g. "1d 2h". Below zero shows as "0s".
+	/// </summary>
+	public static string ConvertTimeShortString( long seconds, bool bShort = false )
+	{
+		if ( seconds <= 0 )
+			return "0s";
+
+		long[] values = new long[] { seconds / 86400, ( seconds % 86400 ) / 3600, ( seconds % 3600 ) / 60, seconds % 60 };
+		string[] units = new string[] { "d", "h", "m", "s" };
+		System.Text.StringBuilder text = new System.Text.StringBuilder();
+		int shown = 0;
+		for ( int i = 0; i < values.Length; ++i )
+		{
+			if ( values[i] == 0 )
+				continue;
+
+			if ( text.Length > 0 )
+				text.Append( ' ' );
+			text.Append( values[i] ).Append( units[i] );
+			if ( bShort && ++shown == 2 )
+				break;
+		}
+		return text.ToString();
+	}
+
+	/// <summary>
+	/// A battle clock: "m:ss", or "h:mm:ss" from an hour up; with bShort the largest units only,
+	/// as ConvertTimeShortString.
+	/// </summary>
+	public static string BattleConvertTimeShortString( int seconds, bool bShort )
+	{
+		if ( seconds < 0 )
+			seconds = 0;
+
+		if ( bShort && seconds >= 3600 )
+			return ConvertTimeShortString( seconds, true );
+
+		if ( seconds >= 3600 )
+			return string.Format( "{0}:{1:00}:{2:00}", seconds / 3600, ( seconds % 3600 ) / 60, seconds % 60 );
+
+		return string.Format( "{0}:{1:00}", seconds / 60, seconds % 60 );
+	}
 }
