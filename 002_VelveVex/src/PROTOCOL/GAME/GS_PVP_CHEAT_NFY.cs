@@ -1,8 +1,11 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_PVP_CHEAT_NFY reads it.
+	/// </summary>
 	public class GS_PVP_CHEAT_NFY
 	{
-		public char[] CheatValue = new char[21];
+		public char[] CheatValue = new char[100];
 		public int CheatKind;
 		public int CheatSetOptionIdx;
 		public int CheatUseCount;
