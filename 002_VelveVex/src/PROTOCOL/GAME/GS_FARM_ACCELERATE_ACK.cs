@@ -1,11 +1,14 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_FARM_ACCELERATE_ACK reads it.
+	/// </summary>
 	public class GS_FARM_ACCELERATE_ACK
 	{
 		public int result;
 		public int cash;
 		public long buildID;
-		public int accelerateEnd;
-		public int accelerateStart;
+		public long accelerateEnd;
+		public long accelerateStart;
 	}
 }

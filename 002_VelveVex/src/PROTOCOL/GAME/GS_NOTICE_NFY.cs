@@ -1,5 +1,8 @@
 namespace PROTOCOL.GAME
 {
+	/// <summary>
+	/// The game server sends it; NrReceiveGame.GS_NOTICE_NFY reads it.
+	/// </summary>
 	public class GS_NOTICE_NFY
 	{
 		public char[] Notice = new char[100];
@@ -7,6 +10,6 @@ namespace PROTOCOL.GAME
 		public bool dontInsertChatWindow;
 		public long i64Time;
 		public bool closeLoadingSpin;
-		public char[] closeUIName = new char[21];
+		public char[] closeUIName = new char[64];
 	}
 }
