@@ -1,0 +1,15 @@
+/// <summary>
+/// One line of a camp's unit plan: the unit kind the camp is filled with, and its share of the
+/// camp in percent.
+/// </summary>
+public class CampUnitData
+{
+	public int kind;
+	public int rate;
+
+	public CampUnitData(int kind, int rate)
+	{
+		this.kind = kind;
+		this.rate = rate;
+	}
+}
