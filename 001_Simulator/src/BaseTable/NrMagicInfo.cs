@@ -237,12 +237,12 @@ namespace BaseTable
 		public float					REUSETIME				= 0f;
 		public float					CASTING_TIME			= 0f;
 		public int						CASTING_GAUGE			= 0;
-		public string					CASTING_MOTION			= string.Empty;
+		public int						CASTING_MOTION			= 0;
 		public string					CASTING_EFFECT			= string.Empty;
 		public string					CASTING_TARGET_EFFECT	= string.Empty;
 		public string					CASTING_MAGIC_LINE		= string.Empty;
 		public string					CASTING_SOUND			= string.Empty;
-		public string					SKILL_MOTION			= string.Empty;
+		public int						SKILL_MOTION			= 0;
 		public float					SKILL_TIME				= 0f;
 		public float					MAGIC_TIME				= 0f;
 		public float					KEEPTIME				= 0f;

@@ -65,6 +65,7 @@ namespace BaseTable
 			MAKE_UNIT,
 			MAKE_LINK_UNIT,
 			MAKE_,
+			MAX,
 		}
 
 		public enum eCostSubType

@@ -29,6 +29,7 @@ namespace BaseTable
 			Ground,
 			Air,
 			Ground_Air,
+			DISABLE = None,
 		}
 
 		public int Kind;

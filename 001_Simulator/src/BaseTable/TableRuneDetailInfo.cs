@@ -161,7 +161,7 @@ namespace BaseTable
 			// bi and info are dereferenced without null checks, so an unknown kind or level throws
 			// here.
 			NrItemBasicInfo bi = NrTSingleton<TableItemBasicInfo>.Instance.Get(_kind, _level);
-			if ((int)bi.itemType == (int)GameDef.ITEM_TYPE.RUNE)
+			if ((int)bi.itemType == (int)GameDef.eITEM_TYPE.TYPE_RUNES)
 			{
 				NrRuneDetailInfo info = Get(_kind, _level);
 				// Attack wins over defence, and arrowhead over circle over rhombus, when several
