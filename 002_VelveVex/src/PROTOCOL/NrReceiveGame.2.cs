@@ -523,7 +523,7 @@ namespace PROTOCOL
 			LobbyCastleDlg pkLobbyCastleDlg = UIFormManager.Instance.GetUIForm<LobbyCastleDlg>();
 			// The lobby castle dialog is used without a null check, so this assumes it exists
 			// while collecting everything.
-			InstantObjectManager.Make("Prefabs/Effects/eff_ui_lobbycoin", pkLobbyCastleDlg.GameobjGetResource().transform.position, 3.0f);
+			InstantObjectManager.Make("Prefabs/Effects/eff_ui_lobbycoin", pkLobbyCastleDlg.GameobjGetResource().transform.position, 3.0f, null);
 
 			int OldRice = NrTSingleton<CTerritory>.Instance.GetRice();
 			NrTSingleton<CTerritory>.Instance.SetRice(kPacket.TotalResourceCnt);
@@ -703,7 +703,7 @@ namespace PROTOCOL
 			// dialog refresh see no active job.
 			NrTSingleton<ItemMake>.Instance.WorkClear();
 
-			NrTSingleton<ItemMake>.Instance.RemoveItemWaitCount(kGS_ITEM_WORK_COMPLETE_NFY.Kind);
+			NrTSingleton<ItemMake>.Instance.RemoveItemWaitCount(kGS_ITEM_WORK_COMPLETE_NFY.Kind, 1);
 			NrTSingleton<ItemCraftDlg>.Instance.on_changed_inventory_item();
 
 			// The item count is set to the server total, not added to.

@@ -536,7 +536,7 @@ internal partial class NrReceiveGame
 				if( null != mainDlg )
 				{
 					mainDlg.SetUserName(NrTSingleton<CUser>.Instance.CharName);
-					mainDlg.ShowUserName();
+					mainDlg.ShowUserName(true);
 				}
 
 				MAT_TeldeTec.MATEventCall("Registration");

@@ -396,7 +396,7 @@ namespace PROTOCOL
                 string strTitle = NTextManager.Instance.GetText("Interface", 1552);//타이틀 - 알림
 				string strText = GlobalFunc.Get_TextMsg("PvP",769, "username", nickname);
 
-                ChatManager.tChatInfo chatinfo = ChatManager.Instance.Add_ChatList_Client(3, strTitle, strText);
+                ChatManager.tChatInfo chatinfo = ChatManager.Instance.Add_ChatList_Client(3, strTitle, strText, false);
                 Pro_Dlg.DisplayChatList(chatinfo);
 			}
             else
@@ -465,7 +465,7 @@ namespace PROTOCOL
 							string nickname = TKString.NEWString(BeforeUserInfo.NickName);
 			                string text = GlobalFunc.Get_TextMsg("PvP",770, "username", nickname);
 
-                            ChatManager.tChatInfo chatinfo = ChatManager.Instance.Add_ChatList_Client(3, title, text);
+                            ChatManager.tChatInfo chatinfo = ChatManager.Instance.Add_ChatList_Client(3, title, text, false);
 							
 							Pro_Dlg.DisplayChatList(chatinfo);
 						}

@@ -18,7 +18,7 @@ namespace PROTOCOL.GAME
 		public int Reward_Rune_level;
 		public int TotalRice;
 		public int TotalTree;
-		public int AchieveCurParam;
+		public ulong AchieveCurParam;
 		public int RewardRice;
 		public int RewardStar;
 		public int RewardTree;
