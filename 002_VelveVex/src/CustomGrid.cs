@@ -53,8 +53,7 @@ namespace ScrollGrid
 		{
 			for (int i = 0; i < m_Rows.Count; ++i)
 			{
-				if (m_Rows[i] != null)
-					Object.Destroy(m_Rows[i]);
+				DestroyRow(m_Rows[i]);
 			}
 			m_Rows.Clear();
 
@@ -94,8 +93,7 @@ namespace ScrollGrid
 
 			for (int i = index; i < index + count; ++i)
 			{
-				if (m_Rows[i] != null)
-					Object.Destroy(m_Rows[i]);
+				DestroyRow(m_Rows[i]);
 			}
 			m_Rows.RemoveRange(index, count);
 
@@ -160,6 +158,19 @@ namespace ScrollGrid
 				offset.y = target.y - clip.y;
 
 			scrollView.panel.clipOffset = offset;
+		}
+
+		/// <summary>
+		/// The row leaves the grid at once, so the layout no longer counts it while its object
+		/// waits for the end of the frame to be destroyed.
+		/// </summary>
+		private void DestroyRow(GameObject row)
+		{
+			if (row == null)
+				return;
+
+			row.transform.parent = null;
+			Object.Destroy(row);
 		}
 
 		private void RefreshRows(int fromIndex)

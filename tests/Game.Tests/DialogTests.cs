@@ -3,6 +3,7 @@ using UnityEngine;
 using ValtaNix;
 using Xunit;
 
+[Collection("Game")]
 public class DialogTests
 {
 	/// <summary>
@@ -47,10 +48,75 @@ public class DialogTests
 
 		// A tap: the UI kit sends OnClick to the button's object.
 		UIButtonEx no = dlg.transform.Find("Button_Type2/Button_No").GetComponent<UIButtonEx>();
+		int opened = UIFormManager.Instance.GetOpenListCount();
 		no.gameObject.SendMessage("OnClick");
 
 		Assert.False(dlg.Visible);
 		Assert.False(dlg.gameObject.activeSelf);
-		Assert.Equal(0, UIFormManager.Instance.GetOpenListCount());
+		Assert.Equal(opened - 1, UIFormManager.Instance.GetOpenListCount());
+	}
+}
+
+[Collection("Game")]
+public class DialogListTests
+{
+	private class Row : CustomGridFunction
+	{
+		public object[] data;
+
+		public override void SetGridData(object[] obj)
+		{
+			data = obj;
+		}
+	}
+
+	private static object RowData(Transform row)
+	{
+		return row.GetComponent<Row>().data[1];
+	}
+
+	[Fact]
+	public void GridRowsFollowTheDataAndTheEndOfTheListAsksForTheNextPage()
+	{
+		GameObject view = new GameObject("DragPanel");
+		UIPanel panel = view.AddComponent<UIPanel>();
+		view.AddComponent<UIScrollViewEx>();
+		panel.baseClipRegion = new Vector4(0f, 0f, 300f, 150f);
+
+		GameObject gridObj = new GameObject("Grid");
+		gridObj.transform.parent = view.transform;
+		ScrollGrid.CustomGrid grid = gridObj.AddComponent<ScrollGrid.CustomGrid>();
+		grid.arrangement = UIGrid.Arrangement.Vertical;
+		grid.cellHeight = 100f;
+
+		GameObject content = new GameObject("Content");
+		content.transform.parent = gridObj.transform;
+		content.AddComponent<Row>();
+		content.SetActive(false);
+
+		grid.Init(new System.Collections.Generic.List<object> { "a", "c" }, content);
+		int pages = 0;
+		grid.SetLimitOverCallback(null, () => pages++);
+		grid.InsertRange(1, new System.Collections.Generic.List<object> { "b" });
+
+		// Rows are copies of the content, after it, in data order, each told its index and data.
+		Assert.Equal(3, grid._dataManager._TotalDataCount);
+		Assert.Equal(4, gridObj.transform.childCount);
+		Assert.Equal(new object[] { "a", "b", "c" }, new[] { RowData(gridObj.transform.GetChild(1)), RowData(gridObj.transform.GetChild(2)), RowData(gridObj.transform.GetChild(3)) });
+		Assert.Equal(2, gridObj.transform.GetChild(3).GetComponent<Row>().data[0]);
+
+		grid.RemoveRange(0, 1);
+		Assert.Equal("b", RowData(gridObj.transform.GetChild(1)));
+		Assert.Equal(0, gridObj.transform.GetChild(1).GetComponent<Row>().data[0]);
+
+		// Two rows of 100 in a 150 high view: at the top nothing more is asked for; scrolled to
+		// the end, the next page is asked for once, and not again while the list stays as it is.
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.Equal(0, pages);
+		panel.clipOffset = new Vector2(0f, -50f);
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.Equal(1, pages);
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.Equal(1, pages);
 	}
 }
