@@ -7,7 +7,6 @@ using ValtaNix;
 using Teldetec.Framework.Stage;
 
 using Protocol_Packet = PROTOCOL;
-using NrTableGroundInfo;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using RoadPointSystem;
@@ -192,7 +191,7 @@ public class PVP_SimReplayStage : AStage
 
         Scene.ChangeSceneType(SceneType());
 
-        NrGroundInfo info = NrTSingleton<NrTableGroundInfo.TableGroundInfo>.Instance.Get(battleRoom.MapUnique);
+        NrGroundInfo info = NrTSingleton<TableGroundInfo>.Instance.Get(battleRoom.MapUnique);
         string territoryname = string.Empty;
         if (info != null)
             territoryname = info.SCENE_NAME;
