@@ -8,7 +8,8 @@ public static partial class GameDef
         NONE,
         SIEGE,
         RTS,
-        USEMAP
+        USEMAP,
+        UseMap = USEMAP
     }
     
     public const int SEND_KEEPALIVE_TICK = 20000;
@@ -416,7 +417,9 @@ public static partial class GameDef
         ALL,
         NORMAL,
         CAVALRY,
-        MECHANIC
+        MECHANIC,
+        // The unit table's Type of a general (eUnitType.General).
+        GENERAL = (int)eUnitType.General
     }
 
     public enum eGM_COMMAND
@@ -561,6 +564,15 @@ public static partial class GameDef
         REINFORCED = 4								
     }
     
+    /// <summary>
+    /// Keys of the battle notices (SetSystemNotifyMessage) that the simulator sends by name.
+    /// </summary>
+    public static class eSystemMessage
+    {
+        /// <summary>An enemy put a unit of type 2 on the field.</summary>
+        public const int UNIT_DEPLOY = 53;
+    }
+
     public enum eMAGIC_RESULT
     {
     	SUCCESS,
@@ -593,7 +605,12 @@ public static partial class GameDef
         RUNEATB_STRATEGY 	= 2,
         RUNEATB_GENERAL	 	= 4,
         RUNEATB_SOLDIER		= 8,
-        RUNEATB_BUILDING	= 16
+        RUNEATB_BUILDING	= 16,
+        ATTACK				= 32,
+        DEFENCE				= 64,
+        ARROWHEAD			= 128,
+        CIRCLE				= 256,
+        RHOMBUS				= 512
     }
     
     public const int RUNE_PARAM_TYPE_MAX = 5;

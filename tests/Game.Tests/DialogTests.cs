@@ -1,0 +1,122 @@
+using System.IO;
+using UnityEngine;
+using ValtaNix;
+using Xunit;
+
+[Collection("Game")]
+public class DialogTests
+{
+	/// <summary>
+	/// The scene's interface root, as the manager finds it: "UI Root (2D)/Cam05_NGUI/Anchor".
+	/// </summary>
+	private static Transform MakeUIRoot()
+	{
+		GameObject root = GameObject.Find("UI Root (2D)") ?? new GameObject("UI Root (2D)");
+		Transform cam = root.transform.Find("Cam05_NGUI");
+		if (cam == null)
+		{
+			cam = new GameObject("Cam05_NGUI").transform;
+			cam.parent = root.transform;
+			new GameObject("Anchor").transform.parent = cam;
+		}
+		return cam.Find("Anchor");
+	}
+
+	private static void LoadTexts()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "dialogtests_text");
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(Path.Combine(dir, "TextGroupList.txt"), "[TextFiles]\nSystemlogin\tsystemlogin.txt\n");
+		File.WriteAllText(Path.Combine(dir, "systemlogin.txt"), "[Table]\n16\tQuit the game?\n18\tYes\n19\tNo\n");
+		Assert.True(NTextManager.Instance.LoadFromGroupList(Path.Combine(dir, "TextGroupList.txt"), false, "[TextFiles]"));
+	}
+
+	[Fact]
+	public void ExitDialogOpensBoundWithItsTextsAndNoClosesIt()
+	{
+		LoadTexts();
+		Transform anchor = MakeUIRoot();
+
+		SpecialPanel_ExitDlg dlg = UIFormManager.Instance.OpenUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
+
+		Assert.NotNull(dlg);
+		Assert.Same(anchor, dlg.transform.parent);
+		Assert.Same(dlg, UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME));
+		Assert.True(dlg.Visible);
+		Assert.Equal("Quit the game?", dlg.transform.Find("Contents_Type1/Label_Contents").GetComponent<UILabel>().text);
+		Assert.Equal("No", dlg.transform.Find("Button_Type2/Button_No/Label_no").GetComponent<UILabel>().text);
+
+		// A tap: the UI kit sends OnClick to the button's object.
+		UIButtonEx no = dlg.transform.Find("Button_Type2/Button_No").GetComponent<UIButtonEx>();
+		int opened = UIFormManager.Instance.GetOpenListCount();
+		no.gameObject.SendMessage("OnClick");
+
+		Assert.False(dlg.Visible);
+		Assert.False(dlg.gameObject.activeSelf);
+		Assert.Equal(opened - 1, UIFormManager.Instance.GetOpenListCount());
+	}
+}
+
+[Collection("Game")]
+public class DialogListTests
+{
+	private class Row : CustomGridFunction
+	{
+		public object[] data;
+
+		public override void SetGridData(object[] obj)
+		{
+			data = obj;
+		}
+	}
+
+	private static object RowData(Transform row)
+	{
+		return row.GetComponent<Row>().data[1];
+	}
+
+	[Fact]
+	public void GridRowsFollowTheDataAndTheEndOfTheListAsksForTheNextPage()
+	{
+		GameObject view = new GameObject("DragPanel");
+		UIPanel panel = view.AddComponent<UIPanel>();
+		view.AddComponent<UIScrollViewEx>();
+		panel.baseClipRegion = new Vector4(0f, 0f, 300f, 150f);
+
+		GameObject gridObj = new GameObject("Grid");
+		gridObj.transform.parent = view.transform;
+		ScrollGrid.CustomGrid grid = gridObj.AddComponent<ScrollGrid.CustomGrid>();
+		grid.arrangement = UIGrid.Arrangement.Vertical;
+		grid.cellHeight = 100f;
+
+		GameObject content = new GameObject("Content");
+		content.transform.parent = gridObj.transform;
+		content.AddComponent<Row>();
+		content.SetActive(false);
+
+		grid.Init(new System.Collections.Generic.List<object> { "a", "c" }, content);
+		int pages = 0;
+		grid.SetLimitOverCallback(null, () => pages++);
+		grid.InsertRange(1, new System.Collections.Generic.List<object> { "b" });
+
+		// Rows are copies of the content, after it, in data order, each told its index and data.
+		Assert.Equal(3, grid._dataManager._TotalDataCount);
+		Assert.Equal(4, gridObj.transform.childCount);
+		Assert.Equal(new object[] { "a", "b", "c" }, new[] { RowData(gridObj.transform.GetChild(1)), RowData(gridObj.transform.GetChild(2)), RowData(gridObj.transform.GetChild(3)) });
+		Assert.Equal(2, gridObj.transform.GetChild(3).GetComponent<Row>().data[0]);
+
+		grid.RemoveRange(0, 1);
+		Assert.Equal("b", RowData(gridObj.transform.GetChild(1)));
+		Assert.Equal(0, gridObj.transform.GetChild(1).GetComponent<Row>().data[0]);
+
+		// Two rows of 100 in a 150 high view: at the top nothing more is asked for; scrolled to
+		// the end, the next page is asked for once, and not again while the list stays as it is.
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.Equal(0, pages);
+		panel.clipOffset = new Vector2(0f, -50f);
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.Equal(1, pages);
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.Equal(1, pages);
+	}
+}
