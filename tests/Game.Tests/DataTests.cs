@@ -18,11 +18,12 @@ public class DataTests
 	[Fact]
 	public void ShippedTableLoadsThroughTheGenericLoader()
 	{
-		bool loaded = NDataGenericLoader.Load(ShippedNdt("battle_constant.txt"), NrTSingleton<TableBattleConstant>.Instance, () => new NrBattleConstant(), true);
+		bool loaded = NDataGenericLoader.Load(ShippedNdt("siege_constant.txt"), NrTSingleton<TableSiegeConstant>.Instance, () => new NrSiegeConstant(), true);
 
 		Assert.True(loaded);
-		Assert.Equal(10L, NrTSingleton<TableBattleConstant>.Instance.GetValue("PVP_DEMOLISH_TIME"));
-		Assert.Equal(0.5f, NrTSingleton<TableBattleConstant>.Instance.Get("PVP_DEMOLISH_GET_RICE_RATE").Value);
+		NrSiegeConstant row = NrTSingleton<TableSiegeConstant>.Instance.Get("WORKER_BUY_TIME");
+		Assert.Equal(3600f, row.PARAM[0]);
+		Assert.Equal(string.Empty, row.PARAM_STRING);
 	}
 
 	[Fact]
