@@ -632,8 +632,13 @@ namespace Simulator
 			}
 		}
 
+		/// <summary>The map is there: buildings still waiting are put on it, and an RTS battle (or one without a wait) starts.</summary>
 		public void OnStageLoadCompleted()
 		{
+			if (pendingBuildings.Count > 0)
+			{
+				CreateDefenseBuildingObject();
+			}
 			if (BattleType == eBattleType.RTS || waitTime <= 0)
 			{
 				StartBattle();
