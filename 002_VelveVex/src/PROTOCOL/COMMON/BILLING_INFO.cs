@@ -8,10 +8,10 @@ namespace PROTOCOL.COMMON
 		public int ITEMTYPE;
 		public int CASHKIND;
 		public int ACCOUNT_BUY_LIMIT;
-		public int AND_COST;
+		public float AND_COST;
 		public char[] TITLE_TYPE = new char[100];
 		public int TITLE_IDX;
-		public int IOS_COST;
+		public float IOS_COST;
 		public int MAX_PRODUCTPERIOD_DAY;
 		public int PRODUCTPERIOD_DAY;
 		public int VIP_EXP;

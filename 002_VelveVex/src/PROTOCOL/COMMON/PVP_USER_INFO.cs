@@ -15,7 +15,7 @@ namespace PROTOCOL.COMMON
 		public int Level;
 		public int Nation;
 		public byte IsReady;
-		public int Gold;
+		public long Gold;
 		public int Kind;
 		public byte byIsChief;
 		public byte byUserType;

@@ -6,7 +6,7 @@ namespace PROTOCOL.COMMON
 	public class UNIT_TRAINING_WORKER_INFO
 	{
 		public long buildID;
-		public int latestTrainingCompleted;
+		public long latestTrainingCompleted;
 		public long beginTrainingTime;
 	}
 }

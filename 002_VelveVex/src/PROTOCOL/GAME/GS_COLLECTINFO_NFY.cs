@@ -6,6 +6,6 @@ namespace PROTOCOL.GAME
 	public class GS_COLLECTINFO_NFY
 	{
 		public long BIDX;
-		public int CollectCnt;
+		public long CollectCnt;
 	}
 }

@@ -5,6 +5,6 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_PING_ACK
 	{
-		public int param;
+		public long param;
 	}
 }

@@ -10,8 +10,8 @@ namespace PROTOCOL.GAME
 		public int ProduceItemKind;
 		public int ProduceItemNum;
 		public int TotalResourceCnt;
-		public int AddCoolect;
-		public int LastCoolect;
+		public long AddCoolect;
+		public long LastCoolect;
 		public long productionStartTime;
 	}
 }

@@ -8,7 +8,7 @@ namespace PROTOCOL.GAME
 		public int i32SelUnitID;
 		public int i32SrvFrame;
 		public int i32UnitID;
-		public int x;
-		public int y;
+		public float x;
+		public float y;
 	}
 }

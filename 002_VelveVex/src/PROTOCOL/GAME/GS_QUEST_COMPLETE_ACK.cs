@@ -13,7 +13,7 @@ namespace PROTOCOL.GAME
 		public int TakeCash;
 		public int TotalCash;
 		public int ItemNum;
-		public int Reward_Rune_ID;
+		public long Reward_Rune_ID;
 		public int Reward_Rune_kind;
 		public int Reward_Rune_level;
 		public int TotalRice;

@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 	public class GS_UNIT_TRAINING_COMPLETED_NFY
 	{
 		public long buildID;
-		public int latestTrainingCompleted;
+		public long latestTrainingCompleted;
 		public long beginTrainingTime;
 		public int[] unitKind_training = new int[30];
 		public int[] unitNum_training = new int[30];

@@ -9,7 +9,7 @@ namespace PROTOCOL.GAME
 		public long buildID;
 		public int gold;
 		public int horse;
-		public int latestTrainingCompleted;
+		public long latestTrainingCompleted;
 		public long beginTrainingTime;
 		public int[] unitkind = new int[30];
 		public int[] unitnum = new int[30];
