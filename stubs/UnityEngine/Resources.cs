@@ -34,12 +34,6 @@ namespace UnityEngine
 		public override string ToString() { return text; }
 	}
 
-	public sealed class ResourceRequest : AsyncOperation
-	{
-		internal Object m_Asset;
-		public Object asset { get { return m_Asset; } }
-	}
-
 	public static class Resources
 	{
 		static readonly string[] s_TextExtensions = { ".txt", ".json", ".bytes" };
@@ -61,6 +55,22 @@ namespace UnityEngine
 		{
 			o.m_IsAsset = true;
 			return o;
+		}
+
+		static readonly Dictionary<string, Object> s_Placeholders = new Dictionary<string, Object>();
+
+		// One placeholder per path and type, as the engine gives the same asset to every load of it.
+		static Object LoadPlaceholder(string path, Type type)
+		{
+			string key = path + "|" + (type == null ? string.Empty : type.FullName);
+			lock (s_Placeholders)
+			{
+				Object o;
+				if (s_Placeholders.TryGetValue(key, out o) && !o.m_Destroyed) return o;
+				o = MakePlaceholder(path, type);
+				if ((object)o != null) s_Placeholders[key] = o;
+				return o;
+			}
 		}
 
 		// A blank stand-in for an asset the repository does not hold: a GameObject for a prefab, else an empty object of the asked type.
@@ -101,18 +111,10 @@ namespace UnityEngine
 				TextAsset ta = LoadTextFile(Path.Combine(Application.Root, "Resources"), path);
 				if ((object)ta != null) return ta;
 			}
-			return MakePlaceholder(path, systemTypeInstance);
+			return LoadPlaceholder(path, systemTypeInstance);
 		}
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync(string path, Type type)
-		{
-			ResourceRequest r = new ResourceRequest();
-			r.m_Asset = Load(path, type);
-			return r;
-		}
 
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfTypeAll(type); }
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object
