@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public long[] BIDX = new long[10];
-		public long[] CollectCount_Cur = new long[10];
+		public int[] CollectCount_Cur = new int[10];
 		public long[] productionStartTime = new long[10];
 		public int TotalResourceCnt;
 	}

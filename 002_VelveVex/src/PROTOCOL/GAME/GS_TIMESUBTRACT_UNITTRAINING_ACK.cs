@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 	{
 		public int result;
 		public long buildID;
-		public int beginTrainingTime_new;
-		public int latestTrainingCompleted_new;
+		public long beginTrainingTime_new;
+		public long latestTrainingCompleted_new;
 	}
 }
