@@ -284,4 +284,17 @@ public static partial class GlobalFunc
 				callback( timerArg );
 		}, arg );
 	}
+	/// <summary>
+	/// The controller of the main camera of the scene; null when the scene has none.
+	/// </summary>
+	public static MainCameraController GetCamera()
+	{
+		if ( MainCameraController.CamMain != null )
+		{
+			MainCameraController kController = MainCameraController.CamMain.GetComponent<MainCameraController>();
+			if ( kController != null )
+				return kController;
+		}
+		return (MainCameraController)UnityEngine.Object.FindObjectOfType( typeof(MainCameraController) );
+	}
 }
