@@ -569,7 +569,7 @@ public class PVP_FreeRoomListDlg : UIForm
 		string room_title = NTextManager.Instance.GetText("PvP", 605);
 
 		string room_title_param = string.Empty;
-		ValtaNix.NTextParamBuilder.ReplaceParam(ref room_title_param, room_title, "param", ValtaNix.TKString.NEWString(a_data.PVPUserInfos[0].NickName));
+		ValtaNix.NTextParamBuilder.ReplaceParam(ref room_title_param, room_title, "param", TKString.NEWString(a_data.PVPUserInfos[0].NickName));
 
 		Label_Title.text = room_title_param;
 
