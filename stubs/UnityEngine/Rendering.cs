@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's rendering (UnityEngine.Renderer, Camera, Material, Shader, Texture, Mesh, Graphics, GL,
+// Stands in for the Unity engine's rendering (UnityEngine.Renderer, Camera, Material, Shader, Texture, Graphics, GL,
 // Gizmos, QualitySettings, SystemInfo, Profiler): keeps what the game sets on them; nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -46,7 +46,6 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
-	public class MeshFilter : Component { }
 
 	public class LineRenderer : Renderer
 	{
@@ -69,8 +68,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class Mesh : Object { }
-
 	public class Shader : Object
 	{
 		static int s_GlobalMaximumLOD = int.MaxValue;
@@ -80,13 +77,23 @@ namespace UnityEngine
 		// No graphics device: no shader runs.
 		public bool isSupported { get { return false; } }
 
+		static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
+
+		// The repository holds no shaders: each name gives one blank shader, the same on every call.
 		public static Shader Find(string name)
 		{
-			Shader s = new Shader();
-			s.m_Name = name;
-			s.m_IsAsset = true;
-			s.m_IsPlaceholder = true;
-			return s;
+			string key = name ?? string.Empty;
+			lock (s_Shaders)
+			{
+				Shader s;
+				if (s_Shaders.TryGetValue(key, out s) && !s.m_Destroyed) return s;
+				s = new Shader();
+				s.m_Name = key;
+				s.m_IsAsset = true;
+				s.m_IsPlaceholder = true;
+				s_Shaders[key] = s;
+				return s;
+			}
 		}
 	}
 
@@ -263,8 +270,6 @@ namespace UnityEngine
 			return new Ray(near, far - near);
 		}
 	}
-
-	public class Light : Behaviour { }
 
 	public static class Graphics
 	{
