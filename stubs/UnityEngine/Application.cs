@@ -51,10 +51,17 @@ namespace UnityEngine
 			}
 		}
 
-		public static string persistentDataPath { get { return Path.Combine(Root, "Persistent"); } }
+		// The engine makes the writable folders before the game asks for them.
+		public static string persistentDataPath { get { return Writable(Path.Combine(Root, "Persistent")); } }
 		public static string streamingAssetsPath { get { return Path.Combine(Root, "StreamingAssets"); } }
 		public static string dataPath { get { return Path.Combine(Root, "Data"); } }
-		public static string temporaryCachePath { get { return Path.Combine(Root, "Cache"); } }
+		public static string temporaryCachePath { get { return Writable(Path.Combine(Root, "Cache")); } }
+
+		static string Writable(string path)
+		{
+			Directory.CreateDirectory(path);
+			return path;
+		}
 
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
 		public static bool isEditor { get { return false; } }
