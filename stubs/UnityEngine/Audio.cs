@@ -55,8 +55,6 @@ namespace UnityEngine
 
 		public void Stop() { m_Playing = false; }
 
-		public void PlayOneShot(AudioClip clip) { }
-
 		bool isActiveAndLive { get { return m_Enabled && (object)m_GameObject != null && m_GameObject.activeInHierarchy; } }
 	}
 

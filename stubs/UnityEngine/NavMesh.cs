@@ -7,10 +7,7 @@ namespace UnityEngine
 	public enum ObstacleAvoidanceType
 	{
 		NoObstacleAvoidance = 0,
-		LowQualityObstacleAvoidance = 1,
-		MedQualityObstacleAvoidance = 2,
-		GoodQualityObstacleAvoidance = 3,
-		HighQualityObstacleAvoidance = 4
+		MedQualityObstacleAvoidance = 2
 	}
 
 	public struct NavMeshHit
