@@ -7,18 +7,28 @@ using Xunit;
 
 public class DataTests
 {
-	static string ShippedNdt(string name)
+	static string GameDataRoot()
 	{
 		string dir = AppContext.BaseDirectory;
 		while (!File.Exists(Path.Combine(dir, "Game.csproj")))
 			dir = Path.GetDirectoryName(dir);
-		return Path.Combine(dir, "GameData", "Persistent", "ndt", name);
+		return Path.Combine(dir, "GameData");
+	}
+
+	static string ShippedNdt(string name)
+	{
+		return Path.Combine(GameDataRoot(), "Persistent", "ndt", name);
 	}
 
 	[Fact]
 	public void ShippedTableLoadsThroughTheGenericLoader()
 	{
-		bool loaded = NDataGenericLoader.Load(ShippedNdt("siege_constant.txt"), NrTSingleton<TableSiegeConstant>.Instance, () => new NrSiegeConstant(), true);
+		// As at start-up: data under persistentDataPath, the file name checked for the language
+		// folder, then the path built by TsLoader (DataLoadLoop.LoadInfo).
+		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", GameDataRoot());
+		TsLoader.localRoot = UnityEngine.Application.persistentDataPath;
+		string file = NrTSingleton<Language>.Instance.GetLanguageFolderVaildCheck("ndt/siege_constant.txt");
+		bool loaded = NDataGenericLoader.Load(TsLoader.GetDataFilePath(file, true, string.Empty), NrTSingleton<TableSiegeConstant>.Instance, () => new NrSiegeConstant(), true);
 
 		Assert.True(loaded);
 		NrSiegeConstant row = NrTSingleton<TableSiegeConstant>.Instance.Get("WORKER_BUY_TIME");
