@@ -19,9 +19,12 @@ namespace ValtaNix
 	/// A cell is read as it stands (no quoting, no escapes). Sections are found by name, with or
 	/// without the brackets: BeginSection( "[Table]" ) and this[ "Table" ] are the same section.
 	///
-	/// Reading a row: a column past the end of the row, or an empty cell, reads as the type's
-	/// default (string.Empty, 0, false) and GetColumn returns false; a cell that is not a number
-	/// of the asked type throws a FormatException that names the column and the row.
+	/// Reading a row: a column past the end of the row reads as the type's default
+	/// (string.Empty, 0, false) and GetColumn returns false; so does an empty cell read as a
+	/// number or a bool. Number cells are trimmed, text cells are read as they stand. A cell that
+	/// is not a number of the asked type throws a FormatException that names the column and the
+	/// row. (The ref forms, NDataReaderRowRef below, keep the variable where the out forms give
+	/// the default.)
 	///
 	/// With UseMD5, a file is looked for first under its hashed name (GetMD5 of its name, in the
 	/// same folder), then under its own name.
