@@ -7,6 +7,6 @@ namespace PROTOCOL.COMMON
 	{
 		public int order;
 		public int destroy_percent;
-		public int userID;
+		public long userID;
 	}
 }
