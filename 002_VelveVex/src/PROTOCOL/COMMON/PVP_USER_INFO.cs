@@ -22,7 +22,7 @@ namespace PROTOCOL.COMMON
 		public int BeforeSeasonGrade;
 		public int Grade;
 		public Simulator.PVP_REINFORCEMENT_INFO[] Reinforcmentinfo = new Simulator.PVP_REINFORCEMENT_INFO[50];
-		public int[] generalTable = new int[10];
+		public int[] generalTable = new int[7];
 		public int MapPosIndex;
 
 		public PVP_USER_INFO()

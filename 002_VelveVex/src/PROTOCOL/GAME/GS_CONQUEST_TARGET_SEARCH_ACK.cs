@@ -13,7 +13,7 @@ namespace PROTOCOL.GAME
 		public int WinSocre;
 		public int LoseSocre;
 		public int rankinggroupkind;
-		public int generalTable;
+		public int[] generalTable = new int[7];
 		public int DefensePalaceLevel;
 		public int BuildCnt;
 		public int BeaconUnitCnt_Defender;

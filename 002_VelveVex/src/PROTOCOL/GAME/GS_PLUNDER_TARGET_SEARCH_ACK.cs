@@ -15,7 +15,7 @@ namespace PROTOCOL.GAME
 		public char[] ID = new char[21];
 		public int rankinggroupkind;
 		public long DefenseUID;
-		public int generalTable;
+		public int[] generalTable = new int[7];
 		public int DefensePalaceLevel;
 		public int BuildCnt;
 		public int BeaconUnitCnt_Defender;

@@ -11,7 +11,7 @@ namespace PROTOCOL.GAME
 		public short QuestKind;
 		public byte QuestPackageKind;
 		public int BuildCnt;
-		public int generalTable;
+		public int[] generalTable = new int[7];
 		public int UnitCnt;
 		public int Maphashkey;
 		public int Result;

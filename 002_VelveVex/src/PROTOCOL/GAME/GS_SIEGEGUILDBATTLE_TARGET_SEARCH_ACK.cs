@@ -13,7 +13,7 @@ namespace PROTOCOL.GAME
 		public int LoseSocre;
 		public char[] ID = new char[21];
 		public int rankinggroupkind;
-		public int generalTable;
+		public int[] generalTable = new int[7];
 		public long DefenseUID;
 		public int DefensePalaceLevel;
 		public int BuildCnt;
