@@ -13,7 +13,7 @@ namespace PROTOCOL.COMMON
 		public int Score;
 		public byte bySlotIndex;
 		public int Level;
-		public int Nation;
+		public byte Nation;
 		public byte IsReady;
 		public long Gold;
 		public int Kind;

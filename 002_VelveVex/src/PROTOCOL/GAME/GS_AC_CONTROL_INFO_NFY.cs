@@ -5,6 +5,6 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_AC_CONTROL_INFO_NFY
 	{
-		public int Type;
+		public byte Type;
 	}
 }

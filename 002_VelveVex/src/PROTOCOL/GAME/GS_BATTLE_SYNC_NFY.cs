@@ -11,7 +11,7 @@ namespace PROTOCOL.GAME
 		public int AddIron;
 		public int UpdateScore;
 		public int DestroyPercent;
-		public int IsWinner;
+		public byte IsWinner;
 		public long[] CollectBIDX = new long[50];
 		public int[] CollectLootCnt = new int[50];
 		public int LastSec;

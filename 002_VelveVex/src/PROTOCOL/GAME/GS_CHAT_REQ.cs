@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_CHAT_REQ
 	{
-		public int ChatType;
+		public byte ChatType;
 		public long RoomUnique;
 		public int Color;
 		public long i64GuildID;

@@ -11,9 +11,9 @@ namespace PROTOCOL.GAME
 		public int SkillKind;
 		public byte CommandType;
 		public int Level;
-		public int UserPrisonerCnt;
+		public byte UserPrisonerCnt;
 		public bool useCashWorker;
-		public int IsLackResource;
+		public byte IsLackResource;
 		public int CostCash;
 	}
 }

@@ -8,7 +8,7 @@ namespace PROTOCOL.GAME
 		public int AddRice;
 		public int BreakPoint;
 		public int DestroyPercent;
-		public int IsWinner;
+		public byte IsWinner;
 		public float EndTimeElapsed;
 		public long i64FrameSync;
 		public long[] CollectBIDX = new long[50];

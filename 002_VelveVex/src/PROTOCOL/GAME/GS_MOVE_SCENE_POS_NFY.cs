@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_MOVE_SCENE_POS_NFY
 	{
-		public int ScenePos;
+		public byte ScenePos;
 		public bool IsFirstMove;
 	}
 }

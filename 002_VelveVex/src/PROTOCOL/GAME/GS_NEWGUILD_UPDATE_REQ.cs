@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 	public class GS_NEWGUILD_UPDATE_REQ
 	{
 		public char[] strGuildMessage = new char[100];
-		public int isRecruit;
+		public byte isRecruit;
 		public char[] szRecruitMessage = new char[100];
 	}
 }

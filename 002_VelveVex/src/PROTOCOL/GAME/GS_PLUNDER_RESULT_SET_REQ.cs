@@ -10,7 +10,7 @@ namespace PROTOCOL.GAME
 		public int AddStone;
 		public int BreakPoint;
 		public int DestroyPercent;
-		public int IsWinner;
+		public byte IsWinner;
 		public float EndTimeElapsed;
 		public long i64FrameSync;
 		public byte byAnnul;

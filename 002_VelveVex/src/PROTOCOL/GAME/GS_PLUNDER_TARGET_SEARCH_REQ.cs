@@ -8,7 +8,7 @@ namespace PROTOCOL.GAME
 		public long UID;
 		public long DefenseUIDX;
 		public long PlunderID;
-		public int Type;
+		public byte Type;
 		public char[] ID = new char[21];
 
 		public enum eSEARCH_TYPE

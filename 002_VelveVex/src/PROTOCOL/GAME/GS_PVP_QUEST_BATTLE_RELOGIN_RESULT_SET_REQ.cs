@@ -8,7 +8,7 @@ namespace PROTOCOL.GAME
 		public byte QuestPackageKind;
 		public byte QuestGroupKind;
 		public short QuestKind;
-		public int Complete;
+		public byte Complete;
 		public int TakeRice;
 		public int TakeTree;
 		public int BuildingDestroyRate;

@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 	{
 		public int TakeRice;
 		public int TakeTree;
-		public int Complete;
+		public byte Complete;
 		public long i64EndTimeElapsed;
 		public int BuildingDestroyRate;
 		public int[] UsedGeneralKind = new int[10];

@@ -8,6 +8,6 @@ namespace PROTOCOL.GAME
 		public byte QuestPackageKind;
 		public byte QuestGroupKind;
 		public short QuestKind;
-		public int MapUniq;
+		public short MapUniq;
 	}
 }

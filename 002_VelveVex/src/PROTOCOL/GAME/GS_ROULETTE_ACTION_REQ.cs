@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_ROULETTE_ACTION_REQ
 	{
-		public int type;
+		public byte type;
 		public long uid;
 		public int beforeTicketNum;
 		public int afterTicketNum;

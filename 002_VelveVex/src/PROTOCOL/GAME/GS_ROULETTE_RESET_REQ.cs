@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 	public class GS_ROULETTE_RESET_REQ
 	{
 		public long uid;
-		public int type;
+		public byte type;
 		public int beforeCash;
 		public int afterCash;
 	}

@@ -7,6 +7,6 @@ namespace PROTOCOL.GAME
 	{
 		public int unit_kind;
 		public int set_unit_state;
-		public int atb;
+		public ushort atb;
 	}
 }

@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 	{
 		public long UID;
 		public int ChatID;
-		public int UserLevel;
+		public short UserLevel;
 		public char[] szNickName = new char[21];
 		public char[] szCharMsg = new char[100];
 	}

@@ -8,7 +8,7 @@ namespace PROTOCOL.GAME
 		public long CommentID;
 		public int ChatID;
 		public long UserID;
-		public int UserLevel;
+		public short UserLevel;
 		public char[] szNickName = new char[21];
 		public char[] szCommentMsg = new char[100];
 	}
