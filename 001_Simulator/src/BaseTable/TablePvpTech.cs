@@ -33,7 +33,7 @@ namespace BaseTable
             switch (infoType)
             {
                 case GameDef.eBattleType.RTS: return rts_table;
-                case GameDef.eBattleType.UseMap: return usemap_table;
+                case GameDef.eBattleType.USEMAP: return usemap_table;
             }
             return usemap_table;
         }
@@ -43,7 +43,7 @@ namespace BaseTable
             switch (type)
             {
                 case GameDef.eBattleType.RTS: return rts_table;
-                case GameDef.eBattleType.UseMap: return usemap_table;
+                case GameDef.eBattleType.USEMAP: return usemap_table;
             }
 
             return usemap_table;
@@ -58,7 +58,7 @@ namespace BaseTable
             switch (type)
             {
                 case GameDef.eBattleType.RTS: return rts_techList;
-                case GameDef.eBattleType.UseMap: return usemap_techList;
+                case GameDef.eBattleType.USEMAP: return usemap_techList;
             }
 
             return usemap_techList;
