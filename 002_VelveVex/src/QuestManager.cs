@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The quests: the quest selected for the next battle (its code "ppp.gg.kkk" = package, group,
-/// kind), the kind of quest battle under way (siege or RTS), the running tutorial
-/// (TutorialInfo), the effects and minimap marks the quest triggers place, the units a quest
+/// kind), the quests completed, the kind of quest battle under way (siege or RTS), the running
+/// tutorial (TutorialInfo), the effects and minimap marks the quest triggers place, the units a quest
 /// limits the choice to, and the buildings placed at its start. Update runs the quest's event
 /// triggers.
 /// </summary>
@@ -37,6 +37,7 @@ public partial class QuestManager : NrTSingleton<QuestManager>
 	private List<GameObject> m_kMiniMapEffectObjs = new List<GameObject>();
 	private List<int> m_kSelectLimitList = new List<int>();
 	private Dictionary<int, int> m_kStartBuildingCount = new Dictionary<int, int>();
+	private HashSet<string> m_kCompleted = new HashSet<string>();
 
 	private QuestManager()
 	{
@@ -222,6 +223,32 @@ public partial class QuestManager : NrTSingleton<QuestManager>
 		int count = 0;
 		m_kStartBuildingCount.TryGetValue( kind, out count );
 		return count;
+	}
+
+	// ---------------------------------------------------------------- completion
+	/// <summary>
+	/// Records whether the quest is complete, as the server reports it.
+	/// </summary>
+	public void SetComplete( byte packagekind, byte groupkind, short questkind, bool bComplete )
+	{
+		string code = MakeCode( packagekind, groupkind, questkind );
+		if ( bComplete )
+			m_kCompleted.Add( code );
+		else
+			m_kCompleted.Remove( code );
+	}
+
+	public bool IsComplete( byte packagekind, byte groupkind, short questkind )
+	{
+		return m_kCompleted.Contains( MakeCode( packagekind, groupkind, questkind ) );
+	}
+
+	/// <summary>
+	/// Whether the quest of the code ("ppp.gg.kkk") is complete.
+	/// </summary>
+	public bool IsComplete( string code )
+	{
+		return IsComplete( ParseQuestPackageKind( code ), ParseQuestGroupKind( code ), ParseQuestKind( code ) );
 	}
 
 	// ---------------------------------------------------------------- frame
