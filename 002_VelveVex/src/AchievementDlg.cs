@@ -380,8 +380,8 @@ public class AchievementDlg : UIForm
 		string strStatus		= string.Empty;
 		if (!string.IsNullOrEmpty(aInfoNext.StatusText))
 		{
-			string param = string.Format( "{0:N0}[-]", aInfoNext.Param );
-			NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strStatus, new object[] { aInfoNext.StatusText, "param", param });
+			string paramText = string.Format( "{0:N0}[-]", aInfoNext.Param );
+			NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strStatus, new object[] { aInfoNext.StatusText, "param", paramText });
 		}
 		item._labelStatus.text  = strStatus;
 		item._labelStatus.gameObject.SetActive(showReward);

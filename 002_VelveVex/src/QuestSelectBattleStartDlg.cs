@@ -290,8 +290,8 @@ public class QuestSelectBattleStartDlg : UIForm
 						_rewardUnitInfoList[index]._spriteRewardUnitFace.spriteName = fileName;
 						_rewardUnitInfoList[index]._labelRewardUnitCnt.text = level;
 
-						int kind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(reward.Param1, BaseTable.NrUnitInfoType.UNIT);
-						BaseTable.NrUnitInfo unitInfoData = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, BaseTable.NrUnitInfoType.UNIT);
+						int rewardKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(reward.Param1, BaseTable.NrUnitInfoType.UNIT);
+						BaseTable.NrUnitInfo unitInfoData = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(rewardKind, BaseTable.NrUnitInfoType.UNIT);
 						if (null != unitInfoData)
 						{
 							_rewardUnitInfoList[index]._labelRewardUnitPopulation.text = string.Format("{0:N0}", unitInfoData.Space);
@@ -310,8 +310,8 @@ public class QuestSelectBattleStartDlg : UIForm
 					if (index >= MAX_CONTENT)
 						break;
 
-					int kind = NrTSingleton<BaseTable.TableItem>.Instance.FindKindByCode(reward.Param1);
-					BaseTable.NrItemInfo itemInfo = NrTSingleton<BaseTable.TableItem>.Instance.Get(kind);
+					int rewardKind = NrTSingleton<BaseTable.TableItem>.Instance.FindKindByCode(reward.Param1);
+					BaseTable.NrItemInfo itemInfo = NrTSingleton<BaseTable.TableItem>.Instance.Get(rewardKind);
 					// Unknown items are skipped without using up a slot.
 					if (null == itemInfo)
 						continue;

@@ -20,19 +20,19 @@ public class Siege_RankinfoDlg : UIForm
 		base.BindUIControls();
 		Transform tr_Explain = UIObject.transform.FindChild("Explain");
 		
-		this.BindControl<UILabel>(tr_Explain, ref this.m_Label_Rank, "Label_rank");
-		this.BindControl<UILabel>(tr_Explain, ref this.m_Label_NextRank, "Label_nextrank");
-		this.BindControl<UILabel>(tr_Explain, ref this.m_Label_RankExplain, "Label_rankexplain");
-		this.BindControl<UILabel>(tr_Explain, ref this.m_Label_RankBonus, "Label_rankbonus");
+		BindControl<UILabel>(tr_Explain, ref this.m_Label_Rank, "Label_rank");
+		BindControl<UILabel>(tr_Explain, ref this.m_Label_NextRank, "Label_nextrank");
+		BindControl<UILabel>(tr_Explain, ref this.m_Label_RankExplain, "Label_rankexplain");
+		BindControl<UILabel>(tr_Explain, ref this.m_Label_RankBonus, "Label_rankbonus");
 		
 		Transform tr_win = UIObject.transform.FindChild("Win");
-		this.BindControl<UIButton>(tr_win, ref this.m_Btn_Close, "Button_Close");
+		BindControl<UIButton>(tr_win, ref this.m_Btn_Close, "Button_Close");
 	}
 	
 	public override void BindUIEvents()
 	{
 		base.BindUIEvents();
-		this.BindEvent(this.m_Btn_Close, this.Close);
+		BindEvent(this.m_Btn_Close, this.Close);
 	}
 	
 	// 열기
