@@ -10,7 +10,7 @@ public class UIButtonEx : UIButton
 
 	protected override void OnClick()
 	{
-		if (!UIUtil.CanClick(gameObject))
+		if (!isEnabled || !UIUtil.CanClick(gameObject))
 			return;
 
 		UIUtil.OnClicked(gameObject);
