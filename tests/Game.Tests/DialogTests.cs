@@ -120,3 +120,46 @@ public class DialogListTests
 		Assert.Equal(1, pages);
 	}
 }
+
+[Collection("Game")]
+public class DialogButtonTests
+{
+	[Fact]
+	public void WhileTheTutorialMarksOnlyClickButtonsOtherButtonsIgnorePressesUnlessPassed()
+	{
+		GameObject panel = new GameObject("Panel_Tutorial");
+		UIButtonEx marked = new GameObject("Button_Marked").AddComponent<UIButtonEx>();
+		UIButtonEx other = new GameObject("Button_Other").AddComponent<UIButtonEx>();
+		marked.transform.parent = panel.transform;
+		other.transform.parent = panel.transform;
+		int markedPresses = 0, otherPresses = 0;
+		UIForm.BindEvent(marked, () => markedPresses++);
+		UIForm.BindEvent(other, () => otherPresses++);
+		System.Collections.Generic.List<GameObject> reported = new System.Collections.Generic.List<GameObject>();
+		UIUtil.ClickCallBack report = go => reported.Add(go);
+		UIUtil.AddClickCallBack(report);
+
+		try
+		{
+			UIUtil.SetOnlyClick(marked.gameObject, true);
+			other.gameObject.SendMessage("OnClick");
+			marked.gameObject.SendMessage("OnClick");
+			Assert.Equal(0, otherPresses);
+			Assert.Equal(1, markedPresses);
+			Assert.Equal(new[] { marked.gameObject }, reported);
+
+			UIUtil.SetPassClick("Panel_Tutorial/Button_Other", true);
+			other.gameObject.SendMessage("OnClick");
+			Assert.Equal(1, otherPresses);
+		}
+		finally
+		{
+			UIUtil.SubtractClickCallBack(report);
+			UIUtil.ClearOnlyCanClick();
+			UIUtil.ClearPassClick();
+		}
+
+		other.gameObject.SendMessage("OnClick");
+		Assert.Equal(2, otherPresses);
+	}
+}
