@@ -25,14 +25,6 @@ namespace Teldetec.Framework.Stage
 
 		protected abstract void OnUpdateAfterStagePrework();
 
-		/// <summary>
-		/// True once every serial task queued so far has ended.
-		/// </summary>
-		public bool IsStagePreworkComplete
-		{
-			get { return m_kSerialTasks.Count == 0; }
-		}
-
 		protected void StartTaskSerial( IEnumerator task )
 		{
 			if ( task == null )

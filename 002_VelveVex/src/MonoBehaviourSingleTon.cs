@@ -27,11 +27,6 @@ public class MonoBehaviourSingleTon<T> : MonoBehaviour where T : MonoBehaviour
 		}
 	}
 
-	public static bool HasInstance
-	{
-		get { return s_kInstance != null; }
-	}
-
 	public virtual void Release()
 	{
 		if ( s_kInstance == this )

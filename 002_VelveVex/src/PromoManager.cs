@@ -8,11 +8,6 @@ public class PromoManager : NrTSingleton<PromoManager>
 	{
 		private bool m_bRunning = false;
 
-		public bool IsRunning
-		{
-			get { return m_bRunning; }
-		}
-
 		public void PromoStart()
 		{
 			if ( m_bRunning )

@@ -14,16 +14,6 @@ namespace Teldetec.Framework.Stage
 		private static AStage m_kReservedStage = null;
 		private static List<StageTask> m_kCommonPararellTasks = new List<StageTask>();
 
-		public static AStage CurStage
-		{
-			get { return m_kCurStage; }
-		}
-
-		public static AStage ReservedStage
-		{
-			get { return m_kReservedStage; }
-		}
-
 		/// <summary>
 		/// Queues the next stage; a later reservation in the same frame replaces an earlier one.
 		/// </summary>

@@ -11,11 +11,6 @@ public class TsLoaderBehaviour : MonoBehaviour
 
 	private TsLoader m_kLoader = null;
 
-	public TsLoader Loader
-	{
-		get { return m_kLoader; }
-	}
-
 	void Start()
 	{
 		if ( Request == null || string.IsNullOrEmpty( Request.FilePath ) )

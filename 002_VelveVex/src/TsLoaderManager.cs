@@ -29,11 +29,6 @@ public class TsLoaderManager : MonoBehaviourSingleTon<TsLoaderManager>
 	private Dictionary<string, int> m_kMaxLoadCnt = new Dictionary<string, int>();
 	private List<string> m_kLoadObjectLog = new List<string>();
 
-	public List<string> LoadObjectLog
-	{
-		get { return m_kLoadObjectLog; }
-	}
-
 	static string Key( string fileName )
 	{
 		return string.IsNullOrEmpty( fileName ) ? string.Empty : fileName.ToLower();
