@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Counts the number on its label up from zero to the number the label held when the component
-/// was enabled, over duration seconds. Disabled, it leaves the label as it is.
+/// was enabled, over duration seconds; disabling it during the count shows the full number.
 /// </summary>
 public class UILabelStepByStepAni : MonoBehaviour
 {
