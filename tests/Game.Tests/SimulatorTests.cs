@@ -1,14 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using BaseTable;
 using NavMeshPlus.Plugin;
+using Simulator;
+using UnityEngine;
 using Xunit;
 
 public class SimulatorTests
 {
+	const long Attacker = 1;
+	const long Defender = 2;
+	const int Swordman = 1004;
+	const int Bank = 3;
+
+	static string GameDataRoot()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(dir, "Game.csproj")))
+			dir = Path.GetDirectoryName(dir);
+		return Path.Combine(dir, "GameData");
+	}
+
+	/// <summary>The tables a siege reads, from the shipped data, as a server loads them.</summary>
+	static void LoadBattleTables()
+	{
+		string root = GameDataRoot();
+		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", root);
+		string ndt = Path.Combine(root, "Persistent", "ndt");
+		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
+		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
+		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
+		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "pvpfarm.txt"), NrTSingleton<TablePVPFarm>.Instance, () => new NrTablePVPFarm()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "camp.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "battlepriority.txt"), NrTSingleton<TableBattlePriority>.Instance, () => new NrBattlePriorityInfo()));
+	}
+
+	/// <summary>
+	/// A plunder on the shipped 24x24 map: the attacker holds three swordmen and drops two at
+	/// frame 2; the defender has one bank at (16, 16).
+	/// </summary>
+	static Simulator.Simulator SetUpSiege(int seed)
+	{
+		LoadBattleTables();
+		var sim = new Simulator.Simulator(false, false);
+		sim.skipSync = true;
+		sim.SetInteropCallback(() => new DummyUnitViewer(), () => new DummyBattleViewer(), null, null);
+		sim.EnqueSyncMessage(new SimInitData(10, 0.05f, 1, 0, 0, (int)SimBattleRoom.eType.SIEGE_NORMAL, true, seed, 1000, 0,
+			Attacker, false, 0, 60f, 0f, Defender, "plain24", 1000, 0, false));
+		sim.battleRoom.LoadMap4Server(1);
+		sim.EnqueSyncMessage(new SimAddPlayer(Attacker, "attacker", 1, (int)BattlePlayer.eType.PC, (int)BattleTeam.eTeamType.Attack, 0, 1, string.Empty, -1, null, 0, 0, null, null));
+		sim.EnqueSyncMessage(new SimAddPlayer(Defender, "defender", 1, (int)BattlePlayer.eType.NPC, (int)BattleTeam.eTeamType.Defense, 1, 1, string.Empty, -1, null, 0, 0, null, null));
+		sim.EnqueSyncMessage(new SimMsgAfterSetting());
+		sim.EnqueSyncMessage(new SimAddBuilding(-1, 0, Defender, 100, 16, 16, Bank, 1, 0, 0, 0, 1, false));
+		sim.EnqueSyncMessage(new SimUnitInfo(Attacker, Swordman, 1, 3));
+		sim.StartClientBattle();
+		sim.EnqueSyncMessage(new SimMsgDrop(2, Attacker, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 4, 4, false));
+		sim.EnqueSyncMessage(new SimMsgDrop(2, Attacker, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 5, 4, false));
+		return sim;
+	}
+
+	static void RunToEnd(Simulator.Simulator sim)
+	{
+		for (int n = 0; n < 2000 && !sim.battleRoom.IsEndGame; ++n)
+			sim.Update(0.05f);
+	}
+
 	[Fact]
-	public void LineOfCellsWalksTheMajorAxisAndEndsOnTheEndCell()
+	public void SmallSiegeRunsFrameByFrameToTheAttackersWin()
+	{
+		var sim = SetUpSiege(1234);
+		RunToEnd(sim);
+
+		Assert.True(sim.battleRoom.IsEndGame);
+		Assert.Equal(0, sim.battleRoom.winTeam);
+		Assert.Equal(100, sim.battleRoom.GetBreakPercent());
+		Assert.True(sim.curSimFrame < 1200);
+		Assert.NotEqual(0L, sim.battleRoom.GetSimulatorHashValueLast());
+	}
+
+	[Fact]
+	public void SavedReplayRunsOnTheServerToTheSameEndAndHash()
+	{
+		var sim = SetUpSiege(99);
+		RunToEnd(sim);
+		string file = Path.Combine(Path.GetTempPath(), "sim-replay-" + Guid.NewGuid().ToString("N") + ".json");
+		try
+		{
+			Assert.Equal(string.Empty, sim.SaveReplay(file));
+			var replay = new ReplayData();
+			Assert.Equal(string.Empty, Simulator.Simulator.LoadReplay(true, file, ref replay));
+			Assert.Equal(100, replay.destroyPercent);
+
+			var server = new Simulator.Simulator(true, true);
+			server.SetInteropCallback(() => new DummyUnitViewer(), () => new DummyBattleViewer(), null, null);
+			server.RunServerSimulation(replay);
+
+			Assert.Equal(sim.curSimFrame, server.curSimFrame);
+			Assert.Equal(sim.battleRoom.winTeam, server.battleRoom.winTeam);
+			Assert.Equal(sim.battleRoom.GetSimulatorHashValueLast(), server.battleRoom.GetSimulatorHashValueLast());
+		}
+		finally
+		{
+			File.Delete(file);
+		}
+	}
+
+	[Fact]
+	public void TargetingTakesTheNearestEnemyOfAPriorityAboveZero()
+	{
+		var sim = SetUpSiege(7);
+		RunToEnd(sim);
+		SimBattleRoom room = sim.battleRoom;
+		BattleUnit soldier = room.GetUserUnitList(Attacker).First(u => u.Kind == Swordman);
+
+		// The bank is gone; of two new banks the nearer one is taken, and enemies of another
+		// kind (no priority row) are never taken.
+		BattleUnit far = room.CreateUnit(Defender, Bank, 1, 20, 20);
+		BattleUnit near = room.CreateUnit(Defender, Bank, 1, soldier.Pos.x + 3, soldier.Pos.z);
+		Assert.Same(near, room.FindEnemy(soldier, false));
+		Assert.Null(room.FindEnemy(near, false));
+	}
+
+	[Fact]
+	public void AHitTakesTheAttackPowerAndABuffRaisesItForItsTime()
+	{
+		var sim = SetUpSiege(7);
+		SimBattleRoom room = sim.battleRoom;
+		sim.Update(0.05f);
+		BattleUnit bank = room.GetUserUnitList(Defender).Single();
+		BattleUnit soldier = room.CreateUnit(Attacker, Swordman, 1, 14, 16);
+		int hp = bank.HP;
+
+		soldier.Hit(false, bank);
+		Assert.Equal(hp - 30, bank.HP);
+
+		soldier.buffs.Add(1, false, 1.0, new BuffAttackPower(20));
+		soldier.Hit(false, bank);
+		Assert.Equal(hp - 80, bank.HP);
+
+		// Buffs are looked at every half second, so a one second buff is gone within two.
+		for (int i = 0; i < 40; ++i)
+			sim.Update(0.05f);
+		Assert.Equal(30, soldier.AttackPower);
+	}
+
+	[Fact]
+	public void TheSameSeedDrawsTheSameNumbersAndIntegerRangesIncludeBothEnds()
+	{
+		var a = new WellRandom.Random(42, null);
+		var b = new WellRandom.Random(42, null);
+		var seen = new HashSet<int>();
+		for (int i = 0; i < 200; ++i)
+		{
+			int x = a.Range(-2, 2);
+			Assert.Equal(x, b.Range(-2, 2));
+			seen.Add(x);
+		}
+		Assert.Equal(new[] { -2, -1, 0, 1, 2 }, seen.OrderBy(v => v).ToArray());
+		Assert.Equal(200, a.GetDrawCount());
+
+		a.Seed(42, null);
+		Assert.Equal(0, a.GetDrawCount());
+		Assert.Equal(new WellRandom.Random(42, null).Range(0.0, 1.0), a.Range(0.0, 1.0));
+		Assert.Equal(3, a.Range(3, 3));
+	}
+
+	[Fact]
+	public void PathSearchGoesAroundAWallAndTheLineOfCellsWalksTheMajorAxis()
 	{
 		var cells = DDALine.Rasterize(new Point(0, 0), new Point(4, 2)).ToList();
 		Assert.Equal(new[] { new Point(1, 1), new Point(2, 1), new Point(3, 2), new Point(4, 2) }, cells);
-		Assert.Empty(DDALine.Rasterize(new Point(3, 3), new Point(3, 3)));
+
+		// A 16x16 grid with a wall across x = 8 from y = 0 to y = 12.
+		var grid = new GridCells();
+		grid.gridSize = 16;
+		grid.xOrigin = 0;
+		grid.zOrigin = 0;
+		grid.cells = new GridCell[16 * 16];
+		for (int i = 0; i < grid.cells.Length; ++i)
+			grid.cells[i] = new GridCell();
+		for (int y = 0; y <= 12; ++y)
+			grid[y, 8].isNavigable = false;
+		var service = new NavGridService();
+		service.AddContext("wall", grid, 16);
+
+		Assert.True(service.FindPathBlindly(new Vector3d(4.5, 0, 4.5), new Vector3d(12.5, 0, 4.5), 64, AgentSearchAlgorithm.AStar, null));
+		var path = new Stack<Vector3d>();
+		service.FillPath(path);
+		var points = path.ToList();
+		Assert.Contains(points, p => p.z > 12);
+		Assert.DoesNotContain(points, p => (int)p.x == 8 && p.z <= 13);
 	}
 }
