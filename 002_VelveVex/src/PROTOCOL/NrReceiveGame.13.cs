@@ -7,7 +7,6 @@ using ValtaNix;
 
 
 using Simulator;
-using Simulator.Util;
 
 namespace PROTOCOL
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Teldetec.Framework.Stage;
-using Teldetec.Memory;
 
 using PROTOCOL;
 using PROTOCOL.COMMON;
