@@ -1,0 +1,83 @@
+/// <summary>
+/// The doghouse of the territory (building kind 58) and its dog: while the territory scene shows
+/// the doghouse, the dog is shown at its middle and wanders around it (TerritoryAIPoongSan).
+/// </summary>
+public class CTerritoryDogHouseData
+{
+	private const int DOG_KIND = 58;
+
+	private int m_iKind;
+	private int m_iLevel;
+	private int m_iCellX;
+	private int m_iCellY;
+	private TerritoryPoongSanDog m_kDog = null;
+	private TerritoryAIBehavior m_kAI = null;
+
+	public CTerritoryDogHouseData(int kind, int level, int x, int y)
+	{
+		m_iKind = kind;
+		m_iLevel = level;
+		m_iCellX = x;
+		m_iCellY = y;
+	}
+
+	public void ChangePosition(int x, int y)
+	{
+		m_iCellX = x;
+		m_iCellY = y;
+	}
+
+	/// <summary>
+	/// Shows the dog at the doghouse and lets it wander (a shown one is removed first).
+	/// </summary>
+	public void CreateObject()
+	{
+		Clear();
+
+		float x = m_iCellX;
+		float y = m_iCellY;
+		BaseTable.NrBuildingInfo info = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(m_iKind, m_iLevel, BaseTable.NrBuildingInfoType.Origin);
+		if (info != null)
+		{
+			x += info.SizeX / 2f;
+			y += info.SizeY / 2f;
+		}
+
+		TUnitObj obj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y, DOG_KIND, 0, m_iLevel, true, true, 1) as TUnitObj;
+		if (obj == null)
+			return;
+
+		obj.doghouse_PosX = x;
+		obj.doghouse_PosY = y;
+
+		m_kDog = new TerritoryPoongSanDog(m_iLevel);
+		m_kDog.baseObj = obj;
+		m_kAI = new TerritoryAIBehavior();
+		m_kAI.CreatePoongSanAI(m_kDog);
+	}
+
+	public void Update()
+	{
+		if (m_kAI != null)
+		{
+			m_kAI.Update();
+		}
+	}
+
+	public void Clear()
+	{
+		if (m_kAI != null)
+		{
+			m_kAI.DeleteAI();
+			m_kAI = null;
+		}
+		if (m_kDog != null)
+		{
+			if (m_kDog.baseObj != null)
+			{
+				m_kDog.baseObj.Remove();
+			}
+			m_kDog = null;
+		}
+	}
+}
