@@ -42,4 +42,24 @@ public class TerritoryTests
 		Assert.False(advice.GetWantAdvice());
 		advice.IsStartRankingBattle = false;
 	}
+
+	[Fact]
+	public void UnitSpriteFacesTheNearestOfEightWaysMirroringTheLeftSide()
+	{
+		UnityEngine.GameObject go = new UnityEngine.GameObject("unit");
+		AnimationController ani = go.AddComponent<AnimationController>();
+
+		ani.SetDirection(100f, 0);
+		Assert.Equal(2, ani.Direction);
+		Assert.True(go.transform.localScale.x > 0f);
+
+		// Toward -x and +z: 315 degrees, the eighth way, drawn as the second one mirrored.
+		ani.LookAt(new UnityEngine.Vector3(-1f, 0f, 1f), 0);
+		Assert.Equal(7, ani.Direction);
+		Assert.True(go.transform.localScale.x < 0f);
+
+		ani.SetDirection(-10f, 0);
+		Assert.Equal(0, ani.Direction);
+		Assert.True(go.transform.localScale.x > 0f);
+	}
 }
