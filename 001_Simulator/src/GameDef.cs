@@ -226,6 +226,9 @@ public static partial class GameDef
         E_RANK_NONE = 0,
 		E_RANK_WITHNPC = 1,
 		E_RANK_MANTOMAN,		
+		ManToMan = E_RANK_MANTOMAN,
+		ManToNPC = E_RANK_WITHNPC,
+		NPCToNPC = 3,
     };
 	
 	// ---------------------------------------------------- PVP 길드전에 들어가기까지 상태
@@ -642,6 +645,9 @@ public static partial class GameDef
         TYPE_SOLDIER = 11,
         TYPE_GENERAL = 12,
         TYPE_ETC = 13,
+        RUNE = TYPE_RUNES,
+        ENUM_ITEMTYPE_TIME = TYPE_TIME,
+        KNIGHT_BUFF = 14,
     }
 
     public enum eRUNE_DELETE
@@ -655,7 +661,8 @@ public static partial class GameDef
     public enum eCONQUEST_STATE
     {
         E_CONQUEST_STATE_WAITING = 0,
-        E_CONQUEST_STATE_INPROGESS = 1
+        E_CONQUEST_STATE_INPROGESS = 1,
+        READIED = 2,
     }
 	
     public const int ITEM_KIND_HORSE = 56;      // 준마 코드
@@ -806,7 +813,10 @@ public static partial class GameDef
     	SUCCESS,
     	COOLTIME,
     	NO_TARGET,
-    	MISS
+    	MISS,
+    	MAGIC_SUCCESS = SUCCESS,
+    	MAGIC_ERROR_COOLTIME = COOLTIME,
+    	MAGIC_ERROR_CASTLIMIT = 4,
     }
     
     public const int BARRACK_DEFFENCE_NUM = 16;
@@ -1024,6 +1034,9 @@ public static partial class GameDef
         BaekJe = 2,
         SilLa = 3,
         HouYan = 4,
+        HIGHCOUNTRY = Koguryu,
+        BEAKJE = BaekJe,
+        SHILLA = SilLa,
     };
 
     /// <summary>
@@ -1093,6 +1106,15 @@ public static partial class GameDef
         SE,
         SW,
         NW,
+        EAST = E,
+        WEST = W,
+        NORTH_EAST = NE,
+        SOUTH_EAST = SE,
+        SOUTH_WEST = SW,
+        UP = E,
+        RIGHT = SE,
+        DOWN = SW,
+        LEFT = W,
     }
 
     public enum eUnitType
@@ -1157,7 +1179,8 @@ public static partial class GameDef
         "None", "Start", "Idle", "Idle2", "Idle3", "Idle_l", "Stay", "Walk", "Walk2", "Run",
         "Attack", "Skill", "Skill2", "Skill3", "Skill4", "Skill5",
         "Casting", "Casting2", "Casting3", "Casting4", "Casting5",
-        "Freezing", "Trap", "Work", "Die"
+        "Freezing", "Trap", "Work", "Die",
+        "Attack2", "Attack3", "Attack4", "Attack5", "Stun", "Outward", "Ani01", "Ani02", "Attack_Loop"
     };
 
     /// <summary>
@@ -2119,7 +2142,36 @@ public static partial class GameDef
 
         Work = 23,
 
-        Die = 24
+        Die = 24,
+        Move = Walk,
+        ANI_WALK = Walk,
+        eANI_WALK = Walk,
+        c_run = Run,
+        c_runaway = Run,
+        Freeze = Freezing,
+        Cast = Casting,
+        skill_cast = Casting,
+        attack = Attack,
+        eANI_ATTACK = Attack,
+        c_attack1 = Attack,
+        c_polymorph = Attack,
+        idle = Idle,
+        c_idle = Idle,
+        eANI_IDLE = Idle,
+        eANI_DIE = Die,
+        c_die = Die,
+        death_start = Die,
+        Skill01 = Skill,
+        Skill02 = Skill2,
+        Attack2 = 25,
+        Attack3 = 26,
+        Attack4 = 27,
+        Attack5 = 28,
+        Stun = 29,
+        Outward = 30,
+        Ani01 = 31,
+        Ani02 = 32,
+        ATTACK_LOOP = 33,
     }
 
     //---------------------------------------------------------------------
