@@ -53,6 +53,17 @@ public static partial class GameDef
         OTPREQ_CS,
         OTPREQ_REPORT,
         MAX_OTPREQ_TYPE_NUM,
+        GOTYT_CHARACTER_PORTRAIT = OTPREQ_CHARPORTRAIT,
+        GOTYT_GUILD_MARK = OTPREQ_GUILDMARK,
+        GUILD_EMBLEM = OTPREQ_GUILDMARK,
+        GOTYT_BBS = OTPREQ_REGION_SCHOOL_BBS,
+        GOTYT_NEWS = OTPREQ_NEWS,
+        GOTYT_CS = OTPREQ_CS,
+        GOTYT_REPORT = OTPREQ_REPORT,
+        REPORT_CENTER = OTPREQ_REPORT,
+        GUILD_PORTRAIT = 7,
+        COMPLETE_PAGE_OPEN = 8,
+        cSuddenDeath = 9,
     };
 
     public enum eMASTER_LEVEL
@@ -246,7 +257,20 @@ public static partial class GameDef
 		E_DB_MATCHING_LOADING,
 		E_DB_MATCHED_LOADING,
 		E_DB_USERJOIN_LOADING,
-		E_MAX_SIZE 
+		E_MAX_SIZE,
+		END = E_END,
+		BATTLE = E_BATTLE_START,
+		START = E_BATTLE_START,
+		RUNNING = E_BATTLE_START,
+		READY = 13,
+		COMPLETE = 14,
+		PREPAR_JOIN = 15,
+		STATE_LEAGUE_RECRUITMENT = 16,
+		STEP_STANDBY = 17,
+		STEP_TRYOUT = 18,
+		STEP_READY = 19,
+		STEP_ING = 20,
+		STEP_END = 21,
     };
 	
 	// ---------------------------------------------------- PVP 길드전 승패
@@ -354,7 +378,18 @@ public static partial class GameDef
 		E_PVPGUILDBATTLE_JOIN = 6,
         E_CASHWORKER_BUY = 7,
 		E_CASHWORKER_EXTEND = 8,
-		E_CASHWORKER_ADD = 9
+		E_CASHWORKER_ADD = 9,
+		BUY_CASHWORK_MSG = E_CASHWORKER_BUY,
+		CHANGE_CASHWORK_MSG = 10,
+		E_ARCADE_STAMINA_EMPTY = 11,
+		E_ATHLETICS_MIN_CONTINUE_WIN = 12,
+		E_ATHLETICS_VICTORY_CONTINUE_WIN = 13,
+		E_BOSS_CHESTSUM_COOLTIME = 14,
+		E_EVENT_CODE_10 = 15,
+		E_GUILDMISSION_COOLTIME = 16,
+		E_IMPERIALTIMES_COMPLETION = 17,
+		E_MINERAL_ACQUIRE = 18,
+		E_REQUEST_JOIN_PART = 19,
 	};
 	
 	//-------------------------------------------------------: 행동 키값 정리
@@ -437,7 +472,8 @@ public static partial class GameDef
 		E_USER_ACTION_FLAG_SHOW_REVIEW_UI,
 		E_USER_ACTION_FLAG_SHOW_HELP_FIREBAT,
 		E_USER_ACTION_FLAG_FIRST_MOVE_PVP_MODE,
-		E_USER_ACTION_FLAG_END
+		E_USER_ACTION_FLAG_END,
+		E_USER_ACTION_PVP_MOVE_ADVICE = E_USER_ACTION_FLAG_FIRST_MOVE_PVP_MODE,
     };
 	
 	//-------------------------------------------------------: UI에 표시된 행동
@@ -463,7 +499,10 @@ public static partial class GameDef
         MAIL_TIMESUBTRACT_TYPE_GENERALTREAT = 1 << 1,     //장수 수련         
         MAIL_TIMESUBTRACT_TYPE_SIEGEUPGRADE = 1 << 2,     //왕실 연구
         MAIL_TIMESUBTRACT_TYPE_UNITUPGRADE = 1 << 3,      //무기 강화
-        MAIL_TIMESUBTRACT_TYPE_UNITTRAINING = 1 << 4      //병력 생산
+        MAIL_TIMESUBTRACT_TYPE_UNITTRAINING = 1 << 4,     //병력 생산
+        ALL = MAIL_TIMESUBTRACT_TYPE_ALL,
+        ETC = 32,
+        NONE = 64,
     };
 
     /// <summary>
@@ -594,7 +633,17 @@ public static partial class GameDef
         CAVALRY,
         MECHANIC,
         // The unit table's Type of a general (eUnitType.General).
-        GENERAL = (int)eUnitType.General
+        GENERAL = (int)eUnitType.General,
+        INFANTRY = NORMAL,
+        SOLIDER = ALL,
+        CAVARLY = CAVALRY,
+        SPECIAL_HORSE = CAVALRY,
+        SIEGE = MECHANIC,
+        SPECIAL_WEAPON = MECHANIC,
+        NONE = 4,
+        SHIP = 5,
+        eSOLIDER_ATTACK = 6,
+        eSOLIDER_POPULATION = 7,
     }
 
     public enum eGM_COMMAND
@@ -1129,6 +1178,34 @@ public static partial class GameDef
         Road,
         HuntMonster,
         SubUnit,
+        GENERAL = General,
+        SOLDIER = Soldier,
+        BUILDING = Building,
+        SIEGE = Mechanic,
+        Monster = HuntMonster,
+        INFANTRY = 9,
+        Infantry = INFANTRY,
+        CAVALRY = 10,
+        Cavalry = CAVALRY,
+        ARCHER = 11,
+        RIDER = 12,
+        Artillery = 13,
+        ROBOT = 14,
+        WARRIER = 15,
+        FARM = 16,
+        RICE = 17,
+        RICE_FIELD = 18,
+        OBJECT = 19,
+        Small = 20,
+        BUT_ROCK = 21,
+        BUT_SOIL = 22,
+        BUT_TOWN = 23,
+        SIEGE_TOWER = 24,
+        SIEGE_WALL = 25,
+        UNIT_HEAL = 26,
+        UNIT_MELEE = 27,
+        UNIT_OBJ = 28,
+        UNIT_RANGE = 29,
     };
 
     /// <summary>
@@ -1162,6 +1239,16 @@ public static partial class GameDef
         RUT_BEACON_DEFENDER,
         RUT_NORMAL,
         RUT_MAX,
+        eRUT_QUEST = RUT_QUEST,
+        QUEST_SUPPORT_UNIT = RUT_QUEST,
+        questUnit = RUT_QUEST,
+        basic = RUT_NORMAL,
+        eRUT_GENERAL = 5,
+        eRUT_UNIT = 6,
+        questItem = 7,
+        reserved = 8,
+        SELECTED = 9,
+        MECHANIC = 10,
     }
 
     //---------------------------------------------------------
