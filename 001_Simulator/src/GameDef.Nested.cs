@@ -56,4 +56,66 @@ public static partial class GameDef
 	{
 		PBT_SEIGE_MAP = 4,
 	}
+
+	/// <summary>Result code of a building command reply; 0 is success.</summary>
+	public enum RESULT
+	{
+		SUCCESS = 0,
+	}
+
+	/// <summary>Result code of a PvP reply; 0 is success.</summary>
+	public enum eRESULT
+	{
+		SUCC = 0,
+	}
+
+	/// <summary>Result of collecting a natural resource on the client; 0 is success.</summary>
+	public enum eRESULTDEF
+	{
+		RESULT_SUCCESS = 0,
+		RESULT_LIMIT_RESOURCE_STORAGE = 1,
+	}
+
+	/// <summary>Type of a cash use request (the values of eCASHCOMMAND_TYPE, which the other cash requests write as numbers).</summary>
+	public enum eCASH_USE_TYPE
+	{
+		BUY_RESOURCE_RICE = eCASHCOMMAND_TYPE.IMMEDIATE_RICE,
+		BUY_RESOURCE_TREE = eCASHCOMMAND_TYPE.IMMEDIATE_TREE,
+		BUY_RESOURCE_HORSE = eCASHCOMMAND_TYPE.IMMEDIATE_HORSE,
+	}
+
+	/// <summary>Building kinds (the values of the KIND_ constants).</summary>
+	public enum eBUILDINGKIND
+	{
+		FARM = KIND_FARM,
+		BARRACK = KIND_BARRACK,
+		TEMPLE = KIND_TEMPLE,
+		FORGE = KIND_FORGE,
+		GATE = KIND_CASTLEGATE,
+		HORSEHOUSE = KIND_HORSEHOUSE,
+	}
+
+	/// <summary>Reserved units a quest result carries (the length of its UnitInfo array).</summary>
+	public enum RESERVENATION
+	{
+		MAX_RESERVENATION_UNIT_NUM = 10,
+	}
+
+	/// <summary>Slot counts of packet arrays.</summary>
+	public enum DefineInt
+	{
+		/// <summary>Items a destroyed nest gives up (the length of steal_item_kind).</summary>
+		NEST_POTION_SLOT_COUNT = 3,
+	}
+
+	/// <summary>Used unit kinds a battle result carries (the length of UsedUnitKind).</summary>
+	public const int MAX_DETECTION_COUNT = 30;
+	/// <summary>Players of a PvP room (the length of UserInfos).</summary>
+	public const int MAX_PLAYER_NUM = 5;
+	/// <summary>Monsters of a hunting group (the length of MONSTER_KIND).</summary>
+	public const int eHUNT_MONSTER_COUNT_MAX = 3;
+	/// <summary>Items a message keeper hands out at once (the length of itemkind).</summary>
+	public const int eITEM_COUNT_MAX = 10;
+	/// <summary>Frames between a local command and the frame it runs on, the same for the server request and the local sync message.</summary>
+	public const int SIMULATOR_SYNC_DELAY = 2;
 }
