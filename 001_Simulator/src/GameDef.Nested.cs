@@ -93,6 +93,26 @@ public static partial class GameDef
 		FORGE = KIND_FORGE,
 		GATE = KIND_CASTLEGATE,
 		HORSEHOUSE = KIND_HORSEHOUSE,
+		// Kinds no KIND_ constant names; numbers no KIND_ constant takes.
+		CENTER = 60,
+		HOUSING = 61,
+		RESEARCH = 62,
+		GRANARY = 63,
+		RICE_FIELD = 64,
+		RICE = 65,
+		GENRAL_RIPPLE = 66,
+		GENRAL_ADARD_2 = 67,
+		GATHERING = 68,
+		CENTER_VAULT = 69,
+		GATE_RIGHT = 70,
+	}
+
+	/// <summary>Type column of the unit table (the values of eUnitType; TRAP takes a number eUnitType does not use).</summary>
+	public enum eUNIT_TYPE
+	{
+		SOLDIER = eUnitType.Soldier,
+		SIEGE = eUnitType.Mechanic,
+		TRAP = 31,
 	}
 
 	/// <summary>Reserved units a quest result carries (the length of its UnitInfo array).</summary>
