@@ -17,6 +17,7 @@ using static GameDef;
 
 public class GuildDlg : UIForm 
 {
+	public static string FORM_NAME4 = "Guild_New4";
 
     public static string	UI_NAME = "Guild_New4";
 

@@ -11,6 +11,7 @@ using ScrollGrid;
 
 public class PVP_FreeRoomListDlg : UIForm
 {
+    public static string FORM_NAME = "PVP_FreeRoomList2";
     public static string UI_NAME = "PVP_FreeRoomList2";
 
 	UILabel Label_Title;
