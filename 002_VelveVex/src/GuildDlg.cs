@@ -19,6 +19,7 @@ public class GuildDlg : UIForm
 {
 
     public static string	UI_NAME = "Guild_New4";
+    public static string	FORM_NAME4 { get { return UI_NAME; } }
 
 
 	//--------------------------------------------------

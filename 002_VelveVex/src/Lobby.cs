@@ -22,7 +22,8 @@ public class Lobby
 		OpenBattleRecord,
 		OpenGuild,
 		OpenGeneralInfo,
-		CloseDlg
+		CloseDlg,
+		Lobby = Idle	// the camera controller's name for the idle lobby
 	}
 
 	private Dictionary<eLobbyState, PosData> objPosition;

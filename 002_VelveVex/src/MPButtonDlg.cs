@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public class MPButtonDlg : UIForm
 {
+	public static string FORM_NAME = "MPButton";
 	public enum eUserType
 	{
 		UT_ATTACKER,

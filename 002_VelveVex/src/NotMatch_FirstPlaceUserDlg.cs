@@ -5,6 +5,7 @@ using UnityEngine;
 /// </summary>
 public class NotMatch_FirstPlaceUserDlg : UIForm 
 {
+    public static string FORM_NAME = "NotMatch_FirstPlaceUser";
     private UIButtonEx btn_ok;
 
 	public override void BindUIControls () 

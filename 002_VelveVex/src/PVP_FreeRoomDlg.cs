@@ -11,6 +11,7 @@ using ValtaNix;
 
 public class PVP_FreeRoomDlg : UIForm
 {
+	public static string FORM_NAME = "PVP_FreeRoom2";
 	private const string UI_PREFAB_NAME = "RoomMember2";
 	
 	//-- Controls -----------------------------------------//

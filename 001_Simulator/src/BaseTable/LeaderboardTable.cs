@@ -31,6 +31,7 @@ namespace BaseTable
 		public enum eLeaderboardKind
 		{
 			LK_BATTLE_RTS_RANKING_WIN = 1,
+			RANK_SCORE = LK_BATTLE_RTS_RANKING_WIN,	// posted after a won ranking battle
         };
 
 		public Dictionary<int, List<NrLeaderboard>> m_LeaderboardList;

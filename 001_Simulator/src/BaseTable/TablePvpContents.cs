@@ -36,6 +36,9 @@ namespace BaseTable
 			/// CK_MAX is 3, one past the last defined kind.
 			/// </summary>
 			CK_MAX,
+			// The contents menu names the same kinds in its own spelling.
+			GUILD_BATTLE = CK_GUILD_BATTLE,
+			GUILD_BATTLE2 = CK_SIEGE_GUILD_BATTLE,
 		}
 
 		public enum eContentsType

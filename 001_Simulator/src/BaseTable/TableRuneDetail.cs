@@ -37,6 +37,11 @@ namespace BaseTable
             CRITICAL_CHANCE_MAGIC,      // 23	CriChn_Magic,    치명타 발동 확률 증가(책략)
 
             EFFECT,                     // 24   direct effect
+
+            // Other spellings of the same options used by the info screens.
+            HP = ADD_HP,
+            ATTACK = ADD_AP,
+            ATK = ADD_AP,
         };
 
         public int kind;

@@ -461,7 +461,7 @@ namespace PROTOCOL
 		{
 			GS_PVP_ROOMLIST_ACK gs_packet = kDeserializePacket.GetPacket<GS_PVP_ROOMLIST_ACK>();
 
-			PVP_FreeRoomListDlg dlg = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>(PVP_FreeRoomListDlg.FORM_NAME);
+			PVP_FreeRoomListDlg dlg = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>(PVP_FreeRoomListDlg.UI_NAME);
 			if (dlg != null)
 			{
 				dlg.Active_Roomin_Info(false);
