@@ -31,6 +31,7 @@ public class NrRoulette : ISetRow
     {
         normal,        // 평상시 슬롯
         special,    // 이벤트나, 프리미엄용 슬롯
+        EVENTTOKEN = normal,    // first slot; the ticket handler offsets it by the ticket type
     };
 
     public struct RewardOption
