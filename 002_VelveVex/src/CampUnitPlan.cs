@@ -89,4 +89,45 @@ public class CampUnitPlan : NrTSingleton<CampUnitPlan>
         }
         m_kUnitPlans[campid] = plan;
     }
+
+    /// <summary>
+    /// Brings the plan in line with the territory after camps or generals changed: plans of camps
+    /// (beacon towers included) that no longer stand are dropped, and so are postings of generals
+    /// the player no longer owns.
+    /// </summary>
+    public void UpdateCampUnitPlanFromTerritory()
+    {
+        CTerritory territory = NrTSingleton<CTerritory>.Instance;
+
+        HashSet<long> campIds = new HashSet<long>();
+        List<CTerritoryBuilding> camps = territory.GetCampBuildings(false, false, false, true);
+        if (camps != null)
+        {
+            foreach (CTerritoryBuilding camp in camps)
+            {
+                campIds.Add(camp.IDX);
+            }
+        }
+
+        HashSet<int> generalKinds = new HashSet<int>();
+        foreach (CTerritoryUnitGroup general in territory.GetGeneralList())
+        {
+            generalKinds.Add(general.kind);
+        }
+
+        foreach (long campid in new List<long>(m_kUnitPlans.Keys))
+        {
+            if (!campIds.Contains(campid))
+            {
+                m_kUnitPlans.Remove(campid);
+            }
+        }
+        foreach (KeyValuePair<long, CampGeneralData> posting in new List<KeyValuePair<long, CampGeneralData>>(m_kGeneralPlans))
+        {
+            if (!campIds.Contains(posting.Key) || !generalKinds.Contains(posting.Value.generalkind))
+            {
+                m_kGeneralPlans.Remove(posting.Key);
+            }
+        }
+    }
 }
