@@ -102,6 +102,9 @@ public class Startup : MonoBehaviour {
 
         ChatManager.Instance.Initialize();
 
+        NrTSingleton<NrUtilManager>.Instance.Initialize();
+        NrTSingleton<NrPushManager>.Instance.Initialize();
+
         MonoBehaviourSingleTon<FiveRocksEventManager>.Instance.Initialize();
 
         GmDebugDlg.InitData();
