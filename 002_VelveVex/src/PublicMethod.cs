@@ -7,7 +7,7 @@ using UnityEngine;
 /// from UTC in seconds, CLIENTTIME the realtimeSinceStartup at receipt; the current server time
 /// runs on from there with the local clock.
 /// </summary>
-public static class PublicMethod
+public static partial class PublicMethod
 {
 	public static long SERVERTIME = 0;
 	public static long UTCSERVERSECOND = 0;
