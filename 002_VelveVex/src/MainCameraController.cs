@@ -6,7 +6,7 @@ using UnityEngine;
 /// (FollowTarget: the listener on which interface sounds play), picks the point of the ground
 /// under a screen position, and keeps what a drag on the screen does (eDragMode).
 /// </summary>
-public class MainCameraController : MonoBehaviour
+public partial class MainCameraController : MonoBehaviour
 {
 	public enum eDragMode
 	{

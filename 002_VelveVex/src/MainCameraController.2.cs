@@ -1,0 +1,89 @@
+using UnityEngine;
+
+/// <summary>
+/// Where the main camera looks and from how high: the point of the ground it looks at (x, z) and
+/// its height over that point; the camera keeps its angle and sits on its line of sight. A locked
+/// camera is not moved by the player; DisableClientControl takes the unit control from the player.
+/// </summary>
+public partial class MainCameraController
+{
+	/// <summary>
+	/// The range the player's zoom keeps the height in.
+	/// </summary>
+	public float HEIGHT_Min = 25f;
+	public float HEIGHT_Max = 110f;
+
+	/// <summary>
+	/// Set when the player may not select or order units.
+	/// </summary>
+	public bool DisableClientControl = false;
+
+	/// <summary>
+	/// Set while the camera follows a drag on the minimap.
+	/// </summary>
+	public bool isMoveMinimap = false;
+
+	private Vector3 m_vLookAt = Vector3.zero;
+	private float m_fHeight = 100f;
+	private bool m_bCameraLock = false;
+
+	public float Height
+	{
+		get { return m_fHeight; }
+	}
+
+	public void SetHeight( float fHeight )
+	{
+		m_fHeight = fHeight;
+		ApplyCameraPos();
+	}
+
+	/// <summary>
+	/// Zooms out by fSize (in by a negative size), within HEIGHT_Min and HEIGHT_Max.
+	/// </summary>
+	public void AddCamSize( float fSize )
+	{
+		m_fHeight = Mathf.Clamp( m_fHeight + fSize, HEIGHT_Min, HEIGHT_Max );
+		ApplyCameraPos();
+	}
+
+	/// <summary>
+	/// Looks at the point (x, z) of the ground.
+	/// </summary>
+	public void SetCameraPos( float x, float z )
+	{
+		m_vLookAt = new Vector3( x, 0f, z );
+		ApplyCameraPos();
+	}
+
+	/// <summary>
+	/// The point of the ground the camera looks at.
+	/// </summary>
+	public Vector3 GetCameraPos()
+	{
+		return m_vLookAt;
+	}
+
+	public void SetCameraLock( bool bLock )
+	{
+		m_bCameraLock = bLock;
+	}
+
+	public bool IsCameraLock()
+	{
+		return m_bCameraLock;
+	}
+
+	/// <summary>
+	/// Puts the camera on its line of sight through the looked-at point, m_fHeight above it
+	/// (straight above when it does not look down).
+	/// </summary>
+	void ApplyCameraPos()
+	{
+		Vector3 vForward = transform.forward;
+		if ( vForward.y < -0.0001f )
+			transform.position = m_vLookAt - vForward * ( m_fHeight / -vForward.y );
+		else
+			transform.position = m_vLookAt + Vector3.up * m_fHeight;
+	}
+}
