@@ -27,6 +27,12 @@ public partial class MainCameraController
 	private float m_fHeight = 100f;
 	private bool m_bCameraLock = false;
 
+	private bool m_bMoving = false;
+	private Vector3 m_vMoveFrom = Vector3.zero;
+	private Vector3 m_vMoveTo = Vector3.zero;
+	private float m_fMoveTime = 0f;
+	private float m_fMoveElapsed = 0f;
+
 	public float Height
 	{
 		get { return m_fHeight; }
@@ -52,7 +58,40 @@ public partial class MainCameraController
 	/// </summary>
 	public void SetCameraPos( float x, float z )
 	{
+		m_bMoving = false;
 		m_vLookAt = new Vector3( x, 0f, z );
+		ApplyCameraPos();
+	}
+
+	/// <summary>
+	/// Moves the camera to look at the point (x, z) of the ground, evenly over fTime seconds (at
+	/// once when fTime is not positive). A SetCameraPos on the way ends the move.
+	/// </summary>
+	public void MoveCamera( float x, float z, float fTime = 0f )
+	{
+		if ( fTime <= 0f )
+		{
+			SetCameraPos( x, z );
+			return;
+		}
+
+		m_vMoveFrom = m_vLookAt;
+		m_vMoveTo = new Vector3( x, 0f, z );
+		m_fMoveTime = fTime;
+		m_fMoveElapsed = 0f;
+		m_bMoving = true;
+	}
+
+	void Update()
+	{
+		if ( !m_bMoving )
+			return;
+
+		m_fMoveElapsed += Time.deltaTime;
+		float fRate = Mathf.Clamp01( m_fMoveElapsed / m_fMoveTime );
+		m_vLookAt = Vector3.Lerp( m_vMoveFrom, m_vMoveTo, fRate );
+		if ( fRate >= 1f )
+			m_bMoving = false;
 		ApplyCameraPos();
 	}
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The widget switch of PublicMethod: turns the buttons of a form on or off, as the tutorial
-/// steps ask.
+/// The widget switch of PublicMethod (turns the buttons of a form on or off, as the tutorial
+/// steps ask) and the camera move to a point of the ground.
 /// </summary>
 public static partial class PublicMethod
 {
@@ -20,5 +20,18 @@ public static partial class PublicMethod
 			bool bOn = bEnable || ( !string.IsNullOrEmpty( strEnableControl ) && kButton.gameObject.name == strEnableControl );
 			kButton.isEnabled = bOn;
 		}
+	}
+
+	/// <summary>
+	/// Moves the main camera, over fTime seconds, to look at the ground point (x, z) shifted by
+	/// (fOffsetX, fOffsetZ).
+	/// </summary>
+	public static void CameraMoveToTerrainPos( float x, float z, float fOffsetX, float fOffsetZ, float fTime )
+	{
+		MainCameraController kCamera = GlobalFunc.GetCamera();
+		if ( kCamera == null )
+			return;
+
+		kCamera.MoveCamera( x + fOffsetX, z + fOffsetZ, fTime );
 	}
 }
