@@ -10,6 +10,29 @@ using Xunit;
 public class FrameworkTests
 {
 	[Fact]
+	public void TutorialStepLeavesOnlyItsControlUsableAndTheEndFreesAll()
+	{
+		GameObject kRoot = new GameObject("SelectBuilding");
+		GameObject kBuild = new GameObject("Btn_Build");
+		GameObject kSell = new GameObject("Btn_Sell");
+		kBuild.transform.parent = kRoot.transform;
+		kSell.transform.parent = kRoot.transform;
+		UIButton kBuildButton = kBuild.AddComponent<UIButton>();
+		UIButton kSellButton = kSell.AddComponent<UIButton>();
+
+		PublicMethod.SetWidgetEnable(kRoot, false, "Btn_Build");
+		Assert.True(kBuildButton.isEnabled);
+		Assert.False(kSellButton.isEnabled);
+
+		PublicMethod.SetWidgetEnable(kRoot, false, string.Empty);
+		Assert.False(kBuildButton.isEnabled);
+
+		PublicMethod.SetWidgetEnable(kRoot, true, string.Empty);
+		Assert.True(kBuildButton.isEnabled);
+		Assert.True(kSellButton.isEnabled);
+	}
+
+	[Fact]
 	public void ActiveStateQueueRunsEachStateOncePerUpdateAndDropsThoseThatEnd()
 	{
 		var log = new List<string>();
