@@ -8,6 +8,13 @@ public class NrStoreGeneral : ValtaNix.ISetRow
 	public int NEED_CASH;
 	public int BONUS_EXPLOIT;
 
+	/// <summary>What a general is bought with, sent as the request's byType: cash, or honour (exploit).</summary>
+	public enum GENERAL_BUY_TYPE : byte
+	{
+		CASH = 0,
+		HONOR = 1,
+	}
+
 	/// <summary>
 	/// Columns are read in field order: kind, comment, exploit cost, cash cost, then bonus.
 	/// </summary>

@@ -30,4 +30,15 @@ public static class TKString
 		str.CopyTo(0, chars, 0, count);
 		Array.Clear(chars, count, chars.Length - count);
 	}
+
+	/// <summary>
+	/// A new packet string holding the text: its chars, as long as the text.
+	/// </summary>
+	public static char[] StringChar(string str)
+	{
+		if (str == null)
+			return new char[0];
+
+		return str.ToCharArray();
+	}
 }
