@@ -22,6 +22,9 @@ namespace UnityEngine
 		public double magnitude { get { return Math.Sqrt(x * x + y * y); } }
 		public double sqrMagnitude { get { return x * x + y * y; } }
 
+		/// <summary>The engine's single-precision vector of the same x and y.</summary>
+		public Vector2 unityVector2 { get { return new Vector2((float)x, (float)y); } }
+
 		public static double Distance(Vector2d a, Vector2d b)
 		{
 			return (a - b).magnitude;
