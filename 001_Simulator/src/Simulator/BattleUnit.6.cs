@@ -492,6 +492,15 @@ namespace Simulator
 				agent.speed = agent.speed + speed;
 			}
 		}
+
+		/// <summary>The speed the unit's agent moves at from now on (a unit with no agent has none to set).</summary>
+		public void SetSpeed(double speed)
+		{
+			if (agent != null)
+			{
+				agent.speed = speed;
+			}
+		}
 		
 		public void StatusChange_Deceived(long value)
 		{
