@@ -5,7 +5,9 @@ namespace BaseTable
 
 	/// <summary>
 	/// The reward of one day of an attendance run. Row layout: attendance type, count (the day),
-	/// reward_cash, reward_gold, text_type, text_idx, text_reward_type, text_reward_id.
+	/// reward_cash, reward_gold, reward_item_kind, reward_item_num, reward_exploit,
+	/// reward_subtract_time and reward_term_worker (seconds), reward_boost_kind, text_type, text_idx,
+	/// text_reward_type, text_reward_id. A day gives the first of these rewards that is above zero.
 	/// </summary>
 	public class NrAttendanceInfo : ISetRow
 	{
@@ -13,6 +15,12 @@ namespace BaseTable
 		public int		count				= 0;
 		public int		reward_cash			= 0;
 		public int		reward_gold			= 0;
+		public int		reward_item_kind	= 0;
+		public int		reward_item_num		= 0;
+		public int		reward_exploit		= 0;
+		public int		reward_subtract_time	= 0;
+		public int		reward_term_worker	= 0;
+		public int		reward_boost_kind	= 0;
 		public string	text_type			= string.Empty;
 		public string	text_idx			= string.Empty;
 		public string	text_reward_type	= string.Empty;
@@ -29,6 +37,12 @@ namespace BaseTable
 			row.GetColumn(idx++, out count);
 			row.GetColumn(idx++, out reward_cash);
 			row.GetColumn(idx++, out reward_gold);
+			row.GetColumn(idx++, out reward_item_kind);
+			row.GetColumn(idx++, out reward_item_num);
+			row.GetColumn(idx++, out reward_exploit);
+			row.GetColumn(idx++, out reward_subtract_time);
+			row.GetColumn(idx++, out reward_term_worker);
+			row.GetColumn(idx++, out reward_boost_kind);
 			row.GetColumn(idx++, out text_type);
 			row.GetColumn(idx++, out text_idx);
 			row.GetColumn(idx++, out text_reward_type);
