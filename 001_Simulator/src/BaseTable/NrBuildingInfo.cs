@@ -5,7 +5,7 @@ namespace BaseTable
 
 	/// <summary>
 	/// One building kind at one level.
-	/// Row layout: Kind, Level, Code, Name, Type, LangType, LangIDX, NameLangType, NameLangIDX, EXPLAIN2_LANG_TYPE, EXPLAIN2_LANG_IDX, PrefPath, IMG_NUM, HP, SizeX, SizeY, Space, HitCode, BuildTime, CostRice, CostTree, CostStone, CostIron, CostCash, CapacityResource, CapacitySoldier, ProductionRate, CAPACITY_HORSE, HorseNum, horse_make_get, horse_make_time, ENCAHNT_HP, ENCAHNT_GOLD, ENCAHNT_TIME, BOOST_CASH, UPGRADE_TIME, SAFEMONEY_CAPACITY, SAFEMONEY_INSERTTIME, PRODUCE_ITEM_KIND, RequirePalaceLevel, RequireGroundLevel, RequireSoldierMakeLevel, RequireSpecialMakeLevel, RequireHorseHouseMakeLevel, RequireGeneralMakeLevel, RequireTempleLevel, TreatmentCompleteTime, EnterDefense, GroupKind, UnitKind, MakeCostRice, MakeCostTree.
+	/// Row layout: Kind, Level, Code, Name, Type, LangType, LangIDX, NameLangType, NameLangIDX, EXPLAIN2_LANG_TYPE, EXPLAIN2_LANG_IDX, PrefPath, IMG_NUM, HP, SizeX, SizeY, Space, HitCode, BuildTime, CostRice, CostTree, CostStone, CostIron, CostCash, CapacityResource, CapacitySoldier, ProductionRate, CAPACITY_HORSE, HorseNum, horse_make_get, horse_make_time, ENCAHNT_HP, ENCAHNT_GOLD, ENCAHNT_TIME, BOOST_CASH, UPGRADE_TIME, SAFEMONEY_CAPACITY, SAFEMONEY_INSERTTIME, PRODUCE_ITEM_KIND, RequirePalaceLevel, RequireGroundLevel, RequireSoldierMakeLevel, RequireSpecialMakeLevel, RequireHorseHouseMakeLevel, RequireGeneralMakeLevel, RequireTempleLevel, TreatmentCompleteTime, EnterDefense, GroupKind, UnitKind, MakeCostRice, MakeCostTree, i32DestroyCost, i32DestroyTime.
 	/// </summary>
 	public class NrBuildingInfo : ISetRow
 	{
@@ -61,6 +61,9 @@ namespace BaseTable
 		public int	UnitKind;
 		public int	MakeCostRice;
 		public int	MakeCostTree;
+		/// <summary>What taking the building down costs (rice) and how long it takes (seconds).</summary>
+		public int	i32DestroyCost;
+		public int	i32DestroyTime;
 
 		public NrBuildingInfo()
 		{
@@ -121,6 +124,8 @@ namespace BaseTable
 			row.GetColumn(idx++, out UnitKind);
 			row.GetColumn(idx++, out MakeCostRice);
 			row.GetColumn(idx++, out MakeCostTree);
+			row.GetColumn(idx++, out i32DestroyCost);
+			row.GetColumn(idx++, out i32DestroyTime);
 		}
 	}
 }
