@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using ValtaNix;
 
 /// <summary>
-/// An event shown in the event dialog: its code, order, image and texts.
-/// Row layout: EventCode, Param, Sort, IsShow, EventImage, TitleLangType, TitleLangIdx, ExplainLangType, ExplainLangIdx.
+/// An event shown in the event dialog: its code, order, image, texts and the mode it belongs to
+/// (Mode: 0 none, 1 siege, 2 PvP; EventDlg.eMode).
+/// Row layout: EventCode, Param, Sort, IsShow, EventImage, TitleLangType, TitleLangIdx, ExplainLangType, ExplainLangIdx, Mode.
 /// </summary>
 public class NrEventInfo : ISetRow
 {
@@ -16,6 +17,7 @@ public class NrEventInfo : ISetRow
 	public string	TitleLangIdx = string.Empty;
 	public string	ExplainLangType = string.Empty;
 	public string	ExplainLangIdx = string.Empty;
+	public int	Mode;
 
 	public NrEventInfo()
 	{
@@ -33,6 +35,7 @@ public class NrEventInfo : ISetRow
 		row.GetColumn(idx++, out TitleLangIdx);
 		row.GetColumn(idx++, out ExplainLangType);
 		row.GetColumn(idx++, out ExplainLangIdx);
+		row.GetColumn(idx++, out Mode);
 	}
 
 	public string IMG_NAME { get { return EventImage; } }
