@@ -9,7 +9,37 @@ public static partial class GameDef
         SIEGE,
         RTS,
         USEMAP,
-        UseMap = USEMAP
+        UseMap = USEMAP,
+        None = NONE,
+        SEIGE = SIEGE,
+        Normal = SIEGE,
+        PVE = SIEGE,
+        BATTLE_TYPE_PVE = SIEGE,
+        PVP = RTS,
+        PvP = RTS,
+        pvp = RTS,
+        BATTLE_PVP = RTS,
+        BATTLE_TYPE_PVP = RTS,
+        BT_RTS = RTS,
+        PVP_USEMAP = USEMAP,
+        CASTLE = 4,
+        Hunt = 5,
+        Attack = 6,
+        Team = 7,
+        Npc = 8,
+        DOLL = 9,
+        NATIONS = 10,
+        GENERAL = 11,
+        SOLDIER = 12,
+        SIMULATOR = 13,
+        PVP_QUEST = 14,
+        EM_FREE_AVATAR_BATTLE = 15,
+        BT_MULTI = 16,
+        BT_NORMAL = 17,
+        BT_ONE_BATTLE = 18,
+        BT_TEAM = 19,
+        BATTLE_TEST = 20,
+        BATTLE_MAINCASTLE = 21,
     }
     
     public const int SEND_KEEPALIVE_TICK = 20000;
@@ -23,6 +53,17 @@ public static partial class GameDef
         OTPREQ_CS,
         OTPREQ_REPORT,
         MAX_OTPREQ_TYPE_NUM,
+        GOTYT_CHARACTER_PORTRAIT = OTPREQ_CHARPORTRAIT,
+        GOTYT_GUILD_MARK = OTPREQ_GUILDMARK,
+        GUILD_EMBLEM = OTPREQ_GUILDMARK,
+        GOTYT_BBS = OTPREQ_REGION_SCHOOL_BBS,
+        GOTYT_NEWS = OTPREQ_NEWS,
+        GOTYT_CS = OTPREQ_CS,
+        GOTYT_REPORT = OTPREQ_REPORT,
+        REPORT_CENTER = OTPREQ_REPORT,
+        GUILD_PORTRAIT = 7,
+        COMPLETE_PAGE_OPEN = 8,
+        cSuddenDeath = 9,
     };
 
     public enum eMASTER_LEVEL
@@ -38,6 +79,89 @@ public static partial class GameDef
         BLUESKY = 1,
         WHITE = 2,
         NOTICE = 3,
+        eSYSTEM_MESSAGE_TYPE_NORMAL = DEFAULT,
+        eSYSTEM_MESSAGE_TYPE_SKY_BLUE = BLUESKY,
+        eSYSTEM_MESSAGE_TYPE_WHITE = WHITE,
+        NONE = DEFAULT,
+        NONE_TYPE = DEFAULT,
+        NORMAL = DEFAULT,
+        NORMAL_MESSAGE = DEFAULT,
+        NORMAL_TYPE = DEFAULT,
+        MSG_NORMAL = DEFAULT,
+        NOMAL_LEVEL = DEFAULT,
+        DEFAULT_MESSAGE = DEFAULT,
+        DEFAULT_TYPE = DEFAULT,
+        STANDARD_MESSAGE = DEFAULT,
+        COMMON_MESSAGE = DEFAULT,
+        COMMON_MSG = DEFAULT,
+        SKILL = BLUESKY,
+        OTHER_CHARACTER = WHITE,
+        UPGRADE = 4,
+        eSYSTEM_MESSAGE_TYPE_YELLOW = UPGRADE,
+        ERROR = 5,
+        ERROR_MSG = ERROR,
+        GAME_ERROR_MSG = ERROR,
+        IMPORTANT_MSG = 6,
+        IMPORTENT = IMPORTANT_MSG,
+        IMPORTENT_MSG = IMPORTANT_MSG,
+        IMPORT_MSG = IMPORTANT_MSG,
+        SMT_IMPORTANCE = IMPORTANT_MSG,
+        CENTER_MESSAGE = 7,
+        SMT_CENTER_MESSAGE = CENTER_MESSAGE,
+        INFO_MESSAGE = 8,
+        INFO_MSG = INFO_MESSAGE,
+        NOTIFY = 9,
+        NOTIFY_MSG = NOTIFY,
+        ALIGN_1 = 10,
+        ALL_MSG = 11,
+        ALL_SYSTEM_CHAT = 12,
+        CENTER_NOTICE_ALL = 13,
+        CHEAT_MESSAGE = 14,
+        CONNECTED = 15,
+        DANGER_MSG = 16,
+        DLG_MSG_OK = 17,
+        EMERGENCY_NOTIFY = 18,
+        EVENT_OCCUR = 19,
+        EXCLAMATION_MESSAGE = 20,
+        EXECUTE_POSSIBILITIES_CHECK = 21,
+        FAIL = 22,
+        FEVER_ALARM = 23,
+        FLOATING_RED = 24,
+        GENERAL = 25,
+        GENERAL_MSG_1_NOTEXT = 26,
+        GUILD_MESSAGE = 27,
+        IMMEDATE_SM = 28,
+        IMMEDIATE_NOTICE = 29,
+        LEVEL1_ALARM = 30,
+        MENU_INFO_MSG = 31,
+        MIDDLE_ALRAM = 32,
+        MY = 33,
+        NEED_UPDATE = 34,
+        NEGATIVE = 35,
+        NEXT_LINE_MESSAGE = 36,
+        PERSONAL = 37,
+        PHASE_NOTICE = 38,
+        POPUP = 39,
+        PVP_MESSAGE = 40,
+        RED_BLINK_TP = 41,
+        RED_ERROR_ANGEL = 42,
+        REMOVE_TIME_NORMAL = 43,
+        REMOVE_TIME_PACK = 44,
+        RETURN_MAINLOBBY_MSG = 45,
+        SET_TYPE01 = 46,
+        STEAL_ALARM = 47,
+        ST_DBERR_OUT_OF_RANGE = 48,
+        SYSTEM = 49,
+        SYSTEM_BERSERK = 50,
+        SYSTEM_NORMAL = 51,
+        SYSTEM_SELL_MSG = 52,
+        SYSTEM_SUCCESS = 53,
+        TEXT_DISPLAY_SMALL_POPUP = 54,
+        TOP_MSG_ROLLING = 55,
+        UI_MESSAGE1 = 56,
+        UP = 57,
+        WARNING_MSG = 58,
+        YES_OR_NO = 59,
     }
 
     public enum Message_Keeper_Type
@@ -113,6 +237,9 @@ public static partial class GameDef
         E_RANK_NONE = 0,
 		E_RANK_WITHNPC = 1,
 		E_RANK_MANTOMAN,		
+		ManToMan = E_RANK_MANTOMAN,
+		ManToNPC = E_RANK_WITHNPC,
+		NPCToNPC = 3,
     };
 	
 	// ---------------------------------------------------- PVP 길드전에 들어가기까지 상태
@@ -130,7 +257,20 @@ public static partial class GameDef
 		E_DB_MATCHING_LOADING,
 		E_DB_MATCHED_LOADING,
 		E_DB_USERJOIN_LOADING,
-		E_MAX_SIZE 
+		E_MAX_SIZE,
+		END = E_END,
+		BATTLE = E_BATTLE_START,
+		START = E_BATTLE_START,
+		RUNNING = E_BATTLE_START,
+		READY = 13,
+		COMPLETE = 14,
+		PREPAR_JOIN = 15,
+		STATE_LEAGUE_RECRUITMENT = 16,
+		STEP_STANDBY = 17,
+		STEP_TRYOUT = 18,
+		STEP_READY = 19,
+		STEP_ING = 20,
+		STEP_END = 21,
     };
 	
 	// ---------------------------------------------------- PVP 길드전 승패
@@ -149,7 +289,12 @@ public static partial class GameDef
 		E_PVP_MAPTYPE_NORMAL = 1,
 		E_PVP_MAPTYPE_QUEST = 2,
 		E_PVP_MAPTYPE_USEMAP = 3,
-		E_PVP_MAPTYPE_MAX = 4
+		E_PVP_MAPTYPE_MAX = 4,
+		Normal = E_PVP_MAPTYPE_NORMAL,
+		Usemap = E_PVP_MAPTYPE_USEMAP,
+		All = 5,
+		MAPTYPE_ADVERTURE = 6,
+		MAPTYPE_PVP = 7,
     };
 	
     // ---------------------------------------------------- PVP QuickMatch 배틀 타입
@@ -165,6 +310,16 @@ public static partial class GameDef
         eSiegeQuest = 7,
         eSiegeGuild = 8,
         eConquest = 9,	// 점령전
+        PVP_BATTLE_RANK = eRankBattle,
+        e_PVPRankMatch = eRankBattle,
+        e_PVPClassMatch = eFreeBattle,
+        PVP_BATTLE_USEMAP = eUseMapBattle,
+        e_GuildMatch = eGuildBattle,
+        GUILD = eGuildBattle,
+        E_PVP_BATTLETYPE_GUILD_WAR = eGuildBattle,
+        PVP_BATTLE_CPUFREE = 10,
+        e_Exhibition = 11,
+        KILL = 12,
     };
     //-------------------------------------------------------batting 랭킹 보상 종류
     public enum E_RANKING_REWARD_TYPE
@@ -223,7 +378,18 @@ public static partial class GameDef
 		E_PVPGUILDBATTLE_JOIN = 6,
         E_CASHWORKER_BUY = 7,
 		E_CASHWORKER_EXTEND = 8,
-		E_CASHWORKER_ADD = 9
+		E_CASHWORKER_ADD = 9,
+		BUY_CASHWORK_MSG = E_CASHWORKER_BUY,
+		CHANGE_CASHWORK_MSG = 10,
+		E_ARCADE_STAMINA_EMPTY = 11,
+		E_ATHLETICS_MIN_CONTINUE_WIN = 12,
+		E_ATHLETICS_VICTORY_CONTINUE_WIN = 13,
+		E_BOSS_CHESTSUM_COOLTIME = 14,
+		E_EVENT_CODE_10 = 15,
+		E_GUILDMISSION_COOLTIME = 16,
+		E_IMPERIALTIMES_COMPLETION = 17,
+		E_MINERAL_ACQUIRE = 18,
+		E_REQUEST_JOIN_PART = 19,
 	};
 	
 	//-------------------------------------------------------: 행동 키값 정리
@@ -306,7 +472,8 @@ public static partial class GameDef
 		E_USER_ACTION_FLAG_SHOW_REVIEW_UI,
 		E_USER_ACTION_FLAG_SHOW_HELP_FIREBAT,
 		E_USER_ACTION_FLAG_FIRST_MOVE_PVP_MODE,
-		E_USER_ACTION_FLAG_END
+		E_USER_ACTION_FLAG_END,
+		E_USER_ACTION_PVP_MOVE_ADVICE = E_USER_ACTION_FLAG_FIRST_MOVE_PVP_MODE,
     };
 	
 	//-------------------------------------------------------: UI에 표시된 행동
@@ -332,7 +499,10 @@ public static partial class GameDef
         MAIL_TIMESUBTRACT_TYPE_GENERALTREAT = 1 << 1,     //장수 수련         
         MAIL_TIMESUBTRACT_TYPE_SIEGEUPGRADE = 1 << 2,     //왕실 연구
         MAIL_TIMESUBTRACT_TYPE_UNITUPGRADE = 1 << 3,      //무기 강화
-        MAIL_TIMESUBTRACT_TYPE_UNITTRAINING = 1 << 4      //병력 생산
+        MAIL_TIMESUBTRACT_TYPE_UNITTRAINING = 1 << 4,     //병력 생산
+        ALL = MAIL_TIMESUBTRACT_TYPE_ALL,
+        ETC = 32,
+        NONE = 64,
     };
 
     /// <summary>
@@ -386,7 +556,51 @@ public static partial class GameDef
 
         MAIL_TYPE_REWARD_RANKING = 400,
 
-        MAIL_TYPE_REGULAR_END = 401
+        MAIL_TYPE_REGULAR_END = 401,
+        eMAIL_NORMAL = MAIL_TYPE_USER_TO_USER,
+        eMAIL_GMMEMO = MAIL_TYPE_SYSTEM_GAMEMASTER,
+        eMAIL_ATTENDANCE = MAIL_TYPE_SYSTEM_ATTENDANCE,
+        eMAIL_COUPON = MAIL_TYPE_SYSTEM_COUPONUSE,
+        eMAIL_SYSTEM = 500,
+        eMAIL_ITEM = 501,
+        eMAIL_RFA = 502,
+        eMAIL_EVENT = 503,
+        eMAIL_EVENT_1 = 504,
+        eMAIL_EVENT_2 = 505,
+        eMAIL_EXCHANGE = 506,
+        eMAIL_EXCHANGE_SERVER = 507,
+        eMAIL_EXCHANGE_CHANGE = 508,
+        eMAIL_EXCHANGE_VIP = 509,
+        eMAIL_VIPAPPLY = 510,
+        eMAIL_MONTHLY = 511,
+        eMAIL_SELECTBOX = 512,
+        eMAIL_GET_UNIT = 513,
+        eMAIL_EVENT_STAGE_MAIL_TREE_REWARD = 514,
+        eMAIL_MYTHRAID = 515,
+        eMAIL_GETVIP = 516,
+        eMAIL_GS_CREATE_MYTHTREASURE = 517,
+        eMAIL_FASHIONITEM = 518,
+        MT_PAYMENT = 519,
+        MT_CHARACTOR = 520,
+        MT_BILL_PAYMENT = 521,
+        MT_EXPEDITION_RECEIVE_MAX = 522,
+        MT_GRADE_DOWN = 523,
+        MT_JJIM = 524,
+        MT_RESOURCE_COLLECTION = 525,
+        MT_BUDDY_WANT_DONATION = 526,
+        MT_BUDDY_REJECT_DONATION = 527,
+        MT_ACHIEVEMENT_BATCH = 528,
+        MT_BBALLKARMA = 529,
+        MT_FPARENA_DEPOSITREWARD = 530,
+        MT_TIMEEVENTREWARD = 531,
+        MT_CHARACTER_SYSTEM = 532,
+        MT_MB_RIMBERGIFT_RECEIVE = 533,
+        MT_MB_RIMBER_RETURNGIFT_RECEIVE = 534,
+        MT_SCHEDULE = 535,
+        MT_WORKERITEM = 536,
+        MT_KEYCHANGE_CONFIRMKEY = 537,
+        MT_KEYCHANGE_BACKUPKEY = 538,
+        MT_PACKAGE_RECEIVEREWARD = 539,
     }
 
     /// <summary>
@@ -419,7 +633,17 @@ public static partial class GameDef
         CAVALRY,
         MECHANIC,
         // The unit table's Type of a general (eUnitType.General).
-        GENERAL = (int)eUnitType.General
+        GENERAL = (int)eUnitType.General,
+        INFANTRY = NORMAL,
+        SOLIDER = ALL,
+        CAVARLY = CAVALRY,
+        SPECIAL_HORSE = CAVALRY,
+        SIEGE = MECHANIC,
+        SPECIAL_WEAPON = MECHANIC,
+        NONE = 4,
+        SHIP = 5,
+        eSOLIDER_ATTACK = 6,
+        eSOLIDER_POPULATION = 7,
     }
 
     public enum eGM_COMMAND
@@ -443,7 +667,15 @@ public static partial class GameDef
         eITEM_BOX_EXPLOIT = 1,
         eITEM_BOX_COMPOSE = 2,
         eITEM_BOX_RUNES = 3,
-        eITEM_BOX_GENERAL = 4
+        eITEM_BOX_GENERAL = 4,
+        CASH = eITEM_BOX_CASH,
+        CASH_BOX = eITEM_BOX_CASH,
+        EXPLOIT = eITEM_BOX_EXPLOIT,
+        EXPLOIT_BOX = eITEM_BOX_EXPLOIT,
+        COMPOSE = eITEM_BOX_COMPOSE,
+        FIXED = 5,
+        RANDOM = 6,
+        BUNDLE = 7,
     }
 
     public enum eITEM_TYPE
@@ -462,6 +694,9 @@ public static partial class GameDef
         TYPE_SOLDIER = 11,
         TYPE_GENERAL = 12,
         TYPE_ETC = 13,
+        RUNE = TYPE_RUNES,
+        ENUM_ITEMTYPE_TIME = TYPE_TIME,
+        KNIGHT_BUFF = 14,
     }
 
     public enum eRUNE_DELETE
@@ -475,7 +710,8 @@ public static partial class GameDef
     public enum eCONQUEST_STATE
     {
         E_CONQUEST_STATE_WAITING = 0,
-        E_CONQUEST_STATE_INPROGESS = 1
+        E_CONQUEST_STATE_INPROGESS = 1,
+        READIED = 2,
     }
 	
     public const int ITEM_KIND_HORSE = 56;      // 준마 코드
@@ -533,7 +769,55 @@ public static partial class GameDef
     	PRE_COMPLETE_ITEMMAKE_TYPE,
     	PRE_COMPLETE_ITEMUPGRADE_TYPE,
     	PRE_COMPLETE_REINFORCE_TYPE,
-        PRE_COMPLETE_SIEGE_UPGRADE_TYPE
+        PRE_COMPLETE_SIEGE_UPGRADE_TYPE,
+        NONE = EMPTY,
+        BUILD = BUILD_TYPE,
+        BUILDING = BUILD_TYPE,
+        CREATE = BUILD_TYPE,
+        BUILD_CREATE = BUILD_TYPE,
+        BUILD_NEW = BUILD_TYPE,
+        COMMAND_TYPE_BUILD = BUILD_TYPE,
+        EXTEND = EXTEND_TYPE,
+        EXPAND = EXTEND_TYPE,
+        DESTROY = REMOVE_TYPE,
+        COMMAND_TYPE_CLOSEDOWN = REMOVE_TYPE,
+        UPGRADE = UPGRADE_TYPE,
+        BUILD_UP = UPGRADE_TYPE,
+        BUILD_UPGRADE = UPGRADE_TYPE,
+        COMMAND_TYPE_UPGRADE = UPGRADE_TYPE,
+        COMMAND_TYPE_BUILDING_UPGRADE = UPGRADE_TYPE,
+        ITEM_UPGRADE = ITEMUPGRADE_TYPE,
+        UPGRADE_ITEM = ITEMUPGRADE_TYPE,
+        REINFORCE = REINFORCE_TYPE,
+        BUILD_ENCANTMENT = REINFORCE_TYPE,
+        SIEGE_UPGRADE = SIEGE_UPGRADE_TYPE,
+        UNIT_UPGRADE = 10,
+        UPGRADE_TROOPS = UNIT_UPGRADE,
+        REPAIR = 11,
+        COMMAND_TYPE_REPAIR = REPAIR,
+        COMMAND_TYPE_BUILDING_REPAIR = REPAIR,
+        RECRUIT_TROOPS = 12,
+        CREATE_UNIT = RECRUIT_TROOPS,
+        UPGRADE_FACILITY = 13,
+        COMMAND_TYPE_CASH_UPGRADE = 14,
+        BUILD_CHANGE = 15,
+        TOWER = 16,
+        HIRE_GENERAL = 17,
+        NATURAL_REMOVE_CANCEL = 18,
+        BUILDING_CREATE_COMPLETE = 19,
+        BUILDING_UPGRADE_COMPLETE = 20,
+        BUILDING_REPAIR_COMPLETE = 21,
+        BUILDING_REMOVE_COMPLETE = 22,
+        BARRACK_UNIT_UPGRADE_COMPLETE = 23,
+        SIEGE_UNIT_UPGRADE_COMPLETE = 24,
+        TREATMENT_COMPLETE = 25,
+        eCHANGE_TERRITORY = 26,
+        eCHANGE_TERRITORY2 = 27,
+        eCHANGE_TERRITORY3 = 28,
+        eCHANGE_TERRITORY3_CANCEL = 29,
+        eHUCKSTER = 30,
+        eHUNTING_PRODUCE = 31,
+        ePACKAGE_PRODUCE = 32,
     }
     	
     public const int MAX_UNIT_LEVEL = 50;
@@ -578,7 +862,10 @@ public static partial class GameDef
     	SUCCESS,
     	COOLTIME,
     	NO_TARGET,
-    	MISS
+    	MISS,
+    	MAGIC_SUCCESS = SUCCESS,
+    	MAGIC_ERROR_COOLTIME = COOLTIME,
+    	MAGIC_ERROR_CASTLIMIT = 4,
     }
     
     public const int BARRACK_DEFFENCE_NUM = 16;
@@ -610,7 +897,24 @@ public static partial class GameDef
         DEFENCE				= 64,
         ARROWHEAD			= 128,
         CIRCLE				= 256,
-        RHOMBUS				= 512
+        RHOMBUS				= 512,
+        SIEGE = RUNEATB_SIEGE,
+        STRATEGY = RUNEATB_STRATEGY,
+        GENERAL = RUNEATB_GENERAL,
+        SOLDIER = RUNEATB_SOLDIER,
+        BUILDING = RUNEATB_BUILDING,
+        ATB_ATTACK = ATTACK,
+        ATB_DEFENCE = DEFENCE,
+        BATTLE = 1024,
+        CONQUEST = 2048,
+        MAGIC = 4096,
+        PERSONAL = 8192,
+        ATB = 16384,
+        ATB_HERO_ATTACK = 32768,
+        ATB_HERO_ATTACK_PVP = 65536,
+        ATB_MASTER = 131072,
+        AT_ADD_BATTLE_UNIT = 262144,
+        AT_ADD_FRIENDLY_UNIT = 524288,
     }
     
     public const int RUNE_PARAM_TYPE_MAX = 5;
@@ -779,6 +1083,9 @@ public static partial class GameDef
         BaekJe = 2,
         SilLa = 3,
         HouYan = 4,
+        HIGHCOUNTRY = Koguryu,
+        BEAKJE = BaekJe,
+        SHILLA = SilLa,
     };
 
     /// <summary>
@@ -818,6 +1125,23 @@ public static partial class GameDef
         TreeCollect,
         ItemCollect,
         HorseCollect,
+        RICE = Rice,
+        RESOURCE_RICE = Rice,
+        eRESOURCE_TYPE_RICE = Rice,
+        FOOD = Rice,
+        GOLD = Rice,
+        Golda = Rice,
+        RES_GOLD = Rice,
+        R_RESOURCE = Rice,
+        TREE = Tree,
+        RESOURCE_TREE = Tree,
+        W_RESOURCE = Tree,
+        STORE_RICE = 8,
+        STORE_TREE = 9,
+        HORSE = 10,
+        ETC = 11,
+        EXTRACTION_ATTACK = 12,
+        EXTRACTION_DEFENCE = 13,
     };
     
     public enum eDIRECTION
@@ -831,6 +1155,15 @@ public static partial class GameDef
         SE,
         SW,
         NW,
+        EAST = E,
+        WEST = W,
+        NORTH_EAST = NE,
+        SOUTH_EAST = SE,
+        SOUTH_WEST = SW,
+        UP = E,
+        RIGHT = SE,
+        DOWN = SW,
+        LEFT = W,
     }
 
     public enum eUnitType
@@ -845,6 +1178,34 @@ public static partial class GameDef
         Road,
         HuntMonster,
         SubUnit,
+        GENERAL = General,
+        SOLDIER = Soldier,
+        BUILDING = Building,
+        SIEGE = Mechanic,
+        Monster = HuntMonster,
+        INFANTRY = 9,
+        Infantry = INFANTRY,
+        CAVALRY = 10,
+        Cavalry = CAVALRY,
+        ARCHER = 11,
+        RIDER = 12,
+        Artillery = 13,
+        ROBOT = 14,
+        WARRIER = 15,
+        FARM = 16,
+        RICE = 17,
+        RICE_FIELD = 18,
+        OBJECT = 19,
+        Small = 20,
+        BUT_ROCK = 21,
+        BUT_SOIL = 22,
+        BUT_TOWN = 23,
+        SIEGE_TOWER = 24,
+        SIEGE_WALL = 25,
+        UNIT_HEAL = 26,
+        UNIT_MELEE = 27,
+        UNIT_OBJ = 28,
+        UNIT_RANGE = 29,
     };
 
     /// <summary>
@@ -878,6 +1239,16 @@ public static partial class GameDef
         RUT_BEACON_DEFENDER,
         RUT_NORMAL,
         RUT_MAX,
+        eRUT_QUEST = RUT_QUEST,
+        QUEST_SUPPORT_UNIT = RUT_QUEST,
+        questUnit = RUT_QUEST,
+        basic = RUT_NORMAL,
+        eRUT_GENERAL = 5,
+        eRUT_UNIT = 6,
+        questItem = 7,
+        reserved = 8,
+        SELECTED = 9,
+        MECHANIC = 10,
     }
 
     //---------------------------------------------------------
@@ -895,7 +1266,8 @@ public static partial class GameDef
         "None", "Start", "Idle", "Idle2", "Idle3", "Idle_l", "Stay", "Walk", "Walk2", "Run",
         "Attack", "Skill", "Skill2", "Skill3", "Skill4", "Skill5",
         "Casting", "Casting2", "Casting3", "Casting4", "Casting5",
-        "Freezing", "Trap", "Work", "Die"
+        "Freezing", "Trap", "Work", "Die",
+        "Attack2", "Attack3", "Attack4", "Attack5", "Stun", "Outward", "Ani01", "Ani02", "Attack_Loop"
     };
 
     /// <summary>
@@ -1857,7 +2229,36 @@ public static partial class GameDef
 
         Work = 23,
 
-        Die = 24
+        Die = 24,
+        Move = Walk,
+        ANI_WALK = Walk,
+        eANI_WALK = Walk,
+        c_run = Run,
+        c_runaway = Run,
+        Freeze = Freezing,
+        Cast = Casting,
+        skill_cast = Casting,
+        attack = Attack,
+        eANI_ATTACK = Attack,
+        c_attack1 = Attack,
+        c_polymorph = Attack,
+        idle = Idle,
+        c_idle = Idle,
+        eANI_IDLE = Idle,
+        eANI_DIE = Die,
+        c_die = Die,
+        death_start = Die,
+        Skill01 = Skill,
+        Skill02 = Skill2,
+        Attack2 = 25,
+        Attack3 = 26,
+        Attack4 = 27,
+        Attack5 = 28,
+        Stun = 29,
+        Outward = 30,
+        Ani01 = 31,
+        Ani02 = 32,
+        ATTACK_LOOP = 33,
     }
 
     //---------------------------------------------------------------------
