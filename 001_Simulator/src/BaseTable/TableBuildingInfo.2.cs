@@ -51,5 +51,25 @@ namespace BaseTable
 					return GameDef.eSOLIDER_TYPE.ALL;
 			}
 		}
+
+		/// <summary>
+		/// What a building's collect gives: farms and mills food, lumber mills tree, horse houses
+		/// horses; ETC for any other kind. The kinds are the same in every info set.
+		/// </summary>
+		public static GameDef.eResourceType GetResourceFromKind(int buildingKind, NrBuildingInfoType type)
+		{
+			switch (buildingKind)
+			{
+				case GameDef.KIND_FARM:
+				case GameDef.KIND_MILL:
+					return GameDef.eResourceType.FOOD;
+				case GameDef.KIND_LUMBER:
+					return GameDef.eResourceType.TREE;
+				case GameDef.KIND_HORSEHOUSE:
+					return GameDef.eResourceType.HORSE;
+				default:
+					return GameDef.eResourceType.ETC;
+			}
+		}
 	}
 }
