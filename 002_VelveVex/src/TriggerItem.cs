@@ -4,7 +4,7 @@ namespace EventTriggerSystem
 	/// An item of an EventTrigger: an Event it waits for, a State it checks or an Action it runs.
 	/// OnActive runs when the trigger is switched on, OnDeActive when it is switched off.
 	/// </summary>
-	public abstract class TriggerItem
+	public abstract class TriggerItem : UnityEngine.ScriptableObject
 	{
 		public EventTrigger Parent;
 
