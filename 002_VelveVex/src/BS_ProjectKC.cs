@@ -13,4 +13,9 @@ public class BS_ProjectKC
 	public bool FiveRocks = false;
 
 	public bool LeagueServerJoin = false;
+
+	/// <summary>
+	/// Battles are worked out by the client's simulator (SimBattleStage).
+	/// </summary>
+	public bool SimulatorIntegration = true;
 }

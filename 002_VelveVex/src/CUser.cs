@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using PROTOCOL;
 
-public class CUser : NrTSingleton<CUser>
+public partial class CUser : NrTSingleton<CUser>
 {
 	public struct USER_GENERAL : System.IComparable
 	{		

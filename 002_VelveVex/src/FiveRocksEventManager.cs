@@ -5,7 +5,7 @@ using TapjoyUnity;
 /// Description: FiveRocks Event Listener
 /// </summary>
 /// 
-public class FiveRocksEventManager : MonoBehaviourSingleTon<FiveRocksEventManager>
+public partial class FiveRocksEventManager : MonoBehaviourSingleTon<FiveRocksEventManager>
 {
     FiveRocksEventListener _listener = null;
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using ValtaNix;
+using ValtaNix.AuthServer;
 using ValtaNix.AuthServer.PROTOCOL;
 
 // 로그인 정보 변경(게스트 전환 후 로그인)

@@ -16,7 +16,7 @@ using static GameDef;
 /// Client-side cache of the player's reinforcement levels and of the runes equipped per unit and
 /// slot. Unit stats are formatted into display strings from the tables and the equipped runes.
 /// </summary>
-public class MyInfoManager : NrTSingleton<MyInfoManager>
+public partial class MyInfoManager : NrTSingleton<MyInfoManager>
 {
     /// <summary>
     /// Keyed by unit kind.

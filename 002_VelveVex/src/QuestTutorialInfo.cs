@@ -8,7 +8,7 @@ using UnityEngine;
 /// checked control has been used (any action, for a step that checks none). The properties read
 /// the current step; after the last step the tutorial is over.
 /// </summary>
-public class QuestTutorialInfo
+public partial class QuestTutorialInfo
 {
 	private byte m_byPackageKind = 0;
 	private byte m_byGroupKind = 0;

@@ -41,6 +41,16 @@ public class TableQuest : NrTSingleton<TableQuest>
 		return true;
 	}
 
+	/// <summary>
+	/// The quests in file order.
+	/// </summary>
+	public List<Quest.Quest> GetList()
+	{
+		List<Quest.Quest> list = new List<Quest.Quest>(m_kQuests.Values);
+		list.Sort((a, b) => a.Order.CompareTo(b.Order));
+		return list;
+	}
+
 	private void ReadSection(NDataReader dr, string section, System.Func<Quest.Quest, NDataReader.Row, bool> read)
 	{
 		if (!dr.BeginSection(section))

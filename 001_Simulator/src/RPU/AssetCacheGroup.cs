@@ -11,6 +11,10 @@ namespace RPU
 		/// None and MAX_COUNT both equal 4, so a MAX_COUNT-sized array has slots for DontDestroy
 		/// through Temporal only.
 		/// </summary>
-		MAX_COUNT = 4
+		MAX_COUNT = 4,
+		/// <summary>
+		/// Kept in the persistent data folder of the device, across runs.
+		/// </summary>
+		PERSISTENT_ARCHIVE_MOBILE_MODE = 5
 	}
 }
