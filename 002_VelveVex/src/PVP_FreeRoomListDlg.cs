@@ -632,8 +632,8 @@ public class PVP_FreeRoomListDlg : UIForm
 		{
 			return;
 		}
-		User = string.Format("[ {0} ]", ValtaNix.TKString.NEWString(Chat_Info.UserName));
-		Msg = ValtaNix.TKString.NEWString(Chat_Info.szMsg);
+		User = string.Format("[ {0} ]", TKString.NEWString(Chat_Info.UserName));
+		Msg = TKString.NEWString(Chat_Info.szMsg);
 
 		ChatManager.Instance.SetMessageColor((ChatManager.eChatType)Chat_Info.iType, ref User);
 		ChatManager.Instance.SetMessageColor((ChatManager.eChatType)Chat_Info.iType, ref Msg);

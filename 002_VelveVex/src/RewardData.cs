@@ -8,6 +8,7 @@ public class RewardData
         /// </summary>
         Unit = 0,
         Item,
+        UNIT = Unit,
     }
 	
     public RewardType _Type;

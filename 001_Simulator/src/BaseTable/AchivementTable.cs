@@ -46,6 +46,17 @@ namespace BaseTable
 			AK_STORY_SIEGE,
 			AK_STORY_RTS,
 			AK_REINFORCEMENT_RTS,
+			HC,
+			Count,
+			PRACTICE,
+			PVP_TRAINING,
+			PVP_BATTLE_CNT,
+			PLAY_RANK_BATTLE,
+			LEAGUE,
+			STORY_COMPLATE,
+			STRATUS_QUEST_SUCCESS,
+			normal_war,
+			ACHIEVE_KILLPRISONER,
 		};
 
 		public Dictionary<int, List<NrAchievement>> m_AchievementList;

@@ -23,8 +23,8 @@ namespace BaseTable
 		public float	firstmaketime			= 0f;
 		public float	RemainTime				= 0f;
 		public int		privateUnitSpace		= 0;
-		public string	text_nation				= string.Empty;
-		public string	text_explain			= string.Empty;
+		public int		text_nation				= 0;
+		public int		text_explain			= 0;
 		public string	pot_image				= string.Empty;
 		public string	spritename				= string.Empty;
 		public string	tier_frame_name			= string.Empty;

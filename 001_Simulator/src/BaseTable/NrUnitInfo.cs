@@ -16,6 +16,8 @@ namespace BaseTable
 			Air,
 			Water,
 			Fixed,
+			Shuttle,
+			SHUTTLE = Shuttle,
 		}
 		public enum eAttackType
 		{

@@ -6,6 +6,14 @@ namespace BaseTable
 	public partial class TableBuildingInfo
 	{
 		/// <summary>
+		/// Building kinds the callers name (the kind column of the building rows).
+		/// </summary>
+		public enum Kind
+		{
+			KINGDOM = GameDef.KIND_PALACE,
+		}
+
+		/// <summary>
 		/// The set a battle room type reads: the PvP rows for the RTS rooms, the custom-map rows for
 		/// USEMAP, the siege rows for every other room.
 		/// </summary>

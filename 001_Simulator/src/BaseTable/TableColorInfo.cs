@@ -11,7 +11,15 @@ namespace BaseTable
 			CT_CHAR,
 			CT_HP,
 			CT_NICKNAME,
-			CT_MAX
+			CT_MAX,
+			BUILDING = CT_BUILDING,
+			Soldier = CT_CHAR,
+			EFFECT = CT_CHAR,
+			HP = CT_HP,
+			HPBar = CT_HP,
+			UserInfo = CT_NICKNAME,
+			TEAM = CT_NICKNAME,
+			WORLDPVP_FERRUGO = CT_MAX + 1,
 		}
 
 		public enum eColorName
@@ -22,7 +30,11 @@ namespace BaseTable
 			CN_PURPLE,
 			CN_SKYBLUE,
 			CN_ORANGE,
-			CN_MAX
+			CN_MAX,
+			TeamPlayer11 = CN_BLUE,
+			TeamPlayer12 = CN_SKYBLUE,
+			TeamPlayer21 = CN_RED,
+			TeamPlayer22 = CN_ORANGE,
 		}
 
 		public Dictionary<int, List<NrColorInfo>> m_ColorInfoList = new Dictionary<int, List<NrColorInfo>>();

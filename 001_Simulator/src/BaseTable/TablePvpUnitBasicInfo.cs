@@ -4,7 +4,7 @@ namespace BaseTable
     /// <summary>
     /// Column order must match the data file exactly, since every field is read by position.
     /// </summary>
-    public class NrPvpUnitBasicInfo : ValtaNix.ISetRow
+    public partial class NrPvpUnitBasicInfo : ValtaNix.ISetRow
     {
         public int m_i32Kind;
         public string m_strCode;
@@ -85,6 +85,8 @@ namespace BaseTable
             /// Sentinel for the number of values, not a real type.
             /// </summary>
             UT_MAX,
+
+            WALL,
         }
         // ----------------------------------------
         // Members

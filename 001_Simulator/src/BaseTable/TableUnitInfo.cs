@@ -9,7 +9,7 @@ namespace BaseTable {
     /// set of collections. Most methods first set useInfoType and then read through the
     /// mode-switching properties, so every call changes which mode later calls see.
     /// </summary>
-    public class TableUnitInfo : NrTSingleton<TableUnitInfo>, ValtaNix.ITable {
+    public partial class TableUnitInfo : NrTSingleton<TableUnitInfo>, ValtaNix.ITable {
 
         /// <summary>
         /// Selects which mode's collections the private properties and Release/Clear work on. Any
