@@ -115,4 +115,33 @@ public class DataTests
 		Assert.Equal("Lv.{0} Kim", replaced);
 		Directory.Delete(dir, true);
 	}
+
+	[Fact]
+	public void PvPAchievementProgressIsReadAgainstTheNextStep()
+	{
+		// As GS_PVP_ACHIEVEMENT_INFO_NFY and the updates after it fill the manager: the row of
+		// step + 1 is the goal, and a rate of 1 is a step ready to claim.
+		NDataGenericLoader.LoadResources("[Table]\n7\t1\t10\t5\tPvP\t1\n7\t2\t30\t5\tPvP\t2\n", NrTSingleton<TablePvPAchievementInfo>.Instance, () => new NrPvPAchievementInfo());
+		CPvPAchievement achieve = NrTSingleton<CPvPAchievement>.Instance;
+		achieve.Clear();
+		achieve.Add(7, 0, 4);
+
+		Assert.Equal(10, achieve.GetMaxMount(7));
+		Assert.Equal(0.4f, achieve.GetStepRate(7));
+		Assert.False(achieve.IsAllComplete(7));
+
+		achieve.SetParam(7, 12);
+		Assert.Equal(1f, achieve.GetStepRate(7));
+
+		// Past the last step the goal stays the last row and nothing is left to claim.
+		achieve.SetStep(7, 2);
+		Assert.True(achieve.IsAllComplete(7));
+		Assert.Equal(30, achieve.GetMaxMount(7));
+		Assert.Equal(0f, achieve.GetStepRate(7));
+
+		// A kind the server sent no record of reads as step 0 with no progress.
+		Assert.Null(achieve.Get(8));
+		Assert.Equal(0, achieve.GetStep(8));
+		Assert.Equal(0, achieve.GetParam(8));
+	}
 }
