@@ -17,7 +17,8 @@ namespace PROTOCOL
     /// an enum as its underlying type; a nested class or struct as its own fields; an array as
     /// exactly as many elements as the field's pre-allocated array holds (a shorter value is
     /// padded with zeros, a longer one cut); an array the class does not pre-allocate, and a
-    /// string, as an int32 count followed by the elements (a string's elements are chars).
+    /// string, as an int32 count followed by the elements (a string's elements are chars); an
+    /// array of more than one dimension as its elements in row-major order ([0,0], [0,1], ...).
     /// Fields marked [NonSerialized] stay off the wire.
     /// </summary>
     public static class NkPacketFormat
@@ -159,7 +160,7 @@ namespace PROTOCOL
             int have = (value == null) ? 0 : value.Length;
             for (int i = 0; i < count; ++i)
             {
-                object element = (i < have) ? value.GetValue(i) : null;
+                object element = (i < have) ? GetElement(value, i) : null;
                 if (element == null && elementType.IsValueType)
                 {
                     element = Activator.CreateInstance(elementType);
@@ -173,6 +174,36 @@ namespace PROTOCOL
                     WriteValue(writer, elementType, element);
                 }
             }
+        }
+
+        // Element i of an array counted in row-major order, whatever its number of dimensions.
+        static object GetElement(Array array, int i)
+        {
+            return (array.Rank == 1) ? array.GetValue(i) : array.GetValue(Indices(array, i));
+        }
+
+        static void SetElement(Array array, int i, object element)
+        {
+            if (array.Rank == 1)
+            {
+                array.SetValue(element, i);
+            }
+            else
+            {
+                array.SetValue(element, Indices(array, i));
+            }
+        }
+
+        static int[] Indices(Array array, int i)
+        {
+            int[] indices = new int[array.Rank];
+            for (int d = array.Rank - 1; d >= 0; --d)
+            {
+                int length = array.GetLength(d);
+                indices[d] = i % length;
+                i /= length;
+            }
+            return indices;
         }
 
         static void WriteValue(BinaryWriter writer, Type type, object value)
@@ -291,12 +322,12 @@ namespace PROTOCOL
             {
                 if (elementType.IsArray)
                 {
-                    array.SetValue(ReadArray(reader, elementType.GetElementType(), null, -1), i);
+                    SetElement(array, i, ReadArray(reader, elementType.GetElementType(), null, -1));
                 }
                 else
                 {
-                    object current = (IsLeaf(elementType) || elementType.IsValueType) ? null : array.GetValue(i);
-                    array.SetValue(ReadValue(reader, elementType, current), i);
+                    object current = (IsLeaf(elementType) || elementType.IsValueType) ? null : GetElement(array, i);
+                    SetElement(array, i, ReadValue(reader, elementType, current));
                 }
             }
             return array;

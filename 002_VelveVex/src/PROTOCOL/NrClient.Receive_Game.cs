@@ -67,7 +67,7 @@ namespace PROTOCOL
 							    Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.ETERNIUM)
 							{
 								if (bCastleBuild)
-									InstantObjectManager.Make("Prefabs/Effects/eff_levelup_palace", building.buildingObj.CenterPos, 5.0f);
+									InstantObjectManager.Make("Prefabs/Effects/eff_levelup_palace", building.buildingObj.CenterPos, 5.0f, null);
 								else
 									InstantObjectManager.Make("Prefabs/Effects/eff_levelup_building", building.buildingObj.CenterPos, 5.0f, null, (float)building.buildinginfo.SizeX);
 
@@ -316,7 +316,7 @@ namespace PROTOCOL
 
 						if (building.buildingObj != null)
 						{
-							InstantObjectManager.Make("Prefabs/Effects/eff_levelup_palace", building.buildingObj.CenterPos, 5.0f);
+							InstantObjectManager.Make("Prefabs/Effects/eff_levelup_palace", building.buildingObj.CenterPos, 5.0f, null);
 						}
 					}
 				}

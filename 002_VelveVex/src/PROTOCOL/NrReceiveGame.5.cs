@@ -246,7 +246,7 @@ namespace PROTOCOL
                     if (BattleRoomViewer.viewer != null)
                     {
                         //퀘스트에서 보낸 가용병력
-                        List<KeyValuePair<int, AC.ACInt32>> _reservedUnitList = BattleRoomViewer.viewer.GetReservedUnitList(global::GameDef.eReserveUnitType.QUEST_SUPPORT_UNIT);
+                        Dictionary<int, AC.ACInt32> _reservedUnitList = BattleRoomViewer.viewer.GetReservedUnitList(global::GameDef.eReserveUnitType.QUEST_SUPPORT_UNIT);
                         foreach (KeyValuePair<int, AC.ACInt32> supportUnit in _reservedUnitList)
                         {
                             BaseTable.NrUnitInfo _unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(supportUnit.Key, unitType);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using BaseTable;
 using static GameDef;
 
 
@@ -170,7 +171,7 @@ internal partial class NrReceiveGame
 				}
 				
 				// 무장 슬롯 갱신 (보유 장수 21장 이상일 때 우편받기 하면 서버에서는 자동으로 무장을 지급하는데 클라이언트는 비어있는 슬롯이 없으면 무장 사이즈를 키우지 않는다.)
-				if( 0 < kPacket.UnitKind && true == NrTSingleton<TableUnitInfo>.Instance.IsGeneral(kPacket.UnitKind) )
+				if( 0 < kPacket.UnitKind && true == NrTSingleton<TableUnitInfo>.Instance.IsGeneral(kPacket.UnitKind, NrUnitInfoType.Default) )
 				{
 					// A general is added to the user table only when GetEmptyTableSlot returns a
 					// positive slot. With no free slot the table is not grown, even though the

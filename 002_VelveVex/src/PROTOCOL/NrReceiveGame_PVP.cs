@@ -431,7 +431,7 @@ namespace PROTOCOL
 
 			SimBattleStage.simulator.EnqueSyncMessage(
 				new Simulator.SimMsgBuildCancle(
-					nfy.i32SrvFrame, (eCAMP)nfy.Type, (long)nfy.i64BuildID, nfy.i32TechKind ) );
+					nfy.i32SrvFrame, (byte)nfy.Type, (long)nfy.i64BuildID, nfy.i32TechKind ) );
 		}
 
 		public static void GS_PVP_BUILD_REMOVE_NFY(NkDeserializePacket kDeserializePacket)
@@ -451,7 +451,7 @@ namespace PROTOCOL
 			// frame stays aligned.
 			demolishframe = ((int)demolish.Value) * 20 + nfy.i32SrvFrame;
 
-			SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgBuildRemove(nfy.i32SrvFrame, (eCAMP)nfy.Type, demolishframe, nfy.i32BuildID));
+			SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgBuildRemove(nfy.i32SrvFrame, (byte)nfy.Type, demolishframe, nfy.i32BuildID));
 		}
 
 		public static void GS_PVP_BUILD_NFY(NkDeserializePacket kDeserializePacket)
@@ -496,7 +496,7 @@ namespace PROTOCOL
 
 			SimBattleStage.simulator.EnqueSyncMessage(
 				new Simulator.SimMsgAddWaitUnit( 
-					nfy.i32SrvFrame, (eCAMP)nfy.Type, (long)nfy.i64BuildID, 
+					nfy.i32SrvFrame, (byte)nfy.Type, (long)nfy.i64BuildID, 
 					nfy.i32UnitKind, nfy.i32UnitCnt, (long)nfy.i64HostID ) );
 		}
 

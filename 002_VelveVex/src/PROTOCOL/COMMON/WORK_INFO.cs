@@ -11,7 +11,7 @@ namespace PROTOCOL.COMMON
 		public long i64UID;
 		public int i32Kind;
 		public int i32SkillKind;
-		public byte uiCommandType;
+		public GameDef.eCOMMAND_TYPE uiCommandType;
 		public sbyte i8Prisoner;
 		public byte CASH_WORKER;
 	}

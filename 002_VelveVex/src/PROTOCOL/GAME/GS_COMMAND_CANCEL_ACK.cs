@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public long BIDX;
-		public byte CommandType;
+		public GameDef.eCOMMAND_TYPE CommandType;
 		public int Rice;
 		public int Tree;
 		public int Stone;

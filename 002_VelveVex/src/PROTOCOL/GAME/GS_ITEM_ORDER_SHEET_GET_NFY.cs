@@ -7,6 +7,6 @@ namespace PROTOCOL.GAME
 	{
 		public int cash;
 		public long ProductionStartTime;
-		public int[] order_sheet = new int[20];
+		public ItemRecipe[] order_sheet = new ItemRecipe[10];
 	}
 }

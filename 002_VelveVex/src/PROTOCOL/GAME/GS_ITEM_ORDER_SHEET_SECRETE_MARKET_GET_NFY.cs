@@ -6,6 +6,6 @@ namespace PROTOCOL.GAME
 	public class GS_ITEM_ORDER_SHEET_SECRETE_MARKET_GET_NFY
 	{
 		public int cash;
-		public int[] order_sheet = new int[20];
+		public ItemRecipe[] order_sheet = new ItemRecipe[10];
 	}
 }

@@ -5,6 +5,6 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_PVP_GUILDBATTLE_RESULT_BATTLE_DETAIL_GET_ACK
 	{
-		public int RecordInfo;
+		public PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO RecordInfo = new PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO();
 	}
 }

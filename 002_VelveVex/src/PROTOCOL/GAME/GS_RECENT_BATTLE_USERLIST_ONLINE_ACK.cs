@@ -5,7 +5,12 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_RECENT_BATTLE_USERLIST_ONLINE_ACK
 	{
-		public char[] NickName = new char[21];
+		public PROTOCOL.COMMON.NICKNAME_INFO[] NickName = new PROTOCOL.COMMON.NICKNAME_INFO[10];
 		public int[] IsOnline = new int[10];
+
+		public GS_RECENT_BATTLE_USERLIST_ONLINE_ACK()
+		{
+			for (int i = 0; i < NickName.Length; i++) NickName[i] = new PROTOCOL.COMMON.NICKNAME_INFO();
+		}
 	}
 }

@@ -5,6 +5,11 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_RECENT_BATTLE_USERLIST_ONLINE_REQ
 	{
-		public char[] NickName = new char[21];
+		public PROTOCOL.COMMON.NICKNAME_INFO[] NickName = new PROTOCOL.COMMON.NICKNAME_INFO[10];
+
+		public GS_RECENT_BATTLE_USERLIST_ONLINE_REQ()
+		{
+			for (int i = 0; i < NickName.Length; i++) NickName[i] = new PROTOCOL.COMMON.NICKNAME_INFO();
+		}
 	}
 }

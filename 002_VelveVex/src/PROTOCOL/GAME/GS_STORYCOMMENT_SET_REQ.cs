@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 	public class GS_STORYCOMMENT_SET_REQ
 	{
 		public long CommentID;
-		public int ChatID;
+		public long ChatID;
 		public long UserID;
 		public short UserLevel;
 		public char[] szNickName = new char[21];

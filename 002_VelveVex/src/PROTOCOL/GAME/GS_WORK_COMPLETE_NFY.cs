@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_WORK_COMPLETE_NFY
 	{
-		public byte CommandType;
+		public GameDef.eCOMMAND_TYPE CommandType;
 		public long Target_IDX;
 		public int Kind;
 		public long IDX;
