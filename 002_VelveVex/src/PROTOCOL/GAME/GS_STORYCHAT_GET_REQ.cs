@@ -9,8 +9,8 @@ namespace PROTOCOL.GAME
 		public int Type;
 		public int Page;
 		public int PageSize;
-		public int FirstChatID;
-		public int LastChatID;
+		public long FirstChatID;
+		public long LastChatID;
 		public int NextRequest;
 	}
 }

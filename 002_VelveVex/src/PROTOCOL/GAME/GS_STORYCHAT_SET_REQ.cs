@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 	public class GS_STORYCHAT_SET_REQ
 	{
 		public long UID;
-		public int ChatID;
+		public long ChatID;
 		public short UserLevel;
 		public char[] szNickName = new char[21];
 		public char[] szCharMsg = new char[100];
