@@ -2259,6 +2259,9 @@ public static partial class GameDef
         Ani01 = 31,
         Ani02 = 32,
         ATTACK_LOOP = 33,
+        APPEAR_RIGHT = 34,
+        SKILL_READY = 35,
+        SKILL_POSE = 36,
     }
 
     //---------------------------------------------------------------------

@@ -128,7 +128,7 @@ public static partial class GlobalFunc
 	}
 
 	// ---------------------------------------------------------------- loading panel
-	const string LOADING_PANEL_NAME = "Loading";
+	const string LOADING_PANEL_NAME = "LoadingNew";
 
 	/// <summary>
 	/// Shows the loading panel with a tip of PvP (isPvP) or of the territory.
