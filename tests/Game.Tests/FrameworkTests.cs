@@ -4,6 +4,7 @@ using InHouse.Framework.ActiveState;
 using Teldetec.Framework.Stage;
 using EventTriggerSystem;
 using UnityEngine;
+using NPatch.Launcher.Task;
 using Xunit;
 
 [Collection("Game")]
@@ -59,6 +60,97 @@ public class FrameworkTests
 		Assert.Equal("second", log[3]);
 		Assert.Equal(0, queue.Count);
 		Assert.Null(queue.Dequeue());
+	}
+
+	/// <summary>
+	/// Waits (at most five seconds) until the launcher's thread reaches the stage.
+	/// </summary>
+	static bool WaitStage( TestPatchHandler handler, NPATCHSTAGE stage )
+	{
+		for ( int i = 0; i < 500 && handler.stage != stage; ++i )
+			System.Threading.Thread.Sleep( 10 );
+		return handler.stage == stage;
+	}
+
+	[Fact]
+	public void PatchFinishesFromTheLocalDataAndNeverFetchesAMissingFile()
+	{
+		string root = System.IO.Path.Combine( System.IO.Path.GetTempPath(), "npatch_" + System.Guid.NewGuid().ToString( "N" ) );
+		System.IO.Directory.CreateDirectory( System.IO.Path.Combine( root, "ndt" ) );
+		System.IO.File.WriteAllText( System.IO.Path.Combine( root, "ndt", "a.txt" ), "abc" );
+		System.IO.File.WriteAllText( System.IO.Path.Combine( root, "patchlist.txt" ), "[Table]\nndt/a.txt\t3\tAll\n" );
+		try
+		{
+			// Every listed file is in place: the start is asked, the data reported updated, the
+			// patch ends in success with nothing to download.
+			GameObject go = new GameObject( "PatchTest" );
+			TestPatchHandler handler = go.AddComponent<TestPatchHandler>();
+			Assert.True( handler.LanucherCore.PatchStart( root, "http://127.0.0.1:1", handler, "test", false, false, false, string.Empty ) );
+			Assert.True( WaitStage( handler, NPATCHSTAGE.CHECK_START ) );
+			handler.taskResult = TaskResult.SUCCESS;
+			Assert.True( WaitStage( handler, NPATCHSTAGE.UPDATE_DATA ) );
+			handler.stage = NPATCHSTAGE.CHECK_USER_CONFIRM;
+			Assert.True( WaitStage( handler, NPATCHSTAGE.FINISH ) );
+			Assert.Equal( ERRORLEVEL.SUCCESS, handler.errorLevel );
+			Assert.Equal( 0L, Launcher.Instance._status.totalDownloadSize );
+
+			// A listed file the data lacks (and no shipped pack holds) is not downloaded: the
+			// patch fails and says so.
+			System.IO.File.WriteAllText( System.IO.Path.Combine( root, "patchlist.txt" ), "[Table]\nndt/a.txt\t3\tAll\nndt/b.txt\t10\tAll\n" );
+			handler.taskResult = TaskResult.NONE;
+			Assert.True( handler.LanucherCore.PatchStart( root, "http://127.0.0.1:1", handler, "test", false, false, false, string.Empty ) );
+			Assert.True( WaitStage( handler, NPATCHSTAGE.CHECK_START ) );
+			Assert.Equal( 10L, Launcher.Instance._status.totalDownloadSize );
+			handler.taskResult = TaskResult.SUCCESS;
+			Assert.True( WaitStage( handler, NPATCHSTAGE.FINISH ) );
+			Assert.Equal( ERRORLEVEL.ERROR, handler.errorLevel );
+			Assert.Contains( "ndt/b.txt", handler.errorString );
+			Assert.False( System.IO.File.Exists( System.IO.Path.Combine( root, "ndt", "b.txt" ) ) );
+		}
+		finally
+		{
+			System.IO.Directory.Delete( root, true );
+		}
+	}
+
+	[Fact]
+	public void QuestTriggerFileMakesItsTriggersAndTheirStateWaitsForTheQuest()
+	{
+		List<EventTrigger> triggers = QuestManager.ParseEventTriggers( new string[]
+		{
+			"# quest 001.01.002",
+			"[Trigger] after quest",
+			"State_QuestCompleted\tQuestKind=001.01.002",
+			"Action_RemoveEffect\tX=3\tY=4\tEffectName=eff_arrow",
+		} );
+
+		Assert.Single( triggers );
+		EventTrigger trigger = triggers[0];
+		Assert.Equal( "after quest", trigger.Name );
+		Action_RemoveEffect action = Assert.IsType<Action_RemoveEffect>( Assert.Single( trigger.Actions ) );
+		Assert.Equal( 3, action.X );
+		Assert.Equal( 4, action.Y );
+		Assert.Equal( "eff_arrow", action.EffectName );
+
+		QuestManager quests = NrTSingleton<QuestManager>.Instance;
+		quests.SetComplete( 1, 1, 2, false );
+		try
+		{
+			EventTriggerManager.Instance.AddTrigger( trigger );
+			EventTriggerManager.Instance.Update();
+			EventTriggerManager.Instance.Update();
+			Assert.False( trigger.IsFinished );
+
+			quests.SetComplete( 1, 1, 2, true );
+			EventTriggerManager.Instance.Update();
+			EventTriggerManager.Instance.Update();
+			Assert.True( trigger.IsFinished );
+		}
+		finally
+		{
+			EventTriggerManager.Instance.RemoveTrigger( trigger );
+			quests.SetComplete( 1, 1, 2, false );
+		}
 	}
 
 	class RecordingStage : AStage
@@ -176,4 +268,14 @@ public class Event_TestGate : EventTriggerSystem.Event
 		return value != null && value.Value >= Threshold;
 	}
 	public override string GetComment() { return "value at least " + Threshold; }
+}
+
+public class TestPatchHandler : LauncherHandler
+{
+	public override void OnCheckStart() { }
+	public override void OnProcessAtMainThread( Status status ) { }
+	public override void OnStartDownloadPack( string fileName, int order ) { }
+	public override void OnStartInstallPack( string fileName, int order ) { }
+	public override void OnEndPrepack() { }
+	public override void OnFinish( ERRORLEVEL errorLevel, string errorString ) { }
 }
