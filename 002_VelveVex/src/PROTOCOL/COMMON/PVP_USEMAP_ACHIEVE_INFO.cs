@@ -5,5 +5,8 @@ namespace PROTOCOL.COMMON
 	/// </summary>
 	public class PVP_USEMAP_ACHIEVE_INFO
 	{
+		public int i32UsemapKind;
+		public int i32UsemapValueIdx;
+		public int i32UsemapValue;
 	}
 }
