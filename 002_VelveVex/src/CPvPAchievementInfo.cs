@@ -1,9 +1,6 @@
 /// <summary>
 /// The player's state in one PvP achievement: the steps rewarded so far and the progress count.
 /// </summary>
-public class CPvPAchievementInfo
+public class CPvPAchievementInfo : CAchievementInfo
 {
-	public int Kind;
-	public byte Step;
-	public int Param;
 }
