@@ -1190,7 +1190,7 @@ public class SimBattleStage : AStage
 		}
 
 		//공격부대
-		List<CTerritoryUnitGroup> unitGroup = territory.GetUnitList();
+		IEnumerable<CTerritoryUnitGroup> unitGroup = territory.GetUnitList();
 		foreach (CTerritoryUnitGroup unit in unitGroup)
 		{
 			if (unit.Count <= 0)
@@ -1556,7 +1556,7 @@ public class SimBattleStage : AStage
 		}
 
 		//공격부대
-		List<CTerritoryUnitGroup> unitGroup = NrTSingleton<CTerritory>.Instance.GetUnitList();
+		IEnumerable<CTerritoryUnitGroup> unitGroup = NrTSingleton<CTerritory>.Instance.GetUnitList();
 		foreach (CTerritoryUnitGroup unit in unitGroup)
 		{
 			if (unit.Count <= 0)
@@ -1904,7 +1904,7 @@ public class SimBattleStage : AStage
 		}
 
 		//공격부대
-		List<CTerritoryUnitGroup> unitGroup = NrTSingleton<CTerritory>.Instance.GetUnitList();
+		IEnumerable<CTerritoryUnitGroup> unitGroup = NrTSingleton<CTerritory>.Instance.GetUnitList();
 		foreach (CTerritoryUnitGroup unit in unitGroup)
 		{
 			if (unit.Count <= 0)
@@ -2893,7 +2893,7 @@ public class SimBattleStage : AStage
 			}
 		}
 
-		List<CTerritoryUnitGroup> unitGroup = NrTSingleton<CTerritory>.Instance.GetUnitList();
+		IEnumerable<CTerritoryUnitGroup> unitGroup = NrTSingleton<CTerritory>.Instance.GetUnitList();
 		foreach (CTerritoryUnitGroup unit in unitGroup)
 		{
 			if (unit.Count <= 0)
@@ -2967,7 +2967,7 @@ public class SimBattleStage : AStage
 			List<Simulator.ItemWorkerObject> itemworkerobjectList = new List<ItemWorkerObject>();
 			// The defender gets an empty item worker so item logic finds a worker even without
 			// defense items.
-			DefensePlayer.itemworker = new ItemWorker(itemworkerobjectList, battleRoom, DefensePlayer);
+			DefensePlayer.set_itemworker(new ItemWorker(itemworkerobjectList, battleRoom, DefensePlayer));
 		}
 	}
 
@@ -3390,7 +3390,7 @@ public class SimBattleStage : AStage
 						(int)Simulator.BattlePlayer.eType.Human,
 						0,
 						settingList[i].teamID,
-						settingList[i].nation,
+						(int)settingList[i].nation,
 						"NONE",
 						-1,
 						reinforcementInfo,
@@ -3404,11 +3404,11 @@ public class SimBattleStage : AStage
 				else if( userInfos[i].IsSlotInPlayer && userInfos[i].UID < 0 )
 				{
 					string name = NTextManager.Instance.GetText("usemap", settingList[i].cpuName, string.Empty);
-					tempSimulator.EnqueSyncMessage( new SimAddPlayer(-(i+2), name, 1, (int)Simulator.BattlePlayer.eType.AI, 0, settingList[i].teamID, settingList[i].nation, "NONE", -1, null, 0, 0, null, null ));
+					tempSimulator.EnqueSyncMessage( new SimAddPlayer(-(i+2), name, 1, (int)Simulator.BattlePlayer.eType.AI, 0, settingList[i].teamID, (int)settingList[i].nation, "NONE", -1, null, 0, 0, null, null ));
 				}
 				else
 				{
-					tempSimulator.EnqueSyncMessage( new SimAddPlayer(-(i+2), "EMPTY", 1, (int)Simulator.BattlePlayer.eType.None, 0, settingList[i].teamID, settingList[i].nation, "NONE", -1, null, 0, 0, null, null ));
+					tempSimulator.EnqueSyncMessage( new SimAddPlayer(-(i+2), "EMPTY", 1, (int)Simulator.BattlePlayer.eType.None, 0, settingList[i].teamID, (int)settingList[i].nation, "NONE", -1, null, 0, 0, null, null ));
 				}
 			}
 			else if( settingList[i].playerType == Simulator.BattlePlayer.eType.AI_PERFORMANCE )
@@ -3416,12 +3416,12 @@ public class SimBattleStage : AStage
 				string name = NTextManager.Instance.GetText("usemap", settingList[i].cpuName, string.Empty);
 				// AI_PERFORMANCE seats take UID -1, the same UID the other modes give their
 				// neutral enemy player.
-				tempSimulator.EnqueSyncMessage( new SimAddPlayer(-1, name, 1, (int)Simulator.BattlePlayer.eType.AI_PERFORMANCE, 0, settingList[i].teamID, settingList[i].nation, "NONE", -1, null, 0, 0, null, null ));
+				tempSimulator.EnqueSyncMessage( new SimAddPlayer(-1, name, 1, (int)Simulator.BattlePlayer.eType.AI_PERFORMANCE, 0, settingList[i].teamID, (int)settingList[i].nation, "NONE", -1, null, 0, 0, null, null ));
 			}
 			else
 			{
 				string name = NTextManager.Instance.GetText("usemap", settingList[i].cpuName, string.Empty);
-				tempSimulator.EnqueSyncMessage( new SimAddPlayer(-(i+2), name, 1, (int)Simulator.BattlePlayer.eType.AI, 0, settingList[i].teamID, settingList[i].nation, "NONE", -1, null, 0, 0, null, null ));
+				tempSimulator.EnqueSyncMessage( new SimAddPlayer(-(i+2), name, 1, (int)Simulator.BattlePlayer.eType.AI, 0, settingList[i].teamID, (int)settingList[i].nation, "NONE", -1, null, 0, 0, null, null ));
 			}
 		}
 

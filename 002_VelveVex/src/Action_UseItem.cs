@@ -50,7 +50,7 @@ public class Action_UseItem : EventTriggerSystem.Action {
 			unittypes.Add(GameDef.eUnitType.SIEGE);
 			// Only generals, soldiers and siege units inside the item's RANGE around the building
 			// centre are hit.
-			List<Simulator.BattleUnit> trgunitlist = GetEnemyUnitList(teamid, unittypes, building.CenterPos.x, building.CenterPos.z, iwo.iteminfo.RANGE);
+			List<Simulator.BattleUnit> trgunitlist = GetEnemyUnitList(teamid, unittypes, (float)building.CenterPos.x, (float)building.CenterPos.z, iwo.iteminfo.RANGE);
 			if (trgunitlist.Count <= 0)
 				return;
 			

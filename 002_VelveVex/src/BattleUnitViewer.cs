@@ -21,7 +21,7 @@ public class BattleUnitViewer : Simulator.ISimUnitViewer
         attack,
     };
 
-    TBaseObj obj;
+    public TBaseObj obj;
 
     Vector3 pos = Vector3.zero;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using AC;
+using static AC;
 using ValtaNix;
 using PROTOCOL;
 using PROTOCOL.GAME;
@@ -1565,7 +1565,7 @@ public class BattleViewer : Simulator.ISimBattleViewer
         // Two seconds are taken off the requested lifetime: 10 becomes 8, and a time of 2 or less
         // becomes zero or negative.
         _time -= 2.0f;                  // 이펙트 효과 표시 시간 만큼 줄여줌
-        GameObject go = InstantObjectManager.Make("Prefabs/Effects/MapRevealer", pos, _time, 0, null, Vector3.zero);
+        GameObject go = InstantObjectManager.Make("Prefabs/Effects/MapRevealer", pos, _time, 0f, null, Vector3.zero, 0f, 1f, true, true, true);
 
 
         if (null == go)

@@ -589,7 +589,7 @@ public class Action_DescriptionEnd : EventTriggerSystem.Action
         {
             // In the simulator the end is scheduled two frames after the current frame instead of
             // being applied in this call.
-            var msg = new SimMsgDescriptionEnd(SimBattleStage.simulator.curSimFrame + 2u, DescriptionUnitID,
+            var msg = new SimMsgDescriptionEnd(SimBattleStage.simulator.curSimFrame + 2, DescriptionUnitID,
                 AllUnitEnd);
             SimBattleStage.simulator.EnqueSyncMessage(msg);
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// Pools effect objects under one persistent root, keyed by prefab path, and caps hit effects by
 /// per-cell and total counters.
 /// </summary>
-public static class InstantObjectManager
+public static partial class InstantObjectManager
 {
 	/// <summary>
 	/// Cell key for hit counting: float coordinates are truncated toward zero, so 3.9 and 3.1 share
@@ -305,7 +305,7 @@ public static class InstantObjectManager
 			gameObject.transform.parent = parent.transform;
 		}
 		InstantObject instantObject = NkUtil.GuarranteeComponent<InstantObject>(gameObject);
-		instantObject.Set(use: true, lifetime, pref, endTime);
+		instantObject.Set(_useCache: true, lifetime, pref, endTime);
 		gameObject.SetActive(true);
 		// Restarting from frame zero stops a pooled sprite from resuming partway through its old
 		// animation.
@@ -443,7 +443,7 @@ public static class InstantObjectManager
 			gameObject.transform.parent = parent.transform;
 		}
 		InstantObject instantObject = NkUtil.GuarranteeComponent<InstantObject>(gameObject);
-		instantObject.Set(use: true, lifetime, pref, endTime);
+		instantObject.Set(_useCache: true, lifetime, pref, endTime);
 		gameObject.SetActive(true);
 		tk2dSpriteAnimator[] componentsInChildren = gameObject.GetComponentsInChildren<tk2dSpriteAnimator>();
 		for (int i = 0; i < componentsInChildren.Length; i++)
@@ -529,7 +529,7 @@ public static class InstantObjectManager
 			}
 		}
 		InstantObject instantObject = NkUtil.GuarranteeComponent<InstantObject>(gameObject);
-		instantObject.Set(use: true, lifetime, pref, endTime);
+		instantObject.Set(_useCache: true, lifetime, pref, endTime);
 		gameObject.SetActive(true);
 		tk2dSpriteAnimator[] componentsInChildren = gameObject.GetComponentsInChildren<tk2dSpriteAnimator>();
 		for (int k = 0; k < componentsInChildren.Length; k++)
@@ -574,7 +574,7 @@ public static class InstantObjectManager
 			gameObject.transform.parent = parent.transform;
 		}
 		InstantObject instantObject = NkUtil.GuarranteeComponent<InstantObject>(gameObject);
-		instantObject.Set(use: true, lifetime, pref, endTime);
+		instantObject.Set(_useCache: true, lifetime, pref, endTime);
 		gameObject.SetActive(true);
 		tk2dSpriteAnimator[] componentsInChildren = gameObject.GetComponentsInChildren<tk2dSpriteAnimator>();
 		for (int i = 0; i < componentsInChildren.Length; i++)
@@ -625,7 +625,7 @@ public static class InstantObjectManager
 			gameObject.transform.parent = GetRoot().transform;
 		}
 		InstantObject instantObject = NkUtil.GuarranteeComponent<InstantObject>(gameObject);
-		instantObject.Set(use: true, lifetime, pref, 0f);
+		instantObject.Set(_useCache: true, lifetime, pref, 0f);
 		gameObject.SetActive(true);
 		EventTriggerSystem.EventTriggerManager.Instance.OnEvent(typeof(Event_EffectStart), new object[] { pref });
 		return gameObject;

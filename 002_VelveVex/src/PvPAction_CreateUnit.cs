@@ -100,8 +100,8 @@ public class PvPAction_CreateUnit : EventTriggerSystem.Action {
                 UnitKind,
                 Level,
                 X, Y,
-                isSpawn: false,
-                IsTest: true);
+                isQuestDescriptionUnit: false,
+                isPvPCreate: true);
             SimBattleStage.simulator.EnqueSyncMessage(CSM);
         }
         else

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BaseTable;
+using Simulator;
 
 /// <summary>
 /// Action that sets a tech's upgrade time in the shared table and then queues that upgrade for the

@@ -47,14 +47,14 @@ public class QuestWarningDlg : UIForm
 		this.lb_text2.gameObject.SetActive(false);
 	}
 
-	public void set_selectPotrait_widget_color(Color color)
+	public Color selectPotrait_widget_color
 	{
-		this.widget_selectPortrait.color = color;
+		set { this.widget_selectPortrait.color = value; }
 	}
 
-	public void set_selectPotrait_widget_alpha(float alpha)
+	public float selectPotrait_widget_alpha
 	{
-		this.spr_selectPortrait.alpha = alpha;
+		set { this.spr_selectPortrait.alpha = value; }
 	}
 
 	/// <summary>

@@ -1102,7 +1102,7 @@ class SubBattleRoomViewer
         // items, and the dialog shows them in that order.
         if (questitemworker != null)
         {
-            List<ItemWorkerObject> listItems = questitemworker.objects;
+            List<ItemWorkerObject> listItems = questitemworker.get_objects();
             for (int i = 0; i < listItems.Count; ++i)
             {
                 ItemWorkerObject element = listItems[i];
@@ -1149,7 +1149,7 @@ class SubBattleRoomViewer
 
         if (itemworker != null)
         {
-            List<ItemWorkerObject> listItems = itemworker.objects;
+            List<ItemWorkerObject> listItems = itemworker.get_objects();
 
             for (int i = 0; i < listItems.Count; ++i)
             {
@@ -1218,7 +1218,7 @@ class SubBattleRoomViewer
             ReplayNoticeDlg dlg = UIFormManager.Instance.GetUIForm<ReplayNoticeDlg>("ReplayNotice_New2", "UI Root (2D)");
             if (dlg != null)
             {
-                dlg.SetDropLimitText(readOnly_DropLimit.Current, readOnly_DropLimit.Max);
+                dlg.SetDropLimitText((float)readOnly_DropLimit.Current, readOnly_DropLimit.Max);
             }
         }
         else if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.BATTLE11)

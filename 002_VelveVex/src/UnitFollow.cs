@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Simulator;
 
 // follow의 단위는 유닛
 public class UnitFollow
@@ -217,7 +218,7 @@ public class UnitFollow
 				continue;
 			}
 			
-			float distance = Vector3.Distance(owner.CenterPos, target.CenterPos);
+			float distance = (float)Vector3d.Distance(owner.CenterPos, target.CenterPos);
 			// Each unit of distance costs 10 points. Priority 1000 at distance 5 gives a key of
 			// 950, so it beats priority 960 at distance 2 (key 940).
 			float sort_key = (float)priority - (distance * 10.0f);
@@ -285,7 +286,7 @@ public class UnitFollow
 				continue;
 			}
 			
-			float distance = Vector3.Distance(owner.CenterPos, target.CenterPos);
+			float distance = (float)Vector3d.Distance(owner.CenterPos, target.CenterPos);
             // The distance is checked against the target's Sight, not the owner's.
             if (distance > target.Sight)
             {
@@ -355,7 +356,7 @@ public class UnitFollow
                 continue;
             }
             
-            float distance = Vector3.Distance(owner.CenterPos, target.CenterPos);
+            float distance = (float)Vector3d.Distance(owner.CenterPos, target.CenterPos);
             if (distance > target.Sight)
             {
                 continue;
@@ -423,7 +424,7 @@ public class UnitFollow
                 continue;
             }
 
-            float distance = Vector3.Distance(owner.CenterPos, target.CenterPos);
+            float distance = (float)Vector3d.Distance(owner.CenterPos, target.CenterPos);
             if (distance > target.Sight)
             {
                 continue;

@@ -202,7 +202,7 @@ namespace Simulator
 		/// A missing table entry is only logged, so iteminfo can stay null. Callers that read
 		/// iteminfo must allow for that.
 		/// </summary>
-		public ItemWorkerObject(int _itemkind, int _itemlevel, int _itemnum, bool _supported, float _cooltime)
+		public ItemWorkerObject(int _itemkind, int _itemlevel, int _itemnum, bool _supported, float _cooltime = 0f)
 		{
 			itemkind = _itemkind;
 			itemlevel = _itemlevel;

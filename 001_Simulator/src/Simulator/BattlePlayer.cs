@@ -135,7 +135,14 @@ namespace Simulator
 			PC,
 			NPC,
 			NATURAL,
-			NONE
+			NONE,
+			/// <summary>A computer player of a usemap seat that plays for the performance measure.</summary>
+			AI_PERFORMANCE,
+			/// <summary>A player who left the game while it ran.</summary>
+			FORCEQUIT,
+			Human = PC,
+			AI = NPC,
+			None = NONE
 		}
 
 		public struct UpgradeStatus

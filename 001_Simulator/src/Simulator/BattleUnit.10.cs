@@ -26,7 +26,8 @@ namespace Simulator
             DownPassenger,
             FREEZING,
             Build = Buildup,
-            Die = Dead
+            Die = Dead,
+            DROP = Buildup
         }
 
         public enum eCanAttackResult

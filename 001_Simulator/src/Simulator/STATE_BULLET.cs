@@ -7,6 +7,8 @@ namespace Simulator
 	public enum STATE_BULLET
 	{
 		REMOVE,
-		REUSE
+		REUSE,
+		/// <summary>The bullet is still on its way: it is queued again for the next frame.</summary>
+		PLAY = REUSE
 	}
 }

@@ -417,12 +417,16 @@ namespace Simulator
 		/// <summary>In RTS a place is in the fog when no unit of the team sees it now.</summary>
 		public bool IsPosFog(Vector3d pos, int teamID)
 		{
+			return IsPosFog((int)pos.x, (int)pos.z, teamID);
+		}
+
+		/// <summary>The same for the cell (x, z).</summary>
+		public bool IsPosFog(int x, int z, int teamID)
+		{
 			if (BattleType != eBattleType.RTS || teamSight == null)
 			{
 				return false;
 			}
-			int x = (int)pos.x;
-			int z = (int)pos.z;
 			if (!IsSightCell(teamID, x, z))
 			{
 				return true;

@@ -89,6 +89,8 @@ namespace Simulator
 			BATTLE_1VS1,
 			BATTLE_2VS2,
 			Raid,
+			/// <summary>The PvP mode where camps are given attack orders (GS_PVP_CAMP_ATTACK_ORDER_REQ).</summary>
+			T4C,
 		}
 
 		/// <summary>

@@ -9,5 +9,6 @@ namespace NavMeshPlus.Plugin
 		Air = 1,
 		Building = 2,
 		STATIC = 3,
+		STATIC_UNWALKABLE = 4,
 	}
 }

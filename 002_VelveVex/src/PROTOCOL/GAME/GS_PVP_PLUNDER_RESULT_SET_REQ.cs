@@ -16,7 +16,7 @@ namespace PROTOCOL.GAME
 		public int[] i32UsersTeamID = new int[5];
 		public int[] i32UsersUnitKillCnt = new int[5];
 		public int[] i32UpdateLeaguePoint = new int[5];
-		public int[] NickName = new int[21];
+		public char[,] NickName = new char[5, 21];
 		public int[] ResultDestroyTID = new int[5];
 		public int[] ResultDestroyCnt = new int[5];
 		public long[] ResultLootUserID = new long[5];
