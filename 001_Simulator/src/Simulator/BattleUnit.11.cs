@@ -44,10 +44,15 @@ namespace Simulator
         /// <summary>
         /// The local player marks this unit: its enemies turn their attention to him. The mark
         /// goes through the simulator's synced messages, two frames ahead, like the other
-        /// commands of the player.
+        /// commands of the player. No packet carries it to the other players, so it is only
+        /// taken in solo play, where no other simulator has to stay in step.
         /// </summary>
         public void AddAggro(int aggroCnt)
         {
+            if (!battleRoom.IsSoloPlay)
+            {
+                return;
+            }
             var sim = battleRoom.simulator;
             sim.EnqueSyncMessage(new SimMsgAggro(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, ID, aggroCnt));
         }
