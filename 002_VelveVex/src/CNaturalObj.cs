@@ -396,7 +396,7 @@ public class CNaturalObj
 		m_NavAgent.checkBlockingTime		= 3.0f;
 
 		m_NavAgent.autoDetour				= true;
-		m_NavAgent.blockCondition			= NavMeshPlus.Plugin.BlockCondition.none;
+		m_NavAgent.blockCondition			= NavMeshPlus.Plugin.BlockCondition.NONE;
 		m_NavAgent.chkeckFowardDist			= 2.75f;
 
 		m_NavAgent.navService				= NavMeshPlus.Plugin.NavGridMain.GetService();

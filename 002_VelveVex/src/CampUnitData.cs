@@ -6,10 +6,13 @@ public class CampUnitData
 {
 	public int kind;
 	public int rate;
+	/// <summary>The share before it is rounded to whole percent, while the player moves the sliders.</summary>
+	public float rate_float;
 
 	public CampUnitData(int kind, int rate)
 	{
 		this.kind = kind;
 		this.rate = rate;
+		this.rate_float = rate;
 	}
 }

@@ -124,6 +124,30 @@ public static class NkUtil
 		SetAllChildLayer( go.transform, layer );
 	}
 
+	/// <summary>
+	/// Puts go and its children on layer, but for the children that are on exceptLayer (their 3D
+	/// parts that another camera draws).
+	/// </summary>
+	public static void SetAllChildLayer( GameObject go, int layer, int exceptLayer )
+	{
+		if ( go == null )
+			return;
+
+		SetAllChildLayer( go.transform, layer, exceptLayer );
+	}
+
+	private static void SetAllChildLayer( Transform trans, int layer, int exceptLayer )
+	{
+		if ( trans.gameObject.layer != exceptLayer )
+		{
+			trans.gameObject.layer = layer;
+		}
+		for ( int i = 0; i < trans.childCount; ++i )
+		{
+			SetAllChildLayer( trans.GetChild( i ), layer, exceptLayer );
+		}
+	}
+
 	public static void SetAllChildLayer( Transform trans, int layer )
 	{
 		if ( trans == null )

@@ -2766,7 +2766,7 @@ public abstract class TBaseObj
 		{
 			return;
 		}
-		TBaseObj targetObj = targetViewer.obj;
+		TBaseObj targetObj = targetViewer.get_obj();
 		if (targetObj == null)
 		{
 			return;
@@ -2830,7 +2830,7 @@ public abstract class TBaseObj
 		{
 			return;
 		}
-		TBaseObj targetObj = BattleRoomViewer.viewer.GetUnit(target.ID).obj;
+		TBaseObj targetObj = BattleRoomViewer.viewer.GetUnit(target.ID).get_obj();
 		targetObj.Blink(false, 0f);
 		if (prev_targetobj != null && targetObj != prev_targetobj)
 		{
@@ -2848,7 +2848,7 @@ public abstract class TBaseObj
 		{
 			return;
 		}
-		TBaseObj newTargetObj = BattleRoomViewer.viewer.GetUnit(newTarget.ID).obj;
+		TBaseObj newTargetObj = BattleRoomViewer.viewer.GetUnit(newTarget.ID).get_obj();
 		newTargetObj.Blink(true, 1.3f, 10f);
 	}
 

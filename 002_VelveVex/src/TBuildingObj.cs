@@ -41,6 +41,29 @@ public class TBuildingObj : TBaseObj
 	private GameObject m_kResourceHeadUp = null;
 	private GameObject m_kCampHeadUp = null;
 
+	/// <summary>Soldiers the camp still has in the battle (its capacity head-up shows them).</summary>
+	public int Capacity = 0;
+	/// <summary>Resource the last hit knocked out of the building; Hit shows it as dropped coins.</summary>
+	public int DropCoin = 0;
+	public bool CanRemoveBuilding = false;
+	public bool isBuildup = false;
+	public bool isUpgrade = false;
+	public bool isExtension = false;
+	public bool isStateWork = false;
+	public bool isChangeRotate = false;
+	/// <summary>A change of the active/inactive look asked for while the building was under fog: made when it shows again.</summary>
+	public bool reservedDeactive = false;
+	public bool reservedDeactiveSetting = false;
+
+	private bool m_bTowerStop = false;
+	private float m_fTowerAngle = 0f;
+
+	/// <summary>A trap building (its unit row says so): hidden from the enemy.</summary>
+	public bool isTrap
+	{
+		get { return unitInfo != null && unitInfo.istrap > 0; }
+	}
+
 	public bool IsShowSelectBuild
 	{
 		get { return m_bShowSelectBuild; }
@@ -193,6 +216,7 @@ public class TBuildingObj : TBaseObj
 
 	public void ShowUpgrade(bool show)
 	{
+		isUpgrade = show;
 		SetChildActive("Upgrade", show);
 	}
 
@@ -374,6 +398,7 @@ public class TBuildingObj : TBaseObj
 
 	public void ShowCampCapacity(int cur_soldier_num, int max_soldier_num, bool show)
 	{
+		Capacity = cur_soldier_num;
 		if (!show)
 		{
 			MonoBehaviourSingleTon<HeadUpManager>.Instance.DeleteHeadUp(ref m_kCampHeadUp, false);
@@ -518,5 +543,164 @@ public class TBuildingObj : TBaseObj
 		{
 			ShowHeadpUp(true, level);
 		}
+	}
+
+	// ===== barricade =====
+
+	private Barricade m_kBarricade = null;
+
+	/// <summary>A barricade on the territory takes its cells in the barricade map.</summary>
+	public override void OnCreate()
+	{
+		base.OnCreate();
+		if (IsBarricade() && SimBattleStage.battleRoom == null)
+		{
+			m_kBarricade = new Barricade(this);
+		}
+	}
+
+	public override void OnRemove()
+	{
+		if (m_kBarricade != null)
+		{
+			m_kBarricade.Remove();
+			m_kBarricade = null;
+		}
+		base.OnRemove();
+	}
+
+	// ===== battle =====
+
+	public override void OnUpdate()
+	{
+		base.OnUpdate();
+		if (reservedDeactive && FOWSystem.IsActiveVisible(CenterPos))
+		{
+			reservedDeactive = false;
+			SetDeActive(reservedDeactiveSetting);
+		}
+	}
+
+	public override void Hit(int attackerKind, int hp, int maxhp, int damage, bool playHitSound)
+	{
+		base.Hit(attackerKind, hp, maxhp, damage, playHitSound);
+		if (DropCoin > 0 && baseGO != null)
+		{
+			InstantObjectManager.Make("Prefabs/Effects/eff_drop_coin", CenterPos, 1.0f, null);
+			ShowCollectCount(DropCoin);
+			DropCoin = 0;
+		}
+	}
+
+	/// <summary>
+	/// The building's hit points fell to percent of the full: under half it burns, at none it
+	/// lies broken.
+	/// </summary>
+	public void ShowBuildingHpEvent(int percent)
+	{
+		if (percent <= 0)
+		{
+			HideFireEffect();
+			BuildingBroken(true);
+			return;
+		}
+		SetChildActive("Fire", percent < 50);
+	}
+
+	public void HideFireEffect()
+	{
+		SetChildActive("Fire", false);
+	}
+
+	/// <summary>
+	/// A rice store was hit: the rice heap on it shrinks with what is left (percent of the full).
+	/// </summary>
+	public void ShowRiceHpAction(int percent)
+	{
+		GameObject rice = FindPart("Rice");
+		if (rice == null)
+			return;
+
+		float rate = Mathf.Clamp01(percent / 100f);
+		rice.SetActive(rate > 0f);
+		rice.transform.localScale = new Vector3(1f, rate, 1f);
+	}
+
+	public void BuildingBroken(bool active)
+	{
+		m_bShowDestroy = active;
+		SetChildActive("Break", active);
+		if (body != null)
+		{
+			body.SetActive(!active);
+		}
+	}
+
+	/// <summary>A battle building finished going up: the scaffold and gauge go, the building shows.</summary>
+	public void PVP_BuidCompelte(long i64UID)
+	{
+		isBuildup = false;
+		m_eBuildingState = eBuildingState.BS_NONE;
+		ShowBuildUp(false);
+		Show_PVP_BuildHeadup(false, 1f);
+		PlayBuildingEffect(true);
+	}
+
+	/// <summary>A camp made a unit; iWaitUnitCnt are still waiting to be made.</summary>
+	public void PVP_MakeUnitComplete(long i64UID, int iWaitUnitCnt)
+	{
+		m_eBuildingState = (iWaitUnitCnt > 0) ? eBuildingState.BS_CREATE_UNIT : eBuildingState.BS_NONE;
+		ShowSoldierMake(iWaitUnitCnt > 0);
+	}
+
+	/// <summary>A frozen tower stops turning until DefenseTowerResume.</summary>
+	public void DefenseTowerStop()
+	{
+		m_bTowerStop = true;
+		SetTowerAnimator(0f);
+	}
+
+	public void DefenseTowerResume()
+	{
+		m_bTowerStop = false;
+		SetTowerAnimator(1f);
+		SetTowerAngle(m_fTowerAngle);
+	}
+
+	private void SetTowerAnimator(float speed)
+	{
+		GameObject tower = FindPart("Tower");
+		if (tower == null)
+			return;
+
+		Animator animator = tower.GetComponentInChildren<Animator>();
+		if (animator != null)
+		{
+			animator.speed = speed;
+		}
+	}
+
+	/// <summary>Turns the tower's head to angle (degrees about the up axis), unless it is stopped.</summary>
+	public void SetTowerAngle(float angle)
+	{
+		m_fTowerAngle = angle;
+		if (m_bTowerStop)
+			return;
+
+		GameObject tower = FindPart("Tower");
+		if (tower != null)
+		{
+			tower.transform.rotation = Quaternion.AngleAxis(angle, Vector3.up);
+		}
+	}
+
+	public void ShowRotateUI(bool show)
+	{
+		SetChildActive("RotateUI", show);
+	}
+
+	public void ShowPvPRotateUI(bool show)
+	{
+		SetChildActive("PvPRotateUI", show);
 	}
 }

@@ -155,7 +155,7 @@ public class TUnitObj : TBaseObj
     this.canControl = this.unitInfo.canControl;
     this.attackAniTime = 0.0f;
     if (this.aniInfo != null)
-      this.attackAniTime = this.aniInfo.AniTime("Attack");
+      this.attackAniTime = (float) this.aniInfo.AniTime("Attack");
     tk2dSpriteAnimator componentInChildren = this.baseGO.GetComponentInChildren<tk2dSpriteAnimator>();
     // A unit with no 2D Toolkit sprite animator is treated as 3D. Only 2D units get an
     // AnimationController.

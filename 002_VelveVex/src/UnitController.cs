@@ -184,7 +184,7 @@ public class UnitController : MonoBehaviour
         if (enemyId == -1)
             return;
 
-        TBaseObj newObj = BattleRoomViewer.viewer.GetUnit(enemyId).obj;
+        TBaseObj newObj = BattleRoomViewer.viewer.GetUnit(enemyId).get_obj();
         if (newObj == null)
             return;
 
@@ -364,7 +364,7 @@ public class UnitController : MonoBehaviour
                 }
                 else
                 {
-                    TBaseObj targetObj = BattleRoomViewer.viewer.GetUnit(targetUnit.ID).obj;
+                    TBaseObj targetObj = BattleRoomViewer.viewer.GetUnit(targetUnit.ID).get_obj();
                     if (targetObj == null)
                         continue;
 

@@ -26,6 +26,27 @@ public class MapCell
 		CELLATB_TESTSIGHT2 = (ushort)MAPCELLATB.CELLATB_TESTSIGHT2,
 		CELLATB_BRRICADE = (ushort)MAPCELLATB.CELLATB_BRRICADE,
 		CELLATB_BLOCK = (ushort)MAPCELLATB.CELLATB_BLOCK,
+
+		// The names the territory scene reads its tile attributes by: the same 16 bits, each the
+		// MAPCELLATB bit of the same use.
+		/// <summary>Ground buildings may be put on (the building land).</summary>
+		BUILDMASK = CELLATB_BUILD_LAND,
+		/// <summary>Ground a player's building may go up on in a battle.</summary>
+		UNIT_BUILD = CELLATB_BUILD_LAND,
+		/// <summary>The spots of the castle's defence towers (the gates), where only towers stand.</summary>
+		GATE = CELLATB_DEFENSETOWER,
+		/// <summary>Ground no unit may enter.</summary>
+		UNMOVEABLE = CELLATB_BLOCK,
+		/// <summary>The fixed objects of the map (shrines and the like), which units go around.</summary>
+		ENVIROMENT_BUILDING = CELLATB_BUFF_OBJECT,
+		/// <summary>The plots of the fields, where the dog house may go.</summary>
+		PLOTARIA = CELLATB_RICE,
+		/// <summary>The road: the merchant comes in and walks on it, and the monsters enter the map by it.</summary>
+		PASS_ATB = CELLATB_STREET,
+		ESCAPE_ATB = CELLATB_STREET,
+		MONSTER_START_POINT = CELLATB_STREET,
+		/// <summary>The stair cells of the wall floor, where no unit is posted.</summary>
+		CELLATR_NOT_BUILD = CELLATB_IGNOREOBSTACLE,
 	}
 
 	public GridCell gridCell;
@@ -63,6 +84,12 @@ public class MapCell
 	public bool IsBattleInsideWithWall()
 	{
 		return IsATB(eCELLATB.CELLATB_UNITDROPLIMIT) || IsATB(eCELLATB.CELLATB_WALLFLOOR);
+	}
+
+	/// <summary>Inside the castle or on its walls.</summary>
+	public bool IsInside()
+	{
+		return IsBattleInsideWithWall();
 	}
 
 	/// <summary>Outside the castle and its walls.</summary>
