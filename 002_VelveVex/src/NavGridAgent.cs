@@ -222,14 +222,14 @@ public class NavGridAgent : MonoBehaviour, INavAgent
 		}
 
 		// BV walks straight where the grid shows the line free, and searches only around what is in the way.
-		if (algorithm == AgentSearchAlgorithm.BV && navService.CanGo(start, target))
+		if (algorithm == AgentSearchAlgorithm.BV && navService.CanGo(start, target) && !navService.IsFowardBlocked(start, target, (target - start).magnitude + 1.0))
 		{
 			m_PathStack.Push(pos);
 			return true;
 		}
 
 		navService.ClearTemporalReturnValueBuffers();
-		bool found = navService.FindPathBlindly(start, target, searchDepth, algorithm, this);
+		bool found = navService.FindPathBlindly(start, target, searchDepth, GetSearch(), this);
 		Stack<Vector3d> detours = new Stack<Vector3d>();
 		if (found)
 		{
@@ -259,6 +259,18 @@ public class NavGridAgent : MonoBehaviour, INavAgent
 		if (!found && callbackFail != null)
 			callbackFail(this, null);
 		return found;
+	}
+
+	/// <summary>
+	/// The grid search the agent's algorithm runs: LOCAL and BV take the one the map is set to.
+	/// </summary>
+	private AgentSearchAlgorithm GetSearch()
+	{
+		if (algorithm != AgentSearchAlgorithm.LOCAL && algorithm != AgentSearchAlgorithm.BV)
+			return algorithm;
+		if (navService.curContext.algorithm == SearchAlgorithm.BFS)
+			return AgentSearchAlgorithm.Bfs;
+		return AgentSearchAlgorithm.AStar;
 	}
 
 	public void Stop()

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using NavMeshPlus.Plugin;
+using UnityEngine;
 using Xunit;
 
 public class TerritoryTests
@@ -61,5 +64,90 @@ public class TerritoryTests
 		ani.SetDirection(-10f, 0);
 		Assert.Equal(0, ani.Direction);
 		Assert.True(go.transform.localScale.x > 0f);
+	}
+
+	[Fact]
+	public void GridAgentWalksAroundAWallToItsDestinationAndReportsTheEnd()
+	{
+		// A 16x16 grid with a wall across x = 8 from z = 0 to z = 12.
+		GridCells grid = new GridCells();
+		grid.gridSize = 16;
+		grid.xOrigin = 0;
+		grid.zOrigin = 0;
+		grid.cells = new GridCell[16 * 16];
+		for (int i = 0; i < grid.cells.Length; ++i)
+			grid.cells[i] = new GridCell();
+		for (int z = 0; z <= 12; ++z)
+			grid[z, 8].isNavigable = false;
+		NavGridService service = new NavGridService();
+		service.AddContext("wall", grid, 16);
+
+		GameObject go = new GameObject("walker");
+		go.transform.position = new Vector3(4.5f, 0f, 4.5f);
+		NavGridAgent agent = go.AddComponent<NavGridAgent>();
+		agent.navService = service;
+		agent.algorithm = AgentSearchAlgorithm.BV;
+		agent.speed = 20f;
+		agent.acceleration = 100f;
+		int completed = 0;
+		agent.callbackPathComplete = a => ++completed;
+
+		int obstacle;
+		Assert.True(agent.SetDestinationBlindly(new Vector3(12.5f, 0f, 4.5f), out obstacle));
+		Assert.True(agent.hasPath);
+
+		bool crossedWall = false;
+		for (int frame = 0; frame < 600 && agent.hasPath; ++frame)
+		{
+			EngineLoop.RunFrame(1f / 30f);
+			GridCell cell = service.GetCell(go.transform.position);
+			if (cell == null || !cell.isNavigable)
+				crossedWall = true;
+		}
+
+		Assert.False(crossedWall);
+		Assert.False(agent.hasPath);
+		Assert.Equal(1, completed);
+		Assert.True(Vector3.Distance(go.transform.position, new Vector3(12.5f, 0f, 4.5f)) < 0.01f);
+
+		// A way the grid shows free is walked straight, without a search.
+		Assert.True(agent.SetDestinationBlindly(new Vector3(14.5f, 0f, 14.5f), out obstacle));
+		Assert.Equal(new Vector3(14.5f, 0f, 14.5f), agent.steeringTarget);
+		Object.Destroy(go);
+	}
+
+	[Fact]
+	public void CampDeployerPostsTheGeneralFirstThenFollowsThePlanShares()
+	{
+		Dictionary<int, int> units = new Dictionary<int, int> { { 1004, 10 }, { 1005, 10 }, { 1021, 1 }, { 1006, 3 } };
+		List<CampUnitDeplyer_CampInfo> camps = new List<CampUnitDeplyer_CampInfo> { new CampUnitDeplyer_CampInfo(1, 9), new CampUnitDeplyer_CampInfo(2, 9) };
+		Dictionary<long, List<CampUnitData>> plans = new Dictionary<long, List<CampUnitData>>();
+		plans[1] = new List<CampUnitData> { new CampUnitData(1004, 75), new CampUnitData(1005, 25) };
+		Dictionary<long, CampGeneralData> generals = new Dictionary<long, CampGeneralData>();
+		generals[1] = new CampGeneralData { generalkind = 1021 };
+		CampUnitDeployer deployer = new CampUnitDeployer(units, camps, plans, generals);
+
+		List<int> camp1 = new List<int>();
+		for (int i = 0; i < 5; ++i)
+		{
+			int kind = deployer.GetDeployUnit(1);
+			camp1.Add(kind);
+			units[kind]--;
+		}
+		// The general, then three swordmen to one archer.
+		Assert.Equal(new[] { 1021, 1004, 1005, 1004, 1004 }, camp1.ToArray());
+
+		// The camp without a plan takes only what no plan claims; then nothing more.
+		for (int i = 0; i < 3; ++i)
+		{
+			Assert.Equal(1006, deployer.GetDeployUnit(2));
+			units[1006]--;
+		}
+		Assert.Equal(-1, deployer.GetDeployUnit(2));
+
+		// A camp whose planned kinds ran out takes nothing.
+		units[1004] = 0;
+		units[1005] = 0;
+		Assert.Equal(-1, deployer.GetDeployUnit(1));
 	}
 }
