@@ -19,6 +19,7 @@ namespace UnityEngine
 	{
 		float m_Speed = 1f;
 		string m_StateName;
+		int m_StateHash;
 		int m_Layer;
 		float m_NormalizedTime;
 
@@ -29,6 +30,13 @@ namespace UnityEngine
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			m_StateName = stateName;
+			m_Layer = layer;
+			m_NormalizedTime = normalizedTime;
+		}
+		public void Play(int stateNameHash, int layer, float normalizedTime)
+		{
+			m_StateName = null;
+			m_StateHash = stateNameHash;
 			m_Layer = layer;
 			m_NormalizedTime = normalizedTime;
 		}
