@@ -1648,7 +1648,7 @@ public class BuildSelectDlg : UIForm
             {
                 int requireCastleLv = 0;
                 int requireTownHallLv = 0;
-                NrTSingleton<CTerritory>.Instance.GetQuestRewardGeneralInfo(unitKind, out requireCastleLv, out requireTownHallLv);
+                NrTSingleton<CTerritory>.Instance.GetQuestRewardGeneralInfo(unitKind, ref requireCastleLv, ref requireTownHallLv);
 
                 string formatQuest1 = NTextManager.Instance.GetText("Interface", eUIString.eUISTRING_UI_INTERFACE_FILE_BUILDSELECTDLG_316);
                 string formatQuest2 = string.Empty;

@@ -1,3 +1,4 @@
+using DEFINE;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

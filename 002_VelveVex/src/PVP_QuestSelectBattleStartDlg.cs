@@ -146,20 +146,20 @@ public class PVP_QuestSelectBattleStartDlg : UIForm
 		// quest shows 0 and no unit.
 		if (!quest_instance.IsComplete())
 		{
-			List<Quest.QuestReward> listCashRewards = quest_instance.FindReward( Quest.QuestReward.QUESTREWARD.CASH );
+			Quest.QuestReward[] listCashRewards = quest_instance.FindReward( Quest.QuestReward.QUESTREWARD.CASH );
 			foreach (Quest.QuestReward reward in listCashRewards)
 			{
 				// Rewards of the same type add up: two cash rewards of 100 and 50 show 150.
 				cash += int.Parse(reward.Param1);
 			}
 
-			List<Quest.QuestReward> listExploitRewards = quest_instance.FindReward(Quest.QuestReward.QUESTREWARD.EXPLOIT);
+			Quest.QuestReward[] listExploitRewards = quest_instance.FindReward(Quest.QuestReward.QUESTREWARD.EXPLOIT);
 			foreach (Quest.QuestReward reward in listExploitRewards)
 			{
 				exploit += int.Parse(reward.Param1);
 			}
 
-			List<Quest.QuestReward> listUnitRewards = quest_instance.FindReward(Quest.QuestReward.QUESTREWARD.UNIT);
+			Quest.QuestReward[] listUnitRewards = quest_instance.FindReward(Quest.QuestReward.QUESTREWARD.UNIT);
 			foreach (Quest.QuestReward reward in listUnitRewards)
 			{
 				// Only the last unit reward is kept when several exist.
@@ -168,7 +168,7 @@ public class PVP_QuestSelectBattleStartDlg : UIForm
 		}
 
 		// Rune rewards are read whether or not the quest is complete; the last one wins.
-		List<Quest.QuestReward> listItemRewards = quest_instance.FindReward(Quest.QuestReward.QUESTREWARD.RUNE);
+		Quest.QuestReward[] listItemRewards = quest_instance.FindReward(Quest.QuestReward.QUESTREWARD.RUNE);
 		foreach (Quest.QuestReward reward in listItemRewards)
 		{
 			item_type = System.Int32.Parse(reward.Param1);

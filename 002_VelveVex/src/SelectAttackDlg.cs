@@ -168,12 +168,12 @@ public class SelectAttackDlg : UIForm
 		// screen until then.
 		for( int inIndex = 0; inIndex < _gridRewardUnit.transform.childCount; ++inIndex )
 		{
-			Transform trans = _gridRewardUnit.transform.GetChild( inIndex );
-			if( null == trans )
+			Transform transChild = _gridRewardUnit.transform.GetChild( inIndex );
+			if( null == transChild )
 				continue;
 			
-			trans.gameObject.SetActive( false );			
-			GameObject.Destroy( trans.gameObject );
+			transChild.gameObject.SetActive( false );			
+			GameObject.Destroy( transChild.gameObject );
 		}
 		
 		string _strResPath											= string.Format( "Interface/{0}", UI_CONTENT_NAME );

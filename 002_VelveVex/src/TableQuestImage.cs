@@ -3,11 +3,12 @@ using ValtaNix;
 
 /// <summary>
 /// The picture and text ("Interface" group key) shown after a tutorial quest.
-/// Row layout: QuestKind, QuestImage, QuestTextKey.
+/// Row layout: QuestKind (the quest's "package.group.kind" code, as the battle result names it),
+/// QuestImage, QuestTextKey.
 /// </summary>
 public class NrQuestImage : ISetRow
 {
-	public int	QuestKind;
+	public string	QuestKind = string.Empty;
 	public string	QuestImage = string.Empty;
 	public string	QuestTextKey = string.Empty;
 
@@ -30,7 +31,7 @@ public class NrQuestImage : ISetRow
 /// </summary>
 public class TableQuestImage : NrTSingleton<TableQuestImage>, ITable
 {
-	private Dictionary<int, NrQuestImage> m_kTable = new Dictionary<int, NrQuestImage>();
+	private Dictionary<string, NrQuestImage> m_kTable = new Dictionary<string, NrQuestImage>();
 
 	private TableQuestImage()
 	{
@@ -56,7 +57,7 @@ public class TableQuestImage : NrTSingleton<TableQuestImage>, ITable
 	/// <summary>
 	/// Null for a quest kind with no row.
 	/// </summary>
-	public NrQuestImage Get(int QuestKind)
+	public NrQuestImage Get(string QuestKind)
 	{
 		NrQuestImage info;
 		if (!m_kTable.TryGetValue(QuestKind, out info))

@@ -107,7 +107,7 @@ public class UIEventBuildSelect : MonoBehaviour
 		{
 			if (current.kind == 17)
 			{
-				current.SetCell((int)arrayList2[(int)num].i16PosX, (int)arrayList2[(int)num].i16PosY);
+				current.SetCell(arrayList2[(int)num].i16PosX, arrayList2[(int)num].i16PosY);
 				num += 1;
 			}
 		}

@@ -216,7 +216,7 @@ public class UIEventMakeUnit : MonoBehaviour
 			//생성요청
 			if ( SimBattleStage.battleRoom.IsSoloPlay )
 			{
-				SimBattleStage.simulator.EnqueSyncMessage( new SimMsgAddWaitUnit( SimBattleStage.simulator.curSimFrame + 2, (short)sPacket.Type, Building.ID, _UnitKind, 1, -1 ) );
+				SimBattleStage.simulator.EnqueSyncMessage( new SimMsgAddWaitUnit( SimBattleStage.simulator.curSimFrame + 2, (byte)sPacket.Type, Building.ID, _UnitKind, 1, -1 ) );
 			}
 			AudioManager.Instance.PlayUI( form.UIObject, "ETC/UI_SFX_CLICK", AudioManager.ePlayType.NONE );
 
@@ -292,7 +292,7 @@ public class UIEventMakeUnit : MonoBehaviour
 			//생성요청
 			if ( SimBattleStage.battleRoom.IsSoloPlay )
 			{
-				SimBattleStage.simulator.EnqueSyncMessage( new SimMsgAddWaitUnit( SimBattleStage.simulator.curSimFrame + 2, (short)sPacket.Type, Building.ID, _UnitKind, 1, -1 ) );
+				SimBattleStage.simulator.EnqueSyncMessage( new SimMsgAddWaitUnit( SimBattleStage.simulator.curSimFrame + 2, (byte)sPacket.Type, Building.ID, _UnitKind, 1, -1 ) );
 			}
 
 			AudioManager.Instance.PlayUI( form.UIObject, "ETC/UI_SFX_CLICK", AudioManager.ePlayType.NONE );

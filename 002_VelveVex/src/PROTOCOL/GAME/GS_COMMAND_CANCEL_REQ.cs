@@ -6,6 +6,6 @@ namespace PROTOCOL.GAME
 	public class GS_COMMAND_CANCEL_REQ
 	{
 		public long BIDX;
-		public byte CommandType;
+		public GameDef.eCOMMAND_TYPE CommandType;
 	}
 }

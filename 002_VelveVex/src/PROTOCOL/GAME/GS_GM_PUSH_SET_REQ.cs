@@ -5,6 +5,6 @@ namespace PROTOCOL.GAME
 	/// </summary>
 	public class GS_GM_PUSH_SET_REQ
 	{
-		public int msg;
+		public char[] msg = new char[100];
 	}
 }
