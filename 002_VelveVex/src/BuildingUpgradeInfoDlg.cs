@@ -937,7 +937,7 @@ public class BuildingUpgradeInfoDlg : UIForm
 
 		// Cell coordinates are narrowed to short for the request, so they are assumed to fit in
 		// that range.
-		NrTSingleton<TerritoryWorker>.Instance.tryToExtend((short)building_selected.cell.X, (short)building_selected.cell.Y, building_selected.kind, building_selected.level + 1);
+		NrTSingleton<TerritoryWorker>.Instance.tryToExtend((short)building_selected.cell.X, (short)building_selected.cell.Y, building_selected.kind, building_selected.level + 1, null, null, false);
 
 
 		// After the request is sent, the dialog closes and the selection is released. The close
