@@ -759,7 +759,7 @@ public partial class AttackMainPvPDlg : UIForm
         _bottomLeftCtrl.Gameobj_ButtonBasicInfo.SetActive(active);
     }
 
-    public void InitBuildingSelectUI( BaseTable.NrBuildingInfo buildingInfo, bool active )
+    public void InitBuildingSelectUI( BaseTable.NrBuildingInfo buildingInfo, bool active = false )
     {
         InitBuildingSelectUI(buildingInfo, active, true);
     }

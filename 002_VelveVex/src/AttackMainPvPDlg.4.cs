@@ -672,7 +672,7 @@ public partial class AttackMainPvPDlg : UIForm
             if (expectTotalUnitSpace > maxCapacity)
                 continue;
 
-            if (player.IsExistence_MakeUnitBuilding(unitMakeInfo.requireBuildingKind) == false)
+            if (player.IsExistence_MakeUnitBuilding(unitMakeInfo.requireBuildingKind, false) == false)
                 continue;
 
             if (viewer_master.generalUnitSpace + 1 > viewer_master.generalMaxUnitSpace)
@@ -732,7 +732,7 @@ public partial class AttackMainPvPDlg : UIForm
         unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(
             minGainRateUnitKind, 1, SimBattleStage.battleRoom.Type);
 
-        Simulator.BattleUnit producer = player.FindNearbyBuilding(unitMakeInfo.requireBuildingKind, viewer_master.Pos);
+        Simulator.BattleUnit producer = player.FindNearbyBuilding(unitMakeInfo.requireBuildingKind, viewer_master.Pos, false);
         if (producer == null)
             return;
 
