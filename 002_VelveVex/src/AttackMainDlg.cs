@@ -1031,7 +1031,7 @@ public class AttackMainDlg : UIForm
 				for (int i = 1; i < generalTableList.Count; i++)
 				{
 					int num = generalTableList[i];
-					BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(num, 0);
+					BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(num, (BaseTable.NrUnitInfoType)0);
 					if (nrUnitInfo != null)
 					{
 						UIFilledSprite uIFilledSprite = null;
@@ -1137,7 +1137,7 @@ public class AttackMainDlg : UIForm
 			// and unknown unit kinds still take a slot.
 			if (reserveUnitInfo.ReserveUnitType == "Unit")
 			{
-				BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(reserveUnitInfo.kind, 0);
+				BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(reserveUnitInfo.kind, (BaseTable.NrUnitInfoType)0);
 				if (nrUnitInfo != null)
 				{
 					if (nrUnitInfo.Type == 2)
@@ -1210,7 +1210,7 @@ public class AttackMainDlg : UIForm
 				x.data = data;
 				if (reserveUnitInfo.ReserveUnitType == "Unit")
 				{
-					BaseTable.NrUnitInfo nrUnitInfo2 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, 0);
+					BaseTable.NrUnitInfo nrUnitInfo2 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, (BaseTable.NrUnitInfoType)0);
 					if (nrUnitInfo2 == null)
 					{
 						// A unit kind missing from the table keeps the slot but skips its visuals,
@@ -1314,7 +1314,7 @@ public class AttackMainDlg : UIForm
 					this.m_sbTempString.Length = 0;
 					string text4 = this.m_sbTempString.AppendFormat("Unit{0:00}", k).ToString();
 					int num3 = generalTableList[k];
-					BaseTable.NrUnitInfo nrUnitInfo3 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(num3, 0);
+					BaseTable.NrUnitInfo nrUnitInfo3 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(num3, (BaseTable.NrUnitInfoType)0);
 					if (nrUnitInfo3 == null)
 					{
 						bottomLeftCtrl._generalCtrlList[text4]._go.SetActive(false);
@@ -1442,7 +1442,7 @@ public class AttackMainDlg : UIForm
 			{
 				continue;
 			}
-			BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(reserveUnitInfo.kind, 0);
+			BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(reserveUnitInfo.kind, (BaseTable.NrUnitInfoType)0);
 			if (nrUnitInfo == null)
 			{
 				continue;
@@ -2248,7 +2248,7 @@ public class AttackMainDlg : UIForm
 				for (int i = 1; i < generalTableList.Count; i++)
 				{
 					int num = generalTableList[i];
-					BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(num, 0);
+					BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(num, (BaseTable.NrUnitInfoType)0);
 					if (nrUnitInfo != null)
 					{
 						this.m_sbTempString.Length = 0;

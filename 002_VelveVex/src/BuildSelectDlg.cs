@@ -1635,7 +1635,7 @@ public class BuildSelectDlg : UIForm
             int unitKind = (int)button.data;
 
             // General cards read the basic celestial level row.
-            NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, (int)NrCelestialLvInfo.CELESTIAL_LEVEL.BASIC_LEVEL, eNrTable.KIND);
+            NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, (int)NrCelestialLvInfo.CELESTIAL_LEVEL.BASIC_LEVEL, (NrUnitInfoType)eNrTable.KIND);
             if (unitInfo == null)
             {
                 eachInfo._go.SetActive(false);
