@@ -1,3 +1,5 @@
+using BaseTable;
+
 /// <summary>
 /// The steps' building kinds and the tutorials before and after a quest, of QuestTutorialInfo.
 /// </summary>
