@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using ValtaNix;
 using System.IO;
-using GameDataBase;
 using NPatch;
 
 /// <summary>
