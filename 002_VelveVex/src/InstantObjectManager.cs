@@ -224,7 +224,7 @@ public static partial class InstantObjectManager
 	/// The checks run in order: disabled, empty or "0" path, low frame rate, hit cap, then fog;
 	/// each one returns null without creating anything.
 	/// </summary>
-	public static GameObject Make(string pref, Vector3 pos, float lifetime, float endTime, GameObject parent, Vector3 vScale, float angle, float scale, bool fps_check, bool useFow, bool useTk2dSprite)
+	public static GameObject Make(string pref, Vector3 pos, float lifetime, float endTime, GameObject parent, Vector3 vScale, float angle, float scale, bool fps_check, bool useFow, bool useTk2dSprite = true)
 	{
 		if (disable)
 		{

@@ -3359,7 +3359,7 @@ public abstract class TBaseObj
 		}
 	}
 
-	public void UseMagic(int magicNum, float posX, float posY, short targetID)
+	public void UseMagic(int magicNum, float posX, float posY, short targetID = -1)
 	{
 		if (SimBattleStage.battleRoom.BattleType == Simulator.SimBattleRoom.eBattleType.RTS)
 		{

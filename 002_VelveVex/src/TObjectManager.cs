@@ -87,11 +87,14 @@ public class TObjectManager
 		return obj;
 	}
 
-	public static TBuildingObj CreateBuilding(long uid, short id, long idx, float x, float y, int kind, int subkind, int level, bool bAlly, bool bOwner, int battleType)
+	/// <summary>
+	/// bBlockMap false leaves the footprint unblocked, as CreateBuildingWithoutMap does.
+	/// </summary>
+	public static TBuildingObj CreateBuilding(long uid, short id, long idx, float x, float y, int kind, int subkind, int level, bool bAlly, bool bOwner, int battleType, bool bBlockMap = true)
 	{
 		TBuildingObj obj = CreateBuildingWithoutMap(uid, id, idx, x, y, kind, subkind, level, bAlly, bOwner, battleType);
-		if (obj == null)
-			return null;
+		if (obj == null || !bBlockMap)
+			return obj;
 
 		TerritoryMap map = NrTSingleton<TerritoryMap>.Instance;
 		map.AddBlock(map.GetCell(x, y), obj.sizeX, obj.sizeY, kind);
