@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using ValtaNix;
-using GameDefine;
 using PROTOCOL;
 
 public class Castle_GuildWarDlg : UIForm {

@@ -35,7 +35,12 @@ public class ChatManager : MonoBehaviour
 		CT_GUILD_TEXT_KEY,
 		CT_BATTLELOBBY_NOTIFY,
 		CT_BATTLEROOM_NOTIFY,
-		CT_MAX
+		CT_MAX,
+		// Other names of the types above: a guild member's line, a guild notice, and the system
+		// line that marks where the unread messages start.
+		CT_NORMAL = CT_GUILD,
+		CT_GUILD_NOTICE = CT_NOTICE,
+		CT_SYSTEM = CT_CHECKING,
 	};
 	public enum eChatMode
 	{

@@ -6,8 +6,7 @@ using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.COMMON;
 using ValtaNix;
-using GameDefine;
-using GAME.NewGuildDefine;
+using static GAME.NewGuildDefine;
 using BaseTable;
 using static GameDef;
 
@@ -17,7 +16,6 @@ using static GameDef;
 
 public class GuildDlg : UIForm 
 {
-	public static string FORM_NAME4 = "Guild_New4";
 
     public static string	UI_NAME = "Guild_New4";
     public static string	FORM_NAME4 { get { return UI_NAME; } }

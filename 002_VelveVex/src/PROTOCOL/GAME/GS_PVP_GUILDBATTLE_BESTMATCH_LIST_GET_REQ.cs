@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	/// <summary>
+	/// The client sends it to the game server as ePACKET_ID.GS_PVP_GUILDBATTLE_BESTMATCH_LIST_GET_REQ.
+	/// </summary>
+	public class GS_PVP_GUILDBATTLE_BESTMATCH_LIST_GET_REQ
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	/// <summary>
+	/// The client sends it to the game server as ePACKET_ID.GS_PVP_GUILDBATTLE_CHECK_USERJOIN_REQ.
+	/// </summary>
+	public class GS_PVP_GUILDBATTLE_CHECK_USERJOIN_REQ
+	{
+		public long i64GuildID;
+		public long i64UID;
+	}
+}

@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	/// <summary>
+	/// The client sends it to the game server as ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUETABLE_GET_REQ.
+	/// </summary>
+	public class GS_PVP_GUILDBATTLE_LEAGUETABLE_GET_REQ
+	{
+		public byte byType;
+		public int page;
+	}
+}

@@ -1,0 +1,10 @@
+namespace PROTOCOL.GAME
+{
+	/// <summary>
+	/// The client sends it to the game server as ePACKET_ID.GS_PVP_GUILDBATTLE_RESULT_LIST_GET_REQ.
+	/// </summary>
+	public class GS_PVP_GUILDBATTLE_RESULT_LIST_GET_REQ
+	{
+		public long i64GuildID;
+	}
+}
