@@ -84,7 +84,7 @@ public class PVP_GuildBattle_ResultDlg : UIForm
         if (Index < 0)
         {
             // 승부 판별 오류 빌생(승부 판별이 없음)
-            string text = NTextManager.Instance.GetText("system", 482);
+            string text = ValtaNix.NTextManager.Instance.GetText("system", 482);
 
             GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.RED_BLINK_TP, 0);
             return;

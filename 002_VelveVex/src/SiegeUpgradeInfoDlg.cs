@@ -41,40 +41,40 @@ public class SiegeUpgradeInfoDlg : UIForm
 		Transform t = NkUtil.GetChildNoRecursive(UIObject.transform, "Win");
 		
 		UIButton btn_close = null;
-		this.BindControl(t, ref btn_close, "Button_Close");
+		BindControl(t, ref btn_close, "Button_Close");
 		
-		this.BindEvent(btn_close, this.Close);
+		BindEvent(btn_close, this.Close);
 		
 		
 		Transform t2 = NkUtil.GetChildNoRecursive(UIObject.transform, "DragPanel");
-		this.BindControl(t2, ref grid_siegelist, "Grid_SiegeList");
+		BindControl(t2, ref grid_siegelist, "Grid_SiegeList");
 		
 		
 		Transform t3 = NkUtil.GetChildNoRecursive(UIObject.transform, "EnchantMode");
 		Transform t4 = NkUtil.GetChildNoRecursive(t3, "Button_Cost");
 		
-		this.BindControl(t3, ref btn_cost, "Button_Cost");
-		this.BindControl(t4, ref label_select_cost, "Label_UpgradeCost");
-		this.BindEvent(btn_cost, this.onclick_cost);
+		BindControl(t3, ref btn_cost, "Button_Cost");
+		BindControl(t4, ref label_select_cost, "Label_UpgradeCost");
+		BindEvent(btn_cost, this.onclick_cost);
 		
 		Transform t5 = NkUtil.GetChildNoRecursive(t3, "Button_Cash");
 		
-		this.BindControl(t3, ref btn_cash, "Button_Cash");
-		this.BindControl(t5, ref label_select_cash, "Label_UpgradeCost");
-		this.BindEvent(btn_cash, this.onclick_cash);
+		BindControl(t3, ref btn_cash, "Button_Cash");
+		BindControl(t5, ref label_select_cash, "Label_UpgradeCost");
+		BindEvent(btn_cash, this.onclick_cash);
 		
 		Transform t6 = NkUtil.GetChildNoRecursive(t3, "Stat");
-		this.BindControl(t6, ref label_time, "Label_HPNum");
-		this.BindControl(t6, ref label_time_next, "Label_HPNum2");
-		this.BindControl(t6, ref label_text_1, "Label_HPText");
+		BindControl(t6, ref label_time, "Label_HPNum");
+		BindControl(t6, ref label_time_next, "Label_HPNum2");
+		BindControl(t6, ref label_text_1, "Label_HPText");
 		
 		Transform t7 = NkUtil.GetChildNoRecursive(t3, "Time");
-		this.BindControl(t7, ref label_make_time, "Label_MakeTime");
+		BindControl(t7, ref label_make_time, "Label_MakeTime");
 		
-		this.BindControl(t3, ref sprite_face, "Sprite_Port");
+		BindControl(t3, ref sprite_face, "Sprite_Port");
 		
 		Transform t8 = NkUtil.GetChildNoRecursive(UIObject.transform, "Selectedsiege");
-		this.BindControl(t8, ref label_text, "Label_Name");
+		BindControl(t8, ref label_text, "Label_Name");
 	}
 	
 	public override void Open()
@@ -83,7 +83,7 @@ public class SiegeUpgradeInfoDlg : UIForm
 		
 		// The upgrade in progress is read from the palace, which is assumed to exist; a null
 		// palace throws here.
-		palace = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)eBUILDINGKIND.PALACE);
+		palace = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDINGKIND.PALACE);
 		select_kind = palace.GetWorkKind();
 		// 기존 선택값이 잘못되었을 경우 다시 지정
 		
@@ -188,26 +188,26 @@ public class SiegeUpgradeInfoDlg : UIForm
 			}
 			
 			UILabel siege_name = null;
-			this.BindControl(child, ref siege_name, "Label_Name");
+			BindControl(child, ref siege_name, "Label_Name");
 			siege_name.text = NrTSingleton<ValtaNix.NTextManager>.Instance.GetText(siege_upinfo.TITLE_LANG_TYPE, siege_upinfo.TITLE_LANG_IDX);
 			
 			UISprite siege_face = null;
-			this.BindControl(child, ref siege_face, "Sprite_Face");
+			BindControl(child, ref siege_face, "Sprite_Face");
 			siege_face.spriteName = string.Format("Pot_{0}", siege_upinfo.upgrade_img);
 			
 			UILabel labelLevel = null;
-			this.BindControl(child, ref labelLevel, "Label_Lv");
+			BindControl(child, ref labelLevel, "Label_Lv");
 			labelLevel.text = string.Format("Lv.{0}", level);
 			
 			int upgradingkind = get_upgrading_siege();
 			bool isupgrading = (upgradingkind == siege_kind) ? true : false;
 			
 			UILabel label_upgrading = null;
-			this.BindControl(child, ref label_upgrading, "Label_UpgradingText");
+			BindControl(child, ref label_upgrading, "Label_UpgradingText");
 			label_upgrading.gameObject.SetActive(isupgrading);
 				
 			UIButtonEx btn = child.GetComponent<UIButtonEx>();
-			this.BindEvent(btn, this.onclick_select);
+			BindEvent(btn, this.onclick_select);
 			btn.data = siege_kind;
 			
 			int remainCnt;
@@ -220,11 +220,11 @@ public class SiegeUpgradeInfoDlg : UIForm
 			black_back.gameObject.SetActive(!candoit);
 			
 			UILabel label_require_level = null;
-			this.BindControl(child, ref label_require_level, "Label_RequireLevel");
+			BindControl(child, ref label_require_level, "Label_RequireLevel");
 			label_require_level.gameObject.SetActive(IsLack);
 			
 			UILabel label_max_level = null;
-			this.BindControl(child, ref label_max_level, "Label_MaxLevel");
+			BindControl(child, ref label_max_level, "Label_MaxLevel");
 			
 			// When there is no next level the row shows the max-level label in place of the
 			// required building level.
