@@ -6,12 +6,12 @@ using PROTOCOL.GAME;
 /// The PvP guild battle league as its packets bring it: the schedule step and its remaining time,
 /// whether the player's guild and the player joined, and the league table, history, best matches
 /// and today's result. A Get_*_Data call asks the server and hands the reply to the callback given
-/// (while one request of a kind is out, Is_Ready_* is false).
+/// (while one request of a kind is out, Is_Ready_* is false); league table pages are kept until
+/// clear().
 /// </summary>
 public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 {
 	private GameDef.E_PVP_GUILDBATTLE_STATE m_eState = GameDef.E_PVP_GUILDBATTLE_STATE.E_NONE;
-	private long m_i64BaseTime = 0;
 	private long m_i64GuildBattleTime = 0;
 	private long m_i64ReceiveTime = 0;
 
@@ -46,14 +46,10 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 
 	private on_received_pvp_guildbattle_history m_HistoryCallback = null;
 	private bool m_bWaitHistory = false;
-	private List<PVP_GUILDBATTLE_LEAGUETABLE_INFO> m_HistoryList = null;
 
 	private on_received_pvp_guildbattle_bestmatch m_BestMatchCallback = null;
-	private List<PVP_GUILDBATTLE_BESTMATCH_INFO> m_BestMatchList = null;
 
 	private on_received_pvp_guildbattle_today_result m_TodayResultCallback = null;
-	private PVP_GUILDBATTLE_RESULT_INFO[] m_TodayResultInfo = null;
-	private List<PVP_GUILDBATTLE_RESULT_USER_INFO> m_TodayResultUserList = null;
 
 	private PVP_GuildBattleManager()
 	{
@@ -71,10 +67,6 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 		IsFreeWin = false;
 
 		clear();
-		m_HistoryList = null;
-		m_BestMatchList = null;
-		m_TodayResultInfo = null;
-		m_TodayResultUserList = null;
 	}
 
 	//--------------------------------------------------
@@ -85,14 +77,18 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 	/// </summary>
 	public void Set_State(long i64BaseTime, byte byType, long i64GuildBattleTime)
 	{
-		m_eState = (GameDef.E_PVP_GUILDBATTLE_STATE)byType;
-		m_i64BaseTime = i64BaseTime;
+		GameDef.E_PVP_GUILDBATTLE_STATE eState = (GameDef.E_PVP_GUILDBATTLE_STATE)byType;
+
+		// A new step starts over the exits of the last one; the same step sent again keeps them.
+		if (eState != m_eState)
+		{
+			IsExit = false;
+			IsFreeWin = false;
+		}
+
+		m_eState = eState;
 		m_i64GuildBattleTime = i64GuildBattleTime;
 		m_i64ReceiveTime = PublicMethod.GetServerCurTime();
-
-		// A new step starts over the exits of the last one.
-		IsExit = false;
-		IsFreeWin = false;
 	}
 
 	public GameDef.E_PVP_GUILDBATTLE_STATE Get_State()
@@ -252,13 +248,6 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 
 	public void Get_History_Data(on_received_pvp_guildbattle_history callback)
 	{
-		if (m_HistoryList != null)
-		{
-			if (callback != null)
-				callback(m_HistoryList);
-			return;
-		}
-
 		m_HistoryCallback = callback;
 		m_bWaitHistory = true;
 		ShowLoadingSpin(true);
@@ -270,7 +259,6 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 
 	public void Set_History_Data(int i32TotalCount, List<PVP_GUILDBATTLE_LEAGUETABLE_INFO> list)
 	{
-		m_HistoryList = list;
 		m_bWaitHistory = false;
 		ShowLoadingSpin(false);
 
@@ -284,13 +272,6 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 	// Best match
 	public void Get_BestMatch_Data(on_received_pvp_guildbattle_bestmatch callback)
 	{
-		if (m_BestMatchList != null)
-		{
-			if (callback != null)
-				callback(m_BestMatchList);
-			return;
-		}
-
 		m_BestMatchCallback = callback;
 		ShowLoadingSpin(true);
 
@@ -300,7 +281,6 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 
 	public void Set_BestMatch_Data(List<PVP_GUILDBATTLE_BESTMATCH_INFO> list)
 	{
-		m_BestMatchList = list;
 		ShowLoadingSpin(false);
 
 		on_received_pvp_guildbattle_bestmatch callback = m_BestMatchCallback;
@@ -323,8 +303,6 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 
 	public void Set_Today_Result_Data(PVP_GUILDBATTLE_RESULT_INFO[] resultInfo, List<PVP_GUILDBATTLE_RESULT_USER_INFO> list)
 	{
-		m_TodayResultInfo = resultInfo;
-		m_TodayResultUserList = list;
 		ShowLoadingSpin(false);
 
 		on_received_pvp_guildbattle_today_result callback = m_TodayResultCallback;
