@@ -1630,6 +1630,8 @@ public class CTerritoryBuilding
         REMOVEING = 5,
         REMOVEED = 6,
         UPGRADING = 7,
+        // A built building with no work in progress (the state SelectBuildingDlg offers actions in).
+        BAD = BUILDED,
     }
 
     public enum TerritoryType

@@ -95,7 +95,7 @@ public class LobbyStage : AStage
 
 		NrTSingleton<LobbyTutorial>.Instance.OnlyEnableRelease();
 
-		NrTSingleton<AutoUnitMakeManager>.Instance.activity = false;
+		NrTSingleton<AutoUnitMakeManager>.Instance.set_activity(false);
 
 		AC.Instance.ClearAll();
 
@@ -257,7 +257,7 @@ public class LobbyStage : AStage
 
 		lobby.SetLobbyCamera(lobbyCamera);
 
-		NrTSingleton<AutoUnitMakeManager>.Instance.activity = true;
+		NrTSingleton<AutoUnitMakeManager>.Instance.set_activity(true);
 	}
 
 	private IEnumerator WaitCharDataSet()

@@ -6,7 +6,7 @@ using UnityEngine;
 /// Message box whose layout, text, picture and depth come from the SpecialMsgBox table row for the
 /// kind passed to Open.
 /// </summary>
-public class SpecialMsgBoxDlg : UIForm
+public partial class SpecialMsgBoxDlg : UIForm
 {
 	private class SpecialMsgBox_UI
 	{

@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Rice;
 		public int Result;
-		public byte CommandType;
+		public GameDef.eCOMMAND_TYPE CommandType;
 		public long CompleteTime;
 		public long TARGETIDX;
 		public int SkillKind;

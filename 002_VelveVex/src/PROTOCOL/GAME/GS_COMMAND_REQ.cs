@@ -9,7 +9,7 @@ namespace PROTOCOL.GAME
 		public int Cell_Y;
 		public int Kind;
 		public int SkillKind;
-		public byte CommandType;
+		public GameDef.eCOMMAND_TYPE CommandType;
 		public int Level;
 		public byte UserPrisonerCnt;
 		public bool useCashWorker;
