@@ -207,7 +207,7 @@ public class SimReplayStage : AStage
 			}
 		}
 
-		if (!string.IsNullOrEmpty(strError) || rdata == null)
+		if (!string.IsNullOrEmpty(strError))
 		{
 			NDebug.LogError("Fail. {0}", strError);
 			ExitReplay();
