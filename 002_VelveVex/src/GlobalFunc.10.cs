@@ -36,4 +36,20 @@ public static partial class GlobalFunc
 			text += "\n" + NotifyText( kInfo.Sub_text_type, kInfo.Sub_text_idx, p1, p2, p3, p4 );
 		SetSystemMessage( text, kInfo.color, kInfo.time_viewing );
 	}
+
+	/// <summary>
+	/// The system message of the notify row: its main text with {param} as paramMain and, under
+	/// it, its sub text with {param} as paramSub; in the row's colour, for its time.
+	/// </summary>
+	public static void SetSystemMessage( int notifyKind, string paramMain = "", string paramSub = "" )
+	{
+		NrNotifySystemInfo kInfo = NrTSingleton<TableNotifySystemInfo>.Instance.Get( notifyKind );
+		if ( kInfo == null )
+			return;
+
+		string text = ValtaNix.NTextManager.Instance.GetText( kInfo.Main_text_type, kInfo.Main_text_idx ).Replace( "{param}", paramMain ?? string.Empty );
+		if ( !string.IsNullOrEmpty( kInfo.Sub_text_type ) )
+			text += "\n" + ValtaNix.NTextManager.Instance.GetText( kInfo.Sub_text_type, kInfo.Sub_text_idx ).Replace( "{param}", paramSub ?? string.Empty );
+		SetSystemMessage( text, kInfo.color, kInfo.time_viewing );
+	}
 }

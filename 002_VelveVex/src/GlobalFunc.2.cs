@@ -10,7 +10,7 @@ public static partial class GlobalFunc
 	/// <summary>
 	/// Shows the spinner in the given layout (over a dark backdrop when bBackground), or closes it.
 	/// </summary>
-	public static void ShowLoadingSpin( bool bShow, LoadingAniDlg.eMode eMode, bool bBackground = true )
+	public static void ShowLoadingSpin( bool bShow, LoadingAniDlg.eMode eMode = LoadingAniDlg.eMode.CENTER, bool bBackground = true )
 	{
 		if ( bShow )
 		{

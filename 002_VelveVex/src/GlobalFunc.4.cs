@@ -14,4 +14,13 @@ public static partial class GlobalFunc
 		BaseTable.NrColorInfo.tColorInfo kInfo = NrTSingleton<BaseTable.TableColorInfo>.Instance.GetColor( eKind, iColorIdx );
 		return new Color( kInfo.R, kInfo.G, kInfo.B, kInfo.A );
 	}
+
+	/// <summary>
+	/// The colour of the kind by its name in the table (a team battle player's colour, "Blue").
+	/// </summary>
+	public static Color GetColor( BaseTable.TableColorInfo.eColorType eKind, string strColorName )
+	{
+		BaseTable.NrColorInfo.tColorInfo kInfo = NrTSingleton<BaseTable.TableColorInfo>.Instance.GetColor( eKind, strColorName );
+		return new Color( kInfo.R, kInfo.G, kInfo.B, kInfo.A );
+	}
 }

@@ -67,6 +67,14 @@ public partial class MainCameraController
 	/// Moves the camera to look at the point (x, z) of the ground, evenly over fTime seconds (at
 	/// once when fTime is not positive). A SetCameraPos on the way ends the move.
 	/// </summary>
+	/// <summary>
+	/// As SetCameraPos, from a place of the battle simulator (its coordinates are doubles).
+	/// </summary>
+	public void SetCameraPos( double x, double z )
+	{
+		SetCameraPos( (float)x, (float)z );
+	}
+
 	public void MoveCamera( float x, float z, float fTime = 0f )
 	{
 		if ( fTime <= 0f )

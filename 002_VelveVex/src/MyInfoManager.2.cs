@@ -4,10 +4,17 @@
 public partial class MyInfoManager
 {
 	/// <summary>
+	/// Where the rune slots of a unit begin, by the rune's attribute: six attack slots from
+	/// UNIT_SLOT_ATTACK, six defense slots from UNIT_SLOT_DEFENSE.
+	/// </summary>
+	public class UnitSlotNumType
+	{
+		public readonly int UNIT_SLOT_ATTACK = 0;
+		public readonly int UNIT_SLOT_DEFENSE = 6;
+	}
+
+	/// <summary>
 	/// The slot ranges of the runes (UNIT_SLOT_NUM_TYPE.UNIT_SLOT_ATTACK + index, ...).
 	/// </summary>
-	public UNIT_SLOT_NUM_TYPE UNIT_SLOT_NUM_TYPE
-	{
-		get { return UNIT_SLOT_NUM_TYPE.UNIT_SLOT_ATTACK; }
-	}
+	public readonly UnitSlotNumType UNIT_SLOT_NUM_TYPE = new UnitSlotNumType();
 }

@@ -5,17 +5,18 @@ using Quest;
 
 /// <summary>
 /// The quest book of QuestManager: the quests of the quest table arranged by package and group
-/// (made on first use, dropped by ClearPackageList), the kind of each package, the team settings
-/// of a quest battle and the goals of the quest battle under way.
-/// Package kinds: PACKAGE_RTS_TUTORIAL is the tutorial (the first battle of the game), the kinds
-/// from PACKAGE_SIEGE_BEGIN up to PACKAGE_RTS_CAMPAIGN_BEGIN are siege (training) packages, the
-/// kinds from PACKAGE_RTS_CAMPAIGN_BEGIN on are the RTS campaign.
+/// (made on first use, dropped by ClearPackageList), the quest list (ndt/newquest/questlist.txt,
+/// loaded as a table: each group's kind of quest, SIEGE or RTS, and the open limit number of the
+/// content its last quest opens), the team settings of a quest battle and the goals of the quest
+/// battle under way. PACKAGE_RTS_TUTORIAL is the tutorial (the first battle of the game).
 /// </summary>
-public partial class QuestManager
+public partial class QuestManager : ValtaNix.ITable
 {
 	public const int PACKAGE_RTS_TUTORIAL = (int)nsQuest.ePackage.TUTORIAL;
-	public const int PACKAGE_SIEGE_BEGIN = 2;
-	public const int PACKAGE_RTS_CAMPAIGN_BEGIN = 100;
+	public const string QUEST_TYPE_SIEGE = "SIEGE";
+	public const string QUEST_TYPE_RTS = "RTS";
+
+	private List<NrQuestManager> m_kQuestList = new List<NrQuestManager>();
 
 	private List<byte> m_kPackageOrder = null;
 	private Dictionary<byte, QuestPackage> m_kPackages = new Dictionary<byte, QuestPackage>();
@@ -203,6 +204,39 @@ public partial class QuestManager
 		}
 	}
 
+	// ---------------------------------------------------------------- the quest list
+	void ValtaNix.ITable.Clear()
+	{
+		m_kQuestList.Clear();
+	}
+
+	void ValtaNix.ITable.Add( ValtaNix.ISetRow isr )
+	{
+		NrQuestManager kRow = isr as NrQuestManager;
+		if ( kRow != null )
+			m_kQuestList.Add( kRow );
+	}
+
+	/// <summary>
+	/// The quest list row of the group (the first of its package when groupkind is 0); null when
+	/// the list names none.
+	/// </summary>
+	NrQuestManager GetQuestListRow( int packagekind, int groupkind )
+	{
+		foreach ( NrQuestManager kRow in m_kQuestList )
+		{
+			if ( kRow.PackageKind == packagekind && ( groupkind == 0 || kRow.GroupKind == groupkind ) )
+				return kRow;
+		}
+		return null;
+	}
+
+	bool IsQuestType( int packagekind, string strType )
+	{
+		NrQuestManager kRow = GetQuestListRow( packagekind, 0 );
+		return kRow != null && string.Equals( kRow.QuestType, strType, System.StringComparison.OrdinalIgnoreCase );
+	}
+
 	// ---------------------------------------------------------------- kinds of packages
 	public bool IsRTS_Tutorial( int packagekind )
 	{
@@ -214,9 +248,12 @@ public partial class QuestManager
 		return IsRTS_Tutorial( SelectQuestPackageKind );
 	}
 
+	/// <summary>
+	/// An RTS package of the quest list, the tutorial aside.
+	/// </summary>
 	public bool IsRTS_Campaign( int packagekind )
 	{
-		return packagekind >= PACKAGE_RTS_CAMPAIGN_BEGIN;
+		return !IsRTS_Tutorial( packagekind ) && IsQuestType( packagekind, QUEST_TYPE_RTS );
 	}
 
 	public bool IsRTS_Campaign()
@@ -226,12 +263,60 @@ public partial class QuestManager
 
 	public bool IsSIEGE( int packagekind )
 	{
-		return packagekind >= PACKAGE_SIEGE_BEGIN && packagekind < PACKAGE_RTS_CAMPAIGN_BEGIN;
+		return IsQuestType( packagekind, QUEST_TYPE_SIEGE );
 	}
 
 	public bool IsSIEGE()
 	{
 		return IsSIEGE( SelectQuestPackageKind );
+	}
+
+	// ---------------------------------------------------------------- open limits of the contents
+	/// <summary>
+	/// The code of the quest that opens the content of limitNum: the last quest of the group the
+	/// quest list gives that open limit number; empty when no group has it.
+	/// </summary>
+	public string Get_OpenLimitNum( int limitNum )
+	{
+		foreach ( NrQuestManager kRow in m_kQuestList )
+		{
+			if ( kRow.OpenLimitNum != limitNum )
+				continue;
+
+			QuestGroup kGroup = GetGroup( kRow.PackageKind, kRow.GroupKind );
+			if ( kGroup == null || kGroup.GetQuestCount() == 0 )
+				return string.Empty;
+			return MakeCode( kRow.PackageKind, kRow.GroupKind, kGroup.GetQuestKindByIndex( kGroup.GetQuestCount() - 1 ) );
+		}
+		return string.Empty;
+	}
+
+	/// <summary>
+	/// Whether the quest that opens the content of limitNum is complete (false when no quest opens
+	/// it).
+	/// </summary>
+	public bool IsComplete( int limitNum )
+	{
+		string code = Get_OpenLimitNum( limitNum );
+		return !string.IsNullOrEmpty( code ) && IsComplete( code );
+	}
+
+	/// <summary>
+	/// Whether the content of limitNum is open: no quest opens it, or that quest is complete. When
+	/// closed, the quest to clear is named unless bShowMessage is false.
+	/// </summary>
+	public bool Check_Limit_Open( int limitNum, bool bShowMessage = true )
+	{
+		string code = Get_OpenLimitNum( limitNum );
+		if ( string.IsNullOrEmpty( code ) || IsComplete( code ) )
+			return true;
+
+		if ( bShowMessage )
+		{
+			Quest.Quest kQuest = GetQuest( code );
+			GlobalFunc.SetSystemMessage( kQuest != null ? kQuest.GetTitle() : code, GameDef.eSYSTEM_MESSAGE_TYPE.SMT_CENTER_MESSAGE, 0 );
+		}
+		return false;
 	}
 
 	// ---------------------------------------------------------------- the quest battle under way

@@ -4,9 +4,7 @@ using Quest;
 
 /// <summary>
 /// What QuestManager checks against the player and sends to the server: the quest's
-/// preconditions, the open limits of the contents (content limit rows: PARAM_1 the level,
-/// PARAM_2 the quest, PARAM_3 the notify text of a closed content), the result of the quest
-/// battle under way and the quest map.
+/// preconditions, the result of the quest battle under way and the quest map.
 /// </summary>
 public partial class QuestManager
 {
@@ -24,42 +22,6 @@ public partial class QuestManager
 			kCondition.ClearedQuests.Add( code );
 		kCondition.PalaceLevel = NrTSingleton<CUser>.Instance.Level;
 		return kQuest.IsEnable( kCondition );
-	}
-
-	// ---------------------------------------------------------------- open limits of the contents
-	/// <summary>
-	/// The code of the quest that opens the content of limitNum (the content limit row of that
-	/// number, PARAM_2); empty when the content has no limit.
-	/// </summary>
-	public string Get_OpenLimitNum( int limitNum )
-	{
-		NrContentlimit kLimit = NrTSingleton<TableContentlimit>.Instance.Get( limitNum.ToString() );
-		return ( kLimit != null && kLimit.PARAM_2 != null ) ? kLimit.PARAM_2 : string.Empty;
-	}
-
-	/// <summary>
-	/// Whether the content of limitNum is open: the level its limit row asks (PARAM_1) is reached
-	/// and its quest (PARAM_2) is complete. When closed, the text the row names (notify, PARAM_3)
-	/// is shown unless bShowMessage is false.
-	/// </summary>
-	public bool Check_Limit_Open( int limitNum, bool bShowMessage = true )
-	{
-		NrContentlimit kLimit = NrTSingleton<TableContentlimit>.Instance.Get( limitNum.ToString() );
-		if ( kLimit == null )
-			return true;
-
-		bool bOpen = NrTSingleton<CUser>.Instance.Level >= kLimit.PARAM_1
-			&& ( string.IsNullOrEmpty( kLimit.PARAM_2 ) || IsComplete( kLimit.PARAM_2 ) );
-
-		if ( !bOpen && bShowMessage )
-		{
-			string strQuestTitle = string.Empty;
-			Quest.Quest kQuest = GetQuest( kLimit.PARAM_2 );
-			if ( kQuest != null )
-				strQuestTitle = kQuest.GetTitle();
-			GlobalFunc.SetSystemMessage( GlobalFunc.Get_TextMsg( "notify", kLimit.PARAM_3, "level", kLimit.PARAM_1, "quest", strQuestTitle ), GameDef.eSYSTEM_MESSAGE_TYPE.SMT_CENTER_MESSAGE, 0 );
-		}
-		return bOpen;
 	}
 
 	/// <summary>
