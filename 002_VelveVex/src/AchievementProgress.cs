@@ -91,6 +91,14 @@ public abstract class AchievementProgress<T, TInfo> : NrTSingleton<T> where T : 
 		GetOrAdd(kind).Param = param;
 	}
 
+	/// <summary>
+	/// A count that a packet carries as ulong.
+	/// </summary>
+	public void SetParam(int kind, ulong param)
+	{
+		SetParam(kind, (int)param);
+	}
+
 	public void SetNotice(bool notice)
 	{
 		m_bNotice = notice;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class UpgradeNoticeDlg : UIForm
 {
-    const string UI_NAME = "UpgradeNotice_New";
+    public const string UI_NAME = "UpgradeNotice_New";
 
     UIButtonEx _buttonYes;
     UIButtonEx _buttonNo;

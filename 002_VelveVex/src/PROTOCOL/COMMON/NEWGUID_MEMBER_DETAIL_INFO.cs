@@ -9,5 +9,6 @@ namespace PROTOCOL.COMMON
 		public int siezeScore;
 		public int pvpScore;
 		public int siezeGrade;
+		public long i64PersonID;
 	}
 }

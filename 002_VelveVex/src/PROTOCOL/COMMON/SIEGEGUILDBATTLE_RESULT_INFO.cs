@@ -11,5 +11,7 @@ namespace PROTOCOL.COMMON
 		public long i64DefenserGuildID;
 		public char[] szDefenserNickName = new char[21];
 		public int i32DailySiegeGuildBattleScore;
+		public int i32DestroyPercent;
+		public long i64PlunderID;
 	}
 }

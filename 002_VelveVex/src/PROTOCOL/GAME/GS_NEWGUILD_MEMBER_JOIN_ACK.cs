@@ -9,7 +9,7 @@ namespace PROTOCOL.GAME
 		public long i64PersonID_NewMember;
 		public byte bApprove;
 		public char[] strName_NewMember = new char[21];
-		public int NewGuildMemberInfo;
+		public PROTOCOL.COMMON.NEWGUILDMEMBER_INFO NewGuildMemberInfo = new PROTOCOL.COMMON.NEWGUILDMEMBER_INFO();
 		public char[] strGuildName = new char[21];
 		public long i64CurGuildID;
 	}
