@@ -6,6 +6,9 @@ using EventTriggerSystem;
 using UnityEngine;
 using Xunit;
 
+// The game's singletons, engine objects and data root are process-wide: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 [Collection("Game")]
 public class FrameworkTests
 {
