@@ -85,6 +85,12 @@ public static partial class GameDef
 	}
 
 	/// <summary>Building kinds (the values of the KIND_ constants).</summary>
+	/// <summary>The scene layer an object is put on; PERCEIVER, where the lobby's generals stand, is the first user layer.</summary>
+	public enum eLayer
+	{
+		PERCEIVER = 8,
+	}
+
 	public enum eBUILDINGKIND
 	{
 		FARM = KIND_FARM,
@@ -93,6 +99,7 @@ public static partial class GameDef
 		FORGE = KIND_FORGE,
 		GATE = KIND_CASTLEGATE,
 		HORSEHOUSE = KIND_HORSEHOUSE,
+		PALACE = KIND_PALACE,
 		// Kinds no KIND_ constant names; numbers no KIND_ constant takes.
 		CENTER = 60,
 		HOUSING = 61,

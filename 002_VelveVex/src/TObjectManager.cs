@@ -62,6 +62,18 @@ public class TObjectManager
 		return prefab;
 	}
 
+	/// <summary>
+	/// A unit of the territory's rows put on a scene layer (the lobby's generals).
+	/// </summary>
+	public static TBaseObj CreateUnit(long uid, short id, float x, float y, int kind, int subkind, int level, bool bAlly, bool bOwner, GameDef.eLayer layer)
+	{
+		TBaseObj obj = CreateUnit(uid, id, x, y, kind, subkind, level, bAlly, bOwner, 1);
+		if (obj != null && obj.baseGO != null)
+			NkUtil.SetAllChildLayer(obj.baseGO, (int)layer);
+
+		return obj;
+	}
+
 	public static TBaseObj CreateUnit(long uid, short id, float x, float y, int kind, int subkind, int level, bool bAlly, bool bOwner, int battleType)
 	{
 		BaseTable.NrUnitInfoType infoType = BaseTable.NrUnitInfoType.Default;
