@@ -7,6 +7,9 @@ using UnityEngine;
 using NPatch.Launcher.Task;
 using Xunit;
 
+// The game's singletons, engine objects and data root are process-wide: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 [Collection("Game")]
 public class FrameworkTests
 {
