@@ -11,15 +11,6 @@ public static partial class GameDef
 		REINFORCE = 3,
 	}
 
-	/// <summary>
-	/// What a figure made outside a battle is made as (the battle type TObjectManager.CreateUnit
-	/// takes): the lobby's generals, its perceivers, are the PvP generals, made as for an RTS battle.
-	/// </summary>
-	public static class eLayer
-	{
-		public const int PERCEIVER = (int)eBattleType.RTS;
-	}
-
 	/// <summary>Building kinds (the values of the KIND_ constants).</summary>
 	public enum ENUM_BUILDING_KIND
 	{
@@ -103,7 +94,6 @@ public static partial class GameDef
 	public enum eBUILDINGKIND
 	{
 		FARM = KIND_FARM,
-		PALACE = KIND_PALACE,
 		BARRACK = KIND_BARRACK,
 		TEMPLE = KIND_TEMPLE,
 		FORGE = KIND_FORGE,
