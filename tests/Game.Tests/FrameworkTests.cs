@@ -156,6 +156,51 @@ public class FrameworkTests
 		}
 	}
 
+	[Fact]
+	public void QuestBookFollowsTheQuestTableAndTheQuestListOpensItsContents()
+	{
+		string root = System.IO.Path.Combine( System.IO.Path.GetTempPath(), "quest_" + System.Guid.NewGuid().ToString( "N" ) );
+		System.IO.Directory.CreateDirectory( System.IO.Path.Combine( root, "ndt" ) );
+		System.IO.File.WriteAllText( System.IO.Path.Combine( root, "ndt", "quest.txt" ),
+			"[Info]\n001.01.001\tt\t0\t0\t90\t2\t0\n001.01.002\tt\t0\t0\t90\t0\t0\n002.01.005\tt\t0\t0\t90\t0\t0\n002.01.003\tt\t0\t0\t90\t0\t0\n" );
+		string oldRoot = TsLoader.localRoot;
+		QuestManager quests = NrTSingleton<QuestManager>.Instance;
+		ValtaNix.ITable list = quests;
+		try
+		{
+			TsLoader.localRoot = root;
+			Assert.True( NrTSingleton<TableQuest>.Instance.Load( "ndt/quest", false ) );
+			quests.ClearPackageList();
+			list.Clear();
+			list.Add( new NrQuestManager { PackageKind = 2, GroupKind = 1, QuestType = "SIEGE", OpenLimitNum = 10002 } );
+
+			// Packages, groups and quests come in the order of the table; the line runs through all.
+			Assert.Equal( 2, quests.GetPackageCount() );
+			Quest.QuestGroup group = quests.GetGroup( 2, 1 );
+			Assert.Equal( 2, group.GetQuestCount() );
+			Assert.Equal( (short)5, group.GetQuestKindByIndex( 0 ) );
+			Assert.Equal( 3, quests.GetQuestLineIndexByQuestKind( 2, 1, 3 ) );
+			Assert.True( quests.IsSIEGE( 2 ) );
+			Assert.False( quests.IsRTS_Campaign( 2 ) );
+
+			// The content of the group's open limit opens with the group's last quest.
+			Assert.Equal( "002.01.003", quests.Get_OpenLimitNum( 10002 ) );
+			Assert.False( quests.Check_Limit_Open( 10002, false ) );
+			quests.SetComplete( 2, 1, 3, true );
+			Assert.True( quests.IsComplete( 10002 ) );
+			Assert.True( quests.Check_Limit_Open( 10002, false ) );
+			Assert.True( quests.Check_Limit_Open( 40000, false ) );
+		}
+		finally
+		{
+			quests.SetComplete( 2, 1, 3, false );
+			list.Clear();
+			quests.ClearPackageList();
+			TsLoader.localRoot = oldRoot;
+			System.IO.Directory.Delete( root, true );
+		}
+	}
+
 	class RecordingStage : AStage
 	{
 		public readonly List<string> Log;
