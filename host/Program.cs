@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The host example: does the engine's part of starting the game. It makes the first scene's
-/// object "@Startup" with the Startup component and runs frames until the game quits, or until
-/// the frame limit given with --frames N.
+/// objects (the UI root and the UI event object, blank, and "@Startup" with the Startup component)
+/// and runs frames until the game quits, or until the frame limit given with --frames N.
 /// </summary>
 public static class Program
 {
@@ -19,6 +19,14 @@ public static class Program
 			{
 				maxFrames = int.Parse( args[++i] );
 			}
+		}
+
+		// The first scene's other root objects, the UI root and the UI event object; the repository
+		// holds no scene data, so they load blank, as any asset does.
+		foreach ( string name in new string[] { "UI Root (2D)", "UIEvent" } )
+		{
+			GameObject sceneObject = (GameObject)UnityEngine.Object.Instantiate( Resources.Load( name, typeof( GameObject ) ) );
+			sceneObject.name = name;
 		}
 
 		GameObject startupObject = new GameObject( "@Startup" );
