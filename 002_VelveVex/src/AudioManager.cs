@@ -121,13 +121,16 @@ public partial class AudioManager : MonoBehaviourSingleTon<AudioManager>
 		return !disable && m_bSfx && !muteBattleSound;
 	}
 
+	private HashSet<string> m_kMissingSounds = new HashSet<string>();
+
 	AudioClip LoadClip( string strPath, TsLoadRequest.LoadType eLoadType )
 	{
 		if ( eLoadType == TsLoadRequest.LoadType.None )
 			eLoadType = TsLoaderManager.Instance.SoundLoadType;
 
 		AudioClip kClip = TsLoaderManager.Instance.Load_Resouce( strPath, eLoadType ) as AudioClip;
-		if ( kClip == null )
+		// A missing sound is reported once, not on every try to play it.
+		if ( kClip == null && m_kMissingSounds.Add( strPath ) )
 			NDebug.LogWarning( "AudioManager : no sound {0}", strPath );
 
 		return kClip;
