@@ -7,7 +7,6 @@ using UnityEngine;
 using ValtaNix;
 using Simulator;
 using RoadPointSystem;
-using Simulator.CommandIssue;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.COMMON;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System;
-using Teldetec.MemoryOptimize;
 using UnityEngine;
 
 public class BattleUnitViewer : Simulator.ISimUnitViewer

@@ -1,5 +1,4 @@
 using System;
-using NrCommon;
 
 /// <summary>
 /// Singleton state for one PvP room; every per-slot array has five entries, indexed by slot

@@ -4,12 +4,7 @@ using UnityEngine;
 using Teldetec.Framework.Stage;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using DataTable;
-using GameDefine;
 using ValtaNix;
-using ValtaNix.EXTEND;
-using NApplication;
-using Teldetec.Framework.MiniIni.StructNumeric;
 using BaseTable;
 using Quest;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ValtaNix;
-using EXTERNALINTERFACE;
 using BaseTable;
 
 public class CTerritoryBuilding

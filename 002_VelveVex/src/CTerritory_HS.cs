@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Teldetec.Framework.Stage;
 using PROTOCOL.GAME;
-using GameDefine;
 using ValtaNix;
-using ValtaNix.EXTEND;
-using Teldetec.Framework.MiniIni.StructNumeric;
 using BaseTable;
 using Quest;
 

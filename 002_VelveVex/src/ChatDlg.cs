@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ScrollGrid;
 using ValtaNix;
-using Packet;
 public class ChatDlg : UIForm {
 	public const string UI_NAME = "Chat6";
 	private const string CONTENT_NAME = "ChatContent_New2";

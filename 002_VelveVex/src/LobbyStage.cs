@@ -1,5 +1,4 @@
 using System.Collections;
-using InHouse.CyletixPlatformSDK;
 using Teldetec.Framework.Stage;
 using ValtaNix;
 using PROTOCOL.GAME;

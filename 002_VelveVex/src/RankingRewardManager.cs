@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using NrFramework.Scripts.Util;
 
 /// <summary>
 /// 랭킹 보상 매니져.

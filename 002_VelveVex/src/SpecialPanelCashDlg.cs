@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDefine;
 
 /// <summary>
 /// Confirmation dialog for buying one cash package; SetData must run before the Yes button so the

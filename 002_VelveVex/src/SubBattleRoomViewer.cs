@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 using Teldetec.Framework.Stage;
 using ValtaNix;
-using AntiCheatSystem;
 using BaseTable;
 using Simulator;
 

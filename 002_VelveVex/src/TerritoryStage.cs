@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Teldetec.Framework.Stage;
-using Teldetec.Memory;
 using System;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DEFINE;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using PACKET_COMMON;
 using ValtaNix;
 
 using BaseTable;

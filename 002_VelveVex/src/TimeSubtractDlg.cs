@@ -3,7 +3,6 @@ using UnityEngine;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using GameDefine;
 using BaseTable;
 
 public class TimeSubtractDlg : UIForm

@@ -6,7 +6,6 @@ using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using PROTOCOL.COMMON;
-using SimStruct;
 
 namespace PROTOCOL
 {

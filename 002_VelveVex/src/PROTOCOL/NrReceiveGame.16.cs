@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ValtaNix;
-using NkCommon;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
 namespace PROTOCOL
