@@ -14,6 +14,25 @@ using Xunit;
 public class FrameworkTests
 {
 	[Fact]
+	public void GameStartsAsTheHostDoesAndTheLoginStageBegins()
+	{
+		// As the host does: the first scene's objects, then frames.
+		foreach ( string name in new string[] { "UI Root (2D)", "UIEvent" } )
+		{
+			GameObject sceneObject = (GameObject)UnityEngine.Object.Instantiate( Resources.Load( name, typeof( GameObject ) ) );
+			sceneObject.name = name;
+		}
+		GameObject startup = new GameObject( "@Startup" );
+		startup.AddComponent<Startup>();
+		for ( int i = 0; i < 10; ++i )
+			EngineLoop.RunFrame( 1f / 30f );
+
+		Assert.NotNull( GameObject.Find( "@MainFrameWork" ) );
+		Assert.Equal( Teldetec.Framework.Stage.Scene.Type.LOGIN, Teldetec.Framework.Stage.Scene.CurScene );
+		Assert.NotNull( NrTSingleton<LoginStageWorker>.Instance.GetStartLoginActive() );
+	}
+
+	[Fact]
 	public void TutorialStepLeavesOnlyItsControlUsableAndTheEndFreesAll()
 	{
 		GameObject kRoot = new GameObject("SelectBuilding");
