@@ -1,9 +1,24 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using BaseTable;
 using ValtaNix;
 using Xunit;
+
+static class GameDataRootSetting
+{
+	// Set before any test runs, so the build settings the engine reads once (NBuildSettings) come
+	// from the shipped GameData whichever test reads them first.
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void Set()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(dir, "Game.csproj")))
+			dir = Path.GetDirectoryName(dir);
+		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", Path.Combine(dir, "GameData"));
+	}
+}
 
 public class DataTests
 {
@@ -34,6 +49,34 @@ public class DataTests
 		NrSiegeConstant row = NrTSingleton<TableSiegeConstant>.Instance.Get("WORKER_BUY_TIME");
 		Assert.Equal(3600f, row.PARAM[0]);
 		Assert.Equal(string.Empty, row.PARAM_STRING);
+	}
+
+	[Fact]
+	public void StartUpLoadsEveryTableAfterThePatchStep()
+	{
+		// As the game starts (the host's scene objects, then Startup), then as GS_PATCH_START_NFY
+		// calls MonoPatch.OnPatch: the patch step, DataLoadLoop.Load, and Patch_Complete.
+		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", GameDataRoot());
+		UnityEngine.EngineLoop.Reset();
+		foreach (string name in new string[] { "UI Root (2D)", "UIEvent" })
+			UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(name, typeof(UnityEngine.GameObject))).name = name;
+		new UnityEngine.GameObject("@Startup").AddComponent<Startup>();
+		for (int i = 0; i < 10; ++i)
+			UnityEngine.EngineLoop.RunFrame(1f / 30f);
+
+		// A table that fails to load is logged as an error and skipped.
+		var errors = new List<string>();
+		UnityEngine.Application.RegisterLogCallback((text, stack, type) => { if (type == UnityEngine.LogType.Error || type == UnityEngine.LogType.Exception) errors.Add(text); });
+		MonoPatch.patch_completed = false;
+		MonoPatch.OnPatch(0);
+		for (int i = 0; i < 100 && !MonoPatch.patch_completed; ++i)
+			UnityEngine.EngineLoop.RunFrame(1f / 30f);
+		UnityEngine.Application.RegisterLogCallback(null);
+
+		Assert.True(MonoPatch.patch_completed);
+		Assert.Empty(errors);
+		// The PvP farm table is filled by this load alone.
+		Assert.Equal(200, NrTSingleton<TablePVPFarm>.Instance.Get().MaxCapacity);
 	}
 
 	[Fact]
