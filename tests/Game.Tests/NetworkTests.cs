@@ -176,6 +176,44 @@ public class NetworkTests
 	}
 
 	[Fact]
+	public void APacketFromTheServerReachesItsHandlerInTheFramesMainUpdate()
+	{
+		// As MainFramework.Awake does before any packet can arrive.
+		typeof(NrUpdateProcessor).Assembly.GetType("PROTOCOL.NrReceiveGame").GetMethod("RegisterReceivePacketFunction").Invoke(null, null);
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		try
+		{
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer("127.0.0.1", port));
+			using TcpClient server = listener.AcceptTcpClient();
+			NetworkStream stream = server.GetStream();
+
+			// The account logged in elsewhere: the handler tells the user and closes the connection.
+			byte[] packet = NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_OVERLAP_DISCON_NFY, new PROTOCOL.GAME.GS_USER_OVERLAP_DISCON_NFY { uid = 5 });
+			stream.Write(packet, 0, packet.Length);
+			// Received, but not handled until the main thread's frame asks.
+			Thread.Sleep(200);
+			Assert.True(SendPacket.GetInstance().isConnected);
+
+			DateTime until = DateTime.UtcNow.AddSeconds(10);
+			while (SendPacket.GetInstance().isConnected && DateTime.UtcNow < until)
+			{
+				NrUpdateProcessor.Instance.MainUpdate();
+				Thread.Sleep(10);
+			}
+			Assert.False(SendPacket.GetInstance().isConnected);
+			stream.ReadTimeout = 10000;
+			Assert.Equal(0, stream.Read(new byte[1], 0, 1));
+		}
+		finally
+		{
+			BaseNet_Game.GetInstance().Quit();
+			listener.Stop();
+		}
+	}
+
+	[Fact]
 	public void ConnectingWhereNoServerListensFails()
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);

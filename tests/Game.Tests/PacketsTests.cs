@@ -1,3 +1,6 @@
+using System;
+using System.Collections;
+using System.Reflection;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using Xunit;
@@ -33,5 +36,30 @@ public class PacketsTests
 		Assert.Equal('f', back.NickName[0, 0]);
 		// The fields after the array still line up.
 		Assert.Equal(-65535, back.ResultLootUserID[4]);
+	}
+
+	[Fact]
+	public void EveryReceiveHandlerIsRegisteredUnderThePacketIdOfItsName()
+	{
+		// NrReceiveGame is internal to the game; its handlers and table are public.
+		Type receiveGame = typeof(NrUpdateProcessor).Assembly.GetType("PROTOCOL.NrReceiveGame");
+		receiveGame.GetMethod("RegisterReceivePacketFunction").Invoke(null, null);
+		IDictionary table = (IDictionary)receiveGame.GetField("m_kDicReceivePacketFunction").GetValue(null);
+
+		int handlers = 0;
+		foreach (MethodInfo method in receiveGame.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+		{
+			ParameterInfo[] parameters = method.GetParameters();
+			if (method.ReturnType != typeof(void) || parameters.Length != 1 || parameters[0].ParameterType != typeof(NkDeserializePacket))
+			{
+				continue;
+			}
+			++handlers;
+			// A handler is found only by its exact name: one without an id is never called.
+			Assert.True(Enum.TryParse(method.Name, out PROTOCOL.GAME.ID.ePACKET_ID id) && Enum.IsDefined(id), method.Name + " has no packet id");
+			Assert.Equal(method, ((Delegate)table[(int)id])?.Method);
+		}
+		Assert.True(handlers > 300);
+		Assert.Equal(handlers, table.Count);
 	}
 }
