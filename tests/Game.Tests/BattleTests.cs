@@ -18,35 +18,10 @@ public class BattleTests
 	const int Bank = 3;
 	const int Swordman = 1004;
 
-	static string GameDataRoot()
-	{
-		string dir = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "Game.csproj")))
-			dir = Path.GetDirectoryName(dir);
-		return Path.Combine(dir, "GameData");
-	}
-
-	/// <summary>The game as the host starts it, unless an earlier test already did.</summary>
-	static void StartGame()
-	{
-		if (GameObject.Find("@MainFrameWork") != null)
-			return;
-		foreach (string name in new string[] { "UI Root (2D)", "UIEvent" })
-		{
-			GameObject sceneObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(name, typeof(GameObject)));
-			sceneObject.name = name;
-		}
-		new GameObject("@Startup").AddComponent<Startup>();
-		for (int i = 0; i < 10; ++i)
-			EngineLoop.RunFrame(1f / 30f);
-	}
-
 	[Fact]
 	public void PlunderTargetReplyStartsTheBattleStageWithTheSimulatorJoinedToTheViewers()
 	{
-		string root = GameDataRoot();
-		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", root);
-		string ndt = Path.Combine(root, "Persistent", "ndt");
+		string ndt = Path.Combine(GameHarness.DataRoot(), "Persistent", "ndt");
 		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
 		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
 		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
@@ -55,7 +30,7 @@ public class BattleTests
 		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "pvpfarm.txt"), NrTSingleton<TablePVPFarm>.Instance, () => new NrTablePVPFarm()));
 		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "camp.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo()));
 		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "battlepriority.txt"), NrTSingleton<TableBattlePriority>.Instance, () => new NrBattlePriorityInfo()));
-		StartGame();
+		GameHarness.StartGame();
 		// The map's grid, which the battle scene's "@NavGridPathFind" hands to NavGridMain when the
 		// scene loads; the repository holds no scenes, so it comes from the shipped grid file.
 		if (GridMapCache.GetGridMap(1) == null)
@@ -82,38 +57,14 @@ public class BattleTests
 		ack.BuildCnt = 1;
 		ack.UnitCnt = 1;
 		ack.SearchOwnerCostSub_TotalRice = 4200;
-		NkSerializePacket writer = new NkSerializePacket();
-		writer.PutPacket(ack);
-		writer.PutPacket(new TARGET_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = Bank, i32Level = 1 });
-		writer.PutPacket(new TARGET_UNIT_INFO { i32UnitKind = Swordman, i32Cnt = 2, i16Level = 1 });
-		byte[] body = writer.ToArray();
-		byte[] packet = new byte[NkPacketFormat.HEADER_SIZE + body.Length];
-		NkPacketFormat.WriteHeader(packet, 0, packet.Length, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK);
-		Buffer.BlockCopy(body, 0, packet, NkPacketFormat.HEADER_SIZE, body.Length);
+		byte[] packet = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK, ack,
+			new TARGET_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = Bank, i32Level = 1 },
+			new TARGET_UNIT_INFO { i32UnitKind = Swordman, i32Cnt = 2, i16Level = 1 });
 		byte[] territory = NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 });
 
 		// Sent over the game connection; the frame's network update hands each to its handler, and
 		// the stage system moves to the battle stage the reply reserves.
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		try
-		{
-			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port));
-			using TcpClient server = listener.AcceptTcpClient();
-			server.GetStream().Write(territory, 0, territory.Length);
-			server.GetStream().Write(packet, 0, packet.Length);
-
-			for (int i = 0; i < 150 && (SimBattleStage.simulator == null || SimBattleStage.simulator.curSimFrame <= 0); ++i)
-			{
-				EngineLoop.RunFrame(1f / 30f);
-				System.Threading.Thread.Sleep(1);
-			}
-		}
-		finally
-		{
-			BaseNet_Game.GetInstance().Quit();
-			listener.Stop();
-		}
+		GameHarness.Serve(150, () => SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 0, territory, packet);
 
 		Assert.Equal(Teldetec.Framework.Stage.Scene.Type.SIMBATTLE, Teldetec.Framework.Stage.Scene.CurScene);
 		Simulator.Simulator sim = SimBattleStage.simulator;

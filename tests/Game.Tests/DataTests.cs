@@ -6,33 +6,11 @@ using BaseTable;
 using ValtaNix;
 using Xunit;
 
-static class GameDataRootSetting
-{
-	// Set before any test runs, so the build settings the engine reads once (NBuildSettings) come
-	// from the shipped GameData whichever test reads them first.
-	[System.Runtime.CompilerServices.ModuleInitializer]
-	internal static void Set()
-	{
-		string dir = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "Game.csproj")))
-			dir = Path.GetDirectoryName(dir);
-		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", Path.Combine(dir, "GameData"));
-	}
-}
-
 public class DataTests
 {
-	static string GameDataRoot()
-	{
-		string dir = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "Game.csproj")))
-			dir = Path.GetDirectoryName(dir);
-		return Path.Combine(dir, "GameData");
-	}
-
 	static string ShippedNdt(string name)
 	{
-		return Path.Combine(GameDataRoot(), "Persistent", "ndt", name);
+		return GameHarness.Ndt(name);
 	}
 
 	[Fact]
@@ -40,7 +18,7 @@ public class DataTests
 	{
 		// As at start-up: data under persistentDataPath, the file name checked for the language
 		// folder, then the path built by TsLoader (DataLoadLoop.LoadInfo).
-		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", GameDataRoot());
+		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", GameHarness.DataRoot());
 		TsLoader.localRoot = UnityEngine.Application.persistentDataPath;
 		string file = NrTSingleton<Language>.Instance.GetLanguageFolderVaildCheck("ndt/siege_constant.txt");
 		bool loaded = NDataGenericLoader.Load(TsLoader.GetDataFilePath(file, true, string.Empty), NrTSingleton<TableSiegeConstant>.Instance, () => new NrSiegeConstant(), true);
@@ -56,7 +34,7 @@ public class DataTests
 	{
 		// As the game starts (the host's scene objects, then Startup), then as GS_PATCH_START_NFY
 		// calls MonoPatch.OnPatch: the patch step, DataLoadLoop.Load, and Patch_Complete.
-		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", GameDataRoot());
+		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", GameHarness.DataRoot());
 		UnityEngine.EngineLoop.Reset();
 		foreach (string name in new string[] { "UI Root (2D)", "UIEvent" })
 			UnityEngine.Object.Instantiate(UnityEngine.Resources.Load(name, typeof(UnityEngine.GameObject))).name = name;

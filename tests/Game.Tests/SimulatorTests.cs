@@ -15,18 +15,10 @@ public class SimulatorTests
 	const int Swordman = 1004;
 	const int Bank = 3;
 
-	static string GameDataRoot()
-	{
-		string dir = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "Game.csproj")))
-			dir = Path.GetDirectoryName(dir);
-		return Path.Combine(dir, "GameData");
-	}
-
 	/// <summary>The tables a siege reads, from the shipped data, as a server loads them.</summary>
 	static void LoadBattleTables()
 	{
-		string root = GameDataRoot();
+		string root = GameHarness.DataRoot();
 		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", root);
 		string ndt = Path.Combine(root, "Persistent", "ndt");
 		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;

@@ -5,19 +5,11 @@ using Xunit;
 
 public class StagesTests
 {
-	static string GameDataRoot()
-	{
-		string dir = AppContext.BaseDirectory;
-		while (!File.Exists(Path.Combine(dir, "Game.csproj")))
-			dir = Path.GetDirectoryName(dir);
-		return Path.Combine(dir, "GameData");
-	}
-
 	[Fact]
 	public void ConquestRewardTiersLoadAndCoverTheDestructionRanges()
 	{
 		// Loaded as DataLoadLoop loads ndt/conquestinfo.txt at start-up.
-		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", GameDataRoot());
+		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", GameHarness.DataRoot());
 		TsLoader.localRoot = UnityEngine.Application.persistentDataPath;
 		string file = NrTSingleton<Language>.Instance.GetLanguageFolderVaildCheck("ndt/conquestinfo.txt");
 		Assert.True(NDataGenericLoader.Load(TsLoader.GetDataFilePath(file, true, string.Empty), NrTSingleton<TableConquestInfo>.Instance, () => new NrConquestInfo(), true));

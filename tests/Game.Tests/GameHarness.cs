@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using PROTOCOL;
+using UnityEngine;
+
+/// <summary>
+/// What the tests share: the shipped data folder, the game started as the host starts it, and a
+/// loopback listener that plays the game server's part on the game connection.
+/// </summary>
+static class GameHarness
+{
+	/// <summary>The repository's GameData folder.</summary>
+	public static string DataRoot()
+	{
+		string dir = AppContext.BaseDirectory;
+		while (!File.Exists(Path.Combine(dir, "Game.csproj")))
+			dir = Path.GetDirectoryName(dir);
+		return Path.Combine(dir, "GameData");
+	}
+
+	public static string Ndt(string name)
+	{
+		return Path.Combine(DataRoot(), "Persistent", "ndt", name);
+	}
+
+	// Set before any test runs, so the build settings the engine reads once (NBuildSettings) come
+	// from the shipped GameData whichever test reads them first.
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void SetDataRoot()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", DataRoot());
+	}
+
+	/// <summary>
+	/// As the host does: the first scene's objects (blank), "@Startup" with Startup, then frames;
+	/// nothing when an earlier test already started the game.
+	/// </summary>
+	public static void StartGame()
+	{
+		if (GameObject.Find("@MainFrameWork") != null)
+			return;
+		foreach (string name in new string[] { "UI Root (2D)", "UIEvent" })
+			UnityEngine.Object.Instantiate(Resources.Load(name, typeof(GameObject))).name = name;
+		new GameObject("@Startup").AddComponent<Startup>();
+		RunFrames(10, () => false);
+	}
+
+	/// <summary>Frames of 1/30 s until done says so or the count runs out.</summary>
+	public static void RunFrames(int count, Func<bool> done)
+	{
+		for (int i = 0; i < count && !done(); ++i)
+		{
+			EngineLoop.RunFrame(1f / 30f);
+			System.Threading.Thread.Sleep(1);
+		}
+	}
+
+	/// <summary>A packet as the server writes it: the header struct, then the records after it.</summary>
+	public static byte[] Packet(PROTOCOL.GAME.ID.ePACKET_ID id, object header, params object[] records)
+	{
+		NkSerializePacket writer = new NkSerializePacket();
+		writer.PutPacket(header);
+		foreach (object record in records)
+			writer.PutPacket(record);
+		byte[] body = writer.ToArray();
+		byte[] packet = new byte[NkPacketFormat.HEADER_SIZE + body.Length];
+		NkPacketFormat.WriteHeader(packet, 0, packet.Length, (int)id);
+		Buffer.BlockCopy(body, 0, packet, NkPacketFormat.HEADER_SIZE, body.Length);
+		return packet;
+	}
+
+	/// <summary>
+	/// Connects the game to a listener of the test's own, which sends the packets as the server
+	/// would; frames run (the frame's network update hands each packet to its handler) until done
+	/// says so or maxFrames run; then the connection is closed.
+	/// </summary>
+	public static void Serve(int maxFrames, Func<bool> done, params byte[][] packets)
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		try
+		{
+			if (!BaseNet_Game.GetInstance().ConnectGameServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port))
+				throw new InvalidOperationException("the game did not connect");
+			using TcpClient server = listener.AcceptTcpClient();
+			foreach (byte[] packet in packets)
+				server.GetStream().Write(packet, 0, packet.Length);
+			RunFrames(maxFrames, done);
+		}
+		finally
+		{
+			BaseNet_Game.GetInstance().Quit();
+			listener.Stop();
+		}
+	}
+}
