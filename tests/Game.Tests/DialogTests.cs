@@ -163,3 +163,62 @@ public class DialogButtonTests
 		Assert.Equal(2, otherPresses);
 	}
 }
+
+[Collection("Game")]
+public class NickNameTests
+{
+	static byte[] ReadBytes(System.Net.Sockets.NetworkStream stream, int count)
+	{
+		byte[] buffer = new byte[count];
+		for (int offset = 0; offset < count; )
+		{
+			int read = stream.Read(buffer, offset, count - offset);
+			Assert.True(read > 0);
+			offset += read;
+		}
+		return buffer;
+	}
+
+	[Fact]
+	public void TheTypedNicknameGoesOutAndTheServersAnswerNamesThePlayer()
+	{
+		GameHarness.StartGame();
+		System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		try
+		{
+			Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer("127.0.0.1", ((System.Net.IPEndPoint)listener.LocalEndpoint).Port));
+			using System.Net.Sockets.TcpClient server = listener.AcceptTcpClient();
+			System.Net.Sockets.NetworkStream stream = server.GetStream();
+
+			// A new player (status 100): the lobby tutorial's nickname step opens the entry.
+			NrTSingleton<CUser>.Instance.UserStatus = 100;
+			NrTSingleton<LobbyTutorial>.Instance.Step_NickName();
+			CharacterNameInsertDlg dlg = UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2");
+			Assert.NotNull(dlg);
+			Assert.True(dlg.Visible);
+
+			dlg.transform.Find("InputText").GetComponent<CustomUIInput>().value = "Hansol";
+			dlg.transform.Find("Button_OK").gameObject.SendMessage("OnClick");
+
+			byte[] head = ReadBytes(stream, PROTOCOL.NkPacketFormat.HEADER_SIZE);
+			Assert.True(PROTOCOL.NkPacketFormat.ReadHeader(head, 0, out int size, out int id));
+			Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_NICKNAME_SET_REQ, id);
+			PROTOCOL.GAME.GS_NICKNAME_SET_REQ req = new PROTOCOL.NkDeserializePacket(ReadBytes(stream, size - PROTOCOL.NkPacketFormat.HEADER_SIZE), 0).GetPacket<PROTOCOL.GAME.GS_NICKNAME_SET_REQ>();
+			Assert.Equal("Hansol", TKString.NEWString(req.NickName));
+
+			byte[] ack = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_NICKNAME_SET_ACK, new PROTOCOL.GAME.GS_NICKNAME_SET_ACK { Result = 0, NickName = req.NickName });
+			stream.Write(ack, 0, ack.Length);
+			GameHarness.RunFrames(60, () => NrTSingleton<CUser>.Instance.CharName == "Hansol");
+
+			Assert.Equal("Hansol", NrTSingleton<CUser>.Instance.CharName);
+			Assert.Equal((int)PROTOCOL.eUSER_STATUS_TYPE.NORMAL, NrTSingleton<CUser>.Instance.UserStatus);
+			Assert.False(dlg.Visible);
+		}
+		finally
+		{
+			PROTOCOL.BaseNet_Game.GetInstance().Quit();
+			listener.Stop();
+		}
+	}
+}
