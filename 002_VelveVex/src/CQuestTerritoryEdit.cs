@@ -11,9 +11,8 @@ using PROTOCOL.COMMON;
 /// selected one's team (colour in the quest layout, ally number in the PvP layout), level, HP
 /// level and status. Saving sends them back as they stand.
 /// </summary>
-public class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
+public class CQuestTerritoryEdit : CTerritoryEditBase<CQuestTerritoryEdit>
 {
-	private const string EDIT_DLG_NAME = "EditMode_New3";
 	private const int MAX_QUEST_BUILDING = 250;
 
 	/// <summary>
@@ -36,12 +35,9 @@ public class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		public byte orgBuildStatus;
 	}
 
-	private bool m_bEditMode = false;
 	private bool m_bAllDataReceived = false;
-	private bool m_bSelectMoveOn = false;
 	private short m_i16MapUniq = 0;
 	private string m_strQuestKind = string.Empty;
-	private string m_strReservedKey = string.Empty;
 
 	// All of the map's buildings by IDX, on the map or not.
 	private Dictionary<long, QuestBuilding> m_kAll = new Dictionary<long, QuestBuilding>();
@@ -54,24 +50,10 @@ public class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 	{
 	}
 
-	public bool IsEditMode
-	{
-		get { return m_bEditMode; }
-	}
-
 	public bool AllDataReceived
 	{
 		get { return m_bAllDataReceived; }
 		set { m_bAllDataReceived = value; }
-	}
-
-	/// <summary>
-	/// On: the one-move button takes the whole selected line off.
-	/// </summary>
-	public bool IsSelectMoveOn
-	{
-		get { return m_bSelectMoveOn; }
-		set { m_bSelectMoveOn = value; }
 	}
 
 	/// <summary>
@@ -169,20 +151,7 @@ public class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 	#region take off, put back
 	public void OnRemove()
 	{
-		TSelectBuildingManager select = NrTSingleton<TSelectBuildingManager>.Instance;
-
-		List<TBuildingObj> objs = new List<TBuildingObj>();
-		if (m_bSelectMoveOn && select.SelectObjList.Count > 0)
-		{
-			objs.AddRange(select.SelectObjList);
-		}
-		else
-		{
-			TBuildingObj obj = select.SelectObj as TBuildingObj;
-			if (obj != null)
-				objs.Add(obj);
-		}
-
+		List<TBuildingObj> objs = GetRemoveTargets();
 		for (int i = 0; i < objs.Count; ++i)
 			Remove(objs[i].IDX);
 
@@ -204,31 +173,10 @@ public class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		if (!m_kAll.TryGetValue(idx, out qb) || !m_kBuildings.ContainsKey(idx))
 			return;
 
-		CTerritoryBuilding building = qb.building;
-		if (building.buildingObj != null)
-		{
-			TSelectBuildingManager select = NrTSingleton<TSelectBuildingManager>.Instance;
-			if (select.SelectObj == building.buildingObj)
-				select.SelectObj = null;
-			select.SelectObjList.Remove(building.buildingObj);
-
-			MapCell cell = NrTSingleton<TerritoryMap>.Instance.GetCell(building.buildingObj.Pos.x, building.buildingObj.Pos.z);
-			NrTSingleton<TerritoryMap>.Instance.RemoveBlock(cell, building.buildingObj.sizeX, building.buildingObj.sizeY);
-			TObjectManager.DeleteBuilding((TBaseObj)building.buildingObj);
-		}
+		DeleteObject(qb.building);
 
 		m_kBuildings.Remove(idx);
 		m_kInven.Add(qb);
-	}
-
-	/// <summary>
-	/// Picks an inventory row; the next click without a row of its own places from it.
-	/// </summary>
-	public void OnSelectReserved(GameObject obj)
-	{
-		string key = GetRowKey(obj);
-		if (!string.IsNullOrEmpty(key))
-			m_strReservedKey = key;
 	}
 
 	/// <summary>
@@ -255,36 +203,18 @@ public class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		if (qb == null)
 			return;
 
-		CTerritoryBuilding building = qb.building;
-		BaseTable.NrBuildingInfo info = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(building.kind, BaseTable.NrBuildingInfoType.Origin);
-		if (info == null)
-			return;
-
-		TerritoryMap map = NrTSingleton<TerritoryMap>.Instance;
-		int center = map.CELL_Num / 2;
-		MapCell cell = map.FindEmptyCell(map.GetCell(center, center), info.SizeX, info.SizeY, building.kind, 30);
-		if (cell == null)
-		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "288"), GameDef.eSYSTEM_MESSAGE_TYPE.IMPORTANT_MSG, 0);
-			return;
-		}
-
-		TBuildingObj buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, building.IDX, cell.X, cell.Y, building.kind, building.subkind, building.level, true, true, 1);
+		int center = NrTSingleton<TerritoryMap>.Instance.CELL_Num / 2;
+		TBuildingObj buildingObj = CreateOnEmptyCell(qb.building, center, center);
 		if (buildingObj == null)
 			return;
 
-		buildingObj.kind = building.kind;
-		building.cell = cell;
-		building.SetObject(buildingObj);
 		ShowTeamColor(qb);
 
 		m_kInven.Remove(qb);
-		m_kBuildings[building.IDX] = building;
+		m_kBuildings[qb.building.IDX] = qb.building;
 		m_strReservedKey = key;
 
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding(buildingObj);
-		buildingObj.Select(false);
-		buildingObj.ShowGrid(true);
+		SelectPlaced(buildingObj);
 
 		UpdateInvenList();
 		UpdateSelectedLabels();
@@ -459,15 +389,10 @@ public class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		Teldetec.Framework.Stage.StageSystem.ReserveMoveStage(new TerritoryStage());
 	}
 
-	private void EndEdit()
+	protected override void EndEdit()
 	{
-		m_bEditMode = false;
 		m_bAllDataReceived = false;
-		m_bSelectMoveOn = false;
-		m_strReservedKey = string.Empty;
-
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectObj = null;
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectObjList.Clear();
+		base.EndEdit();
 	}
 	#endregion
 
@@ -508,37 +433,9 @@ public class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 			dlg.SetLabelPos(qb.building.buildingObj.Pos);
 	}
 
-	private void GetCurrentCell(CTerritoryBuilding building, out int x, out int y)
-	{
-		if (building.buildingObj != null && building.buildingObj.baseGO != null)
-		{
-			x = (int)building.buildingObj.Pos.x;
-			y = (int)building.buildingObj.Pos.z;
-			return;
-		}
-
-		x = (building.cell != null) ? building.cell.X : 0;
-		y = (building.cell != null) ? building.cell.Y : 0;
-	}
-
 	private static string RowKey(int kind, int level)
 	{
 		return string.Format("{0}_{1}", kind, level);
-	}
-
-	/// <summary>
-	/// The "kind_level" a row carries on its select button (EditModeDlg.SetButtonQuestEdit).
-	/// </summary>
-	private static string GetRowKey(GameObject obj)
-	{
-		if (obj == null)
-			return string.Empty;
-
-		UIButtonEx[] buttons = obj.GetComponents<UIButtonEx>();
-		if (buttons == null || buttons.Length == 0)
-			return string.Empty;
-
-		return buttons[0].data as string;
 	}
 
 	/// <summary>
@@ -565,17 +462,7 @@ public class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 			counts[key] += 1;
 		}
 
-		while (dlg.GetGridCount() < keys.Count)
-		{
-			int before = dlg.GetGridCount();
-			dlg.AddButton();
-			if (dlg.GetGridCount() == before)
-				break;
-		}
-		while (dlg.GetGridCount() > keys.Count)
-			dlg.RemoveButton();
-
-		int rows = Math.Min(dlg.GetGridCount(), keys.Count);
+		int rows = ResizeInvenRows(dlg, keys.Count);
 		for (int i = 0; i < rows; ++i)
 		{
 			CTerritoryBuilding building = firsts[keys[i]].building;

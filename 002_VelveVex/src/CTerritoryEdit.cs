@@ -11,9 +11,8 @@ using PROTOCOL.GAME.ID;
 /// (TerritoryExtendStage) is the same editor after a castle extension, with its own save and
 /// cancel requests.
 /// </summary>
-public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
+public class CTerritoryEdit : CTerritoryEditBase<CTerritoryEdit>
 {
-	private const string EDIT_DLG_NAME = "EditMode_New3";
 	// Slots of the position arrays of the save requests.
 	private const int MAX_EDIT_BUILDING = 250;
 
@@ -34,9 +33,7 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 		public int subkind;
 	}
 
-	private bool m_bEditMode = false;
 	private bool m_bExtendMode = false;
-	private bool m_bSelectMoveOn = false;
 
 	private List<InvenSlot> m_kInven = new List<InvenSlot>();
 	// Removable natural objects taken off in extend mode; they are not deployable and the
@@ -44,16 +41,9 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 	private List<CTerritoryBuilding> m_kRemovedNatural = new List<CTerritoryBuilding>();
 	// Cells and directions of the buildings when the edit began, to tell whether anything moved.
 	private Dictionary<long, OrgPos> m_kOrgPos = new Dictionary<long, OrgPos>();
-	// "kind_level" of the row picked last, placed by a click that carries no row.
-	private string m_strReservedKey = string.Empty;
 
 	private CTerritoryEdit()
 	{
-	}
-
-	public bool IsEditMode
-	{
-		get { return m_bEditMode; }
 	}
 
 	/// <summary>
@@ -68,16 +58,6 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 			if (value)
 				m_bEditMode = false;
 		}
-	}
-
-	/// <summary>
-	/// On: the one-move button takes the whole selected barricade line off, not only the
-	/// selected building.
-	/// </summary>
-	public bool IsSelectMoveOn
-	{
-		get { return m_bSelectMoveOn; }
-		set { m_bSelectMoveOn = value; }
 	}
 
 	/// <summary>
@@ -151,20 +131,7 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 	/// </summary>
 	public void OnRemove()
 	{
-		TSelectBuildingManager select = NrTSingleton<TSelectBuildingManager>.Instance;
-
-		List<TBuildingObj> objs = new List<TBuildingObj>();
-		if (m_bSelectMoveOn && select.SelectObjList.Count > 0)
-		{
-			objs.AddRange(select.SelectObjList);
-		}
-		else
-		{
-			TBuildingObj obj = select.SelectObj as TBuildingObj;
-			if (obj != null)
-				objs.Add(obj);
-		}
-
+		List<TBuildingObj> objs = GetRemoveTargets();
 		for (int i = 0; i < objs.Count; ++i)
 			OnRemove(objs[i].IDX, true);
 	}
@@ -179,17 +146,8 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 		if (building == null || IsInInven(building))
 			return;
 
-		if (hasObject && building.buildingObj != null)
-		{
-			TSelectBuildingManager select = NrTSingleton<TSelectBuildingManager>.Instance;
-			if (select.SelectObj == building.buildingObj)
-				select.SelectObj = null;
-			select.SelectObjList.Remove(building.buildingObj);
-
-			MapCell cell = NrTSingleton<TerritoryMap>.Instance.GetCell(building.buildingObj.Pos.x, building.buildingObj.Pos.z);
-			NrTSingleton<TerritoryMap>.Instance.RemoveBlock(cell, building.buildingObj.sizeX, building.buildingObj.sizeY);
-			TObjectManager.DeleteBuilding((TBaseObj)building.buildingObj);
-		}
+		if (hasObject)
+			DeleteObject(building);
 
 		if (GameDef.IsCanRemoveNaturalObj(building.kind))
 		{
@@ -221,16 +179,6 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 
 	#region put back
 	/// <summary>
-	/// Picks an inventory row; the next click without a row of its own places from it.
-	/// </summary>
-	public void OnSelectReserved(GameObject obj)
-	{
-		string key = GetRowKey(obj);
-		if (!string.IsNullOrEmpty(key))
-			m_strReservedKey = key;
-	}
-
-	/// <summary>
 	/// Puts one building of the clicked (or else the picked) row back on the map, on the first
 	/// free cell from the middle of the map, and selects it for dragging.
 	/// </summary>
@@ -250,7 +198,7 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 			return;
 
 		m_strReservedKey = key;
-		SelectPlaced(placed);
+		SelectPlacedBarricade(placed);
 	}
 
 	/// <summary>
@@ -286,7 +234,7 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 
 		TBuildingObj placed = PlaceFromInven(kind, level, x, y);
 		if (placed != null)
-			SelectPlaced(placed);
+			SelectPlacedBarricade(placed);
 	}
 
 	private TBuildingObj PlaceFromInven(int kind, int level, int x, int y)
@@ -295,26 +243,9 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 		if (slot == null || slot.buildings.Count == 0)
 			return null;
 
-		CTerritoryBuilding building = slot.buildings[0];
-		BaseTable.NrBuildingInfo info = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(building.kind, BaseTable.NrBuildingInfoType.Origin);
-		if (info == null)
-			return null;
-
-		TerritoryMap map = NrTSingleton<TerritoryMap>.Instance;
-		MapCell cell = map.FindEmptyCell(map.GetCell(x, y), info.SizeX, info.SizeY, building.kind, 30);
-		if (cell == null)
-		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "288"), GameDef.eSYSTEM_MESSAGE_TYPE.IMPORTANT_MSG, 0);
-			return null;
-		}
-
-		TBuildingObj obj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, building.IDX, cell.X, cell.Y, building.kind, building.subkind, building.level, true, true, 1);
+		TBuildingObj obj = CreateOnEmptyCell(slot.buildings[0], x, y);
 		if (obj == null)
 			return null;
-
-		obj.kind = building.kind;
-		building.cell = cell;
-		building.SetObject(obj);
 
 		slot.buildings.RemoveAt(0);
 		if (slot.buildings.Count == 0)
@@ -324,11 +255,9 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 		return obj;
 	}
 
-	private void SelectPlaced(TBuildingObj obj)
+	private void SelectPlacedBarricade(TBuildingObj obj)
 	{
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding(obj);
-		obj.Select(false);
-		obj.ShowGrid(true);
+		SelectPlaced(obj);
 		if (GameDef.IsBarricade(obj.kind))
 			obj.ShowBuildContinueButton(true);
 	}
@@ -416,34 +345,16 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 		return count;
 	}
 
-	private void EndEdit()
+	protected override void EndEdit()
 	{
-		m_bEditMode = false;
 		m_bExtendMode = false;
-		m_bSelectMoveOn = false;
-		m_strReservedKey = string.Empty;
 		m_kInven.Clear();
 		m_kRemovedNatural.Clear();
-
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectObj = null;
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectObjList.Clear();
+		base.EndEdit();
 	}
 	#endregion
 
 	#region helpers
-	private void GetCurrentCell(CTerritoryBuilding building, out int x, out int y)
-	{
-		if (building.buildingObj != null && building.buildingObj.baseGO != null)
-		{
-			x = (int)building.buildingObj.Pos.x;
-			y = (int)building.buildingObj.Pos.z;
-			return;
-		}
-
-		x = (building.cell != null) ? building.cell.X : 0;
-		y = (building.cell != null) ? building.cell.Y : 0;
-	}
-
 	private bool IsInInven(CTerritoryBuilding building)
 	{
 		if (m_kRemovedNatural.Contains(building))
@@ -475,21 +386,6 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 		return slot;
 	}
 
-	/// <summary>
-	/// The "kind_level" a row carries on its select button (EditModeDlg.SetButtonTerritoryEdit).
-	/// </summary>
-	private static string GetRowKey(GameObject obj)
-	{
-		if (obj == null)
-			return string.Empty;
-
-		UIButtonEx[] buttons = obj.GetComponents<UIButtonEx>();
-		if (buttons == null || buttons.Length == 0)
-			return string.Empty;
-
-		return buttons[0].data as string;
-	}
-
 	private static bool ParseKey(string key, out int kind, out int level)
 	{
 		kind = 0;
@@ -513,17 +409,7 @@ public class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
 		if (dlg == null)
 			return;
 
-		while (dlg.GetGridCount() < m_kInven.Count)
-		{
-			int before = dlg.GetGridCount();
-			dlg.AddButton();
-			if (dlg.GetGridCount() == before)
-				break;
-		}
-		while (dlg.GetGridCount() > m_kInven.Count)
-			dlg.RemoveButton();
-
-		int rows = Math.Min(dlg.GetGridCount(), m_kInven.Count);
+		int rows = ResizeInvenRows(dlg, m_kInven.Count);
 		for (int i = 0; i < rows; ++i)
 			dlg.SetButtonTerritoryEdit(i, m_kInven[i].kind, m_kInven[i].level, m_kInven[i].buildings.Count);
 
