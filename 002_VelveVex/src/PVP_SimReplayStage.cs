@@ -18,23 +18,23 @@ using NavMeshPlus.Plugin;
 /// </summary>
 public class PVP_SimReplayStage : AStage
 {
-    private Simulator.Simulator simulator;
-    private Simulator.SimBattleRoom battleRoom;
+    protected Simulator.Simulator simulator;
+    protected Simulator.SimBattleRoom battleRoom;
 
     /// <summary>
     /// An empty URL makes DownloadReplay read the local file "replay.json" instead of fetching over
     /// the network.
     /// </summary>
-    private string replayURL = string.Empty;
-    private Simulator.ReplayData rdata = new Simulator.ReplayData();
+    protected string replayURL = string.Empty;
+    protected Simulator.ReplayData rdata = new Simulator.ReplayData();
 
-    private bool isReplayLoaded;
+    protected bool isReplayLoaded;
 
     private float elapsed;
 
     private Protocol_Packet.COMMON.PVP_BATTLE_RECORD_INFO plunder_result_info = null;
 
-    private bool isEndGameProcessed = false;
+    protected bool isEndGameProcessed = false;
 
     public PVP_SimReplayStage()
     {

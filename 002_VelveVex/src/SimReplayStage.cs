@@ -10,23 +10,16 @@ using NavMeshPlus.Plugin;
 /// <summary>
 /// Stage that plays a recorded plunder (siege) battle back: it reads the replay from a URL, or a
 /// local file, rebuilds a simulator from it and runs it under ReplayNoticeDlg until the battle
-/// ends. PVP_SimReplayStage is the same for PvP records; this one keeps the siege viewers.
+/// ends. It is PVP_SimReplayStage's stage (its replay fields and speed) with the siege viewers,
+/// a local replay file, and the territory as the way out.
 /// </summary>
-public class SimReplayStage : AStage
+public class SimReplayStage : PVP_SimReplayStage
 {
-	private Simulator.Simulator simulator;
-	private Simulator.SimBattleRoom battleRoom;
-
 	/// <summary>
-	/// With isLocalFile the path of a replay file; else a URL of a zipped replay. Empty: the local
-	/// file "replay.json".
+	/// With isLocalFile, replayURL is the path of a replay file; else a URL of a zipped replay.
+	/// Empty: the local file "replay.json".
 	/// </summary>
-	private string replayURL = string.Empty;
 	private bool isLocalFile = false;
-	private Simulator.ReplayData rdata = new Simulator.ReplayData();
-
-	private bool isReplayLoaded = false;
-	private bool isEndGameProcessed = false;
 
 	private PROTOCOL.COMMON.PLUNDER_RESULT_INFO2 plunder_result_info = null;
 
@@ -35,13 +28,13 @@ public class SimReplayStage : AStage
 	}
 
 	public SimReplayStage(string replayURL)
+		: base(replayURL)
 	{
-		this.replayURL = replayURL;
 	}
 
 	public SimReplayStage(string replayPath, bool isLocalFile)
+		: base(replayPath)
 	{
-		this.replayURL = replayPath;
 		this.isLocalFile = isLocalFile;
 	}
 
@@ -285,19 +278,6 @@ public class SimReplayStage : AStage
 	}
 
 	/// <summary>
-	/// The speed is Time.timeScale, so everything time-scaled plays at it.
-	/// </summary>
-	public void set_replay_speed(float speed)
-	{
-		Time.timeScale = speed;
-	}
-
-	public float get_replay_speed()
-	{
-		return Time.timeScale;
-	}
-
-	/// <summary>
 	/// Seconds the recorded battle lasts, from its battle room.
 	/// </summary>
 	public float get_replay_playTime()
@@ -313,7 +293,7 @@ public class SimReplayStage : AStage
 		plunder_result_info = _plunder_result_info;
 	}
 
-	public PROTOCOL.COMMON.PLUNDER_RESULT_INFO2 get_plunder_result_info()
+	public new PROTOCOL.COMMON.PLUNDER_RESULT_INFO2 get_plunder_result_info()
 	{
 		return plunder_result_info;
 	}
