@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace Quest
 {
 	/// <summary>
@@ -10,8 +8,7 @@ namespace Quest
 		public byte PackageKind = 0;
 		public byte GroupKind = 0;
 
-		private List<short> m_kOrder = new List<short>();
-		private Dictionary<short, Quest> m_kQuests = new Dictionary<short, Quest>();
+		private KindOrder<short, Quest> m_kQuests = new KindOrder<short, Quest>();
 
 		public QuestGroup(byte packageKind, byte groupKind)
 		{
@@ -21,14 +18,12 @@ namespace Quest
 
 		public void AddQuest(Quest quest)
 		{
-			if (!m_kQuests.ContainsKey(quest.Kind))
-				m_kOrder.Add(quest.Kind);
-			m_kQuests[quest.Kind] = quest;
+			m_kQuests.Set(quest.Kind, quest);
 		}
 
 		public int GetQuestCount()
 		{
-			return m_kOrder.Count;
+			return m_kQuests.Count;
 		}
 
 		/// <summary>
@@ -36,7 +31,7 @@ namespace Quest
 		/// </summary>
 		public short GetQuestKindByIndex(int index)
 		{
-			return (index >= 0 && index < m_kOrder.Count) ? m_kOrder[index] : (short)0;
+			return m_kQuests.GetKindByIndex(index);
 		}
 
 		/// <summary>
@@ -44,9 +39,7 @@ namespace Quest
 		/// </summary>
 		public Quest GetQuest(short questKind)
 		{
-			Quest quest;
-			m_kQuests.TryGetValue(questKind, out quest);
-			return quest;
+			return m_kQuests.Get(questKind);
 		}
 	}
 }

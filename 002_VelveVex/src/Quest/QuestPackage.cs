@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace Quest
 {
 	/// <summary>
@@ -9,8 +7,7 @@ namespace Quest
 	{
 		public byte PackageKind = 0;
 
-		private List<byte> m_kOrder = new List<byte>();
-		private Dictionary<byte, QuestGroup> m_kGroups = new Dictionary<byte, QuestGroup>();
+		private KindOrder<byte, QuestGroup> m_kGroups = new KindOrder<byte, QuestGroup>();
 
 		public QuestPackage(byte packageKind)
 		{
@@ -22,19 +19,18 @@ namespace Quest
 		/// </summary>
 		public void AddQuest(Quest quest)
 		{
-			QuestGroup group;
-			if (!m_kGroups.TryGetValue(quest.GroupKind, out group))
+			QuestGroup group = m_kGroups.Get(quest.GroupKind);
+			if (group == null)
 			{
 				group = new QuestGroup(PackageKind, quest.GroupKind);
-				m_kGroups.Add(quest.GroupKind, group);
-				m_kOrder.Add(quest.GroupKind);
+				m_kGroups.Set(quest.GroupKind, group);
 			}
 			group.AddQuest(quest);
 		}
 
 		public int GetQuestGroupCount()
 		{
-			return m_kOrder.Count;
+			return m_kGroups.Count;
 		}
 
 		/// <summary>
@@ -42,7 +38,7 @@ namespace Quest
 		/// </summary>
 		public byte GetQuestGroupKindByIndex(int index)
 		{
-			return (index >= 0 && index < m_kOrder.Count) ? m_kOrder[index] : (byte)0;
+			return m_kGroups.GetKindByIndex(index);
 		}
 
 		/// <summary>
@@ -50,9 +46,7 @@ namespace Quest
 		/// </summary>
 		public QuestGroup GetGroup(byte groupKind)
 		{
-			QuestGroup group;
-			m_kGroups.TryGetValue(groupKind, out group);
-			return group;
+			return m_kGroups.Get(groupKind);
 		}
 	}
 }
