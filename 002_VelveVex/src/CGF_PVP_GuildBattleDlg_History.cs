@@ -5,11 +5,10 @@ using PROTOCOL.COMMON;
 /// Grid row of the player's guild's league record: the day of the match, the enemy guild, the wins
 /// of each side and whether the guild won, lost or drew.
 /// </summary>
-public class CGF_PVP_GuildBattleDlg_History : CustomGridFunction
+public class CGF_PVP_GuildBattleDlg_History : CGF_PVP_GuildBattleDlg_LeagueMatch
 {
 	private UILabel		m_lb_date;
 	private UILabel		m_lb_enemyGuildName;
-	private UILabel		m_lb_score;
 	private Transform	m_trans_win;
 	private Transform	m_trans_lose;
 	private Transform	m_trans_draw;
@@ -20,23 +19,13 @@ public class CGF_PVP_GuildBattleDlg_History : CustomGridFunction
 
 		BindControl(base.transform, ref m_lb_date, "Label_Date");
 		BindControl(base.transform, ref m_lb_enemyGuildName, "Label_EnemyGuildName");
-		BindControl(base.transform, ref m_lb_score, "Label_Score");
 		m_trans_win = NkUtil.GetChildNoRecursive(base.transform, "Sprite_Win");
 		m_trans_lose = NkUtil.GetChildNoRecursive(base.transform, "Sprite_Lose");
 		m_trans_draw = NkUtil.GetChildNoRecursive(base.transform, "Sprite_Draw");
 	}
 
-	public override void SetGridData(object[] obj)
+	protected override void SetMatch(PVP_GUILDBATTLE_LEAGUETABLE_INFO info)
 	{
-		base.SetGridData(obj);
-
-		PVP_GUILDBATTLE_LEAGUETABLE_INFO info = obj[1] as PVP_GUILDBATTLE_LEAGUETABLE_INFO;
-		if (info == null)
-		{
-			NDebug.LogError("PVP_GUILDBATTLE_LEAGUETABLE_INFO data is null");
-			return;
-		}
-
 		// The player's guild is either side of the match; the other side is the enemy.
 		bool bGuildA = (info.i64GuildID_A == NrTSingleton<NewGuildManager>.Instance.GetGuildID());
 		int myWins = bGuildA ? info.i32WinCount_A : info.i32WinCount_B;

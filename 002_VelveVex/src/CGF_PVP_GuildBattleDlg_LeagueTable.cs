@@ -5,11 +5,10 @@ using PROTOCOL.COMMON;
 /// Grid row of the guild battle league table: one match, guild A against guild B with the wins of
 /// each; the row of the player's guild is highlighted.
 /// </summary>
-public class CGF_PVP_GuildBattleDlg_LeagueTable : CustomGridFunction
+public class CGF_PVP_GuildBattleDlg_LeagueTable : CGF_PVP_GuildBattleDlg_LeagueMatch
 {
 	private UILabel		m_lb_guildName_A;
 	private UILabel		m_lb_guildName_B;
-	private UILabel		m_lb_score;
 	private Transform	m_trans_mine;
 
 	protected override void BindControls()
@@ -18,21 +17,11 @@ public class CGF_PVP_GuildBattleDlg_LeagueTable : CustomGridFunction
 
 		BindControl(base.transform, ref m_lb_guildName_A, "Label_GuildName1");
 		BindControl(base.transform, ref m_lb_guildName_B, "Label_GuildName2");
-		BindControl(base.transform, ref m_lb_score, "Label_Score");
 		m_trans_mine = NkUtil.GetChildNoRecursive(base.transform, "Sprite_CellBg_My");
 	}
 
-	public override void SetGridData(object[] obj)
+	protected override void SetMatch(PVP_GUILDBATTLE_LEAGUETABLE_INFO info)
 	{
-		base.SetGridData(obj);
-
-		PVP_GUILDBATTLE_LEAGUETABLE_INFO info = obj[1] as PVP_GUILDBATTLE_LEAGUETABLE_INFO;
-		if (info == null)
-		{
-			NDebug.LogError("PVP_GUILDBATTLE_LEAGUETABLE_INFO data is null");
-			return;
-		}
-
 		m_lb_guildName_A.text = TKString.NEWString(info.szGuildName_A);
 		m_lb_guildName_B.text = TKString.NEWString(info.szGuildName_B);
 		m_lb_score.text = string.Format("{0} : {1}", info.i32WinCount_A, info.i32WinCount_B);
