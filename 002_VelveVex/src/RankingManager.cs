@@ -128,7 +128,7 @@ public class RankingManager : NrTSingleton<RankingManager>
 		for (int i = 0; i < num; i++)
 		{
 			RANKING_USER_INFO row = kDeserializePacket.GetPacket<RANKING_USER_INFO>();
-			infos[i] = row == null ? new AllRanking_UserRankingInfo() : ToAllRankingInfo(row);
+			infos[i] = row == null ? new AllRanking_UserRankingInfo() : ToRankingInfo<AllRanking_UserRankingInfo>(row);
 		}
 
 		m_kAllRankingPages[page] = infos;
@@ -181,14 +181,7 @@ public class RankingManager : NrTSingleton<RankingManager>
 			if (row == null)
 				continue;
 
-			SearchUserRanking_RankingInfo info = new SearchUserRanking_RankingInfo();
-			info.uid = row.i64UID;
-			info.rank = row.i32Rank;
-			info.name = TKString.NEWString(row.szNickName);
-			info.guildName = TKString.NEWString(row.szGuildName);
-			info.ranking_group = row.i32RankingGroup;
-			info.score = row.i32Score;
-			m_kSearchUserList.Add(info);
+			m_kSearchUserList.Add(ToRankingInfo<SearchUserRanking_RankingInfo>(row));
 		}
 
 		if (m_kSearchUserCallback != null)
@@ -207,7 +200,7 @@ public class RankingManager : NrTSingleton<RankingManager>
 		{
 			RANKING_USER_INFO row = kDeserializePacket.GetPacket<RANKING_USER_INFO>();
 			if (row != null)
-				m_kBattleFieldList.Add(ToAllRankingInfo(row));
+				m_kBattleFieldList.Add(ToRankingInfo<AllRanking_UserRankingInfo>(row));
 		}
 	}
 
@@ -302,9 +295,9 @@ public class RankingManager : NrTSingleton<RankingManager>
 		dlg.Open();
 	}
 
-	private static AllRanking_UserRankingInfo ToAllRankingInfo(RANKING_USER_INFO row)
+	private static T ToRankingInfo<T>(RANKING_USER_INFO row) where T : AllRanking_UserRankingInfo, new()
 	{
-		AllRanking_UserRankingInfo info = new AllRanking_UserRankingInfo();
+		T info = new T();
 		info.uid = row.i64UID;
 		info.rank = row.i32Rank;
 		info.name = TKString.NEWString(row.szNickName);
