@@ -4,7 +4,7 @@ using UnityEngine;
 /// Grid row of the guild dialog's member management list: one NewGuildMember with its rank and
 /// contribution; the position button opens the member's rank setting.
 /// </summary>
-public class CGF_GuildDlg_MemberManagerList : CustomGridFunction
+public class CGF_GuildDlg_MemberManagerList : CustomGridRow<NewGuildMember>
 {
 	private UILabel		m_lb_name;
 	private UILabel		m_lb_position;
@@ -28,17 +28,8 @@ public class CGF_GuildDlg_MemberManagerList : CustomGridFunction
 		BindEvent(m_btn_setPosition, OnClick_SetPosition);
 	}
 
-	public override void SetGridData(object[] obj)
+	protected override void SetRow(NewGuildMember member)
 	{
-		base.SetGridData(obj);
-
-		NewGuildMember member = obj[1] as NewGuildMember;
-		if (member == null)
-		{
-			NDebug.LogError("NewGuildMember data is null");
-			return;
-		}
-
 		m_lb_name.text = member.GetCharName();
 		m_lb_position.text = member.GetRankText();
 		m_lb_contrbution.text = string.Format("{0:N0}", member.GetContribute());

@@ -5,7 +5,7 @@ using PROTOCOL.COMMON;
 /// Grid row of a guild member's news: the news text, when it happened and the gold and cash it
 /// rewards. The receive button takes the reward and removes the news (GS_NEWGUILD_MEMBER_NEWS_DEL_REQ).
 /// </summary>
-public class CGF_GuildMemberNewsDlg_NewsList : CustomGridFunction
+public class CGF_GuildMemberNewsDlg_NewsList : CustomGridRow<NEWGUILD_MEMBER_NEWS_INFO>
 {
 	private UILabel		m_lb_news;
 	private UILabel		m_lb_time;
@@ -31,17 +31,8 @@ public class CGF_GuildMemberNewsDlg_NewsList : CustomGridFunction
 		BindEvent(m_btn_receive, OnClick_Receive);
 	}
 
-	public override void SetGridData(object[] obj)
+	protected override void SetRow(NEWGUILD_MEMBER_NEWS_INFO news)
 	{
-		base.SetGridData(obj);
-
-		NEWGUILD_MEMBER_NEWS_INFO news = obj[1] as NEWGUILD_MEMBER_NEWS_INFO;
-		if (news == null)
-		{
-			NDebug.LogError("NEWGUILD_MEMBER_NEWS_INFO data is null");
-			return;
-		}
-
 		m_lb_news.text = TKString.NEWString(news.szNewsMsg);
 		m_lb_time.text = PublicMethod.GetDueDate(news.newsTime).ToString("yyyy-MM-dd HH:mm");
 		m_lb_gold.text = string.Format("{0:N0}", news.reward_gold);

@@ -4,7 +4,7 @@ using PROTOCOL.COMMON;
 /// Grid row of the guild battle league's best matches: the winner and the loser with their guilds,
 /// and the score of the match.
 /// </summary>
-public class CGF_PVP_GuildBattleDlg_BestMatch : CustomGridFunction
+public class CGF_PVP_GuildBattleDlg_BestMatch : CustomGridRow<PVP_GUILDBATTLE_BESTMATCH_INFO>
 {
 	private UILabel m_lb_winnerName;
 	private UILabel m_lb_winnerGuildName;
@@ -23,17 +23,8 @@ public class CGF_PVP_GuildBattleDlg_BestMatch : CustomGridFunction
 		BindControl(base.transform, ref m_lb_score, "Label_Score");
 	}
 
-	public override void SetGridData(object[] obj)
+	protected override void SetRow(PVP_GUILDBATTLE_BESTMATCH_INFO info)
 	{
-		base.SetGridData(obj);
-
-		PVP_GUILDBATTLE_BESTMATCH_INFO info = obj[1] as PVP_GUILDBATTLE_BESTMATCH_INFO;
-		if (info == null)
-		{
-			NDebug.LogError("PVP_GUILDBATTLE_BESTMATCH_INFO data is null");
-			return;
-		}
-
 		m_lb_winnerName.text = TKString.NEWString(info.szWinnerName);
 		m_lb_winnerGuildName.text = TKString.NEWString(info.szWinnerGuildName);
 		m_lb_loserName.text = TKString.NEWString(info.szLoserName);

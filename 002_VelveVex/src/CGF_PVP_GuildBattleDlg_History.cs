@@ -24,7 +24,7 @@ public class CGF_PVP_GuildBattleDlg_History : CGF_PVP_GuildBattleDlg_LeagueMatch
 		m_trans_draw = NkUtil.GetChildNoRecursive(base.transform, "Sprite_Draw");
 	}
 
-	protected override void SetMatch(PVP_GUILDBATTLE_LEAGUETABLE_INFO info)
+	protected override void SetRow(PVP_GUILDBATTLE_LEAGUETABLE_INFO info)
 	{
 		// The player's guild is either side of the match; the other side is the enemy.
 		bool bGuildA = (info.i64GuildID_A == NrTSingleton<NewGuildManager>.Instance.GetGuildID());

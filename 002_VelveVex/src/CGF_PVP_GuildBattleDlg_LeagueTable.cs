@@ -20,7 +20,7 @@ public class CGF_PVP_GuildBattleDlg_LeagueTable : CGF_PVP_GuildBattleDlg_LeagueM
 		m_trans_mine = NkUtil.GetChildNoRecursive(base.transform, "Sprite_CellBg_My");
 	}
 
-	protected override void SetMatch(PVP_GUILDBATTLE_LEAGUETABLE_INFO info)
+	protected override void SetRow(PVP_GUILDBATTLE_LEAGUETABLE_INFO info)
 	{
 		m_lb_guildName_A.text = TKString.NEWString(info.szGuildName_A);
 		m_lb_guildName_B.text = TKString.NEWString(info.szGuildName_B);

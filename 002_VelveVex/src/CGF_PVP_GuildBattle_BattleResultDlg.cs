@@ -5,7 +5,7 @@ using PROTOCOL.COMMON;
 /// Grid row of a guild battle day's battles: the guild's player against the enemy player, the
 /// result and the league points it brought; the player's own battles are highlighted.
 /// </summary>
-public class CGF_PVP_GuildBattle_BattleResultDlg : CustomGridFunction
+public class CGF_PVP_GuildBattle_BattleResultDlg : CustomGridRow<PVP_GUILDBATTLE_RESULT_BATTLE>
 {
 	private UILabel		m_lb_name;
 	private UILabel		m_lb_enemyName;
@@ -28,17 +28,8 @@ public class CGF_PVP_GuildBattle_BattleResultDlg : CustomGridFunction
 		m_trans_mine = NkUtil.GetChildNoRecursive(base.transform, "Sprite_CellBg_My");
 	}
 
-	public override void SetGridData(object[] obj)
+	protected override void SetRow(PVP_GUILDBATTLE_RESULT_BATTLE info)
 	{
-		base.SetGridData(obj);
-
-		PVP_GUILDBATTLE_RESULT_BATTLE info = obj[1] as PVP_GUILDBATTLE_RESULT_BATTLE;
-		if (info == null)
-		{
-			NDebug.LogError("PVP_GUILDBATTLE_RESULT_BATTLE data is null");
-			return;
-		}
-
 		m_lb_name.text = TKString.NEWString(info.szNickName);
 		m_lb_enemyName.text = TKString.NEWString(info.szEnemyNickName);
 		m_lb_updateLP.text = string.Format("{0}", info.i32UpdateGuildLP);
