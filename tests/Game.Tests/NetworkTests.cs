@@ -214,6 +214,72 @@ public class NetworkTests
 	}
 
 	[Fact]
+	public void TheServersKeysCipherTheLoginRequestTheKeepAliveRequestAndItsReply()
+	{
+		GameHarness.StartGame();
+		// As the auth server's login reply leaves them.
+		NrTSingleton<LoginStageWorker>.Instance.SetUserLoginID("player01");
+		NrTSingleton<LoginStageWorker>.Instance.SetUserSN("8801");
+		List<string> log = new List<string>();
+		UnityEngine.Application.RegisterLogCallback((text, stack, type) => { lock (log) log.Add(text); });
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		try
+		{
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port));
+			using TcpClient server = listener.AcceptTcpClient();
+			NetworkStream stream = server.GetStream();
+			stream.ReadTimeout = 10000;
+
+			// The server's first packet, plain: the keys of both directions and the server's clock.
+			byte[] keys = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ENCRYPTKEY_NFY,
+				new PROTOCOL.GAME.GS_ENCRYPTKEY_NFY { ui8Key1_send = 11, ui8Key2_send = 3, ui8Key1_recv = 42, ui8Key2_recv = 9, serverTime = 1000 });
+			stream.Write(keys, 0, keys.Length);
+			GameHarness.RunFrames(100, () => server.Available > 0);
+			NkPacketCipher serverRecv = new NkPacketCipher();
+			serverRecv.SetKey(11, 3, false);
+			PROTOCOL.GAME.GS_LOGIN_REQ login = ReadRequest(stream, serverRecv, PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
+			Assert.Equal("player01", new string(login.ID).TrimEnd('\0'));
+			Assert.Equal(8801, login.UserSN);
+			Assert.Equal(1, login.PlatformType);
+
+			// The keep-alive check, as a server move's connect turns it on: a request every
+			// CHECK_INTERVAL seconds of frames.
+			CheckNetAlive.Instance.runCheck = true;
+			GameHarness.RunFrames(200, () => server.Available > 0);
+			ReadRequest(stream, serverRecv, PROTOCOL.GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_REQ);
+
+			// The reply under the receive key, the first packet that key ciphers.
+			NkPacketCipher serverSend = new NkPacketCipher();
+			serverSend.SetKey(42, 9, true);
+			byte[] ack = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_ACK, new PROTOCOL.GAME.GS_KEEP_ALIVE_ACK { dummy = 4321 });
+			serverSend.Apply(ack, NkPacketFormat.HEADER_SIZE, ack.Length - NkPacketFormat.HEADER_SIZE);
+			stream.Write(ack, 0, ack.Length);
+			Func<bool> understood = () => { lock (log) return log.Contains("GS_KEEP_ALIVE_ACK 4321"); };
+			GameHarness.RunFrames(100, understood);
+			Assert.True(understood());
+		}
+		finally
+		{
+			UnityEngine.Application.RegisterLogCallback(null);
+			CheckNetAlive.Instance.runCheck = false;
+			NrTSingleton<KeepAliveSender>.Instance.SetActivity(false);
+			BaseNet_Game.GetInstance().Quit();
+			listener.Stop();
+		}
+	}
+
+	/// <summary>The game's next request, its id checked and its body deciphered.</summary>
+	static NkDeserializePacket ReadRequest(NetworkStream stream, NkPacketCipher cipher, PROTOCOL.GAME.ID.ePACKET_ID expected)
+	{
+		Assert.True(NkPacketFormat.ReadHeader(ReadBytes(stream, NkPacketFormat.HEADER_SIZE), 0, out int size, out int id));
+		Assert.Equal(expected, (PROTOCOL.GAME.ID.ePACKET_ID)id);
+		byte[] body = ReadBytes(stream, size - NkPacketFormat.HEADER_SIZE);
+		cipher.Apply(body, 0, body.Length);
+		return new NkDeserializePacket(body, 0);
+	}
+
+	[Fact]
 	public void ConnectingWhereNoServerListensFails()
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
