@@ -269,14 +269,20 @@ public class NetworkTests
 		}
 	}
 
-	/// <summary>The game's next request, its id checked and its body deciphered.</summary>
+	/// <summary>
+	/// The game's next request of that id, its body deciphered; the requests before it (a battle an
+	/// earlier test left running reports its end) are deciphered and passed over.
+	/// </summary>
 	static NkDeserializePacket ReadRequest(NetworkStream stream, NkPacketCipher cipher, PROTOCOL.GAME.ID.ePACKET_ID expected)
 	{
-		Assert.True(NkPacketFormat.ReadHeader(ReadBytes(stream, NkPacketFormat.HEADER_SIZE), 0, out int size, out int id));
-		Assert.Equal(expected, (PROTOCOL.GAME.ID.ePACKET_ID)id);
-		byte[] body = ReadBytes(stream, size - NkPacketFormat.HEADER_SIZE);
-		cipher.Apply(body, 0, body.Length);
-		return new NkDeserializePacket(body, 0);
+		while (true)
+		{
+			Assert.True(NkPacketFormat.ReadHeader(ReadBytes(stream, NkPacketFormat.HEADER_SIZE), 0, out int size, out int id));
+			byte[] body = ReadBytes(stream, size - NkPacketFormat.HEADER_SIZE);
+			cipher.Apply(body, 0, body.Length);
+			if ((PROTOCOL.GAME.ID.ePACKET_ID)id == expected)
+				return new NkDeserializePacket(body, 0);
+		}
 	}
 
 	[Fact]
