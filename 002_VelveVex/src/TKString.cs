@@ -22,10 +22,11 @@ public static class TKString
 
 	/// <summary>
 	/// Copies a text into an existing packet string: as many chars as fit, the rest of the array
-	/// set to '\0'. The array keeps its length.
+	/// set to '\0' (all of it for no text). The array keeps its length.
 	/// </summary>
 	public static void StringChar(string str, ref char[] chars)
 	{
+		str = str ?? string.Empty;
 		int count = Math.Min(str.Length, chars.Length);
 		str.CopyTo(0, chars, 0, count);
 		Array.Clear(chars, count, chars.Length - count);

@@ -70,6 +70,8 @@ namespace UnityEngine
 
 		public Transform GetChild(int index)
 		{
+			// On a placeholder, as with Find, the missing children up to index are made blank.
+			while (index >= m_Children.Count && m_GameObject.m_IsPlaceholder) AddPlaceholderChild(string.Empty);
 			if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
 			return m_Children[index];
 		}
@@ -107,17 +109,22 @@ namespace UnityEngine
 				if ((object)next == null)
 				{
 					if (!makeOnPlaceholder || !t.m_GameObject.m_IsPlaceholder) return null;
-					GameObject child = new GameObject(part);
-					child.m_IsPlaceholder = true;
-					child.m_IsAsset = t.m_GameObject.m_IsAsset;
-					child.m_Transform.m_Parent = t;
-					t.m_Children.Add(child.m_Transform);
-					child.UpdateActiveStateTree();
-					next = child.m_Transform;
+					next = t.AddPlaceholderChild(part);
 				}
 				t = next;
 			}
 			return t;
+		}
+
+		Transform AddPlaceholderChild(string name)
+		{
+			GameObject child = new GameObject(name);
+			child.m_IsPlaceholder = true;
+			child.m_IsAsset = m_GameObject.m_IsAsset;
+			child.m_Transform.m_Parent = this;
+			m_Children.Add(child.m_Transform);
+			child.UpdateActiveStateTree();
+			return child.m_Transform;
 		}
 
 		// ---- local values ----
