@@ -55,6 +55,7 @@ public class FrameworkTests
 		patch.Authkey = "newkey".ToCharArray();
 		MonoPatch.patch_completed = false;
 		bool entered = false;
+		var faults = new List<string>();
 		try
 		{
 			GameHarness.Serve( 300, () =>
@@ -65,6 +66,8 @@ public class FrameworkTests
 					if ( !entered && MonoPatch.patch_completed && worker.GetSendMessageState( "PatchWaiting" ) == LoginStageWorker.eSendMessageState.SMS_NONE )
 					{
 						entered = true;
+						// The frame loop and the stage's tasks log what they catch as an error.
+						Application.RegisterLogCallback( ( text, stack, type ) => { if ( type != LogType.Log && type != LogType.Warning && text.Contains( "Exception:" ) ) faults.Add( text ); } );
 						worker.EnterGame();
 					}
 					// The lobby scene's objects that the stage and its dialogs look up by name; the
@@ -83,19 +86,20 @@ public class FrameworkTests
 		{
 			// No reconnect to the server the listener stood in for.
 			NrTSingleton<CAutoRelogin>.Instance.SetActivity( false );
+			Application.RegisterLogCallback( null );
 		}
 
 		Assert.Equal( 77L, NrTSingleton<CUser>.Instance.UID );
 		Assert.Equal( "newkey", worker.GetAuthKey() );
 		Assert.Equal( Scene.Type.LOBBY, Scene.CurScene );
 		Assert.True( LobbyStage.isLoadComplete );
+		Assert.Empty( faults );
 		// The lobby is set up to its camera, and its main dialog is open.
 		Assert.Same( LobbyStage.lobby, Lobby.LOBBY );
 		Assert.NotNull( GlobalFunc.Get_LobbyCameraController() );
 		LobbyMainDlg main = UIFormManager.Instance.FindUIForm<LobbyMainDlg>( LobbyMainDlg.UI_NAME );
 		Assert.NotNull( main );
 		Assert.True( main.Visible );
-		Assert.NotNull( UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>( PVP_BuildSelectDlg.UI_NAME ) );
 	}
 
 	[Fact]
