@@ -22,7 +22,7 @@ public static class TKString
 
 	/// <summary>
 	/// Copies a text into an existing packet string: as many chars as fit, the rest of the array
-	/// set to '\0' (all of it for no text). The array keeps its length.
+	/// set to '\0'. The array keeps its length. No text (null) copies as an empty one.
 	/// </summary>
 	public static void StringChar(string str, ref char[] chars)
 	{
