@@ -1,10 +1,75 @@
 using System.Collections.Generic;
+using BaseTable;
 using NavMeshPlus.Plugin;
+using PROTOCOL;
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using Teldetec.Framework.Stage;
 using UnityEngine;
 using Xunit;
 
+[Collection("Game")]
 public class TerritoryTests
 {
+	[Fact]
+	public void TerritoryDataFromTheServerEntersTheTerritoryStageWithItsBuildingsOnTheMapAndTheHud()
+	{
+		const int Bank = 3;
+		const int Palace = 15;
+		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.Normal;
+		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo()));
+		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
+		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("groundinfo.txt"), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("uilevel.txt"), NrTSingleton<TableUILevel>.Instance, () => new NrUILevel()));
+		GameHarness.StartGame();
+
+		// As Lobby.MoveCastle does from the castle panel (the lobby stage is not reachable here: its
+		// scene and camera rows are missing); the territory stage waits for the server's data.
+		StageSystem.ReserveMoveStage(new TerritoryStage());
+
+		// What the server sends: the territory, the auto-making settings (none), then the objects
+		// with their building records: the palace and a bank.
+		byte[] territory = NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 });
+		byte[] autoMake = NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY());
+		byte[] objects = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 2 },
+			new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 },
+			new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+		System.Func<int, int, bool> objectAt = (x, y) =>
+		{
+			foreach (Transform child in TObjectManager.GetBuildingRoot())
+				if (child.position.x == x && child.position.z == y)
+					return true;
+			return false;
+		};
+		System.Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		GameHarness.Serve(150, () => TerritorySceneObjects() && objectAt(20, 24) && hud() != null && hud().Visible, territory, autoMake, objects);
+
+		Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
+		TerritoryMap map = NrTSingleton<TerritoryMap>.Instance;
+		Assert.True(objectAt(30, 30));
+		Assert.True(map.GetCell(33, 33).Block);
+		Assert.True(objectAt(20, 24));
+		Assert.True(map.GetCell(21, 25).Block);
+		Assert.NotNull(hud());
+		Assert.True(hud().Visible);
+	}
+
+	/// <summary>
+	/// The territory scene's objects the stage uses by name (the quest dialog's click target, the
+	/// main camera), made blank once the scene has loaded: the repository holds no scenes.
+	/// </summary>
+	static bool TerritorySceneObjects()
+	{
+		if (Application.loadedLevelName != "territory01" || GameObject.Find("UIEventQuest") != null)
+			return true;
+		Object.Instantiate(Resources.Load("UIEventQuest", typeof(GameObject))).name = "UIEventQuest";
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		return true;
+	}
+
 	[Fact]
 	public void RemoveBlockUndoesTheBlockWithTheKindItWasMadeWith()
 	{
