@@ -235,10 +235,9 @@ public class NetworkTests
 			byte[] keys = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ENCRYPTKEY_NFY,
 				new PROTOCOL.GAME.GS_ENCRYPTKEY_NFY { ui8Key1_send = 11, ui8Key2_send = 3, ui8Key1_recv = 42, ui8Key2_recv = 9, serverTime = 1000 });
 			stream.Write(keys, 0, keys.Length);
-			GameHarness.RunFrames(100, () => server.Available > 0);
 			NkPacketCipher serverRecv = new NkPacketCipher();
 			serverRecv.SetKey(11, 3, false);
-			PROTOCOL.GAME.GS_LOGIN_REQ login = ReadRequest(stream, serverRecv, PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
+			PROTOCOL.GAME.GS_LOGIN_REQ login = ReadRequest(server, serverRecv, PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
 			Assert.Equal("player01", new string(login.ID).TrimEnd('\0'));
 			Assert.Equal(8801, login.UserSN);
 			Assert.Equal(1, login.PlatformType);
@@ -246,8 +245,7 @@ public class NetworkTests
 			// The keep-alive check, as a server move's connect turns it on: a request every
 			// CHECK_INTERVAL seconds of frames.
 			CheckNetAlive.Instance.runCheck = true;
-			GameHarness.RunFrames(200, () => server.Available > 0);
-			ReadRequest(stream, serverRecv, PROTOCOL.GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_REQ);
+			ReadRequest(server, serverRecv, PROTOCOL.GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_REQ);
 
 			// The reply under the receive key, the first packet that key ciphers.
 			NkPacketCipher serverSend = new NkPacketCipher();
@@ -255,6 +253,9 @@ public class NetworkTests
 			byte[] ack = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_ACK, new PROTOCOL.GAME.GS_KEEP_ALIVE_ACK { dummy = 4321 });
 			serverSend.Apply(ack, NkPacketFormat.HEADER_SIZE, ack.Length - NkPacketFormat.HEADER_SIZE);
 			stream.Write(ack, 0, ack.Length);
+			// The handler's log line is the only place the deciphered value shows; MainFramework
+			// keeps the game's log on only for master-level players.
+			NDebug.EnableNormal = true;
 			Func<bool> understood = () => { lock (log) return log.Contains("GS_KEEP_ALIVE_ACK 4321"); };
 			GameHarness.RunFrames(100, understood);
 			Assert.True(understood());
@@ -262,6 +263,7 @@ public class NetworkTests
 		finally
 		{
 			UnityEngine.Application.RegisterLogCallback(null);
+			NDebug.EnableNormal = false;
 			CheckNetAlive.Instance.runCheck = false;
 			NrTSingleton<KeepAliveSender>.Instance.SetActivity(false);
 			BaseNet_Game.GetInstance().Quit();
@@ -270,19 +272,27 @@ public class NetworkTests
 	}
 
 	/// <summary>
-	/// The game's next request of that id, its body deciphered; the requests before it (a battle an
-	/// earlier test left running reports its end) are deciphered and passed over.
+	/// The game's next request of that id, its body deciphered, while frames run; the requests
+	/// before it (a battle an earlier test left running reports its end) are deciphered and passed
+	/// over.
 	/// </summary>
-	static NkDeserializePacket ReadRequest(NetworkStream stream, NkPacketCipher cipher, PROTOCOL.GAME.ID.ePACKET_ID expected)
+	static NkDeserializePacket ReadRequest(TcpClient server, NkPacketCipher cipher, PROTOCOL.GAME.ID.ePACKET_ID expected)
 	{
-		while (true)
+		NetworkStream stream = server.GetStream();
+		for (int frame = 0; frame < 300; ++frame)
 		{
+			if (server.Available < NkPacketFormat.HEADER_SIZE)
+			{
+				GameHarness.RunFrames(1, () => false);
+				continue;
+			}
 			Assert.True(NkPacketFormat.ReadHeader(ReadBytes(stream, NkPacketFormat.HEADER_SIZE), 0, out int size, out int id));
 			byte[] body = ReadBytes(stream, size - NkPacketFormat.HEADER_SIZE);
 			cipher.Apply(body, 0, body.Length);
 			if ((PROTOCOL.GAME.ID.ePACKET_ID)id == expected)
 				return new NkDeserializePacket(body, 0);
 		}
+		throw new TimeoutException(expected + " was not sent");
 	}
 
 	[Fact]
