@@ -1247,7 +1247,7 @@ public static partial class GameDef
         eRUT_UNIT = 6,
         questItem = 7,
         reserved = 8,
-        SELECTED = 9,
+        SELECTED = RUT_NORMAL,
         MECHANIC = 10,
     }
 

@@ -70,6 +70,8 @@ namespace UnityEngine
 
 		public Transform GetChild(int index)
 		{
+			// On a placeholder the next child is made blank, as Find makes a missing named child.
+			if (index == m_Children.Count && m_GameObject.m_IsPlaceholder) return FindPath(index.ToString(), true);
 			if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
 			return m_Children[index];
 		}

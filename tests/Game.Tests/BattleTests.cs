@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -7,6 +8,7 @@ using BaseTable;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
 using NavMeshPlus.Plugin;
 using Simulator;
 using UnityEngine;
@@ -21,50 +23,11 @@ public class BattleTests
 	[Fact]
 	public void PlunderTargetReplyStartsTheBattleStageWithTheSimulatorJoinedToTheViewers()
 	{
-		string ndt = Path.Combine(GameHarness.DataRoot(), "Persistent", "ndt");
-		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
-		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
-		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
-		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo()));
-		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "siegeupgradeinfo.txt"), NrTSingleton<TableSiegeUpgradeInfo>.Instance, () => new NrSiegeUpgradeInfo()));
-		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "pvpfarm.txt"), NrTSingleton<TablePVPFarm>.Instance, () => new NrTablePVPFarm()));
-		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "camp.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo()));
-		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "battlepriority.txt"), NrTSingleton<TableBattlePriority>.Instance, () => new NrBattlePriorityInfo()));
-		GameHarness.StartGame();
-		// The map's grid, which the battle scene's "@NavGridPathFind" hands to NavGridMain when the
-		// scene loads; the repository holds no scenes, so it comes from the shipped grid file.
-		if (GridMapCache.GetGridMap(1) == null)
-			Assert.True(GridMapCache.AddGridMap(1, "plain24", Application.dataPath));
-		GridCells grid = new GridCells();
-		GridCells cached = GridMapCache.GetGridMap(1);
-		grid.Clone(ref cached);
-		NavGridMain.AddContext("@NavGridPathFind", grid, 16);
-		// The battle UI routes its clicks to this scene object by name; the repository holds no
-		// scenes, so it is made blank, as the host makes the first scene's objects.
-		if (GameObject.Find("UIEventAttackMain") == null)
-			UnityEngine.Object.Instantiate(Resources.Load("UIEventAttackMain", typeof(GameObject))).name = "UIEventAttackMain";
-
-		// The player's territory as the server sends it at login, then the reply and the records
-		// that follow it in the stream: one bank and two swordmen of the defender.
-		GS_PLUNDER_TARGET_SEARCH_ACK ack = new GS_PLUNDER_TARGET_SEARCH_ACK();
-		ack.Result = (int)ePLUNDER_CONDITION.PLUNDER_CONDITION_SUCCESS;
-		ack.MapUniq = 1;
-		ack.RandSeed = 7;
-		ack.PlunderID = 55;
-		ack.DefenseUID = 2;
-		ack.ID = "defender".ToCharArray();
-		ack.DefensePalaceLevel = 1;
-		ack.BuildCnt = 1;
-		ack.UnitCnt = 1;
-		ack.SearchOwnerCostSub_TotalRice = 4200;
-		byte[] packet = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK, ack,
-			new TARGET_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = Bank, i32Level = 1 },
-			new TARGET_UNIT_INFO { i32UnitKind = Swordman, i32Cnt = 2, i16Level = 1 });
-		byte[] territory = NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 });
+		GS_PLUNDER_TARGET_SEARCH_ACK ack = SetUpSiege(out byte[][] packets);
 
 		// Sent over the game connection; the frame's network update hands each to its handler, and
 		// the stage system moves to the battle stage the reply reserves.
-		GameHarness.Serve(150, () => SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 0, territory, packet);
+		GameHarness.Serve(150, () => SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 0, packets);
 
 		Assert.Equal(Teldetec.Framework.Stage.Scene.Type.SIMBATTLE, Teldetec.Framework.Stage.Scene.CurScene);
 		Simulator.Simulator sim = SimBattleStage.simulator;
@@ -82,5 +45,135 @@ public class BattleTests
 		BattleUnitViewer viewer = Assert.IsType<BattleUnitViewer>(bank.simViewer);
 		Assert.NotNull(viewer.get_obj());
 		Assert.NotNull(viewer.get_obj().baseGO);
+	}
+
+	[Fact]
+	public void SwordmenTheAttackerDropsEndTheSiegeWhichSendsItsResultAndOpensTheResultDialog()
+	{
+		SetUpSiege(out byte[][] packets);
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		try
+		{
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port));
+			using TcpClient server = listener.AcceptTcpClient();
+			NetworkStream stream = server.GetStream();
+			foreach (byte[] packet in packets)
+				stream.Write(packet, 0, packet.Length);
+			GameHarness.RunFrames(150, () => SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 0);
+			Simulator.Simulator sim = SimBattleStage.simulator;
+			SimBattleRoom room = sim.battleRoom;
+
+			// The player drops his three swordmen beside the bank: a drop as the game hands it to
+			// the simulator (the repository has no tap handler that sends one).
+			for (int i = 0; i < 3; ++i)
+				sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 12 + i, 12, false));
+
+			// They destroy the bank and the battle ends; the stage sends the end frame, then the
+			// plunder result.
+			List<byte> received = new List<byte>();
+			GameHarness.RunFrames(6000, () => Request(stream, received, ePACKET_ID.GS_PLUNDER_RESULT_SET_REQ) != null);
+			Assert.True(GameDef.IsTargetDead(room.GetUserUnitList(2).Single(u => u.Kind == Bank)));
+			Assert.True(room.IsEndGame);
+			Assert.True(sim.isEndSim);
+			GS_BATTLE_ENDSIM_REQ end = new NkDeserializePacket(Request(stream, received, ePACKET_ID.GS_BATTLE_ENDSIM_REQ), NkPacketFormat.HEADER_SIZE).GetPacket<GS_BATTLE_ENDSIM_REQ>();
+			Assert.True(end.SimFrame > 0);
+			byte[] sent = Request(stream, received, ePACKET_ID.GS_PLUNDER_RESULT_SET_REQ);
+			Assert.NotNull(sent);
+			GS_PLUNDER_RESULT_SET_REQ result = new NkDeserializePacket(sent, NkPacketFormat.HEADER_SIZE).GetPacket<GS_PLUNDER_RESULT_SET_REQ>();
+			Assert.Equal(room.GetBreakPercent(), result.DestroyPercent);
+			Assert.Equal(100, result.DestroyPercent);
+			Assert.Equal(1, result.IsWinner);
+
+			// The server's answer opens the result dialog, which shows the destroyed share.
+			byte[] answer = NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PLUNDER_RESULT_SET_ACK, new GS_PLUNDER_RESULT_SET_ACK { DestroyPercent = result.DestroyPercent, AddRice = result.AddRice });
+			stream.Write(answer, 0, answer.Length);
+			GameHarness.RunFrames(60, () => UIFormManager.Instance.FindUIForm<BattleResultDlg>(BattleResultDlg.FORM_NAME) != null);
+			BattleResultDlg dlg = UIFormManager.Instance.FindUIForm<BattleResultDlg>(BattleResultDlg.FORM_NAME);
+			Assert.NotNull(dlg);
+			Assert.Equal("100", dlg.UIObject.transform.Find("CenterAnchor/Info/DestroyRate/Label_Destroy").GetComponent<UILabel>().text);
+		}
+		finally
+		{
+			BaseNet_Game.GetInstance().Quit();
+			listener.Stop();
+		}
+	}
+
+	/// <summary>
+	/// The first request of the id the game has sent so far (the whole packet), read on the
+	/// listener's side into received; null when none has come.
+	/// </summary>
+	static byte[] Request(NetworkStream stream, List<byte> received, ePACKET_ID id)
+	{
+		byte[] chunk = new byte[4096];
+		while (stream.DataAvailable)
+			received.AddRange(chunk.Take(stream.Read(chunk, 0, chunk.Length)));
+		byte[] all = received.ToArray();
+		for (int at = 0; at + NkPacketFormat.HEADER_SIZE <= all.Length && NkPacketFormat.ReadHeader(all, at, out int size, out int packetID) && at + size <= all.Length; at += size)
+		{
+			if (packetID == (int)id)
+				return all[at..(at + size)];
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The tables a siege reads, the game started, the map's grid and the battle UI's scene
+	/// object; then the packets the server sends for a siege: the player's territory and army,
+	/// and the plunder target reply with one bank and two swordmen of the defender.
+	/// </summary>
+	static GS_PLUNDER_TARGET_SEARCH_ACK SetUpSiege(out byte[][] packets)
+	{
+		string ndt = Path.Combine(GameHarness.DataRoot(), "Persistent", "ndt");
+		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
+		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
+		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
+		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "siegeupgradeinfo.txt"), NrTSingleton<TableSiegeUpgradeInfo>.Instance, () => new NrSiegeUpgradeInfo()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "pvpfarm.txt"), NrTSingleton<TablePVPFarm>.Instance, () => new NrTablePVPFarm()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "camp.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "battlepriority.txt"), NrTSingleton<TableBattlePriority>.Instance, () => new NrBattlePriorityInfo()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "searchcost.txt"), NrTSingleton<TableSearchCostInfo>.Instance, () => new NrSearchCostInfo()));
+		GameHarness.StartGame();
+		// The map's grid, which the battle scene's "@NavGridPathFind" hands to NavGridMain when the
+		// scene loads; the repository holds no scenes, so it comes from the shipped grid file.
+		if (GridMapCache.GetGridMap(1) == null)
+			Assert.True(GridMapCache.AddGridMap(1, "plain24", Application.dataPath));
+		GridCells grid = new GridCells();
+		GridCells cached = GridMapCache.GetGridMap(1);
+		grid.Clone(ref cached);
+		NavGridMain.AddContext("@NavGridPathFind", grid, 16);
+		// The battle UI routes its clicks to this scene object by name; the repository holds no
+		// scenes, so it is made blank, as the host makes the first scene's objects.
+		if (GameObject.Find("UIEventAttackMain") == null)
+			UnityEngine.Object.Instantiate(Resources.Load("UIEventAttackMain", typeof(GameObject))).name = "UIEventAttackMain";
+
+		// The player's territory and army as the server sends them at login, then the reply and
+		// the records that follow it in the stream: one bank and two swordmen of the defender.
+		GS_PLUNDER_TARGET_SEARCH_ACK ack = new GS_PLUNDER_TARGET_SEARCH_ACK();
+		ack.Result = (int)ePLUNDER_CONDITION.PLUNDER_CONDITION_SUCCESS;
+		ack.MapUniq = 1;
+		ack.RandSeed = 7;
+		ack.PlunderID = 55;
+		ack.DefenseUID = 2;
+		ack.ID = "defender".ToCharArray();
+		ack.DefensePalaceLevel = 1;
+		ack.BuildCnt = 1;
+		ack.UnitCnt = 1;
+		ack.SearchOwnerCostSub_TotalRice = 4200;
+		byte[] packet = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK, ack,
+			new TARGET_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = Bank, i32Level = 1 },
+			new TARGET_UNIT_INFO { i32UnitKind = Swordman, i32Cnt = 2, i16Level = 1 });
+		byte[] territory = NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 });
+		// The player's army, the attack force of the siege: three swordmen.
+		byte[] army = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 },
+			new UNIT_INFO { i32UnitKind = Swordman, i32Cnt = 3, i32UnitLevel = 1 });
+		// Its palace, whose level gives the drop limit of the attack.
+		byte[] autoMake = NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY());
+		byte[] palace = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 1 },
+			new BUILD_INFO { i32BuildKind = GameDef.KIND_PALACE, i64IDX = 1, i16Cell_X = 10, i16Cell_Y = 10, i32Level = 1 });
+		packets = new byte[][] { territory, autoMake, palace, army, packet };
+		return ack;
 	}
 }
