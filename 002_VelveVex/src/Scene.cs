@@ -7,6 +7,10 @@ namespace Teldetec.Framework.Stage
 	/// </summary>
 	public static class Scene
 	{
+		/// <summary>
+		/// The scene types; a name the code also writes in another spelling (Territory, SimBattle ...) is
+		/// the same type.
+		/// </summary>
 		public enum Type
 		{
 			NONE = 0,
@@ -14,24 +18,24 @@ namespace Teldetec.Framework.Stage
 			LOGIN,
 			Title,
 			MAIN,
-			Main,
+			Main = MAIN,
 			MAIN_2,
 			LOBBY,
-			Lobby,
+			Lobby = LOBBY,
 			LOBBY_BOARD,
 			TOPMENU,
 			BASE,
 			TOWN,
 			TOWNLOAD01,
 			TERRITORY,
-			Territory,
+			Territory = TERRITORY,
 			TERRITORY_EDIT,
 			TERRITORY_EDIT_SIEGE,
 			TERRITORY_EX,
 			TERRITORY_EX_RESOURCE,
 			VISIT,
 			VISIT_TERRITORY,
-			VisitTerritory,
+			VisitTerritory = VISIT_TERRITORY,
 			QUEST,
 			QUEST_EDIT,
 			QUEST_TERRITORY,
@@ -49,7 +53,7 @@ namespace Teldetec.Framework.Stage
 			ATTACK,
 			COMBAT,
 			BATTLE,
-			Battle,
+			Battle = BATTLE,
 			BATTLE11,
 			BATTLEROOM,
 			BATTLE_READY,
@@ -60,11 +64,11 @@ namespace Teldetec.Framework.Stage
 			BATTLE_INGAME_RTS,
 			BATTLE_SIMULATION,
 			BATTLEDEFENSE,
-			BATTLE_DEFENSE,
+			BATTLE_DEFENSE = BATTLEDEFENSE,
 			INGAME,
 			SIMULATION,
 			SIMBATTLE,
-			SimBattle,
+			SimBattle = SIMBATTLE,
 			SimBattleReplay,
 			BattleReplay,
 			REPLAY,

@@ -615,7 +615,7 @@ public abstract class TBaseObj
 				}
 			}
 		}
-		if (kind == 15 && Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.TERRITORY)
+		if (kind == 15 && Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.Territory)
 		{
 			btn_palaceupgrade = MonoBehaviourSingleTon<HeadUpManager>.Instance.GetHeadUp(baseGO, "Building/Btn_PalaceUpgrade", false);
 		}
@@ -2901,7 +2901,7 @@ public abstract class TBaseObj
 
 	public void UpdateUnitCheck()
 	{
-		if (kind == 1023 && Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.TERRITORY)
+		if (kind == 1023 && Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.Territory)
 		{
 			if (checkTime <= 0f)
 			{

@@ -343,7 +343,7 @@ public class FrameworkTests
 		log.Clear();
 		StageSystem.ReserveMoveStage(new RecordingStage(log, Scene.Type.LOBBY));
 		StageSystem.Update();
-		Assert.Equal(new[] { "LOBBY prepare (current LOGIN)", "LOGIN exit", "LOBBY enter", "load 0", "watch 0" }, log);
+		Assert.Equal(new[] { Scene.Type.LOBBY + " prepare (current LOGIN)", "LOGIN exit", Scene.Type.LOBBY + " enter", "load 0", "watch 0" }, log);
 		Assert.Equal(Scene.Type.LOBBY, Scene.ResScene);
 	}
 
