@@ -1243,12 +1243,14 @@ public static partial class GameDef
         QUEST_SUPPORT_UNIT = RUT_QUEST,
         questUnit = RUT_QUEST,
         basic = RUT_NORMAL,
-        eRUT_GENERAL = 5,
+        // Generals and mechanics are reserved among the player's normal units (the reserve has
+        // RUT_MAX lists).
+        eRUT_GENERAL = RUT_NORMAL,
         eRUT_UNIT = 6,
         questItem = 7,
         reserved = 8,
         SELECTED = RUT_NORMAL,
-        MECHANIC = 10,
+        MECHANIC = RUT_NORMAL,
     }
 
     //---------------------------------------------------------
