@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using NavMeshPlus.Plugin;
 using PROTOCOL;
 using UnityEngine;
 
@@ -94,5 +95,38 @@ static class GameHarness
 			BaseNet_Game.GetInstance().Quit();
 			listener.Stop();
 		}
+	}
+
+	/// <summary>
+	/// The scene's interface root, as the form manager finds it: "UI Root (2D)/Cam05_NGUI/Anchor".
+	/// </summary>
+	public static Transform UIRoot()
+	{
+		GameObject root = GameObject.Find("UI Root (2D)") ?? new GameObject("UI Root (2D)");
+		Transform cam = root.transform.Find("Cam05_NGUI");
+		if (cam == null)
+		{
+			cam = new GameObject("Cam05_NGUI").transform;
+			cam.parent = root.transform;
+			new GameObject("Anchor").transform.parent = cam;
+		}
+		return cam.Find("Anchor");
+	}
+
+	/// <summary>A 16x16 grid with a wall across x = 8 from z = 0 to z = 12, as a path service's context "wall".</summary>
+	public static NavGridService WalledGrid()
+	{
+		GridCells grid = new GridCells();
+		grid.gridSize = 16;
+		grid.xOrigin = 0;
+		grid.zOrigin = 0;
+		grid.cells = new GridCell[16 * 16];
+		for (int i = 0; i < grid.cells.Length; ++i)
+			grid.cells[i] = new GridCell();
+		for (int z = 0; z <= 12; ++z)
+			grid[z, 8].isNavigable = false;
+		NavGridService service = new NavGridService();
+		service.AddContext("wall", grid, 16);
+		return service;
 	}
 }

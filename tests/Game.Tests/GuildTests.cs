@@ -11,22 +11,10 @@ using Xunit;
 [Collection("Game")]
 public class GuildTests
 {
-	private static void MakeUIRoot()
-	{
-		GameObject root = GameObject.Find("UI Root (2D)") ?? new GameObject("UI Root (2D)");
-		Transform cam = root.transform.Find("Cam05_NGUI");
-		if (cam == null)
-		{
-			cam = new GameObject("Cam05_NGUI").transform;
-			cam.parent = root.transform;
-			new GameObject("Anchor").transform.parent = cam;
-		}
-	}
-
 	[Fact]
 	public void GuildSearchHandsTheTypedNameOnAndCloses()
 	{
-		MakeUIRoot();
+		GameHarness.UIRoot();
 
 		// As the guild dialog's search button opens it.
 		GuildSearchDlg dlg = UIFormManager.Instance.OpenUIForm<GuildSearchDlg>("GuildSearch_New", TsLoadRequest.LoadType.None, "UI Root (2D)");

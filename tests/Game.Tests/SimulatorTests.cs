@@ -166,18 +166,7 @@ public class SimulatorTests
 		var cells = DDALine.Rasterize(new Point(0, 0), new Point(4, 2)).ToList();
 		Assert.Equal(new[] { new Point(1, 1), new Point(2, 1), new Point(3, 2), new Point(4, 2) }, cells);
 
-		// A 16x16 grid with a wall across x = 8 from y = 0 to y = 12.
-		var grid = new GridCells();
-		grid.gridSize = 16;
-		grid.xOrigin = 0;
-		grid.zOrigin = 0;
-		grid.cells = new GridCell[16 * 16];
-		for (int i = 0; i < grid.cells.Length; ++i)
-			grid.cells[i] = new GridCell();
-		for (int y = 0; y <= 12; ++y)
-			grid[y, 8].isNavigable = false;
-		var service = new NavGridService();
-		service.AddContext("wall", grid, 16);
+		var service = GameHarness.WalledGrid();
 
 		Assert.True(service.FindPathBlindly(new Vector3d(4.5, 0, 4.5), new Vector3d(12.5, 0, 4.5), 64, AgentSearchAlgorithm.AStar, null));
 		var path = new Stack<Vector3d>();

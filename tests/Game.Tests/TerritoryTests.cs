@@ -134,18 +134,7 @@ public class TerritoryTests
 	[Fact]
 	public void GridAgentWalksAroundAWallToItsDestinationAndReportsTheEnd()
 	{
-		// A 16x16 grid with a wall across x = 8 from z = 0 to z = 12.
-		GridCells grid = new GridCells();
-		grid.gridSize = 16;
-		grid.xOrigin = 0;
-		grid.zOrigin = 0;
-		grid.cells = new GridCell[16 * 16];
-		for (int i = 0; i < grid.cells.Length; ++i)
-			grid.cells[i] = new GridCell();
-		for (int z = 0; z <= 12; ++z)
-			grid[z, 8].isNavigable = false;
-		NavGridService service = new NavGridService();
-		service.AddContext("wall", grid, 16);
+		NavGridService service = GameHarness.WalledGrid();
 
 		GameObject go = new GameObject("walker");
 		go.transform.position = new Vector3(4.5f, 0f, 4.5f);
