@@ -6,22 +6,6 @@ using Xunit;
 [Collection("Game")]
 public class DialogTests
 {
-	/// <summary>
-	/// The scene's interface root, as the manager finds it: "UI Root (2D)/Cam05_NGUI/Anchor".
-	/// </summary>
-	private static Transform MakeUIRoot()
-	{
-		GameObject root = GameObject.Find("UI Root (2D)") ?? new GameObject("UI Root (2D)");
-		Transform cam = root.transform.Find("Cam05_NGUI");
-		if (cam == null)
-		{
-			cam = new GameObject("Cam05_NGUI").transform;
-			cam.parent = root.transform;
-			new GameObject("Anchor").transform.parent = cam;
-		}
-		return cam.Find("Anchor");
-	}
-
 	private static void LoadTexts()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "dialogtests_text");
@@ -35,7 +19,7 @@ public class DialogTests
 	public void ExitDialogOpensBoundWithItsTextsAndNoClosesIt()
 	{
 		LoadTexts();
-		Transform anchor = MakeUIRoot();
+		Transform anchor = GameHarness.UIRoot();
 
 		SpecialPanel_ExitDlg dlg = UIFormManager.Instance.OpenUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
 
