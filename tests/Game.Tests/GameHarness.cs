@@ -129,4 +129,64 @@ static class GameHarness
 		service.AddContext("wall", grid, 16);
 		return service;
 	}
+
+	/// <summary>
+	/// The game server's place for a whole conversation: the game connects to it at once, it reads
+	/// the game's requests while frames run, and it answers.
+	/// </summary>
+	public sealed class GameServer : IDisposable
+	{
+		private readonly TcpListener m_listener = new TcpListener(IPAddress.Loopback, 0);
+		private readonly TcpClient m_client;
+
+		public GameServer()
+		{
+			m_listener.Start();
+			if (!BaseNet_Game.GetInstance().ConnectGameServer("127.0.0.1", ((IPEndPoint)m_listener.LocalEndpoint).Port))
+				throw new InvalidOperationException("the game did not connect");
+			m_client = m_listener.AcceptTcpClient();
+		}
+
+		/// <summary>
+		/// The body of the game's next request of that id, while frames run (300 at most); the
+		/// requests before it are passed over. A cipher given deciphers each body as it comes.
+		/// </summary>
+		public NkDeserializePacket Expect(PROTOCOL.GAME.ID.ePACKET_ID expected, NkPacketCipher cipher = null)
+		{
+			NetworkStream stream = m_client.GetStream();
+			for (int frame = 0; frame < 300; ++frame)
+			{
+				if (m_client.Available < NkPacketFormat.HEADER_SIZE)
+				{
+					RunFrames(1, () => false);
+					continue;
+				}
+				byte[] head = new byte[NkPacketFormat.HEADER_SIZE];
+				stream.ReadExactly(head, 0, head.Length);
+				NkPacketFormat.ReadHeader(head, 0, out int size, out int id);
+				byte[] body = new byte[size - head.Length];
+				stream.ReadExactly(body, 0, body.Length);
+				if (cipher != null)
+					cipher.Apply(body, 0, body.Length);
+				if (id == (int)expected)
+					return new NkDeserializePacket(body, 0);
+			}
+			throw new TimeoutException(expected + " was not sent");
+		}
+
+		/// <summary>Sends the packets, then runs frames until done says so (60 at most).</summary>
+		public void Reply(Func<bool> done, params byte[][] packets)
+		{
+			foreach (byte[] packet in packets)
+				m_client.GetStream().Write(packet, 0, packet.Length);
+			RunFrames(60, done);
+		}
+
+		public void Dispose()
+		{
+			BaseNet_Game.GetInstance().Quit();
+			m_client.Dispose();
+			m_listener.Stop();
+		}
+	}
 }

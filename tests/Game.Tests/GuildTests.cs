@@ -36,46 +36,6 @@ public class GuildTests
 	/// its own after each call, and the dialog's requests would go nowhere in between): what the
 	/// game sends is read back, and replies are written as the server writes them.
 	/// </summary>
-	private sealed class Server : System.IDisposable
-	{
-		private readonly TcpListener m_listener = new TcpListener(IPAddress.Loopback, 0);
-		private readonly TcpClient m_client;
-
-		public Server()
-		{
-			m_listener.Start();
-			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer("127.0.0.1", ((IPEndPoint)m_listener.LocalEndpoint).Port));
-			m_client = m_listener.AcceptTcpClient();
-			m_client.ReceiveTimeout = 5000;
-		}
-
-		/// <summary>Reads what the game sent until a packet of the id comes (a timeout fails).</summary>
-		public void Expect(PROTOCOL.GAME.ID.ePACKET_ID expected)
-		{
-			byte[] head = new byte[NkPacketFormat.HEADER_SIZE];
-			int id;
-			do
-			{
-				m_client.GetStream().ReadExactly(head, 0, head.Length);
-				Assert.True(NkPacketFormat.ReadHeader(head, 0, out int size, out id));
-				m_client.GetStream().ReadExactly(new byte[size - head.Length], 0, size - head.Length);
-			} while (id != (int)expected);
-		}
-
-		public void Reply(byte[] packet, System.Func<bool> done)
-		{
-			m_client.GetStream().Write(packet, 0, packet.Length);
-			GameHarness.RunFrames(60, done);
-		}
-
-		public void Dispose()
-		{
-			BaseNet_Game.GetInstance().Quit();
-			m_client.Dispose();
-			m_listener.Stop();
-		}
-	}
-
 	private static NEWGUILDMEMBER_INFO Member(long uid, string name, NewGuildDefine.eNEWGUILD_MEMBER_RANK rank, int contribute)
 	{
 		return new NEWGUILDMEMBER_INFO { i64PersonID = uid, strCharName = name.PadRight(21, '\0').ToCharArray(), ui8MemberRank = (byte)rank, i32ContributeLP = contribute };
@@ -116,7 +76,7 @@ public class GuildTests
 		// The territory HUD, as the territory stage opens it; its guild button (wired in the
 		// prefab, which the repository lacks, to the form's handler by name) opens the guild
 		// dialog on the guild's info, which asks the server for the guild's details.
-		using Server server = new Server();
+		using GameHarness.GameServer server = new GameHarness.GameServer();
 		MainDlg main = UIFormManager.Instance.OpenUIForm<MainDlg>("yMainUI_New9", TsLoadRequest.LoadType.None, "UI Root (2D)");
 		main.gameObject.SendMessage("OnClickGuildUIOpen");
 		GuildDlg dlg = UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4);
@@ -127,22 +87,22 @@ public class GuildTests
 		GS_NEWGUILD_DETAILINFO_ACK detail = new GS_NEWGUILD_DETAILINFO_ACK { i64GuildID = 900, i16Level = 1, i16CurMemberNum = 3, i16MaxMemberNum = 30 };
 		detail.strGuildName = info.strGuildName;
 		UILabel name = dlg.transform.Find("InfoDetail/Left/Label_Name").GetComponent<UILabel>();
-		server.Reply(GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_DETAILINFO_ACK, detail), () => name.text == "Eagles");
+		server.Reply(() => name.text == "Eagles", GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_DETAILINFO_ACK, detail));
 		Assert.Equal("Eagles", name.text);
 
 		// The member tab asks for the members' details; with them, a row for each member, the
 		// master (the player, on the player's own line) first.
 		dlg.transform.Find("CheckBox/Guild_grid/Checkbox_memberList").gameObject.SendMessage("OnClick");
 		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ);
-		server.Reply(GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK, new GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK { Num = 3 },
-				new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me }, new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me + 1 }, new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me + 2 }),
-			() => MemberRowNames(dlg).Length == 3);
+		server.Reply(() => MemberRowNames(dlg).Length == 3,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK, new GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK { Num = 3 },
+				new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me }, new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me + 1 }, new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me + 2 }));
 		Assert.Equal(new[] { "Me", "Bob", "Cara" }, MemberRowNames(dlg));
 		Assert.True(dlg.transform.Find("DragPanel_GuildMemberList/GuildMemberListGrid").GetChild(1).Find("Mine").gameObject.activeSelf);
 
 		// Bob is discharged: he leaves the guild and the list.
-		server.Reply(GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_DISCHARGE_ACK, new GS_NEWGUILD_MEMBER_DISCHARGE_ACK { i64DischargePersonID = me + 1 }),
-			() => MemberRowNames(dlg).Length == 2);
+		server.Reply(() => MemberRowNames(dlg).Length == 2,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_DISCHARGE_ACK, new GS_NEWGUILD_MEMBER_DISCHARGE_ACK { i64DischargePersonID = me + 1 }));
 		Assert.Null(NrTSingleton<NewGuildManager>.Instance.GetMemberInfoFromPersonID(me + 1));
 		Assert.Equal(new[] { "Me", "Cara" }, MemberRowNames(dlg));
 	}
