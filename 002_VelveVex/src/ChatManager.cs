@@ -743,7 +743,7 @@ public class ChatManager : MonoBehaviour
 	/// </summary>
 	public bool Parse_TextKey( ref tChatInfo ChatInfo )
 	{
-		if ( ChatInfo.iType != (int) eChatType.CT_GUILD_TEXT_KEY ) return false;
+		if ( ChatInfo.iType != (int) eChatType.CT_GUILD_TEXT_KEY ) return true;
 		if ( ChatInfo.szMsg == null ) return false;
 
 		// KeyValue에서 받아온 텍스트를 id와 Param으로 나누고 각각 적용시킴

@@ -107,3 +107,58 @@ public class GuildTests
 		Assert.Equal(new[] { "Me", "Cara" }, MemberRowNames(dlg));
 	}
 }
+
+[Collection("Game")]
+public class ChatTests
+{
+	private static GS_CHAT_ACK Notice(long uid, string name, string msg, long time)
+	{
+		return new GS_CHAT_ACK { SenderUID = uid, SenderName = name.PadRight(21, '\0').ToCharArray(), Msg = msg.PadRight(100, '\0').ToCharArray(), iTime = time, ChatType = (int)ChatManager.eChatType.CT_ALL };
+	}
+
+	/// <summary>The "name: line" of each row the chat dialog's list shows, in order.</summary>
+	private static string[] ChatLines(ChatDlg dlg)
+	{
+		List<string> lines = new List<string>();
+		foreach (Transform row in dlg.transform.Find("DragPanel/ChatGrid"))
+		{
+			if (!row.gameObject.activeSelf)
+				continue;
+			Transform line = row.Find("NormalChat");
+			lines.Add(line.Find("Label_name").GetComponent<UILabel>().text + ": " + line.Find("Label_chat").GetComponent<UILabel>().text);
+		}
+		return lines.ToArray();
+	}
+
+	[Fact]
+	public void ChatSendsTheTypedLineAndShowsTheServersNoticesInTheChatDialog()
+	{
+		GameHarness.StartGame();
+		GameHarness.UIRoot();
+		long me = NrTSingleton<CUser>.Instance.UID;
+
+		// The territory HUD's chat button (wired in the prefab to the form's handler by name)
+		// opens the full chat dialog, whose prefab is saved hidden (the repository's stands in).
+		TsLoaderManager.Instance.Load_Object("prefabs/ui/" + ChatDlg.UI_NAME).SetActive(false);
+		using GameHarness.GameServer server = new GameHarness.GameServer();
+		MainDlg main = UIFormManager.Instance.OpenUIForm<MainDlg>("yMainUI_New9", TsLoadRequest.LoadType.None, "UI Root (2D)");
+		main.gameObject.SendMessage("OnClickChatUIOpen");
+		ChatDlg dlg = UIFormManager.Instance.FindUIForm<ChatDlg>(ChatDlg.UI_NAME);
+		Assert.True(dlg.Visible);
+
+		// The player types a line and sends it with the return key (the dialog's own submit
+		// handler; the send button is wired to it in the prefab): the request carries it to all.
+		CustomUIInput input = dlg.transform.Find("InputContents/Input").GetComponent<CustomUIInput>();
+		input.value = "Hello all";
+		input.Submit();
+		GS_CHAT_REQ req = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_CHAT_REQ).GetPacket<GS_CHAT_REQ>();
+		Assert.Equal("Hello all", TKString.NEWString(req.ChatStr));
+		Assert.Equal((byte)ChatManager.eChatType.CT_ALL, req.ChatType);
+
+		// Another player's line, then the echo of the player's own: both join the list in order.
+		server.Reply(() => ChatLines(dlg).Length == 2,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_CHAT_ACK, Notice(me + 1, "Bob", "Hi there", 100)),
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_CHAT_ACK, Notice(me, "Me", "Hello all", 101)));
+		Assert.Equal(new[] { "[fdefd8][ Bob ][-]: [fdefd8]Hi there[-]", "[fdefd8][ Me ][-]: [fdefd8]Hello all[-]" }, ChatLines(dlg));
+	}
+}
