@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using UnityEngine;
 using ValtaNix;
@@ -261,5 +262,56 @@ public class UnitTrainingTests
 		Assert.Equal(2, queued.unitNum);
 		Assert.Equal(2, worker.GetTrainingUnitNum(Swordman));
 		Assert.Same(barrack, dlg.GetSelectedBuilding());
+	}
+}
+
+[Collection("Game")]
+public class CashShopTests
+{
+	const int Gems = 101;
+
+	[Fact]
+	public void AGemPackTheStoreLeavesUnpaidFailsAndNothingGoesToThePurchaseCheck()
+	{
+		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("buycash.txt"), NrTSingleton<TableBuyCash>.Instance, () => new NrBuyCashInfo()));
+		GameHarness.StartGame();
+		// As entering the game does: the store is readied.
+		BillingManager.Instance.getBillingBase().BillingInit();
+
+		using GameHarness.GameServer server = new GameHarness.GameServer();
+		System.Net.Sockets.TcpClient toGame = (System.Net.Sockets.TcpClient)typeof(GameHarness.GameServer).GetField("m_client", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server);
+
+		// The server lists the goods on sale: one gem pack.
+		server.Reply(() => NrTSingleton<BillingInfoManager>.Instance.GetInfo(Gems) != null,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_BILLING_INFO_NFY, new PROTOCOL.GAME.GS_BILLING_INFO_NFY { Count = 1 },
+				new PROTOCOL.COMMON.BILLING_INFO { ITEMTYPE = (int)BillingManager.eITEM_TYPE.IT_CASH, CASHKIND = Gems }));
+
+		// The territory scene's objects the shop sends its events to and its camera (the repository
+		// holds no scenes), made blank.
+		foreach (string name in new string[] { "UIEventCash", "UIEventBuildSelect" })
+			if (GameObject.Find(name) == null)
+				UnityEngine.Object.Instantiate(Resources.Load(name, typeof(GameObject))).name = name;
+		if (MainCameraController.CamMain == null)
+			((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Main Camera", typeof(GameObject)))).AddComponent<MainCameraController>();
+
+		// The player goes to the cash shop and presses the gem pack's card.
+		GameObject.Find("UIEventCash").GetComponent<UIEventCash>().OnClickBuyCash();
+		BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6");
+		Assert.NotNull(shop);
+		Transform card = shop.GetComponentsInChildren<Transform>(true).First(t => t.name == "Cash0001");
+		card.gameObject.SendMessage("OnClick");
+
+		// The game asks the server to open the purchase; the server gives its key.
+		PROTOCOL.GAME.GS_ITEM_PURCHASE_INFO_GET_REQ req = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_PURCHASE_INFO_GET_REQ).GetPacket<PROTOCOL.GAME.GS_ITEM_PURCHASE_INFO_GET_REQ>();
+		Assert.Equal(Gems, req.i32ItemIdx);
+		PROTOCOL.GAME.GS_ITEM_PURCHASE_INFO_GET_ACK ack = new PROTOCOL.GAME.GS_ITEM_PURCHASE_INFO_GET_ACK { i32ItemIdx = Gems };
+		TKString.StringChar("key-1", ref ack.szServerKey);
+		UILabel message = UIFormManager.Instance.GetUIForm<SystemMessageDlg>("SystemMessage_New3").transform.Find("Label_SystemMessage1").GetComponent<UILabel>();
+		server.Reply(() => message.text == "purchase not paid", GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_PURCHASE_INFO_GET_ACK, ack));
+
+		// The store answered unpaid: the player is told, and nothing goes on to the server.
+		Assert.Equal("purchase not paid", message.text);
+		GameHarness.RunFrames(30, () => false);
+		Assert.Equal(0, toGame.Available);
 	}
 }
