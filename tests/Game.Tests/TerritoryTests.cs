@@ -16,12 +16,7 @@ public class TerritoryTests
 	{
 		const int Bank = 3;
 		const int Palace = 15;
-		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.Normal;
-		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo()));
-		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
-		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
-		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("groundinfo.txt"), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo()));
-		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("uilevel.txt"), NrTSingleton<TableUILevel>.Instance, () => new NrUILevel()));
+		LoadTerritoryTables();
 		GameHarness.StartGame();
 
 		// As Lobby.MoveCastle does from the castle panel (the lobby stage is not reachable here: its
@@ -35,24 +30,78 @@ public class TerritoryTests
 		byte[] objects = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 2 },
 			new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 },
 			new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
-		System.Func<int, int, bool> objectAt = (x, y) =>
-		{
-			foreach (Transform child in TObjectManager.GetBuildingRoot())
-				if (child.position.x == x && child.position.z == y)
-					return true;
-			return false;
-		};
 		System.Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
-		GameHarness.Serve(150, () => TerritorySceneObjects() && objectAt(20, 24) && hud() != null && hud().Visible, territory, autoMake, objects);
+		GameHarness.Serve(150, () => TerritorySceneObjects() && BuildingAt(20, 24) && hud() != null && hud().Visible, territory, autoMake, objects);
 
 		Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
 		TerritoryMap map = NrTSingleton<TerritoryMap>.Instance;
-		Assert.True(objectAt(30, 30));
+		Assert.True(BuildingAt(30, 30));
 		Assert.True(map.GetCell(33, 33).Block);
-		Assert.True(objectAt(20, 24));
+		Assert.True(BuildingAt(20, 24));
 		Assert.True(map.GetCell(21, 25).Block);
 		Assert.NotNull(hud());
 		Assert.True(hud().Visible);
+	}
+
+	[Fact]
+	public void VisitFromARankingRowShowsTheOtherPlayersBuildingsInTheVisitStageUntilThePlayerReturns()
+	{
+		const int Bank = 3;
+		const int Palace = 15;
+		LoadTerritoryTables();
+		GameHarness.StartGame();
+		using GameHarness.GameServer server = new GameHarness.GameServer();
+
+		// The player opens the ranking, its whole-ranking tab, and the server sends a page with
+		// one player; the player taps that row's visit button.
+		RankingDlg ranking = UIFormManager.Instance.OpenUIForm<RankingDlg>("Ranking_New_New", TsLoadRequest.LoadType.None, "UI Root (2D)");
+		ranking.transform.Find("CheckBox/Checkbox_TopRanking").gameObject.SendMessage("OnClick");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANKING_REQ);
+		Transform row = ranking.transform.Find("DragPanel_TopRank/TopGrid/Ranking_List_All_New01");
+		server.Reply(() => row.gameObject.activeSelf,
+			NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RANKING_INFO_ACK, new GS_RANKING_INFO_ACK { myrank = 12, num = 1 }),
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANKING_ACK, new GS_RANKING_ACK { page = 1, num = 1 },
+				new RANKING_USER_INFO { i64UID = 71, i32Rank = 1, szNickName = "Hwarang".ToCharArray(), i32RankingGroup = 1, i32Score = 980 }));
+		row.Find("OtherInfo/Button_Visit").gameObject.SendMessage("OnClick");
+		Assert.Equal(71, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORY_VISIT_REQ).GetPacket<GS_TERRITORY_VISIT_REQ>().visitUserID);
+
+		// The server answers with that player's territory: his palace and a bank.
+		System.Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		server.Reply(() => TerritorySceneObjects() && BuildingAt(40, 24) && hud() != null && hud().Visible,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORY_VISIT_ACK, new GS_TERRITORY_VISIT_ACK { MapUniq = 1, OwnerUID = 71, NickName = "Hwarang".ToCharArray(), BuildCnt = 2 },
+				new BUILD_INFO { i32BuildKind = Palace, i64IDX = 200, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 },
+				new BUILD_INFO { i32BuildKind = Bank, i64IDX = 201, i16Cell_X = 40, i16Cell_Y = 24, i32Level = 1 }));
+		GameHarness.RunFrames(150, () => BuildingAt(40, 24) && hud() != null && hud().Visible);
+
+		Assert.Equal(Scene.Type.VISIT_TERRITORY, Scene.CurScene);
+		Assert.True(NrTSingleton<CUser>.Instance.IsVisit);
+		Assert.True(BuildingAt(30, 30));
+		Assert.True(BuildingAt(40, 24));
+		Assert.True(hud().UIObject.transform.Find("07.BottomRight_VisitOther").gameObject.activeSelf);
+		Assert.Equal("Hwarang", hud().UIObject.transform.Find("05.TopLeft_VisitOther/OtherName/Label_Name").GetComponent<UILabel>().text);
+
+		// The return button leaves the visit for the player's own territory.
+		hud().UIObject.transform.Find("07.BottomRight_VisitOther/Button_Return").gameObject.SendMessage("OnClick");
+		GameHarness.RunFrames(60, () => !NrTSingleton<CUser>.Instance.IsVisit);
+		Assert.False(NrTSingleton<CUser>.Instance.IsVisit);
+	}
+
+	static void LoadTerritoryTables()
+	{
+		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.Normal;
+		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo()));
+		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
+		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("groundinfo.txt"), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("uilevel.txt"), NrTSingleton<TableUILevel>.Instance, () => new NrUILevel()));
+	}
+
+	static bool BuildingAt(int x, int y)
+	{
+		foreach (Transform child in TObjectManager.GetBuildingRoot())
+			if (child.position.x == x && child.position.z == y)
+				return true;
+		return false;
 	}
 
 	/// <summary>
