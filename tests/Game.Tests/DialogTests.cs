@@ -279,7 +279,6 @@ public class CashShopTests
 		BillingManager.Instance.getBillingBase().BillingInit();
 
 		using GameHarness.GameServer server = new GameHarness.GameServer();
-		System.Net.Sockets.TcpClient toGame = (System.Net.Sockets.TcpClient)typeof(GameHarness.GameServer).GetField("m_client", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(server);
 
 		// The server lists the goods on sale: one gem pack.
 		server.Reply(() => NrTSingleton<BillingInfoManager>.Instance.GetInfo(Gems) != null,
@@ -312,6 +311,6 @@ public class CashShopTests
 		// The store answered unpaid: the player is told, and nothing goes on to the server.
 		Assert.Equal("purchase not paid", message.text);
 		GameHarness.RunFrames(30, () => false);
-		Assert.Equal(0, toGame.Available);
+		Assert.Equal(0, server.Unread);
 	}
 }

@@ -174,6 +174,12 @@ static class GameHarness
 			throw new TimeoutException(expected + " was not sent");
 		}
 
+		/// <summary>How many bytes the game has sent that no Expect has read.</summary>
+		public int Unread
+		{
+			get { return m_client.Available; }
+		}
+
 		/// <summary>Sends the packets, then runs frames until done says so (60 at most).</summary>
 		public void Reply(Func<bool> done, params byte[][] packets)
 		{
