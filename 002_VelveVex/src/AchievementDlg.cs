@@ -410,7 +410,7 @@ public class AchievementDlg : UIForm
 		item._labelMax.gameObject.SetActive(!showReward);
 
 		// 보상받기 버튼
-		item._btnRewardGet.data	= kind;
+		item._btnRewardGet.data	= string.Format("{0},{1}", kind, 2);
 
 		// The claim button is enabled only when the count has reached the max amount and the
 		// achievement is not maxed.
