@@ -98,6 +98,7 @@ public class CAutoRelogin : NrTSingleton<CAutoRelogin>
 	{
 		NDebug.Log( "CAutoRelogin : relogin uid {0}", m_kReloginData.uid );
 		m_bWaitingEncryptKey = false;
+		m_bReconnecting = false;
 		LoginStageWorker.Instance.SetAuthKey( m_kReloginData.authkey );
 		LoginStageWorker.Instance.send_login();
 	}

@@ -296,6 +296,85 @@ public class NetworkTests
 	}
 
 	[Fact]
+	public void ADroppedConnectionReconnectsToTheSameServerAndLogsInAgainWithTheKeptAuthKey()
+	{
+		GameHarness.StartGame();
+		LoginStageWorker worker = NrTSingleton<LoginStageWorker>.Instance;
+		worker.SetUserLoginID("player02");
+		worker.SetUserSN("8802");
+		worker.SetAuthKey("relogkey");
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		TcpClient first = null;
+		TcpClient second = null;
+		try
+		{
+			// As ConnectingServer connects to the server it picked from the server list.
+			worker.SetConnectServer(1, "127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+			Assert.True(worker.ConnectServer());
+			first = listener.AcceptTcpClient();
+			KeyAndReadLogin(first, 11, 3, 42, 9);
+			PROTOCOL.GAME.GS_LOGIN_ACK login = new PROTOCOL.GAME.GS_LOGIN_ACK { UserID = 88, MasterLevel = 1 };
+			WriteCiphered(first, Cipher(42, 9), GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_ACK, login));
+			GameHarness.RunFrames(100, () => NrTSingleton<CAutoRelogin>.Instance.IsActivity());
+			Assert.True(NrTSingleton<CAutoRelogin>.Instance.IsActivity());
+
+			// The server drops the connection: the game comes back to the same listener by itself.
+			first.Close();
+			GameHarness.RunFrames(300, () => listener.Pending());
+			Assert.True(listener.Pending());
+			second = listener.AcceptTcpClient();
+			PROTOCOL.GAME.GS_LOGIN_REQ relogin = KeyAndReadLogin(second, 21, 5, 52, 7);
+			Assert.Equal("player02", new string(relogin.ID).TrimEnd('\0'));
+			Assert.Equal("relogkey", new string(relogin.Authkey).TrimEnd('\0'));
+
+			NkPacketCipher send = Cipher(52, 7);
+			WriteCiphered(second, send, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_RELOGIN_ACK, new PROTOCOL.GAME.GS_RELOGIN_ACK { Result = eLOGIN_RESULT.SUCCESS }));
+			WriteCiphered(second, send, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_RELOGIN_DATA_SYNC_END_NFY, new PROTOCOL.GAME.GS_RELOGIN_DATA_SYNC_END_NFY()));
+			// The relogin ends in the lobby, reserved or entered.
+			Func<bool> lobby = () => Teldetec.Framework.Stage.Scene.ResScene == Teldetec.Framework.Stage.Scene.Type.LOBBY || Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.LOBBY;
+			GameHarness.RunFrames(100, lobby);
+			Assert.True(lobby());
+			// Logged in again over the second connection, which stays: no third one is made.
+			Assert.True(BaseNet_Game.GetInstance().IsConnected);
+			Assert.False(listener.Pending());
+		}
+		finally
+		{
+			// Logged out to a fresh login stage (which ends the relogin and the connection): the
+			// lobby scene's objects are not made here.
+			worker.LogoutProgress(new LoginStage());
+			GameHarness.RunFrames(1, () => false);
+			NrTSingleton<KeepAliveSender>.Instance.SetActivity(false);
+			first?.Dispose();
+			second?.Dispose();
+			listener.Stop();
+		}
+	}
+
+	/// <summary>The server's keys on a new connection, and the login request they cipher.</summary>
+	static PROTOCOL.GAME.GS_LOGIN_REQ KeyAndReadLogin(TcpClient server, byte send1, byte send2, byte recv1, byte recv2)
+	{
+		byte[] keys = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ENCRYPTKEY_NFY,
+			new PROTOCOL.GAME.GS_ENCRYPTKEY_NFY { ui8Key1_send = send1, ui8Key2_send = send2, ui8Key1_recv = recv1, ui8Key2_recv = recv2 });
+		server.GetStream().Write(keys, 0, keys.Length);
+		return ReadRequest(server, Cipher(send1, send2, false), PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
+	}
+
+	static NkPacketCipher Cipher(byte key1, byte key2, bool chain = true)
+	{
+		NkPacketCipher cipher = new NkPacketCipher();
+		cipher.SetKey(key1, key2, chain);
+		return cipher;
+	}
+
+	static void WriteCiphered(TcpClient server, NkPacketCipher cipher, byte[] packet)
+	{
+		cipher.Apply(packet, NkPacketFormat.HEADER_SIZE, packet.Length - NkPacketFormat.HEADER_SIZE);
+		server.GetStream().Write(packet, 0, packet.Length);
+	}
+
+	[Fact]
 	public void ConnectingWhereNoServerListensFails()
 	{
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
