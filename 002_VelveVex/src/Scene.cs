@@ -72,7 +72,7 @@ namespace Teldetec.Framework.Stage
 			SimBattleReplay,
 			BattleReplay,
 			REPLAY,
-			REPLAY10,
+			REPLAY10 = SimBattleReplay,
 			PVP,
 			PVP_STAGE,
 			PVP_ZOOM,
