@@ -100,6 +100,60 @@ public class BattleTests
 		}
 	}
 
+	[Fact]
+	public void PvpBattleInfoStartsALockstepBattleThatRunsOnlyAsFarAsTheServersKeyFramesAllowAndAnswersEach()
+	{
+		SetUpSiege(out _);
+		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("pvpmapinfo.txt"), NrTSingleton<TablePvpMapInfo>.Instance, () => new NrPvpMapInfo()));
+		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("battle_constant.txt"), NrTSingleton<TableBattleConstant>.Instance, () => new NrBattleConstant()));
+		// The player as the login's reply sets him.
+		NrTSingleton<CUser>.Instance.Set(new GS_LOGIN_ACK { UserID = 77, MasterLevel = 1, NickName = "player".ToCharArray() });
+		// The server's battle start: the player and one rival on map 1, no reinforcements, the high
+		// latency (150 ms a sync: a key frame every 3 simulator frames).
+		GS_PVP_USERS_BATTLEINFO_NFY start = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = 1, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = 9, i8LatencyType = (sbyte)PVP_PingManager.E_LATENCY_TYPE.E_HIGH };
+		long[] uids = { 77, 78 };
+		for (int i = 0; i < 2; ++i)
+		{
+			start.UserInfos[i].UID = uids[i];
+			start.UserInfos[i].IsSlotInPlayer = true;
+			start.UserInfos[i].Team = (byte)i;
+			start.UserInfos[i].MapPosIndex = i;
+			foreach (PVP_REINFORCEMENT_INFO info in start.UserInfos[i].Reinforcmentinfo)
+				info.Kind = -1;
+		}
+		try
+		{
+			using GameHarness.GameServer server = new GameHarness.GameServer();
+			server.Reply(() => SimBattleStage.simulator != null, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, start));
+			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
+			// The battle scene's latency overlay, which the frame handler feeds; the repository holds
+			// no scenes, so it is made once the scene has loaded.
+			new GameObject("LatencyCounter").AddComponent<LatencyCounter>();
+			Simulator.Simulator sim = SimBattleStage.simulator;
+			Assert.Equal(SimBattleRoom.eType.PVP_RANKING, sim.battleRoom.Type);
+
+			// Loaded and ready, it does not start before the server's first key frame.
+			GameHarness.RunFrames(60, () => false);
+			Assert.False(sim.isStartedSim);
+
+			// Each key frame of the server lets it run one key-frame span further, and no more;
+			// the client answers each with the frame it has reached.
+			foreach (int key in new int[] { 0, 3, 6 })
+			{
+				server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = key, i64UIDs = new long[] { 77, 78, 0, 0 } }));
+				CLIENT_GS_FRAME_SYNC_NFY answer = server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY).GetPacket<CLIENT_GS_FRAME_SYNC_NFY>();
+				Assert.Equal(key, answer.i32SrvFrame);
+				Assert.Equal(9, answer.i32RoomID);
+				GameHarness.RunFrames(60, () => false);
+				Assert.Equal(key + 3, sim.curSimFrame);
+			}
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
 	/// <summary>
 	/// The first request of the id the game has sent so far (the whole packet), read on the
 	/// listener's side into received; null when none has come.

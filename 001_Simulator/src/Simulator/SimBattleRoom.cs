@@ -231,6 +231,7 @@ namespace Simulator
 			switch (type)
 			{
 				case eType.PVP:
+				case eType.PVP_RANKING:
 				case eType.PVP_QUEST:
 				case eType.GAME_HELP_RTS:
 				case eType.USEMAP:
@@ -257,7 +258,7 @@ namespace Simulator
 		public int PossibleResurceTotal { get; set; }
 		public bool PossibleResourceNotify { get; set; }
 		public int hashExceptionValue { get; set; }
-		public int recentsyncframe { get; set; }
+		public int recentsyncframe { get; set; } = -1;
 
 		public double ElapsedTime { get { return elapsedTime; } }
 		public double ELAPSEDTIME { get { return elapsedTime; } }
