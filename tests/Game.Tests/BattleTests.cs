@@ -126,9 +126,11 @@ public class BattleTests
 			using GameHarness.GameServer server = new GameHarness.GameServer();
 			server.Reply(() => SimBattleStage.simulator != null, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, start));
 			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
-			// The battle scene's latency overlay, which the frame handler feeds; the repository holds
-			// no scenes, so it is made once the scene has loaded.
+			// The battle scene's latency overlay, which the frame handler feeds, and the quest
+			// dialog's event object; the repository holds no scenes, so they are made once the
+			// scene has loaded.
 			new GameObject("LatencyCounter").AddComponent<LatencyCounter>();
+			UnityEngine.Object.Instantiate(Resources.Load("UIEventQuest", typeof(GameObject))).name = "UIEventQuest";
 			Simulator.Simulator sim = SimBattleStage.simulator;
 			Assert.Equal(SimBattleRoom.eType.PVP_RANKING, sim.battleRoom.Type);
 
@@ -147,11 +149,35 @@ public class BattleTests
 				GameHarness.RunFrames(60, () => false);
 				Assert.Equal(key + 3, sim.curSimFrame);
 			}
+
+			// The player gives up: the battle HUD's menu, its end button, the confirm box's yes. The
+			// request goes to the server, which puts the drop-out in its next key frame as an event.
+			Button(UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>("AttackMain_PVP11"), "Button_Menu").SendMessage("OnClick");
+			Button(UIFormManager.Instance.FindUIForm<PvPMenuPopUpDlg>("AttackMain_PVP_MenuPopup"), "Button_EndBattle").SendMessage("OnClick");
+			Button(UIFormManager.Instance.FindUIForm<SpecialMsgBoxDlg>("SpecialPanel"), "Button_Yes").SendMessage("OnClick");
+			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_REQ).GetPacket<GS_PVP_PLUNDER_DROPOUT_REQ>().i32RoomID);
+			Assert.True(IsRTS());
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i16EventCount = 1, i32SrvFrame = 9, i64UIDs = new long[] { 77, 78, 0, 0 } },
+				new SYNC_HEADER_INFO { i32HeaderID = (int)ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_NFY }, new GS_PVP_PLUNDER_DROPOUT_NFY { UID = 77, i32FrameSync = 12 }));
+			Assert.False(IsRTS());
+			Assert.Equal(12, sim.curSimFrame);
 		}
 		finally
 		{
 			GameDef.SetSimulatorFPS(250, 5);
 		}
+	}
+
+	/// <summary>Whether the battle viewer runs the RTS controls (the game's internal viewer).</summary>
+	static bool IsRTS()
+	{
+		return (bool)typeof(SimBattleStage).Assembly.GetType("BattleRoomViewer").GetField("IsRTS").GetValue(null);
+	}
+
+	/// <summary>The dialog's button of that name (found anywhere under the dialog).</summary>
+	static GameObject Button(UIForm dlg, string name)
+	{
+		return dlg.UIObject.GetComponentsInChildren<UIButtonEx>(true).First(b => b.name == name).gameObject;
 	}
 
 	/// <summary>
