@@ -216,18 +216,7 @@ public class BattleTests
 		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "battlepriority.txt"), NrTSingleton<TableBattlePriority>.Instance, () => new NrBattlePriorityInfo()));
 		Assert.True(ValtaNix.NDataGenericLoader.Load(Path.Combine(ndt, "searchcost.txt"), NrTSingleton<TableSearchCostInfo>.Instance, () => new NrSearchCostInfo()));
 		GameHarness.StartGame();
-		// The map's grid, which the battle scene's "@NavGridPathFind" hands to NavGridMain when the
-		// scene loads; the repository holds no scenes, so it comes from the shipped grid file.
-		if (GridMapCache.GetGridMap(1) == null)
-			Assert.True(GridMapCache.AddGridMap(1, "plain24", Application.dataPath));
-		GridCells grid = new GridCells();
-		GridCells cached = GridMapCache.GetGridMap(1);
-		grid.Clone(ref cached);
-		NavGridMain.AddContext("@NavGridPathFind", grid, 16);
-		// The battle UI routes its clicks to this scene object by name; the repository holds no
-		// scenes, so it is made blank, as the host makes the first scene's objects.
-		if (GameObject.Find("UIEventAttackMain") == null)
-			UnityEngine.Object.Instantiate(Resources.Load("UIEventAttackMain", typeof(GameObject))).name = "UIEventAttackMain";
+		GameHarness.BattleScene();
 
 		// The player's territory and army as the server sends them at login, then the reply and
 		// the records that follow it in the stream: one bank and two swordmen of the defender.

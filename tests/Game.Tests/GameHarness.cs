@@ -131,6 +131,23 @@ static class GameHarness
 	}
 
 	/// <summary>
+	/// What the battle scene holds and the repository does not: the map's grid, which the scene's
+	/// "@NavGridPathFind" hands to NavGridMain (from the shipped grid file), and the blank
+	/// "UIEventAttackMain" the battle UI routes its clicks to.
+	/// </summary>
+	public static void BattleScene()
+	{
+		if (GridMapCache.GetGridMap(1) == null && !GridMapCache.AddGridMap(1, "plain24", Application.dataPath))
+			throw new InvalidOperationException("no map grid");
+		GridCells grid = new GridCells();
+		GridCells cached = GridMapCache.GetGridMap(1);
+		grid.Clone(ref cached);
+		NavGridMain.AddContext("@NavGridPathFind", grid, 16);
+		if (GameObject.Find("UIEventAttackMain") == null)
+			UnityEngine.Object.Instantiate(Resources.Load("UIEventAttackMain", typeof(GameObject))).name = "UIEventAttackMain";
+	}
+
+	/// <summary>
 	/// The game server's place for a whole conversation: the game connects to it at once, it reads
 	/// the game's requests while frames run, and it answers.
 	/// </summary>

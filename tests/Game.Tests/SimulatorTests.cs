@@ -34,7 +34,7 @@ public class SimulatorTests
 	/// A plunder on the shipped 24x24 map: the attacker holds three swordmen and drops two at
 	/// frame 2; the defender has one bank at (16, 16).
 	/// </summary>
-	static Simulator.Simulator SetUpSiege(int seed)
+	internal static Simulator.Simulator SetUpSiege(int seed)
 	{
 		LoadBattleTables();
 		var sim = new Simulator.Simulator(false, false);
@@ -54,7 +54,7 @@ public class SimulatorTests
 		return sim;
 	}
 
-	static void RunToEnd(Simulator.Simulator sim)
+	internal static void RunToEnd(Simulator.Simulator sim)
 	{
 		for (int n = 0; n < 2000 && !sim.battleRoom.IsEndGame; ++n)
 			sim.Update(0.05f);
