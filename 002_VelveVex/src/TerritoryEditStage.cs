@@ -58,6 +58,8 @@ public class TerritoryEditStage : AStage
 		NrTSingleton<ResourceUIManager>.Instance.Update();
 		NrTSingleton<TerritoryWorker>.Instance.Update();
 		NrTSingleton<NpcGuide>.Instance.Update();
+		// The save and exit confirmations are queued messages.
+		NrTSingleton<MessageBox>.Instance.Update();
 	}
 
 	IEnumerator LoadScene()

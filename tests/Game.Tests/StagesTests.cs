@@ -1,8 +1,16 @@
 using System;
 using System.IO;
+using BaseTable;
+using PROTOCOL;
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using Teldetec.Framework.Stage;
+using UnityEngine;
 using ValtaNix;
 using Xunit;
 
+[Collection("Game")]
 public class StagesTests
 {
 	[Fact]
@@ -26,5 +34,119 @@ public class StagesTests
 		Assert.Equal(3, table.GetByPercent(1, 50).GRADE);
 		Assert.Equal(4, table.GetByPercent(1, 49).GRADE);
 		Assert.Null(table.GetByPercent(1, 9));
+	}
+
+	[Fact]
+	public void LayoutEditMovesABuildingSavesItsCellAndReturnsToTheTerritoryWithIt()
+	{
+		const int Bank = 3;
+		const int Palace = 15;
+		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.Normal;
+		Assert.True(NDataGenericLoader.Load(GameHarness.Ndt("buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo()));
+		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
+		Assert.True(NDataGenericLoader.Load(GameHarness.Ndt("unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
+		Assert.True(NDataGenericLoader.Load(GameHarness.Ndt("groundinfo.txt"), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo()));
+		Assert.True(NDataGenericLoader.Load(GameHarness.Ndt("uilevel.txt"), NrTSingleton<TableUILevel>.Instance, () => new NrUILevel()));
+		GameHarness.StartGame();
+		using GameHarness.GameServer server = new GameHarness.GameServer();
+
+		// Into the territory as TerritoryTests enters it: the stage, then the server's data.
+		StageSystem.ReserveMoveStage(new TerritoryStage());
+		Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		Func<bool> inTerritory = () => SceneObjects() && Scene.CurScene == Scene.Type.TERRITORY && hud() != null && hud().Visible
+			&& Bank101() != null;
+		server.Reply(inTerritory,
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
+			GameHarness.Packet(ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 2 },
+				new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 },
+				new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 }));
+		GameHarness.RunFrames(150, inTerritory);
+		Assert.True(inTerritory());
+
+		// The HUD's edit button: the edit stage with its dialog in edit mode.
+		Press(Child(hud().transform, "Button_Edit"));
+		Func<EditModeDlg> edit = () => UIFormManager.Instance.FindUIForm<EditModeDlg>("EditMode_New3");
+		CTerritoryEdit editor = NrTSingleton<CTerritoryEdit>.Instance;
+		Func<bool> editing = () => SceneObjects() && Scene.CurScene == Scene.Type.TERRITORY_EDIT && edit() != null && editor.IsEditMode
+			&& Bank101() != null;
+		GameHarness.RunFrames(150, editing);
+		Assert.True(editing());
+
+		// The inventory row prefab carries its select and drag-and-delete buttons on its root (the
+		// repository holds no prefabs: the blank one is given them). The player picks the bank (as
+		// a tap on it would: the repository has no territory tap handler), takes it off, and puts
+		// it back from its inventory row on the first free cell from the middle.
+		GameObject row = TsLoaderManager.Instance.Load_Object("prefabs/ui/Interface/EditMode_Building_New2");
+		row.AddComponent<UIButtonEx>();
+		row.AddComponent<UIButtonEx>();
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding(Bank101());
+		Press(Child(edit().transform, "Button_OneMove"));
+		Assert.Null(Bank101());
+		Transform grid = Child(edit().transform, "BuildingListDragPanel");
+		Assert.Equal(1, grid.childCount);
+		Assert.Equal(1, editor.GetInvenBuildingCount());
+		Press(grid.GetChild(0));
+		Assert.NotNull(Bank101());
+		int x = (int)Bank101().Pos.x, y = (int)Bank101().Pos.z;
+		Assert.False(x == 20 && y == 24);
+
+		// Save, confirmed in the message box: the request carries both buildings' cells.
+		Press(Child(edit().transform, "Button_Save"));
+		GameHarness.RunFrames(30, () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1") != null);
+		Press(Child(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1").transform, "Button_Yes"));
+		GS_BUILD_POS_EDIT_OK_REQ req = server.Expect(ePACKET_ID.GS_BUILD_POS_EDIT_OK_REQ).GetPacket<GS_BUILD_POS_EDIT_OK_REQ>();
+		Assert.Equal(2, req.BuildCnt);
+		int b = Array.IndexOf(req.BIDX, 101L), p = Array.IndexOf(req.BIDX, 100L);
+		Assert.Equal((x, y), (req.CellX[b], req.CellY[b]));
+		Assert.Equal((30, 30), (req.CellX[p], req.CellY[p]));
+
+		// The server's ACK: back in the territory, the bank's object on its new cell.
+		Func<bool> back = () => inTerritory() && Bank101().Pos.x == x && Bank101().Pos.z == y;
+		server.Reply(back, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BUILD_POS_EDIT_OK_ACK, new GS_BUILD_POS_EDIT_OK_ACK { Result = 0 }));
+		GameHarness.RunFrames(150, back);
+		Assert.True(back());
+		Assert.True(NrTSingleton<TerritoryMap>.Instance.GetCell(x, y).Block);
+		Assert.False(NrTSingleton<TerritoryMap>.Instance.GetCell(20, 24).Block);
+	}
+
+	/// <summary>The bank's scene object, among those TObjectManager keeps.</summary>
+	static TBuildingObj Bank101()
+	{
+		var buildings = (System.Collections.Generic.List<TBuildingObj>)typeof(TObjectManager).GetField("s_kBuildings", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		return buildings.Find(b => b.IDX == 101 && b.baseGO != null);
+	}
+
+	static void Press(Transform button)
+	{
+		button.gameObject.SendMessage("OnClick");
+	}
+
+	static Transform Child(Transform parent, string name)
+	{
+		foreach (Transform child in parent)
+		{
+			if (child.name == name)
+				return child;
+			Transform found = Child(child, name);
+			if (found != null)
+				return found;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The territory scene's objects the stages use by name, made blank once the scene has loaded
+	/// (as TerritoryTests makes them): the repository holds no scenes.
+	/// </summary>
+	static bool SceneObjects()
+	{
+		if (Application.loadedLevelName != "territory01" || GameObject.Find("UIEventQuest") != null)
+			return true;
+		UnityEngine.Object.Instantiate(Resources.Load("UIEventQuest", typeof(GameObject))).name = "UIEventQuest";
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		return true;
 	}
 }
