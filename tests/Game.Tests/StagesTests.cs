@@ -48,6 +48,8 @@ public class StagesTests
 		Assert.True(NDataGenericLoader.Load(GameHarness.Ndt("groundinfo.txt"), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo()));
 		Assert.True(NDataGenericLoader.Load(GameHarness.Ndt("uilevel.txt"), NrTSingleton<TableUILevel>.Instance, () => new NrUILevel()));
 		GameHarness.StartGame();
+		// Messages earlier tests left unanswered are closed, as the login worker closes them at its start.
+		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 		using GameHarness.GameServer server = new GameHarness.GameServer();
 
 		// Into the territory as TerritoryTests enters it: the stage, then the server's data.
