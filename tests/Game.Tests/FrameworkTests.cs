@@ -290,6 +290,57 @@ public class FrameworkTests
 		}
 	}
 
+	[Fact]
+	public void SettingsOpenFromTheLobbyAndTheSwitchedSettingsAreSentAndKept()
+	{
+		GameHarness.StartGame();
+		using GameHarness.GameServer server = new GameHarness.GameServer();
+		GameSetting setting = NrTSingleton<GameSetting>.Instance;
+		PlayerPrefs.DeleteKey( "SFX" );
+		setting.Load();
+
+		// The player presses the lobby's settings button; the settings dialog opens.
+		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>( LobbyMainDlg.UI_NAME ) ?? UIFormManager.Instance.GetUIForm<LobbyMainDlg>( LobbyMainDlg.UI_NAME, "UI Root (2D)" );
+		UIButtonEx button = System.Array.Find( lobby.UIObject.GetComponentsInChildren<UIButtonEx>( true ), b => b.name == "Button_GameSetting" );
+		button.gameObject.SendMessage( "OnClick" );
+		GameSetting_NewDlg dlg = UIFormManager.Instance.FindUIForm<GameSetting_NewDlg>( GameSetting_NewDlg.FORM_NAME );
+		Assert.NotNull( dlg );
+		Assert.True( dlg.Visible );
+
+		// The push of building works switched off: the game tells the server all its push flags.
+		bool[] push = new bool[(int)GameSetting.ePushType.PUSH_MAX];
+		for ( int i = 0; i < push.Length; ++i )
+			push[i] = i != (int)GameSetting.ePushType.PUSH_BUILD;
+		setting.save_push( push );
+		byte[] sent = server.Expect( PROTOCOL.GAME.ID.ePACKET_ID.GS_GAMESETTING_SET_REQ ).GetPacket<PROTOCOL.GAME.GS_GAMESETTING_SET_REQ>().push;
+		Assert.Equal( new byte[] { 1, 0, 1, 1, 1, 1, 1, 1 }, sent );
+		server.Reply( () => false, GameHarness.Packet( PROTOCOL.GAME.ID.ePACKET_ID.GS_GAMESETTING_SET_ACK, new PROTOCOL.GAME.GS_GAMESETTING_SET_ACK() ) );
+		Assert.False( setting.get_push( GameSetting.ePushType.PUSH_BUILD ) );
+		Assert.True( setting.get_push( GameSetting.ePushType.PUSH_BATTLE ) );
+
+		dlg.Close();
+
+		// Sound effects switched off in the battle menu (the one dialog with the sound switches)
+		// are kept on the device as the menu closes: a fresh read gives them back.
+		try
+		{
+			PvPMenuPopUpDlg menu = UIFormManager.Instance.GetUIForm<PvPMenuPopUpDlg>( "AttackMain_PVP_MenuPopup", "UI Root (2D)" );
+			menu.Open();
+			Assert.True( setting.get_sfx() );
+			System.Array.Find( menu.UIObject.GetComponentsInChildren<UIButton>( true ), b => b.name == "Checkbox_SFX_OFF" ).gameObject.SendMessage( "OnClick" );
+			Assert.False( setting.get_sfx() );
+			menu.Close();
+			setting.Load();
+			Assert.False( setting.get_sfx() );
+			Assert.True( setting.get_music() );
+		}
+		finally
+		{
+			PlayerPrefs.DeleteKey( "SFX" );
+			setting.Load();
+		}
+	}
+
 	class RecordingStage : AStage
 	{
 		public readonly List<string> Log;
