@@ -307,7 +307,9 @@ public class FrameworkTests
 		Assert.NotNull( dlg );
 		Assert.True( dlg.Visible );
 
-		// The push of building works switched off: the game tells the server all its push flags.
+		// The push of building works switched off, as the dialog's push switches would save it
+		// (the first commit's settings dialog holds no switch; save_push has no caller): the game
+		// tells the server all its push flags, and the server's ack leaves them as they are.
 		bool[] push = new bool[(int)GameSetting.ePushType.PUSH_MAX];
 		for ( int i = 0; i < push.Length; ++i )
 			push[i] = i != (int)GameSetting.ePushType.PUSH_BUILD;
