@@ -168,6 +168,61 @@ public class BattleTests
 		}
 	}
 
+	[Fact]
+	public void ConquestStartThenATargetsBattleSendsItsResultAndTheDestructionGivesTheRewardTier()
+	{
+		SetUpSiege(out byte[][] packets);
+		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("conquestinfo.txt"), NrTSingleton<TableConquestInfo>.Instance, () => new NrConquestInfo()));
+		using GameHarness.GameServer server = new GameHarness.GameServer();
+		server.Reply(() => false, packets.Take(4).ToArray());
+
+		// The castle panel's and the attack dialog's conquest buttons call this; both panels need
+		// the lobby (its tutorial's scene objects, the quest line), which is not here.
+		NrTSingleton<ConquestWorker>.Instance.onclick_conquest_start();
+		Assert.Equal(0, server.Expect(ePACKET_ID.GS_CONQUEST_START_REQ).GetPacket<GS_CONQUEST_START_REQ>().useCash);
+
+		// The lobby scene's event objects, which the make-unit panel the reply's cash refreshes
+		// binds to (the repository holds no scenes).
+		foreach (string name in new string[] { "UIEventUnitInfo", "UIEventCash" })
+			UnityEngine.Object.Instantiate(Resources.Load(name, typeof(GameObject))).name = name;
+		// The server's seven targets (UIDs 2..8) start it and open the conquest map.
+		GS_CONQUEST_START_ACK start = new GS_CONQUEST_START_ACK { state = (int)GameDef.eCONQUEST_STATE.E_CONQUEST_STATE_INPROGESS, step = 1, finishTime = PublicMethod.GetServerCurTime() + 3600 };
+		for (int i = 0; i < 7; ++i)
+			start.conquest_target_info[i] = new CONQUEST_TARGET_INFO { order = i + 1, userID = 2 + i };
+		server.Reply(() => UIFormManager.Instance.FindUIForm<ConquestDlg>(ConquestDlg.UI_PREFAB_NAME) != null, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_CONQUEST_START_ACK, start));
+		Assert.True(NrTSingleton<ConquestWorker>.Instance.isConquestInProess());
+
+		// He taps the first target on the map; the server's target reply starts the battle stage.
+		Button(UIFormManager.Instance.FindUIForm<ConquestDlg>(ConquestDlg.UI_PREFAB_NAME), "MapPiece").SendMessage("OnClick");
+		Assert.Equal(2, server.Expect(ePACKET_ID.GS_CONQUEST_TARGET_SEARCH_REQ).GetPacket<GS_CONQUEST_TARGET_SEARCH_REQ>().TargetUID);
+		GS_CONQUEST_TARGET_SEARCH_ACK ack = new GS_CONQUEST_TARGET_SEARCH_ACK { DefenseUID = 2, MapUniq = 1, RandSeed = 7, DefensePalaceLevel = 1, BuildCnt = 1 };
+		Simulator.Simulator earlier = SimBattleStage.simulator;
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CONQUEST_TARGET_SEARCH_ACK, ack,
+			new TARGET_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = Bank, i32Level = 1 }));
+		GameHarness.RunFrames(150, () => SimBattleStage.simulator != earlier && SimBattleStage.simulator.curSimFrame > 0);
+		Assert.Equal("conquest", GlobalFunc.battle_mode);
+		Simulator.Simulator sim = SimBattleStage.simulator;
+		Assert.NotSame(earlier, sim);
+		Assert.Single(sim.battleRoom.GetUserUnitList(2), u => u.Kind == Bank);
+
+		// The player drops his swordmen (a battle without a drop sends no result); the battle's
+		// end sends the conquest result with the room's destruction. (The swordmen destroy the
+		// bank when this is the process's first battle; after another battle stage they stand
+		// idle until the time runs out.)
+		for (int i = 0; i < 3; ++i)
+			sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 12 + i, 12, false));
+		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
+		GS_CONQUEST_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_CONQUEST_RESULT_SET_REQ).GetPacket<GS_CONQUEST_RESULT_SET_REQ>();
+		Assert.True(sim.battleRoom.IsEndGame);
+		Assert.Equal(sim.battleRoom.GetBreakPercent(), result.DestroyPercent);
+		Assert.Equal(result.DestroyPercent >= 50 ? 1 : 0, result.IsWinner);
+
+		// The server's answer records the target destroyed whole; 100 of 700 is the lowest tier.
+		server.Reply(() => NrTSingleton<ConquestWorker>.Instance.GetCompleteCount() == 1, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_CONQUEST_RESULT_SET_ACK,
+			new GS_CONQUEST_RESULT_SET_ACK { DestroyPercent = 100, i32DestroyPercent_Cur = 100, i64DefenserUID = 2, TotalRice = 5000 }));
+		Assert.Equal("rank_c", NrTSingleton<ConquestWorker>.Instance.GetReward().RANK_SPRITE_NAME);
+	}
+
 	/// <summary>Whether the battle viewer runs the RTS controls (the game's internal viewer).</summary>
 	static bool IsRTS()
 	{
