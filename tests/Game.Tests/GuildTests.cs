@@ -109,6 +109,83 @@ public class GuildTests
 }
 
 [Collection("Game")]
+public class BoardTests
+{
+	private static STORYCHAT_INFO Post(long id, string name, string msg)
+	{
+		return new STORYCHAT_INFO { i64ChatID = id, szNickName = name.PadRight(21, '\0').ToCharArray(), szChatMsg = msg.PadRight(100, '\0').ToCharArray(), i16UserLevel = 1 };
+	}
+
+	private static byte[] Page(params STORYCHAT_INFO[] posts)
+	{
+		return GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_STORYCHAT_GET_ACK, new GS_STORYCHAT_GET_ACK { Cnt = posts.Length, Page = 1, TabType = 0 }, posts);
+	}
+
+	/// <summary>The "name: text" of each post row the board shows, in order.</summary>
+	private static string[] Rows(BoardDlg dlg)
+	{
+		List<string> rows = new List<string>();
+		foreach (Transform row in dlg.transform.Find("DragPanel/Grid_BoardMessage"))
+		{
+			if (row.gameObject.activeSelf)
+				rows.Add(row.Find("Label_Char").GetComponent<UILabel>().text + ": " + row.Find("Button_Text/Label_Text_Hello").GetComponent<UILabel>().text);
+		}
+		return rows.ToArray();
+	}
+
+	[Fact]
+	public void BoardShowsTheServersPostsAndAWrittenPostJoinsTheTopAfterItsAck()
+	{
+		GameHarness.StartGame();
+		GameHarness.UIRoot();
+		// The player signed in as "Me" (the board tells the player's own posts by name).
+		NrTSingleton<CUser>.Instance.Set(new GS_LOGIN_ACK { UserID = NrTSingleton<CUser>.Instance.UID, MasterLevel = 1, NickName = "Me".ToCharArray() });
+		// The scene's event objects the board binds its buttons to by name (blank here).
+		foreach (string name in new string[] { "UIEventFriend", "UIEventCommon" })
+		{
+			if (GameObject.Find(name) == null)
+				UnityEngine.Object.Instantiate(Resources.Load(name, typeof(GameObject))).name = name;
+		}
+
+		// The territory HUD's board button (wired in the prefab to the form's handler by name)
+		// asks for the first page and opens the board.
+		using GameHarness.GameServer server = new GameHarness.GameServer();
+		MainDlg main = UIFormManager.Instance.OpenUIForm<MainDlg>("yMainUI_New9", TsLoadRequest.LoadType.None, "UI Root (2D)");
+		UIButton board = main.transform.Find("Button_Board").GetComponent<UIButton>();
+		board.onClick.Add(new EventDelegate(main, "OnClickBoardUIOpen"));
+		board.gameObject.SendMessage("OnClick");
+		GS_STORYCHAT_GET_REQ get = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_STORYCHAT_GET_REQ).GetPacket<GS_STORYCHAT_GET_REQ>();
+		Assert.Equal(1, get.Page);
+		BoardDlg dlg = UIFormManager.Instance.GetUIForm<BoardDlg>("Board_New");
+		Assert.True(dlg.Visible);
+
+		server.Reply(() => Rows(dlg).Length == 2, Page(Post(20, "Bob", "Hi all"), Post(10, "Cara", "Good game")));
+		Assert.Equal(new[] { "Bob: Hi all", "Cara: Good game" }, Rows(dlg));
+
+		// The write dialog (as the board's write button's scene handler opens it): the player
+		// types a post and confirms; the request carries it.
+		// Its text field's label is wired in the prefab, which the repository lacks.
+		Transform field = TsLoaderManager.Instance.Load_Object("prefabs/ui/Board_Write_New").transform.Find("Input_Content");
+		field.GetComponent<CustomUIInput>().label = field.Find("Label").GetComponent<UILabel>();
+		BoardWriteDlg write = UIFormManager.Instance.OpenUIForm<BoardWriteDlg>("Board_Write_New", TsLoadRequest.LoadType.None, "UI Root (2D)");
+		write.WriteType = BoardWriteDlg.eWriteType.BOARD;
+		write.transform.Find("Input_Content").GetComponent<CustomUIInput>().value = "Hello board";
+		write.transform.Find("Button_Confirm").gameObject.SendMessage("OnClick");
+		GS_STORYCHAT_SET_REQ set = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_STORYCHAT_SET_REQ).GetPacket<GS_STORYCHAT_SET_REQ>();
+		Assert.Equal("Hello board", TKString.NEWString(set.szCharMsg));
+
+		// The ACK closes the write dialog and asks for the first page again, which now starts
+		// with the player's post.
+		server.Reply(() => !write.Visible, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_STORYCHAT_SET_ACK, new GS_STORYCHAT_SET_ACK { CommentID = 30 }));
+		Assert.False(write.Visible);
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_STORYCHAT_GET_REQ);
+		server.Reply(() => Rows(dlg).Length == 3, Page(Post(30, "Me", "Hello board"), Post(20, "Bob", "Hi all"), Post(10, "Cara", "Good game")));
+		Assert.Equal(30, NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo(0).ChatID);
+		Assert.Equal(new[] { "Me: Hello board", "Bob: Hi all", "Cara: Good game" }, Rows(dlg));
+	}
+}
+
+[Collection("Game")]
 public class ChatTests
 {
 	private static GS_CHAT_ACK Notice(long uid, string name, string msg, long time)
