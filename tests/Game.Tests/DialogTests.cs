@@ -314,3 +314,82 @@ public class CashShopTests
 		Assert.Equal(0, server.Unread);
 	}
 }
+
+[Collection("Game")]
+public class MailBoxTests
+{
+	static byte[] MailList(params PROTOCOL.COMMON.MAILBOX_INFO[] mails)
+	{
+		return GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_LIST_GET_ACK, new PROTOCOL.GAME.GS_MAILBOX_LIST_GET_ACK { TotalMailNum = mails.Length, MailBoxNum = mails.Length }, mails);
+	}
+
+	// The receive rows the grid shows, top to bottom (the row template stays hidden).
+	static Transform[] Shown(MailBoxDlg dlg)
+	{
+		return dlg.GetComponentsInChildren<CGF_MailBoxDlg>(false).Select(row => row.transform.Find("btnReceiveMail")).Where(row => row.gameObject.activeSelf).ToArray();
+	}
+
+	static long[] Rows(MailBoxDlg dlg)
+	{
+		return Shown(dlg).Select(row => ((CGF_MailBoxDlg.tBtnMailBoxData)row.GetComponent<UIButtonEx>().data).i64MailID).ToArray();
+	}
+
+	// The territory's gold (the territory is the game's own internal type).
+	static int Gold()
+	{
+		System.Type territory = typeof(CUser).Assembly.GetType("CTerritory");
+		object instance = typeof(NrTSingleton<>).MakeGenericType(territory).GetProperty("Instance").GetValue(null);
+		return (int)territory.GetMethod("GetRice").Invoke(instance, null);
+	}
+
+	[Fact]
+	public void TheMailboxShowsTheServersMailsAndTakingAnAttachmentClaimsThatMail()
+	{
+		GameHarness.StartGame();
+		// The scene's object the mailbox sends its events to (the repository holds no scenes), made blank.
+		if (GameObject.Find("UIEventMail") == null)
+			UnityEngine.Object.Instantiate(Resources.Load("UIEventMail", typeof(GameObject))).name = "UIEventMail";
+		GameObject.Find("UIEventMail").GetComponent<UIEventMail>(); // the blank object's handler component
+
+		using GameHarness.GameServer server = new GameHarness.GameServer();
+		// At login the server sends the territory.
+		server.Reply(() => Gold() == 5000, PROTOCOL.NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new PROTOCOL.GAME.GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }));
+
+		// The player opens the mailbox, as the main menu's mail button does, and checks its received tab
+		// (the blank form's tab does not start checked).
+		MailBoxDlg dlg = UIFormManager.Instance.OpenUIForm<MailBoxDlg>("Mail_New", TsLoadRequest.LoadType.None, "UI Root (2D)");
+		Assert.NotNull(dlg);
+		dlg.GetComponentsInChildren<UIToggle>(true).First(t => t.name == "01.Checkbox_receive").gameObject.SendMessage("OnClick");
+
+		// The game asks for the first page; the server lists two mails carrying gems or gold.
+		PROTOCOL.GAME.GS_MAILBOX_LIST_GET_REQ list = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_LIST_GET_REQ).GetPacket<PROTOCOL.GAME.GS_MAILBOX_LIST_GET_REQ>();
+		Assert.Equal(1, list.Page);
+		PROTOCOL.COMMON.MAILBOX_INFO first = new PROTOCOL.COMMON.MAILBOX_INFO { MailID = 7001, MailType = (int)GameDef.eMAIL_TYPE.MT_PAYMENT, Cash = 50, Rice = 500 };
+		PROTOCOL.COMMON.MAILBOX_INFO second = new PROTOCOL.COMMON.MAILBOX_INFO { MailID = 7002, MailType = (int)GameDef.eMAIL_TYPE.MT_PAYMENT, Rice = 300 };
+		server.Reply(() => Rows(dlg).Length == 2, MailList(first, second));
+		Assert.Equal(new long[] { 7001, 7002 }, Rows(dlg));
+
+		// The player opens the first mail; the server sends it and the mail's page opens on it.
+		Shown(dlg)[0].gameObject.SendMessage("OnClick");
+		PROTOCOL.GAME.GS_MAILBOX_GET_REQ get = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_GET_REQ).GetPacket<PROTOCOL.GAME.GS_MAILBOX_GET_REQ>();
+		Assert.Equal(7001, get.MailID);
+		server.Reply(() => UIFormManager.Instance.FindUIForm<MailBoxContentsDlg>("MailContents_New") != null,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_GET_ACK, new PROTOCOL.GAME.GS_MAILBOX_GET_ACK { MailID = 7001, MailType = first.MailType, Cash = 50, Rice = 500 }));
+		MailBoxContentsDlg contents = UIFormManager.Instance.FindUIForm<MailBoxContentsDlg>("MailContents_New");
+
+		// The player takes its attachment: the game asks to receive that mail.
+		contents.transform.Find("btn_receiveItem").gameObject.SendMessage("OnClick");
+		PROTOCOL.GAME.GS_MAILBOX_APPENDING_GET_REQ receive = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_APPENDING_GET_REQ).GetPacket<PROTOCOL.GAME.GS_MAILBOX_APPENDING_GET_REQ>();
+		Assert.Equal(7001, receive.MailID);
+
+		// The server gives the gems and gold and lists what is left: the mail is off the list.
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_LIST_GET_REQ);
+		int gems = NrTSingleton<CUser>.Instance.Cash;
+		server.Reply(() => Rows(dlg).Length == 1,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_APPENDING_GET_ACK, new PROTOCOL.GAME.GS_MAILBOX_APPENDING_GET_ACK { Cash = gems + 50, Rice = 5500, i32MailType = (int)GameDef.eMAIL_TYPE.MT_PAYMENT }),
+			MailList(second));
+		Assert.Equal(new long[] { 7002 }, Rows(dlg));
+		Assert.Equal(gems + 50, NrTSingleton<CUser>.Instance.Cash);
+		Assert.Equal(5500, Gold());
+	}
+}
