@@ -391,5 +391,9 @@ public class MailBoxTests
 		Assert.Equal(new long[] { 7002 }, Rows(dlg));
 		Assert.Equal(gems + 50, NrTSingleton<CUser>.Instance.Cash);
 		Assert.Equal(5500, Gold());
+
+		// The row's own receive button claims the mail left, now the mail's page is closed.
+		Shown(dlg)[0].Find("Btn_ReceiveItem").gameObject.SendMessage("OnClick");
+		Assert.Equal(7002, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_APPENDING_GET_REQ).GetPacket<PROTOCOL.GAME.GS_MAILBOX_APPENDING_GET_REQ>().MailID);
 	}
 }
