@@ -86,6 +86,41 @@ public class TerritoryTests
 		Assert.False(NrTSingleton<CUser>.Instance.IsVisit);
 	}
 
+	[Fact]
+	public void TappingCollectOnAFarmSendsTheProductionRequestAndTheAckFillsTheRiceOnTheHud()
+	{
+		const int Farm = 0;
+		const int Palace = 15;
+		LoadTerritoryTables();
+		GameHarness.StartGame();
+		using GameHarness.GameServer server = new GameHarness.GameServer();
+		StageSystem.ReserveMoveStage(new TerritoryStage());
+
+		// The player's territory: the palace (its store holds 20,000 rice) and a farm.
+		System.Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		server.Reply(() => TerritorySceneObjects() && BuildingAt(20, 24) && hud() != null && hud().Visible,
+			NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
+			NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 2 },
+				new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 },
+				new BUILD_INFO { i32BuildKind = Farm, i64IDX = 102, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 }));
+
+		// The player taps the farm (the map's tap is a ray cast into the scene's art, absent here:
+		// it is selected and the HUD opens its panel as the tap does) and its collect button.
+		CTerritoryBuilding farm = (CTerritoryBuilding)Territory("GetBuilding", 102L);
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding(farm.buildingObj);
+		hud().SetButton(farm);
+		SelectBuildingDlg panel = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>();
+		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_CollectCoin/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		Assert.Equal(102, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PRODUCTION_REQ).GetPacket<GS_PRODUCTION_REQ>().BIDX);
+
+		// The server's answer: the store now holds 5,600 rice.
+		server.Reply(() => (int)Territory("GetRice") == 5600,
+			NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_PRODUCTION_ACK, new GS_PRODUCTION_ACK { BIDX = 102, TotalResourceCnt = 5600, AddCoolect = 1, LastCoolect = 1 }));
+		Assert.Equal(5600, (int)Territory("GetRice"));
+		Assert.Equal(5600f / 20000f, hud().trans_resource.Find("ProgressBar_Resource1").GetComponent<UISlider>().value, 3);
+	}
+
 	static void LoadTerritoryTables()
 	{
 		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.Normal;
@@ -94,6 +129,14 @@ public class TerritoryTests
 		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
 		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("groundinfo.txt"), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo()));
 		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("uilevel.txt"), NrTSingleton<TableUILevel>.Instance, () => new NrUILevel()));
+	}
+
+	/// <summary>Calls a method of the player's territory (CTerritory is internal to the game).</summary>
+	static object Territory(string method, params object[] args)
+	{
+		System.Type type = typeof(CTerritoryBuilding).Assembly.GetType("CTerritory");
+		object territory = typeof(NrTSingleton<>).MakeGenericType(type).GetProperty("Instance").GetValue(null);
+		return type.GetMethod(method, System.Array.ConvertAll(args, a => a.GetType())).Invoke(territory, args);
 	}
 
 	static bool BuildingAt(int x, int y)
@@ -106,7 +149,7 @@ public class TerritoryTests
 
 	/// <summary>
 	/// The territory scene's objects the stage uses by name (the quest dialog's click target, the
-	/// main camera), made blank once the scene has loaded: the repository holds no scenes.
+	/// main camera with its controller), made blank once the scene has loaded: the repository holds no scenes.
 	/// </summary>
 	static bool TerritorySceneObjects()
 	{
@@ -116,6 +159,7 @@ public class TerritoryTests
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
+		camera.AddComponent<MainCameraController>();
 		return true;
 	}
 
