@@ -352,6 +352,65 @@ public class NetworkTests
 		}
 	}
 
+	[Fact]
+	public void APvpBattleOnAnotherServerMovesTheGameToThatServerFromTheListAndLogsInThere()
+	{
+		GameHarness.StartGame();
+		LoginStageWorker worker = NrTSingleton<LoginStageWorker>.Instance;
+		worker.SetUserLoginID("player03");
+		worker.SetUserSN("8803");
+		worker.SetRecentConnectWorldID(1);
+		MainFramework main = UnityEngine.GameObject.Find("@MainFrameWork").GetComponent<MainFramework>();
+		TcpListener login = new TcpListener(IPAddress.Loopback, 0);
+		TcpListener dest = new TcpListener(IPAddress.Loopback, 0);
+		login.Start();
+		dest.Start();
+		TcpClient first = null;
+		TcpClient second = null;
+		try
+		{
+			// The auth server's lists, as OnServerInfo keeps them: servers 1 and 2 of world 1.
+			ValtaNix.NDataReader servers = new ValtaNix.NDataReader();
+			servers.LoadFrom("[List]\n1\t1\t127.0.0.1\t" + ((IPEndPoint)login.LocalEndpoint).Port + "\tY\n2\t1\t127.0.0.1\t" + ((IPEndPoint)dest.LocalEndpoint).Port + "\tY");
+			main.serverSection = servers["List"];
+			ValtaNix.NDataReader worlds = new ValtaNix.NDataReader();
+			worlds.LoadFrom("[List]\n1\tWorld One\n2\tWorld Two");
+			main.worldSection = worlds["List"];
+
+			worker.SetConnectServer(1, "127.0.0.1", ((IPEndPoint)login.LocalEndpoint).Port);
+			Assert.True(worker.ConnectServer());
+			first = login.AcceptTcpClient();
+			KeyAndReadLogin(first, 11, 3, 42, 9);
+
+			// The battle is on server 2: the game leaves this server for it.
+			WriteCiphered(first, Cipher(42, 9), GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_BATTLESTART_NFY,
+				new PROTOCOL.GAME.GS_PVP_BATTLESTART_NFY { i16MoveChannelID = 2, i64ChiedUID = 88, i32RoomID = 5, byBattleType = 1 }));
+			GameHarness.RunFrames(300, () => dest.Pending());
+			Assert.True(dest.Pending());
+			second = dest.AcceptTcpClient();
+			PROTOCOL.GAME.GS_LOGIN_REQ relogin = KeyAndReadLogin(second, 21, 5, 52, 7);
+			Assert.Equal("player03", new string(relogin.ID).TrimEnd('\0'));
+			Assert.Equal(2, main.m_channel);
+			Assert.False(NrTSingleton<CMovingServer>.Instance.IsWaitintEncryptKey());
+			// The keep-alive check the move turned on asks the new server.
+			ReadRequest(second, Cipher(21, 5, false), PROTOCOL.GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_REQ);
+			// The first connection is closed, after what the game sent there before the move.
+			first.GetStream().ReadTimeout = 10000;
+			while (first.GetStream().Read(new byte[256], 0, 256) > 0) { }
+		}
+		finally
+		{
+			CheckNetAlive.Instance.runCheck = false;
+			NrTSingleton<KeepAliveSender>.Instance.SetActivity(false);
+			GlobalFunc.isMovingServer = false;
+			BaseNet_Game.GetInstance().Quit();
+			first?.Dispose();
+			second?.Dispose();
+			login.Stop();
+			dest.Stop();
+		}
+	}
+
 	/// <summary>The server's keys on a new connection, and the login request they cipher.</summary>
 	static PROTOCOL.GAME.GS_LOGIN_REQ KeyAndReadLogin(TcpClient server, byte send1, byte send2, byte recv1, byte recv2)
 	{
