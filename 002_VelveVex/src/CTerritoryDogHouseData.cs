@@ -2,29 +2,15 @@
 /// The doghouse of the territory (building kind 58) and its dog: while the territory scene shows
 /// the doghouse, the dog is shown at its middle and wanders around it (TerritoryAIPoongSan).
 /// </summary>
-public class CTerritoryDogHouseData
+public class CTerritoryDogHouseData : CTerritoryBuildingUnitData
 {
 	private const int DOG_KIND = 58;
 
-	private int m_iKind;
-	private int m_iLevel;
-	private int m_iCellX;
-	private int m_iCellY;
 	private TerritoryPoongSanDog m_kDog = null;
 	private TerritoryAIBehavior m_kAI = null;
 
-	public CTerritoryDogHouseData(int kind, int level, int x, int y)
+	public CTerritoryDogHouseData(int kind, int level, int x, int y) : base(kind, level, x, y)
 	{
-		m_iKind = kind;
-		m_iLevel = level;
-		m_iCellX = x;
-		m_iCellY = y;
-	}
-
-	public void ChangePosition(int x, int y)
-	{
-		m_iCellX = x;
-		m_iCellY = y;
 	}
 
 	/// <summary>
@@ -34,16 +20,8 @@ public class CTerritoryDogHouseData
 	{
 		Clear();
 
-		float x = m_iCellX;
-		float y = m_iCellY;
-		BaseTable.NrBuildingInfo info = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(m_iKind, m_iLevel, BaseTable.NrBuildingInfoType.Origin);
-		if (info != null)
-		{
-			x += info.SizeX / 2f;
-			y += info.SizeY / 2f;
-		}
-
-		TUnitObj obj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y, DOG_KIND, 0, m_iLevel, true, true, 1) as TUnitObj;
+		float x, y;
+		TUnitObj obj = CreateUnitAtMiddle(DOG_KIND, out x, out y) as TUnitObj;
 		if (obj == null)
 			return;
 

@@ -3,26 +3,12 @@
 /// archer is shown at the middle of the tower's footprint while the territory scene shows the
 /// tower, and goes with it.
 /// </summary>
-public class CTerritoryTowerData
+public class CTerritoryTowerData : CTerritoryBuildingUnitData
 {
-	private int m_iKind;
-	private int m_iLevel;
-	private int m_iCellX;
-	private int m_iCellY;
 	private CTerritoryUnit m_kArcher = null;
 
-	public CTerritoryTowerData(int kind, int level, int x, int y)
+	public CTerritoryTowerData(int kind, int level, int x, int y) : base(kind, level, x, y)
 	{
-		m_iKind = kind;
-		m_iLevel = level;
-		m_iCellX = x;
-		m_iCellY = y;
-	}
-
-	public void ChangePosition(int x, int y)
-	{
-		m_iCellX = x;
-		m_iCellY = y;
 	}
 
 	/// <summary>
@@ -32,16 +18,8 @@ public class CTerritoryTowerData
 	{
 		Clear();
 
-		float x = m_iCellX;
-		float y = m_iCellY;
-		BaseTable.NrBuildingInfo info = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(m_iKind, m_iLevel, BaseTable.NrBuildingInfoType.Origin);
-		if (info != null)
-		{
-			x += info.SizeX / 2f;
-			y += info.SizeY / 2f;
-		}
-
-		TBaseObj obj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y, GameDef.KIND_TOWERARCHER, 0, m_iLevel, true, true, 1);
+		float x, y;
+		TBaseObj obj = CreateUnitAtMiddle(GameDef.KIND_TOWERARCHER, out x, out y);
 		if (obj == null)
 			return;
 
