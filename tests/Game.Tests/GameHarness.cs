@@ -148,6 +148,35 @@ static class GameHarness
 	}
 
 	/// <summary>
+	/// The body of the game's next request of that id on the server's side of a connection, while
+	/// frames run (300 at most); the requests before it (a battle an earlier test left running
+	/// reports its end) are passed over. A cipher given deciphers each body as it comes.
+	/// </summary>
+	public static NkDeserializePacket Expect(TcpClient client, PROTOCOL.GAME.ID.ePACKET_ID expected, NkPacketCipher cipher = null)
+	{
+		NetworkStream stream = client.GetStream();
+		for (int frame = 0; frame < 300; ++frame)
+		{
+			if (client.Available < NkPacketFormat.HEADER_SIZE)
+			{
+				RunFrames(1, () => false);
+				continue;
+			}
+			byte[] head = new byte[NkPacketFormat.HEADER_SIZE];
+			stream.ReadExactly(head, 0, head.Length);
+			if (!NkPacketFormat.ReadHeader(head, 0, out int size, out int id))
+				throw new InvalidDataException("not a packet header");
+			byte[] body = new byte[size - head.Length];
+			stream.ReadExactly(body, 0, body.Length);
+			if (cipher != null)
+				cipher.Apply(body, 0, body.Length);
+			if (id == (int)expected)
+				return new NkDeserializePacket(body, 0);
+		}
+		throw new TimeoutException(expected + " was not sent");
+	}
+
+	/// <summary>
 	/// The game server's place for a whole conversation: the game connects to it at once, it reads
 	/// the game's requests while frames run, and it answers.
 	/// </summary>
@@ -164,31 +193,10 @@ static class GameHarness
 			m_client = m_listener.AcceptTcpClient();
 		}
 
-		/// <summary>
-		/// The body of the game's next request of that id, while frames run (300 at most); the
-		/// requests before it are passed over. A cipher given deciphers each body as it comes.
-		/// </summary>
+		/// <summary>The game's next request of that id (see GameHarness.Expect).</summary>
 		public NkDeserializePacket Expect(PROTOCOL.GAME.ID.ePACKET_ID expected, NkPacketCipher cipher = null)
 		{
-			NetworkStream stream = m_client.GetStream();
-			for (int frame = 0; frame < 300; ++frame)
-			{
-				if (m_client.Available < NkPacketFormat.HEADER_SIZE)
-				{
-					RunFrames(1, () => false);
-					continue;
-				}
-				byte[] head = new byte[NkPacketFormat.HEADER_SIZE];
-				stream.ReadExactly(head, 0, head.Length);
-				NkPacketFormat.ReadHeader(head, 0, out int size, out int id);
-				byte[] body = new byte[size - head.Length];
-				stream.ReadExactly(body, 0, body.Length);
-				if (cipher != null)
-					cipher.Apply(body, 0, body.Length);
-				if (id == (int)expected)
-					return new NkDeserializePacket(body, 0);
-			}
-			throw new TimeoutException(expected + " was not sent");
+			return GameHarness.Expect(m_client, expected, cipher);
 		}
 
 		/// <summary>How many bytes the game has sent that no Expect has read.</summary>

@@ -237,7 +237,7 @@ public class NetworkTests
 			stream.Write(keys, 0, keys.Length);
 			NkPacketCipher serverRecv = new NkPacketCipher();
 			serverRecv.SetKey(11, 3, false);
-			PROTOCOL.GAME.GS_LOGIN_REQ login = ReadRequest(server, serverRecv, PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
+			PROTOCOL.GAME.GS_LOGIN_REQ login = GameHarness.Expect(server, PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ, serverRecv).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
 			Assert.Equal("player01", new string(login.ID).TrimEnd('\0'));
 			Assert.Equal(8801, login.UserSN);
 			Assert.Equal(1, login.PlatformType);
@@ -245,7 +245,7 @@ public class NetworkTests
 			// The keep-alive check, as a server move's connect turns it on: a request every
 			// CHECK_INTERVAL seconds of frames.
 			CheckNetAlive.Instance.runCheck = true;
-			ReadRequest(server, serverRecv, PROTOCOL.GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_REQ);
+			GameHarness.Expect(server, PROTOCOL.GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_REQ, serverRecv);
 
 			// The reply under the receive key, the first packet that key ciphers.
 			NkPacketCipher serverSend = new NkPacketCipher();
@@ -269,30 +269,6 @@ public class NetworkTests
 			BaseNet_Game.GetInstance().Quit();
 			listener.Stop();
 		}
-	}
-
-	/// <summary>
-	/// The game's next request of that id, its body deciphered, while frames run; the requests
-	/// before it (a battle an earlier test left running reports its end) are deciphered and passed
-	/// over.
-	/// </summary>
-	static NkDeserializePacket ReadRequest(TcpClient server, NkPacketCipher cipher, PROTOCOL.GAME.ID.ePACKET_ID expected)
-	{
-		NetworkStream stream = server.GetStream();
-		for (int frame = 0; frame < 300; ++frame)
-		{
-			if (server.Available < NkPacketFormat.HEADER_SIZE)
-			{
-				GameHarness.RunFrames(1, () => false);
-				continue;
-			}
-			Assert.True(NkPacketFormat.ReadHeader(ReadBytes(stream, NkPacketFormat.HEADER_SIZE), 0, out int size, out int id));
-			byte[] body = ReadBytes(stream, size - NkPacketFormat.HEADER_SIZE);
-			cipher.Apply(body, 0, body.Length);
-			if ((PROTOCOL.GAME.ID.ePACKET_ID)id == expected)
-				return new NkDeserializePacket(body, 0);
-		}
-		throw new TimeoutException(expected + " was not sent");
 	}
 
 	[Fact]
@@ -393,7 +369,7 @@ public class NetworkTests
 			Assert.Equal(2, main.m_channel);
 			Assert.False(NrTSingleton<CMovingServer>.Instance.IsWaitintEncryptKey());
 			// The keep-alive check the move turned on asks the new server.
-			ReadRequest(second, Cipher(21, 5, false), PROTOCOL.GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_REQ);
+			GameHarness.Expect(second, PROTOCOL.GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_REQ, Cipher(21, 5, false));
 			// The first connection is closed, after what the game sent there before the move.
 			first.GetStream().ReadTimeout = 10000;
 			while (first.GetStream().Read(new byte[256], 0, 256) > 0) { }
@@ -417,7 +393,7 @@ public class NetworkTests
 		byte[] keys = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ENCRYPTKEY_NFY,
 			new PROTOCOL.GAME.GS_ENCRYPTKEY_NFY { ui8Key1_send = send1, ui8Key2_send = send2, ui8Key1_recv = recv1, ui8Key2_recv = recv2 });
 		server.GetStream().Write(keys, 0, keys.Length);
-		return ReadRequest(server, Cipher(send1, send2, false), PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
+		return GameHarness.Expect(server, PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ, Cipher(send1, send2, false)).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
 	}
 
 	static NkPacketCipher Cipher(byte key1, byte key2, bool chain = true)
