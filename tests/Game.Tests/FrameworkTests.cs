@@ -35,65 +35,13 @@ public class FrameworkTests
 	[Fact]
 	public void LoginReplyAndPatchEnterTheLobbyWithItsMainDialogOpen()
 	{
-		GameHarness.StartGame();
-		// Back to a fresh login stage as a logout goes. The login steps before the game connection
-		// need the auth server: the flow starts where ConnectingServer leaves it once connected
-		// (PatchWaiting), with what the auth login set.
+		using GameHarness.GameServer server = GameHarness.Lobby();
 		LoginStageWorker worker = NrTSingleton<LoginStageWorker>.Instance;
-		worker.LogoutProgress( new LoginStage() );
-		GameHarness.RunFrames( 1, () => false );
-		worker.SetStartLoginActive( new PatchWaiting() );
-		worker.SetUserLoginID( "player" );
-		worker.SetUserSN( "77" );
-		worker.SetAuthKey( "authkey" );
-
-		PROTOCOL.GAME.GS_LOGIN_ACK login = new PROTOCOL.GAME.GS_LOGIN_ACK();
-		login.UserID = 77;
-		login.MasterLevel = 1;
-		login.NickName = "player".ToCharArray();
-		PROTOCOL.GAME.GS_PATCH_START_NFY patch = new PROTOCOL.GAME.GS_PATCH_START_NFY();
-		patch.Authkey = "newkey".ToCharArray();
-		MonoPatch.patch_completed = false;
-		bool entered = false;
-		var faults = new List<string>();
-		try
-		{
-			GameHarness.Serve( 300, () =>
-				{
-					// After the patch the flow waits in PreLoading, whose head-up pool needs the
-					// head-up prefab bundles (art, not shipped): the test enters the game as
-					// PreLoading does when done.
-					if ( !entered && MonoPatch.patch_completed && worker.GetSendMessageState( "PatchWaiting" ) == LoginStageWorker.eSendMessageState.SMS_NONE )
-					{
-						entered = true;
-						// The frame loop and the stage's tasks log what they catch as an error.
-						Application.RegisterLogCallback( ( text, stack, type ) => { if ( type != LogType.Log && type != LogType.Warning && text.Contains( "Exception:" ) ) faults.Add( text ); } );
-						worker.EnterGame();
-					}
-					// The lobby scene's objects that the stage and its dialogs look up by name; the
-					// repository holds no scenes, so they are made blank once the scene has loaded.
-					if ( Application.loadedLevelName == "lobby" && GameObject.Find( "Main Camera" ) == null )
-						foreach ( string name in new string[] { "Main Camera", "lobby_Camera", "tt_pose", "lobby_table", "lobby_obj", "UIEventUnitCondition", "UIEventGuide" } )
-							UnityEngine.Object.Instantiate( Resources.Load( name, typeof( GameObject ) ) ).name = name;
-					return LobbyStage.isLoadComplete;
-				},
-				GameHarness.Packet( PROTOCOL.GAME.ID.ePACKET_ID.GS_ENCRYPTKEY_NFY, new PROTOCOL.GAME.GS_ENCRYPTKEY_NFY() ),
-				GameHarness.Packet( PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_ACK, login ),
-				GameHarness.Packet( PROTOCOL.GAME.ID.ePACKET_ID.GS_PATCH_START_NFY, patch ),
-				GameHarness.Packet( PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new PROTOCOL.GAME.GS_TUTORIAL_STATUS_GET_ACK { value = 1 } ) );
-		}
-		finally
-		{
-			// No reconnect to the server the listener stood in for.
-			NrTSingleton<CAutoRelogin>.Instance.SetActivity( false );
-			Application.RegisterLogCallback( null );
-		}
 
 		Assert.Equal( 77L, NrTSingleton<CUser>.Instance.UID );
 		Assert.Equal( "newkey", worker.GetAuthKey() );
 		Assert.Equal( Scene.Type.LOBBY, Scene.CurScene );
 		Assert.True( LobbyStage.isLoadComplete );
-		Assert.Empty( faults );
 		// The lobby is set up to its camera, and its main dialog is open.
 		Assert.Same( LobbyStage.lobby, Lobby.LOBBY );
 		Assert.NotNull( GlobalFunc.Get_LobbyCameraController() );

@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using NavMeshPlus.Plugin;
+using NPatch.Launcher.Task;
 using PROTOCOL;
 using UnityEngine;
 
@@ -95,6 +96,79 @@ static class GameHarness
 			BaseNet_Game.GetInstance().Quit();
 			listener.Stop();
 		}
+	}
+
+	/// <summary>
+	/// The game started, logged in and in the lobby with LobbyMainDlg open; what is returned is the
+	/// game server's side of the connection the login made, for the job's requests and replies.
+	/// A frame-loop or stage fault logged on the way throws.
+	/// </summary>
+	public static GameServer Lobby()
+	{
+		StartGame();
+		// Back to a fresh login stage as a logout goes. The login steps before the game connection
+		// need the auth server: the flow starts where ConnectingServer leaves it once connected
+		// (PatchWaiting), with what the auth login set.
+		LoginStageWorker worker = NrTSingleton<LoginStageWorker>.Instance;
+		worker.LogoutProgress(new LoginStage());
+		RunFrames(1, () => false);
+		worker.SetStartLoginActive(new PatchWaiting());
+		worker.SetUserLoginID("player");
+		worker.SetUserSN("77");
+		worker.SetAuthKey("authkey");
+
+		PROTOCOL.GAME.GS_LOGIN_ACK login = new PROTOCOL.GAME.GS_LOGIN_ACK();
+		login.UserID = 77;
+		login.MasterLevel = 1;
+		login.NickName = "player".ToCharArray();
+		PROTOCOL.GAME.GS_PATCH_START_NFY patch = new PROTOCOL.GAME.GS_PATCH_START_NFY();
+		patch.Authkey = "newkey".ToCharArray();
+		MonoPatch.patch_completed = false;
+		bool entered = false;
+		var faults = new System.Collections.Generic.List<string>();
+		GameServer server = new GameServer();
+		try
+		{
+			server.Reply(300, () =>
+				{
+					// After the patch the flow waits in PreLoading, whose head-up pool needs the
+					// head-up prefab bundles (art, not shipped): entered as PreLoading does when done.
+					if (!entered && MonoPatch.patch_completed && worker.GetSendMessageState("PatchWaiting") == LoginStageWorker.eSendMessageState.SMS_NONE)
+					{
+						entered = true;
+						// The frame loop and the stage's tasks log what they catch as an error.
+						Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
+						worker.EnterGame();
+					}
+					LobbyScene();
+					return LobbyStage.isLoadComplete;
+				},
+				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ENCRYPTKEY_NFY, new PROTOCOL.GAME.GS_ENCRYPTKEY_NFY()),
+				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_ACK, login),
+				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_PATCH_START_NFY, patch),
+				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new PROTOCOL.GAME.GS_TUTORIAL_STATUS_GET_ACK { value = 1 }));
+		}
+		finally
+		{
+			Application.RegisterLogCallback(null);
+		}
+		if (!LobbyStage.isLoadComplete || faults.Count > 0)
+		{
+			server.Dispose();
+			throw new InvalidOperationException("the lobby was not reached: " + string.Join("\n", faults));
+		}
+		return server;
+	}
+
+	/// <summary>
+	/// The lobby scene's objects that the stage and its dialogs look up by name; the repository
+	/// holds no scenes, so they are made blank once the scene has loaded.
+	/// </summary>
+	public static void LobbyScene()
+	{
+		if (Application.loadedLevelName == "lobby" && GameObject.Find("Main Camera") == null)
+			foreach (string name in new string[] { "Main Camera", "lobby_Camera", "tt_pose", "lobby_table", "lobby_obj", "UIEventUnitCondition", "UIEventGuide" })
+				UnityEngine.Object.Instantiate(Resources.Load(name, typeof(GameObject))).name = name;
 	}
 
 	/// <summary>
@@ -208,13 +282,21 @@ static class GameHarness
 		/// <summary>Sends the packets, then runs frames until done says so (60 at most).</summary>
 		public void Reply(Func<bool> done, params byte[][] packets)
 		{
+			Reply(60, done, packets);
+		}
+
+		/// <summary>Sends the packets, then runs frames until done says so or maxFrames run.</summary>
+		public void Reply(int maxFrames, Func<bool> done, params byte[][] packets)
+		{
 			foreach (byte[] packet in packets)
 				m_client.GetStream().Write(packet, 0, packet.Length);
-			RunFrames(60, done);
+			RunFrames(maxFrames, done);
 		}
 
 		public void Dispose()
 		{
+			// No reconnect to the server the listener stood in for.
+			NrTSingleton<CAutoRelogin>.Instance.SetActivity(false);
 			BaseNet_Game.GetInstance().Quit();
 			m_client.Dispose();
 			m_listener.Stop();
