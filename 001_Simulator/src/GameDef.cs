@@ -641,7 +641,8 @@ public static partial class GameDef
         SIEGE = MECHANIC,
         SPECIAL_WEAPON = MECHANIC,
         NONE = 4,
-        SHIP = 5,
+        // The whole army that can go on a raid (SearchEnemy).
+        SHIP = ALL,
         eSOLIDER_ATTACK = 6,
         eSOLIDER_POPULATION = 7,
     }

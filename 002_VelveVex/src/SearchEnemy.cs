@@ -153,7 +153,7 @@ public class SearchEnemy : NrTSingleton<SearchEnemy>
     {
         //출진가능 병력
         int nMoveableGeneralCount_Final = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.SHIP);
-        // At least 20 ship capacity is needed to go on a raid.
+        // At least 20 of the army's capacity is needed to go on a raid.
         if (20 > nMoveableGeneralCount_Final)
         {
             string strMoveCount = ValtaNix.NTextManager.Instance.GetText("System", "105", string.Empty); // 출진가능병력이 {param}명 이상 이어야 합니다.

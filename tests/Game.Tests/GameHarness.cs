@@ -141,7 +141,8 @@ static class GameHarness
 						worker.EnterGame();
 					}
 					LobbyScene();
-					return LobbyStage.isLoadComplete;
+					// The flag stays set after the lobby is left; the lobby is null until it is entered again.
+					return LobbyStage.isLoadComplete && LobbyStage.lobby != null;
 				},
 				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ENCRYPTKEY_NFY, new PROTOCOL.GAME.GS_ENCRYPTKEY_NFY()),
 				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_ACK, login),

@@ -1,0 +1,100 @@
+using System;
+using System.Linq;
+using BaseTable;
+using PROTOCOL;
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using Simulator;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class BattleJobsTests
+{
+	const int Bank = 3;
+	const int Swordman = 1004;
+
+	[Fact]
+	public void CastlePanelsAttackWithThirtySwordmenSearchesATargetWhoseReplyStartsTheSiege()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Army(server, 30);
+		LobbyCastleDlg castle = OpenCastle();
+
+		Button(castle, "Attack").SendMessage("OnClick");
+		Assert.Equal((byte)PlunderType.SIMULATOR_ATTACK, server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ).GetPacket<GS_PLUNDER_TARGET_SEARCH_REQ>().Type);
+
+		// The server's target: one bank of the defender; the siege stage starts on it with the
+		// player's swordmen in reserve.
+		GameHarness.BattleScene();
+		server.Reply(150, () => SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 0, Target());
+		Assert.Equal("siege_battle", GlobalFunc.battle_mode);
+		SimBattleRoom room = SimBattleStage.battleRoom;
+		Assert.Equal(SimBattleRoom.eType.SIEGE, room.Type);
+		Assert.Single(room.GetUserUnitList(2), u => u.Kind == Bank);
+	}
+
+	[Fact]
+	public void TerritoryHudsAttackOpensTheAttackDialogOnTheSiegeQuestLineWhoseAttackSearchesATarget()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Army(server, 30);
+		Button(OpenCastle(), "GoCastle").SendMessage("OnClick");
+		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
+		Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		Army(server, 30);
+		GameHarness.RunFrames(150, () => hud() != null && hud().Visible);
+		Assert.NotNull(hud());
+
+		hud().UIObject.GetComponentsInChildren<UIButton>(true).First(b => b.name == "Button_Attack").gameObject.SendMessage("OnClick");
+		SelectAttackDlg dlg = UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack5");
+		Assert.NotNull(dlg);
+		Assert.Equal("The border fort", dlg.UIObject.transform.GetComponentsInChildren<UILabel>(true).First(l => l.name == "Label_ChapterTitle").text);
+		// A new player's attack is locked until its unlock effect has played; then the server is
+		// told, and the button searches.
+		int[] flags = { server.Expect(ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ).GetPacket<GS_USER_ACTION_FLAG_SET_REQ>().actionFlag, server.Expect(ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ).GetPacket<GS_USER_ACTION_FLAG_SET_REQ>().actionFlag };
+		Assert.Contains((int)PROTOCOL.ActionFlag.WARZONE_COCCUPATION, flags);
+		Button(dlg, "Button_RealAttack").SendMessage("OnClick");
+		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
+	}
+
+	/// <summary>The server's plunder target: the defender (UID 2) with one bank.</summary>
+	static byte[] Target()
+	{
+		GS_PLUNDER_TARGET_SEARCH_ACK ack = new GS_PLUNDER_TARGET_SEARCH_ACK { Result = (int)ePLUNDER_CONDITION.PLUNDER_CONDITION_SUCCESS, MapUniq = 1, RandSeed = 7, PlunderID = 55, DefenseUID = 2, ID = "defender".ToCharArray(), DefensePalaceLevel = 1, BuildCnt = 1 };
+		return GameHarness.Packet(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK, ack, new TARGET_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = Bank, i32Level = 1 });
+	}
+
+	/// <summary>
+	/// The player's territory and army as the server sends them: the palace at level 1, and his
+	/// swordmen.
+	/// </summary>
+	static void Army(GameHarness.GameServer server, int swordmen)
+	{
+		server.Reply(() => false,
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
+			GameHarness.Packet(ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 1 },
+				new BUILD_INFO { i32BuildKind = GameDef.KIND_PALACE, i64IDX = 1, i16Cell_X = 10, i16Cell_Y = 10, i32Level = 1 }),
+			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 },
+				new UNIT_INFO { i32UnitKind = Swordman, i32Cnt = swordmen, i32UnitLevel = 1 }));
+	}
+
+	/// <summary>The lobby's castle table tapped (what its camera hands the lobby for a tap on it): the castle panel.</summary>
+	static LobbyCastleDlg OpenCastle()
+	{
+		GameObject table = GameObject.Find(eString.Get(LobbyObj.eStrObj.TableCastle));
+		Assert.NotNull(table);
+		LobbyStage.lobby.SelectLobbyObject(table);
+		GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(string.Empty) != null);
+		LobbyCastleDlg castle = UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(string.Empty);
+		Assert.NotNull(castle);
+		return castle;
+	}
+
+	/// <summary>The dialog's button of that name (found anywhere under the dialog).</summary>
+	static GameObject Button(UIForm dlg, string name)
+	{
+		return dlg.UIObject.GetComponentsInChildren<UIButtonEx>(true).First(b => b.name == name).gameObject;
+	}
+}
