@@ -23,7 +23,8 @@ public static partial class GameDef
         BT_RTS = RTS,
         PVP_USEMAP = USEMAP,
         CASTLE = 4,
-        Hunt = 5,
+        // The slot the custom maps' tables load into (SimBattleStage.Usemap_LoadNdt).
+        Hunt = USEMAP,
         Attack = 6,
         Team = 7,
         Npc = 8,

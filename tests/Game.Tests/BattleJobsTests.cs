@@ -27,8 +27,7 @@ public class BattleJobsTests
 
 		// The server's target: one bank of the defender; the siege stage starts on it with the
 		// player's swordmen in reserve.
-		GameHarness.BattleScene();
-		server.Reply(150, () => SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 0, Target());
+		Battle(server, Target());
 		Assert.Equal("siege_battle", GlobalFunc.battle_mode);
 		SimBattleRoom room = SimBattleStage.battleRoom;
 		Assert.Equal(SimBattleRoom.eType.SIEGE, room.Type);
@@ -59,10 +58,66 @@ public class BattleJobsTests
 		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
 	}
 
-	/// <summary>The server's plunder target: the defender (UID 2) with one bank.</summary>
+	[Fact]
+	public void AfterTheHudsNextEnemySearchTheSwordmenDroppedInTheSecondBattleDestroyItsBank()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Army(server, 30);
+		Button(OpenCastle(), "Attack").SendMessage("OnClick");
+		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
+		Simulator.Simulator first = Battle(server, Target());
+
+		// The HUD's next-enemy button searches again; the reply starts a new battle on the target.
+		Func<UIButton> next = () => UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New7")?.UIObject.GetComponentsInChildren<UIButton>(true).FirstOrDefault(b => b.name == "Button_FindEnemy");
+		GameHarness.RunFrames(600, () => next() != null);
+		next().gameObject.SendMessage("OnClick");
+		Assert.Equal(3, server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ).GetPacket<GS_PLUNDER_TARGET_SEARCH_REQ>().Type);
+		Simulator.Simulator sim = Battle(server, Target());
+
+		for (int i = 0; i < 3; ++i)
+			sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 12 + i, 12, false));
+		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
+		GS_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PLUNDER_RESULT_SET_REQ>();
+		Assert.Equal(100, result.DestroyPercent);
+		Assert.Equal(1, result.IsWinner);
+	}
+
+	/// <summary>
+	/// The server's reply that starts a battle, then frames until the new battle runs. The battle
+	/// UI's event object is there when the battle is entered, and the battle scene's objects are
+	/// made as its scene loads (the repository holds no scenes).
+	/// </summary>
+	static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
+	{
+		if (UnityEngine.Object.FindObjectOfType<BattleSceneObjects>() == null)
+		{
+			GameObject maker = new GameObject("BattleSceneObjects");
+			UnityEngine.Object.DontDestroyOnLoad(maker);
+			maker.AddComponent<BattleSceneObjects>();
+		}
+		GameHarness.BattleScene();
+		Simulator.Simulator earlier = SimBattleStage.simulator;
+		server.Reply(300, () => SimBattleStage.simulator != earlier && SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 0, packets);
+		Assert.NotSame(earlier, SimBattleStage.simulator);
+		return SimBattleStage.simulator;
+	}
+
+	/// <summary>Makes a battle map's scene objects when its scene has loaded.</summary>
+	public class BattleSceneObjects : MonoBehaviour
+	{
+		void OnLevelWasLoaded(int level)
+		{
+			if (NrTSingleton<TableGroundInfo>.Instance.Get(1).SCENE_NAME != Application.loadedLevelName)
+				return;
+			UnityEngine.Object.Instantiate(Resources.Load("Main Camera", typeof(GameObject))).name = "Main Camera";
+			GameHarness.BattleScene();
+		}
+	}
+
+	/// <summary>The server's plunder target: the defender (UID 2) with one bank; the player's rice after the search's cost.</summary>
 	static byte[] Target()
 	{
-		GS_PLUNDER_TARGET_SEARCH_ACK ack = new GS_PLUNDER_TARGET_SEARCH_ACK { Result = (int)ePLUNDER_CONDITION.PLUNDER_CONDITION_SUCCESS, MapUniq = 1, RandSeed = 7, PlunderID = 55, DefenseUID = 2, ID = "defender".ToCharArray(), DefensePalaceLevel = 1, BuildCnt = 1 };
+		GS_PLUNDER_TARGET_SEARCH_ACK ack = new GS_PLUNDER_TARGET_SEARCH_ACK { Result = (int)ePLUNDER_CONDITION.PLUNDER_CONDITION_SUCCESS, MapUniq = 1, RandSeed = 7, PlunderID = 55, DefenseUID = 2, ID = "defender".ToCharArray(), DefensePalaceLevel = 1, BuildCnt = 1, SearchOwnerCostSub_TotalRice = 4900 };
 		return GameHarness.Packet(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK, ack, new TARGET_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = Bank, i32Level = 1 });
 	}
 

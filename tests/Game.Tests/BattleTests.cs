@@ -205,17 +205,16 @@ public class BattleTests
 		Assert.NotSame(earlier, sim);
 		Assert.Single(sim.battleRoom.GetUserUnitList(2), u => u.Kind == Bank);
 
-		// The player drops his swordmen (a battle without a drop sends no result); the battle's
-		// end sends the conquest result with the room's destruction. (The swordmen destroy the
-		// bank when this is the process's first battle; after another battle stage they stand
-		// idle until the time runs out.)
+		// The player drops his swordmen (a battle without a drop sends no result); they destroy
+		// the bank, and the battle's end sends the conquest result with the room's destruction.
 		for (int i = 0; i < 3; ++i)
 			sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 12 + i, 12, false));
 		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
 		GS_CONQUEST_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_CONQUEST_RESULT_SET_REQ).GetPacket<GS_CONQUEST_RESULT_SET_REQ>();
 		Assert.True(sim.battleRoom.IsEndGame);
 		Assert.Equal(sim.battleRoom.GetBreakPercent(), result.DestroyPercent);
-		Assert.Equal(result.DestroyPercent >= 50 ? 1 : 0, result.IsWinner);
+		Assert.Equal(100, result.DestroyPercent);
+		Assert.Equal(1, result.IsWinner);
 
 		// The server's answer records the target destroyed whole; 100 of 700 is the lowest tier.
 		server.Reply(() => NrTSingleton<ConquestWorker>.Instance.GetCompleteCount() == 1, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_CONQUEST_RESULT_SET_ACK,
