@@ -61,6 +61,7 @@ namespace UnityEngine
 			float scaled = Math.Min(deltaTime, s_MaximumDeltaTime) * s_TimeScale;
 			s_DeltaTime = scaled;
 			s_Time += scaled;
+			Input.BeginFrame();
 
 			RunStarts();
 
@@ -92,6 +93,7 @@ namespace UnityEngine
 
 			RunDestroys();
 			RunLevelLoad();
+			Input.EndFrame();
 
 			if (s_QuitRequested && !s_QuitNotified)
 			{
@@ -134,6 +136,7 @@ namespace UnityEngine
 			s_QuitNotified = false;
 			Application.ResetState();
 			PlayerPrefs.ResetCache();
+			Input.Reset();
 		}
 
 		// ---- behaviours ----

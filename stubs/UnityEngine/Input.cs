@@ -1,11 +1,15 @@
-// Stands in for the Unity engine (UnityEngine.Input, Touch, KeyCode, Screen): a machine with no touches and no keys pressed.
+// Stands in for the Unity engine (UnityEngine.Input, Touch, KeyCode, Screen): a machine with no touches and no keys pressed,
+// unless a test's own call (SimulateKeyDown, SimulateTouch) gives a key press or a tap for the next frame that EngineLoop runs.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public struct Touch
 	{
-		public Vector2 position { get { return Vector2.zero; } }
+		internal Vector2 m_Position;
+
+		public Vector2 position { get { return m_Position; } }
 	}
 
 	public enum DeviceOrientation
@@ -29,14 +33,63 @@ namespace UnityEngine
 		static readonly Touch[] s_NoTouches = new Touch[0];
 		static bool s_MultiTouchEnabled = true;
 
-		public static int touchCount { get { return 0; } }
-		public static Touch[] touches { get { return s_NoTouches; } }
-		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+		// Given by a test for the next frame; moved to the frame's own state when it begins, and gone when it ends.
+		static readonly List<KeyCode> s_NextKeys = new List<KeyCode>();
+		static readonly List<Touch> s_NextTouches = new List<Touch>();
+		static readonly List<KeyCode> s_Keys = new List<KeyCode>();
+		static Touch[] s_Touches = s_NoTouches;
+
+		/// <summary>A key pressed during the next frame (GetKeyDown and GetKey answer it in that frame only).</summary>
+		public static void SimulateKeyDown(KeyCode key)
+		{
+			s_NextKeys.Add(key);
+		}
+
+		/// <summary>
+		/// A one-finger tap at a screen position during the next frame: a touch there (touchCount, GetTouch, touches),
+		/// and the left mouse button held at it as the device reports a touch. Each call before the frame adds a finger.
+		/// </summary>
+		public static void SimulateTouch(Vector2 screenPosition)
+		{
+			Touch t = new Touch();
+			t.m_Position = screenPosition;
+			s_NextTouches.Add(t);
+		}
+
+		internal static void BeginFrame()
+		{
+			s_Keys.Clear();
+			s_Keys.AddRange(s_NextKeys);
+			s_NextKeys.Clear();
+			s_Touches = s_NextTouches.Count > 0 ? s_NextTouches.ToArray() : s_NoTouches;
+			s_NextTouches.Clear();
+		}
+
+		internal static void EndFrame()
+		{
+			s_Keys.Clear();
+			s_Touches = s_NoTouches;
+		}
+
+		internal static void Reset()
+		{
+			s_NextKeys.Clear();
+			s_NextTouches.Clear();
+			EndFrame();
+		}
+
+		public static int touchCount { get { return s_Touches.Length; } }
+		public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
+		public static Touch GetTouch(int index)
+		{
+			if (index < 0 || index >= s_Touches.Length) throw new ArgumentException("Index out of bounds.");
+			return s_Touches[index];
+		}
 		public static bool multiTouchEnabled { get { return s_MultiTouchEnabled; } set { s_MultiTouchEnabled = value; } }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static Vector3 mousePosition { get { return s_Touches.Length > 0 ? (Vector3)s_Touches[0].m_Position : Vector3.zero; } }
+		public static bool GetMouseButton(int button) { return button == 0 && s_Touches.Length > 0; }
+		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }
 		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
 	}
 
