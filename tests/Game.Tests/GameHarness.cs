@@ -167,8 +167,11 @@ static class GameHarness
 	public static void LobbyScene()
 	{
 		if (Application.loadedLevelName == "lobby" && GameObject.Find("Main Camera") == null)
-			foreach (string name in new string[] { "Main Camera", "lobby_Camera", "tt_pose", "lobby_table", "lobby_obj", "UIEventUnitCondition", "UIEventGuide" })
+		{
+			foreach (string name in new string[] { "Main Camera", "lobby_Camera", "tt_pose", "lobby_table", "lobby_obj", "UIEventGuide" })
 				UnityEngine.Object.Instantiate(Resources.Load(name, typeof(GameObject))).name = name;
+			new GameObject("UIEventUnitCondition").AddComponent<UIEventUnitCondition>();
+		}
 	}
 
 	/// <summary>
