@@ -18,4 +18,10 @@ public class BS_ProjectKC
 	/// Battles are worked out by the client's simulator (SimBattleStage).
 	/// </summary>
 	public bool SimulatorIntegration = true;
+
+	/// <summary>
+	/// The first remote root (PatchDefine): where the auth list is read before an auth server is
+	/// picked, and where a logout goes back to.
+	/// </summary>
+	public string RemoteRoot = string.Empty;
 }

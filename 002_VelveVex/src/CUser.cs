@@ -382,7 +382,7 @@ public partial class CUser : NrTSingleton<CUser>
 
 
 	private long				playtIme = 0;
-	private int					masterlevel;
+	private int					masterlevel = unchecked((int)0x12345678);
 	private byte				eventflag;
 	private int					dayplaytimeminute;
 	private bool				isdayplaytimeoverpopup;

@@ -201,7 +201,7 @@ public class HeadUpManager : MonoBehaviourSingleTon<HeadUpManager> {
 		// type of that name resolves, and Owner is set only when it derives from HeadUp.
 		Component HeadUpComponent = HEADUP_GAMEOBJECT.GetComponent(HEADUP_GAMEOBJECT.transform.name);
 
-		if(HeadUpComponent == null && System.Type.GetType(HEADUP_GAMEOBJECT.transform.name) is System.Type)
+		if(HeadUpComponent == null && typeof(HeadUp).Assembly.GetType(HEADUP_GAMEOBJECT.transform.name) is System.Type)
 		{
 			HeadUpComponent = HEADUP_GAMEOBJECT.AddComponent(HEADUP_GAMEOBJECT.transform.name);
 		}

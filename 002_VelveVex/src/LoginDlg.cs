@@ -438,12 +438,11 @@ public class LoginDlg : UIForm
 
 	void OnClickLogin()
 	{
-		Trans_OldLogin.gameObject.SetActive(false);
 		NrTSingleton<LoginStageWorker>.Instance.SetUserLoginID(input_id.value);
 		NrTSingleton<LoginStageWorker>.Instance.SetUserLoginPW(input_pw.value);
 
 		// An empty id or password both lead to the same message, and the login try type is not
-		// set.
+		// set; the panel stays open for the next try.
 		if(NrTSingleton<LoginStageWorker>.Instance.GetUserLoginID() == string.Empty)
 		{
 			NrTSingleton<MessageBox>.Instance.SetMessage( MessageBox.Type.MESSAGEBOX_TYPE3, null, null
@@ -460,6 +459,7 @@ public class LoginDlg : UIForm
 			return;
 		}
 
+		Trans_OldLogin.gameObject.SetActive(false);
 		NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType(ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.Ap_Teldetec);
 	}
 

@@ -150,6 +150,8 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
 		NDebug.Log("LoginActiveState Log = EnterGame");
 
 		BillingManager.Instance.getBillingBase().BillingInit();
+		// The idle notice is watched from the game's start on.
+		NrTSingleton<IdleTimeChecker>.Instance.Activity(true);
 
 		Teldetec.Framework.Stage.StageSystem.ReserveMoveStage(GlobalFunc.GetLobbyStage);
 	}
@@ -378,7 +380,7 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
 	public void LogoutProgress(Teldetec.Framework.Stage.AStage MoveStage, bool bDeleteData = true)
 	{
 		Debug.Log("LogoutProgress DeleteData : " + bDeleteData);
-		DEFINE.PatchDefine.SetHttpPathOutter( string.Empty );
+		DEFINE.PatchDefine.SetHttpPathOutter( DEFINE.PatchDefine.GetFirstRemoteRoot() );
 
 		// Passing bDeleteData as false keeps the session, network connection and caches alive
 		// across the stage move.

@@ -4,12 +4,17 @@ namespace DEFINE
 {
 	/// <summary>
 	/// Where patches come from and go to. The remote root is the address of the auth server the
-	/// player picked (HTTP_PATH_OUTTER, set from the auth list); the local root is the
-	/// persistent data folder.
+	/// player picked (HTTP_PATH_OUTTER, set from the auth list), at first the build's setting
+	/// (GetFirstRemoteRoot); the local root is the persistent data folder.
 	/// </summary>
 	public static class PatchDefine
 	{
-		public static string HTTP_PATH_OUTTER = string.Empty;
+		public static string HTTP_PATH_OUTTER = GetFirstRemoteRoot();
+
+		public static string GetFirstRemoteRoot()
+		{
+			return NBuildSettings.Instance.GetApplier<BS_ProjectKC>().RemoteRoot;
+		}
 
 		public static void SetHttpPathOutter( string url )
 		{

@@ -24,6 +24,12 @@ public class PreLoading : LoginActiveState
         {
             return false;
         }
+
+        // Done once the packs are in and the head-up pool is full.
+        if (MonoBehaviourSingleTon<PreLoadingSettings>.Instance.AllPackComplete && MonoBehaviourSingleTon<PreLoadingSettings>.Instance.InitializeComplete)
+        {
+            NrTSingleton<LoginStageWorker>.Instance.SetSendMessageSate(m_strClassName, LoginStageWorker.eSendMessageState.SMS_RECEIVE_SUCCESS);
+        }
         return true;
     }
 

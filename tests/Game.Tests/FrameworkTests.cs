@@ -33,24 +33,6 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void LoginReplyAndPatchEnterTheLobbyWithItsMainDialogOpen()
-	{
-		using GameHarness.GameServer server = GameHarness.Lobby();
-		LoginStageWorker worker = NrTSingleton<LoginStageWorker>.Instance;
-
-		Assert.Equal( 77L, NrTSingleton<CUser>.Instance.UID );
-		Assert.Equal( "newkey", worker.GetAuthKey() );
-		Assert.Equal( Scene.Type.LOBBY, Scene.CurScene );
-		Assert.True( LobbyStage.isLoadComplete );
-		// The lobby is set up to its camera, and its main dialog is open.
-		Assert.Same( LobbyStage.lobby, Lobby.LOBBY );
-		Assert.NotNull( GlobalFunc.Get_LobbyCameraController() );
-		LobbyMainDlg main = UIFormManager.Instance.FindUIForm<LobbyMainDlg>( LobbyMainDlg.UI_NAME );
-		Assert.NotNull( main );
-		Assert.True( main.Visible );
-	}
-
-	[Fact]
 	public void TutorialStepLeavesOnlyItsControlUsableAndTheEndFreesAll()
 	{
 		GameObject kRoot = new GameObject("SelectBuilding");

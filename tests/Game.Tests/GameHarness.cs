@@ -3,7 +3,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using NavMeshPlus.Plugin;
-using NPatch.Launcher.Task;
 using PROTOCOL;
 using UnityEngine;
 
@@ -27,12 +26,21 @@ static class GameHarness
 		return Path.Combine(DataRoot(), "Persistent", "ndt", name);
 	}
 
+	/// <summary>
+	/// The server stand-in (stubs/Server) in this process, on free ports: its HTTP side answers on
+	/// its own threads, its game connections wait for Lobby.
+	/// </summary>
+	static StandIn.LoginServer s_standIn;
+
 	// Set before any test runs, so the build settings the engine reads once (NBuildSettings) come
-	// from the shipped GameData whichever test reads them first.
+	// from the shipped GameData whichever test reads them first, and the first remote root names
+	// the stand-in of this process.
 	[System.Runtime.CompilerServices.ModuleInitializer]
 	internal static void SetDataRoot()
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", DataRoot());
+		s_standIn = new StandIn.LoginServer(0, 0, false);
+		NBuildSettings.Instance.GetApplier<BS_ProjectKC>().RemoteRoot = s_standIn.Root;
 	}
 
 	/// <summary>
@@ -101,63 +109,119 @@ static class GameHarness
 	/// <summary>
 	/// The game started, logged in and in the lobby with LobbyMainDlg open; what is returned is the
 	/// game server's side of the connection the login made, for the job's requests and replies.
+	/// The login is the player's, against the stand-in: a game already running logs out first;
+	/// then the first auth server of the list, the ID and password panel, the first world of the
+	/// server list, the game server's login and patch, and the user data the lobby waits for.
 	/// A frame-loop or stage fault logged on the way throws.
 	/// </summary>
 	public static GameServer Lobby()
 	{
-		StartGame();
-		// Back to a fresh login stage as a logout goes. The login steps before the game connection
-		// need the auth server: the flow starts where ConnectingServer leaves it once connected
-		// (PatchWaiting), with what the auth login set.
-		LoginStageWorker worker = NrTSingleton<LoginStageWorker>.Instance;
-		worker.LogoutProgress(new LoginStage());
-		RunFrames(1, () => false);
-		worker.SetStartLoginActive(new PatchWaiting());
-		worker.SetUserLoginID("player");
-		worker.SetUserSN("77");
-		worker.SetAuthKey("authkey");
-
-		PROTOCOL.GAME.GS_LOGIN_ACK login = new PROTOCOL.GAME.GS_LOGIN_ACK();
-		login.UserID = 77;
-		login.MasterLevel = 1;
-		login.NickName = "player".ToCharArray();
-		PROTOCOL.GAME.GS_PATCH_START_NFY patch = new PROTOCOL.GAME.GS_PATCH_START_NFY();
-		patch.Authkey = "newkey".ToCharArray();
-		MonoPatch.patch_completed = false;
-		bool entered = false;
 		var faults = new System.Collections.Generic.List<string>();
-		GameServer server = new GameServer();
+		// The frame loop and the stage's tasks log what they catch as an error.
+		Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
+		GameServer server = null;
 		try
 		{
-			server.Reply(300, () =>
-				{
-					// After the patch the flow waits in PreLoading, whose head-up pool needs the
-					// head-up prefab bundles (art, not shipped): entered as PreLoading does when done.
-					if (!entered && MonoPatch.patch_completed && worker.GetSendMessageState("PatchWaiting") == LoginStageWorker.eSendMessageState.SMS_NONE)
-					{
-						entered = true;
-						// The frame loop and the stage's tasks log what they catch as an error.
-						Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
-						worker.EnterGame();
-					}
-					LobbyScene();
-					return LobbyStage.isLoadComplete;
-				},
-				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ENCRYPTKEY_NFY, new PROTOCOL.GAME.GS_ENCRYPTKEY_NFY()),
-				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_ACK, login),
-				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_PATCH_START_NFY, patch),
-				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new PROTOCOL.GAME.GS_TUTORIAL_STATUS_GET_ACK { value = 1 }));
+			LoginDlg dlg = LoginDialog();
+			PickAuthServer(dlg, 0);
+			TypeLogin(dlg, "player");
+			// One world: the game connects to it without its server list.
+			s_standIn.WorldCount = 1;
+			server = PickWorld(-1);
+			server.Reply(300, () => { LobbyScene(); return LobbyMainOpen(); }, server.Connection.UserData());
 		}
 		finally
 		{
 			Application.RegisterLogCallback(null);
 		}
-		if (!LobbyStage.isLoadComplete || faults.Count > 0)
+		if (!LobbyMainOpen() || faults.Count > 0)
 		{
-			server.Dispose();
+			if (server != null)
+				server.Dispose();
 			throw new InvalidOperationException("the lobby was not reached: " + string.Join("\n", faults));
 		}
 		return server;
+	}
+
+	/// <summary>
+	/// The login dialog with the auth list loaded and waiting for a pick: the game started as the
+	/// host does, or, when it runs, logged out as the game does.
+	/// </summary>
+	public static LoginDlg LoginDialog()
+	{
+		if (GameObject.Find("@MainFrameWork") != null)
+			NrTSingleton<LoginStageWorker>.Instance.LogoutProgress(new LoginStage());
+		StartGame();
+		Func<bool> waiting = () => UIFormManager.Instance.FindUIForm<LoginDlg>(LoginDlg.FORM_NAME) != null
+			&& NrTSingleton<LoginStageWorker>.Instance.GetSendMessageState("AuthListCheck") == LoginStageWorker.eSendMessageState.SMS_WAITING;
+		RunFrames(100, waiting);
+		if (!waiting())
+			throw new InvalidOperationException("the login dialog does not wait for an auth server");
+		return UIFormManager.Instance.FindUIForm<LoginDlg>(LoginDlg.FORM_NAME);
+	}
+
+	/// <summary>The auth server list opened with its button, and its row of that index.</summary>
+	public static void PickAuthServer(LoginDlg dlg, int row)
+	{
+		Click(dlg, "Bottom/SelectServer");
+		Click(dlg, "Bottom/SelectTarget/SelectTargetGrid/contents_" + row);
+	}
+
+	/// <summary>The account button, then, once the login controls are back, the ID typed and the login button.</summary>
+	public static void TypeLogin(LoginDlg dlg, string id)
+	{
+		Click(dlg, "Bottom/linkage_bt");
+		Transform select = dlg.UIObject.transform.Find("Bottom/SelectServer");
+		RunFrames(100, () => select.gameObject.activeSelf);
+		Login(dlg, id);
+	}
+
+	/// <summary>The ID and a password typed in the login panel, and its login button.</summary>
+	public static void Login(LoginDlg dlg, string id)
+	{
+		dlg.UIObject.transform.Find("Old_Login/InputID").GetComponent<CustomUIInput>().value = id;
+		dlg.UIObject.transform.Find("Old_Login/InputPW").GetComponent<CustomUIInput>().value = "password";
+		Click(dlg, "Old_Login/Button");
+	}
+
+	/// <summary>
+	/// The server list's row of that index, once the list is open, and the game server's side of
+	/// the connection the pick makes, logged in and patched.
+	/// </summary>
+	public static GameServer PickWorld(int row)
+	{
+		if (row >= 0)
+		{
+			RunFrames(150, () => UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New") != null);
+			SelectServerDlg list = UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New");
+			if (list == null)
+				throw new InvalidOperationException("the server list did not open");
+			Click(list, string.Format("02.WorldListDragPanel/WorldListgrid/WorldList_New{0:D2}", row + 1));
+		}
+		StandIn.GameConnection connection = s_standIn.NextConnection(() => RunFrames(1, () => false), 150);
+		if (connection == null)
+			throw new InvalidOperationException("the game did not connect");
+		GameServer server = new GameServer(connection);
+		PROTOCOL.GAME.GS_LOGIN_REQ login = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
+		connection.Send(connection.LoginAnswers(login));
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PATCH_END_REQ);
+		return server;
+	}
+
+	static bool LobbyMainOpen()
+	{
+		LobbyMainDlg main = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
+		return LobbyStage.isLoadComplete && main != null && main.Visible;
+	}
+
+	/// <summary>A tap on the dialog's button at that path, as NGUI sends it.</summary>
+	public static void Click(UIForm dlg, string path)
+	{
+		Transform button = dlg.UIObject.transform.Find(path);
+		if (button == null)
+			throw new InvalidOperationException("no button " + path);
+		button.gameObject.SendMessage("OnClick");
+		RunFrames(1, () => false);
 	}
 
 	/// <summary>
@@ -228,55 +292,53 @@ static class GameHarness
 	/// </summary>
 	public static NkDeserializePacket Expect(TcpClient client, PROTOCOL.GAME.ID.ePACKET_ID expected, NkPacketCipher cipher = null)
 	{
-		NetworkStream stream = client.GetStream();
-		for (int frame = 0; frame < 300; ++frame)
-		{
-			if (client.Available < NkPacketFormat.HEADER_SIZE)
-			{
-				RunFrames(1, () => false);
-				continue;
-			}
-			byte[] head = new byte[NkPacketFormat.HEADER_SIZE];
-			stream.ReadExactly(head, 0, head.Length);
-			if (!NkPacketFormat.ReadHeader(head, 0, out int size, out int id))
-				throw new InvalidDataException("not a packet header");
-			byte[] body = new byte[size - head.Length];
-			stream.ReadExactly(body, 0, body.Length);
-			if (cipher != null)
-				cipher.Apply(body, 0, body.Length);
-			if (id == (int)expected)
-				return new NkDeserializePacket(body, 0);
-		}
-		throw new TimeoutException(expected + " was not sent");
+		StandIn.GameConnection connection = new StandIn.GameConnection(client, null);
+		connection.Idle = () => RunFrames(1, () => false);
+		return connection.Expect(expected, cipher);
 	}
 
 	/// <summary>
-	/// The game server's place for a whole conversation: the game connects to it at once, it reads
-	/// the game's requests while frames run, and it answers.
+	/// The game server's place for a whole conversation, played by the server stand-in's game
+	/// connection: it reads the game's requests while frames run, and it answers.
 	/// </summary>
 	public sealed class GameServer : IDisposable
 	{
-		private readonly TcpListener m_listener = new TcpListener(IPAddress.Loopback, 0);
-		private readonly TcpClient m_client;
+		private readonly TcpListener m_listener;
+		private readonly StandIn.GameConnection m_connection;
 
+		/// <summary>A listener of its own, which the game connects to at once (no login, no cipher).</summary>
 		public GameServer()
 		{
+			m_listener = new TcpListener(IPAddress.Loopback, 0);
 			m_listener.Start();
 			if (!BaseNet_Game.GetInstance().ConnectGameServer("127.0.0.1", ((IPEndPoint)m_listener.LocalEndpoint).Port))
 				throw new InvalidOperationException("the game did not connect");
-			m_client = m_listener.AcceptTcpClient();
+			m_connection = new StandIn.GameConnection(m_listener.AcceptTcpClient(), null);
+			m_connection.Idle = () => RunFrames(1, () => false);
+		}
+
+		/// <summary>The connection the game's login made to the stand-in.</summary>
+		public GameServer(StandIn.GameConnection connection)
+		{
+			m_connection = connection;
+			m_connection.Idle = () => RunFrames(1, () => false);
+		}
+
+		public StandIn.GameConnection Connection
+		{
+			get { return m_connection; }
 		}
 
 		/// <summary>The game's next request of that id (see GameHarness.Expect).</summary>
 		public NkDeserializePacket Expect(PROTOCOL.GAME.ID.ePACKET_ID expected, NkPacketCipher cipher = null)
 		{
-			return GameHarness.Expect(m_client, expected, cipher);
+			return m_connection.Expect(expected, cipher);
 		}
 
 		/// <summary>How many bytes the game has sent that no Expect has read.</summary>
 		public int Unread
 		{
-			get { return m_client.Available; }
+			get { return m_connection.Unread; }
 		}
 
 		/// <summary>Sends the packets, then runs frames until done says so (60 at most).</summary>
@@ -288,8 +350,7 @@ static class GameHarness
 		/// <summary>Sends the packets, then runs frames until done says so or maxFrames run.</summary>
 		public void Reply(int maxFrames, Func<bool> done, params byte[][] packets)
 		{
-			foreach (byte[] packet in packets)
-				m_client.GetStream().Write(packet, 0, packet.Length);
+			m_connection.Send(packets);
 			RunFrames(maxFrames, done);
 		}
 
@@ -298,8 +359,9 @@ static class GameHarness
 			// No reconnect to the server the listener stood in for.
 			NrTSingleton<CAutoRelogin>.Instance.SetActivity(false);
 			BaseNet_Game.GetInstance().Quit();
-			m_client.Dispose();
-			m_listener.Stop();
+			m_connection.Dispose();
+			if (m_listener != null)
+				m_listener.Stop();
 		}
 	}
 }
