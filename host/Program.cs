@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The host example: does the engine's part of starting the game. It makes the first scene's
 /// objects (the UI root and the UI event object, blank, and "@Startup" with the Startup component)
-/// and runs frames until the game quits, or until the frame limit given with --frames N.
+/// and runs frames until the game quits, or until the frame limit given with --frames N; then
+/// prints whether the login dialog is open and the auth servers it lists.
 /// </summary>
 public static class Program
 {
@@ -40,6 +41,14 @@ public static class Program
 		}
 
 		Console.WriteLine( "Host: {0} frames run", frame );
+
+		// How far the login got: its dialog, and the auth servers it lists for the player to pick.
+		LoginDlg kLoginDlg = UIFormManager.Instance.FindUIForm<LoginDlg>( LoginDlg.FORM_NAME );
+		Console.WriteLine( "Host: login dialog {0}", kLoginDlg != null ? "open" : "not open" );
+		foreach ( LoginStageWorker.AUTH_INFO kAuth in NrTSingleton<LoginStageWorker>.Instance.GetAuthList() )
+		{
+			Console.WriteLine( "Host: auth server {0} {1} {2}", kAuth.ID, kAuth.URL, kAuth.Recommend );
+		}
 		return 0;
 	}
 }
