@@ -92,6 +92,7 @@ public partial class MainCameraController
 
 	void Update()
 	{
+		UpdateDeployTouch();
 		if ( !m_bMoving )
 			return;
 

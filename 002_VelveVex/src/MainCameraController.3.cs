@@ -350,6 +350,26 @@ public partial class MainCameraController
 		SimBattleStage.simulator.EnqueSyncMessage( new SimMsgDrop( frameSync, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, kind, level, cellX, cellY, false ) );
 	}
 
+	/// <summary>
+	/// A finger on the map of a siege drops the reserve unit picked on the deploy bar where it
+	/// touches, when the viewer allows it; the next drop waits for that unit's viewer.
+	/// </summary>
+	void UpdateDeployTouch()
+	{
+		if ( Input.touchCount != 1 || IsCameraPassUI || SimBattleStage.simulator == null || SimBattleStage.battleRoom == null || BattleRoomViewer.viewer == null )
+			return;
+		if ( SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.SIEGE || BattleRoomViewer.SelectedUnitKind <= 0 )
+			return;
+
+		GameDef.eReserveUnitType eType = BattleRoomViewer.GetSelectReserveUnitType();
+		Vector3 vWorld;
+		if ( !BattleRoomViewer.viewer.CanDeployReserveUnit( eType, BattleRoomViewer.SelectedUnitKind ) || !PickTerrain( Input.GetTouch( 0 ).position, out vWorld ) )
+			return;
+
+		BattleRoomViewer.viewer.simReadyDeployReserveUnit = false;
+		SimBattleStage.simulator.EnqueSyncMessage( new SimMsgDrop( SimBattleStage.simulator.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)eType, BattleRoomViewer.SelectedUnitKind, 0, vWorld.x, vWorld.z, false ) );
+	}
+
 	// ---------------------------------------------------------------- view
 	public void SetCamArea( float x, float y, float width, float height )
 	{

@@ -446,14 +446,11 @@ class SubBattleRoomViewer
         // -10000 is also treated as the local player, in addition to the user's own UID.
         if (player.uid == NrTSingleton<CUser>.Instance.UID || player.uid == -10000)
         {
-            if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVP)
+            if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVP || SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.SIEGE)
             {
                 myTeamID = teamID;
                 dropLimit = player.dropLimit;
                 readOnly_ReserveUnitList = player.GetReserveUnitList();
-            }
-            else if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.SIEGE)
-            {
             }
         }
     }
@@ -520,7 +517,7 @@ class SubBattleRoomViewer
             return false;
         }
 
-        NrUnitInfo unitinfo = NrTSingleton<TableUnitInfo>.Instance.Get(kind, NrUnitInfoType.BATTLE);
+        NrUnitInfo unitinfo = NrTSingleton<TableUnitInfo>.Instance.Get(kind, SimBattleStage.battleRoom.Type);
         if (false == readOnly_DropLimit.CanDrop(unitinfo.Space))
         {
             if (eType != GameDef.eReserveUnitType.reserved)
@@ -564,7 +561,7 @@ class SubBattleRoomViewer
 
     /// <summary>
     /// One dictionary per reserve type, indexed by casting eReserveUnitType to int. It is set only
-    /// in OnAddPlayer for the local PVP player, so it is null before that.
+    /// in OnAddPlayer for the local player, so it is null before that.
     /// </summary>
     Dictionary<int, AC.ACInt32>[] readOnly_ReserveUnitList;
 
@@ -1127,7 +1124,7 @@ class SubBattleRoomViewer
                 if (false == _IsAvailableUnit(element.Key))
                     continue;
 
-                NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get(element.Key, NrUnitInfoType.BATTLE);
+                NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get(element.Key, SimBattleStage.battleRoom.Type);
              
                 ReserveUnitInfo unit_unitinfo = new ReserveUnitInfo(element.Key, 0, element.Value.value, "Unit");
                 unit_unitinfo.SetSupportUnitType((GameDef.eReserveUnitType)i);

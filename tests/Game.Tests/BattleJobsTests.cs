@@ -82,6 +82,23 @@ public class BattleJobsTests
 		Assert.Equal(1, result.IsWinner);
 	}
 
+	[Fact]
+	public void TheSiegesDeployBarHoldsThePlayersArmyInReserve()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Army(server, 30);
+		Button(OpenCastle(), "Attack").SendMessage("OnClick");
+		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
+		Simulator.Simulator sim = Battle(server, Target());
+
+		// What the deploy bar and a drop read: the player's reserve of the battle, and its limit.
+		object viewer = typeof(SimBattleStage).Assembly.GetType("BattleRoomViewer").GetProperty("viewer").GetValue(null);
+		var reserve = (System.Collections.Generic.Dictionary<int, AC.ACInt32>)viewer.GetType().GetMethod("GetReservedUnitList").Invoke(viewer, new object[] { GameDef.eReserveUnitType.RUT_NORMAL });
+		Assert.Equal(30, reserve[Swordman].value);
+		Assert.Same(sim.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID).dropLimit, viewer.GetType().GetProperty("readOnly_DropLimit").GetValue(viewer));
+		Assert.True((bool)viewer.GetType().GetMethod("CanDeployReserveUnit").Invoke(viewer, new object[] { GameDef.eReserveUnitType.RUT_NORMAL, Swordman }));
+	}
+
 	/// <summary>
 	/// The server's reply that starts a battle, then frames until the new battle runs. The battle
 	/// UI's event object is there when the battle is entered, and the battle scene's objects are
@@ -109,7 +126,9 @@ public class BattleJobsTests
 		{
 			if (NrTSingleton<TableGroundInfo>.Instance.Get(1).SCENE_NAME != Application.loadedLevelName)
 				return;
-			UnityEngine.Object.Instantiate(Resources.Load("Main Camera", typeof(GameObject))).name = "Main Camera";
+			GameObject camera = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Main Camera", typeof(GameObject)));
+			camera.name = "Main Camera";
+			camera.AddComponent<MainCameraController>();
 			GameHarness.BattleScene();
 		}
 	}
