@@ -141,7 +141,7 @@ static class GameHarness
 						worker.EnterGame();
 					}
 					LobbyScene();
-					return LobbyStage.isLoadComplete;
+					return LobbyStage.isLoadComplete && LobbyStage.lobby != null;
 				},
 				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ENCRYPTKEY_NFY, new PROTOCOL.GAME.GS_ENCRYPTKEY_NFY()),
 				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_ACK, login),

@@ -12,47 +12,13 @@ using Xunit;
 public class TerritoryTests
 {
 	[Fact]
-	public void TerritoryDataFromTheServerEntersTheTerritoryStageWithItsBuildingsOnTheMapAndTheHud()
-	{
-		const int Bank = 3;
-		const int Palace = 15;
-		LoadTerritoryTables();
-		GameHarness.StartGame();
-
-		// As Lobby.MoveCastle does from the castle panel (the lobby stage is not reachable here: its
-		// scene and camera rows are missing); the territory stage waits for the server's data.
-		StageSystem.ReserveMoveStage(new TerritoryStage());
-
-		// What the server sends: the territory, the auto-making settings (none), then the objects
-		// with their building records: the palace and a bank.
-		byte[] territory = NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 });
-		byte[] autoMake = NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY());
-		byte[] objects = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 2 },
-			new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 },
-			new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
-		System.Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
-		GameHarness.Serve(150, () => TerritorySceneObjects() && BuildingAt(20, 24) && hud() != null && hud().Visible, territory, autoMake, objects);
-
-		Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
-		TerritoryMap map = NrTSingleton<TerritoryMap>.Instance;
-		Assert.True(BuildingAt(30, 30));
-		Assert.True(map.GetCell(33, 33).Block);
-		Assert.True(BuildingAt(20, 24));
-		Assert.True(map.GetCell(21, 25).Block);
-		Assert.NotNull(hud());
-		Assert.True(hud().Visible);
-	}
-
-	[Fact]
 	public void VisitFromARankingRowShowsTheOtherPlayersBuildingsInTheVisitStageUntilThePlayerReturns()
 	{
 		const int Bank = 3;
 		const int Palace = 15;
-		LoadTerritoryTables();
-		GameHarness.StartGame();
-		using GameHarness.GameServer server = new GameHarness.GameServer();
+		using GameHarness.GameServer server = GameHarness.Lobby();
 
-		// The player opens the ranking, its whole-ranking tab, and the server sends a page with
+		// From the lobby, the player opens the ranking, its whole-ranking tab, and the server sends a page with
 		// one player; the player taps that row's visit button.
 		RankingDlg ranking = UIFormManager.Instance.OpenUIForm<RankingDlg>("Ranking_New_New", TsLoadRequest.LoadType.None, "UI Root (2D)");
 		ranking.transform.Find("CheckBox/Checkbox_TopRanking").gameObject.SendMessage("OnClick");
@@ -84,59 +50,6 @@ public class TerritoryTests
 		hud().UIObject.transform.Find("07.BottomRight_VisitOther/Button_Return").gameObject.SendMessage("OnClick");
 		GameHarness.RunFrames(60, () => !NrTSingleton<CUser>.Instance.IsVisit);
 		Assert.False(NrTSingleton<CUser>.Instance.IsVisit);
-	}
-
-	[Fact]
-	public void TappingCollectOnAFarmSendsTheProductionRequestAndTheAckFillsTheRiceOnTheHud()
-	{
-		const int Farm = 0;
-		const int Palace = 15;
-		LoadTerritoryTables();
-		GameHarness.StartGame();
-		using GameHarness.GameServer server = new GameHarness.GameServer();
-		StageSystem.ReserveMoveStage(new TerritoryStage());
-
-		// The player's territory: the palace (its store holds 20,000 rice) and a farm.
-		System.Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
-		server.Reply(() => TerritorySceneObjects() && BuildingAt(20, 24) && hud() != null && hud().Visible,
-			NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
-			NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
-			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 2 },
-				new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 },
-				new BUILD_INFO { i32BuildKind = Farm, i64IDX = 102, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 }));
-
-		// The player taps the farm (the map's tap is a ray cast into the scene's art, absent here:
-		// it is selected and the HUD opens its panel as the tap does) and its collect button.
-		CTerritoryBuilding farm = (CTerritoryBuilding)Territory("GetBuilding", 102L);
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding(farm.buildingObj);
-		hud().SetButton(farm);
-		SelectBuildingDlg panel = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>();
-		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_CollectCoin/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
-		Assert.Equal(102, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PRODUCTION_REQ).GetPacket<GS_PRODUCTION_REQ>().BIDX);
-
-		// The server's answer: the store now holds 5,600 rice.
-		server.Reply(() => (int)Territory("GetRice") == 5600,
-			NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_PRODUCTION_ACK, new GS_PRODUCTION_ACK { BIDX = 102, TotalResourceCnt = 5600, AddCoolect = 1, LastCoolect = 1 }));
-		Assert.Equal(5600, (int)Territory("GetRice"));
-		Assert.Equal(5600f / 20000f, hud().trans_resource.Find("ProgressBar_Resource1").GetComponent<UISlider>().value, 3);
-	}
-
-	static void LoadTerritoryTables()
-	{
-		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.Normal;
-		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo()));
-		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
-		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
-		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("groundinfo.txt"), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo()));
-		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("uilevel.txt"), NrTSingleton<TableUILevel>.Instance, () => new NrUILevel()));
-	}
-
-	/// <summary>Calls a method of the player's territory (CTerritory is internal to the game).</summary>
-	static object Territory(string method, params object[] args)
-	{
-		System.Type type = typeof(CTerritoryBuilding).Assembly.GetType("CTerritory");
-		object territory = typeof(NrTSingleton<>).MakeGenericType(type).GetProperty("Instance").GetValue(null);
-		return type.GetMethod(method, System.Array.ConvertAll(args, a => a.GetType())).Invoke(territory, args);
 	}
 
 	static bool BuildingAt(int x, int y)

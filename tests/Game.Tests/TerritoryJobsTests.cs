@@ -1,0 +1,119 @@
+using System;
+using PROTOCOL;
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using Teldetec.Framework.Stage;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class TerritoryJobsTests
+{
+	const int Farm = 0;
+	const int Bank = 3;
+	const int Barrack = 10;
+	const int Palace = 15;
+
+	[Fact]
+	public void CastleButtonEntersTheTerritoryWithItsBuildingsTheHudAndTheBuildList()
+	{
+		using GameHarness.GameServer server = EnterTerritory(
+			new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 },
+			new BUILD_INFO { i32BuildKind = Barrack, i64IDX = 103, i16Cell_X = 40, i16Cell_Y = 24, i32Level = 1 });
+
+		Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
+		TerritoryMap map = NrTSingleton<TerritoryMap>.Instance;
+		Assert.True(BuildingAt(30, 30));
+		Assert.True(map.GetCell(33, 33).Block);
+		Assert.True(BuildingAt(20, 24));
+		Assert.True(map.GetCell(21, 25).Block);
+		Assert.True(BuildingAt(40, 24));
+		Assert.True(map.GetCell(42, 26).Block);
+		Assert.True(Hud().Visible);
+	}
+
+	[Fact]
+	public void TappingCollectOnAFarmSendsTheProductionRequestAndTheAckFillsTheRiceOnTheHud()
+	{
+		// The palace's store holds 20,000 rice.
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = Farm, i64IDX = 102, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+
+		// The player taps the farm (the map's tap is a ray cast into the scene's art, absent here:
+		// it is selected and the HUD opens its panel as the tap does) and its collect button.
+		CTerritoryBuilding farm = (CTerritoryBuilding)Territory("GetBuilding", 102L);
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding(farm.buildingObj);
+		Hud().SetButton(farm);
+		SelectBuildingDlg panel = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>();
+		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_CollectCoin/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		Assert.Equal(102, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PRODUCTION_REQ).GetPacket<GS_PRODUCTION_REQ>().BIDX);
+
+		// The server's answer: the store now holds 5,600 rice.
+		server.Reply(() => (int)Territory("GetRice") == 5600,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_PRODUCTION_ACK, new GS_PRODUCTION_ACK { BIDX = 102, TotalResourceCnt = 5600, AddCoolect = 1, LastCoolect = 1 }));
+		Assert.Equal(5600, (int)Territory("GetRice"));
+		Assert.Equal(5600f / 20000f, Hud().trans_resource.Find("ProgressBar_Resource1").GetComponent<UISlider>().value, 3);
+	}
+
+	/// <summary>Calls a method of the player's territory (CTerritory is internal to the game).</summary>
+	static object Territory(string method, params object[] args)
+	{
+		Type type = typeof(CTerritoryBuilding).Assembly.GetType("CTerritory");
+		object territory = typeof(NrTSingleton<>).MakeGenericType(type).GetProperty("Instance").GetValue(null);
+		return type.GetMethod(method, Array.ConvertAll(args, a => a.GetType())).Invoke(territory, args);
+	}
+
+	static MainDlg Hud()
+	{
+		return UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+	}
+
+	/// <summary>
+	/// From the lobby: the castle table's panel, its go-to-castle button, and the server's answer to
+	/// the scene move: the territory (5,000 rice), no auto-making, then the palace at (30, 30) and the
+	/// buildings given. Returns the server's side of the connection, with the HUD shown.
+	/// </summary>
+	static GameHarness.GameServer EnterTerritory(params BUILD_INFO[] buildings)
+	{
+		GameHarness.GameServer server = GameHarness.Lobby();
+		LobbyStage.lobby.OpenObjOtherDlg("lobby_obj_04", null);
+		Func<LobbyCastleDlg> castle = () => UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(LobbyCastleDlg.UI_NAME);
+		GameHarness.RunFrames(120, () => castle() != null && castle().Visible);
+		castle().UIObject.transform.Find("Center/GoCastle").gameObject.SendMessage("OnClick");
+		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
+
+		object[] records = new object[buildings.Length + 1];
+		records[0] = new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 };
+		buildings.CopyTo(records, 1);
+		server.Reply(300, () => TerritorySceneObjects() && BuildingAt(30, 30) && Hud() != null && Hud().Visible,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = (short)records.Length }, records));
+		return server;
+	}
+
+	static bool BuildingAt(int x, int y)
+	{
+		foreach (Transform child in TObjectManager.GetBuildingRoot())
+			if (child.position.x == x && child.position.z == y)
+				return true;
+		return false;
+	}
+
+	/// <summary>
+	/// The territory scene's objects the stage uses by name (the quest dialog's click target, the
+	/// main camera with its controller), made blank once the scene has loaded: the repository holds no scenes.
+	/// </summary>
+	static bool TerritorySceneObjects()
+	{
+		if (Application.loadedLevelName != "territory01" || GameObject.Find("UIEventQuest") != null)
+			return true;
+		UnityEngine.Object.Instantiate(Resources.Load("UIEventQuest", typeof(GameObject))).name = "UIEventQuest";
+		new GameObject("UIEventBuildSelect").AddComponent<UIEventBuildSelect>();
+		new GameObject("UIEventCash").AddComponent<UIEventCash>();
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<MainCameraController>();
+		return true;
+	}
+}
