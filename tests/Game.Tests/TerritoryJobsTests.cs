@@ -54,10 +54,39 @@ public class TerritoryJobsTests
 		Assert.Equal(5600f / 20000f, Hud().trans_resource.Find("ProgressBar_Resource1").GetComponent<UISlider>().value, 3);
 	}
 
-	/// <summary>Calls a method of the player's territory (CTerritory is internal to the game).</summary>
+	[Fact]
+	public void BuyWorkerButtonAsksToConfirmAndBuysAnHourOfACashWorker()
+	{
+		using GameHarness.GameServer server = EnterTerritory();
+
+		// The HUD's worker button asks in the special box; its yes sends the purchase.
+		Hud().UIObject.transform.Find("02.TopRight/Worker/BuyButton").gameObject.SendMessage("OnClick");
+		SpecialMsgBoxDlg box = UIFormManager.Instance.FindUIForm<SpecialMsgBoxDlg>("SpecialPanel");
+		Assert.True(box.Visible);
+		Assert.True(box.UIObject.transform.Find("Button_Type2").gameObject.activeSelf);
+		box.UIObject.transform.Find("Button_Type2/Button_Yes").gameObject.SendMessage("OnClick");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUY_CASHWORKER_REQ);
+
+		// The server's answer: the worker is paid up for five hours (the most that can be bought
+		// ahead), so another hour is refused without asking the server.
+		long expire = PublicMethod.GetServerCurTime() + 5 * 3600;
+		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 80,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUY_CASHWORKER_ACK, new GS_BUY_CASHWORKER_ACK { cash = 80, expireDate = expire }));
+		Assert.Equal(expire, (long)Call("CashTerritoryWorker", "expireDate"));
+		Hud().UIObject.transform.Find("02.TopRight/Worker/BuyButton").gameObject.SendMessage("OnClick");
+		box.UIObject.transform.Find("Button_Type2/Button_Yes").gameObject.SendMessage("OnClick");
+		Assert.Throws<TimeoutException>(() => server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUY_CASHWORKER_REQ));
+	}
+
 	static object Territory(string method, params object[] args)
 	{
-		Type type = typeof(CTerritoryBuilding).Assembly.GetType("CTerritory");
+		return Call("CTerritory", method, args);
+	}
+
+	/// <summary>Calls a method of one of the game's singletons that are internal to it (CTerritory, ...).</summary>
+	static object Call(string singleton, string method, params object[] args)
+	{
+		Type type = typeof(CTerritoryBuilding).Assembly.GetType(singleton);
 		object territory = typeof(NrTSingleton<>).MakeGenericType(type).GetProperty("Instance").GetValue(null);
 		return type.GetMethod(method, Array.ConvertAll(args, a => a.GetType())).Invoke(territory, args);
 	}
@@ -110,6 +139,7 @@ public class TerritoryJobsTests
 		UnityEngine.Object.Instantiate(Resources.Load("UIEventQuest", typeof(GameObject))).name = "UIEventQuest";
 		new GameObject("UIEventBuildSelect").AddComponent<UIEventBuildSelect>();
 		new GameObject("UIEventCash").AddComponent<UIEventCash>();
+		new GameObject("UIEventUnitInfo").AddComponent<UIEventUnitInfo>();
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
