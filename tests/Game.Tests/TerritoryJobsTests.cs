@@ -78,6 +78,31 @@ public class TerritoryJobsTests
 		Assert.Throws<TimeoutException>(() => server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUY_CASHWORKER_REQ));
 	}
 
+	[Fact]
+	public void EditButtonEntersTheLayoutEditAndItsExitReturnsToTheTerritoryWithTheServersCells()
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+
+		Hud().UIObject.transform.Find("03.BottomLeft/Btn_Grid/Button_Edit").gameObject.SendMessage("OnClick");
+		Func<EditModeDlg> edit = () => UIFormManager.Instance.FindUIForm<EditModeDlg>("EditMode_New3");
+		GameHarness.RunFrames(150, () => edit() != null && edit().Visible);
+		Assert.Equal(Scene.Type.TERRITORY_EDIT, Scene.CurScene);
+
+		// The exit gives the edit up; the server answers with the cells as they were.
+		edit().UIObject.transform.Find("Win/Button_Exit").gameObject.SendMessage("OnClick");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUILD_POS_EDIT_CANCEL_REQ);
+		GS_BUILD_POS_EDIT_CANCEL_ACK cells = new GS_BUILD_POS_EDIT_CANCEL_ACK();
+		cells.BIDX[0] = 100;
+		cells.CellX[0] = 30;
+		cells.CellY[0] = 30;
+		cells.BIDX[1] = 101;
+		cells.CellX[1] = 20;
+		cells.CellY[1] = 24;
+		server.Reply(150, InTerritory, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUILD_POS_EDIT_CANCEL_ACK, cells));
+		Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
+		Assert.True(BuildingAt(20, 24));
+	}
+
 	static object Territory(string method, params object[] args)
 	{
 		return Call("CTerritory", method, args);
@@ -113,11 +138,17 @@ public class TerritoryJobsTests
 		object[] records = new object[buildings.Length + 1];
 		records[0] = new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 };
 		buildings.CopyTo(records, 1);
-		server.Reply(300, () => TerritorySceneObjects() && BuildingAt(30, 30) && Hud() != null && Hud().Visible,
+		server.Reply(300, () => InTerritory() && BuildingAt(30, 30),
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = (short)records.Length }, records));
 		return server;
+	}
+
+	/// <summary>The territory stage with its HUD shown (the scene's objects made once it has loaded).</summary>
+	static bool InTerritory()
+	{
+		return TerritorySceneObjects() && Scene.CurScene == Scene.Type.TERRITORY && Hud() != null && Hud().Visible;
 	}
 
 	static bool BuildingAt(int x, int y)
