@@ -211,7 +211,7 @@ static class GameHarness
 	static bool LobbyMainOpen()
 	{
 		LobbyMainDlg main = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
-		return LobbyStage.isLoadComplete && main != null && main.Visible;
+		return LobbyStage.isLoadComplete && LobbyStage.lobby != null && main != null && main.Visible;
 	}
 
 	/// <summary>A tap on the dialog's button at that path, as NGUI sends it.</summary>
