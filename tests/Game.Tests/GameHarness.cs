@@ -211,6 +211,7 @@ static class GameHarness
 	static bool LobbyMainOpen()
 	{
 		LobbyMainDlg main = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
+		// The flag stays set after the lobby is left; the lobby is null until it is entered again.
 		return LobbyStage.isLoadComplete && LobbyStage.lobby != null && main != null && main.Visible;
 	}
 
