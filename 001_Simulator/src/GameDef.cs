@@ -1269,7 +1269,8 @@ public static partial class GameDef
         "Attack", "Skill", "Skill2", "Skill3", "Skill4", "Skill5",
         "Casting", "Casting2", "Casting3", "Casting4", "Casting5",
         "Freezing", "Trap", "Work", "Die",
-        "Attack2", "Attack3", "Attack4", "Attack5", "Stun", "Outward", "Ani01", "Ani02", "Attack_Loop"
+        "Attack2", "Attack3", "Attack4", "Attack5", "Stun", "Outward", "Ani01", "Ani02", "Attack_Loop",
+        "Appear_Right", "Skill_Ready", "Skill_Pose"
     };
 
     /// <summary>

@@ -125,6 +125,7 @@ static class GameHarness
 		patch.Authkey = "newkey".ToCharArray();
 		MonoPatch.patch_completed = false;
 		bool entered = false;
+		bool preparing = false;
 		var faults = new System.Collections.Generic.List<string>();
 		GameServer server = new GameServer();
 		try
@@ -141,7 +142,9 @@ static class GameHarness
 						worker.EnterGame();
 					}
 					LobbyScene();
-					return LobbyStage.isLoadComplete;
+					// An earlier test's lobby leaves the flag set until the new lobby stage prepares.
+					preparing |= entered && !LobbyStage.isLoadComplete;
+					return preparing && LobbyStage.isLoadComplete;
 				},
 				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ENCRYPTKEY_NFY, new PROTOCOL.GAME.GS_ENCRYPTKEY_NFY()),
 				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_ACK, login),

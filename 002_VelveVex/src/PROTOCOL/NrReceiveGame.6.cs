@@ -262,7 +262,7 @@ namespace PROTOCOL
 			NrTSingleton<CTerritory>.Instance.UpdateMainResourceUI(); // 와이번 업데이트
 
 			// 장수 강화 구조 개편에 따른 UI 효과 처리
-			if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.BASE)
+			if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.LOBBY)
 			{
 				SelectedGeneralInfoDlg selectedGeneralInfoDlg = UIFormManager.Instance.GetUIForm<SelectedGeneralInfoDlg>();
 				GeneralListDlg generalListDlg                 = UIFormManager.Instance.GetUIForm<GeneralListDlg>();
