@@ -19,18 +19,30 @@ public class HeroShopTests
 	}
 
 	/// <summary>
-	/// The lobby, with what the server sends at login for these jobs: the territory and the units,
-	/// general 1021 at level 1 with 10 experience among them.
+	/// The lobby, with the territory the server sends at login: its palace, the units given, and
+	/// the general table holding the generals among them after the lord (slot 0).
 	/// </summary>
-	static GameHarness.GameServer LobbyWithGeneral()
+	static int s_logins;
+
+	static GameHarness.GameServer LobbyWith(params UNIT_INFO[] units)
 	{
 		GameHarness.GameServer server = GameHarness.Lobby();
-		server.Reply(() => NrTSingleton<CUser>.Instance.GetUserGeneralList().Count == 1,
-			GameHarness.Packet(ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 50 }),
-			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 },
-				new UNIT_INFO { i32UnitKind = 1021, i32Cnt = 1, i32UnitLevel = 1, i32UnitExp = 10 }));
+		GS_USER_GENERAL_TABLE_GET_ACK table = new GS_USER_GENERAL_TABLE_GET_ACK();
+		for (int i = 0; i < units.Length; ++i)
+			table.i32Slot[i + 1] = units[i].i32UnitKind;
+		// The minutes played today tell this login's territory from an earlier test's.
+		int minutes = ++s_logins;
+		server.Reply(() => NrTSingleton<CUser>.Instance.DayPlayTimeMinute == minutes && NrTSingleton<CUser>.Instance.GetUserGeneralList().Count == units.Length,
+			GameHarness.Packet(ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, table),
+			GameHarness.Packet(ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
+			GameHarness.Packet(ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 50, DayPlayTimeMinute = minutes }),
+			GameHarness.Packet(ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 1, UnitCnt = units.Length },
+				System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(new object[] { new BUILD_INFO { i32BuildKind = 15, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 } }, units))));
 		return server;
 	}
+
+	/// <summary>General 1021 at level 1 with 10 experience.</summary>
+	static readonly UNIT_INFO General = new UNIT_INFO { i32UnitKind = 1021, i32Cnt = 1, i32UnitLevel = 1, i32UnitExp = 10 };
 
 	static LobbyMainDlg LobbyMain()
 	{
@@ -40,7 +52,7 @@ public class HeroShopTests
 	[Fact]
 	public void AGeneralFromTheListLevelsUpWithMeritPointsAndNotWithoutThem()
 	{
-		using GameHarness.GameServer server = LobbyWithGeneral();
+		using GameHarness.GameServer server = LobbyWith(General);
 
 		Tap(LobbyMain(), "BottomLeft/Btn_Grid/Button_GeneralList");
 		LobbyGeneralListDlg list = UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>(string.Empty);
@@ -70,5 +82,39 @@ public class HeroShopTests
 			GameHarness.Packet(ePACKET_ID.GS_GENERAL_UPGRADE_ACK, new GS_GENERAL_UPGRADE_ACK { generalkind = 1021, generallevel = 2, generalexp = 100, exploit_cur = 410 }));
 		Assert.Equal(2, NrTSingleton<CUser>.Instance.GetUserGeneralList()[0].level);
 		Assert.Equal("0", Label<UILabel>(info, "Center/SelectedGeneralDetail/Label_Exp").text);
+	}
+
+	[Fact]
+	public void AGeneralBoughtInTheShopTakesAFreeSlotOfTheGeneralTable()
+	{
+		using GameHarness.GameServer server = LobbyWith();
+
+		Tap(LobbyMain(), "BottomRight/Button_Market/Button_Market");
+		PVP_BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>(string.Empty);
+		Tap(shop, "Bottom/Grid_CheckBox/Checkbox_General");
+		Tap(shop, "Bottom/BuildSelectDragPanel/Button_General/General_1021/General_1021");
+		StoreSelectedGeneralDlg store = UIFormManager.Instance.FindUIForm<StoreSelectedGeneralDlg>(StoreSelectedGeneralDlg.FORM_NAME);
+		Assert.True(store.Visible);
+		// The general's store row: 100 gems, no merit-point price.
+		Assert.Equal("100", Label<UILabel>(store, "Button_Cash/Cash/Label_Cash").text);
+		Assert.False(store.UIObject.transform.Find("Button_Exploit").gameObject.activeSelf);
+
+		Tap(store, "Button_Cash");
+		GS_GENERAL_BUY_REQ buy = server.Expect(ePACKET_ID.GS_GENERAL_BUY_REQ).GetPacket<GS_GENERAL_BUY_REQ>();
+		Assert.Equal(1021, buy.GeneralKind);
+		Assert.Equal((byte)NrStoreGeneral.GENERAL_BUY_TYPE.CASH, buy.byType);
+
+		// Bought: the general takes the table's first free slot after the lord, and the table goes out.
+		server.Reply(() => !store.Visible,
+			GameHarness.Packet(ePACKET_ID.GS_GENERAL_BUY_ACK, new GS_GENERAL_BUY_ACK { i32GeneralKind = 1021 }));
+		GS_USER_GENERAL_TABLE_SET_REQ set = server.Expect(ePACKET_ID.GS_USER_GENERAL_TABLE_SET_REQ).GetPacket<GS_USER_GENERAL_TABLE_SET_REQ>();
+		Assert.Equal(new[] { 1030, 1021, 0, 0, 0, 0, 0 }, set.i32Slot);
+		Assert.Equal(1, NrTSingleton<CUser>.Instance.GetUserGeneralList().Count);
+
+		// The server's table is the one kept.
+		GS_USER_GENERAL_TABLE_SET_ACK kept = new GS_USER_GENERAL_TABLE_SET_ACK();
+		kept.i32Slot = new[] { 0, 0, 1021, 0, 0, 0, 0 };
+		server.Reply(() => NrTSingleton<CUser>.Instance.IsGeneralInTable(1021) == 2, GameHarness.Packet(ePACKET_ID.GS_USER_GENERAL_TABLE_SET_ACK, kept));
+		Assert.Equal(1030, NrTSingleton<CUser>.Instance.UserGeneralTableSlot[0]);
 	}
 }
