@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Message boxes. SetMessage queues a message; Update (run by the stage each frame) shows the
-/// next queued one once none is shown. The box's Yes, No and Close buttons come back here
+/// Message boxes. SetMessage queues a message and shows it at once when none is shown (the lobby
+/// runs no Update); Update (run by the login and territory stages each frame) shows the next
+/// queued one once none is shown. The box's Yes, No and Close buttons come back here
 /// (OnYes, OnNo, OnClose), which calls the message's delegate with its user data and lets the
 /// next message show. TYPE1 asks yes or no, TYPE2 and TYPE3 confirm, TYPE4 informs; CASH asks
 /// to pay a cost (CashNoticeDlg, MessageBox.2.cs).
@@ -77,6 +78,7 @@ public partial class MessageBox : NrTSingleton<MessageBox>
 		kMessage.strUserData = strUserData ?? string.Empty;
 		kMessage.eLoadType = eLoadType;
 		m_kQueue.AddLast( kMessage );
+		Update();
 	}
 
 	Message FindLatest( Type eType )

@@ -27,6 +27,13 @@ public class HeroShopTests
 	static GameHarness.GameServer LobbyWith(params UNIT_INFO[] units)
 	{
 		GameHarness.GameServer server = GameHarness.Lobby();
+		// The notice the harness's login leaves open is closed, as the player closes it.
+		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
+		// The scene's click targets of the unit-making dialog, which a change of gems binds.
+		if (GameObject.Find("UIEventUnitInfo") == null)
+			new GameObject("UIEventUnitInfo").AddComponent<UIEventUnitInfo>();
+		if (GameObject.Find("UIEventCash") == null)
+			new GameObject("UIEventCash").AddComponent<UIEventCash>();
 		GS_USER_GENERAL_TABLE_GET_ACK table = new GS_USER_GENERAL_TABLE_GET_ACK();
 		for (int i = 0; i < units.Length; ++i)
 			table.i32Slot[i + 1] = units[i].i32UnitKind;
@@ -116,5 +123,95 @@ public class HeroShopTests
 		kept.i32Slot = new[] { 0, 0, 1021, 0, 0, 0, 0 };
 		server.Reply(() => NrTSingleton<CUser>.Instance.IsGeneralInTable(1021) == 2, GameHarness.Packet(ePACKET_ID.GS_USER_GENERAL_TABLE_SET_ACK, kept));
 		Assert.Equal(1030, NrTSingleton<CUser>.Instance.UserGeneralTableSlot[0]);
+	}
+
+	/// <summary>Runes 901 (kind 5001, grade 2, for generals) and 902 (kind 5002, grade 1, for any unit) in the bag.</summary>
+	static void RuneList(GameHarness.GameServer server)
+	{
+		server.Reply(() => NrTSingleton<Inventory>.Instance.GetRuneCount() == 2,
+			GameHarness.Packet(ePACKET_ID.GS_RUNE_LIST_GET_NFY, new GS_RUNE_LIST_GET_NFY { cnt = 2 },
+				new Simulator.RUNE_INFO { idx = 901, kind = 5001, level = 1 }, new Simulator.RUNE_INFO { idx = 902, kind = 5002, level = 1 }));
+	}
+
+	static void ConfirmMessageBox()
+	{
+		GameHarness.RunFrames(30, () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1") != null);
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1").transform, "Button_Yes").gameObject.SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void TheRuneBagListsTheServersRunesSellsOneAndGrowsByItsSlots()
+	{
+		using GameHarness.GameServer server = LobbyWith(General);
+		RuneList(server);
+
+		Tap(LobbyMain(), "BottomLeft/Btn_Grid/Button_RunesBag");
+		RunesInventoryDlg bag = UIFormManager.Instance.FindUIForm<RunesInventoryDlg>(RunesInventoryDlg.UI_NAME);
+		Assert.True(bag.Visible);
+		// Highest grade first: the general's rune, then the other.
+		const string Rows = "RunesList/Grid_GeneralList/RunesSelect_";
+		Assert.Equal("Icon_Rune_Attack", Label<UISprite>(bag, Rows + "0000/Sprite_Runes").spriteName);
+		Assert.Equal("Icon_Rune_Hp", Label<UISprite>(bag, Rows + "0001/Sprite_Runes").spriteName);
+
+		// Sold for its grade's price, 40 merit points.
+		Tap(bag, Rows + "0000");
+		Assert.True(bag.UIObject.transform.Find("SelectedRunesInfo/Btn_Go/Type_General").gameObject.activeSelf);
+		Tap(bag, "SelectedRunesInfo/Btn_Sell");
+		Assert.Equal("40", Label<UILabel>(bag, "Runes_Sell/Label_Cost").text);
+		Tap(bag, "Runes_Sell/Button_Yes");
+		GS_RUNE_DELETE_SET_REQ sell = server.Expect(ePACKET_ID.GS_RUNE_DELETE_SET_REQ).GetPacket<GS_RUNE_DELETE_SET_REQ>();
+		Assert.Equal(0, sell.delete_type);
+		Assert.Equal(901L, sell.rune_id[0]);
+		GS_RUNE_DELETE_SET_ACK sold = new GS_RUNE_DELETE_SET_ACK { cash = 100, exploit = 40 };
+		sold.rune_id[0] = 901;
+		server.Reply(() => NrTSingleton<Inventory>.Instance.GetRuneCount() == 1, GameHarness.Packet(ePACKET_ID.GS_RUNE_DELETE_SET_ACK, sold));
+		Assert.Equal(40, NrTSingleton<CUser>.Instance.Exploit);
+		Assert.Equal("Icon_Rune_Hp", Label<UISprite>(bag, Rows + "0000/Sprite_Runes").spriteName);
+
+		// Ten more slots for 50 gems, confirmed.
+		Tap(bag, "Btn_Enlarge");
+		ConfirmMessageBox();
+		server.Expect(ePACKET_ID.GS_RUNE_INVENTORY_SLOTCOUNT_ADD_REQ);
+		server.Reply(() => NrTSingleton<Inventory>.Instance.RuneSlotMaxCount == 30,
+			GameHarness.Packet(ePACKET_ID.GS_RUNE_INVENTORY_SLOTCOUNT_ADD_ACK, new GS_RUNE_INVENTORY_SLOTCOUNT_ADD_ACK { cash = 50, slotcount = 30 }));
+		Assert.Equal("1 / 30", Label<UILabel>(bag, "Btn_Enlarge/Label").text);
+	}
+
+	[Fact]
+	public void AGeneralEquipsARuneFromTheBagIntoASlotAndAsksForAllItsSlots()
+	{
+		using GameHarness.GameServer server = LobbyWith(General);
+		RuneList(server);
+		Tap(LobbyMain(), "BottomLeft/Btn_Grid/Button_GeneralList");
+		Tap(UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>(string.Empty), "Bottom/Lobby_GeneralSelect/Lobby_GeneralSelect");
+		SelectedGeneralInfoDlg info = UIFormManager.Instance.FindUIForm<SelectedGeneralInfoDlg>(string.Empty);
+
+		// The detail opens on the general's siege side; its rune list offers the rune for any unit
+		// (the general-only one is not for siege slots); it is picked, and the change puts it in
+		// the first siege slot.
+		Tap(info, "Center/BtnGrid/Btn_RunesEquip");
+		Transform offered = info.UIObject.transform.Find("Center/Runes/Recommend/RunesSelect_Drag");
+		Assert.Equal("Icon_Rune_Hp", offered.Find("Sprite_Runes").GetComponent<UISprite>().spriteName);
+		offered.gameObject.SendMessage("OnPress", true);
+		Tap(info, "Center/Runes/Btn_RunesChange");
+		Transform slot = info.UIObject.transform.Find("Center/SelectedGeneralDetail/EquipRunes_Grid").GetChild(0);
+		slot.gameObject.SendMessage("OnClick");
+		GS_RUNE_SET_REQ set = server.Expect(ePACKET_ID.GS_RUNE_SET_REQ).GetPacket<GS_RUNE_SET_REQ>();
+		Assert.Equal(new[] { 902L, 1021, 1, 1 }, new long[] { set.rune_id[0], set.unit_kind[0], set.unit_slot_num[0], set.rune_state[0] });
+		Assert.Equal(0L, set.rune_id[1]);
+
+		// The server moves it from the bag onto the general: the slot shows it.
+		GS_RUNE_SET_NFY moved = new GS_RUNE_SET_NFY();
+		moved.rune_id[0] = 902; moved.rune_state[0] = 1; moved.rune_kind[0] = 5002; moved.rune_level[0] = 1; moved.unit_kind[0] = 1021; moved.unit_slot_num[0] = 1;
+		server.Reply(() => NrTSingleton<Inventory>.Instance.GetRuneCount() == 1, GameHarness.Packet(ePACKET_ID.GS_RUNE_SET_NFY, moved));
+		Assert.True(slot.Find("Sprite_port").gameObject.activeSelf);
+		Assert.Equal("Icon_Rune_Hp", slot.Find("Sprite_port").GetComponent<UISprite>().spriteName);
+
+		// Equip all asks the server to fill the general's siege slots.
+		Tap(info, "Center/Runes/Btn_RunesChangeAll");
+		GS_RUNE_SET_ALL_REQ all = server.Expect(ePACKET_ID.GS_RUNE_SET_ALL_REQ).GetPacket<GS_RUNE_SET_ALL_REQ>();
+		Assert.Equal(1021, all.unit_kind);
+		Assert.Equal(1, all.set_unit_state);
+		Assert.Equal((ushort)(GameDef.eRUNEATB.SIEGE | GameDef.eRUNEATB.MAGIC), all.atb);
 	}
 }
