@@ -139,9 +139,11 @@ static class GameHarness
 						// The frame loop and the stage's tasks log what they catch as an error.
 						Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
 						worker.EnterGame();
+						// The flag still tells of the lobby an earlier test loaded, until the stage moves.
+						return false;
 					}
 					LobbyScene();
-					return LobbyStage.isLoadComplete;
+					return entered && LobbyStage.isLoadComplete;
 				},
 				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ENCRYPTKEY_NFY, new PROTOCOL.GAME.GS_ENCRYPTKEY_NFY()),
 				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_ACK, login),

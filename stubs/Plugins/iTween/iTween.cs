@@ -52,7 +52,10 @@ public class iTween : MonoBehaviour
 	{
 		iTween tween = target.AddComponent<iTween>();
 		tween.mKind = kind;
-		tween.mArgs = args;
+		// Keys are read in lower case, as iTween unifies the case of the names it is given.
+		tween.mArgs = new Hashtable();
+		foreach (DictionaryEntry arg in args)
+			tween.mArgs[arg.Key.ToString().ToLower()] = arg.Value;
 	}
 
 	public static void MoveTo(GameObject target, Hashtable args)

@@ -1,0 +1,106 @@
+using System.Linq;
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The lobby's menus, each from its button in the lobby, with the server's replies.</summary>
+[Collection("Game")]
+public class LobbyMenuTests
+{
+	static T Button<T>(UIForm form, string path) where T : Component
+	{
+		return form.transform.Find(path).GetComponent<T>();
+	}
+
+	static void Click(Component button)
+	{
+		button.gameObject.SendMessage("OnClick");
+	}
+
+	/// <summary>Lobby scene objects the job's dialogs look up by name (scenes are not shipped), made blank.</summary>
+	static void SceneObjects(params string[] names)
+	{
+		foreach (string name in names)
+			if (GameObject.Find(name) == null)
+				Object.Instantiate(Resources.Load(name, typeof(GameObject))).name = name;
+	}
+
+	[Fact]
+	public void MissionsShowTheServersProgressAndTheirRewardButtonsClaimThem()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
+		const string Main = "TopLeft/BtnGrid/MainMission/";
+		const string Sub = "TopLeft/BtnGrid/SubMission/";
+		// The resource counters that a reward moves belong to the make-unit dialog, which binds its help buttons to it.
+		SceneObjects("UIEventUnitInfo", "UIEventCash");
+
+		// The server: main mission 1 (three sieges) reached, random mission 101 (1000 plundered) reached.
+		server.Reply(() => Button<UILabel>(lobby, Sub + "Button_Text/Label_MissionTextNum").text != "",
+			GameHarness.Packet(ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 100 }),
+			GameHarness.Packet(ePACKET_ID.GS_SIEGE_MISSION_INFO_UPDATE_NFY, new GS_SIEGE_MISSION_INFO_UPDATE_NFY { IsEnable = true, Kind = 1, i32Value = 3 }),
+			GameHarness.Packet(ePACKET_ID.GS_SIEGE_RANDOM_MISSION_INFO_UPDATE_NFY, new GS_SIEGE_RANDOM_MISSION_INFO_UPDATE_NFY { Kind = 101, Value = 1200 }));
+		Assert.Equal("[00FF0C]3/3", Button<UILabel>(lobby, Main + "Button_Text/Label_MissionTextNum").text);
+		Assert.Equal("[00FF0C]1,200/1,000", Button<UILabel>(lobby, Sub + "Button_Text/Label_MissionTextNum").text);
+
+		// The main mission's reward: the claim goes out, and the answer moves on to mission 2.
+		Click(Button<UIButtonEx>(lobby, Main + "Button_GetReward/Sprite_Reward"));
+		Assert.Equal(1, server.Expect(ePACKET_ID.GS_SIEGE_MISSION_COMPLETE_REQ).GetPacket<GS_SIEGE_MISSION_COMPLETE_REQ>().Kind);
+		server.Reply(() => Button<UILabel>(lobby, "TopRight/Cash/Label_Cash").text == "20",
+			GameHarness.Packet(ePACKET_ID.GS_SIEGE_MISSION_COMPLETE_ACK, new GS_SIEGE_MISSION_COMPLETE_ACK { Cash = 20, Gold = 100, IsComplete = true, Kind = 1, i32Value = 3 }));
+		Assert.Equal("[00FFF4]0/5", Button<UILabel>(lobby, Main + "Button_Text/Label_MissionTextNum").text);
+
+		// The random mission's reward: claimed, and its row goes until the server gives the next.
+		Click(Button<UIButtonEx>(lobby, Sub + "Button_GetReward/Sprite_Reward"));
+		Assert.Equal(101, server.Expect(ePACKET_ID.GS_SIEGE_RANDOM_MISSION_COMPLETE_REQ).GetPacket<GS_SIEGE_RANDOM_MISSION_COMPLETE_REQ>().Kind);
+		server.Reply(() => Button<UILabel>(lobby, "TopRight/Score/Label_ExploitScore").text == "30",
+			GameHarness.Packet(ePACKET_ID.GS_SIEGE_RANDOM_MISSION_COMPLETE_ACK, new GS_SIEGE_RANDOM_MISSION_COMPLETE_ACK { Cash = 20, Gold = 100, Exploit = 30, Kind = 101 }));
+		Assert.False(lobby.transform.Find("TopLeft/BtnGrid/SubMission").gameObject.activeSelf);
+	}
+
+	/// <summary>
+	/// A lobby object picked as the camera's raycast hands it on; frames run until the camera has
+	/// moved to it (or back), when the lobby opens the object's panel.
+	/// </summary>
+	static void Pick(GameObject target)
+	{
+		GlobalFunc.Get_LobbyCameraController().gameObject.SendMessage("SelectLobbyObj", target);
+		GameHarness.RunFrames(90, () => !LobbyStage.lobby.IsNowCameraMove());
+	}
+
+	static bool LobbyShown()
+	{
+		GameHarness.RunFrames(90, () => !LobbyStage.lobby.IsNowCameraMove());
+		return LobbyStage.lobby.GetLobbyState() == Lobby.eLobbyState.Idle && UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME).Visible;
+	}
+
+	[Fact]
+	public void ThePickedLobbyObjectsOpenTheirPanelsAndBackReturnsToTheLobby()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Transform table = GameObject.Find("lobby_table").transform;
+
+		// The castle table: the lobby's main dialog gives way to the castle panel, whose back
+		// button returns to it.
+		Pick(table.Find("lobby_obj_04").gameObject);
+		Assert.Equal(Lobby.eLobbyState.OpenCastle, LobbyStage.lobby.GetLobbyState());
+		Assert.False(UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME).Visible);
+		Click(Button<UIButtonEx>(UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(LobbyCastleDlg.UI_NAME), "TopRight/Back"));
+		Assert.True(LobbyShown());
+
+		// The strategy table the same way.
+		Pick(table.Find("lobby_obj_05").gameObject);
+		Assert.Equal(Lobby.eLobbyState.OpenStrategy, LobbyStage.lobby.GetLobbyState());
+		Click(Button<UIButtonEx>(UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(LobbyStrategyDlg.UI_NAME), "TopRight/Back"));
+		Assert.True(LobbyShown());
+
+		// The record board: the battle record opens on the siege records' first page, and its
+		// close button returns to the lobby.
+		Pick(GameObject.Find("lobby_obj").transform.Find("lobby_obj_03").gameObject);
+		Assert.Equal(1, server.Expect(ePACKET_ID.GS_PLUNDER_RESULT_GET_REQ).GetPacket<GS_PLUNDER_RESULT_GET_REQ>().page);
+		Click(Button<UIButton>(UIFormManager.Instance.FindUIForm<New_BattleRecordDlg>(New_BattleRecordDlg.UI_NAME), "Win/CloseButton"));
+		Assert.True(LobbyShown());
+	}
+}
