@@ -103,4 +103,88 @@ public class LobbyMenuTests
 		Click(Button<UIButton>(UIFormManager.Instance.FindUIForm<New_BattleRecordDlg>(New_BattleRecordDlg.UI_NAME), "Win/CloseButton"));
 		Assert.True(LobbyShown());
 	}
+
+	/// <summary>The lobby's main-dialog button of that name, pressed.</summary>
+	static void PressLobbyButton(string name)
+	{
+		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
+		Click(lobby.UIObject.GetComponentsInChildren<UIButtonEx>(true).First(b => b.name == name));
+	}
+
+	static FRIEND_INFO Friend(long uid, string name, int grade, byte application, int pvpGrade)
+	{
+		return new FRIEND_INFO { i64FriendUID = uid, szNickName = name.ToCharArray(), i32Grade = grade, i8Application = application, i32PVPGrade = pvpGrade };
+	}
+
+	[Fact]
+	public void FriendsListRecommendAndSearchFromTheServerAndApplyAcceptAndGradeGoOut()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		PressLobbyButton("Button_Friend");
+		FriendDlg dlg = UIFormManager.Instance.FindUIForm<FriendDlg>(FriendDlg.FORM_NAME);
+		const string Friends = "FriendListContent/FriendListDragPanel/Grid_FriendList/";
+		const string Waiting = "RecommendFriendContent/L/WaitingFriendDragPanel/Grid_RecommendList/";
+		const string Recommended = "RecommendFriendContent/R/RecommendFriendDragPanel/Grid_RecommendList/";
+
+		// The friend tab asks for the list; the server gives a friend and an application to the player.
+		Click(Button<UIToggle>(dlg, "Tab/Grid/FriendList"));
+		Assert.Equal((int)FriendManager.eListGetType.LGT_FRIEND_UI_OPEN, server.Expect(ePACKET_ID.GS_FRIEND_LIST_GET_REQ).GetPacket<GS_FRIEND_LIST_GET_REQ>().i32Type);
+		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Count == 1,
+			GameHarness.Packet(ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 2, i32Type = 1 },
+				Friend(71, "Hwarang", 2, 1, 2), Friend(72, "Baekje", 0, 0, 1)));
+		Assert.Equal("Hwarang", Button<UILabel>(dlg, Friends + "FriendList_0/Info/Label_Name").text);
+		Assert.Equal("Icon_Grade_2", Button<UISprite>(dlg, Friends + "FriendList_0/Info2/ScoreInfo2/Sprite_Icon_Score2").spriteName);
+
+		// The other tab asks for recommendations; the waiting application shows with the server's.
+		Click(Button<UIToggle>(dlg, "Tab/Grid/RecommendFriend"));
+		server.Expect(ePACKET_ID.GS_FRIEND_RECOMMAND_LIST_GET_REQ);
+		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetRecommandList().Count == 1,
+			GameHarness.Packet(ePACKET_ID.GS_FRIEND_RECOMMAND_LIST_GET_ACK, new GS_FRIEND_RECOMMAND_LIST_GET_ACK { i32Cnt = 1 }, Friend(73, "Silla", 0, 0, 0)));
+		Assert.Equal("Baekje", Button<UILabel>(dlg, Waiting + "WaitingFriendList_0/Info/Label_Name").text);
+		Assert.Equal("Silla", Button<UILabel>(dlg, Recommended + "RecommendFriendList_0/Info/Label_Name").text);
+
+		// Applying to the recommended player: the request names it, and the answer moves it to the
+		// waiting rows.
+		Click(Button<UIButtonEx>(dlg, Recommended + "RecommendFriendList_0/Btn_AddFriend/sprite_bg"));
+		Assert.Equal(73, server.Expect(ePACKET_ID.GS_FRIEND_APPLICATION_SET_REQ).GetPacket<GS_FRIEND_APPLICATION_SET_REQ>().i64TargetUID);
+		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetApplicationList().Count == 1,
+			GameHarness.Packet(ePACKET_ID.GS_FRIEND_APPLICATION_SET_ACK, new GS_FRIEND_APPLICATION_SET_ACK(), Friend(73, "Silla", 0, 1, 0)));
+		Assert.Equal("1/10", Button<UILabel>(dlg, "RecommendFriendContent/L/Label_RequestNum").text);
+		// Its waiting row's close takes the application back.
+		Click(Button<UIButtonEx>(dlg, Waiting + "WaitingFriendList_1/Btn_Close/sprite_close"));
+		Assert.Equal(73, server.Expect(ePACKET_ID.GS_FRIEND_REJECT_REQ).GetPacket<GS_FRIEND_REJECT_REQ>().i64TargetUID);
+		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetApplicationList().Count == 0,
+			GameHarness.Packet(ePACKET_ID.GS_FRIEND_REJECT_ACK, new GS_FRIEND_REJECT_ACK { i64TargetUID = 73 }));
+		Assert.DoesNotContain(dlg.GetComponentsInChildren<UILabel>(true), l => l.text == "Silla");
+
+		// Accepting the application: the player becomes a new friend, whose grade the close sets
+		// to normal.
+		Click(Button<UIButtonEx>(dlg, Waiting + "WaitingFriendList_0/Btn_OK/sprite_bg"));
+		Assert.Equal(72, server.Expect(ePACKET_ID.GS_FRIEND_ACCEPT_REQ).GetPacket<GS_FRIEND_ACCEPT_REQ>().i64TargetUID);
+		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Count == 2,
+			GameHarness.Packet(ePACKET_ID.GS_FRIEND_ACCEPT_ACK, new GS_FRIEND_ACCEPT_ACK { i64TargetUID = 72 }));
+		Assert.Equal("Baekje", Button<UILabel>(dlg, Friends + "FriendList_1/Info/Label_Name").text);
+
+		// A search by name: the found player is the one recommendation.
+		CustomUIInput search = Button<CustomUIInput>(dlg, "RecommendFriendContent/R/Btn_Search/Sprite_Inputbg");
+		search.value = "Goguryeo";
+		search.Submit();
+		Assert.Equal("Goguryeo", new string(server.Expect(ePACKET_ID.GS_FRIEND_USER_SEARCH_REQ).GetPacket<GS_FRIEND_USER_SEARCH_REQ>().szNickName).TrimEnd('\0'));
+		server.Reply(() => dlg.GetComponentsInChildren<UILabel>(true).Any(l => l.text == "Goguryeo"),
+			GameHarness.Packet(ePACKET_ID.GS_FRIEND_USER_SEARCH_ACK, new GS_FRIEND_USER_SEARCH_ACK(), Friend(74, "Goguryeo", 0, 0, 1)));
+
+		// Opened again, the friend tab's list holds the new friend, whose grade the close sets to normal.
+		Click(Button<UIButton>(dlg, "Win/Button_Close"));
+		PressLobbyButton("Button_Friend");
+		dlg = UIFormManager.Instance.FindUIForm<FriendDlg>(FriendDlg.FORM_NAME);
+		Click(Button<UIToggle>(dlg, "Tab/Grid/FriendList"));
+		server.Expect(ePACKET_ID.GS_FRIEND_LIST_GET_REQ);
+		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Count == 2,
+			GameHarness.Packet(ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 2, i32Type = 1 },
+				Friend(71, "Hwarang", 2, 1, 2), Friend(72, "Baekje", 1, 0, 1)));
+		Click(Button<UIButton>(dlg, "Win/Button_Close"));
+		GS_FRIEND_GRADE_SET_REQ grade = server.Expect(ePACKET_ID.GS_FRIEND_GRADE_SET_REQ).GetPacket<GS_FRIEND_GRADE_SET_REQ>();
+		Assert.Equal(72, grade.i64FriendUID);
+		Assert.Equal((int)FriendManager.eFriendGradeType.FGT_NORMAL, grade.i32Grade);
+	}
 }
