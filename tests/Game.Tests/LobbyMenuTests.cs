@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
@@ -186,5 +187,53 @@ public class LobbyMenuTests
 		GS_FRIEND_GRADE_SET_REQ grade = server.Expect(ePACKET_ID.GS_FRIEND_GRADE_SET_REQ).GetPacket<GS_FRIEND_GRADE_SET_REQ>();
 		Assert.Equal(72, grade.i64FriendUID);
 		Assert.Equal((int)FriendManager.eFriendGradeType.FGT_NORMAL, grade.i32Grade);
+	}
+
+	static GS_CHAT_ACK ChatLine(long uid, string name, string msg, long time)
+	{
+		return new GS_CHAT_ACK { SenderUID = uid, SenderName = name.PadRight(21, '\0').ToCharArray(), Msg = msg.PadRight(100, '\0').ToCharArray(), iTime = time, ChatType = (int)ChatManager.eChatType.CT_ALL };
+	}
+
+	/// <summary>The "name: line" of each row the chat dialog's list shows, in order.</summary>
+	static string[] ChatLines(ChatDlg dlg)
+	{
+		List<string> lines = new List<string>();
+		foreach (Transform row in dlg.transform.Find("DragPanel/ChatGrid"))
+		{
+			if (!row.gameObject.activeSelf)
+				continue;
+			Transform line = row.Find("NormalChat");
+			lines.Add(line.Find("Label_name").GetComponent<UILabel>().text + ": " + line.Find("Label_chat").GetComponent<UILabel>().text);
+		}
+		return lines.ToArray();
+	}
+
+	[Fact]
+	public void ChatFromTheLobbySendsTheTypedLineAndShowsTheServersLines()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+
+		// The lobby's chat button opens the full chat dialog, whose prefab is saved hidden (the
+		// repository's placeholder stands in; the chat opens it only when hidden).
+		TsLoaderManager.Instance.Load_Object("prefabs/ui/" + ChatDlg.UI_NAME).SetActive(false);
+		PressLobbyButton("Btn_OpenChat");
+		ChatDlg dlg = UIFormManager.Instance.FindUIForm<ChatDlg>(ChatDlg.UI_NAME);
+		Assert.True(dlg.Visible);
+
+		// A typed line sent with the return key (the send button is wired to the same submit in
+		// the prefab) goes to all.
+		CustomUIInput input = dlg.transform.Find("InputContents/Input").GetComponent<CustomUIInput>();
+		input.value = "Hello all";
+		input.Submit();
+		GS_CHAT_REQ req = server.Expect(ePACKET_ID.GS_CHAT_REQ).GetPacket<GS_CHAT_REQ>();
+		Assert.Equal("Hello all", TKString.NEWString(req.ChatStr));
+		Assert.Equal((byte)ChatManager.eChatType.CT_ALL, req.ChatType);
+
+		// Another player's line, then the echo of the player's own: both join the list in order.
+		server.Reply(() => ChatLines(dlg).Length == 2,
+			GameHarness.Packet(ePACKET_ID.GS_CHAT_ACK, ChatLine(me + 1, "Bob", "Hi there", 100)),
+			GameHarness.Packet(ePACKET_ID.GS_CHAT_ACK, ChatLine(me, "Me", "Hello all", 101)));
+		Assert.Equal(new[] { "[fdefd8][ Bob ][-]: [fdefd8]Hi there[-]", "[fdefd8][ Me ][-]: [fdefd8]Hello all[-]" }, ChatLines(dlg));
 	}
 }
