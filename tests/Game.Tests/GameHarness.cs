@@ -116,13 +116,14 @@ static class GameHarness
 	/// </summary>
 	public static GameServer Lobby()
 	{
+		// The logout leaves behind what an earlier test's stage held; its faults are not the login's.
+		LoginDlg dlg = LoginDialog();
 		var faults = new System.Collections.Generic.List<string>();
 		// The frame loop and the stage's tasks log what they catch as an error.
 		Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
 		GameServer server = null;
 		try
 		{
-			LoginDlg dlg = LoginDialog();
 			PickAuthServer(dlg, 0);
 			TypeLogin(dlg, "player");
 			// One world: the game connects to it without its server list.

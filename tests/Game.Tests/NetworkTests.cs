@@ -178,8 +178,9 @@ public class NetworkTests
 	[Fact]
 	public void APacketFromTheServerReachesItsHandlerInTheFramesMainUpdate()
 	{
-		// As MainFramework.Awake does before any packet can arrive.
-		typeof(NrUpdateProcessor).Assembly.GetType("PROTOCOL.NrReceiveGame").GetMethod("RegisterReceivePacketFunction").Invoke(null, null);
+		// The game started as the host starts it: MainFramework.Awake registers the handlers, and the
+		// message box the handler opens has the interface root.
+		GameHarness.StartGame();
 		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
 		listener.Start();
 		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
