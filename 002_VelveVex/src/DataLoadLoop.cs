@@ -180,6 +180,11 @@ public static class DataLoadLoop
 		list.Add(new LoadInfo("ndt/knockbackspeed.txt", NrTSingleton<TableKnockbackSpeed>.Instance, () => new NrKnockbackSpeedInfo()));
 		list.Add(new LoadInfo("ndt/pvpmapinfo.txt", NrTSingleton<TablePvpMapInfo>.Instance, () => new NrPvpMapInfo()));
 		list.Add(new LoadInfo("ndt/pvppalace.txt", NrTSingleton<TablePvpPalaceInfo>.Instance, () => new NrPvpPalace()));
+		// The PvP tables fill the RTS battle's slot, which an RTS room and the PvP screens read.
+		NrTSingleton<TablePvpBuildingInfo>.Instance.SetInfoType(GameDef.eBattleType.PvP);
+		NrTSingleton<TablePvPMakeUnitInfo>.Instance.SetInfoType(GameDef.eBattleType.PvP);
+		NrTSingleton<TablePvpTech>.Instance.SetInfoType(GameDef.eBattleType.PvP);
+		NrTSingleton<TablePvpGeneralUnitInfo>.Instance.SetInfoType(GameDef.eBattleType.PvP);
 		list.Add(new LoadInfo("ndt/pvpbuilding.txt", NrTSingleton<TablePvpBuildingInfo>.Instance, () => new NrPvpBuilding()));
 		list.Add(new LoadInfo("ndt/pvpunit.txt", NrTSingleton<TablePvPMakeUnitInfo>.Instance, () => new NrPvPMakeUnitInfo()));
 		list.Add(new LoadInfo("ndt/pvpfarm.txt", NrTSingleton<TablePVPFarm>.Instance, () => new NrTablePVPFarm()));

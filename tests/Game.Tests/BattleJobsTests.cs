@@ -14,6 +14,7 @@ public class BattleJobsTests
 {
 	const int Bank = 3;
 	const int Swordman = 1004;
+	const int General = 1021;
 
 	[Fact]
 	public void CastlePanelsAttackWithThirtySwordmenSearchesATargetWhoseReplyStartsTheSiege()
@@ -99,6 +100,28 @@ public class BattleJobsTests
 		Assert.True((bool)viewer.GetType().GetMethod("CanDeployReserveUnit").Invoke(viewer, new object[] { GameDef.eReserveUnitType.RUT_NORMAL, Swordman }));
 	}
 
+	[Fact]
+	public void FreeBattleListsTheRoomsAndItsQuickStartAsksForARoomWithTheGeneralsNation()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
+
+		// The free battle asks for three generals at the table: the player's general, in three
+		// slots of the table the server gives.
+		server.Reply(() => false,
+			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = General, i32Cnt = 1, i32UnitLevel = 1 }),
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, new GS_USER_GENERAL_TABLE_GET_ACK { i32Slot = new int[] { 0, General, General, General, 0, 0, 0 }, i32Type = new int[7] }));
+		Button(strategy, "FreeBattle").SendMessage("OnClick");
+		PVP_FreeRoomListDlg list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>("PVP_FreeRoomList2");
+		Assert.NotNull(list);
+		Assert.Equal(1, server.Expect(ePACKET_ID.GS_PVP_ROOMLIST_REQ).GetPacket<GS_PVP_ROOMLIST_REQ>().i32CurPage);
+
+		Button(list, "Btn_FastEnter").SendMessage("OnClick");
+		GS_PVP_QUICKSTART_REQ quick = server.Expect(ePACKET_ID.GS_PVP_QUICKSTART_REQ).GetPacket<GS_PVP_QUICKSTART_REQ>();
+		Assert.Equal(1021, quick.i32SelectGeneral);
+		Assert.Equal(1, quick.bySelectGeneral_Nation);
+	}
+
 	/// <summary>
 	/// The server's reply that starts a battle, then frames until the new battle runs. The battle
 	/// UI's event object is there when the battle is entered, and the battle scene's objects are
@@ -152,6 +175,18 @@ public class BattleJobsTests
 				new BUILD_INFO { i32BuildKind = GameDef.KIND_PALACE, i64IDX = 1, i16Cell_X = 10, i16Cell_Y = 10, i32Level = 1 }),
 			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 },
 				new UNIT_INFO { i32UnitKind = Swordman, i32Cnt = swordmen, i32UnitLevel = 1 }));
+	}
+
+	/// <summary>The lobby's table object tapped (what its camera hands the lobby for a tap on it): its panel.</summary>
+	static T OpenPanel<T>(LobbyObj.eStrObj obj) where T : UIForm
+	{
+		GameObject table = GameObject.Find(eString.Get(obj));
+		Assert.NotNull(table);
+		LobbyStage.lobby.SelectLobbyObject(table);
+		GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<T>(string.Empty) != null);
+		T panel = UIFormManager.Instance.FindUIForm<T>(string.Empty);
+		Assert.NotNull(panel);
+		return panel;
 	}
 
 	/// <summary>The lobby's castle table tapped (what its camera hands the lobby for a tap on it): the castle panel.</summary>
