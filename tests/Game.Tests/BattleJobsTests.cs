@@ -104,10 +104,76 @@ public class BattleJobsTests
 	public void FreeBattleListsTheRoomsAndItsQuickStartAsksForARoomWithTheGeneralsNation()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
+		PVP_FreeRoomListDlg list = FreeRoomList(server);
 
-		// The free battle asks for three generals at the table: the player's general, in three
-		// slots of the table the server gives.
+		Button(list, "Btn_FastEnter").SendMessage("OnClick");
+		GS_PVP_QUICKSTART_REQ quick = server.Expect(ePACKET_ID.GS_PVP_QUICKSTART_REQ).GetPacket<GS_PVP_QUICKSTART_REQ>();
+		Assert.Equal(1021, quick.i32SelectGeneral);
+		Assert.Equal(1, quick.bySelectGeneral_Nation);
+	}
+
+	[Fact]
+	public void ARivalsDropOutInAKeyFrameWinsTheRankedBattleWhichSendsItsResultAndShowsIt()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		long rival = me + 1;
+		try
+		{
+			// The server's match: the player and a rival on map 1, the high latency (a key frame
+			// every 3 simulator frames).
+			GS_PVP_USERS_BATTLEINFO_NFY start = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = 1, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = 9, i8LatencyType = (sbyte)PVP_PingManager.E_LATENCY_TYPE.E_HIGH };
+			long[] uids = { me, rival };
+			for (int i = 0; i < 2; ++i)
+			{
+				start.UserInfos[i].UID = uids[i];
+				start.UserInfos[i].IsSlotInPlayer = true;
+				start.UserInfos[i].Team = (byte)i;
+				start.UserInfos[i].MapPosIndex = i;
+				foreach (PVP_REINFORCEMENT_INFO info in start.UserInfos[i].Reinforcmentinfo)
+					info.Kind = -1;
+			}
+			Simulator.Simulator sim = Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, start));
+			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
+			long[] room = { me, rival, 0, 0 };
+			foreach (int key in new int[] { 0, 3 })
+			{
+				server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = key, i64UIDs = room }));
+				server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY);
+			}
+
+			// The rival leaves: the server puts his drop-out in its next key frame.
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i16EventCount = 1, i32SrvFrame = 6, i64UIDs = room },
+				new SYNC_HEADER_INFO { i32HeaderID = (int)ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_NFY }, new GS_PVP_PLUNDER_DROPOUT_NFY { UID = rival, i32FrameSync = 7 }));
+			GameHarness.RunFrames(60, () => sim.battleRoom.IsEndGame);
+			Assert.True(sim.battleRoom.IsEndGame);
+			Assert.Equal(sim.battleRoom.GetPlayer(me).teamID, sim.battleRoom.winTeam);
+
+			// The end frame goes to the server, which names the frame all stop at; the result follows.
+			int end = server.Expect(ePACKET_ID.GS_BATTLE_ENDSIM_REQ).GetPacket<GS_BATTLE_ENDSIM_REQ>().SimFrame;
+			Assert.True(end >= 7);
+			server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BATTLE_ENDSIM_NFY, new GS_BATTLE_ENDSIM_NFY { SrvFrame = 12 }),
+				GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 9, i64UIDs = room }),
+				GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 12, i64UIDs = room }));
+			GS_PVP_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_SET_REQ>();
+			Assert.Equal(9, result.i32RoomID);
+			Assert.Equal(sim.battleRoom.winTeam, result.byWinnerTeam);
+
+			// The server's result shows the player's victory.
+			server.Reply(() => UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME) != null,
+				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_NFY, new GS_PVP_PLUNDER_RESULT_SET_NFY { byWinnerTeam = result.byWinnerTeam, i64UIDs = new long[] { me, rival, 0, 0, 0 } }));
+			Assert.NotNull(UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME));
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>
+	static PVP_FreeRoomListDlg FreeRoomList(GameHarness.GameServer server)
+	{
+		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
 		server.Reply(() => false,
 			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = General, i32Cnt = 1, i32UnitLevel = 1 }),
 			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, new GS_USER_GENERAL_TABLE_GET_ACK { i32Slot = new int[] { 0, General, General, General, 0, 0, 0 }, i32Type = new int[7] }));
@@ -115,11 +181,7 @@ public class BattleJobsTests
 		PVP_FreeRoomListDlg list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>("PVP_FreeRoomList2");
 		Assert.NotNull(list);
 		Assert.Equal(1, server.Expect(ePACKET_ID.GS_PVP_ROOMLIST_REQ).GetPacket<GS_PVP_ROOMLIST_REQ>().i32CurPage);
-
-		Button(list, "Btn_FastEnter").SendMessage("OnClick");
-		GS_PVP_QUICKSTART_REQ quick = server.Expect(ePACKET_ID.GS_PVP_QUICKSTART_REQ).GetPacket<GS_PVP_QUICKSTART_REQ>();
-		Assert.Equal(1021, quick.i32SelectGeneral);
-		Assert.Equal(1, quick.bySelectGeneral_Nation);
+		return list;
 	}
 
 	/// <summary>

@@ -171,7 +171,8 @@ namespace Simulator
 			for (int i = 0; i < team.playerList.Count; ++i)
 			{
 				BattlePlayer p = team.playerList[i];
-				if (p.PLAYERTYPE != BattlePlayer.eType.NATURAL && !p.GameOver)
+				// The map's own enemy (uid -1, which BattleCPU runs without a script) holds no seat.
+				if (p.PLAYERTYPE != BattlePlayer.eType.NATURAL && p.uid != -1 && !p.GameOver)
 				{
 					return true;
 				}

@@ -79,6 +79,7 @@ namespace Simulator
 			switch (type)
 			{
 				case eType.PVP:
+				case eType.PVP_RANKING:
 				case eType.PVP_QUEST:
 				case eType.GAME_HELP_RTS:
 					BattlePlayer first = playerList.Count > 0 ? playerList[0] : null;
