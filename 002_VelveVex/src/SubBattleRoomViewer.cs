@@ -461,7 +461,7 @@ class SubBattleRoomViewer
     public void OnChangeBreakPoint(int teamID, double percent)
     {
         // In a replay the percent only goes to the replay notice. Outside RTS, quests receive it
-        // truncated to an int, so any fraction below 1 becomes 0.
+        // in whole percent.
         if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.REPLAY10)
         {
             ReplayNoticeDlg dlg = UIFormManager.Instance.GetUIForm<ReplayNoticeDlg>("ReplayNotice_New2", "UI Root (2D)");
@@ -494,7 +494,7 @@ class SubBattleRoomViewer
 
                 EventTriggerSystem.EventTriggerManager.Instance.OnEvent(typeof(Event_BattleBrokenPercent), new object[] { (int)(myBreakPercent * 100) });
 
-                NrTSingleton<QuestManager>.Instance.OnMissionEvent(Quest.QuestMission.MISSION.DESTROYED, (int)myBreakPercent);
+                NrTSingleton<QuestManager>.Instance.OnMissionEvent(Quest.QuestMission.MISSION.DESTROYED, (int)(myBreakPercent * 100));
             }
         }
     }

@@ -40,16 +40,7 @@ public class BattleJobsTests
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		Army(server, 30);
-		Button(OpenCastle(), "GoCastle").SendMessage("OnClick");
-		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
-		Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
-		Army(server, 30);
-		GameHarness.RunFrames(150, () => hud() != null && hud().Visible);
-		Assert.NotNull(hud());
-
-		hud().UIObject.GetComponentsInChildren<UIButton>(true).First(b => b.name == "Button_Attack").gameObject.SendMessage("OnClick");
-		SelectAttackDlg dlg = UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack5");
-		Assert.NotNull(dlg);
+		SelectAttackDlg dlg = AttackDialog(server);
 		Assert.Equal("The border fort", dlg.UIObject.transform.GetComponentsInChildren<UILabel>(true).First(l => l.name == "Label_ChapterTitle").text);
 		// A new player's attack is locked until its unlock effect has played; then the server is
 		// told, and the button searches.
@@ -168,6 +159,55 @@ public class BattleJobsTests
 		{
 			GameDef.SetSimulatorFPS(250, 5);
 		}
+	}
+
+	[Fact]
+	public void TheAttackDialogsStoryEntersTheSiegeQuestWhoseBattleSendsItsResultAndTheAnswerCompletesIt()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Army(server, 30);
+		SelectAttackDlg dlg = AttackDialog(server);
+		// Its buttons wait for the unlock effects of a new player.
+		server.Expect(ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ);
+		server.Expect(ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ);
+
+		// The story button starts the quest the dialog shows; the server's entry starts its battle
+		// against the quest's bank.
+		Button(dlg, "Button_Practice").SendMessage("OnClick");
+		GS_QUEST_BATTLE_ENTER_REQ enter = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_ENTER_REQ).GetPacket<GS_QUEST_BATTLE_ENTER_REQ>();
+		Assert.Equal("002.01.001", QuestManager.MakeCode(enter.QuestPackageKind, enter.QuestGroupKind, enter.QuestKind));
+		Simulator.Simulator sim = Battle(server, GameHarness.Packet(ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK, new GS_QUEST_BATTLE_ENTER_ACK { MapUniq = 1, QuestPackageKind = 2, QuestGroupKind = 1, QuestKind = 1, BuildCnt = 1 },
+			new TARGET_QUEST_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = Bank, i32Level = 1 }));
+		Assert.Equal("siege_quest", GlobalFunc.battle_mode);
+		Assert.Equal(SimBattleRoom.eType.SIEGE_QUEST, sim.battleRoom.Type);
+
+		// His swordmen destroy the bank: the quest's goal (half destroyed) is reached.
+		for (int i = 0; i < 3; ++i)
+			sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 12 + i, 12, false));
+		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
+		GS_QUEST_BATTLE_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_RESULT_SET_REQ).GetPacket<GS_QUEST_BATTLE_RESULT_SET_REQ>();
+		Assert.Equal(1, result.Complete);
+		Assert.Equal(100, result.BuildingDestroyRate);
+
+		server.Reply(() => NrTSingleton<QuestManager>.Instance.IsComplete(2, 1, 1),
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_QUEST_COMPLETE_ACK, new GS_QUEST_COMPLETE_ACK { QuestPackageKind = 2, QuestGroupKind = 1, QuestKind = 1, Complete = 1, RewardRice = 500 }));
+		Assert.True(NrTSingleton<QuestManager>.Instance.IsComplete(2, 1, 1));
+	}
+
+	/// <summary>The castle panel's way to the territory, whose HUD's attack button opens the attack dialog.</summary>
+	static SelectAttackDlg AttackDialog(GameHarness.GameServer server)
+	{
+		Button(OpenCastle(), "GoCastle").SendMessage("OnClick");
+		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
+		Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		Army(server, 30);
+		GameHarness.RunFrames(150, () => hud() != null && hud().Visible);
+		Assert.NotNull(hud());
+
+		hud().UIObject.GetComponentsInChildren<UIButton>(true).First(b => b.name == "Button_Attack").gameObject.SendMessage("OnClick");
+		SelectAttackDlg dlg = UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack5");
+		Assert.NotNull(dlg);
+		return dlg;
 	}
 
 	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>
