@@ -113,17 +113,7 @@ public class BattleJobsTests
 		{
 			// The server's match: the player and a rival on map 1, the high latency (a key frame
 			// every 3 simulator frames).
-			GS_PVP_USERS_BATTLEINFO_NFY start = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = 1, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = 9, i8LatencyType = (sbyte)PVP_PingManager.E_LATENCY_TYPE.E_HIGH };
-			long[] uids = { me, rival };
-			for (int i = 0; i < 2; ++i)
-			{
-				start.UserInfos[i].UID = uids[i];
-				start.UserInfos[i].IsSlotInPlayer = true;
-				start.UserInfos[i].Team = (byte)i;
-				start.UserInfos[i].MapPosIndex = i;
-				foreach (PVP_REINFORCEMENT_INFO info in start.UserInfos[i].Reinforcmentinfo)
-					info.Kind = -1;
-			}
+			GS_PVP_USERS_BATTLEINFO_NFY start = Match(1, me, rival);
 			Simulator.Simulator sim = Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, start));
 			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
 			long[] room = { me, rival, 0, 0 };
@@ -208,6 +198,59 @@ public class BattleJobsTests
 		SelectAttackDlg dlg = UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack5");
 		Assert.NotNull(dlg);
 		return dlg;
+	}
+
+	[Fact]
+	public void AMatchOnACustomMapLoadsItsTablesAndSeatsThePlayersItsSettingsName()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		try
+		{
+			// Map kinds above 1000000 are custom maps: 1000001 is the first of usemapcontrol.
+			Simulator.Simulator sim = Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, Match(1000001, me, me + 1)));
+			Assert.Equal("usemap", GlobalFunc.battle_mode);
+			Assert.Equal(1, sim.battleRoom.PvPMapIndex);
+			Assert.Equal(1, sim.battleRoom.MapUnique);
+			// The map's own tables fill the custom-map slots; the siege and RTS ones stay.
+			Assert.NotNull(NrTSingleton<TableUnitInfo>.Instance.Get(General, 1, NrUnitInfoType.USEMAP));
+			Assert.NotNull(NrTSingleton<TablePvPMakeUnitInfo>.Instance.Get(General, GameDef.eBattleType.USEMAP));
+			Assert.NotNull(NrTSingleton<TablePvPMakeUnitInfo>.Instance.Get(General, GameDef.eBattleType.RTS));
+			// The two seats of its player settings, on their teams.
+			Assert.Equal(0, sim.battleRoom.GetPlayer(me).teamID);
+			Assert.Equal(1, sim.battleRoom.GetPlayer(me + 1).teamID);
+
+			// It runs as far as the server's key frames allow.
+			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 0, i64UIDs = new long[] { me, me + 1, 0, 0 } }));
+			Assert.Equal(0, server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY).GetPacket<CLIENT_GS_FRAME_SYNC_NFY>().i32SrvFrame);
+			GameHarness.RunFrames(60, () => false);
+			Assert.Equal(3, sim.curSimFrame);
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	/// <summary>
+	/// The server's match on a map: the player and a rival in the first two seats, the high
+	/// latency (a key frame every 3 simulator frames).
+	/// </summary>
+	static GS_PVP_USERS_BATTLEINFO_NFY Match(int groundMapKind, long me, long rival)
+	{
+		GS_PVP_USERS_BATTLEINFO_NFY start = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = groundMapKind, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = 9, i8LatencyType = (sbyte)PVP_PingManager.E_LATENCY_TYPE.E_HIGH };
+		long[] uids = { me, rival };
+		for (int i = 0; i < 2; ++i)
+		{
+			start.UserInfos[i].UID = uids[i];
+			start.UserInfos[i].IsSlotInPlayer = true;
+			start.UserInfos[i].Team = (byte)i;
+			start.UserInfos[i].MapPosIndex = i;
+			foreach (PVP_REINFORCEMENT_INFO info in start.UserInfos[i].Reinforcmentinfo)
+				info.Kind = -1;
+		}
+		return start;
 	}
 
 	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>
