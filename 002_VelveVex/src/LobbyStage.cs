@@ -118,6 +118,7 @@ public class LobbyStage : AStage
 		NrTSingleton<FinishUnitTrainingWorker>.Instance.Update();
 
 		NrTSingleton<RankingManager>.Instance.Update();
+		NrTSingleton<MessageBox>.Instance.Update();
 
 		// lobby is assigned only in InitSetting, so if an update runs before that step, this call
 		// fails.

@@ -241,14 +241,13 @@ public class FrameworkTests
 	[Fact]
 	public void SettingsOpenFromTheLobbyAndTheSwitchedSettingsAreSentAndKept()
 	{
-		GameHarness.StartGame();
-		using GameHarness.GameServer server = new GameHarness.GameServer();
+		using GameHarness.GameServer server = GameHarness.Lobby();
 		GameSetting setting = NrTSingleton<GameSetting>.Instance;
 		PlayerPrefs.DeleteKey( "SFX" );
 		setting.Load();
 
 		// The player presses the lobby's settings button; the settings dialog opens.
-		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>( LobbyMainDlg.UI_NAME ) ?? UIFormManager.Instance.GetUIForm<LobbyMainDlg>( LobbyMainDlg.UI_NAME, "UI Root (2D)" );
+		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>( LobbyMainDlg.UI_NAME );
 		UIButtonEx button = System.Array.Find( lobby.UIObject.GetComponentsInChildren<UIButtonEx>( true ), b => b.name == "Button_GameSetting" );
 		button.gameObject.SendMessage( "OnClick" );
 		GameSetting_NewDlg dlg = UIFormManager.Instance.FindUIForm<GameSetting_NewDlg>( GameSetting_NewDlg.FORM_NAME );

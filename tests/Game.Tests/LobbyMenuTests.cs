@@ -236,4 +236,154 @@ public class LobbyMenuTests
 			GameHarness.Packet(ePACKET_ID.GS_CHAT_ACK, ChatLine(me, "Me", "Hello all", 101)));
 		Assert.Equal(new[] { "[fdefd8][ Bob ][-]: [fdefd8]Hi there[-]", "[fdefd8][ Me ][-]: [fdefd8]Hello all[-]" }, ChatLines(dlg));
 	}
+
+	static char[] Name(string name)
+	{
+		return name.PadRight(21, '\0').ToCharArray();
+	}
+
+	/// <summary>The first control of that name under the transform, however deep.</summary>
+	static Transform Child(Transform parent, string name)
+	{
+		return parent.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
+	}
+
+	[Fact]
+	public void AGuildlessPlayerListsTheGuildsOpensOnesInfoAndAppliesToIt()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		CloseLeftMessages();
+
+		// The lobby's guild object: the guild dialog opens on the guild list, which the server fills.
+		Pick(GameObject.Find("lobby_obj").transform.Find("lobby_obj_01").gameObject);
+		GuildDlg dlg = UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4);
+		Assert.Equal(0, server.Expect(ePACKET_ID.GS_NEWGUILD_LIST_REQ).GetPacket<GS_NEWGUILD_LIST_REQ>().i16CurPageNum);
+		const string Row = "GuildList/DragPanel_GuildList/GuildListGrid/GuildList01/OtherGuild/";
+		UILabel name = Button<UILabel>(dlg, Row + "GuildInfo/Label_Name");
+		server.Reply(() => name.text == "Eagles",
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_LIST_ACK, new GS_NEWGUILD_LIST_ACK { i16MaxPageNum = 1, i16GuildListNum = 1 },
+				new NEWGUILD_LIST_INFO { i64GuildID = 900, strGuildName = Name("Eagles"), i16CurGuildNum = 3, isRecruit = 1 }));
+		Assert.Equal("3", Button<UILabel>(dlg, Row + "MemeberNum/Label_Num").text);
+
+		// Its row's info button: the guild's details, then its join button asks to enter.
+		Click(Button<UIButtonEx>(dlg, Row + "Button_More"));
+		Assert.Equal(900, server.Expect(ePACKET_ID.GS_NEWGUILD_DETAILINFO_REQ).GetPacket<GS_NEWGUILD_DETAILINFO_REQ>().i64GuildID);
+		UILabel title = Button<UILabel>(dlg, "InfoDetail/Left/Label_Name");
+		server.Reply(() => title.text == "Eagles",
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_DETAILINFO_ACK, new GS_NEWGUILD_DETAILINFO_ACK { i64GuildID = 900, i16Level = 1, strGuildName = Name("Eagles"), i16CurMemberNum = 3, i16MaxMemberNum = 30, isRecruit = 1 }));
+		Click(Button<UIButtonEx>(dlg, "InfoDetail/btn_enter"));
+		Assert.Equal(900, server.Expect(ePACKET_ID.GS_NEWGUILD_APPLICANT_INFO_REQ).GetPacket<GS_NEWGUILD_APPLICANT_INFO_REQ>().applicantGuildID);
+
+		// The server: the player is in no guild; confirmed, the application goes to that guild.
+		server.Reply(() => false,
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_APPLICANT_INFO_ACK, new GS_NEWGUILD_APPLICANT_INFO_ACK { applicantGuildID = 900, applicantGuildName = Name("Eagles") }));
+		ConfirmMessage();
+		Assert.Equal(900, server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBER_APPLY_REQ).GetPacket<GS_NEWGUILD_MEMBER_APPLY_REQ>().i64GuildID);
+		server.Reply(() => NrTSingleton<NewGuildManager>.Instance.GetApplicantInfoFromPersonID(NrTSingleton<CUser>.Instance.UID) != null,
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBER_APPLY_ACK, new GS_NEWGUILD_MEMBER_APPLY_ACK { strGuildName = Name("Eagles"), ApplicantInfo = new NEWGUILDMEMBER_APPLICANT_INFO { i64PersonID = NrTSingleton<CUser>.Instance.UID } }));
+	}
+
+	static NEWGUILDMEMBER_INFO Member(long uid, string name, GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK rank)
+	{
+		return new NEWGUILDMEMBER_INFO { i64PersonID = uid, strCharName = Name(name), ui8MemberRank = (byte)rank };
+	}
+
+	/// <summary>
+	/// The game's messages the login left are closed, as the login's worker does at its start (the
+	/// login's progress warns of low memory, which this machine's device call reads as none).
+	/// </summary>
+	static void CloseLeftMessages()
+	{
+		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
+	}
+
+	static void ConfirmMessage()
+	{
+		GameHarness.RunFrames(30, () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1")?.Visible == true);
+		Click(Child(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1").transform, "Button_Yes"));
+	}
+
+	[Fact]
+	public void AGuildMasterTakesAnApplicantInRanksAndDischargesMembersSendsAPushAndDisbands()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		CloseLeftMessages();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		NewGuildManager guild = NrTSingleton<NewGuildManager>.Instance;
+
+		// The player's guild as the server sends it: the player its master, Bob a member, Cara applying.
+		server.Reply(() => guild.GetMemberCount() == 2,
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_INFO_ACK, new GS_NEWGUILD_INFO_ACK { i16NumGuildMembers = 2, i16NumGuildApplicants = 1, i64GuildID = 900, strGuildName = Name("Eagles"), i16MaxMemberNum = 30 },
+				Member(me, "Me", GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_MASTER),
+				Member(me + 1, "Bob", GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_MEMBER),
+				new NEWGUILDMEMBER_APPLICANT_INFO { i64PersonID = me + 2, strCharName = Name("Cara") }));
+
+		// The lobby's guild object opens the guild's info, which the server's details fill.
+		Pick(GameObject.Find("lobby_obj").transform.Find("lobby_obj_01").gameObject);
+		GuildDlg dlg = UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4);
+		Assert.Equal(900, server.Expect(ePACKET_ID.GS_NEWGUILD_DETAILINFO_REQ).GetPacket<GS_NEWGUILD_DETAILINFO_REQ>().i64GuildID);
+		UILabel title = Button<UILabel>(dlg, "InfoDetail/Left/Label_Name");
+		server.Reply(() => title.text == "Eagles",
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_DETAILINFO_ACK, new GS_NEWGUILD_DETAILINFO_ACK { i64GuildID = 900, i16Level = 1, strGuildName = Name("Eagles"), i16CurMemberNum = 2, i16MaxMemberNum = 30 }));
+
+		// The info's push button (a master's): the typed message goes to the guild.
+		Click(Button<UIButtonEx>(dlg, "InfoDetail/btn_Push"));
+		GuildSendPushDlg push = UIFormManager.Instance.FindUIForm<GuildSendPushDlg>("guild_sendpush");
+		Button<UIInput>(push, "Input_Message").value = "Siege at nine";
+		Click(Button<UIButton>(push, "Guild_SendPush_Button_Yes"));
+		Assert.Equal("Siege at nine", TKString.NEWString(server.Expect(ePACKET_ID.GS_NEWGUILD_SEND_PUSH_REQ).GetPacket<GS_NEWGUILD_SEND_PUSH_REQ>().szPushText));
+		server.Reply(() => guild.GetSendPushCount() == 1,
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_SEND_PUSH_ACK, new GS_NEWGUILD_SEND_PUSH_ACK { sendPushCount = 1, sendPushTime = PublicMethod.GetServerCurTime() }));
+
+		// The applicants' tab: Cara's row takes her in, and the answer makes her a member.
+		Click(Button<UIToggle>(dlg, "CheckBox/Guild_grid/Checkbox_joinList"));
+		Assert.True(server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ).GetPacket<GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ>().isApplicant);
+		server.Reply(() => Button<UIButtonEx>(dlg, "DragPanel_JoinerList/JoinerListGrid/JoinMemberList01/Btn_OK").data != null,
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK, new GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK { Num = 1 }, new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me + 2 }));
+		Click(Button<UIButtonEx>(dlg, "DragPanel_JoinerList/JoinerListGrid/JoinMemberList01/Btn_OK"));
+		GS_NEWGUILD_MEMBER_JOIN_REQ join = server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBER_JOIN_REQ).GetPacket<GS_NEWGUILD_MEMBER_JOIN_REQ>();
+		Assert.Equal((me + 2, (byte)1), (join.i64PersonID_NewMember, join.bApprove));
+		server.Reply(() => guild.GetMemberCount() == 3,
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBER_JOIN_ACK, new GS_NEWGUILD_MEMBER_JOIN_ACK { i64PersonID_NewMember = me + 2, bApprove = 1, strName_NewMember = Name("Cara"), NewGuildMemberInfo = Member(me + 2, "Cara", GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_NEW), i64CurGuildID = 900 }));
+
+		// The members' tab; Bob's news button opens his page: its news tab asks for his news, its
+		// manage button sets his rank.
+		Click(Button<UIToggle>(dlg, "CheckBox/Guild_grid/Checkbox_memberList"));
+		server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ);
+		Transform grid = dlg.transform.Find("DragPanel_GuildMemberList/GuildMemberListGrid");
+		server.Reply(() => grid.GetComponentsInChildren<UILabel>(true).Any(l => l.text == "Bob"),
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK, new GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK { Num = 3 },
+				new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me }, new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me + 1 }, new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me + 2 }));
+		Transform bob = grid.GetComponentsInChildren<UILabel>(true).First(l => l.text == "Bob").transform.parent;
+		Click(bob.Find("Button_News").GetComponent<UIButtonEx>());
+		GuildMemberNewsDlg news = UIFormManager.Instance.FindUIForm<GuildMemberNewsDlg>("Guild_MemberNews2");
+		Click(Button<UIToggle>(news, "Tab/Checkbox_News"));
+		Assert.Equal(me + 1, server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBER_NEWS_GET_REQ).GetPacket<GS_NEWGUILD_MEMBER_NEWS_GET_REQ>().targetID);
+		Click(bob.Find("Button_News").GetComponent<UIButtonEx>());
+		Click(Button<UIButtonEx>(news, "BasicInfo/BtnGrid/btn_ManageMember"));
+		GuildMemberSettingDlg setting = UIFormManager.Instance.FindUIForm<GuildMemberSettingDlg>("guild_membersetting2");
+		Click(Button<UIToggle>(setting, "MemberSetting/SettingGrid/Checkbox_Leader"));
+		Click(Button<UIButton>(setting, "MemberSetting/OKButton"));
+		GS_NEWGUILD_MEMBER_CHANGE_RANK_REQ rank = server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBER_CHANGE_RANK_REQ).GetPacket<GS_NEWGUILD_MEMBER_CHANGE_RANK_REQ>();
+		Assert.Equal((me + 1, (byte)GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_OFFICER), (rank.i64PersonID_ChangeRank, rank.i8NewRank));
+		server.Reply(() => guild.GetMemberInfoFromPersonID(me + 1).GetRank() == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_OFFICER,
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBER_CHANGE_RANK_ACK, new GS_NEWGUILD_MEMBER_CHANGE_RANK_ACK { i64PersonID_ChangeRank = me + 1, i8NewRank = (sbyte)GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_OFFICER }));
+
+		// The setting dialog's out button, confirmed, discharges him.
+		Click(Button<UIButtonEx>(news, "BasicInfo/BtnGrid/btn_ManageMember"));
+		Click(Button<UIButton>(setting, "OutSetting/OutButton"));
+		ConfirmMessage();
+		Assert.Equal(me + 1, server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBER_DISCHARGE_REQ).GetPacket<GS_NEWGUILD_MEMBER_DISCHARGE_REQ>().i64DischargePersonID);
+		server.Reply(() => guild.GetMemberInfoFromPersonID(me + 1) == null,
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBER_DISCHARGE_ACK, new GS_NEWGUILD_MEMBER_DISCHARGE_ACK { i64DischargePersonID = me + 1 }));
+		Click(Button<UIButton>(news, "Win/Button_Close"));
+
+		// The master's own page: its out button, confirmed, disbands the guild.
+		Transform mine = grid.GetComponentsInChildren<UILabel>(true).First(l => l.text == "Me").transform.parent;
+		Click(mine.Find("Button_News").GetComponent<UIButtonEx>());
+		Click(Button<UIButton>(news, "BasicInfo/BtnGrid/btn_out"));
+		ConfirmMessage();
+		server.Expect(ePACKET_ID.GS_NEWGUILD_DELETE_REQ);
+		server.Reply(() => guild.GetGuildID() == 0, GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_DELETE_ACK, new GS_NEWGUILD_DELETE_ACK()));
+	}
 }
