@@ -386,4 +386,47 @@ public class LobbyMenuTests
 		server.Expect(ePACKET_ID.GS_NEWGUILD_DELETE_REQ);
 		server.Reply(() => guild.GetGuildID() == 0, GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_DELETE_ACK, new GS_NEWGUILD_DELETE_ACK()));
 	}
+
+	[Fact]
+	public void RankingFromTheLobbyClaimsTheRewardAndShowsTheSiegeRankingTheServerSends()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+
+		// The player's territory, as the server sends it at login (the overview shows its score).
+		server.Reply(() => NrTSingleton<CUser>.Instance.DayPlayTimeMinute == 42,
+			GameHarness.Packet(ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Score = 1500, DayPlayTimeMinute = 42 }));
+
+		// The lobby's ranking button: the overview asks for the reward state; the server has one
+		// unclaimed, so the claim button shows.
+		PressLobbyButton("Button_Ranking");
+		Ranking_TotalDlg total = UIFormManager.Instance.FindUIForm<Ranking_TotalDlg>("Ranking_Total");
+		Assert.Equal("1500", Button<UILabel>(total, "Center/ContentsGrid/Castle/MyInfo/Label_CastleRanking").text);
+		server.Expect(ePACKET_ID.GS_RANKING_REWARD_INFO_GET_REQ);
+		server.Reply(() => NrTSingleton<RankingRewardManager>.Instance.IsExistRankingReward(),
+			GameHarness.Packet(ePACKET_ID.GS_RANKING_REWARD_INFO_GET_NFY, new GS_RANKING_REWARD_INFO_GET_NFY { i32Count = 1 }, new RANKING_REWARD_INFO { i32Grade = 1, i32Rank = 3 }));
+		Transform claim = total.transform.Find("Button_RankingBonus"), claimed = total.transform.Find("Button_RankingBonus_Fail");
+		Assert.True(claim.gameObject.activeSelf);
+		Assert.False(claimed.gameObject.activeSelf);
+
+		// The claim goes out; the server's answer marks it taken and the button gives way.
+		Click(claim.GetComponent<UIButtonEx>());
+		server.Expect(ePACKET_ID.GS_RANKING_REWARD_SET_REQ);
+		server.Reply(() => claimed.gameObject.activeSelf,
+			GameHarness.Packet(ePACKET_ID.GS_RANKING_REWARD_SET_ACK, new GS_RANKING_REWARD_SET_ACK { i32Count = 1 }, new RANKING_REWARD_INFO { i32Grade = 1, i32Rank = 3, byIsRewardGet = 1 }));
+		Assert.False(claim.gameObject.activeSelf);
+
+		// The siege ranking opens on the player's battlefield, which the server's list fills.
+		Click(total.transform.Find("Center/ContentsGrid/Castle").GetComponent<UIButtonEx>());
+		RankingDlg ranking = UIFormManager.Instance.FindUIForm<RankingDlg>("Ranking_New_New");
+		server.Expect(ePACKET_ID.GS_PLUNDER_RANKING_GET_REQ);
+		const string Rows = "DragPanel_Common/CommonGrid/Ranking_List_One_New";
+		server.Reply(() => NrTSingleton<RankingManager>.Instance.GetPlunderRankingData().Count() == 2,
+			GameHarness.Packet(ePACKET_ID.GS_PLUNDER_RANKING_GET_ACK, new GS_PLUNDER_RANKING_GET_ACK { i32TotalCnt = 2 },
+				new PLUNDER_RANGKING_INFO { i64UserID = me + 1, szNickName = Name("Hwarang"), i32Score = 980 },
+				new PLUNDER_RANGKING_INFO { i64UserID = me + 2, szNickName = Name("Baekje"), i32Score = 900 }));
+		Assert.Equal("Hwarang", Button<UILabel>(ranking, Rows + "01/OtherInfo/UserInfo/Label_Name").text);
+		Assert.Equal("Baekje", Button<UILabel>(ranking, Rows + "02/OtherInfo/UserInfo/Label_Name").text);
+		Assert.False(ranking.transform.Find(Rows + "03").gameObject.activeSelf);
+	}
 }
