@@ -239,38 +239,15 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void SettingsOpenFromTheLobbyAndTheSwitchedSettingsAreSentAndKept()
+	public void SoundSwitchedOffInTheBattleMenuIsKeptOnTheDevice()
 	{
-		using GameHarness.GameServer server = GameHarness.Lobby();
+		GameHarness.StartGame();
 		GameSetting setting = NrTSingleton<GameSetting>.Instance;
 		PlayerPrefs.DeleteKey( "SFX" );
 		setting.Load();
 
-		// The player presses the lobby's settings button; the settings dialog opens.
-		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>( LobbyMainDlg.UI_NAME );
-		UIButtonEx button = System.Array.Find( lobby.UIObject.GetComponentsInChildren<UIButtonEx>( true ), b => b.name == "Button_GameSetting" );
-		button.gameObject.SendMessage( "OnClick" );
-		GameSetting_NewDlg dlg = UIFormManager.Instance.FindUIForm<GameSetting_NewDlg>( GameSetting_NewDlg.FORM_NAME );
-		Assert.NotNull( dlg );
-		Assert.True( dlg.Visible );
-
-		// The push of building works switched off, as the dialog's push switches would save it
-		// (the first commit's settings dialog holds no switch; save_push has no caller): the game
-		// tells the server all its push flags, and the server's ack leaves them as they are.
-		bool[] push = new bool[(int)GameSetting.ePushType.PUSH_MAX];
-		for ( int i = 0; i < push.Length; ++i )
-			push[i] = i != (int)GameSetting.ePushType.PUSH_BUILD;
-		setting.save_push( push );
-		byte[] sent = server.Expect( PROTOCOL.GAME.ID.ePACKET_ID.GS_GAMESETTING_SET_REQ ).GetPacket<PROTOCOL.GAME.GS_GAMESETTING_SET_REQ>().push;
-		Assert.Equal( new byte[] { 1, 0, 1, 1, 1, 1, 1, 1 }, sent );
-		server.Reply( () => false, GameHarness.Packet( PROTOCOL.GAME.ID.ePACKET_ID.GS_GAMESETTING_SET_ACK, new PROTOCOL.GAME.GS_GAMESETTING_SET_ACK() ) );
-		Assert.False( setting.get_push( GameSetting.ePushType.PUSH_BUILD ) );
-		Assert.True( setting.get_push( GameSetting.ePushType.PUSH_BATTLE ) );
-
-		dlg.Close();
-
-		// Sound effects switched off in the battle menu (the one dialog with the sound switches)
-		// are kept on the device as the menu closes: a fresh read gives them back.
+		// Sound effects switched off in the battle menu are kept on the device as the menu
+		// closes: a fresh read gives them back.
 		try
 		{
 			PvPMenuPopUpDlg menu = UIFormManager.Instance.GetUIForm<PvPMenuPopUpDlg>( "AttackMain_PVP_MenuPopup", "UI Root (2D)" );

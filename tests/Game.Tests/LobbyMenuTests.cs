@@ -429,4 +429,62 @@ public class LobbyMenuTests
 		Assert.Equal("Baekje", Button<UILabel>(ranking, Rows + "02/OtherInfo/UserInfo/Label_Name").text);
 		Assert.False(ranking.transform.Find(Rows + "03").gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void SettingsFromTheLobbySwitchSoundInvitesPushAndQuality()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		GameSetting setting = NrTSingleton<GameSetting>.Instance;
+		string[] kept = { "SFX", "SOUND", "InviteSetting", "QualitySetting" };
+		try
+		{
+			// The device's settings as a first start leaves them: all on, the middle quality.
+			foreach (string key in kept)
+				PlayerPrefs.DeleteKey(key);
+			setting.Load();
+
+			// The lobby's settings button: the window's switches show the settings.
+			PressLobbyButton("Button_GameSetting");
+			GameSetting_NewDlg dlg = UIFormManager.Instance.FindUIForm<GameSetting_NewDlg>(GameSetting_NewDlg.FORM_NAME);
+			Assert.True(dlg.Visible);
+			Assert.True(Button<UIToggle>(dlg, "Win/Checkbox_PUSH_BUILD").value);
+			Assert.True(Button<UIToggle>(dlg, "Win/Checkbox_QT_MEDIUM").value);
+
+			// Sound effects, invites and the building works' push switched off: as the window
+			// closes the device keeps the first two and the server is told all the push flags.
+			Click(Button<UIToggle>(dlg, "Win/Checkbox_SFX"));
+			Click(Button<UIToggle>(dlg, "Win/Checkbox_Invite"));
+			Click(Button<UIToggle>(dlg, "Win/Checkbox_PUSH_BUILD"));
+			Assert.False(setting.get_sfx());
+			Click(Button<UIButtonEx>(dlg, "Win/CloseButton"));
+			byte[] sent = server.Expect(ePACKET_ID.GS_GAMESETTING_SET_REQ).GetPacket<GS_GAMESETTING_SET_REQ>().push;
+			Assert.Equal(new byte[] { 1, 0, 1, 1, 1, 1, 1, 1 }, sent);
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_GAMESETTING_SET_ACK, new GS_GAMESETTING_SET_ACK()));
+			Assert.False(setting.get_push(GameSetting.ePushType.PUSH_BUILD));
+			setting.Load();
+			Assert.Equal((false, true, false), (setting.get_sfx(), setting.get_music(), setting.get_invite()));
+
+			// The high quality: the window closes, the quality's packs load and the lobby comes
+			// back, with the quality kept.
+			PressLobbyButton("Button_GameSetting");
+			Click(Button<UIToggle>(dlg, "Win/Checkbox_QT_HIGH"));
+			Assert.False(dlg.Visible);
+			bool left = false;
+			GameHarness.RunFrames(300, () =>
+				{
+					GameHarness.LobbyScene();
+					left |= LobbyStage.lobby == null;
+					return left && LobbyStage.lobby != null && LobbyStage.isLoadComplete;
+				});
+			Assert.True(left && LobbyStage.lobby != null && LobbyStage.isLoadComplete);
+			Assert.Equal((int)QualityManager.eQualityType.QT_HIGH, PlayerPrefs.GetInt("QualitySetting"));
+			Assert.Equal(QualityManager.eQualityType.QT_HIGH, MonoBehaviourSingleTon<QualityManager>.Instance.GetQualityType());
+		}
+		finally
+		{
+			foreach (string key in kept)
+				PlayerPrefs.DeleteKey(key);
+			setting.Load();
+		}
+	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIToggle: an on/off switch. A tap (the OnClick message) switches it; an
-// active one is switched off by a tap only when optionCanBeNone. Each change runs onChange with
-// UIToggle.current set to it.
+// active one of a group (a set of tabs, group other than 0) is switched off by a tap only when
+// optionCanBeNone. Each change runs onChange with UIToggle.current set to it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,6 +34,8 @@ public class UIToggle : MonoBehaviour
 
 	public bool optionCanBeNone;
 
+	public int group;
+
 	public bool instantTween;
 
 	public ToggleOptions option = ToggleOptions.None;
@@ -61,7 +63,7 @@ public class UIToggle : MonoBehaviour
 
 	private void OnClick()
 	{
-		if (!enabled || (mIsActive && !optionCanBeNone))
+		if (!enabled || (mIsActive && group != 0 && !optionCanBeNone))
 		{
 			return;
 		}
