@@ -101,9 +101,10 @@ static class GameHarness
 	/// <summary>
 	/// The game started, logged in and in the lobby with LobbyMainDlg open; what is returned is the
 	/// game server's side of the connection the login made, for the job's requests and replies.
-	/// A frame-loop or stage fault logged on the way throws.
+	/// A frame-loop or stage fault logged on the way throws. The login's master level (a GM's is
+	/// 98 and above) is the server's to give.
 	/// </summary>
-	public static GameServer Lobby()
+	public static GameServer Lobby(int masterLevel = 1)
 	{
 		StartGame();
 		// Back to a fresh login stage as a logout goes. The login steps before the game connection
@@ -119,7 +120,7 @@ static class GameHarness
 
 		PROTOCOL.GAME.GS_LOGIN_ACK login = new PROTOCOL.GAME.GS_LOGIN_ACK();
 		login.UserID = 77;
-		login.MasterLevel = 1;
+		login.MasterLevel = masterLevel;
 		login.NickName = "player".ToCharArray();
 		PROTOCOL.GAME.GS_PATCH_START_NFY patch = new PROTOCOL.GAME.GS_PATCH_START_NFY();
 		patch.Authkey = "newkey".ToCharArray();

@@ -487,4 +487,26 @@ public class LobbyMenuTests
 			setting.Load();
 		}
 	}
+
+	[Fact]
+	public void AGmsButtonOpensTheCommandListWhoseMissionCommandTheServerAnswers()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby(100);
+
+		// A GM's lobby shows the GM button; it opens the command list.
+		GMButtonDlg button = UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton");
+		Assert.True(button.Visible);
+		Click(Button<UIButton>(button, "Button_GM"));
+		GMListDlg list = UIFormManager.Instance.FindUIForm<GMListDlg>("GMList");
+		Assert.True(list.Visible);
+
+		// The mission command: main mission 2 asked for, the server's answer makes it the lobby's.
+		Button<UIInput>(list, "Button_Event34/Input_MissionType").value = "1";
+		Button<UIInput>(list, "Button_Event34/Input_QusetUnique").value = "2";
+		Click(Button<UIButton>(list, "Button_Event34"));
+		Assert.Equal(2, server.Expect(ePACKET_ID.GS_GM_SIEGE_MISSION_CHANGE_REQ).GetPacket<GS_GM_SIEGE_MISSION_CHANGE_REQ>().i32Kind);
+		server.Reply(() => NrTSingleton<CSiegeMission>.Instance.GetEnableSiegeMission().Kind == 2,
+			GameHarness.Packet(ePACKET_ID.GS_GM_SIEGE_MISSION_CHANGE_ACK, new GS_GM_SIEGE_MISSION_CHANGE_ACK { i32Kind = 2, i32Value = 1 }));
+		Assert.Equal("[00FFF4]1/5", Button<UILabel>(UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME), "TopLeft/BtnGrid/MainMission/Button_Text/Label_MissionTextNum").text);
+	}
 }
