@@ -102,9 +102,10 @@ static class GameHarness
 	/// The game started, logged in and in the lobby with LobbyMainDlg open; what is returned is the
 	/// game server's side of the connection the login made, for the job's requests and replies.
 	/// A frame-loop or stage fault logged on the way throws. The login's master level (a GM's is
-	/// 98 and above) is the server's to give.
+	/// 98 and above), user status (a new player's is 100, before the nickname) and tutorial status
+	/// (a new player's is 0) are the server's to give.
 	/// </summary>
-	public static GameServer Lobby(int masterLevel = 1)
+	public static GameServer Lobby(int masterLevel = 1, short userStatus = 0, int tutorialStatus = 1)
 	{
 		StartGame();
 		// Back to a fresh login stage as a logout goes. The login steps before the game connection
@@ -121,6 +122,7 @@ static class GameHarness
 		PROTOCOL.GAME.GS_LOGIN_ACK login = new PROTOCOL.GAME.GS_LOGIN_ACK();
 		login.UserID = 77;
 		login.MasterLevel = masterLevel;
+		login.UserStatus = userStatus;
 		login.NickName = "player".ToCharArray();
 		PROTOCOL.GAME.GS_PATCH_START_NFY patch = new PROTOCOL.GAME.GS_PATCH_START_NFY();
 		patch.Authkey = "newkey".ToCharArray();
@@ -149,7 +151,7 @@ static class GameHarness
 				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ENCRYPTKEY_NFY, new PROTOCOL.GAME.GS_ENCRYPTKEY_NFY()),
 				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_ACK, login),
 				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_PATCH_START_NFY, patch),
-				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new PROTOCOL.GAME.GS_TUTORIAL_STATUS_GET_ACK { value = 1 }));
+				Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new PROTOCOL.GAME.GS_TUTORIAL_STATUS_GET_ACK { value = tutorialStatus }));
 		}
 		finally
 		{

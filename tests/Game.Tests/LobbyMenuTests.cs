@@ -509,4 +509,43 @@ public class LobbyMenuTests
 			GameHarness.Packet(ePACKET_ID.GS_GM_SIEGE_MISSION_CHANGE_ACK, new GS_GM_SIEGE_MISSION_CHANGE_ACK { i32Kind = 2, i32Value = 1 }));
 		Assert.Equal("[00FFF4]1/5", Button<UILabel>(UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME), "TopLeft/BtnGrid/MainMission/Button_Text/Label_MissionTextNum").text);
 	}
+
+	[Fact]
+	public void ANewPlayersLobbyAsksTheNicknameThenItsTutorialLeadsToTheCastle()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby(userStatus: 100, tutorialStatus: 0);
+		LobbyTutorial tutorial = NrTSingleton<LobbyTutorial>.Instance;
+		Transform table = GameObject.Find("lobby_table").transform;
+
+		// A new player's lobby opens on the nickname entry (the server has sent the new territory);
+		// the tutorial waits for the name.
+		server.Reply(() => NrTSingleton<CUser>.Instance.DayPlayTimeMinute == 1,
+			GameHarness.Packet(ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, DayPlayTimeMinute = 1 }));
+		CharacterNameInsertDlg name = UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2");
+		Assert.True(name.Visible);
+		Assert.Equal(0, tutorial.TutoStatus);
+		name.transform.Find("InputText").GetComponent<CustomUIInput>().value = "Hansol";
+		Click(name.transform.Find("Button_OK"));
+		GS_NICKNAME_SET_REQ nick = server.Expect(ePACKET_ID.GS_NICKNAME_SET_REQ).GetPacket<GS_NICKNAME_SET_REQ>();
+
+		// Named, the tutorial's first step tells the server its new status and leaves only the
+		// castle to pick.
+		server.Reply(() => tutorial.TutoStatus == 100, GameHarness.Packet(ePACKET_ID.GS_NICKNAME_SET_ACK, new GS_NICKNAME_SET_ACK { NickName = nick.NickName }));
+		GS_TUTORIAL_STATUS_SET_REQ step = server.Expect(ePACKET_ID.GS_TUTORIAL_STATUS_SET_REQ).GetPacket<GS_TUTORIAL_STATUS_SET_REQ>();
+		Assert.Equal((0, 100), (step.before_value, step.after_value));
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_TUTORIAL_STATUS_SET_ACK, new GS_TUTORIAL_STATUS_SET_ACK { value = 100 }));
+		Assert.True(tutorial.IsTutorialPlaying);
+		Pick(table.Find("lobby_obj_05").gameObject);
+		Assert.Equal(Lobby.eLobbyState.Idle, LobbyStage.lobby.GetLobbyState());
+
+		// The castle picked: the tutorial ends there and tells the server it is done.
+		Pick(table.Find("lobby_obj_04").gameObject);
+		Assert.Equal(Lobby.eLobbyState.OpenCastle, LobbyStage.lobby.GetLobbyState());
+		step = server.Expect(ePACKET_ID.GS_TUTORIAL_STATUS_SET_REQ).GetPacket<GS_TUTORIAL_STATUS_SET_REQ>();
+		Assert.Equal((100, 700), (step.before_value, step.after_value));
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_TUTORIAL_STATUS_SET_ACK, new GS_TUTORIAL_STATUS_SET_ACK { value = 700 }));
+		Assert.False(tutorial.IsTutorialPlaying);
+		Click(Button<UIButtonEx>(UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(LobbyCastleDlg.UI_NAME), "TopRight/Back"));
+		Assert.True(LobbyShown());
+	}
 }
