@@ -388,7 +388,7 @@ public class LobbyMenuTests
 	}
 
 	[Fact]
-	public void RankingFromTheLobbyClaimsTheRewardAndShowsTheSiegeRankingTheServerSends()
+	public void RankingFromTheLobbyClaimsTheRewardAndShowsThePvpAndSiegeRankingsTheServerSends()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		long me = NrTSingleton<CUser>.Instance.UID;
@@ -416,8 +416,18 @@ public class LobbyMenuTests
 			GameHarness.Packet(ePACKET_ID.GS_RANKING_REWARD_SET_ACK, new GS_RANKING_REWARD_SET_ACK { i32Count = 1 }, new RANKING_REWARD_INFO { i32Grade = 1, i32Rank = 3, byIsRewardGet = 1 }));
 		Assert.False(claim.gameObject.activeSelf);
 
-		// The siege ranking opens on the player's battlefield, which the server's list fills.
-		Click(total.transform.Find("Center/ContentsGrid/Castle").GetComponent<UIButtonEx>());
+		// The PvP ranking (the player, ungraded, has no bracket): its top tab shows the server's list.
+		Click(total.transform.Find("Center/ContentsGrid/Strategy").GetComponent<UIButtonEx>());
+		PvP_RankingDlg pvp = UIFormManager.Instance.FindUIForm<PvP_RankingDlg>("PvP_Ranking2");
+		Click(Button<UIToggle>(pvp, "CheckBox/Checkbox_Top200"));
+		server.Expect(ePACKET_ID.GS_PVP_TOP_RANKING_REQ);
+		server.Reply(() => pvp.GetComponentsInChildren<UILabel>(true).Any(l => l.text == "Goguryeo"),
+			GameHarness.Packet(ePACKET_ID.GS_PVP_TOP_RANKING_ACK, new GS_PVP_TOP_RANKING_ACK { i32TotalCount = 1 },
+				new PVP_RANKING_INFO { i64UID = me + 3, i32Rank = 1, szNickName = Name("Goguryeo"), i32Grade = 1, i32LeaguePoint = 120 }));
+
+		// Its arrow leads to the siege ranking, on the player's battlefield, which the server's
+		// list fills.
+		Click(pvp.transform.GetComponentsInChildren<UIButtonEx>(true).First(b => b.name == "Btn_Next"));
 		RankingDlg ranking = UIFormManager.Instance.FindUIForm<RankingDlg>("Ranking_New_New");
 		server.Expect(ePACKET_ID.GS_PLUNDER_RANKING_GET_REQ);
 		const string Rows = "DragPanel_Common/CommonGrid/Ranking_List_One_New";
