@@ -436,6 +436,7 @@ namespace UnityEngine
 			clone.m_Layer = m_Layer;
 			clone.m_IsStatic = m_IsStatic;
 			clone.m_IsPlaceholder = m_IsPlaceholder;
+			clone.m_LayoutClosed = m_LayoutClosed;
 			clone.hideFlags = hideFlags;
 			Transform ct = clone.m_Transform;
 			ct.m_LocalPosition = m_Transform.m_LocalPosition;

@@ -82,6 +82,7 @@ namespace UnityEngine
 				GameObject go = new GameObject(name);
 				go.m_IsAsset = true;
 				go.m_IsPlaceholder = true;
+				PrefabLayout.Apply(go);
 				if (type != null && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
 				return go;
 			}

@@ -71,7 +71,7 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			// On a placeholder, as with Find, the missing children up to index are made blank.
-			while (index >= m_Children.Count && m_GameObject.m_IsPlaceholder) AddPlaceholderChild(string.Empty);
+			while (index >= m_Children.Count && m_GameObject.m_IsPlaceholder && !m_GameObject.m_LayoutClosed) AddPlaceholderChild(string.Empty);
 			if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
 			return m_Children[index];
 		}
@@ -108,7 +108,7 @@ namespace UnityEngine
 				}
 				if ((object)next == null)
 				{
-					if (!makeOnPlaceholder || !t.m_GameObject.m_IsPlaceholder) return null;
+					if (!makeOnPlaceholder || !t.m_GameObject.m_IsPlaceholder || t.m_GameObject.m_LayoutClosed) return null;
 					next = t.AddPlaceholderChild(part);
 				}
 				t = next;
@@ -116,7 +116,7 @@ namespace UnityEngine
 			return t;
 		}
 
-		Transform AddPlaceholderChild(string name)
+		internal Transform AddPlaceholderChild(string name)
 		{
 			GameObject child = new GameObject(name);
 			child.m_IsPlaceholder = true;

@@ -1,0 +1,111 @@
+// Stands in for the engine's prefab data: the child names and counts of a prefab whose children the game walks
+// until one is missing, read when that prefab loads as a placeholder (Resources, AssetBundle).
+//
+// File: GameData/Layouts/<prefab name>.txt, one line a node; blank lines and lines starting with '#' are skipped.
+//   Path/To/Node                 the node is there (the nodes on its path too), a blank placeholder: a child or
+//                                component asked of it is made, as on any placeholder.
+//   Path/To/Node/                (ending in '/') the node holds only the children this file lists, and those the
+//                                game adds; another child asked for is missing (null), childCount counts the listed.
+//   /                            the same for the prefab's root.
+//   Row{01..30}                  a segment with {first..last} stands for each number, written as wide as first.
+//   Path:Type.field = Other/Path the field of the node's Type component is the Other node's component of the
+//                                field's type (a reference the prefab wires, e.g. an input's label).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class PrefabLayout
+	{
+		static string s_Folder;
+		static Dictionary<string, string> s_Files;
+
+		/// <summary>Gives the placeholder prefab root the layout shipped for its name (in any case), when there is one.</summary>
+		internal static void Apply(GameObject root)
+		{
+			string folder = Path.Combine(Application.Root, "Layouts");
+			if (s_Folder != folder)
+			{
+				s_Files = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+				if (Directory.Exists(folder))
+				{
+					foreach (string path in Directory.GetFiles(folder, "*.txt")) s_Files[Path.GetFileNameWithoutExtension(path)] = path;
+				}
+				s_Folder = folder;
+			}
+			string file;
+			if (!s_Files.TryGetValue(root.name, out file)) return;
+
+			List<string> closed = new List<string>();
+			List<string> wires = new List<string>();
+			foreach (string raw in File.ReadAllLines(file))
+			{
+				string line = raw.Trim();
+				if (line.Length == 0 || line.StartsWith("#")) continue;
+				foreach (string entry in Expand(line))
+				{
+					if (entry.Contains("=")) wires.Add(entry);
+					else
+					{
+						Node(root.transform, entry);
+						if (entry.EndsWith("/")) closed.Add(entry);
+					}
+				}
+			}
+			foreach (string entry in closed) Node(root.transform, entry).gameObject.m_LayoutClosed = true;
+			foreach (string entry in wires) Wire(root.transform, entry);
+		}
+
+		static IEnumerable<string> Expand(string line)
+		{
+			int open = line.IndexOf('{');
+			if (open < 0)
+			{
+				yield return line;
+				yield break;
+			}
+			int close = line.IndexOf('}', open);
+			string[] bounds = line.Substring(open + 1, close - open - 1).Split(new string[] { ".." }, StringSplitOptions.None);
+			int first = int.Parse(bounds[0]);
+			int last = int.Parse(bounds[1]);
+			for (int n = first; n <= last; n++)
+			{
+				foreach (string rest in Expand(line.Substring(close + 1)))
+					yield return line.Substring(0, open) + n.ToString().PadLeft(bounds[0].Length, '0') + rest;
+			}
+		}
+
+		// The node at the path, made (open) where it is not there yet.
+		static Transform Node(Transform root, string path)
+		{
+			Transform t = root;
+			foreach (string part in path.Split('/'))
+			{
+				if (part.Length == 0) continue;
+				Transform next = null;
+				foreach (Transform c in t.m_Children)
+				{
+					if (c.m_GameObject.m_Name == part) { next = c; break; }
+				}
+				t = (object)next != null ? next : t.AddPlaceholderChild(part);
+			}
+			return t;
+		}
+
+		static void Wire(Transform root, string entry)
+		{
+			string[] sides = entry.Split('=');
+			string owner = sides[0].Trim();
+			int colon = owner.IndexOf(':');
+			int dot = owner.LastIndexOf('.');
+			Type type = EngineLoop.FindType(owner.Substring(colon + 1, dot - colon - 1));
+			string member = owner.Substring(dot + 1);
+			Component component = Node(root, owner.Substring(0, colon)).gameObject.GetComponent(type);
+			GameObject target = Node(root, sides[1].Trim()).gameObject;
+			FieldInfo field = type.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			field.SetValue(component, target.GetComponent(field.FieldType));
+		}
+	}
+}
