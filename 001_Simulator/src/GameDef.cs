@@ -23,7 +23,8 @@ public static partial class GameDef
         BT_RTS = RTS,
         PVP_USEMAP = USEMAP,
         CASTLE = 4,
-        Hunt = 5,
+        // The slot the custom maps' tables load into (SimBattleStage.Usemap_LoadNdt).
+        Hunt = USEMAP,
         Attack = 6,
         Team = 7,
         Npc = 8,
@@ -641,7 +642,8 @@ public static partial class GameDef
         SIEGE = MECHANIC,
         SPECIAL_WEAPON = MECHANIC,
         NONE = 4,
-        SHIP = 5,
+        // The whole army that can go on a raid (SearchEnemy).
+        SHIP = ALL,
         eSOLIDER_ATTACK = 6,
         eSOLIDER_POPULATION = 7,
     }
@@ -1269,7 +1271,8 @@ public static partial class GameDef
         "Attack", "Skill", "Skill2", "Skill3", "Skill4", "Skill5",
         "Casting", "Casting2", "Casting3", "Casting4", "Casting5",
         "Freezing", "Trap", "Work", "Die",
-        "Attack2", "Attack3", "Attack4", "Attack5", "Stun", "Outward", "Ani01", "Ani02", "Attack_Loop"
+        "Attack2", "Attack3", "Attack4", "Attack5", "Stun", "Outward", "Ani01", "Ani02", "Attack_Loop",
+        "Appear_Right", "Skill_Ready", "Skill_Pose"
     };
 
     /// <summary>

@@ -1,0 +1,217 @@
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class HeroShopTests
+{
+	/// <summary>A tap on the button at that path under the dialog's root.</summary>
+	static void Tap(UIForm form, string path)
+	{
+		form.UIObject.transform.Find(path).gameObject.SendMessage("OnClick");
+	}
+
+	static T Label<T>(UIForm form, string path) where T : Component
+	{
+		return form.UIObject.transform.Find(path).GetComponent<T>();
+	}
+
+	/// <summary>
+	/// The lobby, with the territory the server sends at login: its palace, the units given, and
+	/// the general table holding the generals among them after the lord (slot 0).
+	/// </summary>
+	static int s_logins;
+
+	static GameHarness.GameServer LobbyWith(params UNIT_INFO[] units)
+	{
+		GameHarness.GameServer server = GameHarness.Lobby();
+		// The notice the harness's login leaves open is closed, as the player closes it.
+		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
+		// The scene's click targets of the unit-making dialog, which a change of gems binds.
+		if (GameObject.Find("UIEventUnitInfo") == null)
+			new GameObject("UIEventUnitInfo").AddComponent<UIEventUnitInfo>();
+		if (GameObject.Find("UIEventCash") == null)
+			new GameObject("UIEventCash").AddComponent<UIEventCash>();
+		GS_USER_GENERAL_TABLE_GET_ACK table = new GS_USER_GENERAL_TABLE_GET_ACK();
+		for (int i = 0; i < units.Length; ++i)
+			table.i32Slot[i + 1] = units[i].i32UnitKind;
+		// The minutes played today tell this login's territory from an earlier test's.
+		int minutes = ++s_logins;
+		server.Reply(() => NrTSingleton<CUser>.Instance.DayPlayTimeMinute == minutes && NrTSingleton<CUser>.Instance.GetUserGeneralList().Count == units.Length,
+			GameHarness.Packet(ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, table),
+			GameHarness.Packet(ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
+			GameHarness.Packet(ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 50, DayPlayTimeMinute = minutes }),
+			GameHarness.Packet(ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 1, UnitCnt = units.Length },
+				System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(new object[] { new BUILD_INFO { i32BuildKind = 15, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 } }, units))));
+		return server;
+	}
+
+	/// <summary>General 1021 at level 1 with 10 experience.</summary>
+	static readonly UNIT_INFO General = new UNIT_INFO { i32UnitKind = 1021, i32Cnt = 1, i32UnitLevel = 1, i32UnitExp = 10 };
+
+	static LobbyMainDlg LobbyMain()
+	{
+		return UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
+	}
+
+	[Fact]
+	public void AGeneralFromTheListLevelsUpWithMeritPointsAndNotWithoutThem()
+	{
+		using GameHarness.GameServer server = LobbyWith(General);
+
+		Tap(LobbyMain(), "BottomLeft/Btn_Grid/Button_GeneralList");
+		LobbyGeneralListDlg list = UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>(string.Empty);
+		Assert.True(list.Visible);
+		Tap(list, "Bottom/Lobby_GeneralSelect/Lobby_GeneralSelect");
+		SelectedGeneralInfoDlg info = UIFormManager.Instance.FindUIForm<SelectedGeneralInfoDlg>(string.Empty);
+		Assert.True(info.Visible);
+		// Level 1 of the general experience table ends at 100.
+		Assert.Equal("10 / 100", Label<UILabel>(info, "Center/SelectedGeneralDetail/Label_Exp").text);
+
+		// No merit points yet: a notice, and nothing goes out.
+		const string LvUp = "Center/Button_LvupXpNumber/Button_LvupXpNumber";
+		Tap(info, LvUp);
+		GameHarness.RunFrames(3, () => false);
+		Assert.Equal(0, NrTSingleton<CUser>.Instance.Exploit);
+
+		// The server's notice of 500 merit points; the level-up asks for the 90 the level lacks.
+		server.Reply(() => NrTSingleton<CUser>.Instance.Exploit == 500,
+			GameHarness.Packet(ePACKET_ID.GS_BUY_STORE_PACKAGE_NFY, new GS_BUY_STORE_PACKAGE_NFY { i32PackageKind = 1, i32BuyCount = 1, i32Exploit_Cur = 500 }));
+		Tap(info, LvUp);
+		GS_GENERAL_UPGRADE_REQ req = server.Expect(ePACKET_ID.GS_GENERAL_UPGRADE_REQ).GetPacket<GS_GENERAL_UPGRADE_REQ>();
+		Assert.Equal(1021, req.generalkind);
+		Assert.Equal(90, req.exploit);
+
+		// Level 2 is the general's last: the detail shows it at its top.
+		server.Reply(() => NrTSingleton<CUser>.Instance.Exploit == 410,
+			GameHarness.Packet(ePACKET_ID.GS_GENERAL_UPGRADE_ACK, new GS_GENERAL_UPGRADE_ACK { generalkind = 1021, generallevel = 2, generalexp = 100, exploit_cur = 410 }));
+		Assert.Equal(2, NrTSingleton<CUser>.Instance.GetUserGeneralList()[0].level);
+		Assert.Equal("0", Label<UILabel>(info, "Center/SelectedGeneralDetail/Label_Exp").text);
+	}
+
+	[Fact]
+	public void AGeneralBoughtInTheShopTakesAFreeSlotOfTheGeneralTable()
+	{
+		using GameHarness.GameServer server = LobbyWith();
+
+		Tap(LobbyMain(), "BottomRight/Button_Market/Button_Market");
+		PVP_BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>(string.Empty);
+		Tap(shop, "Bottom/Grid_CheckBox/Checkbox_General");
+		Tap(shop, "Bottom/BuildSelectDragPanel/Button_General/General_1021/General_1021");
+		StoreSelectedGeneralDlg store = UIFormManager.Instance.FindUIForm<StoreSelectedGeneralDlg>(StoreSelectedGeneralDlg.FORM_NAME);
+		Assert.True(store.Visible);
+		// The general's store row: 100 gems, no merit-point price.
+		Assert.Equal("100", Label<UILabel>(store, "Button_Cash/Cash/Label_Cash").text);
+		Assert.False(store.UIObject.transform.Find("Button_Exploit").gameObject.activeSelf);
+
+		Tap(store, "Button_Cash");
+		GS_GENERAL_BUY_REQ buy = server.Expect(ePACKET_ID.GS_GENERAL_BUY_REQ).GetPacket<GS_GENERAL_BUY_REQ>();
+		Assert.Equal(1021, buy.GeneralKind);
+		Assert.Equal((byte)NrStoreGeneral.GENERAL_BUY_TYPE.CASH, buy.byType);
+
+		// Bought: the general takes the table's first free slot after the lord, and the table goes out.
+		server.Reply(() => !store.Visible,
+			GameHarness.Packet(ePACKET_ID.GS_GENERAL_BUY_ACK, new GS_GENERAL_BUY_ACK { i32GeneralKind = 1021 }));
+		GS_USER_GENERAL_TABLE_SET_REQ set = server.Expect(ePACKET_ID.GS_USER_GENERAL_TABLE_SET_REQ).GetPacket<GS_USER_GENERAL_TABLE_SET_REQ>();
+		Assert.Equal(new[] { 1030, 1021, 0, 0, 0, 0, 0 }, set.i32Slot);
+		Assert.Equal(1, NrTSingleton<CUser>.Instance.GetUserGeneralList().Count);
+
+		// The server's table is the one kept.
+		GS_USER_GENERAL_TABLE_SET_ACK kept = new GS_USER_GENERAL_TABLE_SET_ACK();
+		kept.i32Slot = new[] { 0, 0, 1021, 0, 0, 0, 0 };
+		server.Reply(() => NrTSingleton<CUser>.Instance.IsGeneralInTable(1021) == 2, GameHarness.Packet(ePACKET_ID.GS_USER_GENERAL_TABLE_SET_ACK, kept));
+		Assert.Equal(1030, NrTSingleton<CUser>.Instance.UserGeneralTableSlot[0]);
+	}
+
+	/// <summary>Runes 901 (kind 5001, grade 2, for generals) and 902 (kind 5002, grade 1, for any unit) in the bag.</summary>
+	static void RuneList(GameHarness.GameServer server)
+	{
+		server.Reply(() => NrTSingleton<Inventory>.Instance.GetRuneCount() == 2,
+			GameHarness.Packet(ePACKET_ID.GS_RUNE_LIST_GET_NFY, new GS_RUNE_LIST_GET_NFY { cnt = 2 },
+				new Simulator.RUNE_INFO { idx = 901, kind = 5001, level = 1 }, new Simulator.RUNE_INFO { idx = 902, kind = 5002, level = 1 }));
+	}
+
+	static void ConfirmMessageBox()
+	{
+		GameHarness.RunFrames(30, () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1") != null);
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1").transform, "Button_Yes").gameObject.SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void TheRuneBagListsTheServersRunesSellsOneAndGrowsByItsSlots()
+	{
+		using GameHarness.GameServer server = LobbyWith(General);
+		RuneList(server);
+
+		Tap(LobbyMain(), "BottomLeft/Btn_Grid/Button_RunesBag");
+		RunesInventoryDlg bag = UIFormManager.Instance.FindUIForm<RunesInventoryDlg>(RunesInventoryDlg.UI_NAME);
+		Assert.True(bag.Visible);
+		// Highest grade first: the general's rune, then the other.
+		const string Rows = "RunesList/Grid_GeneralList/RunesSelect_";
+		Assert.Equal("Icon_Rune_Attack", Label<UISprite>(bag, Rows + "0000/Sprite_Runes").spriteName);
+		Assert.Equal("Icon_Rune_Hp", Label<UISprite>(bag, Rows + "0001/Sprite_Runes").spriteName);
+
+		// Sold for its grade's price, 40 merit points.
+		Tap(bag, Rows + "0000");
+		Assert.True(bag.UIObject.transform.Find("SelectedRunesInfo/Btn_Go/Type_General").gameObject.activeSelf);
+		Tap(bag, "SelectedRunesInfo/Btn_Sell");
+		Assert.Equal("40", Label<UILabel>(bag, "Runes_Sell/Label_Cost").text);
+		Tap(bag, "Runes_Sell/Button_Yes");
+		GS_RUNE_DELETE_SET_REQ sell = server.Expect(ePACKET_ID.GS_RUNE_DELETE_SET_REQ).GetPacket<GS_RUNE_DELETE_SET_REQ>();
+		Assert.Equal(0, sell.delete_type);
+		Assert.Equal(901L, sell.rune_id[0]);
+		GS_RUNE_DELETE_SET_ACK sold = new GS_RUNE_DELETE_SET_ACK { cash = 100, exploit = 40 };
+		sold.rune_id[0] = 901;
+		server.Reply(() => NrTSingleton<Inventory>.Instance.GetRuneCount() == 1, GameHarness.Packet(ePACKET_ID.GS_RUNE_DELETE_SET_ACK, sold));
+		Assert.Equal(40, NrTSingleton<CUser>.Instance.Exploit);
+		Assert.Equal("Icon_Rune_Hp", Label<UISprite>(bag, Rows + "0000/Sprite_Runes").spriteName);
+
+		// Ten more slots for 50 gems, confirmed.
+		Tap(bag, "Btn_Enlarge");
+		ConfirmMessageBox();
+		server.Expect(ePACKET_ID.GS_RUNE_INVENTORY_SLOTCOUNT_ADD_REQ);
+		server.Reply(() => NrTSingleton<Inventory>.Instance.RuneSlotMaxCount == 30,
+			GameHarness.Packet(ePACKET_ID.GS_RUNE_INVENTORY_SLOTCOUNT_ADD_ACK, new GS_RUNE_INVENTORY_SLOTCOUNT_ADD_ACK { cash = 50, slotcount = 30 }));
+		Assert.Equal("1 / 30", Label<UILabel>(bag, "Btn_Enlarge/Label").text);
+	}
+
+	[Fact]
+	public void AGeneralEquipsARuneFromTheBagIntoASlotAndAsksForAllItsSlots()
+	{
+		using GameHarness.GameServer server = LobbyWith(General);
+		RuneList(server);
+		Tap(LobbyMain(), "BottomLeft/Btn_Grid/Button_GeneralList");
+		Tap(UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>(string.Empty), "Bottom/Lobby_GeneralSelect/Lobby_GeneralSelect");
+		SelectedGeneralInfoDlg info = UIFormManager.Instance.FindUIForm<SelectedGeneralInfoDlg>(string.Empty);
+
+		// The detail opens on the general's siege side; its rune list offers the rune for any unit
+		// (the general-only one is not for siege slots); it is picked, and the change puts it in
+		// the first siege slot.
+		Tap(info, "Center/BtnGrid/Btn_RunesEquip");
+		Transform offered = info.UIObject.transform.Find("Center/Runes/Recommend/RunesSelect_Drag");
+		Assert.Equal("Icon_Rune_Hp", offered.Find("Sprite_Runes").GetComponent<UISprite>().spriteName);
+		offered.gameObject.SendMessage("OnPress", true);
+		Tap(info, "Center/Runes/Btn_RunesChange");
+		Transform slot = info.UIObject.transform.Find("Center/SelectedGeneralDetail/EquipRunes_Grid").GetChild(0);
+		slot.gameObject.SendMessage("OnClick");
+		GS_RUNE_SET_REQ set = server.Expect(ePACKET_ID.GS_RUNE_SET_REQ).GetPacket<GS_RUNE_SET_REQ>();
+		Assert.Equal(new[] { 902L, 1021, 1, 1 }, new long[] { set.rune_id[0], set.unit_kind[0], set.unit_slot_num[0], set.rune_state[0] });
+		Assert.Equal(0L, set.rune_id[1]);
+
+		// The server moves it from the bag onto the general: the slot shows it.
+		GS_RUNE_SET_NFY moved = new GS_RUNE_SET_NFY();
+		moved.rune_id[0] = 902; moved.rune_state[0] = 1; moved.rune_kind[0] = 5002; moved.rune_level[0] = 1; moved.unit_kind[0] = 1021; moved.unit_slot_num[0] = 1;
+		server.Reply(() => NrTSingleton<Inventory>.Instance.GetRuneCount() == 1, GameHarness.Packet(ePACKET_ID.GS_RUNE_SET_NFY, moved));
+		Assert.True(slot.Find("Sprite_port").gameObject.activeSelf);
+		Assert.Equal("Icon_Rune_Hp", slot.Find("Sprite_port").GetComponent<UISprite>().spriteName);
+
+		// Equip all asks the server to fill the general's siege slots.
+		Tap(info, "Center/Runes/Btn_RunesChangeAll");
+		GS_RUNE_SET_ALL_REQ all = server.Expect(ePACKET_ID.GS_RUNE_SET_ALL_REQ).GetPacket<GS_RUNE_SET_ALL_REQ>();
+		Assert.Equal(1021, all.unit_kind);
+		Assert.Equal(1, all.set_unit_state);
+		Assert.Equal((ushort)(GameDef.eRUNEATB.SIEGE | GameDef.eRUNEATB.MAGIC), all.atb);
+	}
+}
