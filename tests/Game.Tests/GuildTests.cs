@@ -111,12 +111,12 @@ public class GuildTests
 [Collection("Game")]
 public class BoardTests
 {
-	private static STORYCHAT_INFO Post(long id, string name, string msg)
+	internal static STORYCHAT_INFO Post(long id, string name, string msg)
 	{
 		return new STORYCHAT_INFO { i64ChatID = id, szNickName = name.PadRight(21, '\0').ToCharArray(), szChatMsg = msg.PadRight(100, '\0').ToCharArray(), i16UserLevel = 1 };
 	}
 
-	private static byte[] Page(params STORYCHAT_INFO[] posts)
+	internal static byte[] Page(params STORYCHAT_INFO[] posts)
 	{
 		return GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_STORYCHAT_GET_ACK, new GS_STORYCHAT_GET_ACK { Cnt = posts.Length, Page = 1, TabType = 0 }, posts);
 	}
@@ -140,11 +140,12 @@ public class BoardTests
 		GameHarness.UIRoot();
 		// The player signed in as "Me" (the board tells the player's own posts by name).
 		NrTSingleton<CUser>.Instance.Set(new GS_LOGIN_ACK { UserID = NrTSingleton<CUser>.Instance.UID, MasterLevel = 1, NickName = "Me".ToCharArray() });
-		// The scene's event objects the board binds its buttons to by name (blank here).
-		foreach (string name in new string[] { "UIEventFriend", "UIEventCommon" })
+		// The scene's event objects the board binds its buttons to by name.
+		foreach (System.Type type in new System.Type[] { typeof(UIEventFriend), typeof(UIEventCommon) })
 		{
-			if (GameObject.Find(name) == null)
-				UnityEngine.Object.Instantiate(Resources.Load(name, typeof(GameObject))).name = name;
+			GameObject go = GameObject.Find(type.Name) ?? new GameObject(type.Name);
+			if (go.GetComponent(type) == null)
+				go.AddComponent(type);
 		}
 
 		// The territory HUD's board button (wired in the prefab to the form's handler by name)
@@ -162,14 +163,13 @@ public class BoardTests
 		server.Reply(() => Rows(dlg).Length == 2, Page(Post(20, "Bob", "Hi all"), Post(10, "Cara", "Good game")));
 		Assert.Equal(new[] { "Bob: Hi all", "Cara: Good game" }, Rows(dlg));
 
-		// The write dialog (as the board's write button's scene handler opens it): the player
-		// types a post and confirms; the request carries it.
-		// Its text field's label is wired in the prefab, which the repository lacks.
-		Transform field = TsLoaderManager.Instance.Load_Object("prefabs/ui/Board_Write_New").transform.Find("Input_Content");
-		field.GetComponent<CustomUIInput>().label = field.Find("Label").GetComponent<UILabel>();
-		BoardWriteDlg write = UIFormManager.Instance.OpenUIForm<BoardWriteDlg>("Board_Write_New", TsLoadRequest.LoadType.None, "UI Root (2D)");
-		write.WriteType = BoardWriteDlg.eWriteType.BOARD;
+		// The board's write button opens the write dialog: the player types a post and confirms;
+		// the request carries it.
+		dlg.transform.Find("Button_Write").gameObject.SendMessage("OnClick");
+		BoardWriteDlg write = UIFormManager.Instance.GetUIForm<BoardWriteDlg>("Board_Write_New");
+		Assert.True(write.Visible);
 		write.transform.Find("Input_Content").GetComponent<CustomUIInput>().value = "Hello board";
+		Assert.Equal("Hello board", write.transform.Find("Input_Content/Label").GetComponent<UILabel>().text);
 		write.transform.Find("Button_Confirm").gameObject.SendMessage("OnClick");
 		GS_STORYCHAT_SET_REQ set = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_STORYCHAT_SET_REQ).GetPacket<GS_STORYCHAT_SET_REQ>();
 		Assert.Equal("Hello board", TKString.NEWString(set.szCharMsg));
