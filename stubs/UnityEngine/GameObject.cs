@@ -20,6 +20,10 @@ namespace UnityEngine
 		string m_Tag = "Untagged";
 		int m_Layer;
 		bool m_IsStatic;
+		// A placeholder node of a prefab layout that holds only the children the layout lists (PrefabLayout).
+		internal bool m_LayoutClosed;
+		// The names that the prefab's layout holds only where it lists them, shared by its placeholder nodes.
+		internal HashSet<string> m_LayoutOnly;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -437,6 +441,7 @@ namespace UnityEngine
 			clone.m_IsStatic = m_IsStatic;
 			clone.m_IsPlaceholder = m_IsPlaceholder;
 			clone.m_LayoutClosed = m_LayoutClosed;
+			clone.m_LayoutOnly = m_LayoutOnly;
 			clone.hideFlags = hideFlags;
 			Transform ct = clone.m_Transform;
 			ct.m_LocalPosition = m_Transform.m_LocalPosition;

@@ -26,8 +26,6 @@ namespace UnityEngine
 		internal bool m_IsAsset;
 		// A blank stand-in for an asset the repository lacks.
 		internal bool m_IsPlaceholder;
-		// A placeholder node that a prefab layout lists with its children: it makes no other child.
-		internal bool m_LayoutClosed;
 		internal string m_Name = string.Empty;
 		HideFlags m_HideFlags;
 

@@ -6,6 +6,9 @@
 //                                component asked of it is made, as on any placeholder.
 //   Path/To/Node/                (ending in '/') the node holds only the children this file lists, and those the
 //                                game adds; another child asked for is missing (null), childCount counts the listed.
+//                                A node that the file lists children under is only where the file puts it: asking
+//                                another node of the prefab for a child of that name gives null (as a search
+//                                through the prefab finds it there).
 //   /                            the same for the prefab's root.
 //   Row{01..30}                  a segment with {first..last} stands for each number, written as wide as first.
 //   Path:Type.field = Other/Path the field of the node's Type component is the Other node's component of the
@@ -40,6 +43,7 @@ namespace UnityEngine
 
 			List<string> closed = new List<string>();
 			List<string> wires = new List<string>();
+			HashSet<string> only = new HashSet<string>();
 			foreach (string raw in File.ReadAllLines(file))
 			{
 				string line = raw.Trim();
@@ -51,11 +55,23 @@ namespace UnityEngine
 					{
 						Node(root.transform, entry);
 						if (entry.EndsWith("/")) closed.Add(entry);
+						string[] parts = entry.TrimEnd('/').Split('/');
+						for (int i = 0; i < parts.Length - 1; i++)
+						{
+							if (parts[i].Length > 0) only.Add(parts[i]);
+						}
 					}
 				}
 			}
 			foreach (string entry in closed) Node(root.transform, entry).gameObject.m_LayoutClosed = true;
 			foreach (string entry in wires) Wire(root.transform, entry);
+			Share(root.transform, only);
+		}
+
+		static void Share(Transform node, HashSet<string> only)
+		{
+			node.m_GameObject.m_LayoutOnly = only;
+			foreach (Transform child in node.m_Children) Share(child, only);
 		}
 
 		static IEnumerable<string> Expand(string line)

@@ -109,6 +109,8 @@ namespace UnityEngine
 				if ((object)next == null)
 				{
 					if (!makeOnPlaceholder || !t.m_GameObject.m_IsPlaceholder || t.m_GameObject.m_LayoutClosed) return null;
+					// A node the prefab's layout lists children under is only where the layout puts it.
+					if (t.m_GameObject.m_LayoutOnly != null && t.m_GameObject.m_LayoutOnly.Contains(part)) return null;
 					next = t.AddPlaceholderChild(part);
 				}
 				t = next;
@@ -121,6 +123,7 @@ namespace UnityEngine
 			GameObject child = new GameObject(name);
 			child.m_IsPlaceholder = true;
 			child.m_IsAsset = m_GameObject.m_IsAsset;
+			child.m_LayoutOnly = m_GameObject.m_LayoutOnly;
 			child.m_Transform.m_Parent = this;
 			m_Children.Add(child.m_Transform);
 			child.UpdateActiveStateTree();
