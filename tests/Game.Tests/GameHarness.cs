@@ -40,6 +40,8 @@ static class GameHarness
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", DataRoot());
 		s_standIn = new StandIn.LoginServer(0, 0, false);
+		// One world: the game connects to it without its server list.
+		s_standIn.WorldCount = 1;
 		NBuildSettings.Instance.GetApplier<BS_ProjectKC>().RemoteRoot = s_standIn.Root;
 	}
 
@@ -125,10 +127,8 @@ static class GameHarness
 			LoginDlg dlg = LoginDialog();
 			PickAuthServer(dlg, 0);
 			TypeLogin(dlg, "player");
-			// One world: the game connects to it without its server list.
-			s_standIn.WorldCount = 1;
 			server = PickWorld(-1);
-			server.Reply(300, () => { LobbyScene(); return LobbyMainOpen(); }, server.Connection.UserData());
+			EnterLobby(server);
 		}
 		finally
 		{
@@ -208,7 +208,13 @@ static class GameHarness
 		return server;
 	}
 
-	static bool LobbyMainOpen()
+	/// <summary>The user data the game server sends after the patch, and frames until the lobby's main dialog is open.</summary>
+	public static void EnterLobby(GameServer server)
+	{
+		server.Reply(300, () => { LobbyScene(); return LobbyMainOpen(); }, server.Connection.UserData());
+	}
+
+	public static bool LobbyMainOpen()
 	{
 		LobbyMainDlg main = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
 		return LobbyStage.isLoadComplete && main != null && main.Visible;

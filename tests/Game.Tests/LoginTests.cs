@@ -1,22 +1,56 @@
 using Teldetec.Framework.Stage;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The login from the program's start against the server stand-in (stubs/Server), as the player
-/// goes through it, and the ways back to it.
+/// goes through it, and what watches the player once in the game.
 /// </summary>
 public class LoginTests
 {
 	[Fact]
 	public void AnEmptyIdIsRefusedThenATypedIdAndAPickedWorldReachTheLobby()
 	{
-		using GameHarness.GameServer server = GameHarness.Lobby();
 		LoginStageWorker worker = NrTSingleton<LoginStageWorker>.Instance;
+		LoginDlg dlg = GameHarness.LoginDialog();
+		// The second auth server of the list; its address becomes the remote root.
+		GameHarness.PickAuthServer(dlg, 1);
+		GameHarness.TypeLogin(dlg, "");
 
-		Assert.Equal( Scene.Type.LOBBY, Scene.CurScene );
-		Assert.Equal( worker.GetUserSN(), NrTSingleton<CUser>.Instance.UID.ToString() );
-		// The lobby is set up to its camera, and its main dialog is open.
-		Assert.Same( LobbyStage.lobby, Lobby.LOBBY );
-		Assert.NotNull( GlobalFunc.Get_LobbyCameraController() );
+		// The empty ID is refused with a message; the panel stays open for the ID.
+		GameHarness.RunFrames(5, () => false);
+		Assert.NotNull(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type3"));
+		Assert.True(dlg.UIObject.transform.Find("Old_Login").gameObject.activeSelf);
+		Assert.Equal(worker.GetAuthInfo(2).URL, DEFINE.PatchDefine.GetRemoteRoot());
+
+		GameHarness.Login(dlg, "newplayer");
+		using GameHarness.GameServer server = GameHarness.PickWorld(-1);
+		Assert.Equal("newplayer", worker.GetUserLoginID());
+		Assert.Equal(worker.GetAuthInfo(2).URL, DEFINE.PatchDefine.GetRemoteRoot());
+		GameHarness.EnterLobby(server);
+
+		Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
+		Assert.True(GameHarness.LobbyMainOpen());
+		Assert.Equal(worker.GetUserSN(), NrTSingleton<CUser>.Instance.UID.ToString());
+		// The lobby is set up to its camera.
+		Assert.Same(LobbyStage.lobby, Lobby.LOBBY);
+		Assert.NotNull(GlobalFunc.Get_LobbyCameraController());
+	}
+
+	[Fact]
+	public void AfterFiveIdleMinutesInTheGameTheIdleNoticeOpensAndClosingItStartsTheWatchAgain()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		System.Func<NetworkNotifyDlg> notice = () => UIFormManager.Instance.FindUIForm<NetworkNotifyDlg>("NetworkNotify_New");
+		EngineLoop.RunFrame(200f);
+		Assert.True(notice() == null || !notice().Visible);
+
+		EngineLoop.RunFrame(101f);
+		Assert.NotNull(notice());
+		Assert.True(notice().Visible);
+
+		notice().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		EngineLoop.RunFrame(1f);
+		Assert.False(notice().Visible);
 	}
 }
