@@ -17,9 +17,10 @@ public class LoginTests
 		GameHarness.PickAuthServer(dlg, 1);
 		GameHarness.TypeLogin(dlg, "");
 
-		// The empty ID is refused with a message; the panel stays open for the ID.
+		// The empty ID is refused: no login goes out, and the panel stays open for the ID.
 		GameHarness.RunFrames(5, () => false);
-		Assert.NotNull(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type3"));
+		Assert.Equal(ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.Ap_None, worker.GetLoginTryType());
+		Assert.Equal("0", worker.GetUserSN());
 		Assert.True(dlg.UIObject.transform.Find("Old_Login").gameObject.activeSelf);
 		Assert.Equal(worker.GetAuthInfo(2).URL, DEFINE.PatchDefine.GetRemoteRoot());
 
