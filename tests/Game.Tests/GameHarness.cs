@@ -118,13 +118,14 @@ static class GameHarness
 	/// </summary>
 	public static GameServer Lobby()
 	{
+		// The logout leaves behind what an earlier test's stage held; its faults are not the login's.
+		LoginDlg dlg = LoginDialog();
 		var faults = new System.Collections.Generic.List<string>();
 		// The frame loop and the stage's tasks log what they catch as an error.
 		Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
 		GameServer server = null;
 		try
 		{
-			LoginDlg dlg = LoginDialog();
 			PickAuthServer(dlg, 0);
 			TypeLogin(dlg, "player");
 			server = PickWorld(-1);
@@ -217,7 +218,8 @@ static class GameHarness
 	public static bool LobbyMainOpen()
 	{
 		LobbyMainDlg main = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
-		return LobbyStage.isLoadComplete && main != null && main.Visible;
+		// The flag stays set after the lobby is left; the lobby is null until it is entered again.
+		return LobbyStage.isLoadComplete && LobbyStage.lobby != null && main != null && main.Visible;
 	}
 
 	/// <summary>A tap on the dialog's button at that path, as NGUI sends it.</summary>
@@ -237,8 +239,11 @@ static class GameHarness
 	public static void LobbyScene()
 	{
 		if (Application.loadedLevelName == "lobby" && GameObject.Find("Main Camera") == null)
-			foreach (string name in new string[] { "Main Camera", "lobby_Camera", "tt_pose", "lobby_table", "lobby_obj", "UIEventUnitCondition", "UIEventGuide" })
+		{
+			foreach (string name in new string[] { "Main Camera", "lobby_Camera", "tt_pose", "lobby_table", "lobby_obj", "UIEventGuide" })
 				UnityEngine.Object.Instantiate(Resources.Load(name, typeof(GameObject))).name = name;
+			new GameObject("UIEventUnitCondition").AddComponent<UIEventUnitCondition>();
+		}
 	}
 
 	/// <summary>
