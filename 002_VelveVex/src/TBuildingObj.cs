@@ -118,11 +118,29 @@ public class TBuildingObj : TBaseObj
 
 	// ===== selection =====
 
+	/// <summary>
+	/// On the territory map the building becomes the selection (the one before it is let go) and
+	/// the HUD shows its panel.
+	/// </summary>
 	public override void Select(bool isCheckCollectResources = true)
 	{
 		selected = true;
 		m_bShowSelectBuild = true;
 		ShowHeadpUp(true, level);
+		if (Teldetec.Framework.Stage.Scene.CurScene != Teldetec.Framework.Stage.Scene.Type.TERRITORY)
+			return;
+
+		TSelectBuildingManager manager = NrTSingleton<TSelectBuildingManager>.Instance;
+		if (manager.SelectObj != this)
+		{
+			if (manager.SelectObj != null)
+				manager.SelectObj.CancelSelect();
+			manager.SelectObjList.Clear();
+			manager.SelectBuilding(this);
+		}
+		MainDlg hud = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		if (hud != null)
+			hud.SetButton(NrTSingleton<CTerritory>.Instance.GetBuilding(IDX));
 	}
 
 	public override bool CancelSelect()
@@ -132,7 +150,30 @@ public class TBuildingObj : TBaseObj
 		m_bShowSelectBuild = false;
 		ShowHeadpUp(false, level);
 		ShowGrid(false);
+		if (NrTSingleton<TSelectBuildingManager>.Instance.SelectObj == this)
+		{
+			NrTSingleton<TSelectBuildingManager>.Instance.SelectObj = null;
+			MainDlg hud = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+			if (hud != null)
+				hud.SetButton(null);
+		}
 		return wasSelected;
+	}
+
+	/// <summary>
+	/// The player's OK on the floating building (CTerritory.CreateTempBuilding): where its footprint
+	/// is free, the build is asked of the server; once asked, or when the player gives up, the
+	/// floating one goes (the server's reply draws the building).
+	/// </summary>
+	public override bool ReleaseMine()
+	{
+		CTerritory territory = NrTSingleton<CTerritory>.Instance;
+		if (!tempObject || territory.IsBuildOver(IDX, (int)Pos.x, (int)Pos.z, sizeX, sizeY, true))
+			return false;
+
+		CancelSelect();
+		NrTSingleton<TerritoryWorker>.Instance.tryToBuild((short)Pos.x, (short)Pos.z, kind, subkind, 1, territory.DeleteTempBuilding, territory.DeleteTempBuilding, null);
+		return true;
 	}
 
 	/// <summary>

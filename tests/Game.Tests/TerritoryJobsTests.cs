@@ -38,11 +38,9 @@ public class TerritoryJobsTests
 		// The palace's store holds 20,000 rice.
 		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = Farm, i64IDX = 102, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
 
-		// The player taps the farm (the map's tap is a ray cast into the scene's art, absent here:
-		// it is selected and the HUD opens its panel as the tap does) and its collect button.
+		// The player taps the farm, then its collect button.
 		CTerritoryBuilding farm = (CTerritoryBuilding)Territory("GetBuilding", 102L);
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding(farm.buildingObj);
-		Hud().SetButton(farm);
+		farm.buildingObj.baseGO.SendMessage("OnClick");
 		SelectBuildingDlg panel = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>();
 		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_CollectCoin/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
 		Assert.Equal(102, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PRODUCTION_REQ).GetPacket<GS_PRODUCTION_REQ>().BIDX);
