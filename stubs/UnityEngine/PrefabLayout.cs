@@ -10,6 +10,7 @@
 //   Row{01..30}                  a segment with {first..last} stands for each number, written as wide as first.
 //   Path:Type.field = Other/Path the field of the node's Type component is the Other node's component of the
 //                                field's type (a reference the prefab wires, e.g. an input's label).
+//   Path:Type*N                  the node holds N components of Type (e.g. a label's show and hide tweens).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -47,6 +48,7 @@ namespace UnityEngine
 				foreach (string entry in Expand(line))
 				{
 					if (entry.Contains("=")) wires.Add(entry);
+					else if (entry.Contains("*")) Components(root.transform, entry);
 					else
 					{
 						Node(root.transform, entry);
@@ -92,6 +94,15 @@ namespace UnityEngine
 				t = (object)next != null ? next : t.AddPlaceholderChild(part);
 			}
 			return t;
+		}
+
+		static void Components(Transform root, string entry)
+		{
+			int colon = entry.IndexOf(':');
+			int star = entry.IndexOf('*');
+			Type type = EngineLoop.FindType(entry.Substring(colon + 1, star - colon - 1).Trim());
+			GameObject node = Node(root, entry.Substring(0, colon)).gameObject;
+			for (int n = node.GetComponents(type).Length; n < int.Parse(entry.Substring(star + 1)); n++) node.AddComponent(type);
 		}
 
 		static void Wire(Transform root, string entry)

@@ -30,6 +30,8 @@ public class TerritoryJobsTests
 		Assert.True(BuildingAt(40, 24));
 		Assert.True(map.GetCell(42, 26).Block);
 		Assert.True(Hud().Visible);
+		// The stage's interface is loaded to its end: the build list waits for the market button.
+		Assert.NotNull(UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6"));
 	}
 
 	[Fact]
@@ -96,7 +98,7 @@ public class TerritoryJobsTests
 		cells.BIDX[1] = 101;
 		cells.CellX[1] = 20;
 		cells.CellY[1] = 24;
-		server.Reply(150, InTerritory, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUILD_POS_EDIT_CANCEL_ACK, cells));
+		server.Reply(150, () => InTerritory() && BuildingAt(20, 24), GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUILD_POS_EDIT_CANCEL_ACK, cells));
 		Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
 		Assert.True(BuildingAt(20, 24));
 	}
@@ -136,10 +138,22 @@ public class TerritoryJobsTests
 		object[] records = new object[buildings.Length + 1];
 		records[0] = new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 };
 		buildings.CopyTo(records, 1);
-		server.Reply(300, () => InTerritory() && BuildingAt(30, 30),
-			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
-			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
-			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = (short)records.Length }, records));
+		// The stage's tasks log what they catch as an error: the entry must run through.
+		var faults = new System.Collections.Generic.List<string>();
+		Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
+		try
+		{
+			server.Reply(300, () => InTerritory() && BuildingAt(30, 30),
+				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
+				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
+				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = (short)records.Length }, records));
+			GameHarness.RunFrames(10, () => false);
+		}
+		finally
+		{
+			Application.RegisterLogCallback(null);
+		}
+		Assert.Empty(faults);
 		return server;
 	}
 
