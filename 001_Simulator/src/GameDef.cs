@@ -673,9 +673,11 @@ public static partial class GameDef
         EXPLOIT = eITEM_BOX_EXPLOIT,
         EXPLOIT_BOX = eITEM_BOX_EXPLOIT,
         COMPOSE = eITEM_BOX_COMPOSE,
-        FIXED = 5,
-        RANDOM = 6,
-        BUNDLE = 7,
+        // The rune reply's names of the boxes it shows as drawn: bought ones (the acquire dialog
+        // offers another of the same), and the mailed bundle (nothing to buy again).
+        FIXED = eITEM_BOX_CASH,
+        RANDOM = eITEM_BOX_EXPLOIT,
+        BUNDLE = eITEM_BOX_RUNES,
     }
 
     public enum eITEM_TYPE

@@ -76,9 +76,10 @@ public class HeroShopTests
 		GameHarness.RunFrames(3, () => false);
 		Assert.Equal(0, NrTSingleton<CUser>.Instance.Exploit);
 
-		// The server's notice of 500 merit points; the level-up asks for the 90 the level lacks.
+		// The server's notice of a package of 500 merit points; the level-up asks for the 90 the
+		// level lacks.
 		server.Reply(() => NrTSingleton<CUser>.Instance.Exploit == 500,
-			GameHarness.Packet(ePACKET_ID.GS_BUY_STORE_PACKAGE_NFY, new GS_BUY_STORE_PACKAGE_NFY { i32PackageKind = 1, i32BuyCount = 1, i32Exploit_Cur = 500 }));
+			GameHarness.Packet(ePACKET_ID.GS_BUY_STORE_PACKAGE_NFY, new GS_BUY_STORE_PACKAGE_NFY { i32PackageKind = 4001, i32BuyCount = 1, i32Exploit_Cur = 500 }));
 		Tap(info, LvUp);
 		GS_GENERAL_UPGRADE_REQ req = server.Expect(ePACKET_ID.GS_GENERAL_UPGRADE_REQ).GetPacket<GS_GENERAL_UPGRADE_REQ>();
 		Assert.Equal(1021, req.generalkind);
@@ -213,5 +214,52 @@ public class HeroShopTests
 		Assert.Equal(1021, all.unit_kind);
 		Assert.Equal(1, all.set_unit_state);
 		Assert.Equal((ushort)(GameDef.eRUNEATB.SIEGE | GameDef.eRUNEATB.MAGIC), all.atb);
+	}
+
+	[Fact]
+	public void EachShopTabBuysThroughItsOwnWayAndTheServersPackageIsApplied()
+	{
+		using GameHarness.GameServer server = LobbyWith();
+		Tap(LobbyMain(), "BottomRight/Button_Market/Button_Market");
+		PVP_BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>(string.Empty);
+		const string Tabs = "Bottom/BuildSelectDragPanel/";
+
+		// The rune tab (the shop opens on it): the daily box is free while its day has not begun.
+		Tap(shop, Tabs + "Button_Runes/7001_BuyRunesButton/7001_BuyRunesButton");
+		Assert.Equal(7001, server.Expect(ePACKET_ID.GS_RUNE_BUY_REQ).GetPacket<GS_RUNE_BUY_REQ>().kind);
+		// The server draws a rune into the bag and starts the box's day; the acquire dialog shows
+		// it and, once its buttons are up, buys one more for the box's 100 merit points.
+		GS_RUNE_MAKE_ACK made = new GS_RUNE_MAKE_ACK { cash = 200, exploit = 150, item_box_kind = 7001, item_box_buy_time = PublicMethod.GetServerCurTime() };
+		made.rune_id[0] = 911; made.rune_kind[0] = 5002; made.rune_level[0] = 1; made.description_rune_kind[0] = 5002;
+		RuneAcquireDlg acquire = null;
+		server.Reply(150, () => (acquire = UIFormManager.Instance.FindUIForm<RuneAcquireDlg>(RuneAcquireDlg.UI_NAME)) != null && acquire.UIObject.transform.Find("BtnGrid").gameObject.activeSelf,
+			GameHarness.Packet(ePACKET_ID.GS_RUNE_MAKE_ACK, made));
+		Assert.True(NrTSingleton<Inventory>.Instance.Runes.ContainsKey(911));
+		Assert.Equal("100", Label<UILabel>(acquire, "BtnGrid/CostExploit/Label_Cost").text);
+		Tap(acquire, "BtnGrid/Btn_OneMoreTime");
+		Assert.Equal(7001, server.Expect(ePACKET_ID.GS_RUNE_BUY_REQ).GetPacket<GS_RUNE_BUY_REQ>().kind);
+
+		// The boost and package tabs are paid with money: the purchase goes to billing.
+		Tap(shop, "Bottom/Grid_CheckBox/Checkbox_Boost");
+		Tap(shop, Tabs + "Button_Boost/1_BuyBoost_Date3/1_BuyBoost_Date3");
+		Assert.Equal(3001, server.Expect(ePACKET_ID.GS_ITEM_PURCHASE_INFO_GET_REQ).GetPacket<GS_ITEM_PURCHASE_INFO_GET_REQ>().i32ItemIdx);
+		Tap(shop, "Bottom/Grid_CheckBox/Checkbox_Package");
+		Transform package = shop.UIObject.transform.Find(Tabs + "Button_Package/4001_BuyPackage_Win3");
+		package.Find("4001_BuyPackage_Win3").gameObject.SendMessage("OnClick");
+		Assert.Equal(4001, server.Expect(ePACKET_ID.GS_ITEM_PURCHASE_INFO_GET_REQ).GetPacket<GS_ITEM_PURCHASE_INFO_GET_REQ>().i32ItemIdx);
+		// The server's notice of the package, once only, bought elsewhere: its 500 merit points
+		// count, and the shop no longer offers it.
+		GS_BUY_STORE_PACKAGE_NFY bought = new GS_BUY_STORE_PACKAGE_NFY { i32PackageKind = 4001, i32BuyCount = 1, byIsUnique = 1, i32Cash_Cur = 200, i32Exploit_Cur = 550 };
+		server.Reply(() => NrTSingleton<CUser>.Instance.Exploit == 550, GameHarness.Packet(ePACKET_ID.GS_BUY_STORE_PACKAGE_NFY, bought));
+		Assert.False(package.gameObject.activeSelf);
+
+		// The ticket tab: five roulette tickets and one more for 50 gems.
+		Tap(shop, "Bottom/Grid_CheckBox/Checkbox_Ticket");
+		Tap(shop, Tabs + "Button_SpinTicket/8001_BuySpinTicketButton/8001_BuySpinTicketButton");
+		GS_ROULETTE_TICKET_BUY_REQ ticket = server.Expect(ePACKET_ID.GS_ROULETTE_TICKET_BUY_REQ).GetPacket<GS_ROULETTE_TICKET_BUY_REQ>();
+		Assert.Equal(new[] { 8001, 200, 150, 6 }, new[] { ticket.itemKind, ticket.beforeCash, ticket.afterCash, ticket.afterTicketNum - ticket.beforeTicketNum });
+		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 150,
+			GameHarness.Packet(ePACKET_ID.GS_ROULETTE_TICKET_BUY_ACK, new GS_ROULETTE_TICKET_BUY_ACK { type = 0, nowCash = 150, ticketNum = ticket.afterTicketNum }));
+		Assert.Equal(ticket.afterTicketNum, NrTSingleton<CUser>.Instance.GetRoulette(NrRoulette.eSlotType.normal).TicketNum);
 	}
 }
