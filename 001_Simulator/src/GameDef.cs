@@ -23,7 +23,8 @@ public static partial class GameDef
         BT_RTS = RTS,
         PVP_USEMAP = USEMAP,
         CASTLE = 4,
-        Hunt = 5,
+        // The slot the custom maps' tables load into (SimBattleStage.Usemap_LoadNdt).
+        Hunt = USEMAP,
         Attack = 6,
         Team = 7,
         Npc = 8,
@@ -641,7 +642,8 @@ public static partial class GameDef
         SIEGE = MECHANIC,
         SPECIAL_WEAPON = MECHANIC,
         NONE = 4,
-        SHIP = 5,
+        // The whole army that can go on a raid (SearchEnemy).
+        SHIP = ALL,
         eSOLIDER_ATTACK = 6,
         eSOLIDER_POPULATION = 7,
     }
