@@ -115,8 +115,9 @@ static class GameHarness
 	/// then the first auth server of the list, the ID and password panel, the first world of the
 	/// server list, the game server's login and patch, and the user data the lobby waits for.
 	/// A frame-loop or stage fault logged on the way throws.
+	/// The login's master level (a GM's is 98 and above) is the server's to give.
 	/// </summary>
-	public static GameServer Lobby()
+	public static GameServer Lobby(int masterLevel = 0)
 	{
 		// The logout leaves behind what an earlier test's stage held; its faults are not the login's.
 		LoginDlg dlg = LoginDialog();
@@ -128,7 +129,7 @@ static class GameHarness
 		{
 			PickAuthServer(dlg, 0);
 			TypeLogin(dlg, "player");
-			server = PickWorld(-1);
+			server = PickWorld(-1, masterLevel);
 			EnterLobby(server);
 		}
 		finally
@@ -189,7 +190,7 @@ static class GameHarness
 	/// The server list's row of that index, once the list is open, and the game server's side of
 	/// the connection the pick makes, logged in and patched.
 	/// </summary>
-	public static GameServer PickWorld(int row)
+	public static GameServer PickWorld(int row, int masterLevel = 0)
 	{
 		if (row >= 0)
 		{
@@ -204,7 +205,7 @@ static class GameHarness
 			throw new InvalidOperationException("the game did not connect");
 		GameServer server = new GameServer(connection);
 		PROTOCOL.GAME.GS_LOGIN_REQ login = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
-		connection.Send(connection.LoginAnswers(login));
+		connection.Send(connection.LoginAnswers(login, masterLevel));
 		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PATCH_END_REQ);
 		return server;
 	}
