@@ -527,10 +527,7 @@ public class LobbyMenuTests
 		LobbyTutorial tutorial = NrTSingleton<LobbyTutorial>.Instance;
 		Transform table = GameObject.Find("lobby_table").transform;
 
-		// A new player's lobby opens on the nickname entry (the server has sent the new territory);
-		// the tutorial waits for the name.
-		server.Reply(() => NrTSingleton<CUser>.Instance.DayPlayTimeMinute == 1,
-			GameHarness.Packet(ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, DayPlayTimeMinute = 1 }));
+		// A new player's lobby opens on the nickname entry; the tutorial waits for the name.
 		CharacterNameInsertDlg name = UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2");
 		Assert.True(name.Visible);
 		Assert.Equal(0, tutorial.TutoStatus);

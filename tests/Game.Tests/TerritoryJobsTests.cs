@@ -1,0 +1,192 @@
+using System;
+using PROTOCOL;
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using Teldetec.Framework.Stage;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class TerritoryJobsTests
+{
+	const int Farm = 0;
+	const int Bank = 3;
+	const int Barrack = 10;
+	const int Palace = 15;
+
+	[Fact]
+	public void CastleButtonEntersTheTerritoryWithItsBuildingsTheHudAndTheBuildList()
+	{
+		using GameHarness.GameServer server = EnterTerritory(
+			new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 },
+			new BUILD_INFO { i32BuildKind = Barrack, i64IDX = 103, i16Cell_X = 40, i16Cell_Y = 24, i32Level = 1 });
+
+		Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
+		TerritoryMap map = NrTSingleton<TerritoryMap>.Instance;
+		Assert.True(BuildingAt(30, 30));
+		Assert.True(map.GetCell(33, 33).Block);
+		Assert.True(BuildingAt(20, 24));
+		Assert.True(map.GetCell(21, 25).Block);
+		Assert.True(BuildingAt(40, 24));
+		Assert.True(map.GetCell(42, 26).Block);
+		Assert.True(Hud().Visible);
+		// The stage's interface is loaded to its end: the build list waits for the market button.
+		Assert.NotNull(UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6"));
+	}
+
+	[Fact]
+	public void TappingCollectOnAFarmSendsTheProductionRequestAndTheAckFillsTheRiceOnTheHud()
+	{
+		// The palace's store holds 20,000 rice.
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = Farm, i64IDX = 102, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+
+		// The player taps the farm, then its collect button.
+		CTerritoryBuilding farm = (CTerritoryBuilding)Territory("GetBuilding", 102L);
+		farm.buildingObj.baseGO.SendMessage("OnClick");
+		SelectBuildingDlg panel = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>();
+		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_CollectCoin/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		Assert.Equal(102, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PRODUCTION_REQ).GetPacket<GS_PRODUCTION_REQ>().BIDX);
+
+		// The server's answer: the store now holds 5,600 rice.
+		server.Reply(() => (int)Territory("GetRice") == 5600,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_PRODUCTION_ACK, new GS_PRODUCTION_ACK { BIDX = 102, TotalResourceCnt = 5600, AddCoolect = 1, LastCoolect = 1 }));
+		Assert.Equal(5600, (int)Territory("GetRice"));
+		Assert.Equal(5600f / 20000f, Hud().trans_resource.Find("ProgressBar_Resource1").GetComponent<UISlider>().value, 3);
+	}
+
+	[Fact]
+	public void BuyWorkerButtonAsksToConfirmAndBuysAnHourOfACashWorker()
+	{
+		using GameHarness.GameServer server = EnterTerritory();
+
+		// The HUD's worker button asks in the special box; its yes sends the purchase.
+		Hud().UIObject.transform.Find("02.TopRight/Worker/BuyButton").gameObject.SendMessage("OnClick");
+		SpecialMsgBoxDlg box = UIFormManager.Instance.FindUIForm<SpecialMsgBoxDlg>("SpecialPanel");
+		Assert.True(box.Visible);
+		Assert.True(box.UIObject.transform.Find("Button_Type2").gameObject.activeSelf);
+		box.UIObject.transform.Find("Button_Type2/Button_Yes").gameObject.SendMessage("OnClick");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUY_CASHWORKER_REQ);
+
+		// The server's answer: the worker is paid up for five hours (the most that can be bought
+		// ahead), so another hour is refused without asking the server.
+		long expire = PublicMethod.GetServerCurTime() + 5 * 3600;
+		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 80,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUY_CASHWORKER_ACK, new GS_BUY_CASHWORKER_ACK { cash = 80, expireDate = expire }));
+		Assert.Equal(expire, (long)Call("CashTerritoryWorker", "expireDate"));
+		Hud().UIObject.transform.Find("02.TopRight/Worker/BuyButton").gameObject.SendMessage("OnClick");
+		box.UIObject.transform.Find("Button_Type2/Button_Yes").gameObject.SendMessage("OnClick");
+		Assert.Throws<TimeoutException>(() => server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUY_CASHWORKER_REQ));
+	}
+
+	[Fact]
+	public void EditButtonEntersTheLayoutEditAndItsExitReturnsToTheTerritoryWithTheServersCells()
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+
+		Hud().UIObject.transform.Find("03.BottomLeft/Btn_Grid/Button_Edit").gameObject.SendMessage("OnClick");
+		Func<EditModeDlg> edit = () => UIFormManager.Instance.FindUIForm<EditModeDlg>("EditMode_New3");
+		GameHarness.RunFrames(150, () => edit() != null && edit().Visible);
+		Assert.Equal(Scene.Type.TERRITORY_EDIT, Scene.CurScene);
+
+		// The exit gives the edit up; the server answers with the cells as they were.
+		edit().UIObject.transform.Find("Win/Button_Exit").gameObject.SendMessage("OnClick");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUILD_POS_EDIT_CANCEL_REQ);
+		GS_BUILD_POS_EDIT_CANCEL_ACK cells = new GS_BUILD_POS_EDIT_CANCEL_ACK();
+		cells.BIDX[0] = 100;
+		cells.CellX[0] = 30;
+		cells.CellY[0] = 30;
+		cells.BIDX[1] = 101;
+		cells.CellX[1] = 20;
+		cells.CellY[1] = 24;
+		server.Reply(150, () => InTerritory() && BuildingAt(20, 24), GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUILD_POS_EDIT_CANCEL_ACK, cells));
+		Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
+		Assert.True(BuildingAt(20, 24));
+	}
+
+	static object Territory(string method, params object[] args)
+	{
+		return Call("CTerritory", method, args);
+	}
+
+	/// <summary>Calls a method of one of the game's singletons that are internal to it (CTerritory, ...).</summary>
+	static object Call(string singleton, string method, params object[] args)
+	{
+		Type type = typeof(CTerritoryBuilding).Assembly.GetType(singleton);
+		object territory = typeof(NrTSingleton<>).MakeGenericType(type).GetProperty("Instance").GetValue(null);
+		return type.GetMethod(method, Array.ConvertAll(args, a => a.GetType())).Invoke(territory, args);
+	}
+
+	static MainDlg Hud()
+	{
+		return UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+	}
+
+	/// <summary>
+	/// From the lobby: the castle table's panel, its go-to-castle button, and the server's answer to
+	/// the scene move: the territory (5,000 rice), no auto-making, then the palace at (30, 30) and the
+	/// buildings given. Returns the server's side of the connection, with the HUD shown.
+	/// </summary>
+	static GameHarness.GameServer EnterTerritory(params BUILD_INFO[] buildings)
+	{
+		GameHarness.GameServer server = GameHarness.Lobby();
+		LobbyStage.lobby.OpenObjOtherDlg("lobby_obj_04", null);
+		Func<LobbyCastleDlg> castle = () => UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(LobbyCastleDlg.UI_NAME);
+		GameHarness.RunFrames(120, () => castle() != null && castle().Visible);
+		castle().UIObject.transform.Find("Center/GoCastle").gameObject.SendMessage("OnClick");
+		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
+
+		object[] records = new object[buildings.Length + 1];
+		records[0] = new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 };
+		buildings.CopyTo(records, 1);
+		// The stage's tasks log what they catch as an error: the entry must run through.
+		var faults = new System.Collections.Generic.List<string>();
+		Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
+		try
+		{
+			server.Reply(300, () => InTerritory() && BuildingAt(30, 30),
+				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
+				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
+				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = (short)records.Length }, records));
+			GameHarness.RunFrames(10, () => false);
+		}
+		finally
+		{
+			Application.RegisterLogCallback(null);
+		}
+		Assert.Empty(faults);
+		return server;
+	}
+
+	/// <summary>The territory stage with its HUD shown (the scene's objects made once it has loaded).</summary>
+	static bool InTerritory()
+	{
+		return TerritorySceneObjects() && Scene.CurScene == Scene.Type.TERRITORY && Hud() != null && Hud().Visible;
+	}
+
+	static bool BuildingAt(int x, int y)
+	{
+		foreach (Transform child in TObjectManager.GetBuildingRoot())
+			if (child.position.x == x && child.position.z == y)
+				return true;
+		return false;
+	}
+
+	/// <summary>
+	/// The territory scene's objects the stage uses by name (the quest dialog's click target, the
+	/// main camera with its controller), made blank once the scene has loaded: the repository holds no scenes.
+	/// </summary>
+	static bool TerritorySceneObjects()
+	{
+		if (Application.loadedLevelName != "territory01" || GameObject.Find("UIEventQuest") != null)
+			return true;
+		UnityEngine.Object.Instantiate(Resources.Load("UIEventQuest", typeof(GameObject))).name = "UIEventQuest";
+		new GameObject("UIEventBuildSelect").AddComponent<UIEventBuildSelect>();
+		new GameObject("UIEventCash").AddComponent<UIEventCash>();
+		new GameObject("UIEventUnitInfo").AddComponent<UIEventUnitInfo>();
+		GameObject camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<MainCameraController>();
+		return true;
+	}
+}
