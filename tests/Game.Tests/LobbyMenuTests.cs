@@ -555,4 +555,44 @@ public class LobbyMenuTests
 		Click(Button<UIButtonEx>(UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(LobbyCastleDlg.UI_NAME), "TopRight/Back"));
 		Assert.True(LobbyShown());
 	}
+
+	[Fact]
+	public void AMapAchievementReachedInBattleIsClaimedFromTheLobbysAchievements()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		PVP_NormalMapAchieveManager records = NrTSingleton<PVP_NormalMapAchieveManager>.Instance;
+
+		// The server's map records at login: three wins in four normal battles on map 1, where
+		// three wins earn a reward.
+		server.Reply(() => records.Is_Complete_Achieve(1, 0, 2),
+			GameHarness.Packet(ePACKET_ID.GS_PVP_MAP_ACHIEVELIST_GET_NFY, new GS_PVP_MAP_ACHIEVELIST_GET_NFY { i32TotalCount = 1 },
+				new PVP_MAP_ACHIEVE_INFO { byBattleType = 2, i32MapKind = 1, i32PlayCount = 4, i32WinCount = 3 }));
+
+		// The lobby scene's click targets of the achievement rows and closes (the repository holds
+		// no scenes).
+		if (GameObject.Find("UIEventAchievement") == null)
+			new GameObject("UIEventAchievement").AddComponent<UIEventAchievement>();
+		SceneObjects("UIEventCommon");
+
+		// The lobby's achievement button; the normal battles' tab shows the reward to take.
+		PressLobbyButton("Button_Achievement");
+		PvPAchievementDlg dlg = UIFormManager.Instance.FindUIForm<PvPAchievementDlg>("questachievement_new3");
+		Click(Button<UIToggle>(dlg, "Checkbox_NormalBattle"));
+		Transform row = Child(dlg.transform, "Normal");
+		UIButtonEx reward = row.Find("RewardGet_Button").GetComponent<UIButtonEx>();
+		UISprite star = row.Find("Star/Grid").GetChild(2).GetComponent<UISprite>();
+		Assert.True(reward.isEnabled);
+		Assert.Equal("Icon_Star_Empty", star.spriteName);
+
+		// The claim names the map, the kind of battle and the reward; the answer gives the gems
+		// and the row's reward is taken.
+		Click(reward);
+		GS_PVP_MAP_ACHIEVE_COMPLETE_REQ req = server.Expect(ePACKET_ID.GS_PVP_MAP_ACHIEVE_COMPLETE_REQ).GetPacket<GS_PVP_MAP_ACHIEVE_COMPLETE_REQ>();
+		Assert.Equal((1, (byte)2, (byte)0, 3), (req.i32UsemapKind, req.byBattleType, req.byRewardType, req.i32CurrValue));
+		server.Reply(() => !reward.isEnabled,
+			GameHarness.Packet(ePACKET_ID.GS_PVP_MAP_ACHIEVE_COMPLETE_ACK, new GS_PVP_MAP_ACHIEVE_COMPLETE_ACK { i32Cash = 10, byBattleType = 2, byIsComplete = 1, i32UsemapKind = 1, i32UIIndex = req.i32UIIndex }));
+		Assert.True(records.Is_Complete_Reward(1, 0, 2));
+		Assert.Equal("Icon_Star", star.spriteName);
+		Assert.Equal(10, NrTSingleton<CUser>.Instance.Cash);
+	}
 }
