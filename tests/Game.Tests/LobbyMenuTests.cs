@@ -499,7 +499,7 @@ public class LobbyMenuTests
 	}
 
 	[Fact]
-	public void AGmsButtonOpensTheCommandListWhoseMissionCommandTheServerAnswers()
+	public void AGmsButtonOpensTheCommandListWhoseMissionCommandTheServerAnswersAndTheGestureTheDebugLog()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby(100);
 
@@ -518,6 +518,15 @@ public class LobbyMenuTests
 		server.Reply(() => NrTSingleton<CSiegeMission>.Instance.GetEnableSiegeMission().Kind == 2,
 			GameHarness.Packet(ePACKET_ID.GS_GM_SIEGE_MISSION_CHANGE_ACK, new GS_GM_SIEGE_MISSION_CHANGE_ACK { i32Kind = 2, i32Value = 1 }));
 		Assert.Equal("[00FFF4]1/5", Button<UILabel>(UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME), "TopLeft/BtnGrid/MainMission/Button_Text/Label_MissionTextNum").text);
+
+		// The debug gesture, touches of four, two, three and four fingers, opens the debug log.
+		foreach (int fingers in GameDef.DEBUG_TOUCH_NUM)
+		{
+			for (int i = 0; i < fingers; ++i)
+				Input.SimulateTouch(new Vector2(100 + 50 * i, 100));
+			GameHarness.RunFrames(2, () => false);
+		}
+		Assert.True(UIFormManager.Instance.FindUIForm<GmDebugDlg>(GmDebugDlg.UI_NAME)?.Visible);
 	}
 
 	[Fact]
