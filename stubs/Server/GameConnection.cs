@@ -135,6 +135,7 @@ namespace StandIn
 			m_i64UserSN = kReq.UserSN;
 			kAck.UserID = kReq.UserSN;
 			kAck.Level = 1;
+			kAck.MasterLevel = LoginServer.MasterLevel(strID);
 			TKString.StringChar(strID, ref kAck.NickName);
 			GS_PATCH_START_NFY kPatch = new GS_PATCH_START_NFY();
 			TKString.StringChar(m_kServer != null ? m_kServer.NewAuthKey(kReq.UserSN) : "key", ref kPatch.Authkey);

@@ -104,6 +104,12 @@ namespace StandIn
 			}
 		}
 
+		/// <summary>The account's master level: IDs starting with "tester" are the testers' accounts (99).</summary>
+		public static int MasterLevel(string loginID)
+		{
+			return loginID.StartsWith("tester") ? 99 : 0;
+		}
+
 		/// <summary>True when the auth key is the one the auth login last gave that user.</summary>
 		public bool CheckAuthKey(long userSN, string authKey)
 		{
@@ -276,6 +282,7 @@ namespace StandIn
 							kAck.userSN = userSN;
 						}
 						kAck.authkey = NewAuthKey(kAck.userSN);
+						kAck.masterlevel = MasterLevel(kReq.loginID);
 						return Ack(Connector.ePACKET_ID.LOGIN_ACK, kAck);
 					}
 				case Connector.ePACKET_ID.AUTO_LOGIN_REQ:

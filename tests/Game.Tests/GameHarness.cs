@@ -116,7 +116,7 @@ static class GameHarness
 	/// server list, the game server's login and patch, and the user data the lobby waits for.
 	/// A frame-loop or stage fault logged on the way throws.
 	/// </summary>
-	public static GameServer Lobby()
+	public static GameServer Lobby(string id = "player")
 	{
 		// The logout leaves behind what an earlier test's stage held; its faults are not the login's.
 		LoginDlg dlg = LoginDialog();
@@ -127,7 +127,7 @@ static class GameHarness
 		try
 		{
 			PickAuthServer(dlg, 0);
-			TypeLogin(dlg, "player");
+			TypeLogin(dlg, id);
 			server = PickWorld(-1);
 			EnterLobby(server);
 		}
@@ -153,6 +153,12 @@ static class GameHarness
 		if (GameObject.Find("@MainFrameWork") != null)
 			NrTSingleton<LoginStageWorker>.Instance.LogoutProgress(new LoginStage());
 		StartGame();
+		return WaitLoginDialog();
+	}
+
+	/// <summary>Frames until the login dialog has the auth list loaded and waits for a pick.</summary>
+	public static LoginDlg WaitLoginDialog()
+	{
 		Func<bool> waiting = () => UIFormManager.Instance.FindUIForm<LoginDlg>(LoginDlg.FORM_NAME) != null
 			&& NrTSingleton<LoginStageWorker>.Instance.GetSendMessageState("AuthListCheck") == LoginStageWorker.eSendMessageState.SMS_WAITING;
 		RunFrames(100, waiting);

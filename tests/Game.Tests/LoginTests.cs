@@ -54,4 +54,22 @@ public class LoginTests
 		EngineLoop.RunFrame(1f);
 		Assert.False(notice().Visible);
 	}
+
+	[Fact]
+	public void EscInTheLobbyAsksBeforeLeavingTheGameAndNoKeepsItRunning()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		System.Func<SpecialPanel_ExitDlg> prompt = () => UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
+
+		Input.SimulateKeyDown(KeyCode.Escape);
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.NotNull(prompt());
+		Assert.True(prompt().Visible);
+
+		prompt().UIObject.transform.Find("Button_Type2/Button_No").gameObject.SendMessage("OnClick");
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.False(prompt().Visible);
+		Assert.False(EngineLoop.QuitRequested);
+		Assert.True(GameHarness.LobbyMainOpen());
+	}
 }
