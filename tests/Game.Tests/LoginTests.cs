@@ -72,4 +72,26 @@ public class LoginTests
 		Assert.False(EngineLoop.QuitRequested);
 		Assert.True(GameHarness.LobbyMainOpen());
 	}
+
+	[Fact]
+	public void AfterTenIdleMinutesThePlayerIsAwayAndATouchBringsHimBackToTheLobby()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+
+		EngineLoop.RunFrame(601f);
+		Assert.Equal(1, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_REQ).GetPacket<PROTOCOL.GAME.GS_LEFTSEAT_REQ>().Isleftseat);
+
+		// A touch: back from the seat, and the game asks to be logged in again where it was.
+		Input.SimulateTouch(new Vector2(100f, 100f));
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.Equal(0, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_REQ).GetPacket<PROTOCOL.GAME.GS_LEFTSEAT_REQ>().Isleftseat);
+		byte where = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LEFTSEAT_RELOGIN_REQ>().byType;
+		Assert.Equal((byte)Scene.Type.LOBBY, where);
+
+		server.Reply(() => false, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_ACK, new PROTOCOL.GAME.GS_LEFTSEAT_RELOGIN_ACK { byType = where, i16MapUniq = 1 }));
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_REQ);
+		server.Reply(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); }, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new PROTOCOL.GAME.GS_TUTORIAL_STATUS_GET_ACK { value = 1 }));
+		Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
+		Assert.True(GameHarness.LobbyMainOpen());
+	}
 }
