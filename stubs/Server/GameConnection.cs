@@ -121,9 +121,10 @@ namespace StandIn
 
 		/// <summary>
 		/// The answers to the game's login: success with the player's account when the auth key is
-		/// the one the auth login gave, then the patch start with a new key.
+		/// the one the auth login gave (with the master level the account is given), then the patch
+		/// start with a new key.
 		/// </summary>
-		public byte[][] LoginAnswers(GS_LOGIN_REQ kReq)
+		public byte[][] LoginAnswers(GS_LOGIN_REQ kReq, int iMasterLevel = 0)
 		{
 			GS_LOGIN_ACK kAck = new GS_LOGIN_ACK();
 			string strID = TKString.NEWString(kReq.ID);
@@ -135,7 +136,7 @@ namespace StandIn
 			m_i64UserSN = kReq.UserSN;
 			kAck.UserID = kReq.UserSN;
 			kAck.Level = 1;
-			kAck.MasterLevel = LoginServer.MasterLevel(strID);
+			kAck.MasterLevel = iMasterLevel;
 			TKString.StringChar(strID, ref kAck.NickName);
 			GS_PATCH_START_NFY kPatch = new GS_PATCH_START_NFY();
 			TKString.StringChar(m_kServer != null ? m_kServer.NewAuthKey(kReq.UserSN) : "key", ref kPatch.Authkey);

@@ -71,7 +71,7 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			// On a placeholder, as with Find, the missing children up to index are made blank.
-			while (index >= m_Children.Count && m_GameObject.m_IsPlaceholder) AddPlaceholderChild(string.Empty);
+			while (index >= m_Children.Count && m_GameObject.m_IsPlaceholder && !m_GameObject.m_LayoutClosed) AddPlaceholderChild(string.Empty);
 			if (index < 0 || index >= m_Children.Count) throw new UnityException("Transform child out of bounds");
 			return m_Children[index];
 		}
@@ -108,7 +108,9 @@ namespace UnityEngine
 				}
 				if ((object)next == null)
 				{
-					if (!makeOnPlaceholder || !t.m_GameObject.m_IsPlaceholder) return null;
+					if (!makeOnPlaceholder || !t.m_GameObject.m_IsPlaceholder || t.m_GameObject.m_LayoutClosed) return null;
+					// A node the prefab's layout lists children under is only where the layout puts it.
+					if (t.m_GameObject.m_LayoutOnly != null && t.m_GameObject.m_LayoutOnly.Contains(part)) return null;
 					next = t.AddPlaceholderChild(part);
 				}
 				t = next;
@@ -116,11 +118,12 @@ namespace UnityEngine
 			return t;
 		}
 
-		Transform AddPlaceholderChild(string name)
+		internal Transform AddPlaceholderChild(string name)
 		{
 			GameObject child = new GameObject(name);
 			child.m_IsPlaceholder = true;
 			child.m_IsAsset = m_GameObject.m_IsAsset;
+			child.m_LayoutOnly = m_GameObject.m_LayoutOnly;
 			child.m_Transform.m_Parent = this;
 			m_Children.Add(child.m_Transform);
 			child.UpdateActiveStateTree();
