@@ -262,4 +262,60 @@ public class HeroShopTests
 			GameHarness.Packet(ePACKET_ID.GS_ROULETTE_TICKET_BUY_ACK, new GS_ROULETTE_TICKET_BUY_ACK { type = 0, nowCash = 150, ticketNum = ticket.afterTicketNum }));
 		Assert.Equal(ticket.afterTicketNum, NrTSingleton<CUser>.Instance.GetRoulette(NrRoulette.eSlotType.normal).TicketNum);
 	}
+
+	/// <summary>The wheel's eight gem prizes of one to eight steps, the third taken when take3 is set.</summary>
+	static void Prizes(ROULETTE_REWARD[] reward, int step, bool take3)
+	{
+		for (int i = 0; i < 8; ++i)
+			reward[i] = new ROULETTE_REWARD { kind = (int)GameDef.E_ITEM_KIND.E_IK_GEM, level = 1, num = step * (i + 1), probability = 10, take = take3 && i == 2 ? 1 : 0 };
+	}
+
+	[Fact]
+	public void TheRouletteSpinsATicketIntoItsPrizeAndResetsForItsGems()
+	{
+		using GameHarness.GameServer server = LobbyWith();
+		// At login the server sends the normal roulette: two tickets, and its prizes.
+		GS_ROULETTE_GET_NFY wheel = new GS_ROULETTE_GET_NFY { type = 0, ticketNum = 2 };
+		Prizes(wheel.reward, 10, false);
+		server.Reply(() => NrTSingleton<CUser>.Instance.roulette_Init, GameHarness.Packet(ePACKET_ID.GS_ROULETTE_GET_NFY, wheel));
+
+		Tap(LobbyMain(), "TopLeft/BtnGrid/Btn_Roulette/Btn_Roulette");
+		RouletteDlg roulette = UIFormManager.Instance.FindUIForm<RouletteDlg>(string.Empty);
+		Assert.True(roulette.Visible);
+		Assert.Equal("30", Label<UILabel>(roulette, "Center/Roulette/Sprite_Wheel/item_03/Label_itemNum").text);
+
+		// Ready, then start: one ticket of the two goes.
+		Tap(roulette, "Center/Button_Start/Button_Start");
+		Tap(roulette, "Center/Button_Start2/Button_Start2");
+		GS_ROULETTE_ACTION_REQ spin = server.Expect(ePACKET_ID.GS_ROULETTE_ACTION_REQ).GetPacket<GS_ROULETTE_ACTION_REQ>();
+		Assert.Equal(new[] { 0, 2, 1 }, new[] { (int)spin.type, spin.beforeTicketNum, spin.afterTicketNum });
+
+		// The server's pick, the 30 gems: the wheel stops on it and the prize dialog shows it.
+		GS_ROULETTE_ACTION_ACK won = new GS_ROULETTE_ACTION_ACK { type = 0, ticketNum = 1, targetItemKind = (int)GameDef.E_ITEM_KIND.E_IK_GEM, targetItemLevel = 1, targetItemNum = 30 };
+		Prizes(won.reward, 10, true);
+		RouletteAfterDlg prize = null;
+		server.Reply(600, () => (prize = UIFormManager.Instance.FindUIForm<RouletteAfterDlg>(string.Empty)) != null && prize.Visible,
+			GameHarness.Packet(ePACKET_ID.GS_ROULETTE_ACTION_ACK, won));
+		Assert.Equal("Icon_Gem", Label<UISprite>(prize, "Sprite_Result").spriteName);
+		Tap(prize, "Btn_ok");
+		Assert.True(roulette.UIObject.transform.Find("Center/Roulette/Sprite_Wheel/item_03/Sprite_cover").gameObject.activeSelf);
+
+		// A reset (new prizes) costs the table's 10 gems: refused with none, sent once a gem
+		// package brings 100.
+		Tap(roulette, "Center/Button_Reset/Button_Reset");
+		ConfirmMessageBox();
+		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 100,
+			GameHarness.Packet(ePACKET_ID.GS_BUY_STORE_PACKAGE_NFY, new GS_BUY_STORE_PACKAGE_NFY { i32PackageKind = 4001, i32BuyCount = 1, i32Cash_Cur = 100 }));
+		// A moment later (the button ignores a second tap within 0.3 s).
+		GameHarness.RunFrames(10, () => false);
+		Tap(roulette, "Center/Button_Reset/Button_Reset");
+		ConfirmMessageBox();
+		GS_ROULETTE_RESET_REQ reset = server.Expect(ePACKET_ID.GS_ROULETTE_RESET_REQ).GetPacket<GS_ROULETTE_RESET_REQ>();
+		Assert.Equal(new[] { 100, 90 }, new[] { reset.beforeCash, reset.afterCash });
+		GS_ROULETTE_RESET_ACK fresh = new GS_ROULETTE_RESET_ACK { result = 1, type = 0, nowCash = 90 };
+		Prizes(fresh.reward, 5, false);
+		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 90, GameHarness.Packet(ePACKET_ID.GS_ROULETTE_RESET_ACK, fresh));
+		Assert.Equal(90, NrTSingleton<CUser>.Instance.Cash);
+		Assert.Equal("15", Label<UILabel>(roulette, "Center/Roulette/Sprite_Wheel/item_03/Label_itemNum").text);
+	}
 }

@@ -16,7 +16,7 @@ namespace PROTOCOL.GAME
 		public int targetItemKind;
 		public int targetItemLevel;
 		public int targetItemNum;
-		public PROTOCOL.COMMON.ROULETTE_REWARD[] reward = new PROTOCOL.COMMON.ROULETTE_REWARD[10];
+		public PROTOCOL.COMMON.ROULETTE_REWARD[] reward = new PROTOCOL.COMMON.ROULETTE_REWARD[8];
 		public long uid;
 
 		public GS_ROULETTE_ACTION_ACK()

@@ -12,7 +12,7 @@ namespace PROTOCOL.GAME
 		public long ticketDailyTime;
 		public long ticketVipTime;
 		public long rouletteResetTime;
-		public PROTOCOL.COMMON.ROULETTE_REWARD[] reward = new PROTOCOL.COMMON.ROULETTE_REWARD[10];
+		public PROTOCOL.COMMON.ROULETTE_REWARD[] reward = new PROTOCOL.COMMON.ROULETTE_REWARD[8];
 		public int subType;
 		public long uid;
 

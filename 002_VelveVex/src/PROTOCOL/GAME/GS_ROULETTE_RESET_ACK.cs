@@ -10,7 +10,7 @@ namespace PROTOCOL.GAME
 		public int type;
 		public int nowCash;
 		public long rouletteResetTime;
-		public PROTOCOL.COMMON.ROULETTE_REWARD[] reward = new PROTOCOL.COMMON.ROULETTE_REWARD[10];
+		public PROTOCOL.COMMON.ROULETTE_REWARD[] reward = new PROTOCOL.COMMON.ROULETTE_REWARD[8];
 
 		public GS_ROULETTE_RESET_ACK()
 		{
