@@ -318,4 +318,40 @@ public class HeroShopTests
 		Assert.Equal(90, NrTSingleton<CUser>.Instance.Cash);
 		Assert.Equal("15", Label<UILabel>(roulette, "Center/Roulette/Sprite_Wheel/item_03/Label_itemNum").text);
 	}
+
+	[Fact]
+	public void TheLobbysEventButtonShowsTheServersEventsAndTheAttendanceButtonItsDialog()
+	{
+		using GameHarness.GameServer server = LobbyWith();
+		// With no event the lobby offers no event button (a tap on it reaches nothing).
+		Transform eventButton = LobbyMain().UIObject.transform.Find("TopLeft/BtnGrid/Btn_Event");
+		Assert.False(eventButton.gameObject.activeSelf);
+
+		// The server's event, running since an hour and for a day; the lobby offers it once it
+		// opens again, back from the shop.
+		long now = PublicMethod.GetServerCurTime();
+		EVENT_INFO gems = new EVENT_INFO { EventIdx = 1, StartTime = now - 3600, EndTime = now + 86400 };
+		"gem_event".ToCharArray().CopyTo(gems.EventCode, 0);
+		server.Reply(() => NrTSingleton<EventInfoManager>.Instance.GetCount() == 1, GameHarness.Packet(ePACKET_ID.GS_EVENTINFO_NFY, new GS_EVENTINFO_NFY { Count = 1 }, gems));
+		Tap(LobbyMain(), "BottomRight/Button_Market/Button_Market");
+		Tap(UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>(string.Empty), "TopRight/CloseButton");
+		Assert.True(eventButton.gameObject.activeSelf);
+
+		// Its list shows the event as running; its detail shows the event's table row.
+		Tap(LobbyMain(), "TopLeft/BtnGrid/Btn_Event/Btn_Event");
+		EventDlg events = UIFormManager.Instance.FindUIForm<EventDlg>("Events2");
+		Assert.True(events.Visible);
+		const string Row = "DragPanel/MenuGrid/EventContentsMenu01/General/";
+		Assert.True(events.UIObject.transform.Find(Row + "ing").gameObject.activeSelf);
+		Assert.Equal("Event_Gem", Label<UISprite>(events, Row + "Sprite_ContentsFrame/Sprite_Contents").spriteName);
+		Tap(events, Row + "Button_Join");
+		EventDetailDlg detail = UIFormManager.Instance.FindUIForm<EventDetailDlg>("Events_Detail");
+		Assert.True(detail.Visible);
+		Assert.Equal("Event_Gem", Label<UISprite>(detail, "Sprite_Contents").spriteName);
+		Tap(events, "Win/Button_Close");
+
+		// The menu's attendance button opens the attendance dialog.
+		Tap(LobbyMain(), "BottomLeft/EtcGrid/Button_attendence/Button_attendence");
+		Assert.True(UIFormManager.Instance.FindUIForm<AttendanceDlg>(string.Empty).Visible);
+	}
 }
