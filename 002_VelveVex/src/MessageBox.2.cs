@@ -9,10 +9,11 @@ public partial class MessageBox
 	/// </summary>
 	public void SetCashMessage( ButtnEventDelegate kYes, ButtnEventDelegate kNo, string strTitle, string strContents, long lCost, string strUserData = null, bool bGold = false, float fButtonDelay = 0f )
 	{
-		SetMessage( Type.MESSAGEBOX_CASH, kYes, kNo, strTitle, strContents, strUserData );
-		m_kQueue.Last.Value.lCost = lCost;
-		m_kQueue.Last.Value.bGold = bGold;
-		m_kQueue.Last.Value.fButtonDelay = fButtonDelay;
+		Message kMessage = Enqueue( Type.MESSAGEBOX_CASH, kYes, kNo, kNo, strTitle, strContents, strUserData, TsLoadRequest.LoadType.None );
+		kMessage.lCost = lCost;
+		kMessage.bGold = bGold;
+		kMessage.fButtonDelay = fButtonDelay;
+		Update();
 	}
 
 	partial void ShowCashNotice( Message kMessage )

@@ -68,6 +68,12 @@ public partial class MessageBox : NrTSingleton<MessageBox>
 	/// </summary>
 	public void SetMessage( Type eType, ButtnEventDelegate kYes, ButtnEventDelegate kNo, ButtnEventDelegate kClose, string strTitle, string strContents, string strUserData, TsLoadRequest.LoadType eLoadType )
 	{
+		Enqueue( eType, kYes, kNo, kClose, strTitle, strContents, strUserData, eLoadType );
+		Update();
+	}
+
+	Message Enqueue( Type eType, ButtnEventDelegate kYes, ButtnEventDelegate kNo, ButtnEventDelegate kClose, string strTitle, string strContents, string strUserData, TsLoadRequest.LoadType eLoadType )
+	{
 		Message kMessage = new Message();
 		kMessage.eType = eType;
 		kMessage.kYes = kYes;
@@ -78,7 +84,7 @@ public partial class MessageBox : NrTSingleton<MessageBox>
 		kMessage.strUserData = strUserData ?? string.Empty;
 		kMessage.eLoadType = eLoadType;
 		m_kQueue.AddLast( kMessage );
-		Update();
+		return kMessage;
 	}
 
 	Message FindLatest( Type eType )

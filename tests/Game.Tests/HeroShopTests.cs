@@ -217,6 +217,32 @@ public class HeroShopTests
 	}
 
 	[Fact]
+	public void TheOneConquestGeneralIsBoughtForItsGemsOnceConfirmedAndNotWithoutThem()
+	{
+		using GameHarness.GameServer server = LobbyWith();
+		Tap(LobbyMain(), "BottomRight/Button_Market/Button_Market");
+		PVP_BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>(string.Empty);
+		Tap(shop, "Bottom/Grid_CheckBox/Checkbox_General");
+		const string King = "Bottom/BuildSelectDragPanel/Button_General/General_1030/General_1030";
+		System.Func<CashNoticeDlg> price = () => UIFormManager.Instance.FindUIForm<CashNoticeDlg>("CashNotice");
+
+		// Its price, 200 gems, is asked; confirmed without the gems, nothing goes out.
+		Tap(shop, King);
+		Assert.Equal("200[-]", Label<UILabel>(price(), "Button_Yes/Label_Cost").text);
+		Tap(price(), "Button_Yes");
+		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 300,
+			GameHarness.Packet(ePACKET_ID.GS_BUY_STORE_PACKAGE_NFY, new GS_BUY_STORE_PACKAGE_NFY { i32PackageKind = 4001, i32BuyCount = 1, i32Cash_Cur = 300 }));
+
+		// With a gem package's 300, the confirmed buy goes out; the server's reply counts it.
+		Tap(shop, King);
+		Tap(price(), "Button_Yes");
+		Assert.Equal(1030, server.Expect(ePACKET_ID.GS_DISPOSABLE_GENERAL_BUY_REQ).GetPacket<GS_DISPOSABLE_GENERAL_BUY_REQ>().kind);
+		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 100,
+			GameHarness.Packet(ePACKET_ID.GS_DISPOSABLE_GENERAL_BUY_ACK, new GS_DISPOSABLE_GENERAL_BUY_ACK { cash = 100, count = 1 }, new DISPOSABLE_UNIT_INFO { unitKind = 1030, unitCount = 1 }));
+		Assert.Equal(100, NrTSingleton<CUser>.Instance.Cash);
+	}
+
+	[Fact]
 	public void EachShopTabBuysThroughItsOwnWayAndTheServersPackageIsApplied()
 	{
 		using GameHarness.GameServer server = LobbyWith();
