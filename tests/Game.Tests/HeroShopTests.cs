@@ -90,6 +90,11 @@ public class HeroShopTests
 			GameHarness.Packet(ePACKET_ID.GS_GENERAL_UPGRADE_ACK, new GS_GENERAL_UPGRADE_ACK { generalkind = 1021, generallevel = 2, generalexp = 100, exploit_cur = 410 }));
 		Assert.Equal(2, NrTSingleton<CUser>.Instance.GetUserGeneralList()[0].level);
 		Assert.Equal("0", Label<UILabel>(info, "Center/SelectedGeneralDetail/Label_Exp").text);
+
+		// Closing the detail, then the list, is back in the lobby.
+		Tap(info, "TopRight/Button_Close");
+		Tap(list, "TopRight/CloseButton");
+		Assert.True(LobbyMain().Visible);
 	}
 
 	[Fact]
@@ -124,6 +129,8 @@ public class HeroShopTests
 		kept.i32Slot = new[] { 0, 0, 1021, 0, 0, 0, 0 };
 		server.Reply(() => NrTSingleton<CUser>.Instance.IsGeneralInTable(1021) == 2, GameHarness.Packet(ePACKET_ID.GS_USER_GENERAL_TABLE_SET_ACK, kept));
 		Assert.Equal(1030, NrTSingleton<CUser>.Instance.UserGeneralTableSlot[0]);
+		Tap(shop, "TopRight/CloseButton");
+		Assert.True(LobbyMain().Visible);
 	}
 
 	/// <summary>Runes 901 (kind 5001, grade 2, for generals) and 902 (kind 5002, grade 1, for any unit) in the bag.</summary>
@@ -214,6 +221,9 @@ public class HeroShopTests
 		Assert.Equal(1021, all.unit_kind);
 		Assert.Equal(1, all.set_unit_state);
 		Assert.Equal((ushort)(GameDef.eRUNEATB.SIEGE | GameDef.eRUNEATB.MAGIC), all.atb);
+		Tap(info, "TopRight/Button_Close");
+		Tap(UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>(string.Empty), "TopRight/CloseButton");
+		Assert.True(LobbyMain().Visible);
 	}
 
 	[Fact]
@@ -240,6 +250,8 @@ public class HeroShopTests
 		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 100,
 			GameHarness.Packet(ePACKET_ID.GS_DISPOSABLE_GENERAL_BUY_ACK, new GS_DISPOSABLE_GENERAL_BUY_ACK { cash = 100, count = 1 }, new DISPOSABLE_UNIT_INFO { unitKind = 1030, unitCount = 1 }));
 		Assert.Equal(100, NrTSingleton<CUser>.Instance.Cash);
+		Tap(shop, "TopRight/CloseButton");
+		Assert.True(LobbyMain().Visible);
 	}
 
 	[Fact]
@@ -287,6 +299,8 @@ public class HeroShopTests
 		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 150,
 			GameHarness.Packet(ePACKET_ID.GS_ROULETTE_TICKET_BUY_ACK, new GS_ROULETTE_TICKET_BUY_ACK { type = 0, nowCash = 150, ticketNum = ticket.afterTicketNum }));
 		Assert.Equal(ticket.afterTicketNum, NrTSingleton<CUser>.Instance.GetRoulette(NrRoulette.eSlotType.normal).TicketNum);
+		Tap(shop, "TopRight/CloseButton");
+		Assert.True(LobbyMain().Visible);
 	}
 
 	/// <summary>The wheel's eight gem prizes of one to eight steps, the third taken when take3 is set.</summary>
@@ -343,6 +357,8 @@ public class HeroShopTests
 		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 90, GameHarness.Packet(ePACKET_ID.GS_ROULETTE_RESET_ACK, fresh));
 		Assert.Equal(90, NrTSingleton<CUser>.Instance.Cash);
 		Assert.Equal("15", Label<UILabel>(roulette, "Center/Roulette/Sprite_Wheel/item_03/Label_itemNum").text);
+		Tap(roulette, "TopRight/CloseButton");
+		Assert.True(LobbyMain().Visible);
 	}
 
 	[Fact]
