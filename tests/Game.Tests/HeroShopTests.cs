@@ -90,6 +90,11 @@ public class HeroShopTests
 			GameHarness.Packet(ePACKET_ID.GS_GENERAL_UPGRADE_ACK, new GS_GENERAL_UPGRADE_ACK { generalkind = 1021, generallevel = 2, generalexp = 100, exploit_cur = 410 }));
 		Assert.Equal(2, NrTSingleton<CUser>.Instance.GetUserGeneralList()[0].level);
 		Assert.Equal("0", Label<UILabel>(info, "Center/SelectedGeneralDetail/Label_Exp").text);
+
+		// Closing the detail, then the list, is back in the lobby.
+		Tap(info, "TopRight/Button_Close");
+		Tap(list, "TopRight/CloseButton");
+		Assert.True(LobbyMain().Visible);
 	}
 
 	[Fact]
@@ -124,6 +129,8 @@ public class HeroShopTests
 		kept.i32Slot = new[] { 0, 0, 1021, 0, 0, 0, 0 };
 		server.Reply(() => NrTSingleton<CUser>.Instance.IsGeneralInTable(1021) == 2, GameHarness.Packet(ePACKET_ID.GS_USER_GENERAL_TABLE_SET_ACK, kept));
 		Assert.Equal(1030, NrTSingleton<CUser>.Instance.UserGeneralTableSlot[0]);
+		Tap(shop, "TopRight/CloseButton");
+		Assert.True(LobbyMain().Visible);
 	}
 
 	/// <summary>Runes 901 (kind 5001, grade 2, for generals) and 902 (kind 5002, grade 1, for any unit) in the bag.</summary>
@@ -214,6 +221,37 @@ public class HeroShopTests
 		Assert.Equal(1021, all.unit_kind);
 		Assert.Equal(1, all.set_unit_state);
 		Assert.Equal((ushort)(GameDef.eRUNEATB.SIEGE | GameDef.eRUNEATB.MAGIC), all.atb);
+		Tap(info, "TopRight/Button_Close");
+		Tap(UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>(string.Empty), "TopRight/CloseButton");
+		Assert.True(LobbyMain().Visible);
+	}
+
+	[Fact]
+	public void TheOneConquestGeneralIsBoughtForItsGemsOnceConfirmedAndNotWithoutThem()
+	{
+		using GameHarness.GameServer server = LobbyWith();
+		Tap(LobbyMain(), "BottomRight/Button_Market/Button_Market");
+		PVP_BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>(string.Empty);
+		Tap(shop, "Bottom/Grid_CheckBox/Checkbox_General");
+		const string King = "Bottom/BuildSelectDragPanel/Button_General/General_1030/General_1030";
+		System.Func<CashNoticeDlg> price = () => UIFormManager.Instance.FindUIForm<CashNoticeDlg>("CashNotice");
+
+		// Its price, 200 gems, is asked; confirmed without the gems, nothing goes out.
+		Tap(shop, King);
+		Assert.Equal("200[-]", Label<UILabel>(price(), "Button_Yes/Label_Cost").text);
+		Tap(price(), "Button_Yes");
+		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 300,
+			GameHarness.Packet(ePACKET_ID.GS_BUY_STORE_PACKAGE_NFY, new GS_BUY_STORE_PACKAGE_NFY { i32PackageKind = 4001, i32BuyCount = 1, i32Cash_Cur = 300 }));
+
+		// With a gem package's 300, the confirmed buy goes out; the server's reply counts it.
+		Tap(shop, King);
+		Tap(price(), "Button_Yes");
+		Assert.Equal(1030, server.Expect(ePACKET_ID.GS_DISPOSABLE_GENERAL_BUY_REQ).GetPacket<GS_DISPOSABLE_GENERAL_BUY_REQ>().kind);
+		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 100,
+			GameHarness.Packet(ePACKET_ID.GS_DISPOSABLE_GENERAL_BUY_ACK, new GS_DISPOSABLE_GENERAL_BUY_ACK { cash = 100, count = 1 }, new DISPOSABLE_UNIT_INFO { unitKind = 1030, unitCount = 1 }));
+		Assert.Equal(100, NrTSingleton<CUser>.Instance.Cash);
+		Tap(shop, "TopRight/CloseButton");
+		Assert.True(LobbyMain().Visible);
 	}
 
 	[Fact]
@@ -261,5 +299,101 @@ public class HeroShopTests
 		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 150,
 			GameHarness.Packet(ePACKET_ID.GS_ROULETTE_TICKET_BUY_ACK, new GS_ROULETTE_TICKET_BUY_ACK { type = 0, nowCash = 150, ticketNum = ticket.afterTicketNum }));
 		Assert.Equal(ticket.afterTicketNum, NrTSingleton<CUser>.Instance.GetRoulette(NrRoulette.eSlotType.normal).TicketNum);
+		Tap(shop, "TopRight/CloseButton");
+		Assert.True(LobbyMain().Visible);
+	}
+
+	/// <summary>The wheel's eight gem prizes of one to eight steps, the third taken when take3 is set.</summary>
+	static void Prizes(ROULETTE_REWARD[] reward, int step, bool take3)
+	{
+		for (int i = 0; i < 8; ++i)
+			reward[i] = new ROULETTE_REWARD { kind = (int)GameDef.E_ITEM_KIND.E_IK_GEM, level = 1, num = step * (i + 1), probability = 10, take = take3 && i == 2 ? 1 : 0 };
+	}
+
+	[Fact]
+	public void TheRouletteSpinsATicketIntoItsPrizeAndResetsForItsGems()
+	{
+		using GameHarness.GameServer server = LobbyWith();
+		// At login the server sends the normal roulette: two tickets, and its prizes.
+		GS_ROULETTE_GET_NFY wheel = new GS_ROULETTE_GET_NFY { type = 0, ticketNum = 2 };
+		Prizes(wheel.reward, 10, false);
+		server.Reply(() => NrTSingleton<CUser>.Instance.roulette_Init, GameHarness.Packet(ePACKET_ID.GS_ROULETTE_GET_NFY, wheel));
+
+		Tap(LobbyMain(), "TopLeft/BtnGrid/Btn_Roulette/Btn_Roulette");
+		RouletteDlg roulette = UIFormManager.Instance.FindUIForm<RouletteDlg>(string.Empty);
+		Assert.True(roulette.Visible);
+		Assert.Equal("30", Label<UILabel>(roulette, "Center/Roulette/Sprite_Wheel/item_03/Label_itemNum").text);
+
+		// Ready, then start: one ticket of the two goes.
+		Tap(roulette, "Center/Button_Start/Button_Start");
+		Tap(roulette, "Center/Button_Start2/Button_Start2");
+		GS_ROULETTE_ACTION_REQ spin = server.Expect(ePACKET_ID.GS_ROULETTE_ACTION_REQ).GetPacket<GS_ROULETTE_ACTION_REQ>();
+		Assert.Equal(new[] { 0, 2, 1 }, new[] { (int)spin.type, spin.beforeTicketNum, spin.afterTicketNum });
+
+		// The server's pick, the 30 gems: the wheel stops on it and the prize dialog shows it.
+		GS_ROULETTE_ACTION_ACK won = new GS_ROULETTE_ACTION_ACK { type = 0, ticketNum = 1, targetItemKind = (int)GameDef.E_ITEM_KIND.E_IK_GEM, targetItemLevel = 1, targetItemNum = 30 };
+		Prizes(won.reward, 10, true);
+		RouletteAfterDlg prize = null;
+		server.Reply(600, () => (prize = UIFormManager.Instance.FindUIForm<RouletteAfterDlg>(string.Empty)) != null && prize.Visible,
+			GameHarness.Packet(ePACKET_ID.GS_ROULETTE_ACTION_ACK, won));
+		Assert.Equal("Icon_Gem", Label<UISprite>(prize, "Sprite_Result").spriteName);
+		Tap(prize, "Btn_ok");
+		Assert.True(roulette.UIObject.transform.Find("Center/Roulette/Sprite_Wheel/item_03/Sprite_cover").gameObject.activeSelf);
+
+		// A reset (new prizes) costs the table's 10 gems: refused with none, sent once a gem
+		// package brings 100.
+		Tap(roulette, "Center/Button_Reset/Button_Reset");
+		ConfirmMessageBox();
+		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 100,
+			GameHarness.Packet(ePACKET_ID.GS_BUY_STORE_PACKAGE_NFY, new GS_BUY_STORE_PACKAGE_NFY { i32PackageKind = 4001, i32BuyCount = 1, i32Cash_Cur = 100 }));
+		// A moment later (the button ignores a second tap within 0.3 s).
+		GameHarness.RunFrames(10, () => false);
+		Tap(roulette, "Center/Button_Reset/Button_Reset");
+		ConfirmMessageBox();
+		GS_ROULETTE_RESET_REQ reset = server.Expect(ePACKET_ID.GS_ROULETTE_RESET_REQ).GetPacket<GS_ROULETTE_RESET_REQ>();
+		Assert.Equal(new[] { 100, 90 }, new[] { reset.beforeCash, reset.afterCash });
+		GS_ROULETTE_RESET_ACK fresh = new GS_ROULETTE_RESET_ACK { result = 1, type = 0, nowCash = 90 };
+		Prizes(fresh.reward, 5, false);
+		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 90, GameHarness.Packet(ePACKET_ID.GS_ROULETTE_RESET_ACK, fresh));
+		Assert.Equal(90, NrTSingleton<CUser>.Instance.Cash);
+		Assert.Equal("15", Label<UILabel>(roulette, "Center/Roulette/Sprite_Wheel/item_03/Label_itemNum").text);
+		Tap(roulette, "TopRight/CloseButton");
+		Assert.True(LobbyMain().Visible);
+	}
+
+	[Fact]
+	public void TheLobbysEventButtonShowsTheServersEventsAndTheAttendanceButtonItsDialog()
+	{
+		using GameHarness.GameServer server = LobbyWith();
+		// With no event the lobby offers no event button (a tap on it reaches nothing).
+		Transform eventButton = LobbyMain().UIObject.transform.Find("TopLeft/BtnGrid/Btn_Event");
+		Assert.False(eventButton.gameObject.activeSelf);
+
+		// The server's event, running since an hour and for a day; the lobby offers it once it
+		// opens again, back from the shop.
+		long now = PublicMethod.GetServerCurTime();
+		EVENT_INFO gems = new EVENT_INFO { EventIdx = 1, StartTime = now - 3600, EndTime = now + 86400 };
+		"gem_event".ToCharArray().CopyTo(gems.EventCode, 0);
+		server.Reply(() => NrTSingleton<EventInfoManager>.Instance.GetCount() == 1, GameHarness.Packet(ePACKET_ID.GS_EVENTINFO_NFY, new GS_EVENTINFO_NFY { Count = 1 }, gems));
+		Tap(LobbyMain(), "BottomRight/Button_Market/Button_Market");
+		Tap(UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>(string.Empty), "TopRight/CloseButton");
+		Assert.True(eventButton.gameObject.activeSelf);
+
+		// Its list shows the event as running; its detail shows the event's table row.
+		Tap(LobbyMain(), "TopLeft/BtnGrid/Btn_Event/Btn_Event");
+		EventDlg events = UIFormManager.Instance.FindUIForm<EventDlg>("Events2");
+		Assert.True(events.Visible);
+		const string Row = "DragPanel/MenuGrid/EventContentsMenu01/General/";
+		Assert.True(events.UIObject.transform.Find(Row + "ing").gameObject.activeSelf);
+		Assert.Equal("Event_Gem", Label<UISprite>(events, Row + "Sprite_ContentsFrame/Sprite_Contents").spriteName);
+		Tap(events, Row + "Button_Join");
+		EventDetailDlg detail = UIFormManager.Instance.FindUIForm<EventDetailDlg>("Events_Detail");
+		Assert.True(detail.Visible);
+		Assert.Equal("Event_Gem", Label<UISprite>(detail, "Sprite_Contents").spriteName);
+		Tap(events, "Win/Button_Close");
+
+		// The menu's attendance button opens the attendance dialog.
+		Tap(LobbyMain(), "BottomLeft/EtcGrid/Button_attendence/Button_attendence");
+		Assert.True(UIFormManager.Instance.FindUIForm<AttendanceDlg>(string.Empty).Visible);
 	}
 }
