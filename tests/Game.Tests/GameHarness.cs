@@ -40,6 +40,8 @@ static class GameHarness
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", DataRoot());
 		s_standIn = new StandIn.LoginServer(0, 0, false);
+		// One world: the game connects to it without its server list.
+		s_standIn.WorldCount = 1;
 		NBuildSettings.Instance.GetApplier<BS_ProjectKC>().RemoteRoot = s_standIn.Root;
 	}
 
@@ -113,8 +115,10 @@ static class GameHarness
 	/// then the first auth server of the list, the ID and password panel, the first world of the
 	/// server list, the game server's login and patch, and the user data the lobby waits for.
 	/// A frame-loop or stage fault logged on the way throws.
+	/// The login's master level (a GM's is 98 and above), user status (a new player's is 100, before
+	/// the nickname) and tutorial status (a new player's is 0) are the server's to give.
 	/// </summary>
-	public static GameServer Lobby()
+	public static GameServer Lobby(int masterLevel = 0, short userStatus = 0, int tutorialStatus = 1)
 	{
 		// The logout leaves behind what an earlier test's stage held; its faults are not the login's.
 		LoginDlg dlg = LoginDialog();
@@ -126,10 +130,8 @@ static class GameHarness
 		{
 			PickAuthServer(dlg, 0);
 			TypeLogin(dlg, "player");
-			// One world: the game connects to it without its server list.
-			s_standIn.WorldCount = 1;
-			server = PickWorld(-1);
-			server.Reply(300, () => { LobbyScene(); return LobbyMainOpen(); }, server.Connection.UserData());
+			server = PickWorld(-1, masterLevel, userStatus);
+			EnterLobby(server, tutorialStatus);
 		}
 		finally
 		{
@@ -189,7 +191,7 @@ static class GameHarness
 	/// The server list's row of that index, once the list is open, and the game server's side of
 	/// the connection the pick makes, logged in and patched.
 	/// </summary>
-	public static GameServer PickWorld(int row)
+	public static GameServer PickWorld(int row, int masterLevel = 0, short userStatus = 0)
 	{
 		if (row >= 0)
 		{
@@ -204,12 +206,18 @@ static class GameHarness
 			throw new InvalidOperationException("the game did not connect");
 		GameServer server = new GameServer(connection);
 		PROTOCOL.GAME.GS_LOGIN_REQ login = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
-		connection.Send(connection.LoginAnswers(login));
+		connection.Send(connection.LoginAnswers(login, masterLevel, userStatus));
 		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PATCH_END_REQ);
 		return server;
 	}
 
-	static bool LobbyMainOpen()
+	/// <summary>The user data the game server sends after the patch, and frames until the lobby's main dialog is open.</summary>
+	public static void EnterLobby(GameServer server, int tutorialStatus = 1)
+	{
+		server.Reply(300, () => { LobbyScene(); return LobbyMainOpen(); }, server.Connection.UserData(tutorialStatus));
+	}
+
+	public static bool LobbyMainOpen()
 	{
 		LobbyMainDlg main = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
 		// The flag stays set after the lobby is left; the lobby is null until it is entered again.

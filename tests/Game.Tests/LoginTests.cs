@@ -1,22 +1,97 @@
 using Teldetec.Framework.Stage;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The login from the program's start against the server stand-in (stubs/Server), as the player
-/// goes through it, and the ways back to it.
+/// goes through it, and what watches the player once in the game.
 /// </summary>
 public class LoginTests
 {
 	[Fact]
 	public void AnEmptyIdIsRefusedThenATypedIdAndAPickedWorldReachTheLobby()
 	{
-		using GameHarness.GameServer server = GameHarness.Lobby();
 		LoginStageWorker worker = NrTSingleton<LoginStageWorker>.Instance;
+		LoginDlg dlg = GameHarness.LoginDialog();
+		// The second auth server of the list; its address becomes the remote root.
+		GameHarness.PickAuthServer(dlg, 1);
+		GameHarness.TypeLogin(dlg, "");
 
-		Assert.Equal( Scene.Type.LOBBY, Scene.CurScene );
-		Assert.Equal( worker.GetUserSN(), NrTSingleton<CUser>.Instance.UID.ToString() );
-		// The lobby is set up to its camera, and its main dialog is open.
-		Assert.Same( LobbyStage.lobby, Lobby.LOBBY );
-		Assert.NotNull( GlobalFunc.Get_LobbyCameraController() );
+		// The empty ID is refused: no login goes out, and the panel stays open for the ID.
+		GameHarness.RunFrames(5, () => false);
+		Assert.Equal(ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.Ap_None, worker.GetLoginTryType());
+		Assert.Equal("0", worker.GetUserSN());
+		Assert.True(dlg.UIObject.transform.Find("Old_Login").gameObject.activeSelf);
+		Assert.Equal(worker.GetAuthInfo(2).URL, DEFINE.PatchDefine.GetRemoteRoot());
+
+		GameHarness.Login(dlg, "newplayer");
+		using GameHarness.GameServer server = GameHarness.PickWorld(-1);
+		Assert.Equal("newplayer", worker.GetUserLoginID());
+		Assert.Equal(worker.GetAuthInfo(2).URL, DEFINE.PatchDefine.GetRemoteRoot());
+		GameHarness.EnterLobby(server);
+
+		Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
+		Assert.True(GameHarness.LobbyMainOpen());
+		Assert.Equal(worker.GetUserSN(), NrTSingleton<CUser>.Instance.UID.ToString());
+		// The lobby is set up to its camera.
+		Assert.Same(LobbyStage.lobby, Lobby.LOBBY);
+		Assert.NotNull(GlobalFunc.Get_LobbyCameraController());
+	}
+
+	[Fact]
+	public void AfterFiveIdleMinutesInTheGameTheIdleNoticeOpensAndClosingItStartsTheWatchAgain()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		System.Func<NetworkNotifyDlg> notice = () => UIFormManager.Instance.FindUIForm<NetworkNotifyDlg>("NetworkNotify_New");
+		EngineLoop.RunFrame(200f);
+		Assert.True(notice() == null || !notice().Visible);
+
+		EngineLoop.RunFrame(101f);
+		Assert.NotNull(notice());
+		Assert.True(notice().Visible);
+
+		notice().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		EngineLoop.RunFrame(1f);
+		Assert.False(notice().Visible);
+	}
+
+	[Fact]
+	public void EscInTheLobbyAsksBeforeLeavingTheGameAndNoKeepsItRunning()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		System.Func<SpecialPanel_ExitDlg> prompt = () => UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
+
+		Input.SimulateKeyDown(KeyCode.Escape);
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.NotNull(prompt());
+		Assert.True(prompt().Visible);
+
+		prompt().UIObject.transform.Find("Button_Type2/Button_No").gameObject.SendMessage("OnClick");
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.False(prompt().Visible);
+		Assert.False(EngineLoop.QuitRequested);
+		Assert.True(GameHarness.LobbyMainOpen());
+	}
+
+	[Fact]
+	public void AfterTenIdleMinutesThePlayerIsAwayAndATouchBringsHimBackToTheLobby()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+
+		EngineLoop.RunFrame(601f);
+		Assert.Equal(1, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_REQ).GetPacket<PROTOCOL.GAME.GS_LEFTSEAT_REQ>().Isleftseat);
+
+		// A touch: back from the seat, and the game asks to be logged in again where it was.
+		Input.SimulateTouch(new Vector2(100f, 100f));
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.Equal(0, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_REQ).GetPacket<PROTOCOL.GAME.GS_LEFTSEAT_REQ>().Isleftseat);
+		byte where = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LEFTSEAT_RELOGIN_REQ>().byType;
+		Assert.Equal((byte)Scene.Type.LOBBY, where);
+
+		server.Reply(() => false, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_ACK, new PROTOCOL.GAME.GS_LEFTSEAT_RELOGIN_ACK { byType = where, i16MapUniq = 1 }));
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_REQ);
+		server.Reply(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); }, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new PROTOCOL.GAME.GS_TUTORIAL_STATUS_GET_ACK { value = 1 }));
+		Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
+		Assert.True(GameHarness.LobbyMainOpen());
 	}
 }
