@@ -75,20 +75,30 @@ public class BattleJobsTests
 	}
 
 	[Fact]
-	public void TheSiegesDeployBarHoldsThePlayersArmyInReserve()
+	public void TheSwordmanPickedOnTheDeployBarDropsWhereTheFingerTouchesTheMap()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		Army(server, 30);
 		Button(OpenCastle(), "Attack").SendMessage("OnClick");
 		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
 		Simulator.Simulator sim = Battle(server, Target());
+		BattlePlayer player = sim.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
-		// What the deploy bar and a drop read: the player's reserve of the battle, and its limit.
-		object viewer = typeof(SimBattleStage).Assembly.GetType("BattleRoomViewer").GetProperty("viewer").GetValue(null);
-		var reserve = (System.Collections.Generic.Dictionary<int, AC.ACInt32>)viewer.GetType().GetMethod("GetReservedUnitList").Invoke(viewer, new object[] { GameDef.eReserveUnitType.RUT_NORMAL });
-		Assert.Equal(30, reserve[Swordman].value);
-		Assert.Same(sim.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID).dropLimit, viewer.GetType().GetProperty("readOnly_DropLimit").GetValue(viewer));
-		Assert.True((bool)viewer.GetType().GetMethod("CanDeployReserveUnit").Invoke(viewer, new object[] { GameDef.eReserveUnitType.RUT_NORMAL, Swordman }));
+		// The deploy bar's slot of his swordmen, whose toggle the prefab wires to the battle UI's
+		// event object; he picks it, then touches the map.
+		AttackMainDlg hud = UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New7");
+		UIToggle slot = hud.UIObject.GetComponentsInChildren<UIToggle>(true).First(t => t.GetComponent<UIButtonEx>() != null && t.GetComponent<UIButtonEx>().data is string data && data.StartsWith(Swordman + ",Unit"));
+		slot.onChange.Add(new EventDelegate(GameObject.Find("UIEventAttackMain").GetComponent<UIEventAttackMain>(), "OnClickDeployUnit"));
+		slot.gameObject.SendMessage("OnClick");
+		Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint(new Vector3(12f, 0f, 10f));
+		Input.SimulateTouch(new Vector2(screen.x, screen.y));
+		GameHarness.RunFrames(10, () => player.GetUnitList().Count > 0);
+
+		BattleUnit dropped = Assert.Single(player.GetUnitList());
+		Assert.Equal(Swordman, dropped.Kind);
+		Assert.Equal(12.0, dropped.Pos.x, 1);
+		Assert.Equal(10.0, dropped.Pos.z, 1);
+		Assert.Equal(29, player.GetReserveUnit(GameDef.eReserveUnitType.RUT_NORMAL)[Swordman].value);
 	}
 
 	[Fact]
