@@ -294,8 +294,9 @@ public static partial class GameDef
 		Normal = E_PVP_MAPTYPE_NORMAL,
 		Usemap = E_PVP_MAPTYPE_USEMAP,
 		All = 5,
-		MAPTYPE_ADVERTURE = 6,
-		MAPTYPE_PVP = 7,
+		// The room-making categories: the normal maps and the custom maps (PVP_MakeRoomDlg).
+		MAPTYPE_ADVERTURE = E_PVP_MAPTYPE_NORMAL,
+		MAPTYPE_PVP = E_PVP_MAPTYPE_USEMAP,
     };
 	
     // ---------------------------------------------------- PVP QuickMatch 배틀 타입
