@@ -117,18 +117,8 @@ public class BattleJobsTests
 	public void AMadeRoomsPartyInviteSendsAnInviteToTheRecentPlayerPicked()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		PVP_FreeRoomListDlg list = FreeRoomList(server);
-
 		// He makes a room on the normal map; the server's reply opens it with him as its chief.
-		Button(list, "Btn_RoomMake").SendMessage("OnClick");
-		PVP_MakeRoomDlg make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>(TypeForm.PVP_MakeRoom2);
-		Button(make, "Checkbox_Normal").SendMessage("OnClick");
-		Button(make, "Btn_MakeRoom").SendMessage("OnClick");
-		GS_PVP_CREATEROOM_REQ create = server.Expect(ePACKET_ID.GS_PVP_CREATEROOM_REQ).GetPacket<GS_PVP_CREATEROOM_REQ>();
-		Assert.Equal((1, (byte)2, General), (create.i32SelectGroundKind, create.byBattleType, create.i32SelectGeneral));
-		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_CREATEROOM_ACK, new GS_PVP_CREATEROOM_ACK { i32RoomID = 9, byBattleType = 2, i32GroundMapKind = 1, i32PvpMapKind = 1, i32MaxRoomUser = 2, i32SelectGeneral = General, bySelectGeneral_Nation = 1 }));
-		PVP_FreeRoomDlg room = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>(PVP_FreeRoomDlg.FORM_NAME);
-		Assert.True(room != null && room.Visible);
+		PVP_FreeRoomDlg room = MadeRoom(server);
 
 		// The room's invite button opens the party invite, which asks for the recent opponents; the
 		// server names one, online.
@@ -147,6 +137,22 @@ public class BattleJobsTests
 		GS_PVP_INVITE_REQ req = server.Expect(ePACKET_ID.GS_PVP_INVITE_REQ).GetPacket<GS_PVP_INVITE_REQ>();
 		Assert.Equal("rival", TKString.NEWString(req.RecvNick));
 		Assert.Equal((9, NrTSingleton<CUser>.Instance.UID), (req.i32RoomID, req.i64SendUID));
+	}
+
+	/// <summary>The free battle's room made on the normal map, as the server's reply opens it.</summary>
+	static PVP_FreeRoomDlg MadeRoom(GameHarness.GameServer server)
+	{
+		PVP_FreeRoomListDlg list = FreeRoomList(server);
+		Button(list, "Btn_RoomMake").SendMessage("OnClick");
+		PVP_MakeRoomDlg make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>(TypeForm.PVP_MakeRoom2);
+		Button(make, "Checkbox_Normal").SendMessage("OnClick");
+		Button(make, "Btn_MakeRoom").SendMessage("OnClick");
+		GS_PVP_CREATEROOM_REQ create = server.Expect(ePACKET_ID.GS_PVP_CREATEROOM_REQ).GetPacket<GS_PVP_CREATEROOM_REQ>();
+		Assert.Equal((1, (byte)2, General), (create.i32SelectGroundKind, create.byBattleType, create.i32SelectGeneral));
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_CREATEROOM_ACK, new GS_PVP_CREATEROOM_ACK { i32RoomID = 9, byBattleType = 2, byUserType = create.byUserType, i32GroundMapKind = 1, i32PvpMapKind = 1, i32MaxRoomUser = 2, i32SelectGeneral = General, bySelectGeneral_Nation = 1 }));
+		PVP_FreeRoomDlg room = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>(PVP_FreeRoomDlg.FORM_NAME);
+		Assert.True(room != null && room.Visible);
+		return room;
 	}
 
 	/// <summary>A nickname as the packets carry it.</summary>
