@@ -196,8 +196,8 @@ namespace StandIn
 			return string.Format("[header]\n1\t{0}/auth1\tnew\n2\t{0}/auth2\tlive\n", Root);
 		}
 
-		/// <summary>How many worlds the server info lists (two by default: the game then shows its server list).</summary>
-		public int WorldCount = 2;
+		/// <summary>How many worlds the server info lists: two, so the game shows its server list.</summary>
+		public const int WORLD_COUNT = 2;
 
 		/// <summary>
 		/// The server list: a game server a world, each this stand-in's (columns: server unique,
@@ -206,7 +206,7 @@ namespace StandIn
 		public string ServerList()
 		{
 			StringBuilder kList = new StringBuilder("[List]\n");
-			for (int world = 1; world <= WorldCount; ++world)
+			for (int world = 1; world <= WORLD_COUNT; ++world)
 				kList.AppendFormat("{0}1\t{0}\t127.0.0.1\t{1}\tOPEN\t{2}\t4000\n", world, GamePort, world * 10);
 			return kList.ToString();
 		}
@@ -218,7 +218,7 @@ namespace StandIn
 		public string WorldList()
 		{
 			StringBuilder kList = new StringBuilder("[List]\n");
-			for (int world = 1; world <= WorldCount; ++world)
+			for (int world = 1; world <= WORLD_COUNT; ++world)
 				kList.AppendFormat("{0}\tWorld{0}\t{1}\tOPEN\t-\tY\t-\t-\t{2}\t4000\t-\t-\t-\n", world, world == 1 ? "New" : "Re", world * 10);
 			return kList.ToString();
 		}
@@ -297,9 +297,9 @@ namespace StandIn
 				case Connector.ePACKET_ID.SERVERINFO_REQ:
 					{
 						SU_SERVERINFO_ACK kAck = new SU_SERVERINFO_ACK();
-						kAck.serverListCount = WorldCount;
+						kAck.serverListCount = WORLD_COUNT;
 						kAck.serverList = ServerList();
-						kAck.worldListCount = WorldCount;
+						kAck.worldListCount = WORLD_COUNT;
 						kAck.worldList = WorldList();
 						return Ack(Connector.ePACKET_ID.SERVERINFO_ACK, kAck);
 					}

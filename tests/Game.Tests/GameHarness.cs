@@ -40,8 +40,6 @@ static class GameHarness
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", DataRoot());
 		s_standIn = new StandIn.LoginServer(0, 0, false);
-		// One world: the game connects to it without its server list.
-		s_standIn.WorldCount = 1;
 		NBuildSettings.Instance.GetApplier<BS_ProjectKC>().RemoteRoot = s_standIn.Root;
 	}
 
@@ -129,7 +127,7 @@ static class GameHarness
 		{
 			PickAuthServer(dlg, 0);
 			TypeLogin(dlg, "player");
-			server = PickWorld(-1, masterLevel);
+			server = PickWorld(0, masterLevel);
 			EnterLobby(server);
 		}
 		finally
@@ -192,14 +190,11 @@ static class GameHarness
 	/// </summary>
 	public static GameServer PickWorld(int row, int masterLevel = 0)
 	{
-		if (row >= 0)
-		{
-			RunFrames(150, () => UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New") != null);
-			SelectServerDlg list = UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New");
-			if (list == null)
-				throw new InvalidOperationException("the server list did not open");
-			Click(list, string.Format("02.WorldListDragPanel/WorldListgrid/WorldList_New{0:D2}", row + 1));
-		}
+		RunFrames(150, () => UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New") != null);
+		SelectServerDlg list = UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New");
+		if (list == null)
+			throw new InvalidOperationException("the server list did not open");
+		Click(list, string.Format("02.WorldListDragPanel/WorldListgrid/WorldList_New{0:D2}", row + 1));
 		StandIn.GameConnection connection = s_standIn.NextConnection(() => RunFrames(1, () => false), 150);
 		if (connection == null)
 			throw new InvalidOperationException("the game did not connect");

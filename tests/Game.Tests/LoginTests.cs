@@ -25,7 +25,9 @@ public class LoginTests
 		Assert.Equal(worker.GetAuthInfo(2).URL, DEFINE.PatchDefine.GetRemoteRoot());
 
 		GameHarness.Login(dlg, "newplayer");
-		using GameHarness.GameServer server = GameHarness.PickWorld(-1);
+		// The second world of the server list.
+		using GameHarness.GameServer server = GameHarness.PickWorld(1);
+		Assert.Equal(2, worker.GetRecentConnectWorldID());
 		Assert.Equal("newplayer", worker.GetUserLoginID());
 		Assert.Equal(worker.GetAuthInfo(2).URL, DEFINE.PatchDefine.GetRemoteRoot());
 		GameHarness.EnterLobby(server);
@@ -60,9 +62,16 @@ public class LoginTests
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		System.Func<SpecialPanel_ExitDlg> prompt = () => UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
+		// Esc stays off from a prompt that an earlier test left open (the flag outlives a logout).
+		UIUtil.DisableEsc = false;
 
-		Input.SimulateKeyDown(KeyCode.Escape);
-		EngineLoop.RunFrame(1f / 30f);
+		// Esc closes what pops up over the lobby first, one a press; with none left it asks.
+		for (int i = 0; i < 10 && (prompt() == null || !prompt().Visible); ++i)
+		{
+			Assert.True(i == 0 || UIFormManager.Instance.GetPopUpUICount() > 0);
+			Input.SimulateKeyDown(KeyCode.Escape);
+			EngineLoop.RunFrame(1f / 30f);
+		}
 		Assert.NotNull(prompt());
 		Assert.True(prompt().Visible);
 
