@@ -149,7 +149,8 @@ namespace StandIn
 
 		/// <summary>
 		/// What the game server sends once the patch has ended: the territory with the player's
-		/// resources, the billing list (no goods) and the tutorial status (done).
+		/// resources, the player's action flags (the territory is had: flag 72), the billing list
+		/// (no goods) and the tutorial status (done).
 		/// </summary>
 		public byte[][] UserData()
 		{
@@ -159,9 +160,12 @@ namespace StandIn
 			kTerritory.Tree = 1000;
 			kTerritory.Stone = 1000;
 			kTerritory.Iron = 1000;
+			GS_USER_ACTION_FLAG_NFY kFlags = new GS_USER_ACTION_FLAG_NFY();
+			kFlags.bFlag[72] = true;
 			return new byte[][]
 			{
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, kTerritory),
+				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_ACTION_FLAG_NFY, kFlags),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BILLING_INFO_NFY, new GS_BILLING_INFO_NFY()),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new GS_TUTORIAL_STATUS_GET_ACK { value = 1 }),
 			};

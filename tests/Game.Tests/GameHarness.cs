@@ -152,6 +152,12 @@ static class GameHarness
 		if (GameObject.Find("@MainFrameWork") != null)
 			NrTSingleton<LoginStageWorker>.Instance.LogoutProgress(new LoginStage());
 		StartGame();
+		return WaitLoginDialog();
+	}
+
+	/// <summary>Frames until the login dialog has the auth list loaded and waits for a pick.</summary>
+	public static LoginDlg WaitLoginDialog()
+	{
 		Func<bool> waiting = () => UIFormManager.Instance.FindUIForm<LoginDlg>(LoginDlg.FORM_NAME) != null
 			&& NrTSingleton<LoginStageWorker>.Instance.GetSendMessageState("AuthListCheck") == LoginStageWorker.eSendMessageState.SMS_WAITING;
 		RunFrames(100, waiting);

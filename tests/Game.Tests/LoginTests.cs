@@ -103,4 +103,34 @@ public class LoginTests
 		Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
 		Assert.True(GameHarness.LobbyMainOpen());
 	}
+
+	[Fact]
+	public void ATestersRestartFromTheTerritoryLogsOutAndANewLoginReachesTheLobby()
+	{
+		// A tester's account (master level 99) has the territory HUD's restart button.
+		GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(99);
+		Transform restart = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9").UIObject.transform.Find("02.TopRight/Button_Restart");
+		Assert.True(restart.gameObject.activeSelf);
+
+		// It asks first; the yes sends the restart, and the server's answer ends the session. The
+		// low-memory notices each loading bar queues (the device stand-in reports no free memory)
+		// would stand in front of the question.
+		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
+		restart.gameObject.SendMessage("OnClick");
+		GameHarness.RunFrames(2, () => false);
+		UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1").UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_RESTART_REQ);
+		server.Reply(() => Scene.CurScene == Scene.Type.LOGIN, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_RESTART_ACK, new PROTOCOL.GAME.GS_USER_RESTART_ACK()));
+		server.Dispose();
+
+		// A new login from the auth list to the lobby.
+		LoginDlg dlg = GameHarness.WaitLoginDialog();
+		Assert.Equal(string.Empty, NrTSingleton<LoginStageWorker>.Instance.GetUserLoginID());
+		GameHarness.PickAuthServer(dlg, 0);
+		GameHarness.TypeLogin(dlg, "player");
+		using GameHarness.GameServer again = GameHarness.PickWorld(0);
+		GameHarness.EnterLobby(again);
+		Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
+		Assert.True(GameHarness.LobbyMainOpen());
+	}
 }

@@ -128,7 +128,13 @@ public class TerritoryJobsTests
 	/// </summary>
 	static GameHarness.GameServer EnterTerritory(params BUILD_INFO[] buildings)
 	{
-		GameHarness.GameServer server = GameHarness.Lobby();
+		return EnterTerritory(0, buildings);
+	}
+
+	/// <summary>As EnterTerritory, logged in with that master level.</summary>
+	internal static GameHarness.GameServer EnterTerritory(int masterLevel, params BUILD_INFO[] buildings)
+	{
+		GameHarness.GameServer server = GameHarness.Lobby(masterLevel);
 		LobbyStage.lobby.OpenObjOtherDlg("lobby_obj_04", null);
 		Func<LobbyCastleDlg> castle = () => UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(LobbyCastleDlg.UI_NAME);
 		GameHarness.RunFrames(120, () => castle() != null && castle().Visible);
