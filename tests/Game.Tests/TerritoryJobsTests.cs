@@ -126,7 +126,13 @@ public class TerritoryJobsTests
 	/// the scene move: the territory (5,000 rice), no auto-making, then the palace at (30, 30) and the
 	/// buildings given. Returns the server's side of the connection, with the HUD shown.
 	/// </summary>
-	static GameHarness.GameServer EnterTerritory(params BUILD_INFO[] buildings)
+	internal static GameHarness.GameServer EnterTerritory(params BUILD_INFO[] buildings)
+	{
+		return EnterTerritory(buildings, new byte[0][]);
+	}
+
+	/// <summary>As EnterTerritory(buildings), with the server's other packets of the entry before the object list.</summary>
+	internal static GameHarness.GameServer EnterTerritory(BUILD_INFO[] buildings, params byte[][] packets)
 	{
 		GameHarness.GameServer server = GameHarness.Lobby();
 		LobbyStage.lobby.OpenObjOtherDlg("lobby_obj_04", null);
@@ -143,10 +149,12 @@ public class TerritoryJobsTests
 		Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
 		try
 		{
-			server.Reply(300, () => InTerritory() && BuildingAt(30, 30),
+			System.Collections.Generic.List<byte[]> entry = new System.Collections.Generic.List<byte[]> {
 				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
-				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
-				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = (short)records.Length }, records));
+				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()) };
+			entry.AddRange(packets);
+			entry.Add(GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = (short)records.Length }, records));
+			server.Reply(300, () => InTerritory() && BuildingAt(30, 30), entry.ToArray());
 			GameHarness.RunFrames(10, () => false);
 		}
 		finally
