@@ -388,7 +388,7 @@ public class LobbyMenuTests
 	}
 
 	[Fact]
-	public void RankingFromTheLobbyClaimsTheRewardAndShowsTheSiegeRankingTheServerSends()
+	public void RankingFromTheLobbyClaimsTheRewardAndShowsThePvpAndSiegeRankingsTheServerSends()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		long me = NrTSingleton<CUser>.Instance.UID;
@@ -416,8 +416,18 @@ public class LobbyMenuTests
 			GameHarness.Packet(ePACKET_ID.GS_RANKING_REWARD_SET_ACK, new GS_RANKING_REWARD_SET_ACK { i32Count = 1 }, new RANKING_REWARD_INFO { i32Grade = 1, i32Rank = 3, byIsRewardGet = 1 }));
 		Assert.False(claim.gameObject.activeSelf);
 
-		// The siege ranking opens on the player's battlefield, which the server's list fills.
-		Click(total.transform.Find("Center/ContentsGrid/Castle").GetComponent<UIButtonEx>());
+		// The PvP ranking (the player, ungraded, has no bracket): its top tab shows the server's list.
+		Click(total.transform.Find("Center/ContentsGrid/Strategy").GetComponent<UIButtonEx>());
+		PvP_RankingDlg pvp = UIFormManager.Instance.FindUIForm<PvP_RankingDlg>("PvP_Ranking2");
+		Click(Button<UIToggle>(pvp, "CheckBox/Checkbox_Top200"));
+		server.Expect(ePACKET_ID.GS_PVP_TOP_RANKING_REQ);
+		server.Reply(() => pvp.GetComponentsInChildren<UILabel>(true).Any(l => l.text == "Goguryeo"),
+			GameHarness.Packet(ePACKET_ID.GS_PVP_TOP_RANKING_ACK, new GS_PVP_TOP_RANKING_ACK { i32TotalCount = 1 },
+				new PVP_RANKING_INFO { i64UID = me + 3, i32Rank = 1, szNickName = Name("Goguryeo"), i32Grade = 1, i32LeaguePoint = 120 }));
+
+		// Its arrow leads to the siege ranking, on the player's battlefield, which the server's
+		// list fills.
+		Click(pvp.transform.GetComponentsInChildren<UIButtonEx>(true).First(b => b.name == "Btn_Next"));
 		RankingDlg ranking = UIFormManager.Instance.FindUIForm<RankingDlg>("Ranking_New_New");
 		server.Expect(ePACKET_ID.GS_PLUNDER_RANKING_GET_REQ);
 		const string Rows = "DragPanel_Common/CommonGrid/Ranking_List_One_New";
@@ -489,7 +499,7 @@ public class LobbyMenuTests
 	}
 
 	[Fact]
-	public void AGmsButtonOpensTheCommandListWhoseMissionCommandTheServerAnswers()
+	public void AGmsButtonOpensTheCommandListWhoseMissionCommandTheServerAnswersAndTheGestureTheDebugLog()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby(100);
 
@@ -508,5 +518,90 @@ public class LobbyMenuTests
 		server.Reply(() => NrTSingleton<CSiegeMission>.Instance.GetEnableSiegeMission().Kind == 2,
 			GameHarness.Packet(ePACKET_ID.GS_GM_SIEGE_MISSION_CHANGE_ACK, new GS_GM_SIEGE_MISSION_CHANGE_ACK { i32Kind = 2, i32Value = 1 }));
 		Assert.Equal("[00FFF4]1/5", Button<UILabel>(UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME), "TopLeft/BtnGrid/MainMission/Button_Text/Label_MissionTextNum").text);
+
+		// The debug gesture, touches of four, two, three and four fingers, opens the debug log.
+		foreach (int fingers in GameDef.DEBUG_TOUCH_NUM)
+		{
+			for (int i = 0; i < fingers; ++i)
+				Input.SimulateTouch(new Vector2(100 + 50 * i, 100));
+			GameHarness.RunFrames(2, () => false);
+		}
+		Assert.True(UIFormManager.Instance.FindUIForm<GmDebugDlg>(GmDebugDlg.UI_NAME)?.Visible);
+	}
+
+	[Fact]
+	public void ANewPlayersLobbyAsksTheNicknameThenItsTutorialLeadsToTheCastle()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby(userStatus: 100, tutorialStatus: 0);
+		LobbyTutorial tutorial = NrTSingleton<LobbyTutorial>.Instance;
+		Transform table = GameObject.Find("lobby_table").transform;
+
+		// A new player's lobby opens on the nickname entry; the tutorial waits for the name.
+		CharacterNameInsertDlg name = UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2");
+		Assert.True(name.Visible);
+		Assert.Equal(0, tutorial.TutoStatus);
+		name.transform.Find("InputText").GetComponent<CustomUIInput>().value = "Hansol";
+		Click(name.transform.Find("Button_OK"));
+		GS_NICKNAME_SET_REQ nick = server.Expect(ePACKET_ID.GS_NICKNAME_SET_REQ).GetPacket<GS_NICKNAME_SET_REQ>();
+
+		// Named, the tutorial's first step tells the server its new status and leaves only the
+		// castle to pick.
+		server.Reply(() => tutorial.TutoStatus == 100, GameHarness.Packet(ePACKET_ID.GS_NICKNAME_SET_ACK, new GS_NICKNAME_SET_ACK { NickName = nick.NickName }));
+		GS_TUTORIAL_STATUS_SET_REQ step = server.Expect(ePACKET_ID.GS_TUTORIAL_STATUS_SET_REQ).GetPacket<GS_TUTORIAL_STATUS_SET_REQ>();
+		Assert.Equal((0, 100), (step.before_value, step.after_value));
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_TUTORIAL_STATUS_SET_ACK, new GS_TUTORIAL_STATUS_SET_ACK { value = 100 }));
+		Assert.True(tutorial.IsTutorialPlaying);
+		Pick(table.Find("lobby_obj_05").gameObject);
+		Assert.Equal(Lobby.eLobbyState.Idle, LobbyStage.lobby.GetLobbyState());
+
+		// The castle picked: the tutorial ends there and tells the server it is done.
+		Pick(table.Find("lobby_obj_04").gameObject);
+		Assert.Equal(Lobby.eLobbyState.OpenCastle, LobbyStage.lobby.GetLobbyState());
+		step = server.Expect(ePACKET_ID.GS_TUTORIAL_STATUS_SET_REQ).GetPacket<GS_TUTORIAL_STATUS_SET_REQ>();
+		Assert.Equal((100, 700), (step.before_value, step.after_value));
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_TUTORIAL_STATUS_SET_ACK, new GS_TUTORIAL_STATUS_SET_ACK { value = 700 }));
+		Assert.False(tutorial.IsTutorialPlaying);
+		Click(Button<UIButtonEx>(UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(LobbyCastleDlg.UI_NAME), "TopRight/Back"));
+		Assert.True(LobbyShown());
+	}
+
+	[Fact]
+	public void AMapAchievementReachedInBattleIsClaimedFromTheLobbysAchievements()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		PVP_NormalMapAchieveManager records = NrTSingleton<PVP_NormalMapAchieveManager>.Instance;
+
+		// The server's map records at login: three wins in four normal battles on map 1, where
+		// three wins earn a reward.
+		server.Reply(() => records.Is_Complete_Achieve(1, 0, 2),
+			GameHarness.Packet(ePACKET_ID.GS_PVP_MAP_ACHIEVELIST_GET_NFY, new GS_PVP_MAP_ACHIEVELIST_GET_NFY { i32TotalCount = 1 },
+				new PVP_MAP_ACHIEVE_INFO { byBattleType = 2, i32MapKind = 1, i32PlayCount = 4, i32WinCount = 3 }));
+
+		// The lobby scene's click targets of the achievement rows and closes (the repository holds
+		// no scenes).
+		if (GameObject.Find("UIEventAchievement") == null)
+			new GameObject("UIEventAchievement").AddComponent<UIEventAchievement>();
+		SceneObjects("UIEventCommon");
+
+		// The lobby's achievement button; the normal battles' tab shows the reward to take.
+		PressLobbyButton("Button_Achievement");
+		PvPAchievementDlg dlg = UIFormManager.Instance.FindUIForm<PvPAchievementDlg>("questachievement_new3");
+		Click(Button<UIToggle>(dlg, "Checkbox_NormalBattle"));
+		Transform row = Child(dlg.transform, "Normal");
+		UIButtonEx reward = row.Find("RewardGet_Button").GetComponent<UIButtonEx>();
+		UISprite star = row.Find("Star/Grid").GetChild(2).GetComponent<UISprite>();
+		Assert.True(reward.isEnabled);
+		Assert.Equal("Icon_Star_Empty", star.spriteName);
+
+		// The claim names the map, the kind of battle and the reward; the answer gives the gems
+		// and the row's reward is taken.
+		Click(reward);
+		GS_PVP_MAP_ACHIEVE_COMPLETE_REQ req = server.Expect(ePACKET_ID.GS_PVP_MAP_ACHIEVE_COMPLETE_REQ).GetPacket<GS_PVP_MAP_ACHIEVE_COMPLETE_REQ>();
+		Assert.Equal((1, (byte)2, (byte)0, 3), (req.i32UsemapKind, req.byBattleType, req.byRewardType, req.i32CurrValue));
+		server.Reply(() => !reward.isEnabled,
+			GameHarness.Packet(ePACKET_ID.GS_PVP_MAP_ACHIEVE_COMPLETE_ACK, new GS_PVP_MAP_ACHIEVE_COMPLETE_ACK { i32Cash = 10, byBattleType = 2, byIsComplete = 1, i32UsemapKind = 1, i32UIIndex = req.i32UIIndex }));
+		Assert.True(records.Is_Complete_Reward(1, 0, 2));
+		Assert.Equal("Icon_Star", star.spriteName);
+		Assert.Equal(10, NrTSingleton<CUser>.Instance.Cash);
 	}
 }
