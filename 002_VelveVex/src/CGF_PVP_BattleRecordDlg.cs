@@ -3,7 +3,8 @@ using ValtaNix;
 
 /// <summary>
 /// One row of the PvP battle record list (obj[1] is its PVP_BATTLE_RECORD_INFO): when it was
-/// fought, on which map, and whether the player's team won.
+/// fought, on which map, and whether the player's team won; its detail button opens the record in
+/// PVP_BattleRecordDetailDlg, whose replay button plays it.
 /// </summary>
 public class CGF_PVP_BattleRecordDlg : CustomGridFunction
 {
@@ -11,6 +12,7 @@ public class CGF_PVP_BattleRecordDlg : CustomGridFunction
 	private UILabel Label_MapName;
 	private Transform Trans_Win;
 	private Transform Trans_Lose;
+	private UIButtonEx Button_Detail;
 
 	protected override void BindControls()
 	{
@@ -19,6 +21,13 @@ public class CGF_PVP_BattleRecordDlg : CustomGridFunction
 		BindControl<UILabel>(transform, ref Label_MapName, "Label_MapName");
 		BindControl<Transform>(transform, ref Trans_Win, "Win");
 		BindControl<Transform>(transform, ref Trans_Lose, "Lose");
+		BindControl<UIButtonEx>(transform, ref Button_Detail, "Btn_Detail");
+	}
+
+	protected override void BindEvents()
+	{
+		base.BindEvents();
+		BindEvent(Button_Detail, OnClick_Detail);
 	}
 
 	public override void SetGridData(object[] obj)
@@ -49,5 +58,15 @@ public class CGF_PVP_BattleRecordDlg : CustomGridFunction
 			Trans_Win.gameObject.SetActive(isWin);
 		if (Trans_Lose != null)
 			Trans_Lose.gameObject.SetActive(!isWin);
+		if (Button_Detail != null)
+			Button_Detail.data = record;
+	}
+
+	/// <summary>The record the button holds, in the detail dialog: the teams of a battle of teams.</summary>
+	void OnClick_Detail()
+	{
+		PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO record = (PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO)((UIButtonEx)UIButton.current).data;
+		PVP_BattleRecordDetailDlg dlg = UIFormManager.Instance.OpenUIForm<PVP_BattleRecordDetailDlg>("PVP_BattleRecord_Detail_New", TsLoadRequest.LoadType.None, "UI Root (2D)");
+		dlg.Set_PVP_BATTLE_RECORD_INFO(record, GameDef.E_PVP_BattleType.KILL);
 	}
 }

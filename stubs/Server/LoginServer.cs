@@ -17,7 +17,7 @@ namespace StandIn
 	/// game rules. Over HTTP (http://127.0.0.1:HttpPort/): the auth list (authlistinfo.txt) and the
 	/// URL info (urlinfo.txt) under any path, the auth connector's requests (posted to .../Auth:
 	/// web view check, manual and auto login, server info, push token, auth end) and the error
-	/// collector's reports (.../ErrorCollector). Over TCP on GamePort: the game server, where each
+	/// collector's reports (.../ErrorCollector), the replay files under /replay/ (ReplayFolder). Over TCP on GamePort: the game server, where each
 	/// connection gets its encrypt key at once (GameConnection); with serve set, each connection is
 	/// answered on its own thread, else it waits for NextConnection.
 	/// </summary>
@@ -163,6 +163,10 @@ namespace StandIn
 			{
 				reply = Encoding.UTF8.GetBytes(string.Format("PortraitURL {0}/portrait/\nRePlayURL {0}/replay/\nWebURL {0}/web/\n", Root));
 			}
+			else if (path.StartsWith("/replay/") && File.Exists(Path.Combine(ReplayFolder, path.Substring("/replay/".Length))))
+			{
+				reply = File.ReadAllBytes(Path.Combine(ReplayFolder, path.Substring("/replay/".Length)));
+			}
 			else if (path.EndsWith("/Auth") && context.Request.HttpMethod == "POST")
 			{
 				reply = AuthRequest(ReadBody(context.Request));
@@ -195,6 +199,18 @@ namespace StandIn
 		{
 			return string.Format("[header]\n1\t{0}/auth1\tnew\n2\t{0}/auth2\tlive\n", Root);
 		}
+
+		/// <summary>
+		/// Where the replay address of the URL info (Root/replay/) is served from: the zipped
+		/// replays as siege|pvp/{date}/{plunder id}.zip.
+		/// </summary>
+		public string ReplayFolder = "replay";
+
+		/// <summary>
+		/// The login's extra data: the replays recorded up to that "date_HHMM" cannot be played
+		/// (none here).
+		/// </summary>
+		public string ReplayCutoff = "0_0";
 
 		/// <summary>How many worlds the server info lists (two by default: the game then shows its server list).</summary>
 		public int WorldCount = 2;
@@ -276,6 +292,8 @@ namespace StandIn
 							kAck.userSN = userSN;
 						}
 						kAck.authkey = NewAuthKey(kAck.userSN);
+						kAck.extraDataContext = ReplayCutoff;
+						kAck.extraDataLength = ReplayCutoff.Length;
 						return Ack(Connector.ePACKET_ID.LOGIN_ACK, kAck);
 					}
 				case Connector.ePACKET_ID.AUTO_LOGIN_REQ:
@@ -286,6 +304,8 @@ namespace StandIn
 						{
 							kAck.userSN = kReq.userSN;
 							kAck.authkey = NewAuthKey(kReq.userSN);
+							kAck.extraDataContext = ReplayCutoff;
+							kAck.extraDataLength = ReplayCutoff.Length;
 						}
 						else
 						{

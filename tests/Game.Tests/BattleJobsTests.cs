@@ -127,15 +127,9 @@ public class BattleJobsTests
 	/// UI's event object is there when the battle is entered, and the battle scene's objects are
 	/// made as its scene loads (the repository holds no scenes).
 	/// </summary>
-	static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
+	internal static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
 	{
-		if (UnityEngine.Object.FindObjectOfType<BattleSceneObjects>() == null)
-		{
-			GameObject maker = new GameObject("BattleSceneObjects");
-			UnityEngine.Object.DontDestroyOnLoad(maker);
-			maker.AddComponent<BattleSceneObjects>();
-		}
-		GameHarness.BattleScene();
+		BattleSceneObjects.Make();
 		Simulator.Simulator earlier = SimBattleStage.simulator;
 		server.Reply(300, () => SimBattleStage.simulator != earlier && SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 0, packets);
 		Assert.NotSame(earlier, SimBattleStage.simulator);
@@ -145,6 +139,18 @@ public class BattleJobsTests
 	/// <summary>Makes a battle map's scene objects when its scene has loaded.</summary>
 	public class BattleSceneObjects : MonoBehaviour
 	{
+		/// <summary>The battle scene's objects now, and on each battle map's scene load.</summary>
+		internal static void Make()
+		{
+			if (UnityEngine.Object.FindObjectOfType<BattleSceneObjects>() == null)
+			{
+				GameObject maker = new GameObject("BattleSceneObjects");
+				UnityEngine.Object.DontDestroyOnLoad(maker);
+				maker.AddComponent<BattleSceneObjects>();
+			}
+			GameHarness.BattleScene();
+		}
+
 		void OnLevelWasLoaded(int level)
 		{
 			if (NrTSingleton<TableGroundInfo>.Instance.Get(1).SCENE_NAME != Application.loadedLevelName)

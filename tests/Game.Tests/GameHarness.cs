@@ -30,7 +30,7 @@ static class GameHarness
 	/// The server stand-in (stubs/Server) in this process, on free ports: its HTTP side answers on
 	/// its own threads, its game connections wait for Lobby.
 	/// </summary>
-	static StandIn.LoginServer s_standIn;
+	internal static StandIn.LoginServer s_standIn;
 
 	// Set before any test runs, so the build settings the engine reads once (NBuildSettings) come
 	// from the shipped GameData whichever test reads them first, and the first remote root names
@@ -282,8 +282,8 @@ static class GameHarness
 
 	/// <summary>
 	/// What the battle scene holds and the repository does not: the map's grid, which the scene's
-	/// "@NavGridPathFind" hands to NavGridMain (from the shipped grid file), and the blank
-	/// "UIEventAttackMain" the battle UI routes its clicks to.
+	/// "@NavGridPathFind" hands to NavGridMain (from the shipped grid file), the blank
+	/// "UIEventAttackMain" the battle UI routes its clicks to, and "UIEventPvp", the RTS screens'.
 	/// </summary>
 	public static void BattleScene()
 	{
@@ -295,6 +295,8 @@ static class GameHarness
 		NavGridMain.AddContext("@NavGridPathFind", grid, 16);
 		if (GameObject.Find("UIEventAttackMain") == null)
 			UnityEngine.Object.Instantiate(Resources.Load("UIEventAttackMain", typeof(GameObject))).name = "UIEventAttackMain";
+		if (GameObject.Find("UIEventPvp") == null)
+			new GameObject("UIEventPvp").AddComponent<UIEventPvp>();
 	}
 
 	/// <summary>
