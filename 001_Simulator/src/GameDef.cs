@@ -265,13 +265,13 @@ public static partial class GameDef
 		RUNNING = E_BATTLE_START,
 		READY = 13,
 		COMPLETE = 14,
-		PREPAR_JOIN = 15,
-		STATE_LEAGUE_RECRUITMENT = 16,
-		STEP_STANDBY = 17,
-		STEP_TRYOUT = 18,
-		STEP_READY = 19,
-		STEP_ING = 20,
-		STEP_END = 21,
+		PREPAR_JOIN = E_NOW_JOIN,
+		STATE_LEAGUE_RECRUITMENT = E_NOW_JOIN,
+		STEP_STANDBY = E_NOW_JOIN,
+		STEP_TRYOUT = E_GUILD_MATCHING,
+		STEP_READY = E_GUILD_MATCHED,
+		STEP_ING = E_BATTLE_START,
+		STEP_END = E_END,
     };
 	
 	// ---------------------------------------------------- PVP 길드전 승패

@@ -235,7 +235,7 @@ public class BattleJobsTests
 	/// The player's territory and army as the server sends them: the palace at level 1, and his
 	/// swordmen.
 	/// </summary>
-	static void Army(GameHarness.GameServer server, int swordmen)
+	internal static void Army(GameHarness.GameServer server, int swordmen)
 	{
 		server.Reply(() => false,
 			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),

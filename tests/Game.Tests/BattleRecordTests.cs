@@ -73,6 +73,102 @@ public class BattleRecordTests
 		Assert.Equal(battle.battleRoom.GetSimulatorHashValueLast(), SimBattleStage.battleRoom.GetSimulatorHashValueLast());
 	}
 
+	[Fact]
+	public void GuildBattleJoinSignsTheGuildUpWhileTheLeagueRecruits()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Guild(server);
+		PVPContentsMenuDlg menu = OpenContents(server);
+		LobbyMenuTests.CloseLeftMessages();
+
+		// The guild battle's row (a palace below level 4 is warned first, which he confirms); the
+		// dialog asks for the league step, which the server gives as recruiting, the guild not yet in.
+		Click(menu.UIObject.transform.Find("DragPanel/MenuGrid/PvpContentsMenu_1/Button_Join"));
+		if (UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>("pvp_guildwar") == null)
+			LobbyMenuTests.ConfirmMessage();
+		PVP_GuildBattleDlg dlg = UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>("pvp_guildwar");
+		Assert.NotNull(dlg);
+		LeagueStep(server, GameDef.E_PVP_GUILDBATTLE_STATE.E_NOW_JOIN, false);
+
+		// The master's join signs the guild up.
+		Click(dlg.UIObject.transform.Find("Progress/PreparingBattle/Button_Enter"));
+		GS_PVP_GUILDBATTLE_JOIN_REQ join = server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_JOIN_REQ).GetPacket<GS_PVP_GUILDBATTLE_JOIN_REQ>();
+		Assert.Equal(900, join.i64GuildID);
+		Assert.Equal(0, join.byCancel);
+	}
+
+	[Fact]
+	public void CastleGuildWarEnterAppliesAndTheMatchedRivalsMapPieceStartsTheGuildSiegeWhoseEndSendsTheResult()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Guild(server);
+		BattleJobsTests.Army(server, 30);
+		PVPContentsMenuDlg menu = OpenContents(server);
+		Click(menu.UIObject.transform.Find("DragPanel/MenuGrid/PvpContentsMenu_2/Button_Join"));
+		Castle_GuildWarDlg war = UIFormManager.Instance.FindUIForm<Castle_GuildWarDlg>(Castle_GuildWarDlg.FORM_NAME);
+		Assert.NotNull(war);
+
+		// Its enter button applies the player; the server takes him.
+		Click(war.UIObject.transform.Find("BeforMatching/Button_Enter"));
+		GS_NEWGUILD_MEMBER_SB_APPLY_SET_REQ apply = server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBER_SB_APPLY_SET_REQ).GetPacket<GS_NEWGUILD_MEMBER_SB_APPLY_SET_REQ>();
+		Assert.Equal(1, apply.byIsSiegeBattleApply);
+		long me = NrTSingleton<CUser>.Instance.UID;
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBER_SB_APPLY_SET_ACK, new GS_NEWGUILD_MEMBER_SB_APPLY_SET_ACK { byIsSiegeBattleApply = 1, i64UID = me, NickName = "Me".ToCharArray() }));
+
+		// The matching ends: the server's rival guild and its member.
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_SIEGEGUILDBATTLE_SET_NFY, new GS_SIEGEGUILDBATTLE_SET_NFY { byState = (byte)SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_MATCHING_END }));
+		server.Expect(ePACKET_ID.GS_SIEGEGUILDBATTLE_MATCHINGINFO_GET_REQ);
+		Func<Castle_GuildWar_RivalSelectDlg> rivals = () => UIFormManager.Instance.FindUIForm<Castle_GuildWar_RivalSelectDlg>(Castle_GuildWar_RivalSelectDlg.FORM_NAME);
+		server.Reply(300, () => rivals() != null, GameHarness.Packet(ePACKET_ID.GS_SIEGEGUILDBATTLE_MATCHINGINFO_GET_ACK, new GS_SIEGEGUILDBATTLE_MATCHINGINFO_GET_ACK { strGuildName = "Wolves".ToCharArray(), i32TargetUserCnt = 1, i64TargetGuildID = 901 },
+			new SIEGEGUILDBATTLE_MATHCING_TARGET_INFO { i64UID = Raider, szNickName = "raider".ToCharArray() }));
+		Assert.NotNull(rivals());
+
+		// The rival's piece on the map searches him.
+		Click(rivals().UIObject.GetComponentsInChildren<UIButtonEx>(true).First(b => b.name == "MapPiece"));
+		Assert.Equal(Raider, server.Expect(ePACKET_ID.GS_SIEGEGUILDBATTLE_TARGET_SEARCH_REQ).GetPacket<GS_SIEGEGUILDBATTLE_TARGET_SEARCH_REQ>().TargetUID);
+		// The server's target: the rival's castle with one bank; the guild siege starts on it.
+		Simulator.Simulator sim = BattleJobsTests.Battle(server, GameHarness.Packet(ePACKET_ID.GS_SIEGEGUILDBATTLE_TARGET_SEARCH_ACK,
+			new GS_SIEGEGUILDBATTLE_TARGET_SEARCH_ACK { MapUniq = 1, RandSeed = 7, DefenseUID = Raider, ID = "raider".ToCharArray(), DefensePalaceLevel = 1, BuildCnt = 1, SearchOwnerCostSub_TotalRice = 4900 },
+			new TARGET_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = 3, i32Level = 1 }));
+		Assert.Equal("siege_guildbattle", GlobalFunc.battle_mode);
+
+		// Three swordmen dropped destroy the bank; the end sends the guild siege's result.
+		for (int i = 0; i < 3; ++i)
+			sim.EnqueSyncMessage(new Simulator.SimMsgDrop(sim.curSimFrame + 2, me, (int)GameDef.eReserveUnitType.RUT_NORMAL, 1004, 1, 12 + i, 12, false));
+		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
+		GS_SIEGEGUILDBATTLE_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_SIEGEGUILDBATTLE_RESULT_SET_REQ).GetPacket<GS_SIEGEGUILDBATTLE_RESULT_SET_REQ>();
+		Assert.Equal(100, result.DestroyPercent);
+		Assert.Equal(1, result.IsWinner);
+	}
+
+	/// <summary>The player's guild as the server sends it: he is its master, its only member.</summary>
+	static void Guild(GameHarness.GameServer server)
+	{
+		server.Reply(() => NrTSingleton<NewGuildManager>.Instance.GetGuildID() == 900,
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_INFO_ACK, new GS_NEWGUILD_INFO_ACK { i16NumGuildMembers = 1, i64GuildID = 900, strGuildName = "Eagles".ToCharArray(), i16MaxMemberNum = 30 },
+				new NEWGUILDMEMBER_INFO { i64PersonID = NrTSingleton<CUser>.Instance.UID, strCharName = "Me".ToCharArray(), ui8MemberRank = (byte)GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_MASTER }));
+	}
+
+	/// <summary>The lobby's PvP contents button: the contents menu, whose opening asks for the guild battle's league step.</summary>
+	static PVPContentsMenuDlg OpenContents(GameHarness.GameServer server)
+	{
+		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
+		Click(lobby.UIObject.GetComponentsInChildren<UIButton>(true).First(b => b.name == "Button_PvpContents"));
+		PVPContentsMenuDlg menu = UIFormManager.Instance.FindUIForm<PVPContentsMenuDlg>(PVPContentsMenuDlg.FORM_NAME);
+		Assert.NotNull(menu);
+		LeagueStep(server, GameDef.E_PVP_GUILDBATTLE_STATE.E_NOW_JOIN, false);
+		return menu;
+	}
+
+	/// <summary>The guild battle's league step asked for, as the server answers it, and whether the player's guild joined.</summary>
+	static void LeagueStep(GameHarness.GameServer server, GameDef.E_PVP_GUILDBATTLE_STATE step, bool joined)
+	{
+		server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ);
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_ACK, new GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_ACK { byType = (byte)step, i64GuildBattleTime = 3600 }));
+		server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ);
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_ACK, new GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_ACK { byIsGuildJoin = (byte)(joined ? 1 : 0), byIsMatchedGuild = (byte)(joined ? 1 : 0) }));
+	}
+
 	/// <summary>
 	/// A small siege played headless; its replay zipped where the server stand-in serves the
 	/// replay address (a folder of the test's own) under that name; the detail's replay button,

@@ -292,12 +292,12 @@ public class LobbyMenuTests
 	/// The game's messages the login left are closed, as the login's worker does at its start (the
 	/// login's progress warns of low memory, which this machine's device call reads as none).
 	/// </summary>
-	static void CloseLeftMessages()
+	internal static void CloseLeftMessages()
 	{
 		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 	}
 
-	static void ConfirmMessage()
+	internal static void ConfirmMessage()
 	{
 		GameHarness.RunFrames(30, () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1")?.Visible == true);
 		Click(Child(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1").transform, "Button_Yes"));
