@@ -272,15 +272,9 @@ public class BattleJobsTests
 	/// UI's event object is there when the battle is entered, and the battle scene's objects are
 	/// made as its scene loads (the repository holds no scenes).
 	/// </summary>
-	static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
+	internal static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
 	{
-		if (UnityEngine.Object.FindObjectOfType<BattleSceneObjects>() == null)
-		{
-			GameObject maker = new GameObject("BattleSceneObjects");
-			UnityEngine.Object.DontDestroyOnLoad(maker);
-			maker.AddComponent<BattleSceneObjects>();
-		}
-		GameHarness.BattleScene();
+		BattleSceneObjects.Make();
 		Simulator.Simulator earlier = SimBattleStage.simulator;
 		server.Reply(300, () => SimBattleStage.simulator != earlier && SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 0, packets);
 		Assert.NotSame(earlier, SimBattleStage.simulator);
@@ -290,6 +284,18 @@ public class BattleJobsTests
 	/// <summary>Makes a battle map's scene objects when its scene has loaded.</summary>
 	public class BattleSceneObjects : MonoBehaviour
 	{
+		/// <summary>The battle scene's objects now, and on each battle map's scene load.</summary>
+		internal static void Make()
+		{
+			if (UnityEngine.Object.FindObjectOfType<BattleSceneObjects>() == null)
+			{
+				GameObject maker = new GameObject("BattleSceneObjects");
+				UnityEngine.Object.DontDestroyOnLoad(maker);
+				maker.AddComponent<BattleSceneObjects>();
+			}
+			GameHarness.BattleScene();
+		}
+
 		void OnLevelWasLoaded(int level)
 		{
 			if (NrTSingleton<TableGroundInfo>.Instance.Get(1).SCENE_NAME != Application.loadedLevelName)
@@ -312,7 +318,7 @@ public class BattleJobsTests
 	/// The player's territory and army as the server sends them: the palace at level 1, and his
 	/// swordmen.
 	/// </summary>
-	static void Army(GameHarness.GameServer server, int swordmen)
+	internal static void Army(GameHarness.GameServer server, int swordmen)
 	{
 		server.Reply(() => false,
 			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
