@@ -1815,7 +1815,7 @@ public class MainDlg : UIForm
 
 	public void OnBuildTest()
 	{
-		if (Teldetec.Framework.Stage.Scene.CurScene != Teldetec.Framework.Stage.Scene.Type.LOBBY)
+		if (Teldetec.Framework.Stage.Scene.CurScene != Teldetec.Framework.Stage.Scene.Type.TERRITORY)
 		{
 			return;
 		}

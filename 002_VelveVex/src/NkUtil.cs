@@ -37,13 +37,23 @@ public static class NkUtil
 		if ( parent == null )
 			return null;
 
-		Transform direct = parent.Find( name );
-		if ( direct != null )
-			return direct;
+		// The children that are there are searched before Find, which on the engine stand-in's
+		// placeholder makes a missing child.
+		Transform found = GetChildBelow( parent, name );
+		return found != null ? found : parent.Find( name );
+	}
+
+	static Transform GetChildBelow( Transform parent, string name )
+	{
+		for ( int i = 0; i < parent.childCount; ++i )
+		{
+			if ( parent.GetChild( i ).name == name )
+				return parent.GetChild( i );
+		}
 
 		for ( int i = 0; i < parent.childCount; ++i )
 		{
-			Transform found = GetChild( parent.GetChild( i ), name );
+			Transform found = GetChildBelow( parent.GetChild( i ), name );
 			if ( found != null )
 				return found;
 		}

@@ -55,6 +55,73 @@ public class TerritoryJobsTests
 	}
 
 	[Fact]
+	public void MarketButtonBuildsAFarmFromTheBuildListWithTheServersAnswers()
+	{
+		using GameHarness.GameServer server = EnterTerritory();
+
+		// The HUD's market button opens the build list; the farm's card floats a farm on the map
+		// and its OK asks the server to build it there.
+		Hud().UIObject.transform.Find("06.BottomRight/Button_Market").gameObject.SendMessage("OnClick");
+		BuildSelectDlg list = UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6");
+		Assert.True(list.Visible);
+		list.UIObject.transform.Find("BuildSelectDragPanel/Button_Resource/Build_Farm").gameObject.SendMessage("OnClick");
+		TBuildingObj floating = (TBuildingObj)NrTSingleton<TSelectBuildingManager>.Instance.SelectObj;
+		Assert.Equal(Farm, floating.kind);
+		GameObject.Find("UIEventBuildSelect").SendMessage("OnClickMakeOK", floating.baseGO.transform.Find("BuildConfirm").gameObject);
+		GS_COMMAND_REQ build = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_REQ).GetPacket<GS_COMMAND_REQ>();
+		Assert.Equal(GameDef.eCOMMAND_TYPE.BUILD, build.CommandType);
+		Assert.Equal(Farm, build.Kind);
+		Assert.Equal((int)floating.Pos.x, build.Cell_X);
+
+		// The server builds it (200 rice) and later tells that the work is done.
+		Func<CTerritoryBuilding> farm = () => (CTerritoryBuilding)Territory("GetBuilding", 104L);
+		server.Reply(() => farm() != null,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_ACK, new GS_COMMAND_ACK { CommandType = GameDef.eCOMMAND_TYPE.BUILD, Kind = Farm, TARGETIDX = 104, WORKIDX = 1, Cell_X = build.Cell_X, Cell_Y = build.Cell_Y, Rice = 4800, CompleteTime = 60 }));
+		Assert.Equal(4800, (int)Territory("GetRice"));
+		Assert.True(BuildingAt(build.Cell_X, build.Cell_Y));
+		server.Reply(() => farm().status != CTerritoryBuilding.Status.BUILDING,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WORK_COMPLETE_NFY, new GS_WORK_COMPLETE_NFY { CommandType = GameDef.eCOMMAND_TYPE.BUILDING_CREATE_COMPLETE, Target_IDX = 104, Kind = Farm, IDX = 1 }));
+		Assert.NotEqual(CTerritoryBuilding.Status.BUILDING, farm().status);
+	}
+
+	[Fact]
+	public void UpgradeButtonRaisesABankALevelAndThePalaceWantsMoreRiceThanThereIs()
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+
+		// The bank's panel, its upgrade button and the upgrade dialog's button: level 2 costs 1,000 rice.
+		CTerritoryBuilding bank = (CTerritoryBuilding)Territory("GetBuilding", 101L);
+		bank.buildingObj.baseGO.SendMessage("OnClick");
+		SelectBuildingDlg panel = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>();
+		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_Extend/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		BuildingUpgradeInfoDlg upgrade = UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>("BuildingUpgradeInfo3_New");
+		Assert.True(upgrade.Visible);
+		upgrade.UIObject.transform.Find("03.Info_Upgrade/Button_Amount2").gameObject.SendMessage("OnClick");
+		GS_COMMAND_REQ extend = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_REQ).GetPacket<GS_COMMAND_REQ>();
+		Assert.Equal(GameDef.eCOMMAND_TYPE.EXTEND_TYPE, extend.CommandType);
+		Assert.Equal(Bank, extend.Kind);
+		Assert.Equal(2, extend.Level);
+
+		server.Reply(() => bank.IsUpgrading(),
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_ACK, new GS_COMMAND_ACK { CommandType = GameDef.eCOMMAND_TYPE.EXTEND_TYPE, Kind = Bank, TARGETIDX = 101, WORKIDX = 2, Cell_X = 20, Cell_Y = 24, Rice = 4000, CompleteTime = 60 }));
+		server.Reply(() => bank.level == 2,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WORK_COMPLETE_NFY, new GS_WORK_COMPLETE_NFY { CommandType = GameDef.eCOMMAND_TYPE.BUILDING_UPGRADE_COMPLETE, Target_IDX = 101, Kind = Bank, IDX = 2 }));
+		Assert.Equal(2, bank.level);
+		Assert.False(bank.IsUpgrading());
+
+		// The palace's level 2 costs 8,000 rice and 4,000 are left: the worker offers the 4,000 for
+		// gems instead of asking the server.
+		CTerritoryBuilding palace = (CTerritoryBuilding)Territory("GetBuilding", 100L);
+		palace.buildingObj.baseGO.SendMessage("OnClick");
+		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_Extend/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		upgrade.UIObject.transform.Find("03.Info_Upgrade/Button_Amount2").gameObject.SendMessage("OnClick");
+		Func<CashNoticeDlg> notice = () => UIFormManager.Instance.FindUIForm<CashNoticeDlg>();
+		GameHarness.RunFrames(30, () => notice() != null && notice().Visible);
+		Assert.True(notice().Visible);
+		Assert.Throws<TimeoutException>(() => server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_REQ));
+	}
+
+	[Fact]
 	public void BuyWorkerButtonAsksToConfirmAndBuysAnHourOfACashWorker()
 	{
 		using GameHarness.GameServer server = EnterTerritory();
@@ -129,12 +196,17 @@ public class TerritoryJobsTests
 	static GameHarness.GameServer EnterTerritory(params BUILD_INFO[] buildings)
 	{
 		GameHarness.GameServer server = GameHarness.Lobby();
+		// The player closes what the start left shown (the stand-in device's low-memory warning).
+		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 		LobbyStage.lobby.OpenObjOtherDlg("lobby_obj_04", null);
 		Func<LobbyCastleDlg> castle = () => UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(LobbyCastleDlg.UI_NAME);
 		GameHarness.RunFrames(120, () => castle() != null && castle().Visible);
 		castle().UIObject.transform.Find("Center/GoCastle").gameObject.SendMessage("OnClick");
 		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
 
+		// The player has a territory (action flag 72), so no first-territory prompt comes up.
+		GS_USER_ACTION_FLAG_NFY flags = new GS_USER_ACTION_FLAG_NFY();
+		flags.bFlag[72] = true;
 		object[] records = new object[buildings.Length + 1];
 		records[0] = new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 };
 		buildings.CopyTo(records, 1);
@@ -144,10 +216,12 @@ public class TerritoryJobsTests
 		try
 		{
 			server.Reply(300, () => InTerritory() && BuildingAt(30, 30),
+				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_ACTION_FLAG_NFY, flags),
 				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
 				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
 				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = (short)records.Length }, records));
-			GameHarness.RunFrames(10, () => false);
+			// The last step of the stage's loading asks for the guild's league.
+			server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ);
 		}
 		finally
 		{
@@ -183,9 +257,9 @@ public class TerritoryJobsTests
 		new GameObject("UIEventBuildSelect").AddComponent<UIEventBuildSelect>();
 		new GameObject("UIEventCash").AddComponent<UIEventCash>();
 		new GameObject("UIEventUnitInfo").AddComponent<UIEventUnitInfo>();
-		GameObject camera = new GameObject("Main Camera");
+		GameObject camera = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Main Camera", typeof(GameObject)));
+		camera.name = "Main Camera";
 		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
 		camera.AddComponent<MainCameraController>();
 		return true;
 	}
