@@ -14,6 +14,7 @@ public class BattleJobsTests
 {
 	const int Bank = 3;
 	const int Swordman = 1004;
+	const int General = 1021;
 
 	[Fact]
 	public void CastlePanelsAttackWithThirtySwordmenSearchesATargetWhoseReplyStartsTheSiege()
@@ -39,16 +40,7 @@ public class BattleJobsTests
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		Army(server, 30);
-		Button(OpenCastle(), "GoCastle").SendMessage("OnClick");
-		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
-		Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
-		Army(server, 30);
-		GameHarness.RunFrames(150, () => hud() != null && hud().Visible);
-		Assert.NotNull(hud());
-
-		hud().UIObject.GetComponentsInChildren<UIButton>(true).First(b => b.name == "Button_Attack").gameObject.SendMessage("OnClick");
-		SelectAttackDlg dlg = UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack5");
-		Assert.NotNull(dlg);
+		SelectAttackDlg dlg = AttackDialog(server);
 		Assert.Equal("The border fort", dlg.UIObject.transform.GetComponentsInChildren<UILabel>(true).First(l => l.name == "Label_ChapterTitle").text);
 		// A new player's attack is locked until its unlock effect has played; then the server is
 		// told, and the button searches.
@@ -82,20 +74,207 @@ public class BattleJobsTests
 		Assert.Equal(1, result.IsWinner);
 	}
 
+	[Fact]
+	public void TheSiegesDeployBarHoldsThePlayersArmyInReserve()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Army(server, 30);
+		Button(OpenCastle(), "Attack").SendMessage("OnClick");
+		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
+		Simulator.Simulator sim = Battle(server, Target());
+
+		// What the deploy bar and a drop read: the player's reserve of the battle, and its limit.
+		object viewer = typeof(SimBattleStage).Assembly.GetType("BattleRoomViewer").GetProperty("viewer").GetValue(null);
+		var reserve = (System.Collections.Generic.Dictionary<int, AC.ACInt32>)viewer.GetType().GetMethod("GetReservedUnitList").Invoke(viewer, new object[] { GameDef.eReserveUnitType.RUT_NORMAL });
+		Assert.Equal(30, reserve[Swordman].value);
+		Assert.Same(sim.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID).dropLimit, viewer.GetType().GetProperty("readOnly_DropLimit").GetValue(viewer));
+		Assert.True((bool)viewer.GetType().GetMethod("CanDeployReserveUnit").Invoke(viewer, new object[] { GameDef.eReserveUnitType.RUT_NORMAL, Swordman }));
+	}
+
+	[Fact]
+	public void FreeBattleListsTheRoomsAndItsQuickStartAsksForARoomWithTheGeneralsNation()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		PVP_FreeRoomListDlg list = FreeRoomList(server);
+
+		Button(list, "Btn_FastEnter").SendMessage("OnClick");
+		GS_PVP_QUICKSTART_REQ quick = server.Expect(ePACKET_ID.GS_PVP_QUICKSTART_REQ).GetPacket<GS_PVP_QUICKSTART_REQ>();
+		Assert.Equal(1021, quick.i32SelectGeneral);
+		Assert.Equal(1, quick.bySelectGeneral_Nation);
+	}
+
+	[Fact]
+	public void ARivalsDropOutInAKeyFrameWinsTheRankedBattleWhichSendsItsResultAndShowsIt()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		long rival = me + 1;
+		try
+		{
+			// The server's match: the player and a rival on map 1, the high latency (a key frame
+			// every 3 simulator frames).
+			GS_PVP_USERS_BATTLEINFO_NFY start = Match(1, me, rival);
+			Simulator.Simulator sim = Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, start));
+			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
+			long[] room = { me, rival, 0, 0 };
+			foreach (int key in new int[] { 0, 3 })
+			{
+				server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = key, i64UIDs = room }));
+				server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY);
+			}
+
+			// The rival leaves: the server puts his drop-out in its next key frame.
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i16EventCount = 1, i32SrvFrame = 6, i64UIDs = room },
+				new SYNC_HEADER_INFO { i32HeaderID = (int)ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_NFY }, new GS_PVP_PLUNDER_DROPOUT_NFY { UID = rival, i32FrameSync = 7 }));
+			GameHarness.RunFrames(60, () => sim.battleRoom.IsEndGame);
+			Assert.True(sim.battleRoom.IsEndGame);
+			Assert.Equal(sim.battleRoom.GetPlayer(me).teamID, sim.battleRoom.winTeam);
+
+			// The end frame goes to the server, which names the frame all stop at; the result follows.
+			int end = server.Expect(ePACKET_ID.GS_BATTLE_ENDSIM_REQ).GetPacket<GS_BATTLE_ENDSIM_REQ>().SimFrame;
+			Assert.True(end >= 7);
+			server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BATTLE_ENDSIM_NFY, new GS_BATTLE_ENDSIM_NFY { SrvFrame = 12 }),
+				GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 9, i64UIDs = room }),
+				GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 12, i64UIDs = room }));
+			GS_PVP_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_SET_REQ>();
+			Assert.Equal(9, result.i32RoomID);
+			Assert.Equal(sim.battleRoom.winTeam, result.byWinnerTeam);
+
+			// The server's result shows the player's victory.
+			server.Reply(() => UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME) != null,
+				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_NFY, new GS_PVP_PLUNDER_RESULT_SET_NFY { byWinnerTeam = result.byWinnerTeam, i64UIDs = new long[] { me, rival, 0, 0, 0 } }));
+			Assert.NotNull(UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME));
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	[Fact]
+	public void TheAttackDialogsStoryEntersTheSiegeQuestWhoseBattleSendsItsResultAndTheAnswerCompletesIt()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Army(server, 30);
+		SelectAttackDlg dlg = AttackDialog(server);
+		// Its buttons wait for the unlock effects of a new player.
+		server.Expect(ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ);
+		server.Expect(ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ);
+
+		// The story button starts the quest the dialog shows; the server's entry starts its battle
+		// against the quest's bank.
+		Button(dlg, "Button_Practice").SendMessage("OnClick");
+		GS_QUEST_BATTLE_ENTER_REQ enter = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_ENTER_REQ).GetPacket<GS_QUEST_BATTLE_ENTER_REQ>();
+		Assert.Equal("002.01.001", QuestManager.MakeCode(enter.QuestPackageKind, enter.QuestGroupKind, enter.QuestKind));
+		Simulator.Simulator sim = Battle(server, GameHarness.Packet(ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK, new GS_QUEST_BATTLE_ENTER_ACK { MapUniq = 1, QuestPackageKind = 2, QuestGroupKind = 1, QuestKind = 1, BuildCnt = 1 },
+			new TARGET_QUEST_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = Bank, i32Level = 1 }));
+		Assert.Equal("siege_quest", GlobalFunc.battle_mode);
+		Assert.Equal(SimBattleRoom.eType.SIEGE_QUEST, sim.battleRoom.Type);
+
+		// His swordmen destroy the bank: the quest's goal (half destroyed) is reached.
+		for (int i = 0; i < 3; ++i)
+			sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 12 + i, 12, false));
+		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
+		GS_QUEST_BATTLE_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_RESULT_SET_REQ).GetPacket<GS_QUEST_BATTLE_RESULT_SET_REQ>();
+		Assert.Equal(1, result.Complete);
+		Assert.Equal(100, result.BuildingDestroyRate);
+
+		server.Reply(() => NrTSingleton<QuestManager>.Instance.IsComplete(2, 1, 1),
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_QUEST_COMPLETE_ACK, new GS_QUEST_COMPLETE_ACK { QuestPackageKind = 2, QuestGroupKind = 1, QuestKind = 1, Complete = 1, RewardRice = 500 }));
+		Assert.True(NrTSingleton<QuestManager>.Instance.IsComplete(2, 1, 1));
+	}
+
+	/// <summary>The castle panel's way to the territory, whose HUD's attack button opens the attack dialog.</summary>
+	static SelectAttackDlg AttackDialog(GameHarness.GameServer server)
+	{
+		Button(OpenCastle(), "GoCastle").SendMessage("OnClick");
+		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
+		Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		Army(server, 30);
+		GameHarness.RunFrames(150, () => hud() != null && hud().Visible);
+		Assert.NotNull(hud());
+
+		hud().UIObject.GetComponentsInChildren<UIButton>(true).First(b => b.name == "Button_Attack").gameObject.SendMessage("OnClick");
+		SelectAttackDlg dlg = UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack5");
+		Assert.NotNull(dlg);
+		return dlg;
+	}
+
+	[Fact]
+	public void AMatchOnACustomMapLoadsItsTablesAndSeatsThePlayersItsSettingsName()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		try
+		{
+			// Map kinds above 1000000 are custom maps: 1000001 is the first of usemapcontrol.
+			Simulator.Simulator sim = Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, Match(1000001, me, me + 1)));
+			Assert.Equal("usemap", GlobalFunc.battle_mode);
+			Assert.Equal(1, sim.battleRoom.PvPMapIndex);
+			Assert.Equal(1, sim.battleRoom.MapUnique);
+			// The map's own tables fill the custom-map slots; the siege and RTS ones stay.
+			Assert.NotNull(NrTSingleton<TableUnitInfo>.Instance.Get(General, 1, NrUnitInfoType.USEMAP));
+			Assert.NotNull(NrTSingleton<TablePvPMakeUnitInfo>.Instance.Get(General, GameDef.eBattleType.USEMAP));
+			Assert.NotNull(NrTSingleton<TablePvPMakeUnitInfo>.Instance.Get(General, GameDef.eBattleType.RTS));
+			// The two seats of its player settings, on their teams.
+			Assert.Equal(0, sim.battleRoom.GetPlayer(me).teamID);
+			Assert.Equal(1, sim.battleRoom.GetPlayer(me + 1).teamID);
+
+			// It runs as far as the server's key frames allow.
+			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 0, i64UIDs = new long[] { me, me + 1, 0, 0 } }));
+			Assert.Equal(0, server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY).GetPacket<CLIENT_GS_FRAME_SYNC_NFY>().i32SrvFrame);
+			GameHarness.RunFrames(60, () => false);
+			Assert.Equal(3, sim.curSimFrame);
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	/// <summary>
+	/// The server's match on a map: the player and a rival in the first two seats, the high
+	/// latency (a key frame every 3 simulator frames).
+	/// </summary>
+	static GS_PVP_USERS_BATTLEINFO_NFY Match(int groundMapKind, long me, long rival)
+	{
+		GS_PVP_USERS_BATTLEINFO_NFY start = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = groundMapKind, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = 9, i8LatencyType = (sbyte)PVP_PingManager.E_LATENCY_TYPE.E_HIGH };
+		long[] uids = { me, rival };
+		for (int i = 0; i < 2; ++i)
+		{
+			start.UserInfos[i].UID = uids[i];
+			start.UserInfos[i].IsSlotInPlayer = true;
+			start.UserInfos[i].Team = (byte)i;
+			start.UserInfos[i].MapPosIndex = i;
+			foreach (PVP_REINFORCEMENT_INFO info in start.UserInfos[i].Reinforcmentinfo)
+				info.Kind = -1;
+		}
+		return start;
+	}
+
+	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>
+	static PVP_FreeRoomListDlg FreeRoomList(GameHarness.GameServer server)
+	{
+		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
+		server.Reply(() => false,
+			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = General, i32Cnt = 1, i32UnitLevel = 1 }),
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, new GS_USER_GENERAL_TABLE_GET_ACK { i32Slot = new int[] { 0, General, General, General, 0, 0, 0 }, i32Type = new int[7] }));
+		Button(strategy, "FreeBattle").SendMessage("OnClick");
+		PVP_FreeRoomListDlg list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>("PVP_FreeRoomList2");
+		Assert.NotNull(list);
+		Assert.Equal(1, server.Expect(ePACKET_ID.GS_PVP_ROOMLIST_REQ).GetPacket<GS_PVP_ROOMLIST_REQ>().i32CurPage);
+		return list;
+	}
+
 	/// <summary>
 	/// The server's reply that starts a battle, then frames until the new battle runs. The battle
 	/// UI's event object is there when the battle is entered, and the battle scene's objects are
 	/// made as its scene loads (the repository holds no scenes).
 	/// </summary>
-	static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
+	internal static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
 	{
-		if (UnityEngine.Object.FindObjectOfType<BattleSceneObjects>() == null)
-		{
-			GameObject maker = new GameObject("BattleSceneObjects");
-			UnityEngine.Object.DontDestroyOnLoad(maker);
-			maker.AddComponent<BattleSceneObjects>();
-		}
-		GameHarness.BattleScene();
+		BattleSceneObjects.Make();
 		Simulator.Simulator earlier = SimBattleStage.simulator;
 		server.Reply(300, () => SimBattleStage.simulator != earlier && SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 0, packets);
 		Assert.NotSame(earlier, SimBattleStage.simulator);
@@ -105,11 +284,25 @@ public class BattleJobsTests
 	/// <summary>Makes a battle map's scene objects when its scene has loaded.</summary>
 	public class BattleSceneObjects : MonoBehaviour
 	{
+		/// <summary>The battle scene's objects now, and on each battle map's scene load.</summary>
+		internal static void Make()
+		{
+			if (UnityEngine.Object.FindObjectOfType<BattleSceneObjects>() == null)
+			{
+				GameObject maker = new GameObject("BattleSceneObjects");
+				UnityEngine.Object.DontDestroyOnLoad(maker);
+				maker.AddComponent<BattleSceneObjects>();
+			}
+			GameHarness.BattleScene();
+		}
+
 		void OnLevelWasLoaded(int level)
 		{
 			if (NrTSingleton<TableGroundInfo>.Instance.Get(1).SCENE_NAME != Application.loadedLevelName)
 				return;
-			UnityEngine.Object.Instantiate(Resources.Load("Main Camera", typeof(GameObject))).name = "Main Camera";
+			GameObject camera = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Main Camera", typeof(GameObject)));
+			camera.name = "Main Camera";
+			camera.AddComponent<MainCameraController>();
 			GameHarness.BattleScene();
 		}
 	}
@@ -125,7 +318,7 @@ public class BattleJobsTests
 	/// The player's territory and army as the server sends them: the palace at level 1, and his
 	/// swordmen.
 	/// </summary>
-	static void Army(GameHarness.GameServer server, int swordmen)
+	internal static void Army(GameHarness.GameServer server, int swordmen)
 	{
 		server.Reply(() => false,
 			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
@@ -133,6 +326,18 @@ public class BattleJobsTests
 				new BUILD_INFO { i32BuildKind = GameDef.KIND_PALACE, i64IDX = 1, i16Cell_X = 10, i16Cell_Y = 10, i32Level = 1 }),
 			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 },
 				new UNIT_INFO { i32UnitKind = Swordman, i32Cnt = swordmen, i32UnitLevel = 1 }));
+	}
+
+	/// <summary>The lobby's table object tapped (what its camera hands the lobby for a tap on it): its panel.</summary>
+	static T OpenPanel<T>(LobbyObj.eStrObj obj) where T : UIForm
+	{
+		GameObject table = GameObject.Find(eString.Get(obj));
+		Assert.NotNull(table);
+		LobbyStage.lobby.SelectLobbyObject(table);
+		GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<T>(string.Empty) != null);
+		T panel = UIFormManager.Instance.FindUIForm<T>(string.Empty);
+		Assert.NotNull(panel);
+		return panel;
 	}
 
 	/// <summary>The lobby's castle table tapped (what its camera hands the lobby for a tap on it): the castle panel.</summary>

@@ -30,7 +30,7 @@ static class GameHarness
 	/// The server stand-in (stubs/Server) in this process, on free ports: its HTTP side answers on
 	/// its own threads, its game connections wait for Lobby.
 	/// </summary>
-	static StandIn.LoginServer s_standIn;
+	internal static StandIn.LoginServer s_standIn;
 
 	// Set before any test runs, so the build settings the engine reads once (NBuildSettings) come
 	// from the shipped GameData whichever test reads them first, and the first remote root names
@@ -113,8 +113,10 @@ static class GameHarness
 	/// then the first auth server of the list, the ID and password panel, the first world of the
 	/// server list, the game server's login and patch, and the user data the lobby waits for.
 	/// A frame-loop or stage fault logged on the way throws.
+	/// The login's master level (a GM's is 98 and above), user status (a new player's is 100, before
+	/// the nickname) and tutorial status (a new player's is 0) are the server's to give.
 	/// </summary>
-	public static GameServer Lobby()
+	public static GameServer Lobby(int masterLevel = 0, short userStatus = 0, int tutorialStatus = 1)
 	{
 		// The logout leaves behind what an earlier test's stage held; its faults are not the login's.
 		LoginDlg dlg = LoginDialog();
@@ -126,10 +128,8 @@ static class GameHarness
 		{
 			PickAuthServer(dlg, 0);
 			TypeLogin(dlg, "player");
-			// One world: the game connects to it without its server list.
-			s_standIn.WorldCount = 1;
-			server = PickWorld(-1);
-			server.Reply(300, () => { LobbyScene(); return LobbyMainOpen(); }, server.Connection.UserData());
+			server = PickWorld(0, masterLevel, userStatus);
+			EnterLobby(server, tutorialStatus);
 		}
 		finally
 		{
@@ -189,27 +189,30 @@ static class GameHarness
 	/// The server list's row of that index, once the list is open, and the game server's side of
 	/// the connection the pick makes, logged in and patched.
 	/// </summary>
-	public static GameServer PickWorld(int row)
+	public static GameServer PickWorld(int row, int masterLevel = 0, short userStatus = 0)
 	{
-		if (row >= 0)
-		{
-			RunFrames(150, () => UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New") != null);
-			SelectServerDlg list = UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New");
-			if (list == null)
-				throw new InvalidOperationException("the server list did not open");
-			Click(list, string.Format("02.WorldListDragPanel/WorldListgrid/WorldList_New{0:D2}", row + 1));
-		}
+		RunFrames(150, () => UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New") != null);
+		SelectServerDlg list = UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New");
+		if (list == null)
+			throw new InvalidOperationException("the server list did not open");
+		Click(list, string.Format("02.WorldListDragPanel/WorldListgrid/WorldList_New{0:D2}", row + 1));
 		StandIn.GameConnection connection = s_standIn.NextConnection(() => RunFrames(1, () => false), 150);
 		if (connection == null)
 			throw new InvalidOperationException("the game did not connect");
 		GameServer server = new GameServer(connection);
 		PROTOCOL.GAME.GS_LOGIN_REQ login = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
-		connection.Send(connection.LoginAnswers(login));
+		connection.Send(connection.LoginAnswers(login, masterLevel, userStatus));
 		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PATCH_END_REQ);
 		return server;
 	}
 
-	static bool LobbyMainOpen()
+	/// <summary>The user data the game server sends after the patch, and frames until the lobby's main dialog is open.</summary>
+	public static void EnterLobby(GameServer server, int tutorialStatus = 1)
+	{
+		server.Reply(300, () => { LobbyScene(); return LobbyMainOpen(); }, server.Connection.UserData(tutorialStatus));
+	}
+
+	public static bool LobbyMainOpen()
 	{
 		LobbyMainDlg main = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
 		// The flag stays set after the lobby is left; the lobby is null until it is entered again.
@@ -275,8 +278,8 @@ static class GameHarness
 
 	/// <summary>
 	/// What the battle scene holds and the repository does not: the map's grid, which the scene's
-	/// "@NavGridPathFind" hands to NavGridMain (from the shipped grid file), and the blank
-	/// "UIEventAttackMain" the battle UI routes its clicks to.
+	/// "@NavGridPathFind" hands to NavGridMain (from the shipped grid file), the blank
+	/// "UIEventAttackMain" the battle UI routes its clicks to, and "UIEventPvp", the RTS screens'.
 	/// </summary>
 	public static void BattleScene()
 	{
@@ -288,6 +291,8 @@ static class GameHarness
 		NavGridMain.AddContext("@NavGridPathFind", grid, 16);
 		if (GameObject.Find("UIEventAttackMain") == null)
 			UnityEngine.Object.Instantiate(Resources.Load("UIEventAttackMain", typeof(GameObject))).name = "UIEventAttackMain";
+		if (GameObject.Find("UIEventPvp") == null)
+			new GameObject("UIEventPvp").AddComponent<UIEventPvp>();
 	}
 
 	/// <summary>
