@@ -122,6 +122,32 @@ public class TerritoryJobsTests
 	}
 
 	[Fact]
+	public void ShieldCardOfTheBuildListBuysThreeDaysOfProtectionForItsGems()
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO[0],
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_UPDATE_USER_CASH_NFY, new GS_UPDATE_USER_CASH_NFY { cashNum = 500 }));
+
+		// The build list's three-day shield card asks to confirm; its yes buys it for 50 gems.
+		Hud().UIObject.transform.Find("06.BottomRight/Button_Market").gameObject.SendMessage("OnClick");
+		BuildSelectDlg list = UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6");
+		list.UIObject.transform.Find("BuildSelectDragPanel/Button_Protect/Protect_3Day").gameObject.SendMessage("OnClick");
+		Func<MessageBoxDlg> confirm = () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1");
+		GameHarness.RunFrames(30, () => confirm() != null && confirm().Visible);
+		confirm().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		GS_PROTECTTIME_BUY_REQ buy = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PROTECTTIME_BUY_REQ).GetPacket<GS_PROTECTTIME_BUY_REQ>();
+		Assert.Equal(3, buy.protecttime_day);
+		Assert.Equal(50, buy.cash_use);
+
+		// The server's answer: three days of protection from now, 450 gems left.
+		long start = PublicMethod.GetServerCurTime();
+		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 450,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_PROTECTTIME_BUY_ACK, new GS_PROTECTTIME_BUY_ACK { protecttime_new = 3 * 86400, cash_cur = 450, i32ProtectTimeDay = 3 }));
+		object territory = Singleton("CTerritory");
+		long guard = (long)territory.GetType().GetField("GuardTime").GetValue(territory);
+		Assert.InRange(guard - start, 3 * 86400 - 5, 3 * 86400 + 5);
+	}
+
+	[Fact]
 	public void BuyWorkerButtonAsksToConfirmAndBuysAnHourOfACashWorker()
 	{
 		using GameHarness.GameServer server = EnterTerritory();
@@ -178,9 +204,14 @@ public class TerritoryJobsTests
 	/// <summary>Calls a method of one of the game's singletons that are internal to it (CTerritory, ...).</summary>
 	static object Call(string singleton, string method, params object[] args)
 	{
-		Type type = typeof(CTerritoryBuilding).Assembly.GetType(singleton);
-		object territory = typeof(NrTSingleton<>).MakeGenericType(type).GetProperty("Instance").GetValue(null);
-		return type.GetMethod(method, Array.ConvertAll(args, a => a.GetType())).Invoke(territory, args);
+		object instance = Singleton(singleton);
+		return instance.GetType().GetMethod(method, Array.ConvertAll(args, a => a.GetType())).Invoke(instance, args);
+	}
+
+	static object Singleton(string name)
+	{
+		Type type = typeof(CTerritoryBuilding).Assembly.GetType(name);
+		return typeof(NrTSingleton<>).MakeGenericType(type).GetProperty("Instance").GetValue(null);
 	}
 
 	static MainDlg Hud()
