@@ -108,7 +108,7 @@ public class LoginTests
 	public void ATestersRestartFromTheTerritoryLogsOutAndANewLoginReachesTheLobby()
 	{
 		// A tester's account (master level 99) has the territory HUD's restart button.
-		GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(99);
+		GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(99, new PROTOCOL.COMMON.BUILD_INFO[0]);
 		Transform restart = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9").UIObject.transform.Find("02.TopRight/Button_Restart");
 		Assert.True(restart.gameObject.activeSelf);
 
