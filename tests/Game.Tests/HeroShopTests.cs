@@ -362,7 +362,7 @@ public class HeroShopTests
 	}
 
 	[Fact]
-	public void TheLobbysEventButtonShowsTheServersEventsAndTheAttendanceButtonItsDialog()
+	public void TheLobbysEventButtonShowsTheServersEventsWithTheirDetailsAndTheAttendanceButtonItsDialog()
 	{
 		using GameHarness.GameServer server = LobbyWith();
 		// With no event the lobby offers no event button (a tap on it reaches nothing).
@@ -374,7 +374,11 @@ public class HeroShopTests
 		long now = PublicMethod.GetServerCurTime();
 		EVENT_INFO gems = new EVENT_INFO { EventIdx = 1, StartTime = now - 3600, EndTime = now + 86400 };
 		"gem_event".ToCharArray().CopyTo(gems.EventCode, 0);
-		server.Reply(() => NrTSingleton<EventInfoManager>.Instance.GetCount() == 1, GameHarness.Packet(ePACKET_ID.GS_EVENTINFO_NFY, new GS_EVENTINFO_NFY { Count = 1 }, gems));
+		// And the daily ranking event (type 1), running since an hour.
+		server.Reply(() => NrTSingleton<EventInfoManager>.Instance.GetCount() == 1 && RankingEventManager.Instance.GetStateCnt() == 1,
+			GameHarness.Packet(ePACKET_ID.GS_EVENTINFO_NFY, new GS_EVENTINFO_NFY { Count = 1 }, gems),
+			GameHarness.Packet(ePACKET_ID.GS_RANKING_EVENT_STATE_GET_NFY, new GS_RANKING_EVENT_STATE_GET_NFY { i32Cnt = 1 },
+				new RANKING_EVENT_STATE_INFO { i32EventType = 1, i64StartTime = now - 3600, i64NextStartTime = now + 86400 }));
 		Tap(LobbyMain(), "BottomRight/Button_Market/Button_Market");
 		Tap(UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>(string.Empty), "TopRight/CloseButton");
 		Assert.True(eventButton.gameObject.activeSelf);
@@ -383,13 +387,20 @@ public class HeroShopTests
 		Tap(LobbyMain(), "TopLeft/BtnGrid/Btn_Event/Btn_Event");
 		EventDlg events = UIFormManager.Instance.FindUIForm<EventDlg>("Events2");
 		Assert.True(events.Visible);
-		const string Row = "DragPanel/MenuGrid/EventContentsMenu01/General/";
+		const string Row = "DragPanel/MenuGrid/EventContentsMenu02/General/";
 		Assert.True(events.UIObject.transform.Find(Row + "ing").gameObject.activeSelf);
 		Assert.Equal("Event_Gem", Label<UISprite>(events, Row + "Sprite_ContentsFrame/Sprite_Contents").spriteName);
 		Tap(events, Row + "Button_Join");
 		EventDetailDlg detail = UIFormManager.Instance.FindUIForm<EventDetailDlg>("Events_Detail");
 		Assert.True(detail.Visible);
 		Assert.Equal("Event_Gem", Label<UISprite>(detail, "Sprite_Contents").spriteName);
+		Tap(detail, "CloseButton");
+
+		// The ranking event, listed first, shows the daily event's row and leads to its detail.
+		const string Ranking = "DragPanel/MenuGrid/EventContentsMenu01/WeeklyRanking/";
+		Assert.Equal("Event_Ranking_Daily", Label<UISprite>(events, Ranking + "Sprite_ContentsFrame/Sprite_Contents").spriteName);
+		Tap(events, Ranking + "Button_Join");
+		Assert.True(UIFormManager.Instance.FindUIForm<RankingEventDetailDlg>(RankingEventDetailDlg.FORM_NAME).Visible);
 		Tap(events, "Win/Button_Close");
 
 		// The menu's attendance button opens the attendance dialog.
