@@ -121,9 +121,10 @@ namespace StandIn
 
 		/// <summary>
 		/// The answers to the game's login: success with the player's account when the auth key is
-		/// the one the auth login gave, then the patch start with a new key.
+		/// the one the auth login gave (with the master level and user status the account is given:
+		/// a new player's is 100 until the nickname), then the patch start with a new key.
 		/// </summary>
-		public byte[][] LoginAnswers(GS_LOGIN_REQ kReq)
+		public byte[][] LoginAnswers(GS_LOGIN_REQ kReq, int iMasterLevel = 0, short iUserStatus = 0)
 		{
 			GS_LOGIN_ACK kAck = new GS_LOGIN_ACK();
 			string strID = TKString.NEWString(kReq.ID);
@@ -135,6 +136,8 @@ namespace StandIn
 			m_i64UserSN = kReq.UserSN;
 			kAck.UserID = kReq.UserSN;
 			kAck.Level = 1;
+			kAck.MasterLevel = iMasterLevel;
+			kAck.UserStatus = iUserStatus;
 			TKString.StringChar(strID, ref kAck.NickName);
 			GS_PATCH_START_NFY kPatch = new GS_PATCH_START_NFY();
 			TKString.StringChar(m_kServer != null ? m_kServer.NewAuthKey(kReq.UserSN) : "key", ref kPatch.Authkey);
@@ -147,9 +150,9 @@ namespace StandIn
 
 		/// <summary>
 		/// What the game server sends once the patch has ended: the territory with the player's
-		/// resources, the billing list (no goods) and the tutorial status (done).
+		/// resources, the billing list (no goods) and the tutorial status (done, or a new player's 0).
 		/// </summary>
-		public byte[][] UserData()
+		public byte[][] UserData(int iTutorialStatus = 1)
 		{
 			GS_TERRITORYINFO_NFY kTerritory = new GS_TERRITORYINFO_NFY();
 			kTerritory.MapUniq = 1;
@@ -161,7 +164,7 @@ namespace StandIn
 			{
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, kTerritory),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BILLING_INFO_NFY, new GS_BILLING_INFO_NFY()),
-				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new GS_TUTORIAL_STATUS_GET_ACK { value = 1 }),
+				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new GS_TUTORIAL_STATUS_GET_ACK { value = iTutorialStatus }),
 			};
 		}
 
