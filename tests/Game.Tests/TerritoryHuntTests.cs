@@ -12,6 +12,8 @@ public class TerritoryHuntTests
 	const int DogHouse = 58;
 	const int Pig = 6003;
 	const int Potion = 300;
+	const int Beacon = 19;
+	const int Archer = 1005;
 
 	[Fact]
 	public void TappingAHuntGroupOpensTheHunterWhoseStartSendsTheHuntAndTheRecordsEndInTheResultWithItsItem()
@@ -52,5 +54,50 @@ public class TerritoryHuntTests
 		Assert.True(result().Visible);
 		Assert.Equal(2, NrTSingleton<Inventory>.Instance.GetItemNum(Potion, 1));
 		Assert.Equal("2", result().UIObject.transform.Find("RewardGrid").GetChild(0).Find("Label_RewardNum").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void TheBeaconsHelpButtonSendsArchersToAGuildFriendAndItsRecordButtonShowsTheSupportReceived()
+	{
+		// The beacon and eight archers; a guild friend's beacon (level 1, empty) asks for archers.
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(
+			new[] { new BUILD_INFO { i32BuildKind = Beacon, i64IDX = 105, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 } },
+			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = Archer, i32UnitLevel = 1, i32Cnt = 8 }));
+		CTerritoryBuilding beacon = (CTerritoryBuilding)TerritoryJobsTests.Territory("GetBuilding", 105L);
+		beacon.buildingObj.baseGO.SendMessage("OnClick");
+		SelectBuildingDlg panel = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>();
+		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_Help/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		server.Expect(ePACKET_ID.GS_BEACON_FRIEND_LIST_GET_REQ);
+		BEACON_FRIEND_INFO friend = new BEACON_FRIEND_INFO { i32BeaconLevel = 1, i32BeaconUnitLimitKind = Archer, i64FriendUID = 2002, i32Score = 10 };
+		"ally".CopyTo(0, friend.ID, 0, 4);
+		BeaconSettingDlg setting = UIFormManager.Instance.FindUIForm<BeaconSettingDlg>("Beacon_Setting_New3");
+		Transform row = setting.UIObject.transform.Find("DragPanel/Grid_FriendListSendSoldier/FriendListSendSoldier_01");
+		server.Reply(() => row.gameObject.activeSelf, GameHarness.Packet(ePACKET_ID.GS_BEACON_FRIEND_LIST_GET_ACK, new GS_BEACON_FRIEND_LIST_GET_ACK { FriendCnt = 1 }, friend));
+		Assert.Equal("ally", row.Find("UserInfo/Label_Name").GetComponent<UILabel>().text);
+
+		// Its send button: five archers (the archer's beacon count) go to the friend's beacon.
+		row.Find("SendButton").gameObject.SendMessage("OnClick");
+		GS_BEACON_SET_REQ send = server.Expect(ePACKET_ID.GS_BEACON_SET_REQ).GetPacket<GS_BEACON_SET_REQ>();
+		Assert.Equal(new long[] { 2002, Archer, 1 }, new long[] { send.UID, send.UnitKind, send.BeaconLevel });
+		server.Reply(() => (int)TerritoryJobsTests.Territory("GetUnitCount", Archer) == 3, GameHarness.Packet(ePACKET_ID.GS_BEACON_SET_ACK,
+			new GS_BEACON_SET_ACK { SendUnitKind = Archer, UnitCnt_Cur = 3, BeaconLevel = 1, TotalCapacity = 5, UID = 2002, SendTime = PublicMethod.GetServerCurTime() }));
+		Assert.Equal(3, (int)TerritoryJobsTests.Territory("GetUnitCount", Archer));
+		Assert.True(row.Find("Label_have_supported").gameObject.activeSelf);
+		Assert.False(row.Find("SendButton").gameObject.activeSelf);
+
+		// The record button: the beacon asks for archers by default, and the server's history is listed.
+		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_SupportUnitConditon/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		GS_BEACON_LIMITINFO_SET_REQ limit = server.Expect(ePACKET_ID.GS_BEACON_LIMITINFO_SET_REQ).GetPacket<GS_BEACON_LIMITINFO_SET_REQ>();
+		Assert.Equal(new[] { Archer, 5 }, new[] { limit.UnitKind, limit.Count });
+		BEACON_UNIT_HISTORY_INFO history = new BEACON_UNIT_HISTORY_INFO { SendTime = PublicMethod.GetServerCurTime() };
+		"ally".CopyTo(0, history.szNickName, 0, 4);
+		history.UnitKind[0] = Archer;
+		history.UnitCnt[0] = 5;
+		BeaconRecordDlg record = UIFormManager.Instance.FindUIForm<BeaconRecordDlg>(BeaconRecordDlg.FORM_NAME);
+		server.Reply(() => (int)TerritoryJobsTests.Territory("GetBeaconUnitHistoryCnt") == 1, GameHarness.Packet(ePACKET_ID.GS_BEACONUNIT_HISTORY_GET_ACK, new GS_BEACONUNIT_HISTORY_GET_ACK { Cnt = 1 }, history));
+		Transform line = record.UIObject.transform.Find("RecordPanel/Grid_RecordPanel/BeaconRecord_New3_01");
+		Assert.True(line.gameObject.activeSelf);
+		Assert.Equal("ally", line.Find("Label_Char").GetComponent<UILabel>().text);
+		Assert.EndsWith(" 5", line.Find("Label_Soldier").GetComponent<UILabel>().text);
 	}
 }

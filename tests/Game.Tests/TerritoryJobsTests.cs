@@ -103,7 +103,7 @@ public class TerritoryJobsTests
 		Assert.True(BuildingAt(20, 24));
 	}
 
-	static object Territory(string method, params object[] args)
+	internal static object Territory(string method, params object[] args)
 	{
 		return Call("CTerritory", method, args);
 	}
