@@ -17,7 +17,7 @@ namespace StandIn
 	/// game rules. Over HTTP (http://127.0.0.1:HttpPort/): the auth list (authlistinfo.txt) and the
 	/// URL info (urlinfo.txt) under any path, the auth connector's requests (posted to .../Auth:
 	/// web view check, manual and auto login, server info, push token, auth end) and the error
-	/// collector's reports (.../ErrorCollector). Over TCP on GamePort: the game server, where each
+	/// collector's reports (.../ErrorCollector), the replay files under /replay/ (ReplayFolder). Over TCP on GamePort: the game server, where each
 	/// connection gets its encrypt key at once (GameConnection); with serve set, each connection is
 	/// answered on its own thread, else it waits for NextConnection.
 	/// </summary>
@@ -163,6 +163,10 @@ namespace StandIn
 			{
 				reply = Encoding.UTF8.GetBytes(string.Format("PortraitURL {0}/portrait/\nRePlayURL {0}/replay/\nWebURL {0}/web/\n", Root));
 			}
+			else if (path.StartsWith("/replay/") && File.Exists(Path.Combine(ReplayFolder, path.Substring("/replay/".Length))))
+			{
+				reply = File.ReadAllBytes(Path.Combine(ReplayFolder, path.Substring("/replay/".Length)));
+			}
 			else if (path.EndsWith("/Auth") && context.Request.HttpMethod == "POST")
 			{
 				reply = AuthRequest(ReadBody(context.Request));
@@ -196,8 +200,21 @@ namespace StandIn
 			return string.Format("[header]\n1\t{0}/auth1\tnew\n2\t{0}/auth2\tlive\n", Root);
 		}
 
-		/// <summary>How many worlds the server info lists (two by default: the game then shows its server list).</summary>
-		public int WorldCount = 2;
+		/// <summary>How many worlds the server info lists: two, so the game shows its server list.</summary>
+		public const int WORLD_COUNT = 2;
+
+		/// <summary>
+		/// Where the replay address of the URL info (Root/replay/) is served from: the zipped
+		/// replays as siege|pvp/{date}/{plunder id}.zip.
+		/// </summary>
+		public string ReplayFolder = "replay";
+
+		/// <summary>
+		/// The login's extra data: the replays recorded up to that "date_HHMM" cannot be played
+		/// (none here).
+		/// </summary>
+		public string ReplayCutoff = "0_0";
+
 
 		/// <summary>
 		/// The server list: a game server a world, each this stand-in's (columns: server unique,
@@ -206,7 +223,7 @@ namespace StandIn
 		public string ServerList()
 		{
 			StringBuilder kList = new StringBuilder("[List]\n");
-			for (int world = 1; world <= WorldCount; ++world)
+			for (int world = 1; world <= WORLD_COUNT; ++world)
 				kList.AppendFormat("{0}1\t{0}\t127.0.0.1\t{1}\tOPEN\t{2}\t4000\n", world, GamePort, world * 10);
 			return kList.ToString();
 		}
@@ -218,7 +235,7 @@ namespace StandIn
 		public string WorldList()
 		{
 			StringBuilder kList = new StringBuilder("[List]\n");
-			for (int world = 1; world <= WorldCount; ++world)
+			for (int world = 1; world <= WORLD_COUNT; ++world)
 				kList.AppendFormat("{0}\tWorld{0}\t{1}\tOPEN\t-\tY\t-\t-\t{2}\t4000\t-\t-\t-\n", world, world == 1 ? "New" : "Re", world * 10);
 			return kList.ToString();
 		}
@@ -276,6 +293,8 @@ namespace StandIn
 							kAck.userSN = userSN;
 						}
 						kAck.authkey = NewAuthKey(kAck.userSN);
+						kAck.extraDataContext = ReplayCutoff;
+						kAck.extraDataLength = ReplayCutoff.Length;
 						return Ack(Connector.ePACKET_ID.LOGIN_ACK, kAck);
 					}
 				case Connector.ePACKET_ID.AUTO_LOGIN_REQ:
@@ -286,6 +305,8 @@ namespace StandIn
 						{
 							kAck.userSN = kReq.userSN;
 							kAck.authkey = NewAuthKey(kReq.userSN);
+							kAck.extraDataContext = ReplayCutoff;
+							kAck.extraDataLength = ReplayCutoff.Length;
 						}
 						else
 						{
@@ -297,9 +318,9 @@ namespace StandIn
 				case Connector.ePACKET_ID.SERVERINFO_REQ:
 					{
 						SU_SERVERINFO_ACK kAck = new SU_SERVERINFO_ACK();
-						kAck.serverListCount = WorldCount;
+						kAck.serverListCount = WORLD_COUNT;
 						kAck.serverList = ServerList();
-						kAck.worldListCount = WorldCount;
+						kAck.worldListCount = WORLD_COUNT;
 						kAck.worldList = WorldList();
 						return Ack(Connector.ePACKET_ID.SERVERINFO_ACK, kAck);
 					}

@@ -40,16 +40,7 @@ public class BattleJobsTests
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		Army(server, 30);
-		Button(OpenCastle(), "GoCastle").SendMessage("OnClick");
-		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
-		Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
-		Army(server, 30);
-		GameHarness.RunFrames(150, () => hud() != null && hud().Visible);
-		Assert.NotNull(hud());
-
-		hud().UIObject.GetComponentsInChildren<UIButton>(true).First(b => b.name == "Button_Attack").gameObject.SendMessage("OnClick");
-		SelectAttackDlg dlg = UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack5");
-		Assert.NotNull(dlg);
+		SelectAttackDlg dlg = AttackDialog(server);
 		Assert.Equal("The border fort", dlg.UIObject.transform.GetComponentsInChildren<UILabel>(true).First(l => l.name == "Label_ChapterTitle").text);
 		// A new player's attack is locked until its unlock effect has played; then the server is
 		// told, and the button searches.
@@ -122,17 +113,7 @@ public class BattleJobsTests
 		{
 			// The server's match: the player and a rival on map 1, the high latency (a key frame
 			// every 3 simulator frames).
-			GS_PVP_USERS_BATTLEINFO_NFY start = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = 1, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = 9, i8LatencyType = (sbyte)PVP_PingManager.E_LATENCY_TYPE.E_HIGH };
-			long[] uids = { me, rival };
-			for (int i = 0; i < 2; ++i)
-			{
-				start.UserInfos[i].UID = uids[i];
-				start.UserInfos[i].IsSlotInPlayer = true;
-				start.UserInfos[i].Team = (byte)i;
-				start.UserInfos[i].MapPosIndex = i;
-				foreach (PVP_REINFORCEMENT_INFO info in start.UserInfos[i].Reinforcmentinfo)
-					info.Kind = -1;
-			}
+			GS_PVP_USERS_BATTLEINFO_NFY start = Match(1, me, rival);
 			Simulator.Simulator sim = Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, start));
 			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
 			long[] room = { me, rival, 0, 0 };
@@ -170,6 +151,108 @@ public class BattleJobsTests
 		}
 	}
 
+	[Fact]
+	public void TheAttackDialogsStoryEntersTheSiegeQuestWhoseBattleSendsItsResultAndTheAnswerCompletesIt()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Army(server, 30);
+		SelectAttackDlg dlg = AttackDialog(server);
+		// Its buttons wait for the unlock effects of a new player.
+		server.Expect(ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ);
+		server.Expect(ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ);
+
+		// The story button starts the quest the dialog shows; the server's entry starts its battle
+		// against the quest's bank.
+		Button(dlg, "Button_Practice").SendMessage("OnClick");
+		GS_QUEST_BATTLE_ENTER_REQ enter = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_ENTER_REQ).GetPacket<GS_QUEST_BATTLE_ENTER_REQ>();
+		Assert.Equal("002.01.001", QuestManager.MakeCode(enter.QuestPackageKind, enter.QuestGroupKind, enter.QuestKind));
+		Simulator.Simulator sim = Battle(server, GameHarness.Packet(ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK, new GS_QUEST_BATTLE_ENTER_ACK { MapUniq = 1, QuestPackageKind = 2, QuestGroupKind = 1, QuestKind = 1, BuildCnt = 1 },
+			new TARGET_QUEST_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = Bank, i32Level = 1 }));
+		Assert.Equal("siege_quest", GlobalFunc.battle_mode);
+		Assert.Equal(SimBattleRoom.eType.SIEGE_QUEST, sim.battleRoom.Type);
+
+		// His swordmen destroy the bank: the quest's goal (half destroyed) is reached.
+		for (int i = 0; i < 3; ++i)
+			sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 12 + i, 12, false));
+		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
+		GS_QUEST_BATTLE_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_RESULT_SET_REQ).GetPacket<GS_QUEST_BATTLE_RESULT_SET_REQ>();
+		Assert.Equal(1, result.Complete);
+		Assert.Equal(100, result.BuildingDestroyRate);
+
+		server.Reply(() => NrTSingleton<QuestManager>.Instance.IsComplete(2, 1, 1),
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_QUEST_COMPLETE_ACK, new GS_QUEST_COMPLETE_ACK { QuestPackageKind = 2, QuestGroupKind = 1, QuestKind = 1, Complete = 1, RewardRice = 500 }));
+		Assert.True(NrTSingleton<QuestManager>.Instance.IsComplete(2, 1, 1));
+	}
+
+	/// <summary>The castle panel's way to the territory, whose HUD's attack button opens the attack dialog.</summary>
+	static SelectAttackDlg AttackDialog(GameHarness.GameServer server)
+	{
+		Button(OpenCastle(), "GoCastle").SendMessage("OnClick");
+		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
+		Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		Army(server, 30);
+		GameHarness.RunFrames(150, () => hud() != null && hud().Visible);
+		Assert.NotNull(hud());
+
+		hud().UIObject.GetComponentsInChildren<UIButton>(true).First(b => b.name == "Button_Attack").gameObject.SendMessage("OnClick");
+		SelectAttackDlg dlg = UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack5");
+		Assert.NotNull(dlg);
+		return dlg;
+	}
+
+	[Fact]
+	public void AMatchOnACustomMapLoadsItsTablesAndSeatsThePlayersItsSettingsName()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		try
+		{
+			// Map kinds above 1000000 are custom maps: 1000001 is the first of usemapcontrol.
+			Simulator.Simulator sim = Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, Match(1000001, me, me + 1)));
+			Assert.Equal("usemap", GlobalFunc.battle_mode);
+			Assert.Equal(1, sim.battleRoom.PvPMapIndex);
+			Assert.Equal(1, sim.battleRoom.MapUnique);
+			// The map's own tables fill the custom-map slots; the siege and RTS ones stay.
+			Assert.NotNull(NrTSingleton<TableUnitInfo>.Instance.Get(General, 1, NrUnitInfoType.USEMAP));
+			Assert.NotNull(NrTSingleton<TablePvPMakeUnitInfo>.Instance.Get(General, GameDef.eBattleType.USEMAP));
+			Assert.NotNull(NrTSingleton<TablePvPMakeUnitInfo>.Instance.Get(General, GameDef.eBattleType.RTS));
+			// The two seats of its player settings, on their teams.
+			Assert.Equal(0, sim.battleRoom.GetPlayer(me).teamID);
+			Assert.Equal(1, sim.battleRoom.GetPlayer(me + 1).teamID);
+
+			// It runs as far as the server's key frames allow.
+			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 0, i64UIDs = new long[] { me, me + 1, 0, 0 } }));
+			Assert.Equal(0, server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY).GetPacket<CLIENT_GS_FRAME_SYNC_NFY>().i32SrvFrame);
+			GameHarness.RunFrames(60, () => false);
+			Assert.Equal(3, sim.curSimFrame);
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	/// <summary>
+	/// The server's match on a map: the player and a rival in the first two seats, the high
+	/// latency (a key frame every 3 simulator frames).
+	/// </summary>
+	static GS_PVP_USERS_BATTLEINFO_NFY Match(int groundMapKind, long me, long rival)
+	{
+		GS_PVP_USERS_BATTLEINFO_NFY start = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = groundMapKind, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = 9, i8LatencyType = (sbyte)PVP_PingManager.E_LATENCY_TYPE.E_HIGH };
+		long[] uids = { me, rival };
+		for (int i = 0; i < 2; ++i)
+		{
+			start.UserInfos[i].UID = uids[i];
+			start.UserInfos[i].IsSlotInPlayer = true;
+			start.UserInfos[i].Team = (byte)i;
+			start.UserInfos[i].MapPosIndex = i;
+			foreach (PVP_REINFORCEMENT_INFO info in start.UserInfos[i].Reinforcmentinfo)
+				info.Kind = -1;
+		}
+		return start;
+	}
+
 	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>
 	static PVP_FreeRoomListDlg FreeRoomList(GameHarness.GameServer server)
 	{
@@ -189,15 +272,9 @@ public class BattleJobsTests
 	/// UI's event object is there when the battle is entered, and the battle scene's objects are
 	/// made as its scene loads (the repository holds no scenes).
 	/// </summary>
-	static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
+	internal static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
 	{
-		if (UnityEngine.Object.FindObjectOfType<BattleSceneObjects>() == null)
-		{
-			GameObject maker = new GameObject("BattleSceneObjects");
-			UnityEngine.Object.DontDestroyOnLoad(maker);
-			maker.AddComponent<BattleSceneObjects>();
-		}
-		GameHarness.BattleScene();
+		BattleSceneObjects.Make();
 		Simulator.Simulator earlier = SimBattleStage.simulator;
 		server.Reply(300, () => SimBattleStage.simulator != earlier && SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 0, packets);
 		Assert.NotSame(earlier, SimBattleStage.simulator);
@@ -207,6 +284,18 @@ public class BattleJobsTests
 	/// <summary>Makes a battle map's scene objects when its scene has loaded.</summary>
 	public class BattleSceneObjects : MonoBehaviour
 	{
+		/// <summary>The battle scene's objects now, and on each battle map's scene load.</summary>
+		internal static void Make()
+		{
+			if (UnityEngine.Object.FindObjectOfType<BattleSceneObjects>() == null)
+			{
+				GameObject maker = new GameObject("BattleSceneObjects");
+				UnityEngine.Object.DontDestroyOnLoad(maker);
+				maker.AddComponent<BattleSceneObjects>();
+			}
+			GameHarness.BattleScene();
+		}
+
 		void OnLevelWasLoaded(int level)
 		{
 			if (NrTSingleton<TableGroundInfo>.Instance.Get(1).SCENE_NAME != Application.loadedLevelName)
@@ -229,7 +318,7 @@ public class BattleJobsTests
 	/// The player's territory and army as the server sends them: the palace at level 1, and his
 	/// swordmen.
 	/// </summary>
-	static void Army(GameHarness.GameServer server, int swordmen)
+	internal static void Army(GameHarness.GameServer server, int swordmen)
 	{
 		server.Reply(() => false,
 			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),

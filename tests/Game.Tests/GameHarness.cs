@@ -30,7 +30,7 @@ static class GameHarness
 	/// The server stand-in (stubs/Server) in this process, on free ports: its HTTP side answers on
 	/// its own threads, its game connections wait for Lobby.
 	/// </summary>
-	static StandIn.LoginServer s_standIn;
+	internal static StandIn.LoginServer s_standIn;
 
 	// Set before any test runs, so the build settings the engine reads once (NBuildSettings) come
 	// from the shipped GameData whichever test reads them first, and the first remote root names
@@ -40,8 +40,6 @@ static class GameHarness
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", DataRoot());
 		s_standIn = new StandIn.LoginServer(0, 0, false);
-		// One world: the game connects to it without its server list.
-		s_standIn.WorldCount = 1;
 		NBuildSettings.Instance.GetApplier<BS_ProjectKC>().RemoteRoot = s_standIn.Root;
 	}
 
@@ -130,7 +128,7 @@ static class GameHarness
 		{
 			PickAuthServer(dlg, 0);
 			TypeLogin(dlg, "player");
-			server = PickWorld(-1, masterLevel, userStatus);
+			server = PickWorld(0, masterLevel, userStatus);
 			EnterLobby(server, tutorialStatus);
 		}
 		finally
@@ -193,14 +191,11 @@ static class GameHarness
 	/// </summary>
 	public static GameServer PickWorld(int row, int masterLevel = 0, short userStatus = 0)
 	{
-		if (row >= 0)
-		{
-			RunFrames(150, () => UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New") != null);
-			SelectServerDlg list = UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New");
-			if (list == null)
-				throw new InvalidOperationException("the server list did not open");
-			Click(list, string.Format("02.WorldListDragPanel/WorldListgrid/WorldList_New{0:D2}", row + 1));
-		}
+		RunFrames(150, () => UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New") != null);
+		SelectServerDlg list = UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New");
+		if (list == null)
+			throw new InvalidOperationException("the server list did not open");
+		Click(list, string.Format("02.WorldListDragPanel/WorldListgrid/WorldList_New{0:D2}", row + 1));
 		StandIn.GameConnection connection = s_standIn.NextConnection(() => RunFrames(1, () => false), 150);
 		if (connection == null)
 			throw new InvalidOperationException("the game did not connect");
@@ -283,8 +278,8 @@ static class GameHarness
 
 	/// <summary>
 	/// What the battle scene holds and the repository does not: the map's grid, which the scene's
-	/// "@NavGridPathFind" hands to NavGridMain (from the shipped grid file), and the blank
-	/// "UIEventAttackMain" the battle UI routes its clicks to.
+	/// "@NavGridPathFind" hands to NavGridMain (from the shipped grid file), the blank
+	/// "UIEventAttackMain" the battle UI routes its clicks to, and "UIEventPvp", the RTS screens'.
 	/// </summary>
 	public static void BattleScene()
 	{
@@ -296,6 +291,8 @@ static class GameHarness
 		NavGridMain.AddContext("@NavGridPathFind", grid, 16);
 		if (GameObject.Find("UIEventAttackMain") == null)
 			UnityEngine.Object.Instantiate(Resources.Load("UIEventAttackMain", typeof(GameObject))).name = "UIEventAttackMain";
+		if (GameObject.Find("UIEventPvp") == null)
+			new GameObject("UIEventPvp").AddComponent<UIEventPvp>();
 	}
 
 	/// <summary>
