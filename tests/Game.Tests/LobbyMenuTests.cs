@@ -10,18 +10,18 @@ using Xunit;
 [Collection("Game")]
 public class LobbyMenuTests
 {
-	static T Button<T>(UIForm form, string path) where T : Component
+	internal static T Button<T>(UIForm form, string path) where T : Component
 	{
 		return form.transform.Find(path).GetComponent<T>();
 	}
 
-	static void Click(Component button)
+	internal static void Click(Component button)
 	{
 		button.gameObject.SendMessage("OnClick");
 	}
 
 	/// <summary>Lobby scene objects the job's dialogs look up by name (scenes are not shipped), made blank.</summary>
-	static void SceneObjects(params string[] names)
+	internal static void SceneObjects(params string[] names)
 	{
 		foreach (string name in names)
 			if (GameObject.Find(name) == null)
@@ -65,13 +65,13 @@ public class LobbyMenuTests
 	/// A lobby object picked as the camera's raycast hands it on; frames run until the camera has
 	/// moved to it (or back), when the lobby opens the object's panel.
 	/// </summary>
-	static void Pick(GameObject target)
+	internal static void Pick(GameObject target)
 	{
 		GlobalFunc.Get_LobbyCameraController().gameObject.SendMessage("SelectLobbyObj", target);
 		GameHarness.RunFrames(90, () => !LobbyStage.lobby.IsNowCameraMove());
 	}
 
-	static bool LobbyShown()
+	internal static bool LobbyShown()
 	{
 		GameHarness.RunFrames(90, () => !LobbyStage.lobby.IsNowCameraMove());
 		return LobbyStage.lobby.GetLobbyState() == Lobby.eLobbyState.Idle && UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME).Visible;
@@ -106,7 +106,7 @@ public class LobbyMenuTests
 	}
 
 	/// <summary>The lobby's main-dialog button of that name, pressed.</summary>
-	static void PressLobbyButton(string name)
+	internal static void PressLobbyButton(string name)
 	{
 		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
 		Click(lobby.UIObject.GetComponentsInChildren<UIButtonEx>(true).First(b => b.name == name));
@@ -237,13 +237,13 @@ public class LobbyMenuTests
 		Assert.Equal(new[] { "[fdefd8][ Bob ][-]: [fdefd8]Hi there[-]", "[fdefd8][ Me ][-]: [fdefd8]Hello all[-]" }, ChatLines(dlg));
 	}
 
-	static char[] Name(string name)
+	internal static char[] Name(string name)
 	{
 		return name.PadRight(21, '\0').ToCharArray();
 	}
 
 	/// <summary>The first control of that name under the transform, however deep.</summary>
-	static Transform Child(Transform parent, string name)
+	internal static Transform Child(Transform parent, string name)
 	{
 		return parent.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
 	}
@@ -283,7 +283,7 @@ public class LobbyMenuTests
 			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBER_APPLY_ACK, new GS_NEWGUILD_MEMBER_APPLY_ACK { strGuildName = Name("Eagles"), ApplicantInfo = new NEWGUILDMEMBER_APPLICANT_INFO { i64PersonID = NrTSingleton<CUser>.Instance.UID } }));
 	}
 
-	static NEWGUILDMEMBER_INFO Member(long uid, string name, GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK rank)
+	internal static NEWGUILDMEMBER_INFO Member(long uid, string name, GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK rank)
 	{
 		return new NEWGUILDMEMBER_INFO { i64PersonID = uid, strCharName = Name(name), ui8MemberRank = (byte)rank };
 	}
@@ -292,15 +292,46 @@ public class LobbyMenuTests
 	/// The game's messages the login left are closed, as the login's worker does at its start (the
 	/// login's progress warns of low memory, which this machine's device call reads as none).
 	/// </summary>
-	static void CloseLeftMessages()
+	internal static void CloseLeftMessages()
 	{
 		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 	}
 
-	static void ConfirmMessage()
+	internal static void ConfirmMessage()
 	{
 		GameHarness.RunFrames(30, () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1")?.Visible == true);
 		Click(Child(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1").transform, "Button_Yes"));
+	}
+
+	/// <summary>
+	/// The player's guild as the server sends it (its members, then its applicants), then the
+	/// lobby's guild object, which opens the guild's info that the server's details fill.
+	/// </summary>
+	internal static GuildDlg OpenOwnGuild(GameHarness.GameServer server, short members, short applicants, params object[] records)
+	{
+		NewGuildManager guild = NrTSingleton<NewGuildManager>.Instance;
+		server.Reply(() => guild.GetMemberCount() == members,
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_INFO_ACK, new GS_NEWGUILD_INFO_ACK { i16NumGuildMembers = members, i16NumGuildApplicants = applicants, i64GuildID = 900, strGuildName = Name("Eagles"), i16MaxMemberNum = 30 }, records));
+		Pick(GameObject.Find("lobby_obj").transform.Find("lobby_obj_01").gameObject);
+		GuildDlg dlg = UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4);
+		Assert.Equal(900, server.Expect(ePACKET_ID.GS_NEWGUILD_DETAILINFO_REQ).GetPacket<GS_NEWGUILD_DETAILINFO_REQ>().i64GuildID);
+		UILabel title = Button<UILabel>(dlg, "InfoDetail/Left/Label_Name");
+		server.Reply(() => title.text == "Eagles",
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_DETAILINFO_ACK, new GS_NEWGUILD_DETAILINFO_ACK { i64GuildID = 900, i16Level = 1, strGuildName = Name("Eagles"), i16CurMemberNum = members, i16MaxMemberNum = 30 }));
+		return dlg;
+	}
+
+	/// <summary>The guild dialog's members' tab, which the server's details of those members fill: its grid.</summary>
+	internal static Transform MembersTab(GameHarness.GameServer server, GuildDlg dlg, params long[] members)
+	{
+		Click(Button<UIToggle>(dlg, "CheckBox/Guild_grid/Checkbox_memberList"));
+		server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ);
+		Transform grid = dlg.transform.Find("DragPanel_GuildMemberList/GuildMemberListGrid");
+		NewGuildManager guild = NrTSingleton<NewGuildManager>.Instance;
+		server.Reply(() => members.All(uid => grid.GetComponentsInChildren<UILabel>(true).Any(l => l.text == guild.GetMemberInfoFromPersonID(uid)?.GetCharName())),
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK, new GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK { Num = members.Length },
+				members.Select(uid => (object)new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = uid }).ToArray()));
+		return grid;
 	}
 
 	[Fact]
@@ -311,20 +342,12 @@ public class LobbyMenuTests
 		long me = NrTSingleton<CUser>.Instance.UID;
 		NewGuildManager guild = NrTSingleton<NewGuildManager>.Instance;
 
-		// The player's guild as the server sends it: the player its master, Bob a member, Cara applying.
-		server.Reply(() => guild.GetMemberCount() == 2,
-			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_INFO_ACK, new GS_NEWGUILD_INFO_ACK { i16NumGuildMembers = 2, i16NumGuildApplicants = 1, i64GuildID = 900, strGuildName = Name("Eagles"), i16MaxMemberNum = 30 },
+		// The player's guild as the server sends it: the player its master, Bob a member, Cara
+		// applying; the lobby's guild object opens its info.
+		GuildDlg dlg = OpenOwnGuild(server, 2, 1,
 				Member(me, "Me", GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_MASTER),
 				Member(me + 1, "Bob", GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_MEMBER),
-				new NEWGUILDMEMBER_APPLICANT_INFO { i64PersonID = me + 2, strCharName = Name("Cara") }));
-
-		// The lobby's guild object opens the guild's info, which the server's details fill.
-		Pick(GameObject.Find("lobby_obj").transform.Find("lobby_obj_01").gameObject);
-		GuildDlg dlg = UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4);
-		Assert.Equal(900, server.Expect(ePACKET_ID.GS_NEWGUILD_DETAILINFO_REQ).GetPacket<GS_NEWGUILD_DETAILINFO_REQ>().i64GuildID);
-		UILabel title = Button<UILabel>(dlg, "InfoDetail/Left/Label_Name");
-		server.Reply(() => title.text == "Eagles",
-			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_DETAILINFO_ACK, new GS_NEWGUILD_DETAILINFO_ACK { i64GuildID = 900, i16Level = 1, strGuildName = Name("Eagles"), i16CurMemberNum = 2, i16MaxMemberNum = 30 }));
+				new NEWGUILDMEMBER_APPLICANT_INFO { i64PersonID = me + 2, strCharName = Name("Cara") });
 
 		// The info's push button (a master's): the typed message goes to the guild.
 		Click(Button<UIButtonEx>(dlg, "InfoDetail/btn_Push"));
@@ -348,12 +371,7 @@ public class LobbyMenuTests
 
 		// The members' tab; Bob's news button opens his page: its news tab asks for his news, its
 		// manage button sets his rank.
-		Click(Button<UIToggle>(dlg, "CheckBox/Guild_grid/Checkbox_memberList"));
-		server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ);
-		Transform grid = dlg.transform.Find("DragPanel_GuildMemberList/GuildMemberListGrid");
-		server.Reply(() => grid.GetComponentsInChildren<UILabel>(true).Any(l => l.text == "Bob"),
-			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK, new GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK { Num = 3 },
-				new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me }, new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me + 1 }, new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me + 2 }));
+		Transform grid = MembersTab(server, dlg, me, me + 1, me + 2);
 		Transform bob = grid.GetComponentsInChildren<UILabel>(true).First(l => l.text == "Bob").transform.parent;
 		Click(bob.Find("Button_News").GetComponent<UIButtonEx>());
 		GuildMemberNewsDlg news = UIFormManager.Instance.FindUIForm<GuildMemberNewsDlg>("Guild_MemberNews2");

@@ -708,6 +708,12 @@ namespace PROTOCOL
 					var message = string.Empty;
 					NrTSingleton<CTextParser>.Instance.ReplaceParam(ref message, textMessage,"param",TKString.NEWString(kGSP.strCharName));
 					GlobalFunc.SetSystemMessage(message);
+
+					// Another member left: he is off the guild's members, and off the members' tab.
+					NrTSingleton<NewGuildManager>.Instance.RemoveGuildMember(kGSP.i64PersonID);
+					GuildDlg dlg = UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4);
+					if (dlg != null)
+						dlg.OnReceived_MemberDischarged();
 				}
 
 				// LeaveGuild runs for every successful leave, whether it is the player or another
