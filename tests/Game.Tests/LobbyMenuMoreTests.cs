@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
@@ -11,6 +12,22 @@ using Rank = GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK;
 [Collection("Game")]
 public class LobbyMenuMoreTests
 {
+	/// <summary>The faults the game logs (what its handlers throw) while the action runs.</summary>
+	static List<string> Faults(System.Action action)
+	{
+		List<string> faults = new List<string>();
+		Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Application.RegisterLogCallback(null);
+		}
+		return faults;
+	}
+
 	[Fact]
 	public void AMemberSeesAnotherLeaveThenLeavesTheGuildFromHisOwnPage()
 	{
@@ -43,5 +60,28 @@ public class LobbyMenuMoreTests
 		Assert.Equal(0, guild.GetMemberCount());
 		Assert.False(dlg.Visible);
 		Assert.False(news.Visible);
+	}
+
+	[Fact]
+	public void ThePlayersOwnRowInTheSiegeRankingOpensHisGradesInfo()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		CUser user = NrTSingleton<CUser>.Instance;
+
+		// The lobby's ranking, its siege ranking: the server's list holds the player second.
+		PressLobbyButton("Button_Ranking");
+		Click(UIFormManager.Instance.FindUIForm<Ranking_TotalDlg>("Ranking_Total").transform.Find("Center/ContentsGrid/Castle").GetComponent<UIButtonEx>());
+		RankingDlg ranking = UIFormManager.Instance.FindUIForm<RankingDlg>("Ranking_New_New");
+		server.Expect(ePACKET_ID.GS_PLUNDER_RANKING_GET_REQ);
+		const string Mine = "DragPanel_Common/CommonGrid/Ranking_List_One_New02/MyInfo";
+		server.Reply(() => ranking.transform.Find(Mine).gameObject.activeInHierarchy,
+			GameHarness.Packet(ePACKET_ID.GS_PLUNDER_RANKING_GET_ACK, new GS_PLUNDER_RANKING_GET_ACK { i32TotalCnt = 2 },
+				new PLUNDER_RANGKING_INFO { i64UserID = user.UID + 1, szNickName = Name("Hwarang"), i32Score = 980 },
+				new PLUNDER_RANGKING_INFO { i64UserID = user.UID, szNickName = Name(user.CharName), i32Score = 500 }));
+
+		// Its battlefield button: the player's grade, its rice bonus and the next grade's score,
+		// from the grades' rows.
+		Assert.Empty(Faults(() => Click(ranking.transform.Find(Mine + "/Button_BattleFieldInfo").GetComponent<UIButtonEx>())));
+		Assert.True(UIFormManager.Instance.FindUIForm<Siege_RankinfoDlg>(Siege_RankinfoDlg.FORM_NAME)?.Visible);
 	}
 }
