@@ -40,16 +40,7 @@ public class BattleJobsTests
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		Army(server, 30);
-		Button(OpenCastle(), "GoCastle").SendMessage("OnClick");
-		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
-		Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
-		Army(server, 30);
-		GameHarness.RunFrames(150, () => hud() != null && hud().Visible);
-		Assert.NotNull(hud());
-
-		hud().UIObject.GetComponentsInChildren<UIButton>(true).First(b => b.name == "Button_Attack").gameObject.SendMessage("OnClick");
-		SelectAttackDlg dlg = UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack5");
-		Assert.NotNull(dlg);
+		SelectAttackDlg dlg = AttackDialog(server);
 		Assert.Equal("The border fort", dlg.UIObject.transform.GetComponentsInChildren<UILabel>(true).First(l => l.name == "Label_ChapterTitle").text);
 		// A new player's attack is locked until its unlock effect has played; then the server is
 		// told, and the button searches.
@@ -84,37 +75,37 @@ public class BattleJobsTests
 	}
 
 	[Fact]
-	public void TheSiegesDeployBarHoldsThePlayersArmyInReserve()
+	public void TheSwordmanPickedOnTheDeployBarDropsWhereTheFingerTouchesTheMap()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		Army(server, 30);
 		Button(OpenCastle(), "Attack").SendMessage("OnClick");
 		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
 		Simulator.Simulator sim = Battle(server, Target());
+		BattlePlayer player = sim.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
-		// What the deploy bar and a drop read: the player's reserve of the battle, and its limit.
-		object viewer = typeof(SimBattleStage).Assembly.GetType("BattleRoomViewer").GetProperty("viewer").GetValue(null);
-		var reserve = (System.Collections.Generic.Dictionary<int, AC.ACInt32>)viewer.GetType().GetMethod("GetReservedUnitList").Invoke(viewer, new object[] { GameDef.eReserveUnitType.RUT_NORMAL });
-		Assert.Equal(30, reserve[Swordman].value);
-		Assert.Same(sim.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID).dropLimit, viewer.GetType().GetProperty("readOnly_DropLimit").GetValue(viewer));
-		Assert.True((bool)viewer.GetType().GetMethod("CanDeployReserveUnit").Invoke(viewer, new object[] { GameDef.eReserveUnitType.RUT_NORMAL, Swordman }));
+		// The deploy bar's slot of his swordmen, whose toggle the prefab wires to the battle UI's
+		// event object; he picks it, then touches the map.
+		AttackMainDlg hud = UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New7");
+		UIToggle slot = hud.UIObject.GetComponentsInChildren<UIToggle>(true).First(t => t.GetComponent<UIButtonEx>() != null && t.GetComponent<UIButtonEx>().data is string data && data.StartsWith(Swordman + ",Unit"));
+		slot.onChange.Add(new EventDelegate(GameObject.Find("UIEventAttackMain").GetComponent<UIEventAttackMain>(), "OnClickDeployUnit"));
+		slot.gameObject.SendMessage("OnClick");
+		Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint(new Vector3(12f, 0f, 10f));
+		Input.SimulateTouch(new Vector2(screen.x, screen.y));
+		GameHarness.RunFrames(10, () => player.GetUnitList().Count > 0);
+
+		BattleUnit dropped = Assert.Single(player.GetUnitList());
+		Assert.Equal(Swordman, dropped.Kind);
+		Assert.Equal(12.0, dropped.Pos.x, 1);
+		Assert.Equal(10.0, dropped.Pos.z, 1);
+		Assert.Equal(29, player.GetReserveUnit(GameDef.eReserveUnitType.RUT_NORMAL)[Swordman].value);
 	}
 
 	[Fact]
 	public void FreeBattleListsTheRoomsAndItsQuickStartAsksForARoomWithTheGeneralsNation()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
-
-		// The free battle asks for three generals at the table: the player's general, in three
-		// slots of the table the server gives.
-		server.Reply(() => false,
-			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = General, i32Cnt = 1, i32UnitLevel = 1 }),
-			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, new GS_USER_GENERAL_TABLE_GET_ACK { i32Slot = new int[] { 0, General, General, General, 0, 0, 0 }, i32Type = new int[7] }));
-		Button(strategy, "FreeBattle").SendMessage("OnClick");
-		PVP_FreeRoomListDlg list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>("PVP_FreeRoomList2");
-		Assert.NotNull(list);
-		Assert.Equal(1, server.Expect(ePACKET_ID.GS_PVP_ROOMLIST_REQ).GetPacket<GS_PVP_ROOMLIST_REQ>().i32CurPage);
+		PVP_FreeRoomListDlg list = FreeRoomList(server);
 
 		Button(list, "Btn_FastEnter").SendMessage("OnClick");
 		GS_PVP_QUICKSTART_REQ quick = server.Expect(ePACKET_ID.GS_PVP_QUICKSTART_REQ).GetPacket<GS_PVP_QUICKSTART_REQ>();
@@ -122,20 +113,220 @@ public class BattleJobsTests
 		Assert.Equal(1, quick.bySelectGeneral_Nation);
 	}
 
+	[Fact]
+	public void AMadeRoomsPartyInviteSendsAnInviteToTheRecentPlayerPicked()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		PVP_FreeRoomListDlg list = FreeRoomList(server);
+
+		// He makes a room on the normal map; the server's reply opens it with him as its chief.
+		Button(list, "Btn_RoomMake").SendMessage("OnClick");
+		PVP_MakeRoomDlg make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>(TypeForm.PVP_MakeRoom2);
+		Button(make, "Checkbox_Normal").SendMessage("OnClick");
+		Button(make, "Btn_MakeRoom").SendMessage("OnClick");
+		GS_PVP_CREATEROOM_REQ create = server.Expect(ePACKET_ID.GS_PVP_CREATEROOM_REQ).GetPacket<GS_PVP_CREATEROOM_REQ>();
+		Assert.Equal((1, (byte)2, General), (create.i32SelectGroundKind, create.byBattleType, create.i32SelectGeneral));
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_CREATEROOM_ACK, new GS_PVP_CREATEROOM_ACK { i32RoomID = 9, byBattleType = 2, i32GroundMapKind = 1, i32PvpMapKind = 1, i32MaxRoomUser = 2, i32SelectGeneral = General, bySelectGeneral_Nation = 1 }));
+		PVP_FreeRoomDlg room = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>(PVP_FreeRoomDlg.FORM_NAME);
+		Assert.True(room != null && room.Visible);
+
+		// The room's invite button opens the party invite, which asks for the recent opponents; the
+		// server names one, online.
+		Button(room, "Btn_Invite").SendMessage("OnClick");
+		PVP_PartyInviteDlg invite = UIFormManager.Instance.FindUIForm<PVP_PartyInviteDlg>(TypeForm.PVP_PartyInvite2);
+		Assert.NotNull(invite);
+		server.Expect(ePACKET_ID.GS_RECENT_BATTLE_USERLIST_ONLINE_REQ);
+		GS_RECENT_BATTLE_USERLIST_ONLINE_ACK recent = new GS_RECENT_BATTLE_USERLIST_ONLINE_ACK();
+		recent.NickName[0].NickName = Name("rival");
+		recent.IsOnline[0] = 1;
+		server.Reply(() => invite.UIObject.GetComponentsInChildren<UIButtonEx>(true).Any(b => b.name == "Button_Include"), NkPacketFormat.MakePacket((int)ePACKET_ID.GS_RECENT_BATTLE_USERLIST_ONLINE_ACK, recent));
+
+		// He takes the rival into the party and invites.
+		Button(invite, "Button_Include").SendMessage("OnClick");
+		Button(invite, "Button_Invite").SendMessage("OnClick");
+		GS_PVP_INVITE_REQ req = server.Expect(ePACKET_ID.GS_PVP_INVITE_REQ).GetPacket<GS_PVP_INVITE_REQ>();
+		Assert.Equal("rival", TKString.NEWString(req.RecvNick));
+		Assert.Equal((9, NrTSingleton<CUser>.Instance.UID), (req.i32RoomID, req.i64SendUID));
+	}
+
+	/// <summary>A nickname as the packets carry it.</summary>
+	static char[] Name(string name)
+	{
+		return name.PadRight(21, '\0').ToCharArray();
+	}
+
+	[Fact]
+	public void ARivalsDropOutInAKeyFrameWinsTheRankedBattleWhichSendsItsResultAndShowsIt()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		long rival = me + 1;
+		try
+		{
+			// The server's match: the player and a rival on map 1, the high latency (a key frame
+			// every 3 simulator frames).
+			GS_PVP_USERS_BATTLEINFO_NFY start = Match(1, me, rival);
+			Simulator.Simulator sim = Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, start));
+			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
+			long[] room = { me, rival, 0, 0 };
+			foreach (int key in new int[] { 0, 3 })
+			{
+				server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = key, i64UIDs = room }));
+				server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY);
+			}
+
+			// The rival leaves: the server puts his drop-out in its next key frame.
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i16EventCount = 1, i32SrvFrame = 6, i64UIDs = room },
+				new SYNC_HEADER_INFO { i32HeaderID = (int)ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_NFY }, new GS_PVP_PLUNDER_DROPOUT_NFY { UID = rival, i32FrameSync = 7 }));
+			GameHarness.RunFrames(60, () => sim.battleRoom.IsEndGame);
+			Assert.True(sim.battleRoom.IsEndGame);
+			Assert.Equal(sim.battleRoom.GetPlayer(me).teamID, sim.battleRoom.winTeam);
+
+			// The end frame goes to the server, which names the frame all stop at; the result follows.
+			int end = server.Expect(ePACKET_ID.GS_BATTLE_ENDSIM_REQ).GetPacket<GS_BATTLE_ENDSIM_REQ>().SimFrame;
+			Assert.True(end >= 7);
+			server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BATTLE_ENDSIM_NFY, new GS_BATTLE_ENDSIM_NFY { SrvFrame = 12 }),
+				GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 9, i64UIDs = room }),
+				GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 12, i64UIDs = room }));
+			GS_PVP_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_SET_REQ>();
+			Assert.Equal(9, result.i32RoomID);
+			Assert.Equal(sim.battleRoom.winTeam, result.byWinnerTeam);
+
+			// The server's result shows the player's victory.
+			server.Reply(() => UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME) != null,
+				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_NFY, new GS_PVP_PLUNDER_RESULT_SET_NFY { byWinnerTeam = result.byWinnerTeam, i64UIDs = new long[] { me, rival, 0, 0, 0 } }));
+			Assert.NotNull(UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME));
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	[Fact]
+	public void TheAttackDialogsStoryEntersTheSiegeQuestWhoseBattleSendsItsResultAndTheAnswerCompletesIt()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Army(server, 30);
+		SelectAttackDlg dlg = AttackDialog(server);
+		// Its buttons wait for the unlock effects of a new player.
+		server.Expect(ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ);
+		server.Expect(ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ);
+
+		// The story button starts the quest the dialog shows; the server's entry starts its battle
+		// against the quest's bank.
+		Button(dlg, "Button_Practice").SendMessage("OnClick");
+		GS_QUEST_BATTLE_ENTER_REQ enter = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_ENTER_REQ).GetPacket<GS_QUEST_BATTLE_ENTER_REQ>();
+		Assert.Equal("002.01.001", QuestManager.MakeCode(enter.QuestPackageKind, enter.QuestGroupKind, enter.QuestKind));
+		Simulator.Simulator sim = Battle(server, GameHarness.Packet(ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK, new GS_QUEST_BATTLE_ENTER_ACK { MapUniq = 1, QuestPackageKind = 2, QuestGroupKind = 1, QuestKind = 1, BuildCnt = 1 },
+			new TARGET_QUEST_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = Bank, i32Level = 1 }));
+		Assert.Equal("siege_quest", GlobalFunc.battle_mode);
+		Assert.Equal(SimBattleRoom.eType.SIEGE_QUEST, sim.battleRoom.Type);
+
+		// His swordmen destroy the bank: the quest's goal (half destroyed) is reached.
+		for (int i = 0; i < 3; ++i)
+			sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 12 + i, 12, false));
+		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
+		GS_QUEST_BATTLE_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_RESULT_SET_REQ).GetPacket<GS_QUEST_BATTLE_RESULT_SET_REQ>();
+		Assert.Equal(1, result.Complete);
+		Assert.Equal(100, result.BuildingDestroyRate);
+
+		server.Reply(() => NrTSingleton<QuestManager>.Instance.IsComplete(2, 1, 1),
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_QUEST_COMPLETE_ACK, new GS_QUEST_COMPLETE_ACK { QuestPackageKind = 2, QuestGroupKind = 1, QuestKind = 1, Complete = 1, RewardRice = 500 }));
+		Assert.True(NrTSingleton<QuestManager>.Instance.IsComplete(2, 1, 1));
+	}
+
+	/// <summary>The castle panel's way to the territory, whose HUD's attack button opens the attack dialog.</summary>
+	static SelectAttackDlg AttackDialog(GameHarness.GameServer server)
+	{
+		Button(OpenCastle(), "GoCastle").SendMessage("OnClick");
+		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
+		Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		Army(server, 30);
+		GameHarness.RunFrames(150, () => hud() != null && hud().Visible);
+		Assert.NotNull(hud());
+
+		hud().UIObject.GetComponentsInChildren<UIButton>(true).First(b => b.name == "Button_Attack").gameObject.SendMessage("OnClick");
+		SelectAttackDlg dlg = UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack5");
+		Assert.NotNull(dlg);
+		return dlg;
+	}
+
+	[Fact]
+	public void AMatchOnACustomMapLoadsItsTablesAndSeatsThePlayersItsSettingsName()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		try
+		{
+			// Map kinds above 1000000 are custom maps: 1000001 is the first of usemapcontrol.
+			Simulator.Simulator sim = Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, Match(1000001, me, me + 1)));
+			Assert.Equal("usemap", GlobalFunc.battle_mode);
+			Assert.Equal(1, sim.battleRoom.PvPMapIndex);
+			Assert.Equal(1, sim.battleRoom.MapUnique);
+			// The map's own tables fill the custom-map slots; the siege and RTS ones stay.
+			Assert.NotNull(NrTSingleton<TableUnitInfo>.Instance.Get(General, 1, NrUnitInfoType.USEMAP));
+			Assert.NotNull(NrTSingleton<TablePvPMakeUnitInfo>.Instance.Get(General, GameDef.eBattleType.USEMAP));
+			Assert.NotNull(NrTSingleton<TablePvPMakeUnitInfo>.Instance.Get(General, GameDef.eBattleType.RTS));
+			// The two seats of its player settings, on their teams.
+			Assert.Equal(0, sim.battleRoom.GetPlayer(me).teamID);
+			Assert.Equal(1, sim.battleRoom.GetPlayer(me + 1).teamID);
+
+			// It runs as far as the server's key frames allow.
+			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 0, i64UIDs = new long[] { me, me + 1, 0, 0 } }));
+			Assert.Equal(0, server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY).GetPacket<CLIENT_GS_FRAME_SYNC_NFY>().i32SrvFrame);
+			GameHarness.RunFrames(60, () => false);
+			Assert.Equal(3, sim.curSimFrame);
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	/// <summary>
+	/// The server's match on a map: the player and a rival in the first two seats, the high
+	/// latency (a key frame every 3 simulator frames).
+	/// </summary>
+	static GS_PVP_USERS_BATTLEINFO_NFY Match(int groundMapKind, long me, long rival)
+	{
+		GS_PVP_USERS_BATTLEINFO_NFY start = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = groundMapKind, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = 9, i8LatencyType = (sbyte)PVP_PingManager.E_LATENCY_TYPE.E_HIGH };
+		long[] uids = { me, rival };
+		for (int i = 0; i < 2; ++i)
+		{
+			start.UserInfos[i].UID = uids[i];
+			start.UserInfos[i].IsSlotInPlayer = true;
+			start.UserInfos[i].Team = (byte)i;
+			start.UserInfos[i].MapPosIndex = i;
+			foreach (PVP_REINFORCEMENT_INFO info in start.UserInfos[i].Reinforcmentinfo)
+				info.Kind = -1;
+		}
+		return start;
+	}
+
+	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>
+	static PVP_FreeRoomListDlg FreeRoomList(GameHarness.GameServer server)
+	{
+		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
+		server.Reply(() => false,
+			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = General, i32Cnt = 1, i32UnitLevel = 1 }),
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, new GS_USER_GENERAL_TABLE_GET_ACK { i32Slot = new int[] { 0, General, General, General, 0, 0, 0 }, i32Type = new int[7] }));
+		Button(strategy, "FreeBattle").SendMessage("OnClick");
+		PVP_FreeRoomListDlg list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>("PVP_FreeRoomList2");
+		Assert.NotNull(list);
+		Assert.Equal(1, server.Expect(ePACKET_ID.GS_PVP_ROOMLIST_REQ).GetPacket<GS_PVP_ROOMLIST_REQ>().i32CurPage);
+		return list;
+	}
+
 	/// <summary>
 	/// The server's reply that starts a battle, then frames until the new battle runs. The battle
 	/// UI's event object is there when the battle is entered, and the battle scene's objects are
 	/// made as its scene loads (the repository holds no scenes).
 	/// </summary>
-	static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
+	internal static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
 	{
-		if (UnityEngine.Object.FindObjectOfType<BattleSceneObjects>() == null)
-		{
-			GameObject maker = new GameObject("BattleSceneObjects");
-			UnityEngine.Object.DontDestroyOnLoad(maker);
-			maker.AddComponent<BattleSceneObjects>();
-		}
-		GameHarness.BattleScene();
+		BattleSceneObjects.Make();
 		Simulator.Simulator earlier = SimBattleStage.simulator;
 		server.Reply(300, () => SimBattleStage.simulator != earlier && SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 0, packets);
 		Assert.NotSame(earlier, SimBattleStage.simulator);
@@ -145,6 +336,18 @@ public class BattleJobsTests
 	/// <summary>Makes a battle map's scene objects when its scene has loaded.</summary>
 	public class BattleSceneObjects : MonoBehaviour
 	{
+		/// <summary>The battle scene's objects now, and on each battle map's scene load.</summary>
+		internal static void Make()
+		{
+			if (UnityEngine.Object.FindObjectOfType<BattleSceneObjects>() == null)
+			{
+				GameObject maker = new GameObject("BattleSceneObjects");
+				UnityEngine.Object.DontDestroyOnLoad(maker);
+				maker.AddComponent<BattleSceneObjects>();
+			}
+			GameHarness.BattleScene();
+		}
+
 		void OnLevelWasLoaded(int level)
 		{
 			if (NrTSingleton<TableGroundInfo>.Instance.Get(1).SCENE_NAME != Application.loadedLevelName)
@@ -167,7 +370,7 @@ public class BattleJobsTests
 	/// The player's territory and army as the server sends them: the palace at level 1, and his
 	/// swordmen.
 	/// </summary>
-	static void Army(GameHarness.GameServer server, int swordmen)
+	internal static void Army(GameHarness.GameServer server, int swordmen)
 	{
 		server.Reply(() => false,
 			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),

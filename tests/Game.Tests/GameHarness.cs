@@ -30,7 +30,7 @@ static class GameHarness
 	/// The server stand-in (stubs/Server) in this process, on free ports: its HTTP side answers on
 	/// its own threads, its game connections wait for Lobby.
 	/// </summary>
-	static StandIn.LoginServer s_standIn;
+	internal static StandIn.LoginServer s_standIn;
 
 	// Set before any test runs, so the build settings the engine reads once (NBuildSettings) come
 	// from the shipped GameData whichever test reads them first, and the first remote root names
@@ -113,9 +113,10 @@ static class GameHarness
 	/// then the first auth server of the list, the ID and password panel, the first world of the
 	/// server list, the game server's login and patch, and the user data the lobby waits for.
 	/// A frame-loop or stage fault logged on the way throws.
-	/// The login's master level (a GM's is 98 and above) is the server's to give.
+	/// The login's master level (a GM's is 98 and above), user status (a new player's is 100, before
+	/// the nickname) and tutorial status (a new player's is 0) are the server's to give.
 	/// </summary>
-	public static GameServer Lobby(int masterLevel = 0)
+	public static GameServer Lobby(int masterLevel = 0, short userStatus = 0, int tutorialStatus = 1)
 	{
 		// The logout leaves behind what an earlier test's stage held; its faults are not the login's.
 		LoginDlg dlg = LoginDialog();
@@ -127,8 +128,8 @@ static class GameHarness
 		{
 			PickAuthServer(dlg, 0);
 			TypeLogin(dlg, "player");
-			server = PickWorld(0, masterLevel);
-			EnterLobby(server);
+			server = PickWorld(0, masterLevel, userStatus);
+			EnterLobby(server, tutorialStatus);
 		}
 		finally
 		{
@@ -194,7 +195,7 @@ static class GameHarness
 	/// The server list's row of that index, once the list is open, and the game server's side of
 	/// the connection the pick makes, logged in and patched.
 	/// </summary>
-	public static GameServer PickWorld(int row, int masterLevel = 0)
+	public static GameServer PickWorld(int row, int masterLevel = 0, short userStatus = 0)
 	{
 		RunFrames(150, () => UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New") != null);
 		SelectServerDlg list = UIFormManager.Instance.FindUIForm<SelectServerDlg>("SelectServer_New");
@@ -206,15 +207,15 @@ static class GameHarness
 			throw new InvalidOperationException("the game did not connect");
 		GameServer server = new GameServer(connection);
 		PROTOCOL.GAME.GS_LOGIN_REQ login = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>();
-		connection.Send(connection.LoginAnswers(login, masterLevel));
+		connection.Send(connection.LoginAnswers(login, masterLevel, userStatus));
 		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PATCH_END_REQ);
 		return server;
 	}
 
 	/// <summary>The user data the game server sends after the patch, and frames until the lobby's main dialog is open.</summary>
-	public static void EnterLobby(GameServer server)
+	public static void EnterLobby(GameServer server, int tutorialStatus = 1)
 	{
-		server.Reply(300, () => { LobbyScene(); return LobbyMainOpen(); }, server.Connection.UserData());
+		server.Reply(300, () => { LobbyScene(); return LobbyMainOpen(); }, server.Connection.UserData(tutorialStatus));
 	}
 
 	public static bool LobbyMainOpen()
@@ -283,8 +284,8 @@ static class GameHarness
 
 	/// <summary>
 	/// What the battle scene holds and the repository does not: the map's grid, which the scene's
-	/// "@NavGridPathFind" hands to NavGridMain (from the shipped grid file), and the blank
-	/// "UIEventAttackMain" the battle UI routes its clicks to.
+	/// "@NavGridPathFind" hands to NavGridMain (from the shipped grid file), the blank
+	/// "UIEventAttackMain" the battle UI routes its clicks to, and "UIEventPvp", the RTS screens'.
 	/// </summary>
 	public static void BattleScene()
 	{
@@ -296,6 +297,8 @@ static class GameHarness
 		NavGridMain.AddContext("@NavGridPathFind", grid, 16);
 		if (GameObject.Find("UIEventAttackMain") == null)
 			UnityEngine.Object.Instantiate(Resources.Load("UIEventAttackMain", typeof(GameObject))).name = "UIEventAttackMain";
+		if (GameObject.Find("UIEventPvp") == null)
+			new GameObject("UIEventPvp").AddComponent<UIEventPvp>();
 	}
 
 	/// <summary>

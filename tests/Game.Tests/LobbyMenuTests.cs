@@ -10,18 +10,18 @@ using Xunit;
 [Collection("Game")]
 public class LobbyMenuTests
 {
-	static T Button<T>(UIForm form, string path) where T : Component
+	internal static T Button<T>(UIForm form, string path) where T : Component
 	{
 		return form.transform.Find(path).GetComponent<T>();
 	}
 
-	static void Click(Component button)
+	internal static void Click(Component button)
 	{
 		button.gameObject.SendMessage("OnClick");
 	}
 
 	/// <summary>Lobby scene objects the job's dialogs look up by name (scenes are not shipped), made blank.</summary>
-	static void SceneObjects(params string[] names)
+	internal static void SceneObjects(params string[] names)
 	{
 		foreach (string name in names)
 			if (GameObject.Find(name) == null)
@@ -65,13 +65,13 @@ public class LobbyMenuTests
 	/// A lobby object picked as the camera's raycast hands it on; frames run until the camera has
 	/// moved to it (or back), when the lobby opens the object's panel.
 	/// </summary>
-	static void Pick(GameObject target)
+	internal static void Pick(GameObject target)
 	{
 		GlobalFunc.Get_LobbyCameraController().gameObject.SendMessage("SelectLobbyObj", target);
 		GameHarness.RunFrames(90, () => !LobbyStage.lobby.IsNowCameraMove());
 	}
 
-	static bool LobbyShown()
+	internal static bool LobbyShown()
 	{
 		GameHarness.RunFrames(90, () => !LobbyStage.lobby.IsNowCameraMove());
 		return LobbyStage.lobby.GetLobbyState() == Lobby.eLobbyState.Idle && UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME).Visible;
@@ -106,7 +106,7 @@ public class LobbyMenuTests
 	}
 
 	/// <summary>The lobby's main-dialog button of that name, pressed.</summary>
-	static void PressLobbyButton(string name)
+	internal static void PressLobbyButton(string name)
 	{
 		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
 		Click(lobby.UIObject.GetComponentsInChildren<UIButtonEx>(true).First(b => b.name == name));
@@ -237,13 +237,13 @@ public class LobbyMenuTests
 		Assert.Equal(new[] { "[fdefd8][ Bob ][-]: [fdefd8]Hi there[-]", "[fdefd8][ Me ][-]: [fdefd8]Hello all[-]" }, ChatLines(dlg));
 	}
 
-	static char[] Name(string name)
+	internal static char[] Name(string name)
 	{
 		return name.PadRight(21, '\0').ToCharArray();
 	}
 
 	/// <summary>The first control of that name under the transform, however deep.</summary>
-	static Transform Child(Transform parent, string name)
+	internal static Transform Child(Transform parent, string name)
 	{
 		return parent.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
 	}
@@ -283,7 +283,7 @@ public class LobbyMenuTests
 			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBER_APPLY_ACK, new GS_NEWGUILD_MEMBER_APPLY_ACK { strGuildName = Name("Eagles"), ApplicantInfo = new NEWGUILDMEMBER_APPLICANT_INFO { i64PersonID = NrTSingleton<CUser>.Instance.UID } }));
 	}
 
-	static NEWGUILDMEMBER_INFO Member(long uid, string name, GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK rank)
+	internal static NEWGUILDMEMBER_INFO Member(long uid, string name, GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK rank)
 	{
 		return new NEWGUILDMEMBER_INFO { i64PersonID = uid, strCharName = Name(name), ui8MemberRank = (byte)rank };
 	}
@@ -292,15 +292,46 @@ public class LobbyMenuTests
 	/// The game's messages the login left are closed, as the login's worker does at its start (the
 	/// login's progress warns of low memory, which this machine's device call reads as none).
 	/// </summary>
-	static void CloseLeftMessages()
+	internal static void CloseLeftMessages()
 	{
 		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 	}
 
-	static void ConfirmMessage()
+	internal static void ConfirmMessage()
 	{
 		GameHarness.RunFrames(30, () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1")?.Visible == true);
 		Click(Child(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1").transform, "Button_Yes"));
+	}
+
+	/// <summary>
+	/// The player's guild as the server sends it (its members, then its applicants), then the
+	/// lobby's guild object, which opens the guild's info that the server's details fill.
+	/// </summary>
+	internal static GuildDlg OpenOwnGuild(GameHarness.GameServer server, short members, short applicants, params object[] records)
+	{
+		NewGuildManager guild = NrTSingleton<NewGuildManager>.Instance;
+		server.Reply(() => guild.GetMemberCount() == members,
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_INFO_ACK, new GS_NEWGUILD_INFO_ACK { i16NumGuildMembers = members, i16NumGuildApplicants = applicants, i64GuildID = 900, strGuildName = Name("Eagles"), i16MaxMemberNum = 30 }, records));
+		Pick(GameObject.Find("lobby_obj").transform.Find("lobby_obj_01").gameObject);
+		GuildDlg dlg = UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4);
+		Assert.Equal(900, server.Expect(ePACKET_ID.GS_NEWGUILD_DETAILINFO_REQ).GetPacket<GS_NEWGUILD_DETAILINFO_REQ>().i64GuildID);
+		UILabel title = Button<UILabel>(dlg, "InfoDetail/Left/Label_Name");
+		server.Reply(() => title.text == "Eagles",
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_DETAILINFO_ACK, new GS_NEWGUILD_DETAILINFO_ACK { i64GuildID = 900, i16Level = 1, strGuildName = Name("Eagles"), i16CurMemberNum = members, i16MaxMemberNum = 30 }));
+		return dlg;
+	}
+
+	/// <summary>The guild dialog's members' tab, which the server's details of those members fill: its grid.</summary>
+	internal static Transform MembersTab(GameHarness.GameServer server, GuildDlg dlg, params long[] members)
+	{
+		Click(Button<UIToggle>(dlg, "CheckBox/Guild_grid/Checkbox_memberList"));
+		server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ);
+		Transform grid = dlg.transform.Find("DragPanel_GuildMemberList/GuildMemberListGrid");
+		NewGuildManager guild = NrTSingleton<NewGuildManager>.Instance;
+		server.Reply(() => members.All(uid => grid.GetComponentsInChildren<UILabel>(true).Any(l => l.text == guild.GetMemberInfoFromPersonID(uid)?.GetCharName())),
+			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK, new GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK { Num = members.Length },
+				members.Select(uid => (object)new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = uid }).ToArray()));
+		return grid;
 	}
 
 	[Fact]
@@ -311,20 +342,12 @@ public class LobbyMenuTests
 		long me = NrTSingleton<CUser>.Instance.UID;
 		NewGuildManager guild = NrTSingleton<NewGuildManager>.Instance;
 
-		// The player's guild as the server sends it: the player its master, Bob a member, Cara applying.
-		server.Reply(() => guild.GetMemberCount() == 2,
-			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_INFO_ACK, new GS_NEWGUILD_INFO_ACK { i16NumGuildMembers = 2, i16NumGuildApplicants = 1, i64GuildID = 900, strGuildName = Name("Eagles"), i16MaxMemberNum = 30 },
+		// The player's guild as the server sends it: the player its master, Bob a member, Cara
+		// applying; the lobby's guild object opens its info.
+		GuildDlg dlg = OpenOwnGuild(server, 2, 1,
 				Member(me, "Me", GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_MASTER),
 				Member(me + 1, "Bob", GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_MEMBER),
-				new NEWGUILDMEMBER_APPLICANT_INFO { i64PersonID = me + 2, strCharName = Name("Cara") }));
-
-		// The lobby's guild object opens the guild's info, which the server's details fill.
-		Pick(GameObject.Find("lobby_obj").transform.Find("lobby_obj_01").gameObject);
-		GuildDlg dlg = UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4);
-		Assert.Equal(900, server.Expect(ePACKET_ID.GS_NEWGUILD_DETAILINFO_REQ).GetPacket<GS_NEWGUILD_DETAILINFO_REQ>().i64GuildID);
-		UILabel title = Button<UILabel>(dlg, "InfoDetail/Left/Label_Name");
-		server.Reply(() => title.text == "Eagles",
-			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_DETAILINFO_ACK, new GS_NEWGUILD_DETAILINFO_ACK { i64GuildID = 900, i16Level = 1, strGuildName = Name("Eagles"), i16CurMemberNum = 2, i16MaxMemberNum = 30 }));
+				new NEWGUILDMEMBER_APPLICANT_INFO { i64PersonID = me + 2, strCharName = Name("Cara") });
 
 		// The info's push button (a master's): the typed message goes to the guild.
 		Click(Button<UIButtonEx>(dlg, "InfoDetail/btn_Push"));
@@ -348,12 +371,7 @@ public class LobbyMenuTests
 
 		// The members' tab; Bob's news button opens his page: its news tab asks for his news, its
 		// manage button sets his rank.
-		Click(Button<UIToggle>(dlg, "CheckBox/Guild_grid/Checkbox_memberList"));
-		server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ);
-		Transform grid = dlg.transform.Find("DragPanel_GuildMemberList/GuildMemberListGrid");
-		server.Reply(() => grid.GetComponentsInChildren<UILabel>(true).Any(l => l.text == "Bob"),
-			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK, new GS_NEWGUILD_MEMBERS_DETAIL_INFO_ACK { Num = 3 },
-				new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me }, new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me + 1 }, new NEWGUID_MEMBER_DETAIL_INFO { i64PersonID = me + 2 }));
+		Transform grid = MembersTab(server, dlg, me, me + 1, me + 2);
 		Transform bob = grid.GetComponentsInChildren<UILabel>(true).First(l => l.text == "Bob").transform.parent;
 		Click(bob.Find("Button_News").GetComponent<UIButtonEx>());
 		GuildMemberNewsDlg news = UIFormManager.Instance.FindUIForm<GuildMemberNewsDlg>("Guild_MemberNews2");
@@ -388,7 +406,7 @@ public class LobbyMenuTests
 	}
 
 	[Fact]
-	public void RankingFromTheLobbyClaimsTheRewardAndShowsTheSiegeRankingTheServerSends()
+	public void RankingFromTheLobbyClaimsTheRewardAndShowsThePvpAndSiegeRankingsTheServerSends()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		long me = NrTSingleton<CUser>.Instance.UID;
@@ -416,8 +434,18 @@ public class LobbyMenuTests
 			GameHarness.Packet(ePACKET_ID.GS_RANKING_REWARD_SET_ACK, new GS_RANKING_REWARD_SET_ACK { i32Count = 1 }, new RANKING_REWARD_INFO { i32Grade = 1, i32Rank = 3, byIsRewardGet = 1 }));
 		Assert.False(claim.gameObject.activeSelf);
 
-		// The siege ranking opens on the player's battlefield, which the server's list fills.
-		Click(total.transform.Find("Center/ContentsGrid/Castle").GetComponent<UIButtonEx>());
+		// The PvP ranking (the player, ungraded, has no bracket): its top tab shows the server's list.
+		Click(total.transform.Find("Center/ContentsGrid/Strategy").GetComponent<UIButtonEx>());
+		PvP_RankingDlg pvp = UIFormManager.Instance.FindUIForm<PvP_RankingDlg>("PvP_Ranking2");
+		Click(Button<UIToggle>(pvp, "CheckBox/Checkbox_Top200"));
+		server.Expect(ePACKET_ID.GS_PVP_TOP_RANKING_REQ);
+		server.Reply(() => pvp.GetComponentsInChildren<UILabel>(true).Any(l => l.text == "Goguryeo"),
+			GameHarness.Packet(ePACKET_ID.GS_PVP_TOP_RANKING_ACK, new GS_PVP_TOP_RANKING_ACK { i32TotalCount = 1 },
+				new PVP_RANKING_INFO { i64UID = me + 3, i32Rank = 1, szNickName = Name("Goguryeo"), i32Grade = 1, i32LeaguePoint = 120 }));
+
+		// Its arrow leads to the siege ranking, on the player's battlefield, which the server's
+		// list fills.
+		Click(pvp.transform.GetComponentsInChildren<UIButtonEx>(true).First(b => b.name == "Btn_Next"));
 		RankingDlg ranking = UIFormManager.Instance.FindUIForm<RankingDlg>("Ranking_New_New");
 		server.Expect(ePACKET_ID.GS_PLUNDER_RANKING_GET_REQ);
 		const string Rows = "DragPanel_Common/CommonGrid/Ranking_List_One_New";
@@ -489,7 +517,7 @@ public class LobbyMenuTests
 	}
 
 	[Fact]
-	public void AGmsButtonOpensTheCommandListWhoseMissionCommandTheServerAnswers()
+	public void AGmsButtonOpensTheCommandListWhoseMissionCommandTheServerAnswersAndTheGestureTheDebugLog()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby(100);
 
@@ -508,5 +536,90 @@ public class LobbyMenuTests
 		server.Reply(() => NrTSingleton<CSiegeMission>.Instance.GetEnableSiegeMission().Kind == 2,
 			GameHarness.Packet(ePACKET_ID.GS_GM_SIEGE_MISSION_CHANGE_ACK, new GS_GM_SIEGE_MISSION_CHANGE_ACK { i32Kind = 2, i32Value = 1 }));
 		Assert.Equal("[00FFF4]1/5", Button<UILabel>(UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME), "TopLeft/BtnGrid/MainMission/Button_Text/Label_MissionTextNum").text);
+
+		// The debug gesture, touches of four, two, three and four fingers, opens the debug log.
+		foreach (int fingers in GameDef.DEBUG_TOUCH_NUM)
+		{
+			for (int i = 0; i < fingers; ++i)
+				Input.SimulateTouch(new Vector2(100 + 50 * i, 100));
+			GameHarness.RunFrames(2, () => false);
+		}
+		Assert.True(UIFormManager.Instance.FindUIForm<GmDebugDlg>(GmDebugDlg.UI_NAME)?.Visible);
+	}
+
+	[Fact]
+	public void ANewPlayersLobbyAsksTheNicknameThenItsTutorialLeadsToTheCastle()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby(userStatus: 100, tutorialStatus: 0);
+		LobbyTutorial tutorial = NrTSingleton<LobbyTutorial>.Instance;
+		Transform table = GameObject.Find("lobby_table").transform;
+
+		// A new player's lobby opens on the nickname entry; the tutorial waits for the name.
+		CharacterNameInsertDlg name = UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2");
+		Assert.True(name.Visible);
+		Assert.Equal(0, tutorial.TutoStatus);
+		name.transform.Find("InputText").GetComponent<CustomUIInput>().value = "Hansol";
+		Click(name.transform.Find("Button_OK"));
+		GS_NICKNAME_SET_REQ nick = server.Expect(ePACKET_ID.GS_NICKNAME_SET_REQ).GetPacket<GS_NICKNAME_SET_REQ>();
+
+		// Named, the tutorial's first step tells the server its new status and leaves only the
+		// castle to pick.
+		server.Reply(() => tutorial.TutoStatus == 100, GameHarness.Packet(ePACKET_ID.GS_NICKNAME_SET_ACK, new GS_NICKNAME_SET_ACK { NickName = nick.NickName }));
+		GS_TUTORIAL_STATUS_SET_REQ step = server.Expect(ePACKET_ID.GS_TUTORIAL_STATUS_SET_REQ).GetPacket<GS_TUTORIAL_STATUS_SET_REQ>();
+		Assert.Equal((0, 100), (step.before_value, step.after_value));
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_TUTORIAL_STATUS_SET_ACK, new GS_TUTORIAL_STATUS_SET_ACK { value = 100 }));
+		Assert.True(tutorial.IsTutorialPlaying);
+		Pick(table.Find("lobby_obj_05").gameObject);
+		Assert.Equal(Lobby.eLobbyState.Idle, LobbyStage.lobby.GetLobbyState());
+
+		// The castle picked: the tutorial ends there and tells the server it is done.
+		Pick(table.Find("lobby_obj_04").gameObject);
+		Assert.Equal(Lobby.eLobbyState.OpenCastle, LobbyStage.lobby.GetLobbyState());
+		step = server.Expect(ePACKET_ID.GS_TUTORIAL_STATUS_SET_REQ).GetPacket<GS_TUTORIAL_STATUS_SET_REQ>();
+		Assert.Equal((100, 700), (step.before_value, step.after_value));
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_TUTORIAL_STATUS_SET_ACK, new GS_TUTORIAL_STATUS_SET_ACK { value = 700 }));
+		Assert.False(tutorial.IsTutorialPlaying);
+		Click(Button<UIButtonEx>(UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(LobbyCastleDlg.UI_NAME), "TopRight/Back"));
+		Assert.True(LobbyShown());
+	}
+
+	[Fact]
+	public void AMapAchievementReachedInBattleIsClaimedFromTheLobbysAchievements()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		PVP_NormalMapAchieveManager records = NrTSingleton<PVP_NormalMapAchieveManager>.Instance;
+
+		// The server's map records at login: three wins in four normal battles on map 1, where
+		// three wins earn a reward.
+		server.Reply(() => records.Is_Complete_Achieve(1, 0, 2),
+			GameHarness.Packet(ePACKET_ID.GS_PVP_MAP_ACHIEVELIST_GET_NFY, new GS_PVP_MAP_ACHIEVELIST_GET_NFY { i32TotalCount = 1 },
+				new PVP_MAP_ACHIEVE_INFO { byBattleType = 2, i32MapKind = 1, i32PlayCount = 4, i32WinCount = 3 }));
+
+		// The lobby scene's click targets of the achievement rows and closes (the repository holds
+		// no scenes).
+		if (GameObject.Find("UIEventAchievement") == null)
+			new GameObject("UIEventAchievement").AddComponent<UIEventAchievement>();
+		SceneObjects("UIEventCommon");
+
+		// The lobby's achievement button; the normal battles' tab shows the reward to take.
+		PressLobbyButton("Button_Achievement");
+		PvPAchievementDlg dlg = UIFormManager.Instance.FindUIForm<PvPAchievementDlg>("questachievement_new3");
+		Click(Button<UIToggle>(dlg, "Checkbox_NormalBattle"));
+		Transform row = Child(dlg.transform, "Normal");
+		UIButtonEx reward = row.Find("RewardGet_Button").GetComponent<UIButtonEx>();
+		UISprite star = row.Find("Star/Grid").GetChild(2).GetComponent<UISprite>();
+		Assert.True(reward.isEnabled);
+		Assert.Equal("Icon_Star_Empty", star.spriteName);
+
+		// The claim names the map, the kind of battle and the reward; the answer gives the gems
+		// and the row's reward is taken.
+		Click(reward);
+		GS_PVP_MAP_ACHIEVE_COMPLETE_REQ req = server.Expect(ePACKET_ID.GS_PVP_MAP_ACHIEVE_COMPLETE_REQ).GetPacket<GS_PVP_MAP_ACHIEVE_COMPLETE_REQ>();
+		Assert.Equal((1, (byte)2, (byte)0, 3), (req.i32UsemapKind, req.byBattleType, req.byRewardType, req.i32CurrValue));
+		server.Reply(() => !reward.isEnabled,
+			GameHarness.Packet(ePACKET_ID.GS_PVP_MAP_ACHIEVE_COMPLETE_ACK, new GS_PVP_MAP_ACHIEVE_COMPLETE_ACK { i32Cash = 10, byBattleType = 2, byIsComplete = 1, i32UsemapKind = 1, i32UIIndex = req.i32UIIndex }));
+		Assert.True(records.Is_Complete_Reward(1, 0, 2));
+		Assert.Equal("Icon_Star", star.spriteName);
+		Assert.Equal(10, NrTSingleton<CUser>.Instance.Cash);
 	}
 }
