@@ -1,3 +1,4 @@
+// Stands in for the game server's side of one game connection (the login's encrypt key, login, patch and user data; keep-alive and ping replies).
 using System;
 using System.IO;
 using System.Net.Sockets;

@@ -1,3 +1,4 @@
+// Stands in for the game's servers on 127.0.0.1: the auth list, URL info, replay files and the auth and error-collector connectors over HTTP, the game server over TCP.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

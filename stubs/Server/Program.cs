@@ -1,3 +1,4 @@
+// Stands in for the game's servers: the console program that runs LoginServer on 127.0.0.1 (port from its argument).
 using System;
 using System.Threading;
 
