@@ -311,6 +311,32 @@ public class BattleJobsTests
 		return start;
 	}
 
+	[Fact]
+	public void TheStrategyStoryMapsQuestEntersTheRtsQuestBattle()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Army(server, 30);
+		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
+
+		// The story button opens the RTS quest map; he taps its first station, then the start of
+		// the quest it opens.
+		Button(strategy, "Story").SendMessage("OnClick");
+		QuestSelectDlg map = UIFormManager.Instance.FindUIForm<QuestSelectDlg>(QuestSelectDlg.UI_NAME);
+		Assert.NotNull(map);
+		GameHarness.RunFrames(30, () => false);
+		map.UIObject.GetComponentsInChildren<UIButtonEx>(true).First(b => b.name == "QuestState_Selected" && b.data is string data && data.StartsWith("003.01.001")).gameObject.SendMessage("OnClick");
+		PVP_QuestSelectBattleStartDlg start = UIFormManager.Instance.FindUIForm<PVP_QuestSelectBattleStartDlg>("PvP_QuestSelect_BattleStart");
+		Assert.NotNull(start);
+		Button(start, "BattleStartButton").SendMessage("OnClick");
+		GS_QUEST_BATTLE_ENTER_REQ enter = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_ENTER_REQ).GetPacket<GS_QUEST_BATTLE_ENTER_REQ>();
+		Assert.Equal("003.01.001", QuestManager.MakeCode(enter.QuestPackageKind, enter.QuestGroupKind, enter.QuestKind));
+
+		// The server's entry starts the RTS quest's battle on map 1.
+		Simulator.Simulator sim = Battle(server, GameHarness.Packet(ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK, new GS_QUEST_BATTLE_ENTER_ACK { MapUniq = 1, QuestPackageKind = 3, QuestGroupKind = 1, QuestKind = 1 }));
+		Assert.Equal("pvp_quest", GlobalFunc.battle_mode);
+		Assert.Equal(SimBattleRoom.eType.PVP_QUEST, sim.battleRoom.Type);
+	}
+
 	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>
 	static PVP_FreeRoomListDlg FreeRoomList(GameHarness.GameServer server)
 	{

@@ -246,6 +246,7 @@ static class GameHarness
 			foreach (string name in new string[] { "Main Camera", "lobby_Camera", "tt_pose", "lobby_table", "lobby_obj", "UIEventGuide" })
 				UnityEngine.Object.Instantiate(Resources.Load(name, typeof(GameObject))).name = name;
 			new GameObject("UIEventUnitCondition").AddComponent<UIEventUnitCondition>();
+			new GameObject("UIEventQuest").AddComponent<UIEventQuest>();
 		}
 	}
 
