@@ -54,10 +54,7 @@ public class BattleJobsTests
 	public void AfterTheHudsNextEnemySearchTheSwordmenDroppedInTheSecondBattleDestroyItsBank()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		Army(server, 30);
-		Button(OpenCastle(), "Attack").SendMessage("OnClick");
-		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
-		Simulator.Simulator first = Battle(server, Target());
+		Simulator.Simulator first = Plunder(server);
 
 		// The HUD's next-enemy button searches again; the reply starts a new battle on the target.
 		Func<UIButton> next = () => UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New7")?.UIObject.GetComponentsInChildren<UIButton>(true).FirstOrDefault(b => b.name == "Button_FindEnemy");
@@ -78,10 +75,7 @@ public class BattleJobsTests
 	public void TheSwordmanPickedOnTheDeployBarDropsWhereTheFingerTouchesTheMap()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		Army(server, 30);
-		Button(OpenCastle(), "Attack").SendMessage("OnClick");
-		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
-		Simulator.Simulator sim = Battle(server, Target());
+		Simulator.Simulator sim = Plunder(server);
 		BattlePlayer player = sim.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
 		// The deploy bar's slot of his swordmen, whose toggle the prefab wires to the battle UI's
@@ -389,6 +383,15 @@ public class BattleJobsTests
 			camera.AddComponent<MainCameraController>();
 			GameHarness.BattleScene();
 		}
+	}
+
+	/// <summary>Thirty swordmen, the castle panel's attack and the server's target: the siege.</summary>
+	static Simulator.Simulator Plunder(GameHarness.GameServer server)
+	{
+		Army(server, 30);
+		Button(OpenCastle(), "Attack").SendMessage("OnClick");
+		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
+		return Battle(server, Target());
 	}
 
 	/// <summary>The server's plunder target: the defender (UID 2) with one bank; the player's rice after the search's cost.</summary>
