@@ -14,6 +14,8 @@ public class TerritoryHuntTests
 	const int Potion = 300;
 	const int Beacon = 19;
 	const int Archer = 1005;
+	const int Rock = 7001;
+	const int Caltrop = 2002;
 
 	[Fact]
 	public void TappingAHuntGroupOpensTheHunterWhoseStartSendsTheHuntAndTheRecordsEndInTheResultWithItsItem()
@@ -99,5 +101,43 @@ public class TerritoryHuntTests
 		Assert.True(line.gameObject.activeSelf);
 		Assert.Equal("ally", line.Find("Label_Char").GetComponent<UILabel>().text);
 		Assert.EndsWith(" 5", line.Find("Label_Soldier").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void ARockIsRemovedFromItsPanelAndAnEmptyTrapIsRechargedForRice()
+	{
+		// With the territory: a rock (2 x 2 cells at (50, 50)) and an empty trap.
+		NATURAL_OBJECT_INFO rock = new NATURAL_OBJECT_INFO { i32Cell_X = 50, i32Cell_Y = 50, i32Type = 2, i32Size_X = 2, i32Size_Y = 2, i32Kind = Rock, i64Idx = 900, i32Level = 1 };
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(
+			new[] { new BUILD_INFO { i32BuildKind = Caltrop, i64IDX = 106, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 } },
+			GameHarness.Packet(ePACKET_ID.GS_NATURAL_OBJECT_SET_NFY, new GS_NATURAL_OBJECT_SET_NFY(), rock));
+		GameHarness.RunFrames(100, () => UnityEngine.Object.FindObjectOfType<CNaturalComponent>() != null);
+		Assert.True(NrTSingleton<TerritoryMap>.Instance.GetCell(51, 51).Block);
+
+		// The rock's panel: its demolish button sends the removal; the server's worker takes it away and pays 100 rice.
+		UnityEngine.Object.FindObjectOfType<CNaturalComponent>().gameObject.SendMessage("OnClick");
+		Transform grid = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid");
+		grid.Find("Btn_Demolish/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		GS_NATURAL_OBJECT_REMOVE_START_REQ remove = server.Expect(ePACKET_ID.GS_NATURAL_OBJECT_REMOVE_START_REQ).GetPacket<GS_NATURAL_OBJECT_REMOVE_START_REQ>();
+		Assert.Equal(new long[] { 900, Rock, 1 }, new long[] { remove.i64Idx, remove.i32Kind, remove.i32Level });
+		server.Reply(() => false,
+			GameHarness.Packet(ePACKET_ID.GS_NATURAL_OBJECT_REMOVE_START_ACK, new GS_NATURAL_OBJECT_REMOVE_START_ACK { i32State = (int)CNaturalObj.eObjectState.OS_REMOVE, i64Idx = 900, i64RemoveCompleteTime = PublicMethod.GetServerCurTime() + 60, i32Kind = Rock, i64WorkerIDX = 1 }),
+			GameHarness.Packet(ePACKET_ID.GS_NATURAL_OBJECT_REMOVE_END_NFY, new GS_NATURAL_OBJECT_REMOVE_END_NFY { i64Idx = 900, i64WorkerIDX = 1, i32Gold_Add = 100, i32Gold_Cur = 5100 }));
+		Assert.Null(UnityEngine.Object.FindObjectOfType<CNaturalComponent>());
+		Assert.Equal(5100, (int)TerritoryJobsTests.Territory("GetRice"));
+
+		// The trap's panel: its recharge costs 100 rice; the server's answer fills it.
+		CTerritoryBuilding trap = (CTerritoryBuilding)TerritoryJobsTests.Territory("GetBuilding", 106L);
+		trap.buildingObj.baseGO.SendMessage("OnClick");
+		grid.Find("Btn_RechargePowder/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		GS_TRAP_RECHARGE_REQ recharge = server.Expect(ePACKET_ID.GS_TRAP_RECHARGE_REQ).GetPacket<GS_TRAP_RECHARGE_REQ>();
+		Assert.Equal(106, recharge.buildid[0]);
+		Assert.Equal(0, recharge.buildid[1]);
+		GS_TRAP_RECHARGE_ACK filled = new GS_TRAP_RECHARGE_ACK { rice_cur = 5000, cash_cur = NrTSingleton<CUser>.Instance.Cash };
+		filled.buildid[0] = 106;
+		filled.subkind[0] = 1;
+		server.Reply(() => trap.subkind == 1, GameHarness.Packet(ePACKET_ID.GS_TRAP_RECHARGE_ACK, filled));
+		Assert.Equal(1, trap.subkind);
+		Assert.Equal(5000, (int)TerritoryJobsTests.Territory("GetRice"));
 	}
 }
