@@ -140,4 +140,32 @@ public class TerritoryHuntTests
 		Assert.Equal(1, trap.subkind);
 		Assert.Equal(5000, (int)TerritoryJobsTests.Territory("GetRice"));
 	}
+
+	[Fact]
+	public void AMerchantWalksIntoTheTerritoryAndItsSecretMarketTradesAPotion()
+	{
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory();
+		// The server's secret market sheet (a potion, for no materials) and a merchant in this territory for an hour.
+		GS_ITEM_ORDER_SHEET_SECRETE_MARKET_GET_NFY sheet = new GS_ITEM_ORDER_SHEET_SECRETE_MARKET_GET_NFY { cash = NrTSingleton<CUser>.Instance.Cash };
+		for (int i = 0; i < sheet.order_sheet.Length; ++i)
+			sheet.order_sheet[i] = new ItemRecipe();
+		sheet.order_sheet[0].item_kind = Potion;
+		sheet.order_sheet[0].item_level = 1;
+		server.Reply(() => UnityEngine.Object.FindObjectOfType<MerchantController>() != null,
+			GameHarness.Packet(ePACKET_ID.GS_ITEM_ORDER_SHEET_SECRETE_MARKET_GET_NFY, sheet),
+			GameHarness.Packet(ePACKET_ID.GS_MERCHANT_SET_NFY, new GS_MERCHANT_SET_NFY { i64MerchantUID = NrTSingleton<CUser>.Instance.UID, i64Elimination = PublicMethod.GetServerCurTime() + 3600 }));
+
+		// The player taps the merchant, picks the potion and trades for it.
+		UnityEngine.Object.FindObjectOfType<MerchantController>().gameObject.SendMessage("OnClick");
+		SecretmarketDlg market = UIFormManager.Instance.FindUIForm<SecretmarketDlg>(SecretmarketDlg.FORM_NAME);
+		Assert.True(market.Visible);
+		market.UIObject.transform.Find("RandomMarket/Grid_Goods").GetChild(0).gameObject.SendMessage("OnClick");
+		market.UIObject.transform.Find("RandomMarket/Button_Start").gameObject.SendMessage("OnClick");
+		GS_ITEM_MAKE_REQ trade = server.Expect(ePACKET_ID.GS_ITEM_MAKE_REQ).GetPacket<GS_ITEM_MAKE_REQ>();
+		Assert.Equal(new[] { Potion, 1, 1 }, new[] { trade.Make_ItemKind, trade.Make_ItemLevel, trade.Make_ItemGroupNum });
+		Assert.True(trade.isSecret);
+		server.Reply(() => NrTSingleton<Inventory>.Instance.GetItemNum(Potion, 1) == 1, GameHarness.Packet(ePACKET_ID.GS_ITEM_MAKE_ACK,
+			new GS_ITEM_MAKE_ACK { MakeItemKind = Potion, MakeItemLevel = 1, MakeItemNum = 1, Daily_Item_get_count = 1, Cash = NrTSingleton<CUser>.Instance.Cash }));
+		Assert.Equal(1, NrTSingleton<Inventory>.Instance.GetItemNum(Potion, 1));
+	}
 }
