@@ -29,7 +29,6 @@ public class TerritoryHuntTests
 			new[] { new BUILD_INFO { i32BuildKind = DogHouse, i64IDX = 104, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 } },
 			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = GameDef.KIND_SWORDMAN, i32UnitLevel = 1, i32Cnt = 8 }),
 			GameHarness.Packet(ePACKET_ID.GS_HUNT_GROUP_INFO_NFY, group));
-		GameHarness.RunFrames(100, () => UnityEngine.Object.FindObjectOfType<HuntUnitController>() != null);
 
 		// The player taps the pig: the hunter lists the swordmen; one is picked and sent.
 		UnityEngine.Object.FindObjectOfType<HuntUnitController>().gameObject.SendMessage("OnClick");
@@ -111,7 +110,6 @@ public class TerritoryHuntTests
 		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(
 			new[] { new BUILD_INFO { i32BuildKind = Caltrop, i64IDX = 106, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 } },
 			GameHarness.Packet(ePACKET_ID.GS_NATURAL_OBJECT_SET_NFY, new GS_NATURAL_OBJECT_SET_NFY(), rock));
-		GameHarness.RunFrames(100, () => UnityEngine.Object.FindObjectOfType<CNaturalComponent>() != null);
 		Assert.True(NrTSingleton<TerritoryMap>.Instance.GetCell(51, 51).Block);
 
 		// The rock's panel: its demolish button sends the removal; the server's worker takes it away and pays 100 rice.
