@@ -57,6 +57,19 @@ public class TerritoryHuntTests
 		Assert.Equal("2", result().UIObject.transform.Find("RewardGrid").GetChild(0).Find("Label_RewardNum").GetComponent<UILabel>().text);
 	}
 
+
+	[Fact]
+	public void AHuntGroupWithoutHuntMonstersIsGivenUp()
+	{
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(new BUILD_INFO { i32BuildKind = DogHouse, i64IDX = 104, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+		// Swordmen are no hunt monsters: the game asks the server to destroy the group.
+		GS_HUNT_GROUP_INFO_NFY group = new GS_HUNT_GROUP_INFO_NFY { GROUP_IDX = 8, GROUP_KIND = GameDef.KIND_SWORDMAN };
+		group.MONSTER_KIND[0] = GameDef.KIND_SWORDMAN;
+		group.MONSTER_LEVEL[0] = 1;
+		group.MONSTER_NUM[0] = 3;
+		server.Connection.Send(GameHarness.Packet(ePACKET_ID.GS_HUNT_GROUP_INFO_NFY, group));
+		Assert.Equal(8, server.Expect(ePACKET_ID.GS_HUNT_DESTROY_GROUP_REQ).GetPacket<GS_HUNT_DESTROY_GROUP_REQ>().GROUP_IDX);
+	}
 	[Fact]
 	public void TheBeaconsHelpButtonSendsArchersToAGuildFriendAndItsRecordButtonShowsTheSupportReceived()
 	{
