@@ -303,6 +303,7 @@ public class TerritoryStage : AStage
 		NrTSingleton<QuestManager>.Instance.TutorialInfo.DoTutorial();
 		NrTSingleton<CTerritory>.Instance.SetTotalRemainBuildingCount();
 		NrTSingleton<TerritoryWorker>.Instance.Initialize();
+		NrTSingleton<InventoryDlg>.Instance.Initialize();
 
 		NrTSingleton<CAchievement>.Instance.SetNotice(true);
 

@@ -407,4 +407,32 @@ public class HeroShopTests
 		Tap(LobbyMain(), "BottomLeft/EtcGrid/Button_attendence/Button_attendence");
 		Assert.True(UIFormManager.Instance.FindUIForm<AttendanceDlg>(string.Empty).Visible);
 	}
+
+	[Fact]
+	public void TheTerritorysInventoryButtonShowsTheStorageLevelAndTheServersItems()
+	{
+		// Into the territory from the lobby's castle; with it the server sends the items: two potions.
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(new BUILD_INFO[0],
+			GameHarness.Packet(ePACKET_ID.GS_USERITEM_NFY, new GS_USERITEM_NFY { num = 1 }, new ITEM_INFO { ItemKind = 300, ItemLevel = 1, ItemNum = 2 }));
+		MainDlg hud = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		// The stage's load ends as its loading panel goes.
+		GameHarness.RunFrames(300, () => UIFormManager.Instance.FindUIForm<LoadingDlg>("LoadingNew") == null);
+
+		// The menu's inventory button, wired to the HUD's handler by name as its prefab is.
+		GameObject button = new GameObject("Button_Inventory");
+		button.transform.parent = hud.UIObject.transform;
+		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
+		message.target = hud.gameObject;
+		message.functionName = "OnClickInvenOpen";
+		button.SendMessage("OnClick");
+
+		// No storage building: level 0; the item table's potion, two owned, and no other slot.
+		Transform storage = GameObject.Find("UI Root (2D)").transform.Find("ItemStorage_Inventory");
+		Assert.Equal("Lv.0", storage.Find("LabelInvenLimit").GetComponent<UILabel>().text);
+		Transform potion = storage.Find("ItemPanel/ItemButton120_1");
+		Assert.True(potion.gameObject.activeSelf);
+		Assert.Equal("potion", potion.Find("Sprite_item").GetComponent<UISprite>().spriteName);
+		Assert.Equal("2", potion.Find("Label_count").GetComponent<UILabel>().text);
+		Assert.False(storage.Find("ItemPanel/ItemButton120_2").gameObject.activeSelf);
+	}
 }
