@@ -325,10 +325,14 @@ public class BattleJobsTests
 		GS_QUEST_BATTLE_ENTER_REQ enter = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_ENTER_REQ).GetPacket<GS_QUEST_BATTLE_ENTER_REQ>();
 		Assert.Equal("003.01.001", QuestManager.MakeCode(enter.QuestPackageKind, enter.QuestGroupKind, enter.QuestKind));
 
-		// The server's entry starts the RTS quest's battle on map 1.
+		// The server's entry starts the RTS quest's battle on map 1, against the quest's enemy.
 		Simulator.Simulator sim = Battle(server, GameHarness.Packet(ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK, new GS_QUEST_BATTLE_ENTER_ACK { MapUniq = 1, QuestPackageKind = 3, QuestGroupKind = 1, QuestKind = 1 }));
 		Assert.Equal("pvp_quest", GlobalFunc.battle_mode);
 		Assert.Equal(SimBattleRoom.eType.PVP_QUEST, sim.battleRoom.Type);
+		GameHarness.RunFrames(100, () => false);
+		Assert.True(sim.curSimFrame > 10);
+		Assert.False(sim.battleRoom.IsEndGame);
+
 	}
 
 	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>
