@@ -196,6 +196,35 @@ public class TerritoryJobsTests
 		Assert.True(BuildingAt(20, 24));
 	}
 
+	[Fact]
+	public void CastleCardOfTheBuildListEntersTheExtendModeOnTheLargerGroundAndItsExitKeepsTheOldOne()
+	{
+		using GameHarness.GameServer server = EnterTerritory();
+
+		// The build list's card of the second ground (2,000 rice) asks to confirm; its yes moves
+		// the territory onto that ground in the extend mode.
+		Hud().UIObject.transform.Find("06.BottomRight/Button_Market").gameObject.SendMessage("OnClick");
+		BuildSelectDlg list = UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6");
+		list.UIObject.transform.Find("BuildSelectDragPanel/Button_Castle/Castle_2").gameObject.SendMessage("OnClick");
+		Func<MessageBoxDlg> confirm = () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type4");
+		GameHarness.RunFrames(30, () => confirm() != null && confirm().Visible);
+		confirm().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		Func<EditModeDlg> edit = () => UIFormManager.Instance.FindUIForm<EditModeDlg>("EditMode_New3");
+		GameHarness.RunFrames(150, () => edit() != null && edit().Visible);
+		Assert.Equal(Scene.Type.TERRITORY_EX, Scene.CurScene);
+		Assert.Equal((short)2, (short)Territory("GetMapUniq"));
+
+		// The exit gives the extension up; the server answers with the first ground and its cells.
+		edit().UIObject.transform.Find("Win/Button_Exit").gameObject.SendMessage("OnClick");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_CASTLE_EXTEND_CANCEL_REQ);
+		GS_CASTLE_EXTEND_CANCEL_ACK back = new GS_CASTLE_EXTEND_CANCEL_ACK { CastleIDX = 1 };
+		back.BIDX[0] = 100;
+		back.CellX[0] = 30;
+		back.CellY[0] = 30;
+		server.Reply(150, () => InTerritory() && BuildingAt(30, 30), GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_CASTLE_EXTEND_CANCEL_ACK, back));
+		Assert.Equal((short)1, (short)Territory("GetMapUniq"));
+	}
+
 	static object Territory(string method, params object[] args)
 	{
 		return Call("CTerritory", method, args);
