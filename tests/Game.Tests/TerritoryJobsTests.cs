@@ -225,6 +225,34 @@ public class TerritoryJobsTests
 		Assert.Equal((short)1, (short)Territory("GetMapUniq"));
 	}
 
+	[Fact]
+	public void BankDepositsItsThousandRiceAndTheWithdrawalTakesTheDepositBack()
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+		CTerritoryBuilding bank = (CTerritoryBuilding)Territory("GetBuilding", 101L);
+		bank.buildingObj.baseGO.SendMessage("OnClick");
+		Transform grid = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid");
+		Func<MessageBoxDlg> confirm = () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1");
+
+		// The bank's save button asks to deposit its 1,000 rice; the yes sends it.
+		grid.Find("Btn_Save/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		GameHarness.RunFrames(30, () => confirm() != null && confirm().Visible);
+		confirm().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		Assert.Equal(101, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPOSIT_RESOURCE_REQ).GetPacket<GS_DEPOSIT_RESOURCE_REQ>().buildid);
+		server.Reply(() => (int)Territory("get_deposit_resource") == 1000,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPOSIT_RESOURCE_ACK, new GS_DEPOSIT_RESOURCE_ACK { rice_cur = 4000, deposit_cur = 1000, buildid = 101 }));
+		Assert.Equal(4000, (int)Territory("GetRice"));
+
+		// The take-out button asks to withdraw the whole deposit.
+		grid.Find("Btn_TakeOut/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		GameHarness.RunFrames(30, () => confirm() != null && confirm().Visible);
+		confirm().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_WITHDRAW_RESOURCE_REQ);
+		server.Reply(() => (int)Territory("get_deposit_resource") == 0,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WITHDRAW_RESOURCE_ACK, new GS_WITHDRAW_RESOURCE_ACK { rice_cur = 5000, deposit_cur = 0 }));
+		Assert.Equal(5000, (int)Territory("GetRice"));
+	}
+
 	static object Territory(string method, params object[] args)
 	{
 		return Call("CTerritory", method, args);
