@@ -253,7 +253,7 @@ public class TerritoryJobsTests
 		Assert.Equal(5000, (int)Territory("GetRice"));
 	}
 
-	static object Territory(string method, params object[] args)
+	internal static object Territory(string method, params object[] args)
 	{
 		return Call("CTerritory", method, args);
 	}
@@ -289,7 +289,13 @@ public class TerritoryJobsTests
 	/// <summary>As EnterTerritory(buildings), with the server's other packets of the entry before the object list.</summary>
 	internal static GameHarness.GameServer EnterTerritory(BUILD_INFO[] buildings, params byte[][] packets)
 	{
-		GameHarness.GameServer server = GameHarness.Lobby();
+		return EnterTerritory(0, buildings, packets);
+	}
+
+	/// <summary>As EnterTerritory(buildings, packets), logged in with that master level.</summary>
+	internal static GameHarness.GameServer EnterTerritory(int masterLevel, BUILD_INFO[] buildings, params byte[][] packets)
+	{
+		GameHarness.GameServer server = GameHarness.Lobby(masterLevel);
 		// The player closes what the start left shown (the stand-in device's low-memory warning).
 		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 		LobbyStage.lobby.OpenObjOtherDlg("lobby_obj_04", null);
