@@ -55,7 +55,7 @@ public class TerritoryJobsTests
 	}
 
 	[Fact]
-	public void MarketButtonBuildsAFarmFromTheBuildListWithTheServersAnswers()
+	public void MarketButtonBuildsAFarmFromTheBuildListAndItsSpeedUpFinishesIt()
 	{
 		using GameHarness.GameServer server = EnterTerritory();
 
@@ -73,12 +73,19 @@ public class TerritoryJobsTests
 		Assert.Equal(Farm, build.Kind);
 		Assert.Equal((int)floating.Pos.x, build.Cell_X);
 
-		// The server builds it (200 rice) and later tells that the work is done.
+		// The server builds it (200 rice).
 		Func<CTerritoryBuilding> farm = () => (CTerritoryBuilding)Territory("GetBuilding", 104L);
 		server.Reply(() => farm() != null,
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_ACK, new GS_COMMAND_ACK { CommandType = GameDef.eCOMMAND_TYPE.BUILD, Kind = Farm, TARGETIDX = 104, WORKIDX = 1, Cell_X = build.Cell_X, Cell_Y = build.Cell_Y, Rice = 4800, CompleteTime = 60 }));
 		Assert.Equal(4800, (int)Territory("GetRice"));
 		Assert.True(BuildingAt(build.Cell_X, build.Cell_Y));
+		// The farm at work: its panel's speed-up finishes the last minute free (under five minutes),
+		// and the server tells that the work is done.
+		farm().buildingObj.baseGO.SendMessage("OnClick");
+		UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_UseCash/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		GS_CASH_USE_SET_REQ speedUp = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_CASH_USE_SET_REQ).GetPacket<GS_CASH_USE_SET_REQ>();
+		Assert.Equal(104, speedUp.BIDX);
+		Assert.Equal(0, speedUp.CostCash);
 		server.Reply(() => farm().status != CTerritoryBuilding.Status.BUILDING,
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WORK_COMPLETE_NFY, new GS_WORK_COMPLETE_NFY { CommandType = GameDef.eCOMMAND_TYPE.BUILDING_CREATE_COMPLETE, Target_IDX = 104, Kind = Farm, IDX = 1 }));
 		Assert.NotEqual(CTerritoryBuilding.Status.BUILDING, farm().status);
