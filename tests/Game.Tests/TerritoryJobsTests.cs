@@ -260,6 +260,27 @@ public class TerritoryJobsTests
 		Assert.Equal(5000, (int)Territory("GetRice"));
 	}
 
+	[Fact]
+	public void BarracksTrainButtonOpensTheTrainingOnItAndTheServersNoticeQueuesItsSwordmen()
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = Barrack, i64IDX = 103, i16Cell_X = 40, i16Cell_Y = 24, i32Level = 1 });
+
+		CTerritoryBuilding barrack = (CTerritoryBuilding)Territory("GetBuilding", 103L);
+		barrack.buildingObj.baseGO.SendMessage("OnClick");
+		UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_ProduceUnit/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		MakeUnitDlg make = UIFormManager.Instance.FindUIForm<MakeUnitDlg>("MakeUnit_New4");
+		Assert.True(make.Visible);
+		Assert.Same(barrack, make.GetSelectedBuilding());
+
+		// The server's notice of the barrack's training: two swordmen, the last done in 60 s.
+		server.Reply(() => barrack.getUnitTrainingWorker().getTrainingUnitKindNum() > 0,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_UNIT_TRAINING_NFY, new GS_UNIT_TRAINING_NFY { unitTrainingWorkerNum = 1, unitTrainingUnitNum = 1 },
+				new UNIT_TRAINING_WORKER_INFO { buildID = 103, latestTrainingCompleted = 60 },
+				new UNIT_TRAINING_UNIT_INFO { buildID = 103, unitKind = 1004, unitNum = 2 }));
+		Assert.Equal(2, barrack.getUnitTrainingWorker().GetTrainingUnitNum(1004));
+		Assert.True(make.Visible);
+	}
+
 	internal static object Territory(string method, params object[] args)
 	{
 		return Call("CTerritory", method, args);
