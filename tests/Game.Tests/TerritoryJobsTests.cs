@@ -35,10 +35,11 @@ public class TerritoryJobsTests
 	}
 
 	[Fact]
-	public void TappingCollectOnAFarmSendsTheProductionRequestAndTheAckFillsTheRiceOnTheHud()
+	public void FarmsCollectFillsTheRiceOnTheHudAndItsAccelerateBuysABoostForGems()
 	{
 		// The palace's store holds 20,000 rice.
-		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = Farm, i64IDX = 102, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO[] { new BUILD_INFO { i32BuildKind = Farm, i64IDX = 102, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 } },
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_UPDATE_USER_CASH_NFY, new GS_UPDATE_USER_CASH_NFY { cashNum = 500 }));
 
 		// The player taps the farm, then its collect button.
 		CTerritoryBuilding farm = (CTerritoryBuilding)Territory("GetBuilding", 102L);
@@ -52,6 +53,19 @@ public class TerritoryJobsTests
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_PRODUCTION_ACK, new GS_PRODUCTION_ACK { BIDX = 102, TotalResourceCnt = 5600, AddCoolect = 1, LastCoolect = 1 }));
 		Assert.Equal(5600, (int)Territory("GetRice"));
 		Assert.Equal(5600f / 20000f, Hud().trans_resource.Find("ProgressBar_Resource1").GetComponent<UISlider>().value, 3);
+
+		// The farm's accelerate button offers a boost for its 20 gems; the yes buys it.
+		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_Acceleration/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		Func<CashNoticeDlg> notice = () => UIFormManager.Instance.FindUIForm<CashNoticeDlg>();
+		GameHarness.RunFrames(30, () => notice() != null && notice().Visible);
+		notice().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		GS_FARM_ACCELERATE_REQ boost = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_FARM_ACCELERATE_REQ).GetPacket<GS_FARM_ACCELERATE_REQ>();
+		Assert.Equal(102, boost.buildID);
+		Assert.Equal(20, boost.useCash);
+		long now = PublicMethod.GetServerCurTime();
+		server.Reply(() => farm.isAccelerate(PublicMethod.GetServerCurTime()),
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_FARM_ACCELERATE_ACK, new GS_FARM_ACCELERATE_ACK { cash = 480, buildID = 102, accelerateStart = now, accelerateEnd = now + 3600 }));
+		Assert.Equal(480, NrTSingleton<CUser>.Instance.Cash);
 	}
 
 	[Fact]
