@@ -218,6 +218,24 @@ public class TerritoryJobsTests
 	}
 
 	[Fact]
+	public void HoldingATowersRotateButtonTurnsItAndItsReleaseTellsTheServerTheAngle()
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = GameDef.KIND_TOWER01, i64IDX = 105, i16Cell_X = 24, i16Cell_Y = 36, i32Level = 1 });
+
+		// The tower prefab's rotate-left button, held and let go (its buttons send to the tower's
+		// TerritoryObject as the prefab wires them).
+		CTerritoryBuilding tower = (CTerritoryBuilding)Territory("GetBuilding", 105L);
+		GameObject button = tower.buildingObj.baseGO.transform.Find("RotateLeft").gameObject;
+		tower.buildingObj.baseGO.SendMessage("OnPressRotateLeft", button);
+		GameHarness.RunFrames(300, () => tower.buildingObj.baseGO.GetComponent<TerritoryObject>().direction >= 10f);
+		tower.buildingObj.baseGO.SendMessage("OnReleaseRotateLeft", button);
+		GS_BUILDING_ROTATE_SET_REQ rotate = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUILDING_ROTATE_SET_REQ).GetPacket<GS_BUILDING_ROTATE_SET_REQ>();
+		Assert.Equal(105, rotate.BIDX);
+		Assert.True(rotate.Angle >= 10f);
+		Assert.Equal((int)rotate.Angle, tower.subkind);
+	}
+
+	[Fact]
 	public void CastleCardOfTheBuildListEntersTheExtendModeOnTheLargerGroundAndItsExitKeepsTheOldOne()
 	{
 		using GameHarness.GameServer server = EnterTerritory();
