@@ -218,6 +218,21 @@ public class TerritoryJobsTests
 	}
 
 	[Fact]
+	public void MillsStartButtonSetsItToWorkFromTheServersStartTime()
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = GameDef.KIND_MILL, i64IDX = 106, i16Cell_X = 20, i16Cell_Y = 36, i32Level = 1 });
+
+		CTerritoryBuilding mill = (CTerritoryBuilding)Territory("GetBuilding", 106L);
+		mill.buildingObj.baseGO.SendMessage("OnClick");
+		UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_StartMill/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		Assert.Equal(106, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_START_MILL_REQ).GetPacket<GS_START_MILL_REQ>().buildid);
+		long now = PublicMethod.GetServerCurTime();
+		server.Reply(() => mill.get_production_start_time() >= now,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_START_MILL_ACK, new GS_START_MILL_ACK { buildid = 106, time_cur = 0 }));
+		Assert.InRange(mill.get_production_start_time() - now, 0, 5);
+	}
+
+	[Fact]
 	public void HoldingATowersRotateButtonTurnsItAndItsReleaseTellsTheServerTheAngle()
 	{
 		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = GameDef.KIND_TOWER01, i64IDX = 105, i16Cell_X = 24, i16Cell_Y = 36, i32Level = 1 });
