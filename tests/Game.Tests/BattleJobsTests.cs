@@ -189,7 +189,7 @@ public class BattleJobsTests
 	/// UI's event object is there when the battle is entered, and the battle scene's objects are
 	/// made as its scene loads (the repository holds no scenes).
 	/// </summary>
-	static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
+	internal static Simulator.Simulator Battle(GameHarness.GameServer server, params byte[][] packets)
 	{
 		if (UnityEngine.Object.FindObjectOfType<BattleSceneObjects>() == null)
 		{

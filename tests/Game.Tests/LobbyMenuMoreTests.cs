@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
@@ -83,5 +84,109 @@ public class LobbyMenuMoreTests
 		// from the grades' rows.
 		Assert.Empty(Faults(() => Click(ranking.transform.Find(Mine + "/Button_BattleFieldInfo").GetComponent<UIButtonEx>())));
 		Assert.True(UIFormManager.Instance.FindUIForm<Siege_RankinfoDlg>(Siege_RankinfoDlg.FORM_NAME)?.Visible);
+	}
+
+	/// <summary>
+	/// The server's ranked match of the player (team 0) and a rival (team 1) on map 1, at the high
+	/// latency (a key frame every 3 simulator frames): its players, its start on this server, and
+	/// the battle's users, until the battle runs; its first key frames then.
+	/// </summary>
+	static Simulator.Simulator RankedBattle(GameHarness.GameServer server, long rival)
+	{
+		long[] uids = { NrTSingleton<CUser>.Instance.UID, rival };
+		GS_PVP_MATCHBATTLE_USERINFO_NFY match = new GS_PVP_MATCHBATTLE_USERINFO_NFY { byBattleType = 1, i32RoomID = 9, i32GroundMapKind = 1 };
+		GS_PVP_USERS_BATTLEINFO_NFY start = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = 1, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = 9, i8LatencyType = (sbyte)PVP_PingManager.E_LATENCY_TYPE.E_HIGH };
+		for (int i = 0; i < 2; ++i)
+		{
+			foreach (PVP_USER_INFO user in new[] { match.SlotInfo[i], start.UserInfos[i] })
+			{
+				user.UID = uids[i];
+				user.NickName = Name(i == 0 ? NrTSingleton<CUser>.Instance.CharName : "Rival");
+				user.IsSlotInPlayer = true;
+				user.Team = (byte)i;
+				user.MapPosIndex = i;
+				foreach (Simulator.PVP_REINFORCEMENT_INFO info in user.Reinforcmentinfo)
+					info.Kind = -1;
+			}
+		}
+		Simulator.Simulator sim = BattleJobsTests.Battle(server,
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_MATCHBATTLE_USERINFO_NFY, match),
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_BATTLESTART_NFY, new GS_PVP_BATTLESTART_NFY { i32RoomID = 9, i64ChiedUID = uids[0], byBattleType = 1 }),
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, start));
+		Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
+		// The battle scene's latency overlay, which the frame handler feeds (the repository holds
+		// no scenes).
+		new GameObject("LatencyCounter").AddComponent<LatencyCounter>();
+		foreach (int key in new int[] { 0, 3 })
+		{
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = key, i64UIDs = new long[] { uids[0], rival, 0, 0 } }));
+			server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY);
+		}
+		return sim;
+	}
+
+	[Fact]
+	public void InARankedBattleTheServersRivalInfoOpensItsCommendWhichGoesOut()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long rival = NrTSingleton<CUser>.Instance.UID + 1;
+		try
+		{
+			RankedBattle(server, rival);
+
+			// The server's word of the rival opens his info on its commend tab.
+			byte[] info = GameHarness.Packet(ePACKET_ID.GS_PVP_TARGET_USERINFO_GET_ACK, new GS_PVP_TARGET_USERINFO_GET_ACK { i64TargetUID = rival, i32TargetGrade = 1, i32TargetRankTotalCnt = 12, i32TargetRankWinCnt = 7, szTargetNickName = Name("Rival") });
+			server.Reply(() => UIFormManager.Instance.FindUIForm<PVP_TargetUserInfoDlg>("PVP_UserInfo2")?.Visible == true, info);
+			PVP_TargetUserInfoDlg dlg = UIFormManager.Instance.FindUIForm<PVP_TargetUserInfoDlg>("PVP_UserInfo2");
+			Assert.True(dlg.transform.Find("Praise").gameObject.activeSelf);
+			Assert.Equal("Rival", Button<UILabel>(dlg, "UserInfo/UserInfoContents/Label_UserName").text);
+			Assert.Equal("7", Button<UILabel>(dlg, "UserInfo/Ranking_Record/Label_RankingWinCountNum").text);
+
+			// The best tactician picked, the commend names the rival; the server's answer marks him
+			// commended and closes the info.
+			Click(Button<UIButton>(dlg, "Praise/PraiseGrid/Checkbox_Strategist"));
+			Click(Button<UIButtonEx>(dlg, "Praise/Btn_Praise"));
+			GS_PVP_TARGET_RECOMMAND_SET_REQ req = server.Expect(ePACKET_ID.GS_PVP_TARGET_RECOMMAND_SET_REQ).GetPacket<GS_PVP_TARGET_RECOMMAND_SET_REQ>();
+			Assert.Equal((rival, (byte)2), (req.i64TargetUID, req.byRecommandType));
+			server.Reply(() => !dlg.Visible, GameHarness.Packet(ePACKET_ID.GS_PVP_TARGET_RECOMMAND_SET_NFY, new GS_PVP_TARGET_RECOMMAND_SET_NFY { i64TargetUID = rival }));
+			// His info again: he is commended, the commend is off.
+			server.Reply(() => dlg.Visible, info);
+			Assert.False(Button<UIButtonEx>(dlg, "Praise/Btn_Praise").isEnabled);
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	[Fact]
+	public void AGmsBattleCommandDefeatsTheSecondTeamWhenTheServerHandsItBack()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby(100);
+		long me = NrTSingleton<CUser>.Instance.UID, rival = me + 1;
+		try
+		{
+			Simulator.Simulator sim = RankedBattle(server, rival);
+
+			// In battle the GM button opens the battle's command list; its second team's defeat
+			// goes to the server for the room.
+			Click(Button<UIButton>(UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton"), "Button_GM"));
+			PvPGMListDlg list = UIFormManager.Instance.FindUIForm<PvPGMListDlg>("GMList_attack_debug");
+			Click(Button<UIButton>(list, "Grid2/Btn16/Checkbox_ON"));
+			GS_PVP_GM_COMMAND_REQ req = server.Expect(ePACKET_ID.GS_PVP_GM_COMMAND_REQ).GetPacket<GS_PVP_GM_COMMAND_REQ>();
+			Assert.Equal((9, 1L), (req.i32RoomID, req.CommandIDX));
+			Assert.False(list.Visible);
+
+			// The server puts it in its next key frame: the rival's team falls, the player wins.
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i16EventCount = 1, i32SrvFrame = 6, i64UIDs = new long[] { me, rival, 0, 0 } },
+				new SYNC_HEADER_INFO { i32HeaderID = (int)ePACKET_ID.GS_PVP_GM_COMMAND_NFY }, new GS_PVP_GM_COMMAND_NFY { CommandIDX = 1, i32SrvFrame = 7 }));
+			GameHarness.RunFrames(60, () => sim.battleRoom.IsEndGame);
+			Assert.True(sim.battleRoom.IsEndGame);
+			Assert.Equal(sim.battleRoom.GetPlayer(me).teamID, sim.battleRoom.winTeam);
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
 	}
 }
