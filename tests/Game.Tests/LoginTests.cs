@@ -25,7 +25,9 @@ public class LoginTests
 		Assert.Equal(worker.GetAuthInfo(2).URL, DEFINE.PatchDefine.GetRemoteRoot());
 
 		GameHarness.Login(dlg, "newplayer");
-		using GameHarness.GameServer server = GameHarness.PickWorld(-1);
+		// The second world of the server list.
+		using GameHarness.GameServer server = GameHarness.PickWorld(1);
+		Assert.Equal(2, worker.GetRecentConnectWorldID());
 		Assert.Equal("newplayer", worker.GetUserLoginID());
 		Assert.Equal(worker.GetAuthInfo(2).URL, DEFINE.PatchDefine.GetRemoteRoot());
 		GameHarness.EnterLobby(server);
@@ -60,9 +62,16 @@ public class LoginTests
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		System.Func<SpecialPanel_ExitDlg> prompt = () => UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
+		// Esc stays off from a prompt that an earlier test left open (the flag outlives a logout).
+		UIUtil.DisableEsc = false;
 
-		Input.SimulateKeyDown(KeyCode.Escape);
-		EngineLoop.RunFrame(1f / 30f);
+		// Esc closes what pops up over the lobby first, one a press; with none left it asks.
+		for (int i = 0; i < 10 && (prompt() == null || !prompt().Visible); ++i)
+		{
+			Assert.True(i == 0 || UIFormManager.Instance.GetPopUpUICount() > 0);
+			Input.SimulateKeyDown(KeyCode.Escape);
+			EngineLoop.RunFrame(1f / 30f);
+		}
 		Assert.NotNull(prompt());
 		Assert.True(prompt().Visible);
 
@@ -91,6 +100,36 @@ public class LoginTests
 		server.Reply(() => false, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_ACK, new PROTOCOL.GAME.GS_LEFTSEAT_RELOGIN_ACK { byType = where, i16MapUniq = 1 }));
 		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_REQ);
 		server.Reply(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); }, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new PROTOCOL.GAME.GS_TUTORIAL_STATUS_GET_ACK { value = 1 }));
+		Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
+		Assert.True(GameHarness.LobbyMainOpen());
+	}
+
+	[Fact]
+	public void ATestersRestartFromTheTerritoryLogsOutAndANewLoginReachesTheLobby()
+	{
+		// A tester's account (master level 99) has the territory HUD's restart button.
+		GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(99, new PROTOCOL.COMMON.BUILD_INFO[0]);
+		Transform restart = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9").UIObject.transform.Find("02.TopRight/Button_Restart");
+		Assert.True(restart.gameObject.activeSelf);
+
+		// It asks first; the yes sends the restart, and the server's answer ends the session. The
+		// low-memory notices each loading bar queues (the device stand-in reports no free memory)
+		// would stand in front of the question.
+		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
+		restart.gameObject.SendMessage("OnClick");
+		GameHarness.RunFrames(2, () => false);
+		UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1").UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_RESTART_REQ);
+		server.Reply(() => Scene.CurScene == Scene.Type.LOGIN, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_RESTART_ACK, new PROTOCOL.GAME.GS_USER_RESTART_ACK()));
+		server.Dispose();
+
+		// A new login from the auth list to the lobby.
+		LoginDlg dlg = GameHarness.WaitLoginDialog();
+		Assert.Equal(string.Empty, NrTSingleton<LoginStageWorker>.Instance.GetUserLoginID());
+		GameHarness.PickAuthServer(dlg, 0);
+		GameHarness.TypeLogin(dlg, "player");
+		using GameHarness.GameServer again = GameHarness.PickWorld(0);
+		GameHarness.EnterLobby(again);
 		Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
 		Assert.True(GameHarness.LobbyMainOpen());
 	}
