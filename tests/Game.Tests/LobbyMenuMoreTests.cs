@@ -189,4 +189,36 @@ public class LobbyMenuMoreTests
 			GameDef.SetSimulatorFPS(250, 5);
 		}
 	}
+
+	[Fact]
+	public void ACustomMapsAchievementIsClaimedFromTheAchievementsCustomTab()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		UsemapAchieveManager records = NrTSingleton<UsemapAchieveManager>.Instance;
+
+		// The server's custom-map records at login: custom map 1 won three times, where three
+		// wins earn its first reward.
+		server.Reply(() => records.Is_Complete_Achieve(1, 0),
+			GameHarness.Packet(ePACKET_ID.GS_PVP_USEMAP_ACHIEVELIST_GET_NFY, new GS_PVP_USEMAP_ACHIEVELIST_GET_NFY { i32TotalCount = 1 },
+				new PVP_USEMAP_ACHIEVE_INFO { i32UsemapKind = 1, i32UsemapValueIdx = 0, i32UsemapValue = 3 }));
+		if (GameObject.Find("UIEventAchievement") == null)
+			new GameObject("UIEventAchievement").AddComponent<UIEventAchievement>();
+		SceneObjects("UIEventCommon");
+
+		// The lobby's achievement button, its custom maps' tab: the reward to take.
+		PressLobbyButton("Button_Achievement");
+		PvPAchievementDlg dlg = UIFormManager.Instance.FindUIForm<PvPAchievementDlg>("questachievement_new3");
+		Click(Button<UIToggle>(dlg, "Checkbox_Custom"));
+		UIButtonEx reward = Child(dlg.transform, "Custom").Find("RewardGet_Button").GetComponent<UIButtonEx>();
+		Assert.True(reward.isEnabled);
+
+		// The claim names the custom map's battle and reward; the answer gives the gems.
+		Click(reward);
+		GS_PVP_MAP_ACHIEVE_COMPLETE_REQ req = server.Expect(ePACKET_ID.GS_PVP_MAP_ACHIEVE_COMPLETE_REQ).GetPacket<GS_PVP_MAP_ACHIEVE_COMPLETE_REQ>();
+		Assert.Equal((1, (byte)4, (byte)0, 3), (req.i32UsemapKind, req.byBattleType, req.byRewardType, req.i32CurrValue));
+		server.Reply(() => !reward.isEnabled,
+			GameHarness.Packet(ePACKET_ID.GS_PVP_MAP_ACHIEVE_COMPLETE_ACK, new GS_PVP_MAP_ACHIEVE_COMPLETE_ACK { i32Cash = 10, byBattleType = 4, byIsComplete = 1, i32UsemapKind = 1, i32UIIndex = req.i32UIIndex }));
+		Assert.True(records.Is_Complete_Reward(1, 0));
+		Assert.Equal(10, NrTSingleton<CUser>.Instance.Cash);
+	}
 }
