@@ -221,4 +221,28 @@ public class LobbyMenuMoreTests
 		Assert.True(records.Is_Complete_Reward(1, 0));
 		Assert.Equal(10, NrTSingleton<CUser>.Instance.Cash);
 	}
+
+	[Fact]
+	public void TheTerritorysMissionTextOpensTheGuideWhoseRewardButtonClaimsIt()
+	{
+		// The territory, where the server's main mission 1 (three sieges) is reached.
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(new BUILD_INFO[0],
+			GameHarness.Packet(ePACKET_ID.GS_SIEGE_MISSION_INFO_UPDATE_NFY, new GS_SIEGE_MISSION_INFO_UPDATE_NFY { IsEnable = true, Kind = 1, i32Value = 3 }));
+		// The territory scene's click target of the guide's buttons (the repository holds no scenes).
+		if (GameObject.Find("UIEventGuide") == null)
+			new GameObject("UIEventGuide").AddComponent<UIEventGuide>();
+
+		// The HUD's mission text opens the guide on the mission, with its reward to take.
+		MainDlg hud = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		Click(Child(hud.transform, "MainMission").Find("Button_Text/Label_MissionTextBg").GetComponent<UIButtonEx>());
+		NpcGuideDlg guide = UIFormManager.Instance.FindUIForm<NpcGuideDlg>("SoldierMakeGuide_New");
+		Assert.True(guide.Visible);
+		UIButtonEx reward = Button<UIButtonEx>(guide, "Button_RewardGet");
+		Assert.True(reward.gameObject.activeSelf);
+
+		// Its reward button claims mission 1 and the guide closes.
+		Click(reward);
+		Assert.Equal(1, server.Expect(ePACKET_ID.GS_SIEGE_MISSION_COMPLETE_REQ).GetPacket<GS_SIEGE_MISSION_COMPLETE_REQ>().Kind);
+		Assert.False(guide.Visible);
+	}
 }
