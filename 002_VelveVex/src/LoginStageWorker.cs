@@ -413,6 +413,8 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
 
 		NrTSingleton<NewGuildManager>.Instance.Clear();
 		NrTSingleton<MyInfoManager>.Instance.Clear();
+		// Logged out: the review promotion is checked again after the next login.
+		NrTSingleton<ReviewPromotionManager>.Instance.IsLoginComplete = false;
 
 		NrTSingleton<Inventory>.Instance.RuneClear();
 		NrTSingleton<Inventory>.Instance.ItemClear();

@@ -245,4 +245,25 @@ public class LobbyMenuMoreTests
 		Assert.Equal(1, server.Expect(ePACKET_ID.GS_SIEGE_MISSION_COMPLETE_REQ).GetPacket<GS_SIEGE_MISSION_COMPLETE_REQ>().Kind);
 		Assert.False(guide.Visible);
 	}
+
+	[Fact]
+	public void AfterTheFirstSiegeQuestTheTerritoryAsksForAReviewOnceAndTellsTheServer()
+	{
+		// The territory, where the server's records hold the first siege quest complete.
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(new BUILD_INFO[0],
+			GameHarness.Packet(ePACKET_ID.GS_QUEST_INFO_NFY, new GS_QUEST_INFO_NFY { Cnt = 1 }, new QUEST_INFO { QuestPackageKind = 2, QuestGroupKind = 1, QuestKind = 1, ui8IsComplete = 1 }));
+
+		// Ten seconds into the territory the review is asked for, and the server is told it was.
+		System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+		System.Func<SpecialPanelReviewDlg> review = () => UIFormManager.Instance.FindUIForm<SpecialPanelReviewDlg>("SpecialPanel_Review");
+		GameHarness.RunFrames(int.MaxValue, () => review()?.Visible == true || watch.Elapsed.TotalSeconds > 15);
+		Assert.True(review()?.Visible);
+		Assert.InRange(watch.Elapsed.TotalSeconds, 8, 15);
+		Assert.Equal((byte)PROTOCOL.GAME.Action.eUSER_ACTION_FLAG.REVIEW_POPUP, server.Expect(ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ).GetPacket<GS_USER_ACTION_FLAG_SET_REQ>().actionFlag);
+
+		// Its yes opens the store and thanks the player; its OK closes it.
+		Click(Button<UIButtonEx>(review(), "Button_Type2/Button_Yes"));
+		Click(Button<UIButtonEx>(review(), "Button_Type1/Button_OK"));
+		Assert.False(review().Visible);
+	}
 }
