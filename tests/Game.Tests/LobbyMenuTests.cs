@@ -65,13 +65,13 @@ public class LobbyMenuTests
 	/// A lobby object picked as the camera's raycast hands it on; frames run until the camera has
 	/// moved to it (or back), when the lobby opens the object's panel.
 	/// </summary>
-	internal static void Pick(GameObject target)
+	static void Pick(GameObject target)
 	{
 		GlobalFunc.Get_LobbyCameraController().gameObject.SendMessage("SelectLobbyObj", target);
 		GameHarness.RunFrames(90, () => !LobbyStage.lobby.IsNowCameraMove());
 	}
 
-	internal static bool LobbyShown()
+	static bool LobbyShown()
 	{
 		GameHarness.RunFrames(90, () => !LobbyStage.lobby.IsNowCameraMove());
 		return LobbyStage.lobby.GetLobbyState() == Lobby.eLobbyState.Idle && UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME).Visible;
