@@ -237,7 +237,7 @@ public class BattleJobsTests
 	/// The server's match on a map: the player and a rival in the first two seats, the high
 	/// latency (a key frame every 3 simulator frames).
 	/// </summary>
-	static GS_PVP_USERS_BATTLEINFO_NFY Match(int groundMapKind, long me, long rival)
+	internal static GS_PVP_USERS_BATTLEINFO_NFY Match(int groundMapKind, long me, long rival)
 	{
 		GS_PVP_USERS_BATTLEINFO_NFY start = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = groundMapKind, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = 9, i8LatencyType = (sbyte)PVP_PingManager.E_LATENCY_TYPE.E_HIGH };
 		long[] uids = { me, rival };

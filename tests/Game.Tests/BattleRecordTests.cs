@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
@@ -139,6 +140,62 @@ public class BattleRecordTests
 		GS_SIEGEGUILDBATTLE_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_SIEGEGUILDBATTLE_RESULT_SET_REQ).GetPacket<GS_SIEGEGUILDBATTLE_RESULT_SET_REQ>();
 		Assert.Equal(100, result.DestroyPercent);
 		Assert.Equal(1, result.IsWinner);
+	}
+
+	[Fact]
+	public void AGmInObserveModeFollowsTheServersBattleInTheObserveDialogUntilItsResultTakesHimBackToTheLobby()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby(100);
+		LobbyMenuTests.CloseLeftMessages();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		long red = me + 1, blue = me + 2;
+		try
+		{
+			// The GM button's list: its observe command turns the observe mode on.
+			Click(UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton").UIObject.transform.Find("Button_GM"));
+			Click(UIFormManager.Instance.FindUIForm<GMListDlg>("GMList").UIObject.transform.Find("Button_Event21"));
+			Assert.True(NrTSingleton<CUser>.Instance.IsObserveMode);
+
+			// The server's match of two other players, teams 1 and 2: the observe dialog shows both.
+			GS_PVP_USERS_BATTLEINFO_NFY match = BattleJobsTests.Match(1, red, blue);
+			for (int i = 0; i < 2; ++i)
+			{
+				match.UserInfos[i].Team = (byte)(i + 1);
+				match.UserInfos[i].NickName = (i == 0 ? "red" : "blue").ToCharArray();
+			}
+			Simulator.Simulator sim = BattleJobsTests.Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, match));
+			PVP_ObserveMainDlg dlg = UIFormManager.Instance.FindUIForm<PVP_ObserveMainDlg>(PVP_ObserveMainDlg.FORM_NAME);
+			Assert.True(dlg != null && dlg.Visible);
+			long[] room = { red, blue, 0, 0 };
+			foreach (int key in new int[] { 0, 3 })
+				server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = key, i64UIDs = room }));
+			string[] shown = dlg.UIObject.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToArray();
+			Assert.Contains("red", shown);
+			Assert.Contains("blue", shown);
+
+			// Blue leaves in a key frame: red's team wins, and the observer's result says it is an
+			// observer's.
+			server.Reply(() => sim.battleRoom.IsEndGame, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i16EventCount = 1, i32SrvFrame = 6, i64UIDs = room },
+				new SYNC_HEADER_INFO { i32HeaderID = (int)ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_NFY }, new GS_PVP_PLUNDER_DROPOUT_NFY { UID = blue, i32FrameSync = 7 }));
+			Assert.Equal(1, sim.battleRoom.winTeam);
+			GS_PVP_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_SET_REQ>();
+			Assert.Equal((byte)eBattleResult.OBSERVERRESULT, result.byResultType);
+
+			// The server's result for observers names the winners; its box's button leaves for the lobby.
+			server.Reply(() => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type2")?.Visible == true,
+				GameHarness.Packet(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_OBSERVE_NFY, new GS_PVP_PLUNDER_RESULT_SET_OBSERVE_NFY { i32UserInfoCnt = 2, byWinnerTeam = 1 },
+					new OBSERVE_USER_INFO { i32UsersTeamID = 1, i64UID = red, NickName = "red".ToCharArray() }, new OBSERVE_USER_INFO { i32UsersTeamID = 2, i64UID = blue, NickName = "blue".ToCharArray() }));
+			Click(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type2").UIObject.transform.Find("Button_Yes"));
+			Assert.Equal(me, server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_EXIT_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_EXIT_REQ>().i64UID);
+			GameHarness.RunFrames(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); });
+			Assert.True(GameHarness.LobbyMainOpen());
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+			// A GM's observe mode outlives his login; the tests after this one play.
+			NrTSingleton<CUser>.Instance.IsObserveMode = false;
+		}
 	}
 
 	/// <summary>The player's guild as the server sends it: he is its master, its only member.</summary>

@@ -279,7 +279,8 @@ static class GameHarness
 	/// <summary>
 	/// What the battle scene holds and the repository does not: the map's grid, which the scene's
 	/// "@NavGridPathFind" hands to NavGridMain (from the shipped grid file), the blank
-	/// "UIEventAttackMain" the battle UI routes its clicks to, and "UIEventPvp", the RTS screens'.
+	/// "UIEventAttackMain" the battle UI routes its clicks to, "UIEventPvp", the RTS screens', and
+	/// the RTS battle's latency overlay "LatencyCounter", which the key frames feed.
 	/// </summary>
 	public static void BattleScene()
 	{
@@ -293,6 +294,8 @@ static class GameHarness
 			UnityEngine.Object.Instantiate(Resources.Load("UIEventAttackMain", typeof(GameObject))).name = "UIEventAttackMain";
 		if (GameObject.Find("UIEventPvp") == null)
 			new GameObject("UIEventPvp").AddComponent<UIEventPvp>();
+		if (GameObject.Find("LatencyCounter") == null)
+			new GameObject("LatencyCounter").AddComponent<LatencyCounter>();
 	}
 
 	/// <summary>
