@@ -42,7 +42,7 @@ public class BattleRecordTests
 		Assert.Equal((int)GS_PLUNDER_TARGET_SEARCH_REQ.eSEARCH_TYPE.REVENGE, revenge.Type);
 
 		// The replay: downloaded from the login's replay address and played to the battle's end.
-		Simulator.Simulator battle = PlayReplay(detail, "siege/20261201/55.zip");
+		Simulator.Simulator battle = PlayReplay(detail, "siege/20261201/55.zip", SimulatorTests.SetUpSiege(99));
 		Assert.Equal(Scene.Type.SimBattleReplay, Scene.CurScene);
 		Assert.Equal(battle.battleRoom.GetSimulatorHashValueLast(), SimBattleStage.battleRoom.GetSimulatorHashValueLast());
 	}
@@ -66,12 +66,13 @@ public class BattleRecordTests
 		PVP_BattleRecordDetailDlg detail = UIFormManager.Instance.FindUIForm<PVP_BattleRecordDetailDlg>("PVP_BattleRecord_Detail_New");
 		Assert.Equal("raider", detail.UIObject.GetComponentsInChildren<UILabel>(true).Where(l => l.name == "Label_Name").ElementAt(1).text);
 
-		// Its replay (a small battle's, as the test has one): downloaded from the login's replay
-		// address and played to the end in the RTS replay stage.
-
-		Simulator.Simulator battle = PlayReplay(detail, "pvp/20261202/56.zip");
+		// Its replay: downloaded from the login's replay address and played to the end in the RTS
+		// replay stage, the observe dialog showing it with its minimap.
+		Simulator.Simulator battle = PlayReplay(detail, "pvp/20261202/56.zip", RankedBattle());
 		Assert.Equal(Scene.Type.TUTORIAL, Scene.CurScene);
 		Assert.Equal(battle.battleRoom.GetSimulatorHashValueLast(), SimBattleStage.battleRoom.GetSimulatorHashValueLast());
+		Assert.True(UIFormManager.Instance.FindUIForm<PVP_ObserveMainDlg>(PVP_ObserveMainDlg.FORM_NAME).Visible);
+		Assert.NotNull(PvpMiniMap.Instance.UiMiniMap);
 	}
 
 	[Fact]
@@ -227,14 +228,34 @@ public class BattleRecordTests
 	}
 
 	/// <summary>
-	/// A small siege played headless; its replay zipped where the server stand-in serves the
+	/// A ranked battle played headless on map 1: the player's team 1 against the raider's team 2,
+	/// who leaves at frame 2.
+	/// </summary>
+	static Simulator.Simulator RankedBattle()
+	{
+		Simulator.Simulator sim = new Simulator.Simulator(false, false);
+		sim.skipSync = true;
+		sim.SetInteropCallback(() => new DummyUnitViewer(), () => new DummyBattleViewer(), null, null);
+		long me = NrTSingleton<CUser>.Instance.UID;
+		sim.EnqueSyncMessage(new Simulator.SimInitData(10, 0.05f, 1, 1, 0, (int)Simulator.SimBattleRoom.eType.PVP_RANKING, true, 7, 0, 0, me, false, 0, 60f, 0f, -10000L, "plain24", 0, 0, false));
+		sim.battleRoom.LoadMap4Server(1);
+		sim.battleRoom.PvPMapIndex = 1;
+		sim.EnqueSyncMessage(new Simulator.SimAddPlayer(me, "player", 1, 0, 0, 1, 1, string.Empty, 0, new System.Collections.Generic.List<Simulator.PVP_REINFORCEMENT_INFO>(), 1000, 0, new System.Collections.Generic.List<int>(), null));
+		sim.EnqueSyncMessage(new Simulator.SimAddPlayer(Raider, "raider", 1, 0, 0, 2, 1, string.Empty, 0, new System.Collections.Generic.List<Simulator.PVP_REINFORCEMENT_INFO>(), 1000, 0, new System.Collections.Generic.List<int>(), null));
+		sim.EnqueSyncMessage(new Simulator.SimMsgAfterSetting());
+		sim.StartClientBattle();
+		sim.EnqueSyncMessage(new Simulator.SimMsgPlunderDropOut(2, Raider));
+		return sim;
+	}
+
+	/// <summary>
+	/// The battle played headless to its end; its replay zipped where the server stand-in serves the
 	/// replay address (a folder of the test's own) under that name; the detail's replay button,
 	/// and frames until the replay stage's battle ends. The battle scene's objects are made as
 	/// its scene loads.
 	/// </summary>
-	static Simulator.Simulator PlayReplay(UIForm detail, string name)
+	static Simulator.Simulator PlayReplay(UIForm detail, string name, Simulator.Simulator battle)
 	{
-		Simulator.Simulator battle = SimulatorTests.SetUpSiege(99);
 		SimulatorTests.RunToEnd(battle);
 		string folder = Path.Combine(Path.GetTempPath(), "replays-" + Guid.NewGuid().ToString("N"));
 		try

@@ -72,7 +72,6 @@ namespace Simulator
 			None,
 			PVE,
 			PVP,
-			Pvp,
 			PvP,
 			SIMULATION,
 			RANKMATCH,
@@ -93,6 +92,8 @@ namespace Simulator
 			Raid,
 			/// <summary>The PvP mode where camps are given attack orders (GS_PVP_CAMP_ATTACK_ORDER_REQ).</summary>
 			T4C,
+			/// <summary>The battle of the RTS screens (the PvP minimap).</summary>
+			Pvp = RTS,
 		}
 
 		/// <summary>
