@@ -54,10 +54,7 @@ public class BattleJobsTests
 	public void AfterTheHudsNextEnemySearchTheSwordmenDroppedInTheSecondBattleDestroyItsBank()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		Army(server, 30);
-		Button(OpenCastle(), "Attack").SendMessage("OnClick");
-		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
-		Simulator.Simulator first = Battle(server, Target());
+		Simulator.Simulator first = Plunder(server);
 
 		// The HUD's next-enemy button searches again; the reply starts a new battle on the target.
 		Func<UIButton> next = () => UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New7")?.UIObject.GetComponentsInChildren<UIButton>(true).FirstOrDefault(b => b.name == "Button_FindEnemy");
@@ -78,10 +75,7 @@ public class BattleJobsTests
 	public void TheSwordmanPickedOnTheDeployBarDropsWhereTheFingerTouchesTheMap()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		Army(server, 30);
-		Button(OpenCastle(), "Attack").SendMessage("OnClick");
-		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
-		Simulator.Simulator sim = Battle(server, Target());
+		Simulator.Simulator sim = Plunder(server);
 		BattlePlayer player = sim.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
 		// The deploy bar's slot of his swordmen, whose toggle the prefab wires to the battle UI's
@@ -117,18 +111,8 @@ public class BattleJobsTests
 	public void AMadeRoomsPartyInviteSendsAnInviteToTheRecentPlayerPicked()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		PVP_FreeRoomListDlg list = FreeRoomList(server);
-
 		// He makes a room on the normal map; the server's reply opens it with him as its chief.
-		Button(list, "Btn_RoomMake").SendMessage("OnClick");
-		PVP_MakeRoomDlg make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>(TypeForm.PVP_MakeRoom2);
-		Button(make, "Checkbox_Normal").SendMessage("OnClick");
-		Button(make, "Btn_MakeRoom").SendMessage("OnClick");
-		GS_PVP_CREATEROOM_REQ create = server.Expect(ePACKET_ID.GS_PVP_CREATEROOM_REQ).GetPacket<GS_PVP_CREATEROOM_REQ>();
-		Assert.Equal((1, (byte)2, General), (create.i32SelectGroundKind, create.byBattleType, create.i32SelectGeneral));
-		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_CREATEROOM_ACK, new GS_PVP_CREATEROOM_ACK { i32RoomID = 9, byBattleType = 2, i32GroundMapKind = 1, i32PvpMapKind = 1, i32MaxRoomUser = 2, i32SelectGeneral = General, bySelectGeneral_Nation = 1 }));
-		PVP_FreeRoomDlg room = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>(PVP_FreeRoomDlg.FORM_NAME);
-		Assert.True(room != null && room.Visible);
+		PVP_FreeRoomDlg room = MadeRoom(server);
 
 		// The room's invite button opens the party invite, which asks for the recent opponents; the
 		// server names one, online.
@@ -147,6 +131,22 @@ public class BattleJobsTests
 		GS_PVP_INVITE_REQ req = server.Expect(ePACKET_ID.GS_PVP_INVITE_REQ).GetPacket<GS_PVP_INVITE_REQ>();
 		Assert.Equal("rival", TKString.NEWString(req.RecvNick));
 		Assert.Equal((9, NrTSingleton<CUser>.Instance.UID), (req.i32RoomID, req.i64SendUID));
+	}
+
+	/// <summary>The free battle's room made on the normal map, as the server's reply opens it.</summary>
+	static PVP_FreeRoomDlg MadeRoom(GameHarness.GameServer server)
+	{
+		PVP_FreeRoomListDlg list = FreeRoomList(server);
+		Button(list, "Btn_RoomMake").SendMessage("OnClick");
+		PVP_MakeRoomDlg make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>(TypeForm.PVP_MakeRoom2);
+		Button(make, "Checkbox_Normal").SendMessage("OnClick");
+		Button(make, "Btn_MakeRoom").SendMessage("OnClick");
+		GS_PVP_CREATEROOM_REQ create = server.Expect(ePACKET_ID.GS_PVP_CREATEROOM_REQ).GetPacket<GS_PVP_CREATEROOM_REQ>();
+		Assert.Equal((1, (byte)2, General), (create.i32SelectGroundKind, create.byBattleType, create.i32SelectGeneral));
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_CREATEROOM_ACK, new GS_PVP_CREATEROOM_ACK { i32RoomID = 9, byBattleType = 2, byUserType = create.byUserType, i32GroundMapKind = 1, i32PvpMapKind = 1, i32MaxRoomUser = 2, i32SelectGeneral = General, bySelectGeneral_Nation = 1 }));
+		PVP_FreeRoomDlg room = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>(PVP_FreeRoomDlg.FORM_NAME);
+		Assert.True(room != null && room.Visible);
+		return room;
 	}
 
 	/// <summary>A nickname as the packets carry it.</summary>
@@ -289,7 +289,7 @@ public class BattleJobsTests
 	/// The server's match on a map: the player and a rival in the first two seats, the high
 	/// latency (a key frame every 3 simulator frames).
 	/// </summary>
-	static GS_PVP_USERS_BATTLEINFO_NFY Match(int groundMapKind, long me, long rival)
+	internal static GS_PVP_USERS_BATTLEINFO_NFY Match(int groundMapKind, long me, long rival)
 	{
 		GS_PVP_USERS_BATTLEINFO_NFY start = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = groundMapKind, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = 9, i8LatencyType = (sbyte)PVP_PingManager.E_LATENCY_TYPE.E_HIGH };
 		long[] uids = { me, rival };
@@ -303,6 +303,32 @@ public class BattleJobsTests
 				info.Kind = -1;
 		}
 		return start;
+	}
+
+	[Fact]
+	public void TheStrategyStoryMapsQuestEntersTheRtsQuestBattle()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		Army(server, 30);
+		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
+
+		// The story button opens the RTS quest map; he taps its first station, then the start of
+		// the quest it opens.
+		Button(strategy, "Story").SendMessage("OnClick");
+		QuestSelectDlg map = UIFormManager.Instance.FindUIForm<QuestSelectDlg>(QuestSelectDlg.UI_NAME);
+		Assert.NotNull(map);
+		GameHarness.RunFrames(30, () => false);
+		map.UIObject.GetComponentsInChildren<UIButtonEx>(true).First(b => b.name == "QuestState_Selected" && b.data is string data && data.StartsWith("003.01.001")).gameObject.SendMessage("OnClick");
+		PVP_QuestSelectBattleStartDlg start = UIFormManager.Instance.FindUIForm<PVP_QuestSelectBattleStartDlg>("PvP_QuestSelect_BattleStart");
+		Assert.NotNull(start);
+		Button(start, "BattleStartButton").SendMessage("OnClick");
+		GS_QUEST_BATTLE_ENTER_REQ enter = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_ENTER_REQ).GetPacket<GS_QUEST_BATTLE_ENTER_REQ>();
+		Assert.Equal("003.01.001", QuestManager.MakeCode(enter.QuestPackageKind, enter.QuestGroupKind, enter.QuestKind));
+
+		// The server's entry starts the RTS quest's battle on map 1.
+		Simulator.Simulator sim = Battle(server, GameHarness.Packet(ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK, new GS_QUEST_BATTLE_ENTER_ACK { MapUniq = 1, QuestPackageKind = 3, QuestGroupKind = 1, QuestKind = 1 }));
+		Assert.Equal("pvp_quest", GlobalFunc.battle_mode);
+		Assert.Equal(SimBattleRoom.eType.PVP_QUEST, sim.battleRoom.Type);
 	}
 
 	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>
@@ -357,6 +383,15 @@ public class BattleJobsTests
 			camera.AddComponent<MainCameraController>();
 			GameHarness.BattleScene();
 		}
+	}
+
+	/// <summary>Thirty swordmen, the castle panel's attack and the server's target: the siege.</summary>
+	static Simulator.Simulator Plunder(GameHarness.GameServer server)
+	{
+		Army(server, 30);
+		Button(OpenCastle(), "Attack").SendMessage("OnClick");
+		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
+		return Battle(server, Target());
 	}
 
 	/// <summary>The server's plunder target: the defender (UID 2) with one bank; the player's rice after the search's cost.</summary>

@@ -14,6 +14,8 @@ public class TerritoryHuntTests
 	const int Potion = 300;
 	const int Beacon = 19;
 	const int Archer = 1005;
+	const int Rock = 7001;
+	const int Caltrop = 2002;
 
 	[Fact]
 	public void TappingAHuntGroupOpensTheHunterWhoseStartSendsTheHuntAndTheRecordsEndInTheResultWithItsItem()
@@ -27,7 +29,6 @@ public class TerritoryHuntTests
 			new[] { new BUILD_INFO { i32BuildKind = DogHouse, i64IDX = 104, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 } },
 			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = GameDef.KIND_SWORDMAN, i32UnitLevel = 1, i32Cnt = 8 }),
 			GameHarness.Packet(ePACKET_ID.GS_HUNT_GROUP_INFO_NFY, group));
-		GameHarness.RunFrames(100, () => UnityEngine.Object.FindObjectOfType<HuntUnitController>() != null);
 
 		// The player taps the pig: the hunter lists the swordmen; one is picked and sent.
 		UnityEngine.Object.FindObjectOfType<HuntUnitController>().gameObject.SendMessage("OnClick");
@@ -56,6 +57,19 @@ public class TerritoryHuntTests
 		Assert.Equal("2", result().UIObject.transform.Find("RewardGrid").GetChild(0).Find("Label_RewardNum").GetComponent<UILabel>().text);
 	}
 
+
+	[Fact]
+	public void AHuntGroupWithoutHuntMonstersIsGivenUp()
+	{
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(new BUILD_INFO { i32BuildKind = DogHouse, i64IDX = 104, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+		// Swordmen are no hunt monsters: the game asks the server to destroy the group.
+		GS_HUNT_GROUP_INFO_NFY group = new GS_HUNT_GROUP_INFO_NFY { GROUP_IDX = 8, GROUP_KIND = GameDef.KIND_SWORDMAN };
+		group.MONSTER_KIND[0] = GameDef.KIND_SWORDMAN;
+		group.MONSTER_LEVEL[0] = 1;
+		group.MONSTER_NUM[0] = 3;
+		server.Connection.Send(GameHarness.Packet(ePACKET_ID.GS_HUNT_GROUP_INFO_NFY, group));
+		Assert.Equal(8, server.Expect(ePACKET_ID.GS_HUNT_DESTROY_GROUP_REQ).GetPacket<GS_HUNT_DESTROY_GROUP_REQ>().GROUP_IDX);
+	}
 	[Fact]
 	public void TheBeaconsHelpButtonSendsArchersToAGuildFriendAndItsRecordButtonShowsTheSupportReceived()
 	{
@@ -99,5 +113,70 @@ public class TerritoryHuntTests
 		Assert.True(line.gameObject.activeSelf);
 		Assert.Equal("ally", line.Find("Label_Char").GetComponent<UILabel>().text);
 		Assert.EndsWith(" 5", line.Find("Label_Soldier").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void ARockIsRemovedFromItsPanelAndAnEmptyTrapIsRechargedForRice()
+	{
+		// With the territory: a rock (2 x 2 cells at (50, 50)) and an empty trap.
+		NATURAL_OBJECT_INFO rock = new NATURAL_OBJECT_INFO { i32Cell_X = 50, i32Cell_Y = 50, i32Type = 2, i32Size_X = 2, i32Size_Y = 2, i32Kind = Rock, i64Idx = 900, i32Level = 1 };
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(
+			new[] { new BUILD_INFO { i32BuildKind = Caltrop, i64IDX = 106, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 } },
+			GameHarness.Packet(ePACKET_ID.GS_NATURAL_OBJECT_SET_NFY, new GS_NATURAL_OBJECT_SET_NFY(), rock));
+		Assert.True(NrTSingleton<TerritoryMap>.Instance.GetCell(51, 51).Block);
+
+		// The rock's panel: its demolish button sends the removal; the server's worker takes it away and pays 100 rice.
+		UnityEngine.Object.FindObjectOfType<CNaturalComponent>().gameObject.SendMessage("OnClick");
+		Transform grid = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid");
+		grid.Find("Btn_Demolish/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		GS_NATURAL_OBJECT_REMOVE_START_REQ remove = server.Expect(ePACKET_ID.GS_NATURAL_OBJECT_REMOVE_START_REQ).GetPacket<GS_NATURAL_OBJECT_REMOVE_START_REQ>();
+		Assert.Equal(new long[] { 900, Rock, 1 }, new long[] { remove.i64Idx, remove.i32Kind, remove.i32Level });
+		server.Reply(() => false,
+			GameHarness.Packet(ePACKET_ID.GS_NATURAL_OBJECT_REMOVE_START_ACK, new GS_NATURAL_OBJECT_REMOVE_START_ACK { i32State = (int)CNaturalObj.eObjectState.OS_REMOVE, i64Idx = 900, i64RemoveCompleteTime = PublicMethod.GetServerCurTime() + 60, i32Kind = Rock, i64WorkerIDX = 1 }),
+			GameHarness.Packet(ePACKET_ID.GS_NATURAL_OBJECT_REMOVE_END_NFY, new GS_NATURAL_OBJECT_REMOVE_END_NFY { i64Idx = 900, i64WorkerIDX = 1, i32Gold_Add = 100, i32Gold_Cur = 5100 }));
+		Assert.Null(UnityEngine.Object.FindObjectOfType<CNaturalComponent>());
+		Assert.Equal(5100, (int)TerritoryJobsTests.Territory("GetRice"));
+
+		// The trap's panel: its recharge costs 100 rice; the server's answer fills it.
+		CTerritoryBuilding trap = (CTerritoryBuilding)TerritoryJobsTests.Territory("GetBuilding", 106L);
+		trap.buildingObj.baseGO.SendMessage("OnClick");
+		grid.Find("Btn_RechargePowder/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		GS_TRAP_RECHARGE_REQ recharge = server.Expect(ePACKET_ID.GS_TRAP_RECHARGE_REQ).GetPacket<GS_TRAP_RECHARGE_REQ>();
+		Assert.Equal(106, recharge.buildid[0]);
+		Assert.Equal(0, recharge.buildid[1]);
+		GS_TRAP_RECHARGE_ACK filled = new GS_TRAP_RECHARGE_ACK { rice_cur = 5000, cash_cur = NrTSingleton<CUser>.Instance.Cash };
+		filled.buildid[0] = 106;
+		filled.subkind[0] = 1;
+		server.Reply(() => trap.subkind == 1, GameHarness.Packet(ePACKET_ID.GS_TRAP_RECHARGE_ACK, filled));
+		Assert.Equal(1, trap.subkind);
+		Assert.Equal(5000, (int)TerritoryJobsTests.Territory("GetRice"));
+	}
+
+	[Fact]
+	public void AMerchantWalksIntoTheTerritoryAndItsSecretMarketTradesAPotion()
+	{
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory();
+		// The server's secret market sheet (a potion, for no materials) and a merchant in this territory for an hour.
+		GS_ITEM_ORDER_SHEET_SECRETE_MARKET_GET_NFY sheet = new GS_ITEM_ORDER_SHEET_SECRETE_MARKET_GET_NFY { cash = NrTSingleton<CUser>.Instance.Cash };
+		for (int i = 0; i < sheet.order_sheet.Length; ++i)
+			sheet.order_sheet[i] = new ItemRecipe();
+		sheet.order_sheet[0].item_kind = Potion;
+		sheet.order_sheet[0].item_level = 1;
+		server.Reply(() => UnityEngine.Object.FindObjectOfType<MerchantController>() != null,
+			GameHarness.Packet(ePACKET_ID.GS_ITEM_ORDER_SHEET_SECRETE_MARKET_GET_NFY, sheet),
+			GameHarness.Packet(ePACKET_ID.GS_MERCHANT_SET_NFY, new GS_MERCHANT_SET_NFY { i64MerchantUID = NrTSingleton<CUser>.Instance.UID, i64Elimination = PublicMethod.GetServerCurTime() + 3600 }));
+
+		// The player taps the merchant, picks the potion and trades for it.
+		UnityEngine.Object.FindObjectOfType<MerchantController>().gameObject.SendMessage("OnClick");
+		SecretmarketDlg market = UIFormManager.Instance.FindUIForm<SecretmarketDlg>(SecretmarketDlg.FORM_NAME);
+		Assert.True(market.Visible);
+		market.UIObject.transform.Find("RandomMarket/Grid_Goods").GetChild(0).gameObject.SendMessage("OnClick");
+		market.UIObject.transform.Find("RandomMarket/Button_Start").gameObject.SendMessage("OnClick");
+		GS_ITEM_MAKE_REQ trade = server.Expect(ePACKET_ID.GS_ITEM_MAKE_REQ).GetPacket<GS_ITEM_MAKE_REQ>();
+		Assert.Equal(new[] { Potion, 1, 1 }, new[] { trade.Make_ItemKind, trade.Make_ItemLevel, trade.Make_ItemGroupNum });
+		Assert.True(trade.isSecret);
+		server.Reply(() => NrTSingleton<Inventory>.Instance.GetItemNum(Potion, 1) == 1, GameHarness.Packet(ePACKET_ID.GS_ITEM_MAKE_ACK,
+			new GS_ITEM_MAKE_ACK { MakeItemKind = Potion, MakeItemLevel = 1, MakeItemNum = 1, Daily_Item_get_count = 1, Cash = NrTSingleton<CUser>.Instance.Cash }));
+		Assert.Equal(1, NrTSingleton<Inventory>.Instance.GetItemNum(Potion, 1));
 	}
 }
