@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
@@ -41,7 +42,7 @@ public class BattleRecordTests
 		Assert.Equal((int)GS_PLUNDER_TARGET_SEARCH_REQ.eSEARCH_TYPE.REVENGE, revenge.Type);
 
 		// The replay: downloaded from the login's replay address and played to the battle's end.
-		Simulator.Simulator battle = PlayReplay(detail, "siege/20261201/55.zip");
+		Simulator.Simulator battle = PlayReplay(detail, "siege/20261201/55.zip", SimulatorTests.SetUpSiege(99));
 		Assert.Equal(Scene.Type.SimBattleReplay, Scene.CurScene);
 		Assert.Equal(battle.battleRoom.GetSimulatorHashValueLast(), SimBattleStage.battleRoom.GetSimulatorHashValueLast());
 	}
@@ -65,12 +66,13 @@ public class BattleRecordTests
 		PVP_BattleRecordDetailDlg detail = UIFormManager.Instance.FindUIForm<PVP_BattleRecordDetailDlg>("PVP_BattleRecord_Detail_New");
 		Assert.Equal("raider", detail.UIObject.GetComponentsInChildren<UILabel>(true).Where(l => l.name == "Label_Name").ElementAt(1).text);
 
-		// Its replay (a small battle's, as the test has one): downloaded from the login's replay
-		// address and played to the end in the RTS replay stage.
-
-		Simulator.Simulator battle = PlayReplay(detail, "pvp/20261202/56.zip");
+		// Its replay: downloaded from the login's replay address and played to the end in the RTS
+		// replay stage, the observe dialog showing it with its minimap.
+		Simulator.Simulator battle = PlayReplay(detail, "pvp/20261202/56.zip", RankedBattle());
 		Assert.Equal(Scene.Type.TUTORIAL, Scene.CurScene);
 		Assert.Equal(battle.battleRoom.GetSimulatorHashValueLast(), SimBattleStage.battleRoom.GetSimulatorHashValueLast());
+		Assert.True(UIFormManager.Instance.FindUIForm<PVP_ObserveMainDlg>(PVP_ObserveMainDlg.FORM_NAME).Visible);
+		Assert.NotNull(PvpMiniMap.Instance.UiMiniMap);
 	}
 
 	[Fact]
@@ -141,6 +143,62 @@ public class BattleRecordTests
 		Assert.Equal(1, result.IsWinner);
 	}
 
+	[Fact]
+	public void AGmInObserveModeFollowsTheServersBattleInTheObserveDialogUntilItsResultTakesHimBackToTheLobby()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby(100);
+		LobbyMenuTests.CloseLeftMessages();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		long red = me + 1, blue = me + 2;
+		try
+		{
+			// The GM button's list: its observe command turns the observe mode on.
+			Click(UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton").UIObject.transform.Find("Button_GM"));
+			Click(UIFormManager.Instance.FindUIForm<GMListDlg>("GMList").UIObject.transform.Find("Button_Event21"));
+			Assert.True(NrTSingleton<CUser>.Instance.IsObserveMode);
+
+			// The server's match of two other players, teams 1 and 2: the observe dialog shows both.
+			GS_PVP_USERS_BATTLEINFO_NFY match = BattleJobsTests.Match(1, red, blue);
+			for (int i = 0; i < 2; ++i)
+			{
+				match.UserInfos[i].Team = (byte)(i + 1);
+				match.UserInfos[i].NickName = (i == 0 ? "red" : "blue").ToCharArray();
+			}
+			Simulator.Simulator sim = BattleJobsTests.Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, match));
+			PVP_ObserveMainDlg dlg = UIFormManager.Instance.FindUIForm<PVP_ObserveMainDlg>(PVP_ObserveMainDlg.FORM_NAME);
+			Assert.True(dlg != null && dlg.Visible);
+			long[] room = { red, blue, 0, 0 };
+			foreach (int key in new int[] { 0, 3 })
+				server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = key, i64UIDs = room }));
+			string[] shown = dlg.UIObject.GetComponentsInChildren<UILabel>(true).Select(l => l.text).ToArray();
+			Assert.Contains("red", shown);
+			Assert.Contains("blue", shown);
+
+			// Blue leaves in a key frame: red's team wins, and the observer's result says it is an
+			// observer's.
+			server.Reply(() => sim.battleRoom.IsEndGame, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i16EventCount = 1, i32SrvFrame = 6, i64UIDs = room },
+				new SYNC_HEADER_INFO { i32HeaderID = (int)ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_NFY }, new GS_PVP_PLUNDER_DROPOUT_NFY { UID = blue, i32FrameSync = 7 }));
+			Assert.Equal(1, sim.battleRoom.winTeam);
+			GS_PVP_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_SET_REQ>();
+			Assert.Equal((byte)eBattleResult.OBSERVERRESULT, result.byResultType);
+
+			// The server's result for observers names the winners; its box's button leaves for the lobby.
+			server.Reply(() => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type2")?.Visible == true,
+				GameHarness.Packet(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_OBSERVE_NFY, new GS_PVP_PLUNDER_RESULT_SET_OBSERVE_NFY { i32UserInfoCnt = 2, byWinnerTeam = 1 },
+					new OBSERVE_USER_INFO { i32UsersTeamID = 1, i64UID = red, NickName = "red".ToCharArray() }, new OBSERVE_USER_INFO { i32UsersTeamID = 2, i64UID = blue, NickName = "blue".ToCharArray() }));
+			Click(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type2").UIObject.transform.Find("Button_Yes"));
+			Assert.Equal(me, server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_EXIT_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_EXIT_REQ>().i64UID);
+			GameHarness.RunFrames(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); });
+			Assert.True(GameHarness.LobbyMainOpen());
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+			// A GM's observe mode outlives his login; the tests after this one play.
+			NrTSingleton<CUser>.Instance.IsObserveMode = false;
+		}
+	}
+
 	/// <summary>The player's guild as the server sends it: he is its master, its only member.</summary>
 	static void Guild(GameHarness.GameServer server)
 	{
@@ -170,14 +228,34 @@ public class BattleRecordTests
 	}
 
 	/// <summary>
-	/// A small siege played headless; its replay zipped where the server stand-in serves the
+	/// A ranked battle played headless on map 1: the player's team 1 against the raider's team 2,
+	/// who leaves at frame 2.
+	/// </summary>
+	static Simulator.Simulator RankedBattle()
+	{
+		Simulator.Simulator sim = new Simulator.Simulator(false, false);
+		sim.skipSync = true;
+		sim.SetInteropCallback(() => new DummyUnitViewer(), () => new DummyBattleViewer(), null, null);
+		long me = NrTSingleton<CUser>.Instance.UID;
+		sim.EnqueSyncMessage(new Simulator.SimInitData(10, 0.05f, 1, 1, 0, (int)Simulator.SimBattleRoom.eType.PVP_RANKING, true, 7, 0, 0, me, false, 0, 60f, 0f, -10000L, "plain24", 0, 0, false));
+		sim.battleRoom.LoadMap4Server(1);
+		sim.battleRoom.PvPMapIndex = 1;
+		sim.EnqueSyncMessage(new Simulator.SimAddPlayer(me, "player", 1, 0, 0, 1, 1, string.Empty, 0, new System.Collections.Generic.List<Simulator.PVP_REINFORCEMENT_INFO>(), 1000, 0, new System.Collections.Generic.List<int>(), null));
+		sim.EnqueSyncMessage(new Simulator.SimAddPlayer(Raider, "raider", 1, 0, 0, 2, 1, string.Empty, 0, new System.Collections.Generic.List<Simulator.PVP_REINFORCEMENT_INFO>(), 1000, 0, new System.Collections.Generic.List<int>(), null));
+		sim.EnqueSyncMessage(new Simulator.SimMsgAfterSetting());
+		sim.StartClientBattle();
+		sim.EnqueSyncMessage(new Simulator.SimMsgPlunderDropOut(2, Raider));
+		return sim;
+	}
+
+	/// <summary>
+	/// The battle played headless to its end; its replay zipped where the server stand-in serves the
 	/// replay address (a folder of the test's own) under that name; the detail's replay button,
 	/// and frames until the replay stage's battle ends. The battle scene's objects are made as
 	/// its scene loads.
 	/// </summary>
-	static Simulator.Simulator PlayReplay(UIForm detail, string name)
+	static Simulator.Simulator PlayReplay(UIForm detail, string name, Simulator.Simulator battle)
 	{
-		Simulator.Simulator battle = SimulatorTests.SetUpSiege(99);
 		SimulatorTests.RunToEnd(battle);
 		string folder = Path.Combine(Path.GetTempPath(), "replays-" + Guid.NewGuid().ToString("N"));
 		try

@@ -35,10 +35,11 @@ public class TerritoryJobsTests
 	}
 
 	[Fact]
-	public void TappingCollectOnAFarmSendsTheProductionRequestAndTheAckFillsTheRiceOnTheHud()
+	public void FarmsCollectFillsTheRiceOnTheHudAndItsAccelerateBuysABoostForGems()
 	{
 		// The palace's store holds 20,000 rice.
-		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = Farm, i64IDX = 102, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO[] { new BUILD_INFO { i32BuildKind = Farm, i64IDX = 102, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 } },
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_UPDATE_USER_CASH_NFY, new GS_UPDATE_USER_CASH_NFY { cashNum = 500 }));
 
 		// The player taps the farm, then its collect button.
 		CTerritoryBuilding farm = (CTerritoryBuilding)Territory("GetBuilding", 102L);
@@ -52,10 +53,23 @@ public class TerritoryJobsTests
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_PRODUCTION_ACK, new GS_PRODUCTION_ACK { BIDX = 102, TotalResourceCnt = 5600, AddCoolect = 1, LastCoolect = 1 }));
 		Assert.Equal(5600, (int)Territory("GetRice"));
 		Assert.Equal(5600f / 20000f, Hud().trans_resource.Find("ProgressBar_Resource1").GetComponent<UISlider>().value, 3);
+
+		// The farm's accelerate button offers a boost for its 20 gems; the yes buys it.
+		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_Acceleration/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		Func<CashNoticeDlg> notice = () => UIFormManager.Instance.FindUIForm<CashNoticeDlg>();
+		GameHarness.RunFrames(30, () => notice() != null && notice().Visible);
+		notice().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		GS_FARM_ACCELERATE_REQ boost = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_FARM_ACCELERATE_REQ).GetPacket<GS_FARM_ACCELERATE_REQ>();
+		Assert.Equal(102, boost.buildID);
+		Assert.Equal(20, boost.useCash);
+		long now = PublicMethod.GetServerCurTime();
+		server.Reply(() => farm.isAccelerate(PublicMethod.GetServerCurTime()),
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_FARM_ACCELERATE_ACK, new GS_FARM_ACCELERATE_ACK { cash = 480, buildID = 102, accelerateStart = now, accelerateEnd = now + 3600 }));
+		Assert.Equal(480, NrTSingleton<CUser>.Instance.Cash);
 	}
 
 	[Fact]
-	public void MarketButtonBuildsAFarmFromTheBuildListWithTheServersAnswers()
+	public void MarketButtonBuildsAFarmFromTheBuildListAndItsSpeedUpFinishesIt()
 	{
 		using GameHarness.GameServer server = EnterTerritory();
 
@@ -73,12 +87,19 @@ public class TerritoryJobsTests
 		Assert.Equal(Farm, build.Kind);
 		Assert.Equal((int)floating.Pos.x, build.Cell_X);
 
-		// The server builds it (200 rice) and later tells that the work is done.
+		// The server builds it (200 rice).
 		Func<CTerritoryBuilding> farm = () => (CTerritoryBuilding)Territory("GetBuilding", 104L);
 		server.Reply(() => farm() != null,
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_ACK, new GS_COMMAND_ACK { CommandType = GameDef.eCOMMAND_TYPE.BUILD, Kind = Farm, TARGETIDX = 104, WORKIDX = 1, Cell_X = build.Cell_X, Cell_Y = build.Cell_Y, Rice = 4800, CompleteTime = 60 }));
 		Assert.Equal(4800, (int)Territory("GetRice"));
 		Assert.True(BuildingAt(build.Cell_X, build.Cell_Y));
+		// The farm at work: its panel's speed-up finishes the last minute free (under five minutes),
+		// and the server tells that the work is done.
+		farm().buildingObj.baseGO.SendMessage("OnClick");
+		UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_UseCash/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		GS_CASH_USE_SET_REQ speedUp = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_CASH_USE_SET_REQ).GetPacket<GS_CASH_USE_SET_REQ>();
+		Assert.Equal(104, speedUp.BIDX);
+		Assert.Equal(0, speedUp.CostCash);
 		server.Reply(() => farm().status != CTerritoryBuilding.Status.BUILDING,
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WORK_COMPLETE_NFY, new GS_WORK_COMPLETE_NFY { CommandType = GameDef.eCOMMAND_TYPE.BUILDING_CREATE_COMPLETE, Target_IDX = 104, Kind = Farm, IDX = 1 }));
 		Assert.NotEqual(CTerritoryBuilding.Status.BUILDING, farm().status);
@@ -194,6 +215,117 @@ public class TerritoryJobsTests
 		server.Reply(150, () => InTerritory() && BuildingAt(20, 24), GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUILD_POS_EDIT_CANCEL_ACK, cells));
 		Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
 		Assert.True(BuildingAt(20, 24));
+	}
+
+	[Fact]
+	public void MillsStartButtonSetsItToWorkFromTheServersStartTime()
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = GameDef.KIND_MILL, i64IDX = 106, i16Cell_X = 20, i16Cell_Y = 36, i32Level = 1 });
+
+		CTerritoryBuilding mill = (CTerritoryBuilding)Territory("GetBuilding", 106L);
+		mill.buildingObj.baseGO.SendMessage("OnClick");
+		UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_StartMill/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		Assert.Equal(106, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_START_MILL_REQ).GetPacket<GS_START_MILL_REQ>().buildid);
+		long now = PublicMethod.GetServerCurTime();
+		server.Reply(() => mill.get_production_start_time() >= now,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_START_MILL_ACK, new GS_START_MILL_ACK { buildid = 106, time_cur = 0 }));
+		Assert.InRange(mill.get_production_start_time() - now, 0, 5);
+	}
+
+	[Fact]
+	public void HoldingATowersRotateButtonTurnsItAndItsReleaseTellsTheServerTheAngle()
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = GameDef.KIND_TOWER01, i64IDX = 105, i16Cell_X = 24, i16Cell_Y = 36, i32Level = 1 });
+
+		// The tower prefab's rotate-left button, held and let go (its buttons send to the tower's
+		// TerritoryObject as the prefab wires them).
+		CTerritoryBuilding tower = (CTerritoryBuilding)Territory("GetBuilding", 105L);
+		GameObject button = tower.buildingObj.baseGO.transform.Find("RotateLeft").gameObject;
+		tower.buildingObj.baseGO.SendMessage("OnPressRotateLeft", button);
+		GameHarness.RunFrames(300, () => tower.buildingObj.baseGO.GetComponent<TerritoryObject>().direction >= 10f);
+		tower.buildingObj.baseGO.SendMessage("OnReleaseRotateLeft", button);
+		GS_BUILDING_ROTATE_SET_REQ rotate = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUILDING_ROTATE_SET_REQ).GetPacket<GS_BUILDING_ROTATE_SET_REQ>();
+		Assert.Equal(105, rotate.BIDX);
+		Assert.True(rotate.Angle >= 10f);
+		Assert.Equal((int)rotate.Angle, tower.subkind);
+	}
+
+	[Fact]
+	public void CastleCardOfTheBuildListEntersTheExtendModeOnTheLargerGroundAndItsExitKeepsTheOldOne()
+	{
+		using GameHarness.GameServer server = EnterTerritory();
+
+		// The build list's card of the second ground (2,000 rice) asks to confirm; its yes moves
+		// the territory onto that ground in the extend mode.
+		Hud().UIObject.transform.Find("06.BottomRight/Button_Market").gameObject.SendMessage("OnClick");
+		BuildSelectDlg list = UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6");
+		list.UIObject.transform.Find("BuildSelectDragPanel/Button_Castle/Castle_2").gameObject.SendMessage("OnClick");
+		Func<MessageBoxDlg> confirm = () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type4");
+		GameHarness.RunFrames(30, () => confirm() != null && confirm().Visible);
+		confirm().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		Func<EditModeDlg> edit = () => UIFormManager.Instance.FindUIForm<EditModeDlg>("EditMode_New3");
+		GameHarness.RunFrames(150, () => edit() != null && edit().Visible);
+		Assert.Equal(Scene.Type.TERRITORY_EX, Scene.CurScene);
+		Assert.Equal((short)2, (short)Territory("GetMapUniq"));
+
+		// The exit gives the extension up; the server answers with the first ground and its cells.
+		edit().UIObject.transform.Find("Win/Button_Exit").gameObject.SendMessage("OnClick");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_CASTLE_EXTEND_CANCEL_REQ);
+		GS_CASTLE_EXTEND_CANCEL_ACK back = new GS_CASTLE_EXTEND_CANCEL_ACK { CastleIDX = 1 };
+		back.BIDX[0] = 100;
+		back.CellX[0] = 30;
+		back.CellY[0] = 30;
+		server.Reply(150, () => InTerritory() && BuildingAt(30, 30), GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_CASTLE_EXTEND_CANCEL_ACK, back));
+		Assert.Equal((short)1, (short)Territory("GetMapUniq"));
+	}
+
+	[Fact]
+	public void BankDepositsItsThousandRiceAndTheWithdrawalTakesTheDepositBack()
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+		CTerritoryBuilding bank = (CTerritoryBuilding)Territory("GetBuilding", 101L);
+		bank.buildingObj.baseGO.SendMessage("OnClick");
+		Transform grid = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid");
+		Func<MessageBoxDlg> confirm = () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1");
+
+		// The bank's save button asks to deposit its 1,000 rice; the yes sends it.
+		grid.Find("Btn_Save/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		GameHarness.RunFrames(30, () => confirm() != null && confirm().Visible);
+		confirm().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		Assert.Equal(101, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPOSIT_RESOURCE_REQ).GetPacket<GS_DEPOSIT_RESOURCE_REQ>().buildid);
+		server.Reply(() => (int)Territory("get_deposit_resource") == 1000,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPOSIT_RESOURCE_ACK, new GS_DEPOSIT_RESOURCE_ACK { rice_cur = 4000, deposit_cur = 1000, buildid = 101 }));
+		Assert.Equal(4000, (int)Territory("GetRice"));
+
+		// The take-out button asks to withdraw the whole deposit.
+		grid.Find("Btn_TakeOut/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		GameHarness.RunFrames(30, () => confirm() != null && confirm().Visible);
+		confirm().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_WITHDRAW_RESOURCE_REQ);
+		server.Reply(() => (int)Territory("get_deposit_resource") == 0,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WITHDRAW_RESOURCE_ACK, new GS_WITHDRAW_RESOURCE_ACK { rice_cur = 5000, deposit_cur = 0 }));
+		Assert.Equal(5000, (int)Territory("GetRice"));
+	}
+
+	[Fact]
+	public void BarracksTrainButtonOpensTheTrainingOnItAndTheServersNoticeQueuesItsSwordmen()
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = Barrack, i64IDX = 103, i16Cell_X = 40, i16Cell_Y = 24, i32Level = 1 });
+
+		CTerritoryBuilding barrack = (CTerritoryBuilding)Territory("GetBuilding", 103L);
+		barrack.buildingObj.baseGO.SendMessage("OnClick");
+		UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_ProduceUnit/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		MakeUnitDlg make = UIFormManager.Instance.FindUIForm<MakeUnitDlg>("MakeUnit_New4");
+		Assert.True(make.Visible);
+		Assert.Same(barrack, make.GetSelectedBuilding());
+
+		// The server's notice of the barrack's training: two swordmen, the last done in 60 s.
+		server.Reply(() => barrack.getUnitTrainingWorker().getTrainingUnitKindNum() > 0,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_UNIT_TRAINING_NFY, new GS_UNIT_TRAINING_NFY { unitTrainingWorkerNum = 1, unitTrainingUnitNum = 1 },
+				new UNIT_TRAINING_WORKER_INFO { buildID = 103, latestTrainingCompleted = 60 },
+				new UNIT_TRAINING_UNIT_INFO { buildID = 103, unitKind = 1004, unitNum = 2 }));
+		Assert.Equal(2, barrack.getUnitTrainingWorker().GetTrainingUnitNum(1004));
+		Assert.True(make.Visible);
 	}
 
 	internal static object Territory(string method, params object[] args)
