@@ -309,6 +309,20 @@ public class BattleJobsTests
 	public void TheStrategyStoryMapsQuestEntersTheRtsQuestBattle()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
+		Simulator.Simulator sim = RtsQuest(server);
+		Assert.Equal("pvp_quest", GlobalFunc.battle_mode);
+		Assert.Equal(SimBattleRoom.eType.PVP_QUEST, sim.battleRoom.Type);
+		GameHarness.RunFrames(100, () => false);
+		Assert.True(sim.curSimFrame > 10);
+		Assert.False(sim.battleRoom.IsEndGame);
+	}
+
+	/// <summary>
+	/// The strategy panel's story map, its first station's quest started and the server's entry:
+	/// the RTS quest's battle on map 1, against the quest's enemy.
+	/// </summary>
+	internal static Simulator.Simulator RtsQuest(GameHarness.GameServer server)
+	{
 		Army(server, 30);
 		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
 
@@ -324,15 +338,7 @@ public class BattleJobsTests
 		Button(start, "BattleStartButton").SendMessage("OnClick");
 		GS_QUEST_BATTLE_ENTER_REQ enter = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_ENTER_REQ).GetPacket<GS_QUEST_BATTLE_ENTER_REQ>();
 		Assert.Equal("003.01.001", QuestManager.MakeCode(enter.QuestPackageKind, enter.QuestGroupKind, enter.QuestKind));
-
-		// The server's entry starts the RTS quest's battle on map 1, against the quest's enemy.
-		Simulator.Simulator sim = Battle(server, GameHarness.Packet(ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK, new GS_QUEST_BATTLE_ENTER_ACK { MapUniq = 1, QuestPackageKind = 3, QuestGroupKind = 1, QuestKind = 1 }));
-		Assert.Equal("pvp_quest", GlobalFunc.battle_mode);
-		Assert.Equal(SimBattleRoom.eType.PVP_QUEST, sim.battleRoom.Type);
-		GameHarness.RunFrames(100, () => false);
-		Assert.True(sim.curSimFrame > 10);
-		Assert.False(sim.battleRoom.IsEndGame);
-
+		return Battle(server, GameHarness.Packet(ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK, new GS_QUEST_BATTLE_ENTER_ACK { MapUniq = 1, QuestPackageKind = 3, QuestGroupKind = 1, QuestKind = 1 }));
 	}
 
 	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>
@@ -444,7 +450,7 @@ public class BattleJobsTests
 	}
 
 	/// <summary>The dialog's button of that name (found anywhere under the dialog).</summary>
-	static GameObject Button(UIForm dlg, string name)
+	internal static GameObject Button(UIForm dlg, string name)
 	{
 		return dlg.UIObject.GetComponentsInChildren<UIButtonEx>(true).First(b => b.name == name).gameObject;
 	}

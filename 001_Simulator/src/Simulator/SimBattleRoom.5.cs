@@ -80,7 +80,6 @@ namespace Simulator
 			{
 				case eType.PVP:
 				case eType.PVP_RANKING:
-				case eType.PVP_QUEST:
 				case eType.GAME_HELP_RTS:
 					BattlePlayer first = playerList.Count > 0 ? playerList[0] : null;
 					simBattleViewer.SendResultPvpBattle(first != null && first.uid == uid);
@@ -98,6 +97,9 @@ namespace Simulator
 					break;
 				case eType.SIEGE_QUEST:
 					simBattleViewer.SendResultQuestBattle();
+					break;
+				case eType.PVP_QUEST:
+					QuestBattleComplete(GetTeamID(uid) == winTeam);
 					break;
 				default:
 					simBattleViewer.SendResultNormalBattle(GetDefensePlayer(), endTime);

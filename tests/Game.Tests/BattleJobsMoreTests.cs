@@ -1,0 +1,37 @@
+using PROTOCOL;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using Xunit;
+
+[Collection("Game")]
+public class BattleJobsMoreTests
+{
+	[Fact]
+	public void GivingUpTheRtsQuestSendsItsLostResultWhoseAnswerShowsItAndLeavesTheQuestOpen()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		BattleJobsTests.RtsQuest(server);
+		GameHarness.RunFrames(30, () => false);
+
+		// The battle scene's quest event object, whose quest talk the give-up hides (the repository
+		// holds no scenes); then the HUD's menu, its end-battle button and the confirmation's yes.
+		new UnityEngine.GameObject("UIEventQuest").AddComponent<UIEventQuest>();
+		AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>(AttackMainPvPDlg.UI_NAME);
+		Assert.NotNull(hud);
+		BattleJobsTests.Button(hud, "Button_Menu").SendMessage("OnClick");
+		PvPMenuPopUpDlg menu = UIFormManager.Instance.FindUIForm<PvPMenuPopUpDlg>("AttackMain_PVP_MenuPopup");
+		BattleJobsTests.Button(menu, "Button_EndBattle").SendMessage("OnClick");
+		SpecialMsgBoxDlg box = UIFormManager.Instance.FindUIForm<SpecialMsgBoxDlg>("SpecialPanel");
+		box.UIObject.transform.FindChild("Button_Type2").FindChild("Button_Yes").gameObject.SendMessage("OnClick");
+
+		GameHarness.RunFrames(600, () => server.Unread > 0);
+		GS_QUEST_BATTLE_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_RESULT_SET_REQ).GetPacket<GS_QUEST_BATTLE_RESULT_SET_REQ>();
+		Assert.Equal(0, result.Complete);
+
+		// The server's answer shows the lost battle's result; the quest stays open.
+		server.Reply(() => UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME) != null,
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_QUEST_COMPLETE_ACK, new GS_QUEST_COMPLETE_ACK { QuestPackageKind = 3, QuestGroupKind = 1, QuestKind = 1, Complete = 0 }));
+		Assert.NotNull(UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME));
+		Assert.False(NrTSingleton<QuestManager>.Instance.IsComplete(3, 1, 1));
+	}
+}
