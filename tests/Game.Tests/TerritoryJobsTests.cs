@@ -414,7 +414,7 @@ public class TerritoryJobsTests
 		return TerritorySceneObjects() && Scene.CurScene == Scene.Type.TERRITORY && Hud() != null && Hud().Visible;
 	}
 
-	static bool BuildingAt(int x, int y)
+	internal static bool BuildingAt(int x, int y)
 	{
 		foreach (Transform child in TObjectManager.GetBuildingRoot())
 			if (child.position.x == x && child.position.z == y)
@@ -426,7 +426,7 @@ public class TerritoryJobsTests
 	/// The territory scene's objects the stage uses by name (the quest dialog's click target, the
 	/// main camera with its controller), made blank once the scene has loaded: the repository holds no scenes.
 	/// </summary>
-	static bool TerritorySceneObjects()
+	internal static bool TerritorySceneObjects()
 	{
 		if (Application.loadedLevelName != "territory01" || GameObject.Find("UIEventQuest") != null)
 			return true;

@@ -33,16 +33,16 @@ public class TerritoryTests
 
 		// The server answers with that player's territory: his palace and a bank.
 		System.Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
-		server.Reply(() => TerritorySceneObjects() && BuildingAt(40, 24) && hud() != null && hud().Visible,
+		server.Reply(() => TerritoryJobsTests.TerritorySceneObjects() && TerritoryJobsTests.BuildingAt(40, 24) && hud() != null && hud().Visible,
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORY_VISIT_ACK, new GS_TERRITORY_VISIT_ACK { MapUniq = 1, OwnerUID = 71, NickName = "Hwarang".ToCharArray(), BuildCnt = 2 },
 				new BUILD_INFO { i32BuildKind = Palace, i64IDX = 200, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 },
 				new BUILD_INFO { i32BuildKind = Bank, i64IDX = 201, i16Cell_X = 40, i16Cell_Y = 24, i32Level = 1 }));
-		GameHarness.RunFrames(150, () => BuildingAt(40, 24) && hud() != null && hud().Visible);
+		GameHarness.RunFrames(150, () => TerritoryJobsTests.BuildingAt(40, 24) && hud() != null && hud().Visible);
 
 		Assert.Equal(Scene.Type.VISIT_TERRITORY, Scene.CurScene);
 		Assert.True(NrTSingleton<CUser>.Instance.IsVisit);
-		Assert.True(BuildingAt(30, 30));
-		Assert.True(BuildingAt(40, 24));
+		Assert.True(TerritoryJobsTests.BuildingAt(30, 30));
+		Assert.True(TerritoryJobsTests.BuildingAt(40, 24));
 		Assert.True(hud().UIObject.transform.Find("07.BottomRight_VisitOther").gameObject.activeSelf);
 		Assert.Equal("Hwarang", hud().UIObject.transform.Find("05.TopLeft_VisitOther/OtherName/Label_Name").GetComponent<UILabel>().text);
 
@@ -50,30 +50,6 @@ public class TerritoryTests
 		hud().UIObject.transform.Find("07.BottomRight_VisitOther/Button_Return").gameObject.SendMessage("OnClick");
 		GameHarness.RunFrames(60, () => !NrTSingleton<CUser>.Instance.IsVisit);
 		Assert.False(NrTSingleton<CUser>.Instance.IsVisit);
-	}
-
-	static bool BuildingAt(int x, int y)
-	{
-		foreach (Transform child in TObjectManager.GetBuildingRoot())
-			if (child.position.x == x && child.position.z == y)
-				return true;
-		return false;
-	}
-
-	/// <summary>
-	/// The territory scene's objects the stage uses by name (the quest dialog's click target, the
-	/// main camera with its controller), made blank once the scene has loaded: the repository holds no scenes.
-	/// </summary>
-	static bool TerritorySceneObjects()
-	{
-		if (Application.loadedLevelName != "territory01" || GameObject.Find("UIEventQuest") != null)
-			return true;
-		Object.Instantiate(Resources.Load("UIEventQuest", typeof(GameObject))).name = "UIEventQuest";
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		camera.AddComponent<MainCameraController>();
-		return true;
 	}
 
 	[Fact]
