@@ -76,7 +76,7 @@ public class BattleRecordTests
 	}
 
 	[Fact]
-	public void GuildBattleJoinSignsTheGuildUpWhileTheLeagueRecruits()
+	public void GuildBattleJoinSignsTheGuildUpWhileTheLeagueRecruitsAndOnceMatchedItsEnterJoinsThePlayerWithHisGeneral()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		Guild(server);
@@ -97,6 +97,23 @@ public class BattleRecordTests
 		GS_PVP_GUILDBATTLE_JOIN_REQ join = server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_JOIN_REQ).GetPacket<GS_PVP_GUILDBATTLE_JOIN_REQ>();
 		Assert.Equal(900, join.i64GuildID);
 		Assert.Equal(0, join.byCancel);
+
+		// The server takes the guild in; it is matched, and the dialog asks whether the player joined.
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_JOIN_NFY, new GS_PVP_GUILDBATTLE_JOIN_NFY { i64UID = NrTSingleton<CUser>.Instance.UID }),
+			GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUE_NFY, new GS_PVP_GUILDBATTLE_LEAGUE_NFY { byType = (byte)GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHED, i64GuildBattleTime = 600 }));
+		server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ);
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_ACK, new GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_ACK { byType = (byte)GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHED, i64GuildBattleTime = 600 }));
+		server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_CHECK_USERJOIN_REQ);
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_CHECK_USERJOIN_ACK, new GS_PVP_GUILDBATTLE_CHECK_USERJOIN_ACK { byIsMatchedGuild = 1 }));
+
+		// His generals, as the server's general table gives them; the enter button joins him with his general.
+		server.Reply(() => false,
+			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = 1021, i32Cnt = 1, i32UnitLevel = 1 }),
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, new GS_USER_GENERAL_TABLE_GET_ACK { i32Slot = new int[] { 0, 1021, 0, 0, 0, 0, 0 }, i32Type = new int[7] }));
+		Click(dlg.UIObject.transform.Find("Progress/JoinBattle/Button_Enter"));
+		GS_PVP_GUILDBATTLE_USERJOIN_REQ enter = server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_USERJOIN_REQ).GetPacket<GS_PVP_GUILDBATTLE_USERJOIN_REQ>();
+		Assert.Equal(1021, enter.i32SelectGeneral);
+		Assert.Equal(0, enter.byCancel);
 	}
 
 	[Fact]
