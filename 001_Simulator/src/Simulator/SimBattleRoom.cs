@@ -92,7 +92,7 @@ namespace Simulator
 			Raid,
 			/// <summary>The PvP mode where camps are given attack orders (GS_PVP_CAMP_ATTACK_ORDER_REQ).</summary>
 			T4C,
-			/// <summary>The battle of the RTS screens (the PvP minimap).</summary>
+			/// <summary>The minimap's name for the PvP battles, which are RTS rooms.</summary>
 			Pvp = RTS,
 		}
 
