@@ -293,6 +293,11 @@ public class CashShopTests
 		if (MainCameraController.CamMain == null)
 			((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Main Camera", typeof(GameObject)))).AddComponent<MainCameraController>();
 
+		// A build list left by an earlier test's territory holds the cards of that login's list:
+		// it goes, so the shop is made with this server's list.
+		BuildSelectDlg stale = UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6");
+		if (stale != null)
+			typeof(UIFormManager).GetMethod("__uiForm_Delete", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(UIFormManager.Instance, new object[] { stale });
 		// The player goes to the cash shop and presses the gem pack's card.
 		GameObject.Find("UIEventCash").GetComponent<UIEventCash>().OnClickBuyCash();
 		BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6");

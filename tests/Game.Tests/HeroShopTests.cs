@@ -426,13 +426,15 @@ public class HeroShopTests
 		message.functionName = "OnClickInvenOpen";
 		button.SendMessage("OnClick");
 
-		// No storage building: level 0; the item table's potion, two owned, and no other slot.
+		// No storage building: level 0; the item table's potion, two owned, then its other kinds
+		// (herb, ore, bomb), none owned, and no other slot.
 		Transform storage = GameObject.Find("UI Root (2D)").transform.Find("ItemStorage_Inventory");
 		Assert.Equal("Lv.0", storage.Find("LabelInvenLimit").GetComponent<UILabel>().text);
 		Transform potion = storage.Find("ItemPanel/ItemButton120_1");
 		Assert.True(potion.gameObject.activeSelf);
 		Assert.Equal("potion", potion.Find("Sprite_item").GetComponent<UISprite>().spriteName);
 		Assert.Equal("2", potion.Find("Label_count").GetComponent<UILabel>().text);
-		Assert.False(storage.Find("ItemPanel/ItemButton120_2").gameObject.activeSelf);
+		Assert.Equal("0", storage.Find("ItemPanel/ItemButton120_2/Label_count").GetComponent<UILabel>().text);
+		Assert.False(storage.Find("ItemPanel/ItemButton120_5").gameObject.activeSelf);
 	}
 }

@@ -1,0 +1,98 @@
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class HeroShopMoreTests
+{
+	/// <summary>The market's order sheet: bombs (320) of two herbs (310) each, and nine empty entries.</summary>
+	static GS_ITEM_ORDER_SHEET_GET_NFY BombSheet()
+	{
+		GS_ITEM_ORDER_SHEET_GET_NFY sheet = new GS_ITEM_ORDER_SHEET_GET_NFY { cash = 100, ProductionStartTime = PublicMethod.GetServerCurTime() };
+		for (int i = 0; i < sheet.order_sheet.Length; ++i)
+			sheet.order_sheet[i] = new ItemRecipe();
+		sheet.order_sheet[0].item_kind = 320;
+		sheet.order_sheet[0].item_level = 1;
+		sheet.order_sheet[0].recipe_kind[0] = 310;
+		sheet.order_sheet[0].recipe_num[0] = 2;
+		return sheet;
+	}
+
+	[Fact]
+	public void TheMarketMakesABombOfTheSheetFromHerbsAndBuysOneForRice()
+	{
+		// A market (kind 48) in the territory; the server sends three herbs and the order sheet.
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(
+			new[] { new BUILD_INFO { i32BuildKind = 48, i64IDX = 110, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 } },
+			GameHarness.Packet(ePACKET_ID.GS_USERITEM_NFY, new GS_USERITEM_NFY { num = 1 }, new ITEM_INFO { ItemKind = 310, ItemLevel = 1, ItemNum = 3 }),
+			GameHarness.Packet(ePACKET_ID.GS_ITEM_ORDER_SHEET_GET_NFY, BombSheet()));
+
+		// The market's panel and its trade button.
+		CTerritoryBuilding market = (CTerritoryBuilding)TerritoryJobsTests.Territory("GetBuilding", 110L);
+		market.buildingObj.baseGO.SendMessage("OnClick");
+		SelectBuildingDlg panel = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>();
+		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_Market/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		MarketDlg dlg = UIFormManager.Instance.FindUIForm<MarketDlg>(MarketDlg.PREFNAME);
+		Assert.True(dlg.Visible);
+		Transform good = dlg.UIObject.transform.Find("RandomMarket/Grid_Goods").GetChild(0);
+		Assert.Equal("bomb", good.Find("Sprite_body").GetComponent<UISprite>().spriteName);
+
+		// The bomb is picked: its two herbs of the three held; the start makes one.
+		good.gameObject.SendMessage("OnClick");
+		Transform herb = dlg.UIObject.transform.Find("RandomMarket/Grid_Ingredients").GetChild(0);
+		Assert.Equal("3/2", herb.Find("Label_Quantity").GetComponent<UILabel>().text);
+		dlg.UIObject.transform.Find("RandomMarket/Button_Start").gameObject.SendMessage("OnClick");
+		GS_ITEM_MAKE_REQ make = server.Expect(ePACKET_ID.GS_ITEM_MAKE_REQ).GetPacket<GS_ITEM_MAKE_REQ>();
+		Assert.Equal(new[] { 320, 1, 1 }, new[] { make.Make_ItemKind, make.Make_ItemLevel, make.Make_ItemGroupNum });
+		GS_ITEM_MAKE_ACK made = new GS_ITEM_MAKE_ACK { MakeItemKind = 320, MakeItemLevel = 1, MakeItemNum = 1, Daily_Item_get_count = 1, Cash = 100 };
+		made.ItemKind[0] = 310; made.ItemNum[0] = 1;
+		server.Reply(() => NrTSingleton<Inventory>.Instance.GetItemNum(320, 1) == 1, GameHarness.Packet(ePACKET_ID.GS_ITEM_MAKE_ACK, made));
+		Assert.Equal(1, NrTSingleton<Inventory>.Instance.GetItemNum(310, 1));
+
+		// The rice price of the picked bomb (its row's 100), from the buy button wired to the
+		// dialog's handler by name as its prefab is; the server's answer takes the rice.
+		good.gameObject.SendMessage("OnClick");
+		GameObject buy = new GameObject("Button_BuyGold");
+		buy.transform.parent = dlg.UIObject.transform.Find("RandomMarket");
+		UIButtonMessage message = buy.AddComponent<UIButtonMessage>();
+		message.target = dlg.gameObject;
+		message.functionName = "OnClickBuyGold";
+		buy.SendMessage("OnClick");
+		GS_ITEM_BUY_REQ req = server.Expect(ePACKET_ID.GS_ITEM_BUY_REQ).GetPacket<GS_ITEM_BUY_REQ>();
+		Assert.Equal(new[] { 320, 1, 0, 100, 1 }, new[] { req.ItemKind, req.ItemGroupNum, req.UseCash, req.UseGold, req.MarketLevel });
+		server.Reply(() => NrTSingleton<Inventory>.Instance.GetItemNum(320, 1) == 2,
+			GameHarness.Packet(ePACKET_ID.GS_ITEM_BUY_ACK, new GS_ITEM_BUY_ACK { ItemKind = 320, ItemLevel = 1, ItemNum = 2, Daily_Item_get_count = 2, Cash = 100, Gold = 4900 }));
+		Assert.Equal(4900, (int)TerritoryJobsTests.Territory("GetRice"));
+		Assert.Equal("2", dlg.UIObject.transform.Find("Inventory/Grid_Inventory").GetChild(0).Find("Quantity").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void TheShopOffersAPackageTheServersListLacksAndHidesTheOneItHasAsBoughtOnce()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
+		if (GameObject.Find("UIEventCash") == null)
+			new GameObject("UIEventCash").AddComponent<UIEventCash>();
+		Transform lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME).UIObject.transform;
+		System.Func<bool> offered = () =>
+		{
+			lobby.Find("BottomRight/Button_Market/Button_Market").gameObject.SendMessage("OnClick");
+			PVP_BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>(string.Empty);
+			shop.UIObject.transform.Find("Bottom/Grid_CheckBox/Checkbox_Package").gameObject.SendMessage("OnClick");
+			bool shown = shop.UIObject.transform.Find("Bottom/BuildSelectDragPanel/Button_Package/4001_BuyPackage_Win3").gameObject.activeSelf;
+			shop.UIObject.transform.Find("TopRight/CloseButton").gameObject.SendMessage("OnClick");
+			return shown;
+		};
+
+		// The server's list of the packages bought replaces the one held: none, then 4001 once only.
+		server.Reply(() => NrTSingleton<StorePackageManager>.Instance.Get_PackageInfo(4001) == null,
+			GameHarness.Packet(ePACKET_ID.GS_STORE_PACKAGE_LIST_GET_NFY, new GS_STORE_PACKAGE_LIST_GET_NFY { i32Count = 0 }));
+		Assert.True(offered());
+		server.Reply(() => NrTSingleton<StorePackageManager>.Instance.Get_PackageInfo(4001) != null,
+			GameHarness.Packet(ePACKET_ID.GS_STORE_PACKAGE_LIST_GET_NFY, new GS_STORE_PACKAGE_LIST_GET_NFY { i32Count = 1 },
+				new STORE_PACKAGE_INFO { i32PackageKind = 4001, i32BuyCount = 1, byIsUnique = 1 }));
+		Assert.False(offered());
+	}
+}
