@@ -95,4 +95,40 @@ public class HeroShopMoreTests
 				new STORE_PACKAGE_INFO { i32PackageKind = 4001, i32BuyCount = 1, byIsUnique = 1 }));
 		Assert.False(offered());
 	}
+
+	[Fact]
+	public void TheTerritoryOpensTheServersSelectBoxesAndAPickTakesTheRewardTheServerDrew()
+	{
+		// With the territory's entry the server sends three boxes, free to pick: herbs and twice
+		// general experience.
+		SELECT_BOX_INFO[] sent = new SELECT_BOX_INFO[3];
+		for (int i = 0; i < sent.Length; ++i)
+		{
+			sent[i] = new SELECT_BOX_INFO { i64BoxID = 501 + i, i32DestroyPercent = 50 };
+			(i == 0 ? "ITEM" : "GENERALEXP").ToCharArray().CopyTo(sent[i].szBoxType, 0);
+		}
+		sent[0].i32ItemKind = 310;
+		sent[0].i32ItemLevel = 1;
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(new BUILD_INFO[0],
+			GameHarness.Packet(ePACKET_ID.GS_SELECTBOX_GET_NFY, new GS_SELECTBOX_GET_NFY { i32Cnt = 3 }, sent));
+
+		// Once the stage has loaded, the boxes open, show what they hold, turn face down and
+		// gather (3.5 s).
+		SelectBoxDlg boxes = null;
+		GameHarness.RunFrames(400, () => (boxes = UIFormManager.Instance.FindUIForm<SelectBoxDlg>(SelectBoxDlg.FORM_NAME)) != null && boxes.Visible);
+		Assert.Equal("herb", boxes.UIObject.transform.Find("Reward/RewardGrid/Contents_0/Sprite_bg/Reward/Sprite_Reward").GetComponent<UISprite>().spriteName);
+		GameHarness.RunFrames(150, () => false);
+
+		// The first box is picked; the server drew the second, experience, 300 points.
+		boxes.UIObject.transform.Find("Reward/RewardGrid/Contents_0/backSprite_bg").gameObject.SendMessage("OnClick");
+		GS_SELECTBOX_REWARD_SET_REQ pick = server.Expect(ePACKET_ID.GS_SELECTBOX_REWARD_SET_REQ).GetPacket<GS_SELECTBOX_REWARD_SET_REQ>();
+		Assert.Equal(new[] { 0, 50 }, new[] { pick.i32ClientBoxIDX, pick.i32DestroyPercent });
+		server.Reply(() => MonoBehaviourSingleTon<SelectBoxManager>.Instance.GetInfo(0).byIsGet == 1,
+			GameHarness.Packet(ePACKET_ID.GS_SELECTBOX_REWARD_SET_ACK, new GS_SELECTBOX_REWARD_SET_ACK { i32ClientBoxIDX = 0, i64BoxID = 502, i32RewardValue = 300, i32Cash_Cur = 0, i32Cost_Cur = 10 }));
+		// The picked place shows the drawn box and its 300; the other, herbs, now costs 10 gems.
+		Transform first = boxes.UIObject.transform.Find("Reward/RewardGrid/Contents_0");
+		Assert.Equal("Icon_Exp", first.Find("Sprite_bg/Reward/Sprite_Reward").GetComponent<UISprite>().spriteName);
+		Assert.Equal("300", first.Find("Sprite_bg/Sprite_Complete/RewardNum/Label_RewardNum").GetComponent<UILabel>().text);
+		Assert.Equal("10", boxes.UIObject.transform.Find("Reward/RewardGrid/Contents_1/ribbonlabel/GetbyJem/Label_JemNum").GetComponent<UILabel>().text);
+	}
 }
