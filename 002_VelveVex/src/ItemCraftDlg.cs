@@ -31,6 +31,7 @@ public class ItemCraftDlg : NrTSingleton<ItemCraftDlg>
 
     public bool Initialize()
     {
+       MakeUI();
        return true;
     }
 

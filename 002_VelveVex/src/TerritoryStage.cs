@@ -304,6 +304,7 @@ public class TerritoryStage : AStage
 		NrTSingleton<CTerritory>.Instance.SetTotalRemainBuildingCount();
 		NrTSingleton<TerritoryWorker>.Instance.Initialize();
 		NrTSingleton<InventoryDlg>.Instance.Initialize();
+		NrTSingleton<ItemCraftDlg>.Instance.Initialize();
 
 		NrTSingleton<CAchievement>.Instance.SetNotice(true);
 
