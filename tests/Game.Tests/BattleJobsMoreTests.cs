@@ -34,4 +34,18 @@ public class BattleJobsMoreTests
 		Assert.NotNull(UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME));
 		Assert.False(NrTSingleton<QuestManager>.Instance.IsComplete(3, 1, 1));
 	}
+
+	[Fact]
+	public void TheMadeRoomsCloseLeavesItAsksForTheRoomListsFirstPageAndShowsTheStrategyPanelAgain()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		PVP_FreeRoomDlg room = BattleJobsTests.MadeRoom(server);
+
+		BattleJobsTests.Button(room, "Button_Close").SendMessage("OnClick");
+		server.Expect(ePACKET_ID.GS_PVP_LEAVEROOM_REQ);
+		Assert.Equal(1, server.Expect(ePACKET_ID.GS_PVP_ROOMLIST_REQ).GetPacket<GS_PVP_ROOMLIST_REQ>().i32CurPage);
+		// The room is gone; the strategy panel it was opened from shows again.
+		Assert.False(room.Visible);
+		Assert.True(UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty).Visible);
+	}
 }

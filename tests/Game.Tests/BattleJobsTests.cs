@@ -134,7 +134,7 @@ public class BattleJobsTests
 	}
 
 	/// <summary>The free battle's room made on the normal map, as the server's reply opens it.</summary>
-	static PVP_FreeRoomDlg MadeRoom(GameHarness.GameServer server)
+	internal static PVP_FreeRoomDlg MadeRoom(GameHarness.GameServer server)
 	{
 		PVP_FreeRoomListDlg list = FreeRoomList(server);
 		Button(list, "Btn_RoomMake").SendMessage("OnClick");
