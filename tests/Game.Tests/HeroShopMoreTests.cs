@@ -167,4 +167,25 @@ public class HeroShopMoreTests
 		Assert.Equal(1, wait.WaitCount);
 		Object.Destroy(events);
 	}
+
+	[Fact]
+	public void TheTerritorysLobbyButtonAsksForThePvPReinforcementsAndTheServersLevelsAreKept()
+	{
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory();
+		MainDlg hud = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		GameHarness.RunFrames(300, () => UIFormManager.Instance.FindUIForm<LoadingDlg>("LoadingNew") == null);
+
+		// Below palace level 4, before the PvP quest, the move to the lobby is asked first.
+		hud.UIObject.transform.Find("02.TopRight/Button_GotoLobby").gameObject.SendMessage("OnClick");
+		GameHarness.RunFrames(30, () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1") != null);
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1").transform, "Button_Yes").gameObject.SendMessage("OnClick");
+		server.Expect(ePACKET_ID.GS_PVP_REINFORCEMENT_GET_REQ);
+
+		// The server's reinforcements: the archer at level 1 with 20 experience, the general 1021
+		// past its last level (2), which is kept as its last with no experience.
+		server.Reply(() => NrTSingleton<MyInfoManager>.Instance.GetExp(1005) == 20,
+			GameHarness.Packet(ePACKET_ID.GS_PVP_REINFORCEMENT_GET_ACK, new GS_PVP_REINFORCEMENT_GET_ACK { Reinforce_Cnt = 2 },
+				new Simulator.PVP_REINFORCEMENT_INFO { Kind = 1005, Level = 1, Exp = 20 }, new Simulator.PVP_REINFORCEMENT_INFO { Kind = 1021, Level = 3, Exp = 50 }));
+		Assert.Equal(new long[] { 1, 2, 0 }, new long[] { NrTSingleton<MyInfoManager>.Instance.GetLevel(1005), NrTSingleton<MyInfoManager>.Instance.GetLevel(1021), NrTSingleton<MyInfoManager>.Instance.GetExp(1021) });
+	}
 }
