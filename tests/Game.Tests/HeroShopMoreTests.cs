@@ -188,4 +188,32 @@ public class HeroShopMoreTests
 				new Simulator.PVP_REINFORCEMENT_INFO { Kind = 1005, Level = 1, Exp = 20 }, new Simulator.PVP_REINFORCEMENT_INFO { Kind = 1021, Level = 3, Exp = 50 }));
 		Assert.Equal(new long[] { 1, 2, 0 }, new long[] { NrTSingleton<MyInfoManager>.Instance.GetLevel(1005), NrTSingleton<MyInfoManager>.Instance.GetLevel(1021), NrTSingleton<MyInfoManager>.Instance.GetExp(1021) });
 	}
+
+	[Fact]
+	public void TheStrategyTablesUnitInfoRaisesTheArchersPvPLevelWithMeritPoints()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
+		LobbyStage.lobby.SelectLobbyObject(GameObject.Find(eString.Get(LobbyObj.eStrObj.TableStrategy)));
+		GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty) != null);
+		UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty).UIObject.transform.Find("Center/MyInfo").gameObject.SendMessage("OnClick");
+
+		// The unit list's archer opens its detail; its merit-point level-up asks for level 2.
+		PVP_MyUnitListInfoDlg units = UIFormManager.Instance.FindUIForm<PVP_MyUnitListInfoDlg>(PVP_MyUnitListInfoDlg.UI_NAME);
+		NkUtil.GetChild(units.UIObject.transform, "1_Archer").gameObject.SendMessage("OnClick");
+		PVP_MyUnitSelectDlg detail = UIFormManager.Instance.FindUIForm<PVP_MyUnitSelectDlg>(string.Empty);
+		detail.UIObject.transform.Find("Center/Button_LvupXpNumber/Button_LvupXpNumber").gameObject.SendMessage("OnClick");
+		GS_PVP_REINFORCEMENT_SET_REQ set = server.Expect(ePACKET_ID.GS_PVP_REINFORCEMENT_SET_REQ).GetPacket<GS_PVP_REINFORCEMENT_SET_REQ>();
+		Assert.Equal(1005, set.Kind);
+		Assert.False(set.MasterOrder);
+
+		// The server raises it to its last level; the level-up shows, and a second asks nothing.
+		server.Reply(() => NrTSingleton<MyInfoManager>.Instance.GetLevel(1005) == 2,
+			GameHarness.Packet(ePACKET_ID.GS_PVP_REINFORCEMENT_SET_ACK, new GS_PVP_REINFORCEMENT_SET_ACK { Kind = 1005, Level = 2, Exploit = 40, Cash = 0 }));
+		Assert.True(UIFormManager.Instance.FindUIForm<PVP_SelectedMyinfo>("PVP_SelectedMyinfo").Visible);
+		Assert.Equal(40, NrTSingleton<CUser>.Instance.Exploit);
+		detail.UIObject.transform.Find("Center/Button_LvupXpNumber/Button_LvupXpNumber").gameObject.SendMessage("OnClick");
+		GameHarness.RunFrames(5, () => false);
+		Assert.Throws<System.TimeoutException>(() => server.Expect(ePACKET_ID.GS_PVP_REINFORCEMENT_SET_REQ));
+	}
 }
