@@ -220,16 +220,31 @@ public class TerritoryJobsTests
 	[Fact]
 	public void MillsStartButtonSetsItToWorkFromTheServersStartTime()
 	{
-		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = GameDef.KIND_MILL, i64IDX = 106, i16Cell_X = 20, i16Cell_Y = 36, i32Level = 1 });
+		ProductionButtonStartsFromTheServersTime(GameDef.KIND_MILL, 106, "Btn_StartMill",
+			PROTOCOL.GAME.ID.ePACKET_ID.GS_START_MILL_REQ, p => p.GetPacket<GS_START_MILL_REQ>().buildid,
+			PROTOCOL.GAME.ID.ePACKET_ID.GS_START_MILL_ACK, new GS_START_MILL_ACK { buildid = 106, time_cur = 0 });
+	}
 
-		CTerritoryBuilding mill = (CTerritoryBuilding)Territory("GetBuilding", 106L);
-		mill.buildingObj.baseGO.SendMessage("OnClick");
-		UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_StartMill/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
-		Assert.Equal(106, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_START_MILL_REQ).GetPacket<GS_START_MILL_REQ>().buildid);
+	[Fact]
+	public void HorseHousesMakeButtonStartsItsHorsesFromTheServersStartTime()
+	{
+		ProductionButtonStartsFromTheServersTime(GameDef.KIND_HORSEHOUSE, 107, "Btn_Make_Horse",
+			PROTOCOL.GAME.ID.ePACKET_ID.GS_MAKE_HORSE_REQ, p => p.GetPacket<GS_MAKE_HORSE_REQ>().buildid,
+			PROTOCOL.GAME.ID.ePACKET_ID.GS_MAKE_HORSE_ACK, new GS_MAKE_HORSE_ACK { buildid = 107, time_cur = 0 });
+	}
+
+	/// <summary>Taps the building's production button; the request names it and the server's answer (time_cur 0, now) starts it.</summary>
+	static void ProductionButtonStartsFromTheServersTime(int kind, long id, string button, PROTOCOL.GAME.ID.ePACKET_ID request, Func<NkDeserializePacket, long> buildid, PROTOCOL.GAME.ID.ePACKET_ID answer, object ack)
+	{
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = kind, i64IDX = id, i16Cell_X = 20, i16Cell_Y = 36, i32Level = 1 });
+
+		CTerritoryBuilding building = (CTerritoryBuilding)Territory("GetBuilding", id);
+		building.buildingObj.baseGO.SendMessage("OnClick");
+		UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid/" + button + "/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		Assert.Equal(id, buildid(server.Expect(request)));
 		long now = PublicMethod.GetServerCurTime();
-		server.Reply(() => mill.get_production_start_time() >= now,
-			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_START_MILL_ACK, new GS_START_MILL_ACK { buildid = 106, time_cur = 0 }));
-		Assert.InRange(mill.get_production_start_time() - now, 0, 5);
+		server.Reply(() => building.get_production_start_time() >= now, GameHarness.Packet(answer, ack));
+		Assert.InRange(building.get_production_start_time() - now, 0, 5);
 	}
 
 	[Fact]
