@@ -63,9 +63,7 @@ public class BattleJobsTests
 		Assert.Equal(3, server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ).GetPacket<GS_PLUNDER_TARGET_SEARCH_REQ>().Type);
 		Simulator.Simulator sim = Battle(server, Target());
 
-		for (int i = 0; i < 3; ++i)
-			sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 12 + i, 12, false));
-		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
+		SwordmenEndTheBattle(server, sim);
 		GS_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PLUNDER_RESULT_SET_REQ>();
 		Assert.Equal(100, result.DestroyPercent);
 		Assert.Equal(1, result.IsWinner);
@@ -224,9 +222,7 @@ public class BattleJobsTests
 		Assert.Equal(SimBattleRoom.eType.SIEGE_QUEST, sim.battleRoom.Type);
 
 		// His swordmen destroy the bank: the quest's goal (half destroyed) is reached.
-		for (int i = 0; i < 3; ++i)
-			sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 12 + i, 12, false));
-		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
+		SwordmenEndTheBattle(server, sim);
 		GS_QUEST_BATTLE_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_RESULT_SET_REQ).GetPacket<GS_QUEST_BATTLE_RESULT_SET_REQ>();
 		Assert.Equal(1, result.Complete);
 		Assert.Equal(100, result.BuildingDestroyRate);
@@ -409,6 +405,17 @@ public class BattleJobsTests
 	{
 		GS_PLUNDER_TARGET_SEARCH_ACK ack = new GS_PLUNDER_TARGET_SEARCH_ACK { Result = (int)ePLUNDER_CONDITION.PLUNDER_CONDITION_SUCCESS, MapUniq = 1, RandSeed = 7, PlunderID = 55, DefenseUID = 2, ID = "defender".ToCharArray(), DefensePalaceLevel = 1, BuildCnt = 1, SearchOwnerCostSub_TotalRice = 4900 };
 		return GameHarness.Packet(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK, ack, new TARGET_BUILD_INFO { i64IDX = 100, i16Cell_X = 16, i16Cell_Y = 16, i32BuildKind = Bank, i32Level = 1 });
+	}
+
+	/// <summary>
+	/// The player's three swordmen dropped beside (12, 12), as the game hands a drop to the
+	/// simulator; frames run until the battle has ended and the game has sent the server something.
+	/// </summary>
+	internal static void SwordmenEndTheBattle(GameHarness.GameServer server, Simulator.Simulator sim)
+	{
+		for (int i = 0; i < 3; ++i)
+			sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 12 + i, 12, false));
+		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
 	}
 
 	/// <summary>

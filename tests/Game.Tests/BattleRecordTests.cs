@@ -152,9 +152,7 @@ public class BattleRecordTests
 		Assert.Equal("siege_guildbattle", GlobalFunc.battle_mode);
 
 		// Three swordmen dropped destroy the bank; the end sends the guild siege's result.
-		for (int i = 0; i < 3; ++i)
-			sim.EnqueSyncMessage(new Simulator.SimMsgDrop(sim.curSimFrame + 2, me, (int)GameDef.eReserveUnitType.RUT_NORMAL, 1004, 1, 12 + i, 12, false));
-		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
+		BattleJobsTests.SwordmenEndTheBattle(server, sim);
 		GS_SIEGEGUILDBATTLE_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_SIEGEGUILDBATTLE_RESULT_SET_REQ).GetPacket<GS_SIEGEGUILDBATTLE_RESULT_SET_REQ>();
 		Assert.Equal(100, result.DestroyPercent);
 		Assert.Equal(1, result.IsWinner);

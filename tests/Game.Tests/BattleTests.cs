@@ -207,9 +207,7 @@ public class BattleTests
 
 		// The player drops his swordmen (a battle without a drop sends no result); they destroy
 		// the bank, and the battle's end sends the conquest result with the room's destruction.
-		for (int i = 0; i < 3; ++i)
-			sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)GameDef.eReserveUnitType.RUT_NORMAL, Swordman, 1, 12 + i, 12, false));
-		GameHarness.RunFrames(6000, () => sim.isEndSim && server.Unread > 0);
+		BattleJobsTests.SwordmenEndTheBattle(server, sim);
 		GS_CONQUEST_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_CONQUEST_RESULT_SET_REQ).GetPacket<GS_CONQUEST_RESULT_SET_REQ>();
 		Assert.True(sim.battleRoom.IsEndGame);
 		Assert.Equal(sim.battleRoom.GetBreakPercent(), result.DestroyPercent);
