@@ -33,6 +33,7 @@ public partial class MainCameraController
 
 	private static bool s_bCameraPassUI = false;
 	private bool m_bBeforeLandingTouch = false;
+	private bool m_bTouching = false;
 
 	private bool m_bUseArea = false;
 	private Rect m_kArea = new Rect();
@@ -368,6 +369,36 @@ public partial class MainCameraController
 
 		BattleRoomViewer.viewer.simReadyDeployReserveUnit = false;
 		SimBattleStage.simulator.EnqueSyncMessage( new SimMsgDrop( SimBattleStage.simulator.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)eType, BattleRoomViewer.SelectedUnitKind, 0, vWorld.x, vWorld.z, false ) );
+	}
+
+	/// <summary>
+	/// A finger put on one of the player's own buildings in an RTS battle selects it (its panel
+	/// shows its units to make); the unit selection is dropped.
+	/// </summary>
+	void UpdateSelectTouch()
+	{
+		bool bBegan = Input.touchCount == 1 && !m_bTouching;
+		m_bTouching = Input.touchCount > 0;
+		if ( !bBegan || IsCameraPassUI || DisableClientControl || m_eDragMode != eDragMode.None || !BattleRoomViewer.IsRTS || SimBattleStage.battleRoom == null || BattleRoomViewer.viewer == null )
+			return;
+
+		Vector3 vWorld;
+		BattlePlayer kPlayer = SimBattleStage.battleRoom.GetPlayer( NrTSingleton<CUser>.Instance.UID );
+		if ( kPlayer == null || !PickTerrain( Input.GetTouch( 0 ).position, out vWorld ) )
+			return;
+
+		foreach ( BattleUnit kUnit in kPlayer.GetUnitList() )
+		{
+			BattleUnitViewer kViewer = BattleRoomViewer.viewer.GetUnit( kUnit.ID );
+			TBuildingObj kBuilding = kViewer != null ? kViewer.get_obj() as TBuildingObj : null;
+			if ( kBuilding == null || vWorld.x < kBuilding.Pos.x || vWorld.x >= kBuilding.Pos.x + kBuilding.sizeX || vWorld.z < kBuilding.Pos.z || vWorld.z >= kBuilding.Pos.z + kBuilding.sizeY )
+				continue;
+
+			DeSelect_SelObj();
+			DeSelect_AllObj();
+			kBuilding.SelectPvPBuilding();
+			return;
+		}
 	}
 
 	// ---------------------------------------------------------------- view

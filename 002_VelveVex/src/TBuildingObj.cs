@@ -119,15 +119,16 @@ public class TBuildingObj : TBaseObj
 	// ===== selection =====
 
 	/// <summary>
-	/// On the territory map the building becomes the selection (the one before it is let go) and
-	/// the HUD shows its panel.
+	/// On the territory map, and in an RTS battle, the building becomes the selection (the one
+	/// before it is let go) and the HUD shows its panel (in the battle, its units to make).
 	/// </summary>
 	public override void Select(bool isCheckCollectResources = true)
 	{
 		selected = true;
 		m_bShowSelectBuild = true;
 		ShowHeadpUp(true, level);
-		if (Teldetec.Framework.Stage.Scene.CurScene != Teldetec.Framework.Stage.Scene.Type.TERRITORY)
+		bool rts = Teldetec.Framework.Stage.Scene.CurScene != Teldetec.Framework.Stage.Scene.Type.TERRITORY;
+		if (rts && (!BattleRoomViewer.IsRTS || SimBattleStage.battleRoom == null))
 			return;
 
 		TSelectBuildingManager manager = NrTSingleton<TSelectBuildingManager>.Instance;
@@ -137,6 +138,13 @@ public class TBuildingObj : TBaseObj
 				manager.SelectObj.CancelSelect();
 			manager.SelectObjList.Clear();
 			manager.SelectBuilding(this);
+		}
+		if (rts)
+		{
+			AttackMainPvPDlg pvp = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>("AttackMain_PVP11");
+			if (pvp != null)
+				pvp.Update_MakeUnitUI(this);
+			return;
 		}
 		MainDlg hud = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
 		if (hud != null)

@@ -79,7 +79,6 @@ namespace Simulator
 			switch (type)
 			{
 				case eType.PVP:
-				case eType.PVP_RANKING:
 				case eType.GAME_HELP_RTS:
 					BattlePlayer first = playerList.Count > 0 ? playerList[0] : null;
 					simBattleViewer.SendResultPvpBattle(first != null && first.uid == uid);

@@ -17,8 +17,9 @@ namespace Simulator
 		public enum eType
 		{
 			// The values the battle stage's set-ups send in SimInitData: siege 0, guild siege 1,
-			// siege quest 2, ranking (and cpu) 3, PvP quest 4, use-map PvP 7, conquest 10.
-			PVP = 6,
+			// siege quest 2, ranking (and cpu) 3, PvP quest 4, use-map PvP 7, conquest 10. The
+			// ranking battle is the RTS battle the rules and tables know as PVP.
+			PVP = 3,
 			PVP_QUEST = 4,
 			SIEGE = 0,
 			SIEGE_NORMAL = 11,
@@ -232,7 +233,6 @@ namespace Simulator
 			switch (type)
 			{
 				case eType.PVP:
-				case eType.PVP_RANKING:
 				case eType.PVP_QUEST:
 				case eType.GAME_HELP_RTS:
 				case eType.USEMAP:
