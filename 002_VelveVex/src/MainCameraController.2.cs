@@ -93,6 +93,7 @@ public partial class MainCameraController
 	void Update()
 	{
 		UpdateDeployTouch();
+		UpdateBuildTouch();
 		UpdateSelectTouch();
 		if ( !m_bMoving )
 			return;

@@ -372,6 +372,22 @@ public partial class MainCameraController
 	}
 
 	/// <summary>
+	/// In an RTS battle the viewer follows a press on the build list (the building it places once
+	/// the finger leaves the list), and the building being placed follows the finger.
+	/// </summary>
+	void UpdateBuildTouch()
+	{
+		if ( !BattleRoomViewer.IsRTS || SimBattleStage.battleRoom == null || BattleRoomViewer.viewer == null )
+			return;
+
+		BattleRoomViewer.viewer.OnUpdateUICheck();
+		Vector3 vWorld;
+		TSelectBuildingManager kSelect = NrTSingleton<TSelectBuildingManager>.Instance;
+		if ( m_eDragMode == eDragMode.PickBuilding && Input.touchCount == 1 && kSelect.SelectObj != null && PickTerrain( Input.GetTouch( 0 ).position, out vWorld ) )
+			kSelect.Drag( vWorld );
+	}
+
+	/// <summary>
 	/// A finger put on one of the player's own buildings in an RTS battle selects it (its panel
 	/// shows its units to make); the unit selection is dropped.
 	/// </summary>

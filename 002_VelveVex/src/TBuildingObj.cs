@@ -215,6 +215,18 @@ public class TBuildingObj : TBaseObj
 		return free;
 	}
 
+	/// <summary>
+	/// Dragged while it is being placed: its footprint goes to the whole cells around the point
+	/// (moved by fix, the offset kept from where the drag took it).
+	/// </summary>
+	public override void Drag(Vector3 pos, Vector3 fix)
+	{
+		Vector3 center = pos + fix;
+		Vector3 corner = new Vector3(Mathf.Round(center.x - sizeX * 0.5f), Pos.y, Mathf.Round(center.z - sizeY * 0.5f));
+		SetPosition(corner);
+		CenterPos = corner + new Vector3(sizeX * 0.5f, 0f, sizeY * 0.5f);
+	}
+
 	public void SelectMotion()
 	{
 		SetChildActive("Select", true);

@@ -100,13 +100,14 @@ public class TObjectManager
 	}
 
 	/// <summary>
-	/// bBlockMap false leaves the footprint unblocked, as CreateBuildingWithoutMap does.
+	/// isDragTempObject marks the building an RTS player drags from the build list, not yet placed.
 	/// </summary>
-	public static TBuildingObj CreateBuilding(long uid, short id, long idx, float x, float y, int kind, int subkind, int level, bool bAlly, bool bOwner, int battleType, bool bBlockMap = true)
+	public static TBuildingObj CreateBuilding(long uid, short id, long idx, float x, float y, int kind, int subkind, int level, bool bAlly, bool bOwner, int battleType, bool isDragTempObject = false)
 	{
 		TBuildingObj obj = CreateBuildingWithoutMap(uid, id, idx, x, y, kind, subkind, level, bAlly, bOwner, battleType);
-		if (obj == null || !bBlockMap)
-			return obj;
+		if (obj == null)
+			return null;
+		obj.isDragTempObject = isDragTempObject;
 
 		TerritoryMap map = NrTSingleton<TerritoryMap>.Instance;
 		map.AddBlock(map.GetCell(x, y), obj.sizeX, obj.sizeY, kind);

@@ -52,6 +52,43 @@ public class PvpCommandTests
 		}
 	}
 
+	[Fact]
+	public void ABarrackDraggedFromTheBuildListToTheMapIsBuiltWhereTheServersKeyFramePutsIt()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		try
+		{
+			Ranked ranked = new Ranked(server);
+
+			// With nothing selected the build list offers the barrack; he presses it and drags it
+			// out of the list onto the map, where he lets it go.
+			AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>("AttackMain_PVP11");
+			Transform grid = hud.UIObject.GetComponentsInChildren<UIGrid>(true).Single(g => g.name == "Build_Grid").transform;
+			Transform barrack = grid.Cast<Transform>().Single(c => c.GetComponent<UIButtonEx>().data is BaseTable.NrPvpBuilding b && b.buildingkind == Barrack);
+			barrack.gameObject.SendMessage("OnClick");
+			ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3(12.5f, 0f, 11.5f), new Vector3(16.5f, 0f, 10.5f));
+			GS_PVP_BUILD_REQ build = server.Expect(ePACKET_ID.GS_PVP_BUILD_REQ).GetPacket<GS_PVP_BUILD_REQ>();
+			Assert.Equal((Barrack, 15, 9), (build.i32BuildKind, (int)build.i16PosX, (int)build.i16PosY));
+			Assert.Single(ranked.Player.GetBuildingList(Barrack));
+
+			// The server puts it there in its next key frame: it goes up, paid for, and counts as
+			// his barrack once its build time has passed.
+			long me = NrTSingleton<CUser>.Instance.UID;
+			int gold = ranked.Player.GetAmount();
+			ranked.KeyFrame(new GS_PVP_BUILD_NFY { i32BuildKind = Barrack, i64OwnerUID = me, i16PosX = 15, i16PosY = 9 });
+			Func<BattleUnit> built = () => ranked.Sim.battleRoom.GetUserUnitList(me).SingleOrDefault(u => u.Kind == Barrack && u.Pos.x == 15 && u.Pos.z == 9);
+			ranked.KeyFramesUntil(() => built() != null);
+			Assert.True(built().IsBuild);
+			Assert.Equal(gold - 100, ranked.Player.GetAmount());
+			ranked.KeyFramesUntil(() => !built().IsBuild);
+			Assert.Equal(2, ranked.Player.GetBuildingList(Barrack).Count);
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
 	/// <summary>
 	/// The server's ranked match on map 1 against a rival, run to its first key frames: each side
 	/// with the map's palace and barrack.
@@ -121,6 +158,18 @@ public class PvpCommandTests
 			}
 			Tap(building.CenterPos);
 			return grid.Cast<Transform>().Single(c => c.gameObject.activeSelf && c.GetComponent<UIButtonEx>().data is int data && data == kind);
+		}
+
+		/// <summary>A finger on the map at each place a frame, then lifted.</summary>
+		internal void Drag(params Vector3[] places)
+		{
+			foreach (Vector3 place in places)
+			{
+				Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint(place);
+				Input.SimulateTouch(new Vector2(screen.x, screen.y));
+				GameHarness.RunFrames(1, () => false);
+			}
+			GameHarness.RunFrames(1, () => false);
 		}
 
 		/// <summary>A finger on the map at the place, for a frame.</summary>

@@ -461,6 +461,8 @@ namespace Simulator
 
 		/// <summary>
 		/// Keeps the building until the map is loaded; CreateDefenseBuildingObject puts it there.
+		/// One put up while the battle runs (an RTS player's build) goes on the map at once, and
+		/// its owner pays its PvP cost.
 		/// </summary>
 		public void AddBuilding(long uid, ISimUnitViewer viewer, SimAddBuilding binfo, bool isPvPStartBuilding)
 		{
@@ -469,7 +471,15 @@ namespace Simulator
 			pb.viewer = viewer;
 			pb.info = binfo;
 			pb.isPvPStartBuilding = isPvPStartBuilding;
-			pendingBuildings.Add(pb);
+			if (!isBattleRun)
+			{
+				pendingBuildings.Add(pb);
+				return;
+			}
+			BattleUnit unit = CreateBuilding(pb);
+			BaseTable.NrPvpBuilding build = NrTSingleton<BaseTable.TablePvpBuildingInfo>.Instance.Get(binfo.i32BuildKind, type);
+			if (unit != null && build != null)
+				unit.CurPlayer.SubtractAmount(build.cost);
 		}
 
 		private BattleUnit CreateBuilding(PendingBuilding pb)
