@@ -642,7 +642,8 @@ public static partial class GameDef
         SPECIAL_HORSE = CAVALRY,
         SIEGE = MECHANIC,
         SPECIAL_WEAPON = MECHANIC,
-        NONE = 4,
+        // All soldier types together, as the plan's capacity sums them.
+        NONE = ALL,
         // The whole army that can go on a raid (SearchEnemy).
         SHIP = ALL,
         eSOLIDER_ATTACK = 6,

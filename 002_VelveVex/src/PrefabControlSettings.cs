@@ -61,6 +61,18 @@ public class PrefabControlSettings : NrTSingleton<PrefabControlSettings>
 			kChild.SetActive( true );
 			kMade.Add( kChild );
 
+			// A template that holds its button under its own name (a slot named as its button)
+			// gives that button the row's name and kind too.
+			for ( int i = 0; kTemplate != null && i < kChild.transform.childCount; ++i )
+			{
+				Transform kInner = kChild.transform.GetChild( i );
+				UIButtonEx kInnerButton = kInner.name == kTemplate.name ? kInner.GetComponent<UIButtonEx>() : null;
+				if ( kInnerButton == null )
+					continue;
+				kInner.name = kRow.ObjectName;
+				kInnerButton.data = kRow.TargetKind;
+			}
+
 			UIButtonEx kButton = kChild.GetComponent<UIButtonEx>();
 			if ( kButton == null )
 				continue;
