@@ -57,12 +57,12 @@ public static class GlobalDefine
     // What changed in a PvP room (i32RoomChangeType): a user's state, or a switch.
     public enum ChangeUserState
     {
-        CHANGE_USER_STATE_CLOSE = 1,
+        CHANGE_USER_STATE_CLOSE = (int)PROTOCOL.GAME.PVPROOM_TYPE_CHANGE.EM_PVPROOM_TYPE_CHANGE_NOTREADY,
     }
 
     public enum ePVP_CHANGETYPE
     {
-        PVP_SWITCH_CHARACTER = 2,
+        PVP_SWITCH_CHARACTER = 1,
         PVP_SWITCH_MAP = 3,
     }
 }

@@ -1,0 +1,114 @@
+using System.Linq;
+using PROTOCOL;
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class CpuBattleTests
+{
+	const long Cpu = -2;
+
+	[Fact]
+	public void AMadeRoomsSlotSetToTheComputerStartsTheCpuBattleWhoseGiveUpSendsItsResult()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		PVP_FreeRoomDlg room = BattleJobsTests.MadeRoom(server);
+
+		// The chief closes the second slot, which waits for a player, and sets it to the computer.
+		SlotButton(room, 1, "Sprite_Out/Sprite").SendMessage("OnClick");
+		GS_PVP_TYPE_CHANGE_REQ close = server.Expect(ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ).GetPacket<GS_PVP_TYPE_CHANGE_REQ>();
+		Assert.Equal(1, close.bySlotPos);
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = 1, userslot = new PVP_USER_INFO { bySlotIndex = 1, Team = 2 }, i32RoomChangeType = close.i32RoomChangeType }));
+		Assert.True(SlotButton(room, 1, "OpenSlot").activeSelf);
+
+		SlotButton(room, 1, "OpenSlot/Label_Npc/Sprite_Bg").SendMessage("OnClick");
+		GS_PVP_TYPE_CHANGE_REQ npc = server.Expect(ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ).GetPacket<GS_PVP_TYPE_CHANGE_REQ>();
+		Assert.Equal(((int)PVPROOM_TYPE_CHANGE.EM_PVPROOM_TYPE_CHANGE_NPC, (byte)1), (npc.i32RoomChangeType, npc.bySlotPos));
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = 1, userslot = Computer(), i32RoomChangeType = npc.i32RoomChangeType }));
+		Assert.Equal("NPC", SlotButton(room, 1, "Label_Name").GetComponent<UILabel>().text);
+
+		// The start counts down as the server says, then asks for the battle against the computer.
+		BattleJobsTests.Button(room, "Btn_Start").SendMessage("OnClick");
+		Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_REQ).GetPacket<GS_PVP_GAMESTART_COUNTDOWN_REQ>().i32RoomID);
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_NFY, new GS_PVP_GAMESTART_COUNTDOWN_NFY { i64ChiefUID = me }));
+		GameHarness.RunFrames(300, () => server.Unread > 0);
+		GS_PVP_CPUBATTLE_REQ start = server.Expect(ePACKET_ID.GS_PVP_CPUBATTLE_REQ).GetPacket<GS_PVP_CPUBATTLE_REQ>();
+		Assert.Equal((1, 9), (start.i32Type, start.i32RoomID));
+
+		GS_PVP_CPUBATTLE_ACK ack = new GS_PVP_CPUBATTLE_ACK { GroundMapKind = 1, PvpMapKind = 1, i32RandSeed = 7, byBattleType = 2, i32RoomId = 9 };
+		ack.UserInfos[0] = new PVP_USER_INFO { UID = me, IsSlotInPlayer = true, Team = 1, Level = 1, Nation = 1, IsReady = 1, Kind = 1021, byIsChief = 1 };
+		ack.UserInfos[1] = Computer();
+		ack.UserInfos[1].MapPosIndex = 1;
+		Simulator.Simulator sim = BattleJobsTests.Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_CPUBATTLE_ACK, ack));
+		Assert.Equal("cpu_battle", GlobalFunc.battle_mode);
+		// The computer's seat is played by the simulator's CPU; the room is left as the battle starts.
+		Assert.NotNull(sim.battleRoom.GetPlayer(Cpu).battleCPU);
+		server.Expect(ePACKET_ID.GS_PVP_LEAVEROOM_REQ);
+		GameHarness.RunFrames(150, () => false);
+
+		// He gives up from the HUD's menu (the battle scene's quest event object, whose quest talk
+		// the give-up hides, made as the scene would hold it): the end goes out with the result.
+		new GameObject("UIEventQuest").AddComponent<UIEventQuest>();
+		AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>(AttackMainPvPDlg.UI_NAME);
+		BattleJobsTests.Button(hud, "Button_Menu").SendMessage("OnClick");
+		PvPMenuPopUpDlg menu = UIFormManager.Instance.FindUIForm<PvPMenuPopUpDlg>("AttackMain_PVP_MenuPopup");
+		BattleJobsTests.Button(menu, "Button_EndBattle").SendMessage("OnClick");
+		SpecialMsgBoxDlg box = UIFormManager.Instance.FindUIForm<SpecialMsgBoxDlg>("SpecialPanel");
+		box.UIObject.transform.FindChild("Button_Type2").FindChild("Button_Yes").gameObject.SendMessage("OnClick");
+		GameHarness.RunFrames(600, () => sim.isEndSim);
+		GS_PVP_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_SET_REQ>();
+		Assert.Equal(1, result.i32PVPGroundMapID);
+		Assert.Equal(new long[] { me, Cpu, 0, 0, 0 }, result.i64UIDs);
+
+		// The server's result shows the battle's end.
+		server.Reply(() => UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME) != null,
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_NFY, new GS_PVP_PLUNDER_RESULT_SET_NFY { byWinnerTeam = 2, i64UIDs = new long[] { me, Cpu, 0, 0, 0 } }));
+		Assert.NotNull(UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME));
+	}
+
+	[Fact]
+	public void TheRoomsChangesGivenBackKeepTheirPlayersSeated()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		PVP_FreeRoomDlg room = BattleJobsTests.MadeRoom(server);
+
+		// The chief picks his general on his slot: the change (type 1) comes back, and he stays
+		// in his room.
+		SlotButton(room, 0, "Sprite_Nation/Sprite_Btn").SendMessage("OnClick");
+		PVP_GeneralChange picker = UIFormManager.Instance.FindUIForm<PVP_GeneralChange>(string.Empty);
+		picker.UIObject.transform.Find("General/Slot1/pvp_seletedGeneral").gameObject.SendMessage("OnClick");
+		GS_PVP_TYPE_CHANGE_REQ general = server.Expect(ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ).GetPacket<GS_PVP_TYPE_CHANGE_REQ>();
+		Assert.Equal((1, (byte)0, 1021), (general.i32RoomChangeType, general.bySlotPos, general.i32SelectIndex));
+		PVP_USER_INFO chief = new PVP_USER_INFO { UID = me, IsSlotInPlayer = true, Team = 1, Level = 1, Nation = 1, IsReady = 1, Kind = 1021, byIsChief = 1 };
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = 0, userslot = chief, i32RoomChangeType = general.i32RoomChangeType, i32SelectIndex = 1021 }));
+		Assert.True(room.Visible);
+
+		// A rival in the second slot gets ready: he is shown ready in his seat.
+		PVP_USER_INFO rival = new PVP_USER_INFO { UID = me + 1, IsSlotInPlayer = true, Team = 2, bySlotIndex = 1, Level = 1, Nation = 1, IsReady = 1, Kind = 1021 };
+		"rival".ToCharArray().CopyTo(rival.NickName, 0);
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = 1, userslot = rival, i32RoomChangeType = (int)PVPROOM_TYPE_CHANGE.EM_PVPROOM_TYPE_CHANGE_READY }));
+		Assert.Equal("rival", SlotButton(room, 1, "Label_Name").GetComponent<UILabel>().text);
+		Assert.True(SlotButton(room, 1, "Sprite_Face/Label_Ready").activeSelf);
+		Assert.True(room.Visible);
+	}
+
+	/// <summary>The computer player the server puts in a slot: ready, on the second team.</summary>
+	static PVP_USER_INFO Computer()
+	{
+		PVP_USER_INFO cpu = new PVP_USER_INFO { UID = Cpu, IsSlotInPlayer = true, Team = 2, bySlotIndex = 1, Level = 1, Nation = 1, IsReady = 1, Kind = 1021, byUserType = 1 };
+		"CPU".ToCharArray().CopyTo(cpu.NickName, 0);
+		return cpu;
+	}
+
+	/// <summary>The control at that path in the room's slot row.</summary>
+	static GameObject SlotButton(PVP_FreeRoomDlg room, int slot, string path)
+	{
+		Transform row = room.UIObject.GetComponentsInChildren<Transform>(true).First(t => t.name == string.Format("RoomMember2_{0:D2}", slot));
+		return row.Find(path).gameObject;
+	}
+}
