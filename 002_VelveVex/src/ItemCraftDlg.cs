@@ -46,6 +46,9 @@ public class ItemCraftDlg : NrTSingleton<ItemCraftDlg>
         NrTSingleton<PrefabControlSettings>.Instance.Load("ItemStorage_Craft", "CancelButtonGrid", null, true);
         NrTSingleton<PrefabControlSettings>.Instance.Load("ItemStorage_Craft", "MakeItemGrid", null, true);
         NrTSingleton<PrefabControlSettings>.Instance.Load("ItemStorage_Craft", "ItemListGrid", null, true);
+        makeitem_buttons.Clear();
+        myitems.Clear();
+        cancel_buttons.Clear();
 
         panel = UITool.GetPanel("ItemStorage_Craft");
         lb_emtpy = UITool.GetControl<UILabel>(panel.gameObject, "Label_Empty");
@@ -235,8 +238,29 @@ public class ItemCraftDlg : NrTSingleton<ItemCraftDlg>
         return item_info1.SORT - item_info2.SORT;
     }
 
+    /// <summary>
+    /// Lists the player's items in the table's order, one a slot; empty stacks and slots past the
+    /// list are hidden.
+    /// </summary>
     public void UpdateMyItem()
     {
+        List<Item> items = new List<Item>(NrTSingleton<Inventory>.Instance.GetItems());
+        items.Sort(_sort_item);
+        for (int i = 0; i < myitems.Count; ++i)
+        {
+            MyItem info = myitems[i];
+            if (i >= items.Count || items[i].num < 1)
+            {
+                info.transform.gameObject.SetActive(false);
+                continue;
+            }
+
+            NrItemInfo item = NrTSingleton<BaseTable.TableItem>.Instance.Get(items[i].kind, items[i].level);
+            info.transform.gameObject.SetActive(true);
+            info.lb_count.text = string.Format("{0:N0}", items[i].num);
+            info.spr_item.spriteName = item.ITEM_IMAGE;
+        }
+        grid_itemlist.repositionNow = true;
     }
 
     /// <summary>

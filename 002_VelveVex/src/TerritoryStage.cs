@@ -123,6 +123,7 @@ public class TerritoryStage : AStage
 		NrTSingleton<BattleResultDlgManager>.Instance.Update();
 		NrTSingleton<FinishUnitTrainingWorker>.Instance.Update();
 		NrTSingleton<ReviewPromotionManager>.Instance.Update();
+		NrTSingleton<ItemCraftDlg>.Instance.Update();
 	}
 	
 

@@ -8,7 +8,7 @@ using Xunit;
 public class HeroShopMoreTests
 {
 	/// <summary>The market's order sheet: bombs (320) of two herbs (310) each, and nine empty entries.</summary>
-	static GS_ITEM_ORDER_SHEET_GET_NFY BombSheet()
+	internal static GS_ITEM_ORDER_SHEET_GET_NFY BombSheet()
 	{
 		GS_ITEM_ORDER_SHEET_GET_NFY sheet = new GS_ITEM_ORDER_SHEET_GET_NFY { cash = 100, ProductionStartTime = PublicMethod.GetServerCurTime() };
 		for (int i = 0; i < sheet.order_sheet.Length; ++i)
@@ -130,42 +130,6 @@ public class HeroShopMoreTests
 		Assert.Equal("Icon_Exp", first.Find("Sprite_bg/Reward/Sprite_Reward").GetComponent<UISprite>().spriteName);
 		Assert.Equal("300", first.Find("Sprite_bg/Sprite_Complete/RewardNum/Label_RewardNum").GetComponent<UILabel>().text);
 		Assert.Equal("10", boxes.UIObject.transform.Find("Reward/RewardGrid/Contents_1/ribbonlabel/GetbyJem/Label_JemNum").GetComponent<UILabel>().text);
-	}
-
-	[Fact]
-	public void TheCraftPanelsBombQueuesOneOnATapAndTheServersQueueTakesItsHerbs()
-	{
-		// Into the territory with three herbs; its loaded stage makes the craft panel.
-		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(new BUILD_INFO[0],
-			GameHarness.Packet(ePACKET_ID.GS_USERITEM_NFY, new GS_USERITEM_NFY { num = 1 }, new ITEM_INFO { ItemKind = 310, ItemLevel = 1, ItemNum = 3 }));
-		GameHarness.RunFrames(300, () => UIFormManager.Instance.FindUIForm<LoadingDlg>("LoadingNew") == null);
-		Transform bomb = GameObject.Find("UI Root (2D)").transform.Find("ItemStorage_Craft/MakeItemDragPanel/MakeItemGrid/MakeItem_320");
-		Assert.Equal("Bomb", bomb.Find("Label_Name").GetComponent<UILabel>().text);
-		Assert.Equal("herb", bomb.Find("Sprite_Resource1").GetComponent<UISprite>().spriteName);
-
-		// Its press and release go to the scene's make-item events, as the prefab's messages do.
-		GameObject events = new GameObject("UIEventMakeItem");
-		events.AddComponent<UIEventMakeItem>();
-		foreach (var (trigger, handler) in new[] { (UIButtonMessage.Trigger.OnPress, "OnPressMakeItem"), (UIButtonMessage.Trigger.OnRelease, "OnReleaseMakeItem") })
-		{
-			UIButtonMessage message = bomb.gameObject.AddComponent<UIButtonMessage>();
-			message.target = events;
-			message.functionName = handler;
-			message.trigger = trigger;
-		}
-		bomb.gameObject.SendMessage("OnPress", true);
-		bomb.gameObject.SendMessage("OnPress", false);
-		GS_ITEM_WAITQUE_REQ queued = server.Expect(ePACKET_ID.GS_ITEM_WAITQUE_REQ).GetPacket<GS_ITEM_WAITQUE_REQ>();
-		Assert.Equal(new[] { 0, 320, 1 }, new[] { (int)queued.Type, queued.ITEMKIND, (int)queued.Cnt });
-
-		// The server queues it and takes two herbs.
-		GS_ITEM_WAITQUE_ACK ack = new GS_ITEM_WAITQUE_ACK { WAITQUECNT = 1, ITEMKIND = 320, FirstRegTime = PublicMethod.GetServerCurTime() };
-		ack.RecipeItemKind[0] = 310; ack.RecipeItemCnt[0] = 1;
-		server.Reply(() => NrTSingleton<Inventory>.Instance.GetItemNum(310, 1) == 1, GameHarness.Packet(ePACKET_ID.GS_ITEM_WAITQUE_ACK, ack));
-		CItemWaitQue.ObjWait wait = Assert.Single(NrTSingleton<ItemMake>.Instance.GetItemWaitQue().waitQue);
-		Assert.Equal(320, wait.Kind);
-		Assert.Equal(1, wait.WaitCount);
-		Object.Destroy(events);
 	}
 
 	[Fact]

@@ -1,0 +1,81 @@
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The item craft panel's queue and the common reward popup, each from its button.</summary>
+[Collection("Game")]
+public class CraftRewardTests
+{
+	/// <summary>Press and release of the button, as the prefab's messages send them to the scene's make-item events.</summary>
+	static void Tap(Transform button, GameObject events, string press, string release)
+	{
+		foreach (var (trigger, handler) in new[] { (UIButtonMessage.Trigger.OnPress, press), (UIButtonMessage.Trigger.OnRelease, release) })
+		{
+			UIButtonMessage message = button.gameObject.AddComponent<UIButtonMessage>();
+			message.target = events;
+			message.functionName = handler;
+			message.trigger = trigger;
+		}
+		button.gameObject.SendMessage("OnPress", true);
+		button.gameObject.SendMessage("OnPress", false);
+	}
+
+	[Fact]
+	public void TheCraftPanelQueuesABombShowsItsQueueAndItsCancelGivesTheHerbsBack()
+	{
+		// Into the territory with three herbs and an ore, and the server's order sheet: bombs (320)
+		// of two herbs (310) and an ore (311). Its loaded stage makes the craft panel.
+		GS_ITEM_ORDER_SHEET_GET_NFY sheet = HeroShopMoreTests.BombSheet();
+		sheet.order_sheet[0].recipe_kind[1] = 311;
+		sheet.order_sheet[0].recipe_num[1] = 1;
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(new BUILD_INFO[0],
+			GameHarness.Packet(ePACKET_ID.GS_USERITEM_NFY, new GS_USERITEM_NFY { num = 2 }, new ITEM_INFO { ItemKind = 310, ItemLevel = 1, ItemNum = 3 }, new ITEM_INFO { ItemKind = 311, ItemLevel = 1, ItemNum = 1 }),
+			GameHarness.Packet(ePACKET_ID.GS_ITEM_ORDER_SHEET_GET_NFY, sheet));
+		GameHarness.RunFrames(300, () => UIFormManager.Instance.FindUIForm<LoadingDlg>("LoadingNew") == null);
+		Transform craft = GameObject.Find("UI Root (2D)").transform.Find("ItemStorage_Craft");
+		Transform bomb = craft.Find("MakeItemDragPanel/MakeItemGrid/MakeItem_320");
+		Assert.Equal("Bomb", bomb.Find("Label_Name").GetComponent<UILabel>().text);
+		Assert.Equal(new[] { "herb", "ore" }, new[] { bomb.Find("Sprite_Resource1").GetComponent<UISprite>().spriteName, bomb.Find("Sprite_Resource2").GetComponent<UISprite>().spriteName });
+		Transform cancel = craft.Find("CancelButton/CancelButtonGrid/CancelItem_320");
+		Assert.False(cancel.gameObject.activeSelf);
+		Assert.True(craft.Find("Label_Empty").gameObject.activeSelf);
+
+		// The bomb's tap asks the server to queue one.
+		GameObject events = new GameObject("UIEventMakeItem");
+		events.AddComponent<UIEventMakeItem>();
+		Tap(bomb, events, "OnPressMakeItem", "OnReleaseMakeItem");
+		GS_ITEM_WAITQUE_REQ queued = server.Expect(ePACKET_ID.GS_ITEM_WAITQUE_REQ).GetPacket<GS_ITEM_WAITQUE_REQ>();
+		Assert.Equal(new[] { 0, 320, 1 }, new[] { (int)queued.Type, queued.ITEMKIND, (int)queued.Cnt });
+
+		// The server queues it and takes two herbs and the ore: the panel's next frame shows the
+		// queued bomb, the herb left, no ore, and the bomb's costs in red for the herbs lacking.
+		GS_ITEM_WAITQUE_ACK ack = new GS_ITEM_WAITQUE_ACK { WAITQUECNT = 1, ITEMKIND = 320, FirstRegTime = PublicMethod.GetServerCurTime() };
+		ack.RecipeItemKind[0] = 310; ack.RecipeItemCnt[0] = 1;
+		ack.RecipeItemKind[1] = 311; ack.RecipeItemCnt[1] = 0;
+		server.Reply(() => cancel.gameObject.activeSelf, GameHarness.Packet(ePACKET_ID.GS_ITEM_WAITQUE_ACK, ack));
+		Assert.Equal(320, Assert.Single(NrTSingleton<ItemMake>.Instance.GetItemWaitQue().waitQue).Kind);
+		Assert.Equal("1", cancel.Find("Label_count").GetComponent<UILabel>().text);
+		Assert.False(craft.Find("Label_Empty").gameObject.activeSelf);
+		Transform slots = craft.Find("DragPanel/ItemListGrid");
+		Assert.Equal(new[] { "herb", "1" }, new[] { slots.GetChild(1).Find("SlicedSprite (Imsi_Swordman)").GetComponent<UISlicedSprite>().spriteName, slots.GetChild(1).Find("Label_count").GetComponent<UILabel>().text });
+		Assert.False(slots.GetChild(2).gameObject.activeSelf);
+		Assert.Equal("[ff0000]2", bomb.Find("Label_CostResource1").GetComponent<UILabel>().text);
+		Assert.False(bomb.GetComponent<UIButtonEx>().isEnabled);
+
+		// The queued bomb's tap cancels it; the server gives the herbs and the ore back.
+		Tap(cancel, events, "OnPressCancel", "OnReleaseCancel");
+		GS_ITEM_WAITQUE_REQ cancelled = server.Expect(ePACKET_ID.GS_ITEM_WAITQUE_REQ).GetPacket<GS_ITEM_WAITQUE_REQ>();
+		Assert.Equal(new[] { 1, 320, 1 }, new[] { (int)cancelled.Type, cancelled.ITEMKIND, (int)cancelled.Cnt });
+		ack = new GS_ITEM_WAITQUE_ACK { WAITQUECNT = 0, ITEMKIND = 320 };
+		ack.RecipeItemKind[0] = 310; ack.RecipeItemCnt[0] = 3;
+		ack.RecipeItemKind[1] = 311; ack.RecipeItemCnt[1] = 1;
+		server.Reply(() => !cancel.gameObject.activeSelf, GameHarness.Packet(ePACKET_ID.GS_ITEM_WAITQUE_ACK, ack));
+		Assert.Empty(NrTSingleton<ItemMake>.Instance.GetItemWaitQue().waitQue);
+		Assert.True(craft.Find("Label_Empty").gameObject.activeSelf);
+		Assert.Equal("3", slots.GetChild(1).Find("Label_count").GetComponent<UILabel>().text);
+		Assert.True(bomb.GetComponent<UIButtonEx>().isEnabled);
+		Object.Destroy(events);
+	}
+}
