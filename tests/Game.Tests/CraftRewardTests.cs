@@ -78,4 +78,30 @@ public class CraftRewardTests
 		Assert.True(bomb.GetComponent<UIButtonEx>().isEnabled);
 		Object.Destroy(events);
 	}
+
+	[Fact]
+	public void TheLobbysMissionRewardShowsItsCashInThePopupThatThenClosesItself()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
+		const string Main = "TopLeft/BtnGrid/MainMission/";
+		LobbyMenuTests.SceneObjects("UIEventUnitInfo", "UIEventCash");
+		server.Reply(() => LobbyMenuTests.Button<UILabel>(lobby, Main + "Button_Text/Label_MissionTextNum").text == "[00FF0C]3/3",
+			GameHarness.Packet(ePACKET_ID.GS_SIEGE_MISSION_INFO_UPDATE_NFY, new GS_SIEGE_MISSION_INFO_UPDATE_NFY { IsEnable = true, Kind = 1, i32Value = 3 }));
+
+		// Mission 1's reward (20 gems) claimed; the server's answer shows it in the popup.
+		LobbyMenuTests.Click(LobbyMenuTests.Button<UIButtonEx>(lobby, Main + "Button_GetReward/Sprite_Reward"));
+		server.Expect(ePACKET_ID.GS_SIEGE_MISSION_COMPLETE_REQ);
+		CommonRewardDlg popup = null;
+		server.Reply(() => (popup = UIFormManager.Instance.FindUIForm<CommonRewardDlg>("Common_Reward")) != null,
+			GameHarness.Packet(ePACKET_ID.GS_SIEGE_MISSION_COMPLETE_ACK, new GS_SIEGE_MISSION_COMPLETE_ACK { Cash = 20, Gold = 100, IsComplete = true, Kind = 1, i32Value = 3 }));
+		Assert.True(popup.Visible);
+		Transform icon = popup.UIObject.transform.Find("Center/Sprite_IconImage");
+		Assert.Equal("Icon_Jade", icon.GetComponent<UISprite>().spriteName);
+		Assert.Equal("20", icon.Find("line/Label_Reward").GetComponent<UILabel>().text);
+
+		// It shows, stays a second, fades and closes.
+		GameHarness.RunFrames(600, () => !popup.Visible);
+		Assert.False(popup.Visible);
+	}
 }
