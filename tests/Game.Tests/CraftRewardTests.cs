@@ -85,6 +85,7 @@ public class CraftRewardTests
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
 		const string Main = "TopLeft/BtnGrid/MainMission/";
+		// The resource counters that the reward moves are bound to these scene objects (the repository holds no scenes).
 		LobbyMenuTests.SceneObjects("UIEventUnitInfo", "UIEventCash");
 		server.Reply(() => LobbyMenuTests.Button<UILabel>(lobby, Main + "Button_Text/Label_MissionTextNum").text == "[00FF0C]3/3",
 			GameHarness.Packet(ePACKET_ID.GS_SIEGE_MISSION_INFO_UPDATE_NFY, new GS_SIEGE_MISSION_INFO_UPDATE_NFY { IsEnable = true, Kind = 1, i32Value = 3 }));
