@@ -6,7 +6,9 @@ using UnityEngine;
 /// Load makes, under the parent of that name in the dialog, one child a row (named ObjectName,
 /// in Order), copied from the parent's first child, the template of the list; a button of the
 /// child carries the row's TargetKind as its data and, on click, sends the event function to the
-/// dialog (or, when a scene object has that name, the row's EventReceiver method to that object).
+/// dialog (or, when a scene object has that name, the row's EventReceiver method to that object);
+/// where the template holds a child of its own name (the card's button), that child is renamed
+/// with it and is the button.
 /// UnLoad removes what Load made under one parent, Clear forgets all (a stage change destroys
 /// the dialogs).
 /// </summary>
@@ -61,7 +63,20 @@ public class PrefabControlSettings : NrTSingleton<PrefabControlSettings>
 			kChild.SetActive( true );
 			kMade.Add( kChild );
 
-			UIButtonEx kButton = kChild.GetComponent<UIButtonEx>();
+			// A card whose button is its child of the template's name: the button takes the
+			// row's name with it, as the dialogs look it up under the card.
+			GameObject kOwner = kChild;
+			foreach ( Transform kInner in kChild.transform )
+			{
+				if ( kInner.name == kTemplate.name )
+				{
+					kInner.name = kRow.ObjectName;
+					kOwner = kInner.gameObject;
+					break;
+				}
+			}
+
+			UIButtonEx kButton = kOwner.GetComponent<UIButtonEx>();
 			if ( kButton == null )
 				continue;
 

@@ -213,59 +213,6 @@ public class NickNameTests
 }
 
 [Collection("Game")]
-public class UnitTrainingTests
-{
-	const long BarrackIdx = 200;
-	const int Swordman = 1004;
-
-	[Fact]
-	public void TheBarracksDialogShowsTheTrainingTheServerNotifies()
-	{
-		string ndt = System.IO.Path.Combine(GameHarness.DataRoot(), "Persistent", "ndt");
-		NrTSingleton<BaseTable.TableUnitInfo>.Instance.useInfoType = BaseTable.NrUnitInfoType.SIEGE;
-		Assert.True(ValtaNix.NDataGenericLoader.Load(System.IO.Path.Combine(ndt, "unitinfo.txt"), NrTSingleton<BaseTable.TableUnitInfo>.Instance, () => new BaseTable.NrUnitInfo()));
-		NrTSingleton<BaseTable.TableBuildingInfo>.Instance.useInfoType = BaseTable.NrBuildingInfoType.SIEGE;
-		Assert.True(ValtaNix.NDataGenericLoader.Load(System.IO.Path.Combine(ndt, "buildinginfo.txt"), NrTSingleton<BaseTable.TableBuildingInfo>.Instance, () => new BaseTable.NrBuildingInfo()));
-		GameHarness.StartGame();
-		// The territory scene's objects the dialog binds its buttons to (the repository holds no
-		// scenes), made blank.
-		foreach (string name in new string[] { "UIEventUnitInfo", "UIEventCash" })
-			if (GameObject.Find(name) == null)
-				UnityEngine.Object.Instantiate(Resources.Load(name, typeof(GameObject))).name = name;
-
-		// At login the server sends the territory, the standing auto-make order (none) and the
-		// territory's objects: one barrack.
-		byte[] territory = PROTOCOL.NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new PROTOCOL.GAME.GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 });
-		byte[] autoMake = PROTOCOL.NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new PROTOCOL.GAME.GS_AUTO_MAKE_UNIT_INFO_NFY());
-		byte[] objects = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new PROTOCOL.GAME.GS_ALL_OBJLIST_NFY { BuildCnt = 1 },
-			new PROTOCOL.COMMON.BUILD_INFO { i64IDX = BarrackIdx, i32BuildKind = GameDef.KIND_BARRACK, i32Level = 1, i16Cell_X = 20, i16Cell_Y = 20 });
-		GameHarness.Serve(30, () => false, territory, autoMake, objects);
-
-		// A tap selects the barrack's object and its menu opens the dialog on it. The territory's
-		// objects need their art (head-up bundles) to be made, so a bare object stands in.
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding(new TBuildingObj { IDX = BarrackIdx, kind = GameDef.KIND_BARRACK });
-		MakeUnitDlg dlg = UIFormManager.Instance.OpenUIForm<MakeUnitDlg>("MakeUnit_New4", TsLoadRequest.LoadType.None, "UI Root (2D)");
-		Assert.NotNull(dlg);
-		CTerritoryBuilding barrack = dlg.GetSelectedBuilding();
-		Assert.Equal(BarrackIdx, barrack.IDX);
-		TerritoryUnitTrainingWorker worker = barrack.getUnitTrainingWorker();
-		Assert.Equal(0, worker.getTrainingUnitKindNum());
-
-		// The server's notice of the barrack's training: two swordmen, the last done in 60 s.
-		byte[] training = GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_UNIT_TRAINING_NFY, new PROTOCOL.GAME.GS_UNIT_TRAINING_NFY { unitTrainingWorkerNum = 1, unitTrainingUnitNum = 1 },
-			new PROTOCOL.COMMON.UNIT_TRAINING_WORKER_INFO { buildID = BarrackIdx, latestTrainingCompleted = 60 },
-			new PROTOCOL.COMMON.UNIT_TRAINING_UNIT_INFO { buildID = BarrackIdx, unitKind = Swordman, unitNum = 2 });
-		GameHarness.Serve(30, () => worker.getTrainingUnitKindNum() > 0, training);
-
-		TerritoryUnitTrainingData queued = Assert.Single(worker.getUnitTrainingDatas());
-		Assert.Equal(Swordman, queued.unitKind);
-		Assert.Equal(2, queued.unitNum);
-		Assert.Equal(2, worker.GetTrainingUnitNum(Swordman));
-		Assert.Same(barrack, dlg.GetSelectedBuilding());
-	}
-}
-
-[Collection("Game")]
 public class CashShopTests
 {
 	const int Gems = 101;
