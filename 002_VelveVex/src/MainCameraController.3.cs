@@ -80,15 +80,12 @@ public partial class MainCameraController
 	}
 
 	/// <summary>
-	/// The point of the ground under the finger (the mouse); the camera's point when none.
+	/// The screen position of the finger (the mouse's when not one finger), which the callers pick
+	/// the ground under.
 	/// </summary>
 	public Vector3 GetInputPoint()
 	{
-		Vector3 vScreen = Input.touchCount == 1 ? (Vector3)Input.GetTouch( 0 ).position : Input.mousePosition;
-		Vector3 vWorld;
-		if ( PickTerrain( vScreen, out vWorld ) )
-			return vWorld;
-		return m_vLookAt;
+		return Input.touchCount == 1 ? (Vector3)Input.GetTouch( 0 ).position : Input.mousePosition;
 	}
 
 	public Vector3 WorldToScreenPoint( Vector3 vWorld )
@@ -108,12 +105,14 @@ public partial class MainCameraController
 	}
 
 	/// <summary>
-	/// The unit of the player's battle nearest to the point under the finger (within the pick
-	/// radius); null when none is there.
+	/// The unit of the player's battle nearest to the point of the ground under the finger (the
+	/// camera's point when none), within the pick radius; null when none is there.
 	/// </summary>
 	public TBaseObj CheckPickObject()
 	{
-		Vector3 vPoint = GetInputPoint();
+		Vector3 vPoint;
+		if ( !PickTerrain( GetInputPoint(), out vPoint ) )
+			vPoint = m_vLookAt;
 		TBaseObj kBest = null;
 		float fBest = PICK_RADIUS;
 		foreach ( UnitController kUnit in Object.FindObjectsOfType<UnitController>() )

@@ -38,6 +38,8 @@ namespace UnityEngine
 		static readonly List<Touch> s_NextTouches = new List<Touch>();
 		static readonly List<KeyCode> s_Keys = new List<KeyCode>();
 		static Touch[] s_Touches = s_NoTouches;
+		// Where the last touch was: the mouse position stays there once the finger is lifted, as on a device.
+		static Vector3 s_MousePosition = Vector3.zero;
 
 		/// <summary>A key pressed during the next frame (GetKeyDown and GetKey answer it in that frame only).</summary>
 		public static void SimulateKeyDown(KeyCode key)
@@ -63,6 +65,7 @@ namespace UnityEngine
 			s_NextKeys.Clear();
 			s_Touches = s_NextTouches.Count > 0 ? s_NextTouches.ToArray() : s_NoTouches;
 			s_NextTouches.Clear();
+			if (s_Touches.Length > 0) s_MousePosition = s_Touches[0].m_Position;
 		}
 
 		internal static void EndFrame()
@@ -75,6 +78,7 @@ namespace UnityEngine
 		{
 			s_NextKeys.Clear();
 			s_NextTouches.Clear();
+			s_MousePosition = Vector3.zero;
 			EndFrame();
 		}
 
@@ -86,7 +90,7 @@ namespace UnityEngine
 			return s_Touches[index];
 		}
 		public static bool multiTouchEnabled { get { return s_MultiTouchEnabled; } set { s_MultiTouchEnabled = value; } }
-		public static Vector3 mousePosition { get { return s_Touches.Length > 0 ? (Vector3)s_Touches[0].m_Position : Vector3.zero; } }
+		public static Vector3 mousePosition { get { return s_MousePosition; } }
 		public static bool GetMouseButton(int button) { return button == 0 && s_Touches.Length > 0; }
 		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }

@@ -15,6 +15,7 @@ public class PvpCommandTests
 	const int Palace = 15;
 	const int Barrack = 10;
 	const int Archer = 1005;
+	const int General = 1021;
 
 	[Fact]
 	public void TheBarracksArcherTappedOnItsPanelIsMadeWhenTheServersKeyFrameOrdersIt()
@@ -89,6 +90,40 @@ public class PvpCommandTests
 		}
 	}
 
+	[Fact]
+	public void TheGeneralDraggedFromHisSideButtonOntoTheMapGoesWhereTheServersKeyFrameSendsHim()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		try
+		{
+			// He holds the general, whom the match puts in his general table; the server's key
+			// frame has his palace make him (on an earlier order).
+			Ranked ranked = new Ranked(server, General);
+			BattleUnit palace = ranked.Player.GetUnitList().Single(u => u.Kind == Palace);
+			ranked.KeyFrame(new GS_PVP_UNIT_CREATE_NFY { Type = 0, i64BuildID = palace.ID, i32UnitKind = General, i32UnitCnt = 1, i64HostID = -1 });
+			ranked.KeyFramesUntil(() => ranked.Player.GetGeneral(General) != null);
+			BattleUnit general = ranked.Player.GetGeneral(General);
+
+			// His button in the side list, then a drag on the map to where he is to go.
+			AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>("AttackMain_PVP11");
+			Transform side = hud.UIObject.GetComponentsInChildren<UIGrid>(true).Single(g => g.name == "Grid_PvpGeneral").transform;
+			side.Cast<Transform>().Single(c => c.gameObject.activeSelf && c.GetComponent<UIButtonEx>().data is int kind && kind == General).gameObject.SendMessage("OnClick");
+			ranked.Drag(new Vector3(9.5f, 0f, 12.5f), new Vector3(12.5f, 0f, 13.5f), new Vector3(14.5f, 0f, 14.5f));
+			GS_PVP_GENERAL_TARGETING_REQ target = server.Expect(ePACKET_ID.GS_PVP_GENERAL_TARGETING_REQ).GetPacket<GS_PVP_GENERAL_TARGETING_REQ>();
+			Assert.Equal((9, (int)general.ID, -10000), (target.i32RoomID, target.i32UnitID, target.i32SelUnitID));
+			Assert.Equal(14.5f, target.x, 1);
+			Assert.Equal(14.5f, target.y, 1);
+
+			// The server's key frame gives the order: he walks there.
+			ranked.KeyFrame(new GS_PVP_GENERAL_TARGETING_NFY { i32UnitID = general.ID, i32SelUnitID = -10000, x = target.x, y = target.y });
+			ranked.KeyFramesUntil(() => Vector2.Distance(new Vector2((float)general.Pos.x, (float)general.Pos.z), new Vector2(14.5f, 14.5f)) < 1.5f);
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
 	/// <summary>
 	/// The server's ranked match on map 1 against a rival, run to its first key frames: each side
 	/// with the map's palace and barrack.
@@ -101,12 +136,19 @@ public class PvpCommandTests
 		internal readonly Simulator.Simulator Sim;
 		internal readonly BattlePlayer Player;
 
-		internal Ranked(GameHarness.GameServer server)
+		/// <summary>A general given: he holds it, and the match puts it in his general table.</summary>
+		internal Ranked(GameHarness.GameServer server, int general = 0)
 		{
 			m_server = server;
 			long me = NrTSingleton<CUser>.Instance.UID;
 			m_room = new long[] { me, me + 1, 0, 0 };
-			Sim = BattleJobsTests.Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, BattleJobsTests.Match(1, me, me + 1)));
+			GS_PVP_USERS_BATTLEINFO_NFY match = BattleJobsTests.Match(1, me, me + 1);
+			if (general > 0)
+			{
+				server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = general, i32Cnt = 1, i32UnitLevel = 1 }));
+				match.UserInfos[0].generalTable[0] = general;
+			}
+			Sim = BattleJobsTests.Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, match));
 			server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ);
 			KeyFrame();
 			KeyFrame();
