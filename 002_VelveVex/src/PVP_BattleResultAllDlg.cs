@@ -45,7 +45,16 @@ public class PVP_BattleResultAllDlg : UIForm
 
 	public override void BindUIEvents()
 	{
-		BindEvent(m_Btn_Close, new EventDelegate.Callback(Close));
+		BindEvent(m_Btn_Close, new EventDelegate.Callback(OnClickClose));
+	}
+
+	/// <summary>
+	/// The player leaves the result as an observer does: the server is told, and the lobby loads.
+	/// </summary>
+	private void OnClickClose()
+	{
+		Close();
+		PROTOCOL.NrReceiveGame.OnClickObservePVPStage(string.Empty);
 	}
 
 	/// <summary>

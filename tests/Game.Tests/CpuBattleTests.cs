@@ -12,7 +12,7 @@ public class CpuBattleTests
 	const long Cpu = -2;
 
 	[Fact]
-	public void AMadeRoomsSlotSetToTheComputerStartsTheCpuBattleWhoseGiveUpSendsItsResult()
+	public void ASlotSetToTheComputerStartsTheCpuBattleWhoseGiveUpSendsItsResultAndLeavesForTheLobby()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		long me = NrTSingleton<CUser>.Instance.UID;
@@ -67,7 +67,16 @@ public class CpuBattleTests
 		// The server's result shows the battle's end.
 		server.Reply(() => UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME) != null,
 			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_NFY, new GS_PVP_PLUNDER_RESULT_SET_NFY { byWinnerTeam = 2, i64UIDs = new long[] { me, Cpu, 0, 0, 0 } }));
-		Assert.NotNull(UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME));
+		PVP_BattleResultDlg shown = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME);
+		Assert.NotNull(shown);
+
+		// Its OK shows the team result, whose close leaves it for the lobby.
+		shown.UIObject.transform.Find("CenterAnchor/Info/CloseButton/CloseButton").gameObject.SendMessage("OnClick");
+		PVP_BattleResultAllDlg all = UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>("pvp_battleresultall2");
+		BattleJobsTests.Button(all, "CloseButton").SendMessage("OnClick");
+		Assert.Equal(me, server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_EXIT_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_EXIT_REQ>().i64UID);
+		GameHarness.RunFrames(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); });
+		Assert.True(GameHarness.LobbyMainOpen());
 	}
 
 	[Fact]

@@ -309,7 +309,7 @@ namespace PROTOCOL
         }
 
 
-	    static void OnClickObservePVPStage(string strData)
+	    internal static void OnClickObservePVPStage(string strData)
 	    {
 			// The server is told the observer is leaving before the scene-position notice and the
 			// lobby move are sent.
