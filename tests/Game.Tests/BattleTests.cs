@@ -154,7 +154,7 @@ public class BattleTests
 			// request goes to the server, which puts the drop-out in its next key frame as an event.
 			Button(UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>("AttackMain_PVP11"), "Button_Menu").SendMessage("OnClick");
 			Button(UIFormManager.Instance.FindUIForm<PvPMenuPopUpDlg>("AttackMain_PVP_MenuPopup"), "Button_EndBattle").SendMessage("OnClick");
-			Button(UIFormManager.Instance.FindUIForm<SpecialMsgBoxDlg>("SpecialPanel"), "Button_Yes").SendMessage("OnClick");
+			UIFormManager.Instance.FindUIForm<SpecialMsgBoxDlg>("SpecialPanel").UIObject.transform.Find("Button_Type2/Button_Yes").gameObject.SendMessage("OnClick");
 			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_REQ).GetPacket<GS_PVP_PLUNDER_DROPOUT_REQ>().i32RoomID);
 			Assert.True(IsRTS());
 			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i16EventCount = 1, i32SrvFrame = 9, i64UIDs = new long[] { 77, 78, 0, 0 } },

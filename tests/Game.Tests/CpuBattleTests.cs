@@ -58,6 +58,7 @@ public class CpuBattleTests
 		PvPMenuPopUpDlg menu = UIFormManager.Instance.FindUIForm<PvPMenuPopUpDlg>("AttackMain_PVP_MenuPopup");
 		BattleJobsTests.Button(menu, "Button_EndBattle").SendMessage("OnClick");
 		SpecialMsgBoxDlg box = UIFormManager.Instance.FindUIForm<SpecialMsgBoxDlg>("SpecialPanel");
+		Assert.False(box.UIObject.transform.FindChild("Button_Type1").gameObject.activeSelf);
 		box.UIObject.transform.FindChild("Button_Type2").FindChild("Button_Yes").gameObject.SendMessage("OnClick");
 		GameHarness.RunFrames(600, () => sim.isEndSim);
 		GS_PVP_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_SET_REQ>();
