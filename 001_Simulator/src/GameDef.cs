@@ -642,7 +642,8 @@ public static partial class GameDef
         SPECIAL_HORSE = CAVALRY,
         SIEGE = MECHANIC,
         SPECIAL_WEAPON = MECHANIC,
-        NONE = 4,
+        // All soldier types together, as the plan's capacity sums them.
+        NONE = ALL,
         // The whole army that can go on a raid (SearchEnemy).
         SHIP = ALL,
         eSOLIDER_ATTACK = 6,
@@ -796,7 +797,7 @@ public static partial class GameDef
         REINFORCE = REINFORCE_TYPE,
         BUILD_ENCANTMENT = REINFORCE_TYPE,
         SIEGE_UPGRADE = SIEGE_UPGRADE_TYPE,
-        UNIT_UPGRADE = 10,
+        UNIT_UPGRADE = UPGRADE_TYPE,
         UPGRADE_TROOPS = UNIT_UPGRADE,
         REPAIR = 11,
         COMMAND_TYPE_REPAIR = REPAIR,
