@@ -151,8 +151,9 @@ namespace StandIn
 
 		/// <summary>
 		/// What the game server sends once the patch has ended: the territory with the player's
-		/// resources, the player's action flags (the territory is had: flag 72), the billing list
-		/// (no goods) and the tutorial status (done, or a new player's 0).
+		/// resources and its auto-making plan (none), the player's action flags (the territory is
+		/// had: flag 72), the billing list (no goods) and the tutorial status (done, or a new
+		/// player's 0).
 		/// </summary>
 		public byte[][] UserData(int iTutorialStatus = 1)
 		{
@@ -167,6 +168,7 @@ namespace StandIn
 			return new byte[][]
 			{
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, kTerritory),
+				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_ACTION_FLAG_NFY, kFlags),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BILLING_INFO_NFY, new GS_BILLING_INFO_NFY()),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new GS_TUTORIAL_STATUS_GET_ACK { value = iTutorialStatus }),
