@@ -5,9 +5,9 @@ using PROTOCOL.GAME;
 /// <summary>
 /// The PvP guild battle league as its packets bring it: the schedule step and its remaining time,
 /// whether the player's guild and the player joined, and the league table, history, best matches
-/// and today's result. A Get_*_Data call asks the server and hands the reply to the callback given
-/// (while one request of a kind is out, Is_Ready_* is false); league table pages are kept until
-/// clear().
+/// and today's result. A Get_*_Data call asks the server (today's result its caller asks for) and
+/// hands the reply to the callback given (while one request of a kind is out, Is_Ready_* is false);
+/// league table pages are kept until clear().
 /// </summary>
 public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 {
@@ -291,14 +291,13 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 
 	//--------------------------------------------------
 	// Today's result
+	/// <summary>
+	/// The caller has asked for today's result: the reply goes to the callback.
+	/// </summary>
 	public void Get_Today_Result_Data(on_received_pvp_guildbattle_today_result callback)
 	{
 		m_TodayResultCallback = callback;
 		ShowLoadingSpin(true);
-
-		GS_PVP_GUILDBATTLE_RESULT_GUILD_INFO_GET_REQ req = new GS_PVP_GUILDBATTLE_RESULT_GUILD_INFO_GET_REQ();
-		req.i64GuildID = NrTSingleton<NewGuildManager>.Instance.GetGuildID();
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_GUILDBATTLE_RESULT_GUILD_INFO_GET_REQ, req);
 	}
 
 	public void Set_Today_Result_Data(PVP_GUILDBATTLE_RESULT_INFO[] resultInfo, List<PVP_GUILDBATTLE_RESULT_USER_INFO> list)

@@ -165,28 +165,7 @@ public class BattleJobsTests
 			// every 3 simulator frames).
 			GS_PVP_USERS_BATTLEINFO_NFY start = Match(1, me, rival);
 			Simulator.Simulator sim = Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, start));
-			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
-			long[] room = { me, rival, 0, 0 };
-			foreach (int key in new int[] { 0, 3 })
-			{
-				server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = key, i64UIDs = room }));
-				server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY);
-			}
-
-			// The rival leaves: the server puts his drop-out in its next key frame.
-			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i16EventCount = 1, i32SrvFrame = 6, i64UIDs = room },
-				new SYNC_HEADER_INFO { i32HeaderID = (int)ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_NFY }, new GS_PVP_PLUNDER_DROPOUT_NFY { UID = rival, i32FrameSync = 7 }));
-			GameHarness.RunFrames(60, () => sim.battleRoom.IsEndGame);
-			Assert.True(sim.battleRoom.IsEndGame);
-			Assert.Equal(sim.battleRoom.GetPlayer(me).teamID, sim.battleRoom.winTeam);
-
-			// The end frame goes to the server, which names the frame all stop at; the result follows.
-			int end = server.Expect(ePACKET_ID.GS_BATTLE_ENDSIM_REQ).GetPacket<GS_BATTLE_ENDSIM_REQ>().SimFrame;
-			Assert.True(end >= 7);
-			server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BATTLE_ENDSIM_NFY, new GS_BATTLE_ENDSIM_NFY { SrvFrame = 12 }),
-				GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 9, i64UIDs = room }),
-				GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 12, i64UIDs = room }));
-			GS_PVP_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_SET_REQ>();
+			GS_PVP_PLUNDER_RESULT_SET_REQ result = RivalLeaves(server, sim, me, rival);
 			Assert.Equal(9, result.i32RoomID);
 			Assert.Equal(sim.battleRoom.winTeam, result.byWinnerTeam);
 
@@ -199,6 +178,37 @@ public class BattleJobsTests
 		{
 			GameDef.SetSimulatorFPS(250, 5);
 		}
+	}
+
+	/// <summary>
+	/// A started battle of room 9 of the player and his rival at the high latency: its first key
+	/// frames, the rival's drop-out in the next, the end frame the server names; the result the
+	/// game sends.
+	/// </summary>
+	internal static GS_PVP_PLUNDER_RESULT_SET_REQ RivalLeaves(GameHarness.GameServer server, Simulator.Simulator sim, long me, long rival)
+	{
+		Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
+		long[] room = { me, rival, 0, 0 };
+		foreach (int key in new int[] { 0, 3 })
+		{
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = key, i64UIDs = room }));
+			server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY);
+		}
+
+		// The rival leaves: the server puts his drop-out in its next key frame.
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i16EventCount = 1, i32SrvFrame = 6, i64UIDs = room },
+			new SYNC_HEADER_INFO { i32HeaderID = (int)ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_NFY }, new GS_PVP_PLUNDER_DROPOUT_NFY { UID = rival, i32FrameSync = 7 }));
+		GameHarness.RunFrames(60, () => sim.battleRoom.IsEndGame);
+		Assert.True(sim.battleRoom.IsEndGame);
+		Assert.Equal(sim.battleRoom.GetPlayer(me).teamID, sim.battleRoom.winTeam);
+
+		// The end frame goes to the server, which names the frame all stop at; the result follows.
+		int end = server.Expect(ePACKET_ID.GS_BATTLE_ENDSIM_REQ).GetPacket<GS_BATTLE_ENDSIM_REQ>().SimFrame;
+		Assert.True(end >= 7);
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BATTLE_ENDSIM_NFY, new GS_BATTLE_ENDSIM_NFY { SrvFrame = 12 }),
+			GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 9, i64UIDs = room }),
+			GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 12, i64UIDs = room }));
+		return server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_SET_REQ>();
 	}
 
 	[Fact]

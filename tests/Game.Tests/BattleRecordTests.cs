@@ -76,47 +76,6 @@ public class BattleRecordTests
 	}
 
 	[Fact]
-	public void GuildBattleJoinSignsTheGuildUpWhileTheLeagueRecruitsAndOnceMatchedItsEnterJoinsThePlayerWithHisGeneral()
-	{
-		using GameHarness.GameServer server = GameHarness.Lobby();
-		Guild(server);
-		PVPContentsMenuDlg menu = OpenContents(server);
-		LobbyMenuTests.CloseLeftMessages();
-
-		// The guild battle's row (a palace below level 4 is warned first, which he confirms); the
-		// dialog asks for the league step, which the server gives as recruiting, the guild not yet in.
-		Click(menu.UIObject.transform.Find("DragPanel/MenuGrid/PvpContentsMenu_1/Button_Join"));
-		if (UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>("pvp_guildwar") == null)
-			LobbyMenuTests.ConfirmMessage();
-		PVP_GuildBattleDlg dlg = UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>("pvp_guildwar");
-		Assert.NotNull(dlg);
-		LeagueStep(server, GameDef.E_PVP_GUILDBATTLE_STATE.E_NOW_JOIN, false);
-
-		// The master's join signs the guild up.
-		Click(dlg.UIObject.transform.Find("Progress/PreparingBattle/Button_Enter"));
-		GS_PVP_GUILDBATTLE_JOIN_REQ join = server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_JOIN_REQ).GetPacket<GS_PVP_GUILDBATTLE_JOIN_REQ>();
-		Assert.Equal(900, join.i64GuildID);
-		Assert.Equal(0, join.byCancel);
-
-		// The server takes the guild in; it is matched, and the dialog asks whether the player joined.
-		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_JOIN_NFY, new GS_PVP_GUILDBATTLE_JOIN_NFY { i64UID = NrTSingleton<CUser>.Instance.UID }),
-			GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUE_NFY, new GS_PVP_GUILDBATTLE_LEAGUE_NFY { byType = (byte)GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHED, i64GuildBattleTime = 600 }));
-		server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ);
-		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_ACK, new GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_ACK { byType = (byte)GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHED, i64GuildBattleTime = 600 }));
-		server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_CHECK_USERJOIN_REQ);
-		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_CHECK_USERJOIN_ACK, new GS_PVP_GUILDBATTLE_CHECK_USERJOIN_ACK { byIsMatchedGuild = 1 }));
-
-		// His generals, as the server's general table gives them; the enter button joins him with his general.
-		server.Reply(() => false,
-			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = 1021, i32Cnt = 1, i32UnitLevel = 1 }),
-			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, new GS_USER_GENERAL_TABLE_GET_ACK { i32Slot = new int[] { 0, 1021, 0, 0, 0, 0, 0 }, i32Type = new int[7] }));
-		Click(dlg.UIObject.transform.Find("Progress/JoinBattle/Button_Enter"));
-		GS_PVP_GUILDBATTLE_USERJOIN_REQ enter = server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_USERJOIN_REQ).GetPacket<GS_PVP_GUILDBATTLE_USERJOIN_REQ>();
-		Assert.Equal(1021, enter.i32SelectGeneral);
-		Assert.Equal(0, enter.byCancel);
-	}
-
-	[Fact]
 	public void CastleGuildWarEnterAppliesAndTheMatchedRivalsMapPieceStartsTheGuildSiegeWhoseEndSendsTheResult()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
@@ -215,7 +174,7 @@ public class BattleRecordTests
 	}
 
 	/// <summary>The player's guild as the server sends it: he is its master, its only member.</summary>
-	static void Guild(GameHarness.GameServer server)
+	internal static void Guild(GameHarness.GameServer server)
 	{
 		server.Reply(() => NrTSingleton<NewGuildManager>.Instance.GetGuildID() == 900,
 			GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_INFO_ACK, new GS_NEWGUILD_INFO_ACK { i16NumGuildMembers = 1, i64GuildID = 900, strGuildName = "Eagles".ToCharArray(), i16MaxMemberNum = 30 },
@@ -223,7 +182,7 @@ public class BattleRecordTests
 	}
 
 	/// <summary>The lobby's PvP contents button: the contents menu, whose opening asks for the guild battle's league step.</summary>
-	static PVPContentsMenuDlg OpenContents(GameHarness.GameServer server)
+	internal static PVPContentsMenuDlg OpenContents(GameHarness.GameServer server)
 	{
 		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
 		Click(lobby.UIObject.GetComponentsInChildren<UIButton>(true).First(b => b.name == "Button_PvpContents"));
@@ -233,13 +192,13 @@ public class BattleRecordTests
 		return menu;
 	}
 
-	/// <summary>The guild battle's league step asked for, as the server answers it, and whether the player's guild joined.</summary>
-	static void LeagueStep(GameHarness.GameServer server, GameDef.E_PVP_GUILDBATTLE_STATE step, bool joined)
+	/// <summary>The guild battle's league step asked for, as the server answers it, and whether the player's guild (matched) and he joined.</summary>
+	internal static void LeagueStep(GameHarness.GameServer server, GameDef.E_PVP_GUILDBATTLE_STATE step, bool joined)
 	{
 		server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ);
 		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_ACK, new GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_ACK { byType = (byte)step, i64GuildBattleTime = 3600 }));
 		server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ);
-		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_ACK, new GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_ACK { byIsGuildJoin = (byte)(joined ? 1 : 0), byIsMatchedGuild = (byte)(joined ? 1 : 0) }));
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_ACK, new GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_ACK { byIsGuildJoin = (byte)(joined ? 1 : 0), byIsMatchedGuild = (byte)(joined ? 1 : 0), byIsExistUser = (byte)(joined ? 1 : 0) }));
 	}
 
 	/// <summary>
@@ -310,7 +269,7 @@ public class BattleRecordTests
 		return dlg.UIObject.GetComponentsInChildren<UIButtonEx>(true).FirstOrDefault(b => b.name == name && b.gameObject.activeInHierarchy);
 	}
 
-	static void Click(Component button)
+	internal static void Click(Component button)
 	{
 		button.gameObject.SendMessage("OnClick");
 		GameHarness.RunFrames(1, () => false);
