@@ -63,10 +63,7 @@ public class PvpCommandTests
 
 			// With nothing selected the build list offers the barrack; he presses it and drags it
 			// out of the list onto the map, where he lets it go.
-			AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>("AttackMain_PVP11");
-			Transform grid = hud.UIObject.GetComponentsInChildren<UIGrid>(true).Single(g => g.name == "Build_Grid").transform;
-			Transform barrack = grid.Cast<Transform>().Single(c => c.GetComponent<UIButtonEx>().data is BaseTable.NrPvpBuilding b && b.buildingkind == Barrack);
-			barrack.gameObject.SendMessage("OnClick");
+			ranked.BuildCell(Barrack).gameObject.SendMessage("OnClick");
 			ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3(12.5f, 0f, 11.5f), new Vector3(16.5f, 0f, 10.5f));
 			GS_PVP_BUILD_REQ build = server.Expect(ePACKET_ID.GS_PVP_BUILD_REQ).GetPacket<GS_PVP_BUILD_REQ>();
 			Assert.Equal((Barrack, 15, 9), (build.i32BuildKind, (int)build.i16PosX, (int)build.i16PosY));
@@ -96,9 +93,8 @@ public class PvpCommandTests
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		try
 		{
-			// He holds the general, whom the match puts in his general table; the server's key
-			// frame has his palace make him (on an earlier order).
-			Ranked ranked = new Ranked(server, General);
+			// The server's key frame has his palace make his general (on an earlier order).
+			Ranked ranked = new Ranked(server);
 			BattleUnit palace = ranked.Player.GetUnitList().Single(u => u.Kind == Palace);
 			ranked.KeyFrame(new GS_PVP_UNIT_CREATE_NFY { Type = 0, i64BuildID = palace.ID, i32UnitKind = General, i32UnitCnt = 1, i64HostID = -1 });
 			ranked.KeyFramesUntil(() => ranked.Player.GetGeneral(General) != null);
@@ -124,6 +120,40 @@ public class PvpCommandTests
 		}
 	}
 
+	[Fact]
+	public void ATapSelectsOnlyThePlayersOwnBuildingAndABuildingLetGoWhereItDoesNotFitIsNotAskedFor()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		try
+		{
+			Ranked ranked = new Ranked(server);
+			long me = NrTSingleton<CUser>.Instance.UID;
+			TSelectBuildingManager select = NrTSingleton<TSelectBuildingManager>.Instance;
+
+			// The rival's palace and bare ground select nothing.
+			ranked.Tap(ranked.Sim.battleRoom.GetUserUnitList(me + 1).Single(u => u.Kind == Palace).CenterPos);
+			Assert.Null(select.SelectObj);
+			ranked.Tap(new UnityEngine.Vector3d(16.5, 0, 6.5));
+			Assert.Null(select.SelectObj);
+
+			// A barrack let go on his own palace is not asked for, and the dragged one goes; the
+			// list's next drag, to free ground, is.
+			BattleUnit palace = ranked.Player.GetUnitList().Single(u => u.Kind == Palace);
+			ranked.BuildCell(Barrack).gameObject.SendMessage("OnClick");
+			ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3((float)palace.CenterPos.x, 0f, (float)palace.CenterPos.z));
+			GameHarness.RunFrames(10, () => false);
+			Assert.Equal(0, server.Unread);
+			Assert.Null(select.SelectObj);
+			ranked.BuildCell(Barrack).gameObject.SendMessage("OnClick");
+			ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3(16.5f, 0f, 10.5f));
+			Assert.Equal(Barrack, server.Expect(ePACKET_ID.GS_PVP_BUILD_REQ).GetPacket<GS_PVP_BUILD_REQ>().i32BuildKind);
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
 	/// <summary>
 	/// The server's ranked match on map 1 against a rival, run to its first key frames: each side
 	/// with the map's palace and barrack.
@@ -136,19 +166,12 @@ public class PvpCommandTests
 		internal readonly Simulator.Simulator Sim;
 		internal readonly BattlePlayer Player;
 
-		/// <summary>A general given: he holds it, and the match puts it in his general table.</summary>
-		internal Ranked(GameHarness.GameServer server, int general = 0)
+		internal Ranked(GameHarness.GameServer server)
 		{
 			m_server = server;
 			long me = NrTSingleton<CUser>.Instance.UID;
 			m_room = new long[] { me, me + 1, 0, 0 };
-			GS_PVP_USERS_BATTLEINFO_NFY match = BattleJobsTests.Match(1, me, me + 1);
-			if (general > 0)
-			{
-				server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = general, i32Cnt = 1, i32UnitLevel = 1 }));
-				match.UserInfos[0].generalTable[0] = general;
-			}
-			Sim = BattleJobsTests.Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, match));
+			Sim = BattleJobsTests.Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, BattleJobsTests.Match(1, me, me + 1)));
 			server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ);
 			KeyFrame();
 			KeyFrame();
@@ -200,6 +223,14 @@ public class PvpCommandTests
 			}
 			Tap(building.CenterPos);
 			return grid.Cast<Transform>().Single(c => c.gameObject.activeSelf && c.GetComponent<UIButtonEx>().data is int data && data == kind);
+		}
+
+		/// <summary>The cell of the build list, shown while nothing is selected, that builds the kind.</summary>
+		internal Transform BuildCell(int kind)
+		{
+			AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>("AttackMain_PVP11");
+			Transform grid = hud.UIObject.GetComponentsInChildren<UIGrid>(true).Single(g => g.name == "Build_Grid").transform;
+			return grid.Cast<Transform>().Single(c => c.GetComponent<UIButtonEx>().data is BaseTable.NrPvpBuilding b && b.buildingkind == kind);
 		}
 
 		/// <summary>A finger on the map at each place a frame, then lifted.</summary>
