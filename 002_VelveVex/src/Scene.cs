@@ -9,7 +9,7 @@ namespace Teldetec.Framework.Stage
 	{
 		/// <summary>
 		/// The scene types; a name the code also writes in another spelling (Territory, SimBattle ...) is
-		/// the same type.
+		/// the same type, and so is the territory read as MAIN, Main or MAIN_2.
 		/// </summary>
 		public enum Type
 		{
@@ -17,10 +17,10 @@ namespace Teldetec.Framework.Stage
 			LOAD,
 			LOGIN,
 			Title,
-			MAIN,
-			Main = MAIN,
-			MAIN_2,
-			LOBBY,
+			MAIN = TERRITORY,
+			Main = TERRITORY,
+			MAIN_2 = TERRITORY,
+			LOBBY = Title + 3,	// the value it had after MAIN and MAIN_2 (the relogin request sends it)
 			Lobby = LOBBY,
 			LOBBY_BOARD,
 			TOPMENU,
