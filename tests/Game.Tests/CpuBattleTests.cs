@@ -49,6 +49,12 @@ public class CpuBattleTests
 		Assert.NotNull(sim.battleRoom.GetPlayer(Cpu).battleCPU);
 		server.Expect(ePACKET_ID.GS_PVP_LEAVEROOM_REQ);
 		GameHarness.RunFrames(150, () => false);
+		// The computer plays its script: short of room for units, it builds a farm by the rice
+		// that the map puts beside the start places, and the farm's worker comes out when it is done.
+		GameHarness.RunFrames(1500, () => sim.battleRoom.GetUserUnitList(Cpu).Any(u => u.Kind == GameDef.KIND_WORKER));
+		Assert.Contains(sim.battleRoom.GetDecoUnitList(), u => GameDef.IsResourceObject(u.Kind));
+		Assert.Contains(sim.battleRoom.GetUserUnitList(Cpu), u => u.Kind == GameDef.KIND_FARM && !u.IsBuild);
+		Assert.Contains(sim.battleRoom.GetUserUnitList(Cpu), u => u.Kind == GameDef.KIND_WORKER);
 
 		// He gives up from the HUD's menu (the battle scene's quest event object, whose quest talk
 		// the give-up hides, made as the scene would hold it): the end goes out with the result.

@@ -461,6 +461,7 @@ namespace Simulator
 
 		/// <summary>
 		/// Keeps the building until the map is loaded; CreateDefenseBuildingObject puts it there.
+		/// One added while the battle runs (a CPU's) is put on the map at once.
 		/// </summary>
 		public void AddBuilding(long uid, ISimUnitViewer viewer, SimAddBuilding binfo, bool isPvPStartBuilding)
 		{
@@ -469,6 +470,11 @@ namespace Simulator
 			pb.viewer = viewer;
 			pb.info = binfo;
 			pb.isPvPStartBuilding = isPvPStartBuilding;
+			if (isBattleRun)
+			{
+				CreateBuilding(pb);
+				return;
+			}
 			pendingBuildings.Add(pb);
 		}
 
@@ -598,11 +604,12 @@ namespace Simulator
 			return false;
 		}
 
+		/// <summary>The area and the ring of cells around it, which an obstacle marks, are on the map and free.</summary>
 		private bool IsFreeArea(int x, int y, int size)
 		{
-			for (int dx = 0; dx < size; ++dx)
+			for (int dx = -1; dx <= size; ++dx)
 			{
-				for (int dy = 0; dy < size; ++dy)
+				for (int dy = -1; dy <= size; ++dy)
 				{
 					MapCell cell = cellManager_.GetCell(x + dx, y + dy);
 					if (cell == null || cell.gridCell == null || cellManager_.IsBlockCell(x + dx, y + dy))
