@@ -15,6 +15,7 @@ public class PvpCommandTests
 	const int Palace = 15;
 	const int Barrack = 10;
 	const int Archer = 1005;
+	const int General = 1021;
 
 	[Fact]
 	public void TheBarracksArcherTappedOnItsPanelIsMadeWhenTheServersKeyFrameOrdersIt()
@@ -45,6 +46,107 @@ public class PvpCommandTests
 			BattleUnit made = ranked.Player.GetUnitList().Single(u => u.Kind == Archer);
 			Assert.True(Vector2.Distance(new Vector2((float)made.Pos.x, (float)made.Pos.z), new Vector2((float)barrack.CenterPos.x, (float)barrack.CenterPos.z)) < 4f);
 			Assert.Empty(barrack.GetWaitList());
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	[Fact]
+	public void ABarrackDraggedFromTheBuildListToTheMapIsBuiltWhereTheServersKeyFramePutsIt()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		try
+		{
+			Ranked ranked = new Ranked(server);
+
+			// With nothing selected the build list offers the barrack; he presses it and drags it
+			// out of the list onto the map, where he lets it go.
+			ranked.BuildCell(Barrack).gameObject.SendMessage("OnClick");
+			ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3(12.5f, 0f, 11.5f), new Vector3(16.5f, 0f, 10.5f));
+			GS_PVP_BUILD_REQ build = server.Expect(ePACKET_ID.GS_PVP_BUILD_REQ).GetPacket<GS_PVP_BUILD_REQ>();
+			Assert.Equal((Barrack, 15, 9), (build.i32BuildKind, (int)build.i16PosX, (int)build.i16PosY));
+			Assert.Single(ranked.Player.GetBuildingList(Barrack));
+
+			// The server puts it there in its next key frame: it goes up, paid for, and counts as
+			// his barrack once its build time has passed.
+			long me = NrTSingleton<CUser>.Instance.UID;
+			int gold = ranked.Player.GetAmount();
+			ranked.KeyFrame(new GS_PVP_BUILD_NFY { i32BuildKind = Barrack, i64OwnerUID = me, i16PosX = 15, i16PosY = 9 });
+			Func<BattleUnit> built = () => ranked.Sim.battleRoom.GetUserUnitList(me).SingleOrDefault(u => u.Kind == Barrack && u.Pos.x == 15 && u.Pos.z == 9);
+			ranked.KeyFramesUntil(() => built() != null);
+			Assert.True(built().IsBuild);
+			Assert.Equal(gold - 100, ranked.Player.GetAmount());
+			ranked.KeyFramesUntil(() => !built().IsBuild);
+			Assert.Equal(2, ranked.Player.GetBuildingList(Barrack).Count);
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	[Fact]
+	public void TheGeneralDraggedFromHisSideButtonOntoTheMapGoesWhereTheServersKeyFrameSendsHim()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		try
+		{
+			// The server's key frame has his palace make his general (on an earlier order).
+			Ranked ranked = new Ranked(server);
+			BattleUnit palace = ranked.Player.GetUnitList().Single(u => u.Kind == Palace);
+			ranked.KeyFrame(new GS_PVP_UNIT_CREATE_NFY { Type = 0, i64BuildID = palace.ID, i32UnitKind = General, i32UnitCnt = 1, i64HostID = -1 });
+			ranked.KeyFramesUntil(() => ranked.Player.GetGeneral(General) != null);
+			BattleUnit general = ranked.Player.GetGeneral(General);
+
+			// His button in the side list, then a drag on the map to where he is to go.
+			AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>("AttackMain_PVP11");
+			Transform side = hud.UIObject.GetComponentsInChildren<UIGrid>(true).Single(g => g.name == "Grid_PvpGeneral").transform;
+			side.Cast<Transform>().Single(c => c.gameObject.activeSelf && c.GetComponent<UIButtonEx>().data is int kind && kind == General).gameObject.SendMessage("OnClick");
+			ranked.Drag(new Vector3(9.5f, 0f, 12.5f), new Vector3(12.5f, 0f, 13.5f), new Vector3(14.5f, 0f, 14.5f));
+			GS_PVP_GENERAL_TARGETING_REQ target = server.Expect(ePACKET_ID.GS_PVP_GENERAL_TARGETING_REQ).GetPacket<GS_PVP_GENERAL_TARGETING_REQ>();
+			Assert.Equal((9, (int)general.ID, -10000), (target.i32RoomID, target.i32UnitID, target.i32SelUnitID));
+			Assert.Equal(14.5f, target.x, 1);
+			Assert.Equal(14.5f, target.y, 1);
+
+			// The server's key frame gives the order: he walks there.
+			ranked.KeyFrame(new GS_PVP_GENERAL_TARGETING_NFY { i32UnitID = general.ID, i32SelUnitID = -10000, x = target.x, y = target.y });
+			ranked.KeyFramesUntil(() => Vector2.Distance(new Vector2((float)general.Pos.x, (float)general.Pos.z), new Vector2(14.5f, 14.5f)) < 1.5f);
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	[Fact]
+	public void ATapSelectsOnlyThePlayersOwnBuildingAndABuildingLetGoWhereItDoesNotFitIsNotAskedFor()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		try
+		{
+			Ranked ranked = new Ranked(server);
+			long me = NrTSingleton<CUser>.Instance.UID;
+			TSelectBuildingManager select = NrTSingleton<TSelectBuildingManager>.Instance;
+
+			// The rival's palace and bare ground select nothing.
+			ranked.Tap(ranked.Sim.battleRoom.GetUserUnitList(me + 1).Single(u => u.Kind == Palace).CenterPos);
+			Assert.Null(select.SelectObj);
+			ranked.Tap(new UnityEngine.Vector3d(16.5, 0, 6.5));
+			Assert.Null(select.SelectObj);
+
+			// A barrack let go on his own palace is not asked for, and the dragged one goes; the
+			// list's next drag, to free ground, is.
+			BattleUnit palace = ranked.Player.GetUnitList().Single(u => u.Kind == Palace);
+			ranked.BuildCell(Barrack).gameObject.SendMessage("OnClick");
+			ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3((float)palace.CenterPos.x, 0f, (float)palace.CenterPos.z));
+			GameHarness.RunFrames(10, () => false);
+			Assert.Equal(0, server.Unread);
+			Assert.Null(select.SelectObj);
+			ranked.BuildCell(Barrack).gameObject.SendMessage("OnClick");
+			ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3(16.5f, 0f, 10.5f));
+			Assert.Equal(Barrack, server.Expect(ePACKET_ID.GS_PVP_BUILD_REQ).GetPacket<GS_PVP_BUILD_REQ>().i32BuildKind);
 		}
 		finally
 		{
@@ -121,6 +223,26 @@ public class PvpCommandTests
 			}
 			Tap(building.CenterPos);
 			return grid.Cast<Transform>().Single(c => c.gameObject.activeSelf && c.GetComponent<UIButtonEx>().data is int data && data == kind);
+		}
+
+		/// <summary>The cell of the build list, shown while nothing is selected, that builds the kind.</summary>
+		internal Transform BuildCell(int kind)
+		{
+			AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>("AttackMain_PVP11");
+			Transform grid = hud.UIObject.GetComponentsInChildren<UIGrid>(true).Single(g => g.name == "Build_Grid").transform;
+			return grid.Cast<Transform>().Single(c => c.GetComponent<UIButtonEx>().data is BaseTable.NrPvpBuilding b && b.buildingkind == kind);
+		}
+
+		/// <summary>A finger on the map at each place a frame, then lifted.</summary>
+		internal void Drag(params Vector3[] places)
+		{
+			foreach (Vector3 place in places)
+			{
+				Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint(place);
+				Input.SimulateTouch(new Vector2(screen.x, screen.y));
+				GameHarness.RunFrames(1, () => false);
+			}
+			GameHarness.RunFrames(1, () => false);
 		}
 
 		/// <summary>A finger on the map at the place, for a frame.</summary>
