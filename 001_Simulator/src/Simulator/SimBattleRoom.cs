@@ -608,11 +608,12 @@ namespace Simulator
 			return false;
 		}
 
+		/// <summary>The area and the ring of cells around it, which an obstacle marks, are on the map and free.</summary>
 		private bool IsFreeArea(int x, int y, int size)
 		{
-			for (int dx = 0; dx < size; ++dx)
+			for (int dx = -1; dx <= size; ++dx)
 			{
-				for (int dy = 0; dy < size; ++dy)
+				for (int dy = -1; dy <= size; ++dy)
 				{
 					MapCell cell = cellManager_.GetCell(x + dx, y + dy);
 					if (cell == null || cell.gridCell == null || cellManager_.IsBlockCell(x + dx, y + dy))
