@@ -541,9 +541,9 @@ public partial class AttackMainPvPDlg : UIForm
                     if (btnEx.data == null)
                         continue;
 
-                    if (i < generalDataList.Count)
+                    if (count < generalDataList.Count)
                     {
-                        btnEx.data = generalDataList[i];
+                        btnEx.data = generalDataList[count++];
                     }
                     else
                     {

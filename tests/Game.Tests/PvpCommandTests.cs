@@ -88,15 +88,21 @@ public class PvpCommandTests
 	}
 
 	[Fact]
-	public void TheGeneralDraggedFromHisSideButtonOntoTheMapGoesWhereTheServersKeyFrameSendsHim()
+	public void TheGeneralMadeFromHisPalacesCellAndDraggedFromHisSideButtonGoesWhereTheServersKeyFrameSendsHim()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		try
 		{
-			// The server's key frame has his palace make his general (on an earlier order).
+			// A tap on his palace shows his general in its make grid; his cell asks the server,
+			// whose key frame has the palace make him.
 			Ranked ranked = new Ranked(server);
 			BattleUnit palace = ranked.Player.GetUnitList().Single(u => u.Kind == Palace);
-			ranked.KeyFrame(new GS_PVP_UNIT_CREATE_NFY { Type = 0, i64BuildID = palace.ID, i32UnitKind = General, i32UnitCnt = 1, i64HostID = -1 });
+			Transform cell = ranked.MakeCell(palace, General);
+			cell.gameObject.SendMessage("OnPress", true);
+			cell.gameObject.SendMessage("OnPress", false);
+			GS_PVP_UNIT_CREATE_REQ create = server.Expect(ePACKET_ID.GS_PVP_UNIT_CREATE_REQ).GetPacket<GS_PVP_UNIT_CREATE_REQ>();
+			Assert.Equal(((long)palace.ID, General, 1), (create.i64BuildID, create.i32Value, create.i32UnitCnt));
+			ranked.KeyFrame(new GS_PVP_UNIT_CREATE_NFY { Type = create.Type, i64BuildID = palace.ID, i32UnitKind = General, i32UnitCnt = 1, i64HostID = -1 });
 			ranked.KeyFramesUntil(() => ranked.Player.GetGeneral(General) != null);
 			BattleUnit general = ranked.Player.GetGeneral(General);
 
@@ -171,7 +177,11 @@ public class PvpCommandTests
 			m_server = server;
 			long me = NrTSingleton<CUser>.Instance.UID;
 			m_room = new long[] { me, me + 1, 0, 0 };
-			Sim = BattleJobsTests.Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, BattleJobsTests.Match(1, me, me + 1)));
+			// He holds the general, whom the match puts in his general table.
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = General, i32Cnt = 1, i32UnitLevel = 1 }));
+			GS_PVP_USERS_BATTLEINFO_NFY match = BattleJobsTests.Match(1, me, me + 1);
+			match.UserInfos[0].generalTable[0] = General;
+			Sim = BattleJobsTests.Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, match));
 			server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ);
 			KeyFrame();
 			KeyFrame();
