@@ -91,12 +91,20 @@ public class PVP_BattleResultAllDlg : UIForm
 	}
 
 	/// <summary>
-	/// Shows the rows of the slots that have a reward and lays them out.
+	/// Shows the rows of the slots that have a reward, each with the points the battle's result
+	/// stored for its slot (the guild league points in a guild battle, as the player's own result
+	/// shows them), and lays them out.
 	/// </summary>
 	public void updateui()
 	{
 		for (int i = 0; i < m_MemberRows.Count; ++i)
+		{
 			m_MemberRows[i].SetActive(m_RewardInfo[i] != null);
+			UILabel point = null;
+			BindControl<UILabel>(m_MemberRows[i].transform, ref point, "Label_Point");
+			bool guild = m_BattleType == (byte)GameDef.E_PVP_BattleType.e_Exhibition;
+			point.text = string.Format("{0:N0}", guild ? NrTSingleton<CPvproom>.Instance.GetRewardGuildLP(i) : NrTSingleton<CPvproom>.Instance.GetRewardExploit(i));
+		}
 
 		if (m_Grid_Member != null)
 			m_Grid_Member.Reposition();
