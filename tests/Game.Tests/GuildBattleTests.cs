@@ -26,9 +26,11 @@ public class GuildBattleTests
 			GS_PVP_GUILDBATTLE_JOIN_REQ join = server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_JOIN_REQ).GetPacket<GS_PVP_GUILDBATTLE_JOIN_REQ>();
 			Assert.Equal((900L, (byte)0), (join.i64GuildID, join.byCancel));
 
-			// The server takes the guild in; it is matched, and the dialog asks whether the player joined.
+			// The server takes the guild in; it is matched, the battle gets ready (the game asks again
+			// whether its guild is in), and the dialog asks whether the player joined.
 			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_JOIN_NFY, new GS_PVP_GUILDBATTLE_JOIN_NFY { i64UID = me }),
 				GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUE_NFY, new GS_PVP_GUILDBATTLE_LEAGUE_NFY { byType = (byte)GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHED, i64GuildBattleTime = 600 }));
+			Assert.Equal(900L, server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ).GetPacket<GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ>().i64GuildID);
 			server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ);
 			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_ACK, new GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_ACK { byType = (byte)GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHED, i64GuildBattleTime = 600 }));
 			server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_CHECK_USERJOIN_REQ);
