@@ -15,11 +15,15 @@ public class TerritoryUnitTrainingWorker
 	private bool m_bStopped;
 	private bool m_bLogSent;
 
+	/// <summary>
+	/// The server's new times mean the queue runs again, so a stop for editing ends here.
+	/// </summary>
 	public void Set(long latestTrainingCompleted, long beginTrainingTime)
 	{
 		m_lLatestTrainingCompleted = latestTrainingCompleted;
 		m_lBeginTrainingTime = beginTrainingTime;
 		m_bLogSent = false;
+		m_bStopped = false;
 	}
 
 	/// <summary>

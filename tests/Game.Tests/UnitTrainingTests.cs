@@ -46,13 +46,20 @@ public class UnitTrainingTests
 	{
 		using GameHarness.GameServer server = EnterWithTraining(2);
 		MakeUnitDlg make = OpenTraining();
-		Assert.True(StopFromTheQueue(server, make).isStopped());
+		TerritoryUnitTrainingWorker worker = StopFromTheQueue(server, make);
+		Assert.True(worker.isStopped());
 
-		// The start button sends the one swordman left.
+		// The start button sends the one swordman left; the server's answer runs it, so a close
+		// restarts nothing.
 		GameHarness.Click(make, "CancleAreaBack/Button_Start");
 		GS_UNIT_TRAINING_START_REQ start = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_UNIT_TRAINING_START_REQ).GetPacket<GS_UNIT_TRAINING_START_REQ>();
 		Assert.Equal(Swordman, start.unitkind[0]);
 		Assert.Equal(1, start.unitnum[0]);
+		GS_UNIT_TRAINING_START_ACK ack = new GS_UNIT_TRAINING_START_ACK { buildID = 103, gold = 4900 };
+		ack.unitkind[0] = Swordman;
+		ack.unitnum[0] = 1;
+		server.Reply(() => worker.GetTrainingUnitNum(Swordman) == 1, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_UNIT_TRAINING_START_ACK, ack));
+		Assert.False(worker.isStopped());
 	}
 
 	[Fact]
