@@ -52,8 +52,9 @@ public class CpuBattleTests
 		// The computer plays its script: short of room for units, it builds a farm by the rice
 		// that the map puts beside the start places, and the farm's worker comes out when it is done.
 		GameHarness.RunFrames(1500, () => sim.battleRoom.GetUserUnitList(Cpu).Any(u => u.Kind == GameDef.KIND_WORKER));
-		Assert.Contains(sim.battleRoom.GetDecoUnitList(), u => GameDef.IsResourceObject(u.Kind));
-		Assert.Contains(sim.battleRoom.GetUserUnitList(Cpu), u => u.Kind == GameDef.KIND_FARM && !u.IsBuild);
+		Simulator.BattleUnit farm = Assert.Single(sim.battleRoom.GetUserUnitList(Cpu), u => u.Kind == GameDef.KIND_FARM);
+		Assert.False(farm.IsBuild);
+		Assert.Contains(sim.battleRoom.GetDecoUnitList(), u => GameDef.IsResourceObject(u.Kind) && NkArithmeticD.Distance2DFromVec3(u.CenterPos, farm.Pos) <= 8.0);
 		Assert.Contains(sim.battleRoom.GetUserUnitList(Cpu), u => u.Kind == GameDef.KIND_WORKER);
 
 		// He gives up from the HUD's menu (the battle scene's quest event object, whose quest talk
