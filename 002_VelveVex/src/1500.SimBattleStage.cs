@@ -562,8 +562,9 @@ public class SimBattleStage : AStage
 		rpMain.InitRoadPointClient();
 
 		// LoadMap returns a hash of the map data. The hash is compared only when the stage was
-		// built with checkMap set.
-		int mapHash = battleRoom.LoadMap(NavMeshPlus.Plugin.NavGridMain.GetService(), rpMain);
+		// built with checkMap set. A scene without road points gives none, as the server's load
+		// does, so long paths go to the grid path finder.
+		int mapHash = battleRoom.LoadMap(NavMeshPlus.Plugin.NavGridMain.GetService(), rpMain.hasRoadPoints() ? rpMain : null);
 		if( checkMapVersion == true )
 		{
 			if( mapHash != GlobalFunc.MapVersionHash )

@@ -16,39 +16,7 @@ public class CpuBattleTests
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		long me = NrTSingleton<CUser>.Instance.UID;
-		PVP_FreeRoomDlg room = BattleJobsTests.MadeRoom(server);
-
-		// The chief closes the second slot, which waits for a player, and sets it to the computer.
-		SlotButton(room, 1, "Sprite_Out/Sprite").SendMessage("OnClick");
-		GS_PVP_TYPE_CHANGE_REQ close = server.Expect(ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ).GetPacket<GS_PVP_TYPE_CHANGE_REQ>();
-		Assert.Equal(1, close.bySlotPos);
-		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = 1, userslot = new PVP_USER_INFO { bySlotIndex = 1, Team = 2 }, i32RoomChangeType = close.i32RoomChangeType }));
-		Assert.True(SlotButton(room, 1, "OpenSlot").activeSelf);
-
-		SlotButton(room, 1, "OpenSlot/Label_Npc/Sprite_Bg").SendMessage("OnClick");
-		GS_PVP_TYPE_CHANGE_REQ npc = server.Expect(ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ).GetPacket<GS_PVP_TYPE_CHANGE_REQ>();
-		Assert.Equal(((int)PVPROOM_TYPE_CHANGE.EM_PVPROOM_TYPE_CHANGE_NPC, (byte)1), (npc.i32RoomChangeType, npc.bySlotPos));
-		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = 1, userslot = Computer(), i32RoomChangeType = npc.i32RoomChangeType }));
-		Assert.Equal("NPC", SlotButton(room, 1, "Label_Name").GetComponent<UILabel>().text);
-
-		// The start counts down as the server says, then asks for the battle against the computer.
-		BattleJobsTests.Button(room, "Btn_Start").SendMessage("OnClick");
-		Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_REQ).GetPacket<GS_PVP_GAMESTART_COUNTDOWN_REQ>().i32RoomID);
-		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_NFY, new GS_PVP_GAMESTART_COUNTDOWN_NFY { i64ChiefUID = me }));
-		GameHarness.RunFrames(300, () => server.Unread > 0);
-		GS_PVP_CPUBATTLE_REQ start = server.Expect(ePACKET_ID.GS_PVP_CPUBATTLE_REQ).GetPacket<GS_PVP_CPUBATTLE_REQ>();
-		Assert.Equal((1, 9), (start.i32Type, start.i32RoomID));
-
-		GS_PVP_CPUBATTLE_ACK ack = new GS_PVP_CPUBATTLE_ACK { GroundMapKind = 1, PvpMapKind = 1, i32RandSeed = 7, byBattleType = 2, i32RoomId = 9 };
-		ack.UserInfos[0] = new PVP_USER_INFO { UID = me, IsSlotInPlayer = true, Team = 1, Level = 1, Nation = 1, IsReady = 1, Kind = 1021, byIsChief = 1 };
-		ack.UserInfos[1] = Computer();
-		ack.UserInfos[1].MapPosIndex = 1;
-		Simulator.Simulator sim = BattleJobsTests.Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_CPUBATTLE_ACK, ack));
-		Assert.Equal("cpu_battle", GlobalFunc.battle_mode);
-		// The computer's seat is played by the simulator's CPU; the room is left as the battle starts.
-		Assert.NotNull(sim.battleRoom.GetPlayer(Cpu).battleCPU);
-		server.Expect(ePACKET_ID.GS_PVP_LEAVEROOM_REQ);
-		GameHarness.RunFrames(150, () => false);
+		Simulator.Simulator sim = StartCpuBattle(server);
 		// The computer plays its script: short of room for units, it builds a farm by the rice
 		// that the map puts beside the start places, and the farm's worker comes out when it is done.
 		GameHarness.RunFrames(1500, () => sim.battleRoom.GetUserUnitList(Cpu).Any(u => u.Kind == GameDef.KIND_WORKER));
@@ -114,6 +82,85 @@ public class CpuBattleTests
 		Assert.Equal("rival", SlotButton(room, 1, "Label_Name").GetComponent<UILabel>().text);
 		Assert.True(SlotButton(room, 1, "Sprite_Face/Label_Ready").activeSelf);
 		Assert.True(room.Visible);
+	}
+
+	[Fact]
+	public void HisGeneralSentAtTheComputersPalaceBringsItDownAndTheBattleEndsWithHisTeamTheWinner()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		Simulator.Simulator sim = StartCpuBattle(server);
+		Simulator.BattleUnit barrack = sim.battleRoom.GetUserUnitList(Cpu).Single(u => u.Kind == 10);
+		Simulator.BattleUnit palace = sim.battleRoom.GetUserUnitList(Cpu).Single(u => u.Kind == GameDef.KIND_PALACE);
+
+		// His palace's make grid makes the general (alone with the computer, the battle queues him
+		// itself); his side button and a drag onto the computer's palace, unseen in the fog, send
+		// him there across the map.
+		MainCameraController.CamMain.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		Transform cell = PvpCommandTests.Ranked.MakeCell(sim.battleRoom.GetUserUnitList(me).Single(u => u.Kind == GameDef.KIND_PALACE), 1021);
+		cell.gameObject.SendMessage("OnPress", true);
+		cell.gameObject.SendMessage("OnPress", false);
+		Simulator.BattlePlayer player = sim.battleRoom.GetPlayer(me);
+		GameHarness.RunFrames(1500, () => player.GetGeneral(1021) != null);
+		AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>(AttackMainPvPDlg.UI_NAME);
+		Transform side = hud.UIObject.GetComponentsInChildren<UIGrid>(true).Single(g => g.name == "Grid_PvpGeneral").transform;
+		side.Cast<Transform>().Single(c => c.gameObject.activeSelf && c.GetComponent<UIButtonEx>().data is int kind && kind == 1021).gameObject.SendMessage("OnClick");
+		PvpCommandTests.Ranked.Drag(new Vector3(9.5f, 0f, 12.5f), new Vector3((float)palace.CenterPos.x, 0f, (float)palace.CenterPos.z));
+		GS_PVP_GENERAL_TARGETING_REQ target = server.Expect(ePACKET_ID.GS_PVP_GENERAL_TARGETING_REQ).GetPacket<GS_PVP_GENERAL_TARGETING_REQ>();
+		Assert.Equal((-10000, 19f, 19f), (target.i32SelUnitID, (float)System.Math.Round(target.x), (float)System.Math.Round(target.y)));
+
+		// He attacks the buildings he meets on his way, then the palace; its fall ends the
+		// battle, his own palace untouched, and the result goes out with his team the winner.
+		GameHarness.RunFrames(6000, () => sim.isEndSim);
+		Assert.True(GameDef.IsTargetDead(barrack));
+		Assert.Equal(0, palace.HP);
+		Assert.Equal(1000, sim.battleRoom.GetUserUnitList(me).Single(u => u.Kind == GameDef.KIND_PALACE).HP);
+		GS_PVP_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_SET_REQ>();
+		Assert.Equal((byte)1, result.byWinnerTeam);
+		Assert.Equal(new long[] { me, Cpu, 0, 0, 0 }, result.i64UIDs);
+	}
+
+	/// <summary>
+	/// The chief of a made room sets its second slot to the computer and starts: the battle
+	/// against the computer, the room left.
+	/// </summary>
+	static Simulator.Simulator StartCpuBattle(GameHarness.GameServer server)
+	{
+		long me = NrTSingleton<CUser>.Instance.UID;
+		PVP_FreeRoomDlg room = BattleJobsTests.MadeRoom(server);
+
+		// The chief closes the second slot, which waits for a player, and sets it to the computer.
+		SlotButton(room, 1, "Sprite_Out/Sprite").SendMessage("OnClick");
+		GS_PVP_TYPE_CHANGE_REQ close = server.Expect(ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ).GetPacket<GS_PVP_TYPE_CHANGE_REQ>();
+		Assert.Equal(1, close.bySlotPos);
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = 1, userslot = new PVP_USER_INFO { bySlotIndex = 1, Team = 2 }, i32RoomChangeType = close.i32RoomChangeType }));
+		Assert.True(SlotButton(room, 1, "OpenSlot").activeSelf);
+
+		SlotButton(room, 1, "OpenSlot/Label_Npc/Sprite_Bg").SendMessage("OnClick");
+		GS_PVP_TYPE_CHANGE_REQ npc = server.Expect(ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ).GetPacket<GS_PVP_TYPE_CHANGE_REQ>();
+		Assert.Equal(((int)PVPROOM_TYPE_CHANGE.EM_PVPROOM_TYPE_CHANGE_NPC, (byte)1), (npc.i32RoomChangeType, npc.bySlotPos));
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = 1, userslot = Computer(), i32RoomChangeType = npc.i32RoomChangeType }));
+		Assert.Equal("NPC", SlotButton(room, 1, "Label_Name").GetComponent<UILabel>().text);
+
+		// The start counts down as the server says, then asks for the battle against the computer.
+		BattleJobsTests.Button(room, "Btn_Start").SendMessage("OnClick");
+		Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_REQ).GetPacket<GS_PVP_GAMESTART_COUNTDOWN_REQ>().i32RoomID);
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_NFY, new GS_PVP_GAMESTART_COUNTDOWN_NFY { i64ChiefUID = me }));
+		GameHarness.RunFrames(300, () => server.Unread > 0);
+		GS_PVP_CPUBATTLE_REQ start = server.Expect(ePACKET_ID.GS_PVP_CPUBATTLE_REQ).GetPacket<GS_PVP_CPUBATTLE_REQ>();
+		Assert.Equal((1, 9), (start.i32Type, start.i32RoomID));
+
+		GS_PVP_CPUBATTLE_ACK ack = new GS_PVP_CPUBATTLE_ACK { GroundMapKind = 1, PvpMapKind = 1, i32RandSeed = 7, byBattleType = 2, i32RoomId = 9 };
+		ack.UserInfos[0] = new PVP_USER_INFO { UID = me, IsSlotInPlayer = true, Team = 1, Level = 1, Nation = 1, IsReady = 1, Kind = 1021, byIsChief = 1 };
+		ack.UserInfos[1] = Computer();
+		ack.UserInfos[1].MapPosIndex = 1;
+		Simulator.Simulator sim = BattleJobsTests.Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_CPUBATTLE_ACK, ack));
+		Assert.Equal("cpu_battle", GlobalFunc.battle_mode);
+		// The computer's seat is played by the simulator's CPU; the room is left as the battle starts.
+		Assert.NotNull(sim.battleRoom.GetPlayer(Cpu).battleCPU);
+		server.Expect(ePACKET_ID.GS_PVP_LEAVEROOM_REQ);
+		GameHarness.RunFrames(150, () => false);
+		return sim;
 	}
 
 	/// <summary>The computer player the server puts in a slot: ready, on the second team.</summary>

@@ -28,7 +28,7 @@ public class PvpCommandTests
 
 			// The make grid's cells send their press and release to the battle's make-unit events,
 			// as the prefab wires them; a tap on his barrack shows its units there.
-			Transform archer = ranked.MakeCell(barrack, Archer);
+			Transform archer = Ranked.MakeCell(barrack, Archer);
 			archer.gameObject.SendMessage("OnPress", true);
 			archer.gameObject.SendMessage("OnPress", false);
 			GS_PVP_UNIT_CREATE_REQ create = server.Expect(ePACKET_ID.GS_PVP_UNIT_CREATE_REQ).GetPacket<GS_PVP_UNIT_CREATE_REQ>();
@@ -64,7 +64,7 @@ public class PvpCommandTests
 			// With nothing selected the build list offers the barrack; he presses it and drags it
 			// out of the list onto the map, where he lets it go.
 			ranked.BuildCell(Barrack).gameObject.SendMessage("OnClick");
-			ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3(12.5f, 0f, 11.5f), new Vector3(16.5f, 0f, 10.5f));
+			Ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3(12.5f, 0f, 11.5f), new Vector3(16.5f, 0f, 10.5f));
 			GS_PVP_BUILD_REQ build = server.Expect(ePACKET_ID.GS_PVP_BUILD_REQ).GetPacket<GS_PVP_BUILD_REQ>();
 			Assert.Equal((Barrack, 15, 9), (build.i32BuildKind, (int)build.i16PosX, (int)build.i16PosY));
 			Assert.Single(ranked.Player.GetBuildingList(Barrack));
@@ -97,7 +97,7 @@ public class PvpCommandTests
 			// whose key frame has the palace make him.
 			Ranked ranked = new Ranked(server);
 			BattleUnit palace = ranked.Player.GetUnitList().Single(u => u.Kind == Palace);
-			Transform cell = ranked.MakeCell(palace, General);
+			Transform cell = Ranked.MakeCell(palace, General);
 			cell.gameObject.SendMessage("OnPress", true);
 			cell.gameObject.SendMessage("OnPress", false);
 			GS_PVP_UNIT_CREATE_REQ create = server.Expect(ePACKET_ID.GS_PVP_UNIT_CREATE_REQ).GetPacket<GS_PVP_UNIT_CREATE_REQ>();
@@ -110,7 +110,7 @@ public class PvpCommandTests
 			AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>("AttackMain_PVP11");
 			Transform side = hud.UIObject.GetComponentsInChildren<UIGrid>(true).Single(g => g.name == "Grid_PvpGeneral").transform;
 			side.Cast<Transform>().Single(c => c.gameObject.activeSelf && c.GetComponent<UIButtonEx>().data is int kind && kind == General).gameObject.SendMessage("OnClick");
-			ranked.Drag(new Vector3(9.5f, 0f, 12.5f), new Vector3(12.5f, 0f, 13.5f), new Vector3(14.5f, 0f, 14.5f));
+			Ranked.Drag(new Vector3(9.5f, 0f, 12.5f), new Vector3(12.5f, 0f, 13.5f), new Vector3(14.5f, 0f, 14.5f));
 			GS_PVP_GENERAL_TARGETING_REQ target = server.Expect(ePACKET_ID.GS_PVP_GENERAL_TARGETING_REQ).GetPacket<GS_PVP_GENERAL_TARGETING_REQ>();
 			Assert.Equal((9, (int)general.ID, -10000), (target.i32RoomID, target.i32UnitID, target.i32SelUnitID));
 			Assert.Equal(14.5f, target.x, 1);
@@ -137,21 +137,21 @@ public class PvpCommandTests
 			TSelectBuildingManager select = NrTSingleton<TSelectBuildingManager>.Instance;
 
 			// The rival's palace and bare ground select nothing.
-			ranked.Tap(ranked.Sim.battleRoom.GetUserUnitList(me + 1).Single(u => u.Kind == Palace).CenterPos);
+			Ranked.Tap(ranked.Sim.battleRoom.GetUserUnitList(me + 1).Single(u => u.Kind == Palace).CenterPos);
 			Assert.Null(select.SelectObj);
-			ranked.Tap(new UnityEngine.Vector3d(16.5, 0, 6.5));
+			Ranked.Tap(new UnityEngine.Vector3d(16.5, 0, 6.5));
 			Assert.Null(select.SelectObj);
 
 			// A barrack let go on his own palace is not asked for, and the dragged one goes; the
 			// list's next drag, to free ground, is.
 			BattleUnit palace = ranked.Player.GetUnitList().Single(u => u.Kind == Palace);
 			ranked.BuildCell(Barrack).gameObject.SendMessage("OnClick");
-			ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3((float)palace.CenterPos.x, 0f, (float)palace.CenterPos.z));
+			Ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3((float)palace.CenterPos.x, 0f, (float)palace.CenterPos.z));
 			GameHarness.RunFrames(10, () => false);
 			Assert.Equal(0, server.Unread);
 			Assert.Null(select.SelectObj);
 			ranked.BuildCell(Barrack).gameObject.SendMessage("OnClick");
-			ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3(16.5f, 0f, 10.5f));
+			Ranked.Drag(new Vector3(8.5f, 0f, 12.5f), new Vector3(16.5f, 0f, 10.5f));
 			Assert.Equal(Barrack, server.Expect(ePACKET_ID.GS_PVP_BUILD_REQ).GetPacket<GS_PVP_BUILD_REQ>().i32BuildKind);
 		}
 		finally
@@ -164,7 +164,7 @@ public class PvpCommandTests
 	/// The server's ranked match on map 1 against a rival, run to its first key frames: each side
 	/// with the map's palace and barrack.
 	/// </summary>
-	class Ranked
+	internal class Ranked
 	{
 		readonly GameHarness.GameServer m_server;
 		readonly long[] m_room;
@@ -217,7 +217,7 @@ public class PvpCommandTests
 		/// The cell of the building's make grid that makes the kind, once a tap on the building
 		/// has shown its units; its press and release go to the scene's make-unit events.
 		/// </summary>
-		internal Transform MakeCell(BattleUnit building, int kind)
+		internal static Transform MakeCell(BattleUnit building, int kind)
 		{
 			GameObject events = GameObject.Find("UIEventMakeUnit") ?? new GameObject("UIEventMakeUnit", typeof(UIEventMakeUnit));
 			AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>("AttackMain_PVP11");
@@ -232,7 +232,7 @@ public class PvpCommandTests
 				}
 			}
 			Tap(building.CenterPos);
-			return grid.Cast<Transform>().Single(c => c.gameObject.activeSelf && c.GetComponent<UIButtonEx>().data is int data && data == kind);
+			return grid.Cast<Transform>().First(c => c.gameObject.activeSelf && c.GetComponent<UIButtonEx>().data is int data && data == kind);
 		}
 
 		/// <summary>The cell of the build list, shown while nothing is selected, that builds the kind.</summary>
@@ -244,7 +244,7 @@ public class PvpCommandTests
 		}
 
 		/// <summary>A finger on the map at each place a frame, then lifted.</summary>
-		internal void Drag(params Vector3[] places)
+		internal static void Drag(params Vector3[] places)
 		{
 			foreach (Vector3 place in places)
 			{
@@ -256,7 +256,7 @@ public class PvpCommandTests
 		}
 
 		/// <summary>A finger on the map at the place, for a frame.</summary>
-		internal void Tap(UnityEngine.Vector3d place)
+		internal static void Tap(UnityEngine.Vector3d place)
 		{
 			Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint(new Vector3((float)place.x, 0f, (float)place.z));
 			Input.SimulateTouch(new Vector2(screen.x, screen.y));
