@@ -97,12 +97,12 @@ public class PVP_BattleResultAllDlg : UIForm
 	/// </summary>
 	public void updateui()
 	{
+		bool guild = m_BattleType == (byte)GameDef.E_PVP_BattleType.e_Exhibition;
 		for (int i = 0; i < m_MemberRows.Count; ++i)
 		{
 			m_MemberRows[i].SetActive(m_RewardInfo[i] != null);
 			UILabel point = null;
 			BindControl<UILabel>(m_MemberRows[i].transform, ref point, "Label_Point");
-			bool guild = m_BattleType == (byte)GameDef.E_PVP_BattleType.e_Exhibition;
 			point.text = string.Format("{0:N0}", guild ? NrTSingleton<CPvproom>.Instance.GetRewardGuildLP(i) : NrTSingleton<CPvproom>.Instance.GetRewardExploit(i));
 		}
 

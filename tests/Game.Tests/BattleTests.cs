@@ -110,17 +110,7 @@ public class BattleTests
 		NrTSingleton<CUser>.Instance.Set(new GS_LOGIN_ACK { UserID = 77, MasterLevel = 1, NickName = "player".ToCharArray() });
 		// The server's battle start: the player and one rival on map 1, no reinforcements, the high
 		// latency (150 ms a sync: a key frame every 3 simulator frames).
-		GS_PVP_USERS_BATTLEINFO_NFY start = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = 1, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = 9, i8LatencyType = (sbyte)PVP_PingManager.E_LATENCY_TYPE.E_HIGH };
-		long[] uids = { 77, 78 };
-		for (int i = 0; i < 2; ++i)
-		{
-			start.UserInfos[i].UID = uids[i];
-			start.UserInfos[i].IsSlotInPlayer = true;
-			start.UserInfos[i].Team = (byte)i;
-			start.UserInfos[i].MapPosIndex = i;
-			foreach (PVP_REINFORCEMENT_INFO info in start.UserInfos[i].Reinforcmentinfo)
-				info.Kind = -1;
-		}
+		GS_PVP_USERS_BATTLEINFO_NFY start = BattleJobsTests.Match(1, 77, 78);
 		try
 		{
 			using GameHarness.GameServer server = new GameHarness.GameServer();
