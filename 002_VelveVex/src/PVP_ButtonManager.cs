@@ -9,7 +9,7 @@ public class PVP_ButtonManager : NrTSingleton<PVP_ButtonManager>
 {
 	public enum E_FUNCTION
 	{
-		BUY_SHIFT_TICKET_ITEM = 11,
+		BUY_SHIFT_TICKET_ITEM = 10,
 	}
 
 	private HashSet<int> m_Checked = new HashSet<int>();

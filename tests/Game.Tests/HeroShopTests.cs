@@ -299,6 +299,9 @@ public class HeroShopTests
 		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 150,
 			GameHarness.Packet(ePACKET_ID.GS_ROULETTE_TICKET_BUY_ACK, new GS_ROULETTE_TICKET_BUY_ACK { type = 0, nowCash = 150, ticketNum = ticket.afterTicketNum }));
 		Assert.Equal(ticket.afterTicketNum, NrTSingleton<CUser>.Instance.GetRoulette(NrRoulette.eSlotType.normal).TicketNum);
+		// The answer frees the button: a second ticket is bought in the same session.
+		Tap(shop, Tabs + "Button_SpinTicket/8001_BuySpinTicketButton/8001_BuySpinTicketButton");
+		Assert.Equal(150, server.Expect(ePACKET_ID.GS_ROULETTE_TICKET_BUY_REQ).GetPacket<GS_ROULETTE_TICKET_BUY_REQ>().beforeCash);
 		Tap(shop, "TopRight/CloseButton");
 		Assert.True(LobbyMain().Visible);
 	}
