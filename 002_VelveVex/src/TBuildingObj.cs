@@ -198,15 +198,9 @@ public class TBuildingObj : TBaseObj
 		}
 		else
 		{
-			TerritoryMap map = NrTSingleton<TerritoryMap>.Instance;
-			for (int dx = 0; dx < sizeX && free; ++dx)
-			{
-				for (int dy = 0; dy < sizeY && free; ++dy)
-				{
-					MapCell cell = map.GetCell(x + dx, y + dy);
-					free = (cell != null && !cell.Block);
-				}
-			}
+			free = !NrTSingleton<CTerritory>.Instance.IsBuildOver(IDX, x, y, sizeX, sizeY);
+			if (free)
+				CancelSelect();
 		}
 
 		selected = false;

@@ -32,6 +32,14 @@ public class TerritoryJobsTests
 		Assert.True(Hud().Visible);
 		// The stage's interface is loaded to its end: the build list waits for the market button.
 		Assert.NotNull(UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6"));
+
+		// The barrack's panel hides the HUD's bottom bars; its close button brings them back.
+		((CTerritoryBuilding)Territory("GetBuilding", 103L)).buildingObj.baseGO.SendMessage("OnClick");
+		Transform bottom = Hud().UIObject.transform.Find("03.BottomLeft");
+		Assert.False(bottom.gameObject.activeSelf);
+		UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("Win/Btn_Close").gameObject.SendMessage("OnClick");
+		Assert.True(bottom.gameObject.activeSelf);
+		Assert.Null(NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);
 	}
 
 	[Fact]
@@ -54,7 +62,10 @@ public class TerritoryJobsTests
 		Assert.Equal(5600, (int)Territory("GetRice"));
 		Assert.Equal(5600f / 20000f, Hud().trans_resource.Find("ProgressBar_Resource1").GetComponent<UISlider>().value, 3);
 
-		// The farm's accelerate button offers a boost for its 20 gems; the yes buys it.
+		// The collect let go of the farm; tapped again, its accelerate button offers a boost for its
+		// 20 gems; the yes buys it.
+		farm.buildingObj.baseGO.SendMessage("OnClick");
+		panel = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>();
 		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_Acceleration/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
 		Func<CashNoticeDlg> notice = () => UIFormManager.Instance.FindUIForm<CashNoticeDlg>();
 		GameHarness.RunFrames(30, () => notice() != null && notice().Visible);
