@@ -5,8 +5,9 @@ using ValtaNix;
 /// <summary>
 /// Logs in again by itself when the game server connection drops. A login arms it
 /// (SetActivity(true)) and leaves the user's uid and auth key (SetReloginData). While armed,
-/// Update watches the connection: once it is gone it waits RECONNECT_DELAY seconds and connects
-/// to the same server again; the encrypt key that follows (OnReceivedEncryptKey) sends the login
+/// Update watches the connection: each time it is gone (a refused login closes it too) it waits
+/// RECONNECT_DELAY seconds and connects to the same server again, up to MAX_RETRY times in all
+/// until a relogin succeeds; the encrypt key that follows (OnReceivedEncryptKey) sends the login
 /// with the kept auth key. The server's relogin result then ends it (success), tries again
 /// (retry, up to MAX_RETRY times) or gives up and returns to the login stage (fail).
 /// m_lPVP_DisConnectTickCount is the tick of the last PvP frame the server sent, 0 outside a PvP
@@ -73,8 +74,7 @@ public class CAutoRelogin : NrTSingleton<CAutoRelogin>
 				return;
 
 			NDebug.Log( "CAutoRelogin : the connection is gone, relogin in {0}s", RECONNECT_DELAY );
-			m_bReconnecting = true;
-			m_fReconnectTime = Time.realtimeSinceStartup + RECONNECT_DELAY;
+			Retry();
 			return;
 		}
 

@@ -1,4 +1,4 @@
-// Stands in for the game server's side of one game connection (the login's encrypt key, login, patch and user data; keep-alive and ping replies).
+// Stands in for the game server's side of one game connection (the login's encrypt key, login or relogin, patch and user data; keep-alive and ping replies).
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -123,13 +123,25 @@ namespace StandIn
 		/// <summary>
 		/// The answers to the game's login: success with the player's account when the auth key is
 		/// the one the auth login gave (with the master level and user status the account is given:
-		/// a new player's is 100 until the nickname), then the patch start with a new key.
+		/// a new player's is 100 until the nickname), then the patch start with a new key. A login
+		/// with the key the player's session logged in with is a relogin: its success and the end of
+		/// its data sync.
 		/// </summary>
 		public byte[][] LoginAnswers(GS_LOGIN_REQ kReq, int iMasterLevel = 0, short iUserStatus = 0)
 		{
 			GS_LOGIN_ACK kAck = new GS_LOGIN_ACK();
 			string strID = TKString.NEWString(kReq.ID);
-			if (m_kServer != null && !m_kServer.CheckAuthKey(kReq.UserSN, TKString.NEWString(kReq.Authkey)))
+			string strKey = TKString.NEWString(kReq.Authkey);
+			if (m_kServer != null && m_kServer.CheckSessionKey(kReq.UserSN, strKey))
+			{
+				m_i64UserSN = kReq.UserSN;
+				return new byte[][]
+				{
+					NkPacketFormat.MakePacket((int)ePACKET_ID.GS_RELOGIN_ACK, new GS_RELOGIN_ACK { Result = eLOGIN_RESULT.SUCCESS }),
+					NkPacketFormat.MakePacket((int)ePACKET_ID.GS_RELOGIN_DATA_SYNC_END_NFY, new GS_RELOGIN_DATA_SYNC_END_NFY()),
+				};
+			}
+			if (m_kServer != null && !m_kServer.CheckAuthKey(kReq.UserSN, strKey))
 			{
 				kAck.Result = (int)GS_LOGIN_ACK.eRESULT.E_AUTO_LOGIN_TICKET_EXPIRE;
 				return new byte[][] { NkPacketFormat.MakePacket((int)ePACKET_ID.GS_LOGIN_ACK, kAck) };
@@ -142,6 +154,8 @@ namespace StandIn
 			TKString.StringChar(strID, ref kAck.NickName);
 			GS_PATCH_START_NFY kPatch = new GS_PATCH_START_NFY();
 			TKString.StringChar(m_kServer != null ? m_kServer.NewAuthKey(kReq.UserSN) : "key", ref kPatch.Authkey);
+			if (m_kServer != null)
+				m_kServer.StartSession(kReq.UserSN, strKey);
 			return new byte[][]
 			{
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_LOGIN_ACK, kAck),

@@ -30,9 +30,11 @@ namespace StandIn
 		private readonly TcpListener m_kGame;
 		private readonly bool m_bServe;
 		private readonly BlockingCollection<GameConnection> m_kAccepted = new BlockingCollection<GameConnection>();
-		// Login ID -> user SN, and user SN -> the auth key last handed out.
+		// Login ID -> user SN, user SN -> the auth key last handed out, and user SN -> the auth key
+		// its game session logged in with (a relogin gives it again).
 		private readonly Dictionary<string, long> m_kUsers = new Dictionary<string, long>();
 		private readonly Dictionary<long, string> m_kAuthKeys = new Dictionary<long, string>();
+		private readonly Dictionary<long, string> m_kSessionKeys = new Dictionary<long, string>();
 		private int m_iKeySerial = 0;
 
 		public int HttpPort { get; private set; }
@@ -115,14 +117,32 @@ namespace StandIn
 			}
 		}
 
-		/// <summary>A new auth key for the user, which the next check expects.</summary>
+		/// <summary>A new auth key for the user, which the next check expects; it ends the user's game session.</summary>
 		public string NewAuthKey(long userSN)
 		{
 			lock (m_kAuthKeys)
 			{
 				string strKey = string.Format("key{0}x{1}", userSN, ++m_iKeySerial);
 				m_kAuthKeys[userSN] = strKey;
+				m_kSessionKeys.Remove(userSN);
 				return strKey;
+			}
+		}
+
+		/// <summary>The user's game session starts, logged in with that auth key.</summary>
+		public void StartSession(long userSN, string authKey)
+		{
+			lock (m_kAuthKeys)
+				m_kSessionKeys[userSN] = authKey;
+		}
+
+		/// <summary>True when the auth key is the one the user's game session logged in with: a relogin.</summary>
+		public bool CheckSessionKey(long userSN, string authKey)
+		{
+			lock (m_kAuthKeys)
+			{
+				string strKey;
+				return m_kSessionKeys.TryGetValue(userSN, out strKey) && strKey == authKey;
 			}
 		}
 

@@ -273,60 +273,60 @@ public class NetworkTests
 	}
 
 	[Fact]
-	public void ADroppedConnectionReconnectsToTheSameServerAndLogsInAgainWithTheKeptAuthKey()
+	public void ADroppedConnectionLogsInAgainAtTheServerAndARefusedReloginEndsInTheFailureBoxAfterItsRetries()
 	{
-		GameHarness.StartGame();
-		LoginStageWorker worker = NrTSingleton<LoginStageWorker>.Instance;
-		worker.SetUserLoginID("player02");
-		worker.SetUserSN("8802");
-		worker.SetAuthKey("relogkey");
-		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-		listener.Start();
-		TcpClient first = null;
-		TcpClient second = null;
+		GameHarness.GameServer server = GameHarness.Lobby();
 		try
 		{
-			// As ConnectingServer connects to the server it picked from the server list.
-			worker.SetConnectServer(1, "127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
-			Assert.True(worker.ConnectServer());
-			first = listener.AcceptTcpClient();
-			KeyAndReadLogin(first, 11, 3, 42, 9);
-			PROTOCOL.GAME.GS_LOGIN_ACK login = new PROTOCOL.GAME.GS_LOGIN_ACK { UserID = 88, MasterLevel = 1 };
-			WriteCiphered(first, Cipher(42, 9), GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_ACK, login));
-			GameHarness.RunFrames(100, () => NrTSingleton<CAutoRelogin>.Instance.IsActivity());
-			Assert.True(NrTSingleton<CAutoRelogin>.Instance.IsActivity());
-
-			// The server drops the connection: the game comes back to the same listener by itself.
-			first.Close();
-			GameHarness.RunFrames(300, () => listener.Pending());
-			Assert.True(listener.Pending());
-			second = listener.AcceptTcpClient();
-			PROTOCOL.GAME.GS_LOGIN_REQ relogin = KeyAndReadLogin(second, 21, 5, 52, 7);
-			Assert.Equal("player02", new string(relogin.ID).TrimEnd('\0'));
-			Assert.Equal("relogkey", new string(relogin.Authkey).TrimEnd('\0'));
-
-			NkPacketCipher send = Cipher(52, 7);
-			WriteCiphered(second, send, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_RELOGIN_ACK, new PROTOCOL.GAME.GS_RELOGIN_ACK { Result = eLOGIN_RESULT.SUCCESS }));
-			WriteCiphered(second, send, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_RELOGIN_DATA_SYNC_END_NFY, new PROTOCOL.GAME.GS_RELOGIN_DATA_SYNC_END_NFY()));
-			// The relogin ends in the lobby, reserved or entered.
-			Func<bool> lobby = () => Teldetec.Framework.Stage.Scene.ResScene == Teldetec.Framework.Stage.Scene.Type.LOBBY || Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.LOBBY;
-			GameHarness.RunFrames(100, lobby);
+			// The connection drops: the game comes back by itself with the key it logged in with,
+			// and the server's relogin ends in the lobby.
+			NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
+			server.Connection.Dispose();
+			server = Relogin();
+			bool left = false;
+			Func<bool> lobby = () => { GameHarness.LobbyScene(); left |= LobbyStage.lobby == null; return left && GameHarness.LobbyMainOpen(); };
+			GameHarness.RunFrames(300, lobby);
 			Assert.True(lobby());
-			// Logged in again over the second connection, which stays: no third one is made.
 			Assert.True(BaseNet_Game.GetInstance().IsConnected);
-			Assert.False(listener.Pending());
+
+			// The player's auth login elsewhere ends this session: each relogin is refused, until
+			// the retries end in the failure box, whose button leads back to the login.
+			GameHarness.s_standIn.NewAuthKey(NrTSingleton<CUser>.Instance.UID);
+			for (int i = 0; i < CAutoRelogin.MAX_RETRY; ++i)
+			{
+				server.Connection.Dispose();
+				server = Relogin();
+				GameHarness.RunFrames(10, () => !BaseNet_Game.GetInstance().IsConnected);
+			}
+			// The player closes the notice of each refusal; the failure box comes after them.
+			Func<string, MessageBoxDlg> box = name => UIFormManager.Instance.FindUIForm<MessageBoxDlg>(name);
+			for (int i = 0; i < CAutoRelogin.MAX_RETRY; ++i)
+			{
+				GameHarness.RunFrames(30, () => box("MessageBox_Type3")?.Visible == true);
+				box("MessageBox_Type3").UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+			}
+			Func<MessageBoxDlg> failure = () => box("MessageBox_Type2");
+			GameHarness.RunFrames(150, () => failure()?.Visible == true);
+			Assert.False(NrTSingleton<CAutoRelogin>.Instance.IsActivity());
+			Assert.Null(GameHarness.s_standIn.NextConnection(() => GameHarness.RunFrames(1, () => false), 90));
+			failure().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+			GameHarness.RunFrames(30, () => Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.LOGIN);
+			Assert.Equal(Teldetec.Framework.Stage.Scene.Type.LOGIN, Teldetec.Framework.Stage.Scene.CurScene);
 		}
 		finally
 		{
-			// Logged out to a fresh login stage (which ends the relogin and the connection): the
-			// lobby scene's objects are not made here.
-			worker.LogoutProgress(new LoginStage());
-			GameHarness.RunFrames(1, () => false);
-			NrTSingleton<KeepAliveSender>.Instance.SetActivity(false);
-			first?.Dispose();
-			second?.Dispose();
-			listener.Stop();
+			server.Dispose();
 		}
+	}
+
+	/// <summary>The game's next connection to the stand-in, its login answered by the stand-in.</summary>
+	static GameHarness.GameServer Relogin()
+	{
+		StandIn.GameConnection connection = GameHarness.s_standIn.NextConnection(() => GameHarness.RunFrames(1, () => false), 150);
+		Assert.NotNull(connection);
+		GameHarness.GameServer server = new GameHarness.GameServer(connection);
+		connection.Send(connection.LoginAnswers(server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LOGIN_REQ>()));
+		return server;
 	}
 
 	[Fact]
