@@ -14,14 +14,12 @@ namespace Teldetec.Framework.Stage
 		public enum Type
 		{
 			NONE = 0,
-			LOAD,
 			LOGIN,
-			Title,
-			MAIN = TERRITORY,
-			Main = TERRITORY,
-			MAIN_2 = TERRITORY,
-			LOBBY = Title + 3,	// the value it had after MAIN and MAIN_2 (the relogin request sends it)
+			LOBBY,	// 2, and TERRITORY_EDIT 4: the left seat's relogin sends them and its answer reads them back
 			Lobby = LOBBY,
+			LOAD,
+			TERRITORY_EDIT,
+			Title,
 			LOBBY_BOARD,
 			TOPMENU,
 			BASE,
@@ -29,7 +27,9 @@ namespace Teldetec.Framework.Stage
 			TOWNLOAD01,
 			TERRITORY,
 			Territory = TERRITORY,
-			TERRITORY_EDIT,
+			MAIN = TERRITORY,
+			Main = TERRITORY,
+			MAIN_2 = TERRITORY,
 			TERRITORY_EDIT_SIEGE,
 			TERRITORY_EX,
 			TERRITORY_EX_RESOURCE,

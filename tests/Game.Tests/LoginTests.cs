@@ -97,9 +97,13 @@ public class LoginTests
 		byte where = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LEFTSEAT_RELOGIN_REQ>().byType;
 		Assert.Equal((byte)Scene.Type.LOBBY, where);
 
-		server.Reply(() => false, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_ACK, new PROTOCOL.GAME.GS_LEFTSEAT_RELOGIN_ACK { byType = where, i16MapUniq = 1 }));
+		// The server echoes the type: the lobby stage is entered anew.
+		bool left = false;
+		System.Func<bool> lobby = () => { GameHarness.LobbyScene(); left |= LobbyStage.lobby == null; return left && GameHarness.LobbyMainOpen(); };
+		server.Reply(() => { lobby(); return left; }, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_ACK, new PROTOCOL.GAME.GS_LEFTSEAT_RELOGIN_ACK { byType = where, i16MapUniq = 1 }));
 		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_REQ);
-		server.Reply(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); }, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new PROTOCOL.GAME.GS_TUTORIAL_STATUS_GET_ACK { value = 1 }));
+		server.Reply(300, lobby, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new PROTOCOL.GAME.GS_TUTORIAL_STATUS_GET_ACK { value = 1 }));
+		Assert.True(left);
 		Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
 		Assert.True(GameHarness.LobbyMainOpen());
 	}
