@@ -165,7 +165,8 @@ namespace StandIn
 
 		/// <summary>
 		/// What the game server sends once the patch has ended: the territory with the player's
-		/// resources and its auto-making plan (none), the player's action flags (the territory is
+		/// resources and its auto-making plan (none), its object list (the palace, level 1, at
+		/// (30, 30)), the player's action flags (the territory is
 		/// had: flag 72), the billing list (no goods) and the tutorial status (done, or a new
 		/// player's 0).
 		/// </summary>
@@ -183,6 +184,8 @@ namespace StandIn
 			{
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, kTerritory),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
+				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 1 },
+					new PROTOCOL.COMMON.BUILD_INFO { i32BuildKind = 15, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 }),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_ACTION_FLAG_NFY, kFlags),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BILLING_INFO_NFY, new GS_BILLING_INFO_NFY()),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new GS_TUTORIAL_STATUS_GET_ACK { value = iTutorialStatus }),

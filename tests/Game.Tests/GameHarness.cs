@@ -70,15 +70,7 @@ static class GameHarness
 	/// <summary>A packet as the server writes it: the header struct, then the records after it.</summary>
 	public static byte[] Packet(PROTOCOL.GAME.ID.ePACKET_ID id, object header, params object[] records)
 	{
-		NkSerializePacket writer = new NkSerializePacket();
-		writer.PutPacket(header);
-		foreach (object record in records)
-			writer.PutPacket(record);
-		byte[] body = writer.ToArray();
-		byte[] packet = new byte[NkPacketFormat.HEADER_SIZE + body.Length];
-		NkPacketFormat.WriteHeader(packet, 0, packet.Length, (int)id);
-		Buffer.BlockCopy(body, 0, packet, NkPacketFormat.HEADER_SIZE, body.Length);
-		return packet;
+		return NkPacketFormat.MakePacket((int)id, header, records);
 	}
 
 	/// <summary>

@@ -130,7 +130,7 @@ public class LobbyMenuTests
 		// The friend tab asks for the list; the server gives a friend and an application to the player.
 		Click(Button<UIToggle>(dlg, "Tab/Grid/FriendList"));
 		Assert.Equal((int)FriendManager.eListGetType.LGT_FRIEND_UI_OPEN, server.Expect(ePACKET_ID.GS_FRIEND_LIST_GET_REQ).GetPacket<GS_FRIEND_LIST_GET_REQ>().i32Type);
-		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Count == 1,
+		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Exists(f => f.i64FriendUID == 71),
 			GameHarness.Packet(ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 2, i32Type = 1 },
 				Friend(71, "Hwarang", 2, 1, 2), Friend(72, "Baekje", 0, 0, 1)));
 		Assert.Equal("Hwarang", Button<UILabel>(dlg, Friends + "FriendList_0/Info/Label_Name").text);

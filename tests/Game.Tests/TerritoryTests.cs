@@ -53,6 +53,35 @@ public class TerritoryTests
 	}
 
 	[Fact]
+	public void VisitFromTheLobbysFriendListReturnsToThePlayersOwnTerritory()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		// The lobby's friend list from the server, a friend's row and its visit button.
+		LobbyMenuTests.PressLobbyButton("Button_Friend");
+		FriendDlg friends = UIFormManager.Instance.FindUIForm<FriendDlg>(FriendDlg.FORM_NAME);
+		LobbyMenuTests.Click(LobbyMenuTests.Button<UIToggle>(friends, "Tab/Grid/FriendList"));
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_FRIEND_LIST_GET_REQ);
+		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Exists(f => f.i64FriendUID == 75),
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 1, i32Type = 1 },
+				new FRIEND_INFO { i64FriendUID = 75, szNickName = "Goguryeo".ToCharArray(), i32Grade = 2, i8Application = 1, i32PVPGrade = 1 }));
+		LobbyMenuTests.Click(LobbyMenuTests.Button<UIButtonEx>(friends, "FriendListContent/FriendListDragPanel/Grid_FriendList/FriendList_0/Btn_MoreInfo/Btn_MoreInfo"));
+		LobbyMenuTests.Click(LobbyMenuTests.Button<UIButtonEx>(friends, "FriendInfoPanel/Button_Visit"));
+		Assert.Equal(75, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORY_VISIT_REQ).GetPacket<GS_TERRITORY_VISIT_REQ>().visitUserID);
+
+		// The friend's territory, then its return button: the player's own territory, which the
+		// login's object list gave, loads with his palace.
+		System.Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		server.Reply(150, () => TerritoryJobsTests.TerritorySceneObjects() && Scene.CurScene == Scene.Type.VISIT_TERRITORY && hud() != null && hud().Visible,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORY_VISIT_ACK, new GS_TERRITORY_VISIT_ACK { MapUniq = 1, OwnerUID = 75, NickName = "Goguryeo".ToCharArray(), BuildCnt = 1 },
+				new BUILD_INFO { i32BuildKind = 15, i64IDX = 200, i16Cell_X = 40, i16Cell_Y = 24, i32Level = 1 }));
+		hud().UIObject.transform.Find("07.BottomRight_VisitOther/Button_Return").gameObject.SendMessage("OnClick");
+		GameHarness.RunFrames(300, () => TerritoryJobsTests.TerritorySceneObjects() && Scene.CurScene == Scene.Type.TERRITORY && TerritoryJobsTests.BuildingAt(30, 30));
+		Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
+		Assert.True(TerritoryJobsTests.BuildingAt(30, 30));
+		Assert.False(TerritoryJobsTests.BuildingAt(40, 24));
+	}
+
+	[Fact]
 	public void RemoveBlockUndoesTheBlockWithTheKindItWasMadeWith()
 	{
 		TerritoryMap map = NrTSingleton<TerritoryMap>.Instance;

@@ -44,15 +44,18 @@ namespace PROTOCOL
         }
 
         /// <summary>
-        /// Header and body of one packet, ready for the socket.
+        /// Header and body of one packet, ready for the socket: its struct, then the records that
+        /// follow it (a list's entries).
         /// </summary>
-        public static byte[] MakePacket(int packetID, object packet)
+        public static byte[] MakePacket(int packetID, object packet, params object[] records)
         {
             NkSerializePacket kSerialize = new NkSerializePacket();
             if (packet != null)
             {
                 kSerialize.PutPacket(packet);
             }
+            foreach (object record in records)
+                kSerialize.PutPacket(record);
             byte[] body = kSerialize.ToArray();
             byte[] result = new byte[HEADER_SIZE + body.Length];
             WriteHeader(result, 0, result.Length, packetID);
