@@ -41,14 +41,20 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void AfterFiveIdleMinutesInTheGameTheIdleNoticeOpensAndClosingItStartsTheWatchAgain()
+	public void AfterFiveIdleMinutesInTheGameTheIdleNoticeOpensAndARequestOrClosingItStartsTheWatchAgain()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		System.Func<NetworkNotifyDlg> notice = () => UIFormManager.Instance.FindUIForm<NetworkNotifyDlg>("NetworkNotify_New");
 		EngineLoop.RunFrame(200f);
 		Assert.True(notice() == null || !notice().Visible);
 
+		// The player's request to the server: five minutes from it, not from the login.
+		LobbyMenuTests.PressLobbyButton("Button_Ranking");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANKING_REWARD_INFO_GET_REQ);
 		EngineLoop.RunFrame(101f);
+		Assert.True(notice() == null || !notice().Visible);
+
+		EngineLoop.RunFrame(200f);
 		Assert.NotNull(notice());
 		Assert.True(notice().Visible);
 

@@ -22,6 +22,12 @@ namespace PROTOCOL
             }
         }
 
+        // Sent by the game on its own: the keep-alives, the ping and the guild news poll.
+        private static readonly System.Collections.Generic.HashSet<int> s_kPeriodic = new System.Collections.Generic.HashSet<int>
+        {
+            (int)GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_NFY, (int)GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_REQ, (int)GAME.ID.ePACKET_ID.GS_PING_REQ, (int)GAME.ID.ePACKET_ID.GS_NEWGUILD_NEWS_LIST_GET_REQ,
+        };
+
         private NkPacketCipher m_kEncrypt = new NkPacketCipher();
         private readonly object m_kSendLock = new object();
 
@@ -60,6 +66,10 @@ namespace PROTOCOL
         /// </summary>
         public bool SendObject(int packetID, object packet)
         {
+            // A request is the player's activity (IdleTimeChecker), unless it is the game's own
+            // periodic traffic.
+            if (!s_kPeriodic.Contains(packetID))
+                NrTSingleton<IdleTimeChecker>.Instance.Reset();
             byte[] data = NkPacketFormat.MakePacket(packetID, packet);
             lock (m_kSendLock)
             {
