@@ -35,6 +35,8 @@ namespace StandIn
 		private readonly Dictionary<string, long> m_kUsers = new Dictionary<string, long>();
 		private readonly Dictionary<long, string> m_kAuthKeys = new Dictionary<long, string>();
 		private readonly Dictionary<long, string> m_kSessionKeys = new Dictionary<long, string>();
+		// User SN -> the push token his device registered.
+		private readonly Dictionary<long, string> m_kPushTokens = new Dictionary<long, string>();
 		private int m_iKeySerial = 0;
 
 		public int HttpPort { get; private set; }
@@ -143,6 +145,16 @@ namespace StandIn
 			{
 				string strKey;
 				return m_kSessionKeys.TryGetValue(userSN, out strKey) && strKey == authKey;
+			}
+		}
+
+		/// <summary>The push token the user's device registered last, null when none.</summary>
+		public string PushToken(long userSN)
+		{
+			lock (m_kPushTokens)
+			{
+				string strToken;
+				return m_kPushTokens.TryGetValue(userSN, out strToken) ? strToken : null;
 			}
 		}
 
@@ -346,7 +358,12 @@ namespace StandIn
 						return Ack(Connector.ePACKET_ID.SERVERINFO_ACK, kAck);
 					}
 				case Connector.ePACKET_ID.PUSHTOKEN_SET_REQ:
-					return Ack(Connector.ePACKET_ID.PUSHTOKEN_SET_ACK, new SU_PushToken_Set_ACK());
+					{
+						Connector.PUSHTOKEN_SET_REQ kReq = kRequest.GetPacket<Connector.PUSHTOKEN_SET_REQ>();
+						lock (m_kPushTokens)
+							m_kPushTokens[kReq.userSN] = kReq.pushToken;
+						return Ack(Connector.ePACKET_ID.PUSHTOKEN_SET_ACK, new SU_PushToken_Set_ACK());
+					}
 			}
 			// Auth end, nation: nothing to answer.
 			return default(KeyValuePair<Connector.ePACKET_ID, object>);

@@ -38,6 +38,9 @@ public class LoginTests
 		// The lobby is set up to its camera.
 		Assert.Same(LobbyStage.lobby, Lobby.LOBBY);
 		Assert.NotNull(GlobalFunc.Get_LobbyCameraController());
+		// The territory's object list registered the device for pushes: its token went to the auth server.
+		GameHarness.RunFrames(60, () => GameHarness.s_standIn.PushToken(NrTSingleton<CUser>.Instance.UID) != null);
+		Assert.False(string.IsNullOrEmpty(GameHarness.s_standIn.PushToken(NrTSingleton<CUser>.Instance.UID)));
 	}
 
 	[Fact]
