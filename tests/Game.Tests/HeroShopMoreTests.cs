@@ -162,19 +162,35 @@ public class HeroShopMoreTests
 		GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty) != null);
 		UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty).UIObject.transform.Find("Center/MyInfo").gameObject.SendMessage("OnClick");
 
-		// The unit list's archer opens its detail; its merit-point level-up asks for level 2.
+		// The unit list opens on its soldiers' tab, its grids built from their rows; the buildings'
+		// tab button shows the barrack among them.
 		PVP_MyUnitListInfoDlg units = UIFormManager.Instance.FindUIForm<PVP_MyUnitListInfoDlg>(PVP_MyUnitListInfoDlg.UI_NAME);
+		Transform buildings = units.UIObject.transform.Find("Center/Building");
+		Assert.False(buildings.gameObject.activeSelf);
+		units.UIObject.transform.Find("Center/Tab/Checkbox_Building").gameObject.SendMessage("OnClick");
+		Assert.True(buildings.gameObject.activeSelf);
+		Assert.Contains(buildings.GetComponentsInChildren<UIButtonEx>(true), b => b.name == "1_Barrack");
+
+		// Back on the soldiers' tab, the list's archer opens its detail, at level 1 with no
+		// experience of the 100 to level 2; its merit-point level-up asks for level 2.
+		units.UIObject.transform.Find("Center/Tab/Checkbox_Unit").gameObject.SendMessage("OnClick");
 		NkUtil.GetChild(units.UIObject.transform, "1_Archer").gameObject.SendMessage("OnClick");
 		PVP_MyUnitSelectDlg detail = UIFormManager.Instance.FindUIForm<PVP_MyUnitSelectDlg>(string.Empty);
+		UILabel exp = detail.UIObject.transform.Find("Center/SelectedUnitDetail/Label_Exp").GetComponent<UILabel>();
+		Assert.Equal("0/100", exp.text);
 		detail.UIObject.transform.Find("Center/Button_LvupXpNumber/Button_LvupXpNumber").gameObject.SendMessage("OnClick");
 		GS_PVP_REINFORCEMENT_SET_REQ set = server.Expect(ePACKET_ID.GS_PVP_REINFORCEMENT_SET_REQ).GetPacket<GS_PVP_REINFORCEMENT_SET_REQ>();
 		Assert.Equal(1005, set.Kind);
 		Assert.False(set.MasterOrder);
 
-		// The server raises it to its last level; the level-up shows, and a second asks nothing.
+		// The server raises it to its last level; the level-up shows, the detail is refreshed with
+		// its last level's mark, and a second asks nothing.
+		GameObject maxLevel = detail.UIObject.transform.Find("Center/SelectedUnitDetail/MaxLevel").gameObject;
+		Assert.False(maxLevel.activeSelf);
 		server.Reply(() => NrTSingleton<MyInfoManager>.Instance.GetLevel(1005) == 2,
 			GameHarness.Packet(ePACKET_ID.GS_PVP_REINFORCEMENT_SET_ACK, new GS_PVP_REINFORCEMENT_SET_ACK { Kind = 1005, Level = 2, Exploit = 40, Cash = 0 }));
 		Assert.True(UIFormManager.Instance.FindUIForm<PVP_SelectedMyinfo>("PVP_SelectedMyinfo").Visible);
+		Assert.True(maxLevel.activeSelf);
 		Assert.Equal(40, NrTSingleton<CUser>.Instance.Exploit);
 		detail.UIObject.transform.Find("Center/Button_LvupXpNumber/Button_LvupXpNumber").gameObject.SendMessage("OnClick");
 		GameHarness.RunFrames(5, () => false);
