@@ -226,7 +226,7 @@ public class Lobby
 			lobbyState = eLobbyState.OpenBattleRecord;
 			OpenDlgForCam(0.7f);;
 		}
-		else if (objName.Contains("General") && target != null)
+		else if (objName.ToLower().Contains("general") && target != null)
 		{
 			// Reset first, so a target that matches no slot leaves -1. OpenGeneralInfoDlg then
 			// logs the error and returns. The state still becomes OpenGeneralInfo in that case.

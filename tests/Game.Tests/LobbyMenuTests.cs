@@ -103,6 +103,14 @@ public class LobbyMenuTests
 		Assert.Equal(1, server.Expect(ePACKET_ID.GS_PLUNDER_RESULT_GET_REQ).GetPacket<GS_PLUNDER_RESULT_GET_REQ>().page);
 		Click(Button<UIButton>(UIFormManager.Instance.FindUIForm<New_BattleRecordDlg>(New_BattleRecordDlg.UI_NAME), "Win/CloseButton"));
 		Assert.True(LobbyShown());
+
+		// The lord standing by the table (the general table's first slot, 1030): his half info
+		// opens on him.
+		Dictionary<string, GameObject> generals = new Dictionary<string, GameObject>();
+		LobbyStage.lobby.GeneralSettingForLobbyTutorial(generals);
+		Pick(generals["General007"]);
+		Assert.Equal(Lobby.eLobbyState.OpenGeneralInfo, LobbyStage.lobby.GetLobbyState());
+		Assert.True(UIFormManager.Instance.FindUIForm<GeneralInfoHalfDlg>(GeneralInfoHalfDlg.UI_NAME).Visible);
 	}
 
 	/// <summary>The lobby's main-dialog button of that name, pressed.</summary>
