@@ -135,14 +135,15 @@ public class LobbyMenuTests
 		const string Waiting = "RecommendFriendContent/L/WaitingFriendDragPanel/Grid_RecommendList/";
 		const string Recommended = "RecommendFriendContent/R/RecommendFriendDragPanel/Grid_RecommendList/";
 
-		// The friend tab asks for the list; the server gives a friend and an application to the player.
+		// The friend tab asks for the list; the server gives a friend of the highest PvP grade (27)
+		// and an application to the player.
 		Click(Button<UIToggle>(dlg, "Tab/Grid/FriendList"));
 		Assert.Equal((int)FriendManager.eListGetType.LGT_FRIEND_UI_OPEN, server.Expect(ePACKET_ID.GS_FRIEND_LIST_GET_REQ).GetPacket<GS_FRIEND_LIST_GET_REQ>().i32Type);
 		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Count == 1,
 			GameHarness.Packet(ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 2, i32Type = 1 },
-				Friend(71, "Hwarang", 2, 1, 2), Friend(72, "Baekje", 0, 0, 1)));
+				Friend(71, "Hwarang", 2, 1, 27), Friend(72, "Baekje", 0, 0, 1)));
 		Assert.Equal("Hwarang", Button<UILabel>(dlg, Friends + "FriendList_0/Info/Label_Name").text);
-		Assert.Equal("Icon_Grade_2", Button<UISprite>(dlg, Friends + "FriendList_0/Info2/ScoreInfo2/Sprite_Icon_Score2").spriteName);
+		Assert.Equal("Icon_Grade_27", Button<UISprite>(dlg, Friends + "FriendList_0/Info2/ScoreInfo2/Sprite_Icon_Score2").spriteName);
 
 		// The other tab asks for recommendations; the waiting application shows with the server's.
 		Click(Button<UIToggle>(dlg, "Tab/Grid/RecommendFriend"));
@@ -190,7 +191,7 @@ public class LobbyMenuTests
 		server.Expect(ePACKET_ID.GS_FRIEND_LIST_GET_REQ);
 		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Count == 2,
 			GameHarness.Packet(ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 2, i32Type = 1 },
-				Friend(71, "Hwarang", 2, 1, 2), Friend(72, "Baekje", 1, 0, 1)));
+				Friend(71, "Hwarang", 2, 1, 27), Friend(72, "Baekje", 1, 0, 1)));
 		Click(Button<UIButton>(dlg, "Win/Button_Close"));
 		GS_FRIEND_GRADE_SET_REQ grade = server.Expect(ePACKET_ID.GS_FRIEND_GRADE_SET_REQ).GetPacket<GS_FRIEND_GRADE_SET_REQ>();
 		Assert.Equal(72, grade.i64FriendUID);
