@@ -359,6 +359,11 @@ public class HeroShopTests
 		Assert.Equal("15", Label<UILabel>(roulette, "Center/Roulette/Sprite_Wheel/item_03/Label_itemNum").text);
 		Tap(roulette, "TopRight/CloseButton");
 		Assert.True(LobbyMain().Visible);
+
+		// The roulette closed, the lobby's check finds the normal roulette's daily ticket and the
+		// special one's reset due (none given yet), and tells the server, the normal one's first.
+		Assert.Equal(0, server.Expect(ePACKET_ID.GS_ROULETTE_CHECK_NFY).GetPacket<GS_ROULETTE_CHECK_NFY>().type);
+		Assert.Equal(1, server.Expect(ePACKET_ID.GS_ROULETTE_CHECK_NFY).GetPacket<GS_ROULETTE_CHECK_NFY>().type);
 	}
 
 	[Fact]
