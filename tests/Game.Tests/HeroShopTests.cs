@@ -405,7 +405,22 @@ public class HeroShopTests
 		const string Ranking = "DragPanel/MenuGrid/EventContentsMenu01/WeeklyRanking/";
 		Assert.Equal("Event_Ranking_Daily", Label<UISprite>(events, Ranking + "Sprite_ContentsFrame/Sprite_Contents").spriteName);
 		Tap(events, Ranking + "Button_Join");
-		Assert.True(UIFormManager.Instance.FindUIForm<RankingEventDetailDlg>(RankingEventDetailDlg.FORM_NAME).Visible);
+		RankingEventDetailDlg ranking = UIFormManager.Instance.FindUIForm<RankingEventDetailDlg>(RankingEventDetailDlg.FORM_NAME);
+		Assert.True(ranking.Visible);
+		Tap(events, "Win/Button_Close");
+
+		// The server's ranking event turns to a weekly one (type 2) alone: the list, opened again,
+		// shows its row, and its detail lists it.
+		server.Reply(() => RankingEventManager.Instance.GetDailyType() == 2,
+			GameHarness.Packet(ePACKET_ID.GS_RANKING_EVENT_STATE_GET_NFY, new GS_RANKING_EVENT_STATE_GET_NFY { i32Cnt = 1 },
+				new RANKING_EVENT_STATE_INFO { i32EventType = 2, i64StartTime = now - 3600, i64NextStartTime = now + 7 * 86400 }));
+		Tap(LobbyMain(), "TopLeft/BtnGrid/Btn_Event/Btn_Event");
+		// (The list refreshes its rows once a second.)
+		UISprite row = Label<UISprite>(events, Ranking + "Sprite_ContentsFrame/Sprite_Contents");
+		GameHarness.RunFrames(3000, () => row.spriteName == "Event_Ranking_Weekly");
+		Assert.Equal("Event_Ranking_Weekly", row.spriteName);
+		Tap(events, Ranking + "Button_Join");
+		Assert.Equal("Event_Ranking_Weekly", Label<UISprite>(ranking, "RankingInfoTab/EventListBtnGrid/EventListBtn/Sprite_ContentsFrame/Sprite_Contents").spriteName);
 		Tap(events, "Win/Button_Close");
 
 		// The menu's attendance button opens the attendance dialog.
