@@ -211,6 +211,9 @@ public class LobbyMenuMoreTests
 		Click(Button<UIToggle>(dlg, "Checkbox_Custom"));
 		UIButtonEx reward = Child(dlg.transform, "Custom").Find("RewardGet_Button").GetComponent<UIButtonEx>();
 		Assert.True(reward.isEnabled);
+		// Its other two rewards, at five and ten wins, are not reached yet.
+		System.Func<int> claimable = () => dlg.GetComponentsInChildren<Transform>(true).Count(t => t.name == "Custom" && t.Find("RewardGet_Button").GetComponent<UIButtonEx>().isEnabled);
+		Assert.Equal(1, claimable());
 
 		// The claim names the custom map's battle and reward; the answer gives the gems.
 		Click(reward);
@@ -220,6 +223,7 @@ public class LobbyMenuMoreTests
 			GameHarness.Packet(ePACKET_ID.GS_PVP_MAP_ACHIEVE_COMPLETE_ACK, new GS_PVP_MAP_ACHIEVE_COMPLETE_ACK { i32Cash = 10, byBattleType = 4, byIsComplete = 1, i32UsemapKind = 1, i32UIIndex = req.i32UIIndex }));
 		Assert.True(records.Is_Complete_Reward(1, 0));
 		Assert.Equal(10, NrTSingleton<CUser>.Instance.Cash);
+		Assert.Equal(0, claimable());
 	}
 
 	[Fact]
