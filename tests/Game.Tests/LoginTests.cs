@@ -65,6 +65,16 @@ public class LoginTests
 		// Esc stays off from a prompt that an earlier test left open (the flag outlives a logout).
 		UIUtil.DisableEsc = false;
 
+		// The coupon entry, opened from the lobby's menu, pops up: Esc closes it and asks nothing.
+		UIButton couponButton = System.Array.Find(UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME).UIObject.GetComponentsInChildren<UIButton>(true), b => b.name == "Button_Coupon");
+		couponButton.gameObject.SendMessage("OnClick");
+		CouponInputDlg coupon = UIFormManager.Instance.FindUIForm<CouponInputDlg>("couponinput");
+		Assert.True(coupon.Visible);
+		Input.SimulateKeyDown(KeyCode.Escape);
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.False(coupon.Visible);
+		Assert.True(prompt() == null || !prompt().Visible);
+
 		// Esc closes what pops up over the lobby first, one a press; with none left it asks.
 		for (int i = 0; i < 10 && (prompt() == null || !prompt().Visible); ++i)
 		{
