@@ -143,6 +143,51 @@ public class TerritoryJobsTests
 	}
 
 	[Fact]
+	public void PalacesUpgradeRaisesItToLevelTwoShowsWhatItOpensAndTheTerritoryLoadsAgainAtThatLevel()
+	{
+		var faults = new System.Collections.Generic.List<string>();
+		Func<PalaceUpgradeInfoDlg> info = () => UIFormManager.Instance.FindUIForm<PalaceUpgradeInfoDlg>("PalaceUpgradeInfo_New3");
+		using (GameHarness.GameServer server = EnterTerritory(0, 9000, new BUILD_INFO[0]))
+		{
+			// The palace's panel, its upgrade button and the upgrade dialog's button: level 2 costs 8,000 rice.
+			CTerritoryBuilding palace = (CTerritoryBuilding)Territory("GetBuilding", 100L);
+			palace.buildingObj.baseGO.SendMessage("OnClick");
+			UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_Extend/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+			UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>("BuildingUpgradeInfo3_New").UIObject.transform.Find("03.Info_Upgrade/Button_Amount2").gameObject.SendMessage("OnClick");
+			GS_COMMAND_REQ extend = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_REQ).GetPacket<GS_COMMAND_REQ>();
+			Assert.Equal(new[] { Palace, 2 }, new[] { extend.Kind, extend.Level });
+
+			// The server starts it, then tells that it is done: the palace stands at level 2, its
+			// worker free, and the dialog of what level 2 opens comes up: the farm and the barrack.
+			Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
+			server.Reply(() => palace.IsUpgrading(),
+				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_ACK, new GS_COMMAND_ACK { CommandType = GameDef.eCOMMAND_TYPE.EXTEND_TYPE, Kind = Palace, TARGETIDX = 100, WORKIDX = 2, Cell_X = 30, Cell_Y = 30, Rice = 1000, CompleteTime = 60 }));
+			server.Reply(150, () => info() != null && info().Visible,
+				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WORK_COMPLETE_NFY, new GS_WORK_COMPLETE_NFY { CommandType = GameDef.eCOMMAND_TYPE.BUILDING_UPGRADE_COMPLETE, Target_IDX = 100, Kind = Palace, IDX = 2 }));
+			Assert.Equal(2, palace.level);
+			Assert.Equal(CTerritoryBuilding.Status.BUILDED, palace.status);
+			Assert.True(info().Visible);
+			Transform reward = info().UIObject.transform.Find("Button_RewardGet");
+			GameHarness.RunFrames(3000, () => reward.gameObject.activeSelf);
+			Transform icons = info().UIObject.transform.Find("PrintIcon/Grid");
+			Assert.Equal(new[] { true, true, false }, new[] { icons.Find("Icon1").gameObject.activeSelf, icons.Find("Icon2").gameObject.activeSelf, icons.Find("Icon3").gameObject.activeSelf });
+			reward.gameObject.SendMessage("OnClick");
+			Assert.False(info().Visible);
+			Application.RegisterLogCallback(null);
+		}
+
+		// The next entry loads the territory with its palace at level 2, and it runs.
+		using (GameHarness.GameServer again = EnterTerritory(0, 1000, new[] { new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 2 } }))
+		{
+			Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
+			GameHarness.RunFrames(30, () => false);
+			Application.RegisterLogCallback(null);
+			Assert.Equal(2, (int)Territory("GetPalaceLevel"));
+		}
+		Assert.Empty(faults);
+	}
+
+	[Fact]
 	public void ShieldCardOfTheBuildListBuysThreeDaysOfProtectionForItsGems()
 	{
 		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO[0],
@@ -385,6 +430,12 @@ public class TerritoryJobsTests
 	/// <summary>As EnterTerritory(buildings, packets), logged in with that master level.</summary>
 	internal static GameHarness.GameServer EnterTerritory(int masterLevel, BUILD_INFO[] buildings, params byte[][] packets)
 	{
+		return EnterTerritory(masterLevel, 5000, buildings, packets);
+	}
+
+	/// <summary>As EnterTerritory(masterLevel, buildings, packets), with that much rice.</summary>
+	internal static GameHarness.GameServer EnterTerritory(int masterLevel, int rice, BUILD_INFO[] buildings, params byte[][] packets)
+	{
 		GameHarness.GameServer server = GameHarness.Lobby(masterLevel);
 		// The player closes what the start left shown (the stand-in device's low-memory warning).
 		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
@@ -397,9 +448,10 @@ public class TerritoryJobsTests
 		// The player has a territory (action flag 72), so no first-territory prompt comes up.
 		GS_USER_ACTION_FLAG_NFY flags = new GS_USER_ACTION_FLAG_NFY();
 		flags.bFlag[72] = true;
-		object[] records = new object[buildings.Length + 1];
+		// The palace at level 1, unless the buildings given hold one.
+		object[] records = Array.Exists(buildings, b => b.i32BuildKind == Palace) ? new object[buildings.Length] : new object[buildings.Length + 1];
 		records[0] = new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 };
-		buildings.CopyTo(records, 1);
+		buildings.CopyTo(records, records.Length - buildings.Length);
 		// The stage's tasks log what they catch as an error: the entry must run through.
 		var faults = new System.Collections.Generic.List<string>();
 		Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
@@ -407,7 +459,7 @@ public class TerritoryJobsTests
 		{
 			System.Collections.Generic.List<byte[]> entry = new System.Collections.Generic.List<byte[]> {
 				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_ACTION_FLAG_NFY, flags),
-				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
+				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = rice }),
 				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()) };
 			entry.AddRange(packets);
 			entry.Add(GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = (short)records.Length }, records));
@@ -449,6 +501,7 @@ public class TerritoryJobsTests
 		new GameObject("UIEventBuildSelect").AddComponent<UIEventBuildSelect>();
 		new GameObject("UIEventCash").AddComponent<UIEventCash>();
 		new GameObject("UIEventUnitInfo").AddComponent<UIEventUnitInfo>();
+		new GameObject("UIEventPalaceUpgrade").AddComponent<UIEventPalaceUpgrade>();
 		GameObject camera = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Main Camera", typeof(GameObject)));
 		camera.name = "Main Camera";
 		camera.tag = "MainCamera";
