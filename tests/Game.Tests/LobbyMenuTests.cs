@@ -105,12 +105,17 @@ public class LobbyMenuTests
 		Assert.True(LobbyShown());
 
 		// The lord standing by the table (the general table's first slot, 1030): his half info
-		// opens on him.
+		// opens on him, and its back button returns to the lobby.
 		Dictionary<string, GameObject> generals = new Dictionary<string, GameObject>();
 		LobbyStage.lobby.GeneralSettingForLobbyTutorial(generals);
 		Pick(generals["General007"]);
 		Assert.Equal(Lobby.eLobbyState.OpenGeneralInfo, LobbyStage.lobby.GetLobbyState());
-		Assert.True(UIFormManager.Instance.FindUIForm<GeneralInfoHalfDlg>(GeneralInfoHalfDlg.UI_NAME).Visible);
+		// (The lobby opens it on the next frame.)
+		GameHarness.RunFrames(2, () => false);
+		GeneralInfoHalfDlg general = UIFormManager.Instance.FindUIForm<GeneralInfoHalfDlg>(GeneralInfoHalfDlg.UI_NAME);
+		Assert.True(general.Visible);
+		Click(Button<UIButtonEx>(general, "TopRight/Back"));
+		Assert.True(LobbyShown());
 	}
 
 	/// <summary>The lobby's main-dialog button of that name, pressed.</summary>
