@@ -13,7 +13,10 @@
 //   Row{01..30}                  a segment with {first..last} stands for each number, written as wide as first.
 //   Path:Type.field = Other/Path the field of the node's Type component is the Other node's component of the
 //                                field's type (a reference the prefab wires, e.g. an input's label).
+//   Path:Type.field = value      a field of another type (an enum, a number, text, true or false) holds the value.
+//   Path:Type[i].field = ...     the same for the node's i-th Type component, counted from 0.
 //   Path:Type*N                  the node holds N components of Type (e.g. a label's show and hide tweens).
+//   !Path                        the node is there, saved inactive; "!/" the prefab's root (a form that loads hidden).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -45,13 +48,15 @@ namespace UnityEngine
 			List<string> closed = new List<string>();
 			List<string> wires = new List<string>();
 			HashSet<string> only = new HashSet<string>();
+			List<string> hidden = new List<string>();
 			foreach (string raw in File.ReadAllLines(file))
 			{
 				string line = raw.Trim();
 				if (line.Length == 0 || line.StartsWith("#")) continue;
 				foreach (string entry in Expand(line))
 				{
-					if (entry.Contains("=")) wires.Add(entry);
+					if (entry.StartsWith("!")) hidden.Add(entry.Substring(1));
+					else if (entry.Contains("=")) wires.Add(entry);
 					else if (entry.Contains("*")) Components(root.transform, entry);
 					else
 					{
@@ -68,6 +73,7 @@ namespace UnityEngine
 			foreach (string entry in closed) Node(root.transform, entry).gameObject.m_LayoutClosed = true;
 			foreach (string entry in wires) Wire(root.transform, entry);
 			Share(root.transform, only);
+			foreach (string entry in hidden) Node(root.transform, entry).gameObject.m_ActiveSelf = false;
 		}
 
 		static void Share(Transform node, HashSet<string> only)
@@ -127,12 +133,15 @@ namespace UnityEngine
 			string owner = sides[0].Trim();
 			int colon = owner.IndexOf(':');
 			int dot = owner.LastIndexOf('.');
-			Type type = EngineLoop.FindType(owner.Substring(colon + 1, dot - colon - 1));
+			string[] typeName = owner.Substring(colon + 1, dot - colon - 1).TrimEnd(']').Split('[');
+			Type type = EngineLoop.FindType(typeName[0]);
 			string member = owner.Substring(dot + 1);
-			Component component = Node(root, owner.Substring(0, colon)).gameObject.GetComponent(type);
-			GameObject target = Node(root, sides[1].Trim()).gameObject;
+			Component component = Node(root, owner.Substring(0, colon)).gameObject.GetComponents(type)[typeName.Length > 1 ? int.Parse(typeName[1]) : 0];
+			string value = sides[1].Trim();
 			FieldInfo field = type.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			field.SetValue(component, target.GetComponent(field.FieldType));
+			if (typeof(Component).IsAssignableFrom(field.FieldType)) field.SetValue(component, Node(root, value).gameObject.GetComponent(field.FieldType));
+			else if (field.FieldType.IsEnum) field.SetValue(component, Enum.Parse(field.FieldType, value));
+			else field.SetValue(component, Convert.ChangeType(value, field.FieldType, System.Globalization.CultureInfo.InvariantCulture));
 		}
 	}
 }

@@ -106,6 +106,25 @@ public class BattleJobsTests
 	}
 
 	[Fact]
+	public void TheRankedBattleOpensWithItsGeneralPickerAndItsStartAsksForAMatchWithTheGeneralPicked()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		// The ranked battle's start waits hidden in the lobby; the strategy table's button opens
+		// it, and it opens the general picker.
+		PVP_RankingStartDlgNew start = UIFormManager.Instance.FindUIForm<PVP_RankingStartDlgNew>(string.Empty);
+		Assert.False(start.Visible);
+		Button(Strategy(server), "RankingBattle").SendMessage("OnClick");
+		GameHarness.RunFrames(60, () => UIFormManager.Instance.FindUIForm<PVP_GeneralChange>(string.Empty) != null);
+		PVP_GeneralChange picker = UIFormManager.Instance.FindUIForm<PVP_GeneralChange>(string.Empty);
+		Assert.True(start.Visible && picker.Visible);
+
+		picker.UIObject.transform.Find("General/Slot1/pvp_seletedGeneral").gameObject.SendMessage("OnClick");
+		Button(start, "Btn_Start").SendMessage("OnClick");
+		GS_PVP_RANKINGBATTLE_REQ req = server.Expect(ePACKET_ID.GS_PVP_RANKINGBATTLE_REQ).GetPacket<GS_PVP_RANKINGBATTLE_REQ>();
+		Assert.Equal((General, (byte)GameDef.E_RANKBATTLE_TYPE.ManToNPC), (req.SelectGeneral, req.bySearchType));
+	}
+
+	[Fact]
 	public void AMadeRoomsPartyInviteSendsAnInviteToTheRecentPlayerPicked()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
@@ -139,6 +158,7 @@ public class BattleJobsTests
 		PVP_MakeRoomDlg make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>(TypeForm.PVP_MakeRoom2);
 		Button(make, "Checkbox_Normal").SendMessage("OnClick");
 		Button(make, "Btn_MakeRoom").SendMessage("OnClick");
+		Assert.False(UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>(PVP_FreeRoomDlg.FORM_NAME).Visible);
 		GS_PVP_CREATEROOM_REQ create = server.Expect(ePACKET_ID.GS_PVP_CREATEROOM_REQ).GetPacket<GS_PVP_CREATEROOM_REQ>();
 		Assert.Equal((1, (byte)2, General), (create.i32SelectGroundKind, create.byBattleType, create.i32SelectGeneral));
 		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_CREATEROOM_ACK, new GS_PVP_CREATEROOM_ACK { i32RoomID = 9, byBattleType = 2, byUserType = create.byUserType, i32GroundMapKind = 1, i32PvpMapKind = 1, i32MaxRoomUser = 2, i32SelectGeneral = General, bySelectGeneral_Nation = 1 }));
@@ -350,15 +370,21 @@ public class BattleJobsTests
 	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>
 	static PVP_FreeRoomListDlg FreeRoomList(GameHarness.GameServer server)
 	{
-		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
-		server.Reply(() => false,
-			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = General, i32Cnt = 1, i32UnitLevel = 1 }),
-			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, new GS_USER_GENERAL_TABLE_GET_ACK { i32Slot = new int[] { 0, General, General, General, 0, 0, 0 }, i32Type = new int[7] }));
-		Button(strategy, "FreeBattle").SendMessage("OnClick");
+		Button(Strategy(server), "FreeBattle").SendMessage("OnClick");
 		PVP_FreeRoomListDlg list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>("PVP_FreeRoomList2");
 		Assert.NotNull(list);
 		Assert.Equal(1, server.Expect(ePACKET_ID.GS_PVP_ROOMLIST_REQ).GetPacket<GS_PVP_ROOMLIST_REQ>().i32CurPage);
 		return list;
+	}
+
+	/// <summary>The lobby's strategy table tapped: its panel, and the general the server gives the player, in his general table.</summary>
+	static LobbyStrategyDlg Strategy(GameHarness.GameServer server)
+	{
+		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
+		server.Reply(() => false,
+			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = General, i32Cnt = 1, i32UnitLevel = 1 }),
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, new GS_USER_GENERAL_TABLE_GET_ACK { i32Slot = new int[] { 0, General, General, General, 0, 0, 0 }, i32Type = new int[7] }));
+		return strategy;
 	}
 
 	/// <summary>

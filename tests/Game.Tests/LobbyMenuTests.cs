@@ -214,9 +214,7 @@ public class LobbyMenuTests
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		long me = NrTSingleton<CUser>.Instance.UID;
 
-		// The lobby's chat button opens the full chat dialog, whose prefab is saved hidden (the
-		// repository's placeholder stands in; the chat opens it only when hidden).
-		TsLoaderManager.Instance.Load_Object("prefabs/ui/" + ChatDlg.UI_NAME).SetActive(false);
+		// The lobby's chat button opens the full chat dialog.
 		PressLobbyButton("Btn_OpenChat");
 		ChatDlg dlg = UIFormManager.Instance.FindUIForm<ChatDlg>(ChatDlg.UI_NAME);
 		Assert.True(dlg.Visible);
