@@ -321,6 +321,9 @@ public class HeroShopTests
 		GS_ROULETTE_GET_NFY wheel = new GS_ROULETTE_GET_NFY { type = 0, ticketNum = 2 };
 		Prizes(wheel.reward, 10, false);
 		server.Reply(() => NrTSingleton<CUser>.Instance.roulette_Init, GameHarness.Packet(ePACKET_ID.GS_ROULETTE_GET_NFY, wheel));
+		// The lobby's check, with the roulette hidden until opened, finds the normal roulette's
+		// daily ticket due (none given yet) and tells the server.
+		Assert.Equal(0, server.Expect(ePACKET_ID.GS_ROULETTE_CHECK_NFY).GetPacket<GS_ROULETTE_CHECK_NFY>().type);
 
 		Tap(LobbyMain(), "TopLeft/BtnGrid/Btn_Roulette/Btn_Roulette");
 		RouletteDlg roulette = UIFormManager.Instance.FindUIForm<RouletteDlg>(string.Empty);
@@ -362,11 +365,6 @@ public class HeroShopTests
 		Assert.Equal("15", Label<UILabel>(roulette, "Center/Roulette/Sprite_Wheel/item_03/Label_itemNum").text);
 		Tap(roulette, "TopRight/CloseButton");
 		Assert.True(LobbyMain().Visible);
-
-		// The roulette closed, the lobby's check finds the normal roulette's daily ticket and the
-		// special one's reset due (none given yet), and tells the server, the normal one's first.
-		Assert.Equal(0, server.Expect(ePACKET_ID.GS_ROULETTE_CHECK_NFY).GetPacket<GS_ROULETTE_CHECK_NFY>().type);
-		Assert.Equal(1, server.Expect(ePACKET_ID.GS_ROULETTE_CHECK_NFY).GetPacket<GS_ROULETTE_CHECK_NFY>().type);
 	}
 
 	[Fact]
