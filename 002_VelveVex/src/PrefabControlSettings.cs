@@ -5,8 +5,9 @@ using UnityEngine;
 /// Builds the children a dialog's prefab lists in ndt/prefabcontrol.txt (TablePrefabControl):
 /// Load makes, under the parent of that name in the dialog, one child a row (named ObjectName,
 /// in Order), copied from the parent's first child, the template of the list; a button of the
-/// child carries the row's TargetKind as its data and, on click, sends the event function to the
-/// dialog (or, when a scene object has that name, the row's EventReceiver method to that object).
+/// child carries the row's TargetKind as its data and, on click (a toggle's, on change), sends the
+/// event function to the dialog (or, when a scene object has that name, the row's EventReceiver
+/// method to that object, which also receives the child's button messages).
 /// UnLoad removes what Load made under one parent, Clear forgets all (a stage change destroys
 /// the dialogs).
 /// </summary>
@@ -73,6 +74,18 @@ public class PrefabControlSettings : NrTSingleton<PrefabControlSettings>
 				kInnerButton.data = kRow.TargetKind;
 			}
 
+			// The messages the slot sends (a press, a release) go to the receiver, and a slot
+			// that is a toggle (a unit of a deploy bar) is told of a tap by its change.
+			UIToggle kToggle = null;
+			foreach ( Component kPart in kChild.GetComponentsInChildren<Component>( true ) )
+			{
+				UIButtonMessage kMessage = kPart as UIButtonMessage;
+				if ( kMessage != null && kMessage.target == null )
+					kMessage.target = kReceiver;
+				if ( kPart is UIToggle )
+					kToggle = (UIToggle)kPart;
+			}
+
 			UIButtonEx kButton = kChild.GetComponent<UIButtonEx>();
 			if ( kButton == null )
 				continue;
@@ -87,7 +100,7 @@ public class PrefabControlSettings : NrTSingleton<PrefabControlSettings>
 				continue;
 
 			GameObject kSender = kChild;
-			EventDelegate.Add( kButton.onClick, () => kTarget.SendMessage( strMethod, kSender, SendMessageOptions.DontRequireReceiver ) );
+			EventDelegate.Add( kToggle != null ? kToggle.onChange : kButton.onClick, () => kTarget.SendMessage( strMethod, kSender, SendMessageOptions.DontRequireReceiver ) );
 		}
 
 		if ( kTemplate != null )

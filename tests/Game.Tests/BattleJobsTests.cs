@@ -76,11 +76,9 @@ public class BattleJobsTests
 		Simulator.Simulator sim = Plunder(server);
 		BattlePlayer player = sim.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
-		// The deploy bar's slot of his swordmen, whose toggle the prefab wires to the battle UI's
-		// event object; he picks it, then touches the map.
+		// He picks the deploy bar's slot of his swordmen, then touches the map.
 		AttackMainDlg hud = UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New7");
 		UIToggle slot = hud.UIObject.GetComponentsInChildren<UIToggle>(true).First(t => t.GetComponent<UIButtonEx>() != null && t.GetComponent<UIButtonEx>().data is string data && data.StartsWith(Swordman + ",Unit"));
-		slot.onChange.Add(new EventDelegate(GameObject.Find("UIEventAttackMain").GetComponent<UIEventAttackMain>(), "OnClickDeployUnit"));
 		slot.gameObject.SendMessage("OnClick");
 		Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint(new Vector3(12f, 0f, 10f));
 		Input.SimulateTouch(new Vector2(screen.x, screen.y));

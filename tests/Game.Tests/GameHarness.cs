@@ -285,8 +285,8 @@ static class GameHarness
 
 	/// <summary>
 	/// What the battle scene holds and the repository does not: the map's grid, which the scene's
-	/// "@NavGridPathFind" hands to NavGridMain (from the shipped grid file), the blank
-	/// "UIEventAttackMain" the battle UI routes its clicks to, "UIEventPvp", the RTS screens', and
+	/// "@NavGridPathFind" hands to NavGridMain (from the shipped grid file), "UIEventPvp", the RTS
+	/// screens' event object, and
 	/// the RTS battle's latency overlay "LatencyCounter", which the key frames feed.
 	/// </summary>
 	public static void BattleScene()
@@ -297,8 +297,6 @@ static class GameHarness
 		GridCells cached = GridMapCache.GetGridMap(1);
 		grid.Clone(ref cached);
 		NavGridMain.AddContext("@NavGridPathFind", grid, 16);
-		if (GameObject.Find("UIEventAttackMain") == null)
-			UnityEngine.Object.Instantiate(Resources.Load("UIEventAttackMain", typeof(GameObject))).name = "UIEventAttackMain";
 		if (GameObject.Find("UIEventPvp") == null)
 			new GameObject("UIEventPvp").AddComponent<UIEventPvp>();
 		if (GameObject.Find("LatencyCounter") == null)

@@ -215,22 +215,12 @@ public class PvpCommandTests
 
 		/// <summary>
 		/// The cell of the building's make grid that makes the kind, once a tap on the building
-		/// has shown its units; its press and release go to the scene's make-unit events.
+		/// has shown its units.
 		/// </summary>
 		internal static Transform MakeCell(BattleUnit building, int kind)
 		{
-			GameObject events = GameObject.Find("UIEventMakeUnit") ?? new GameObject("UIEventMakeUnit", typeof(UIEventMakeUnit));
 			AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>("AttackMain_PVP11");
 			Transform grid = hud.UIObject.GetComponentsInChildren<UIGrid>(true).Single(g => g.name == "MakeUnit_Barrack_Grid").transform;
-			foreach (Transform cell in grid)
-			{
-				foreach (UIButtonMessage.Trigger trigger in new[] { UIButtonMessage.Trigger.OnPress, UIButtonMessage.Trigger.OnRelease })
-				{
-					UIButtonMessage message = cell.gameObject.AddComponent<UIButtonMessage>();
-					message.target = events;
-					message.trigger = trigger;
-				}
-			}
 			Tap(building.CenterPos);
 			return grid.Cast<Transform>().First(c => c.gameObject.activeSelf && c.GetComponent<UIButtonEx>().data is int data && data == kind);
 		}

@@ -185,13 +185,11 @@ public class UnitTrainingTests
 	}
 
 	/// <summary>
-	/// The building's panel and its button, which opens that dialog; first the scene's objects the
-	/// training cards press and the upgrade dialog binds (the repository holds no scenes), made blank.
+	/// The building's panel and its button, which opens that dialog; first the scene's object the
+	/// upgrade dialog binds (the repository holds no scenes), made blank.
 	/// </summary>
 	static T OpenFromPanel<T>(long building, string button, string form) where T : UIForm
 	{
-		if (GameObject.Find("UIEventMakeUnit") == null)
-			new GameObject("UIEventMakeUnit").AddComponent<UIEventMakeUnit>();
 		if (GameObject.Find("UIEventUnitUpgrade") == null)
 			new GameObject("UIEventUnitUpgrade").AddComponent<UIEventUnitUpgrade>();
 		((CTerritoryBuilding)TerritoryJobsTests.Territory("GetBuilding", building)).buildingObj.baseGO.SendMessage("OnClick");
