@@ -1,4 +1,3 @@
-using BaseTable;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using UnityEngine;
@@ -10,27 +9,19 @@ public class AttendanceTests
 	[Fact]
 	public void TodaysAttendanceRewardIsClaimedAndTheServersAckMarksTheDayTaken()
 	{
-		Assert.True(ValtaNix.NDataGenericLoader.Load(GameHarness.Ndt("day_attendance.txt"), NrTSingleton<TableAttendance>.Instance, () => new NrAttendanceInfo()));
-		GameHarness.StartGame();
-		NrTSingleton<CUser>.Instance.attendance_type = 1;
-		// Yesterday's claim done, as its ACK left it.
-		NrTSingleton<CUser>.Instance.is_daily_attendence_reward_complete = true;
-		// The dialog's five day slots under its grid, as its prefab holds them (the repository holds no prefabs).
-		AttendanceDlg dlg = UIFormManager.Instance.GetUIForm<AttendanceDlg>(string.Empty, "UI Root (2D)");
-		Transform grid = dlg.transform.Find("RewardGrid");
-		for (int i = grid.childCount; i < 5; ++i)
-			((GameObject)Object.Instantiate(Resources.Load("rollbook_slot", typeof(GameObject)))).transform.parent = grid;
-
-		using GameHarness.GameServer server = new GameHarness.GameServer();
-		// At login the server sends the streak (nothing claimed yet) and that today's reward is unclaimed.
-		server.Reply(() => !NrTSingleton<CUser>.Instance.is_daily_attendence_reward_complete,
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		// After login the server sends the streak (nothing claimed yet) and that today's reward is unclaimed.
+		server.Reply(() => UIFormManager.Instance.FindUIForm<AttendanceDlg>(AttendanceDlg.UI_NAME) != null,
 			GameHarness.Packet(ePACKET_ID.GS_ATTENDANCE_GET_NFY, new GS_ATTENDANCE_GET_NFY { RewardCount = 0, next_attendance_time = 5000 }),
 			GameHarness.Packet(ePACKET_ID.GS_DAY_ATTENDANCE_GET_NFY, new GS_DAY_ATTENDANCE_GET_NFY { IsRewardComplete = false }));
-		Assert.Equal(5000, NrTSingleton<CUser>.Instance.next_attendance_time);
+		AttendanceDlg dlg = UIFormManager.Instance.FindUIForm<AttendanceDlg>(AttendanceDlg.UI_NAME);
+		Assert.False(dlg.Visible);
 
-		// As LobbyMainDlg.OnClickAttendance opens it: day 1 (the table's 100 rice) is shown and
+		// The lobby's attendance button opens it: day 1 (the table's 100 rice) is shown and
 		// claimable; day 2, the table's last row, is the all-clear bonus, not a slot.
-		UIFormManager.Instance.GetUIForm<AttendanceDlg>(string.Empty, "UI Root (2D)").Open();
+		LobbyMenuTests.PressLobbyButton("Button_attendence");
+		Assert.True(dlg.Visible);
+		Transform grid = dlg.transform.Find("RewardGrid");
 		Transform day1 = grid.GetChild(0);
 		Assert.True(day1.gameObject.activeSelf);
 		Assert.False(grid.GetChild(1).gameObject.activeSelf);
