@@ -103,6 +103,19 @@ public class LobbyMenuTests
 		Assert.Equal(1, server.Expect(ePACKET_ID.GS_PLUNDER_RESULT_GET_REQ).GetPacket<GS_PLUNDER_RESULT_GET_REQ>().page);
 		Click(Button<UIButton>(UIFormManager.Instance.FindUIForm<New_BattleRecordDlg>(New_BattleRecordDlg.UI_NAME), "Win/CloseButton"));
 		Assert.True(LobbyShown());
+
+		// The lord standing by the table (the general table's first slot, 1030): his half info
+		// opens on him, and its back button returns to the lobby.
+		Dictionary<string, GameObject> generals = new Dictionary<string, GameObject>();
+		LobbyStage.lobby.GeneralSettingForLobbyTutorial(generals);
+		Pick(generals["General007"]);
+		Assert.Equal(Lobby.eLobbyState.OpenGeneralInfo, LobbyStage.lobby.GetLobbyState());
+		// (The lobby opens it on the next frame.)
+		GameHarness.RunFrames(2, () => false);
+		GeneralInfoHalfDlg general = UIFormManager.Instance.FindUIForm<GeneralInfoHalfDlg>(GeneralInfoHalfDlg.UI_NAME);
+		Assert.True(general.Visible);
+		Click(Button<UIButtonEx>(general, "TopRight/Back"));
+		Assert.True(LobbyShown());
 	}
 
 	/// <summary>The lobby's main-dialog button of that name, pressed.</summary>
@@ -127,14 +140,15 @@ public class LobbyMenuTests
 		const string Waiting = "RecommendFriendContent/L/WaitingFriendDragPanel/Grid_RecommendList/";
 		const string Recommended = "RecommendFriendContent/R/RecommendFriendDragPanel/Grid_RecommendList/";
 
-		// The friend tab asks for the list; the server gives a friend and an application to the player.
+		// The friend tab asks for the list; the server gives a friend of the highest PvP grade (27)
+		// and an application to the player.
 		Click(Button<UIToggle>(dlg, "Tab/Grid/FriendList"));
 		Assert.Equal((int)FriendManager.eListGetType.LGT_FRIEND_UI_OPEN, server.Expect(ePACKET_ID.GS_FRIEND_LIST_GET_REQ).GetPacket<GS_FRIEND_LIST_GET_REQ>().i32Type);
 		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Exists(f => f.i64FriendUID == 71),
 			GameHarness.Packet(ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 2, i32Type = 1 },
-				Friend(71, "Hwarang", 2, 1, 2), Friend(72, "Baekje", 0, 0, 1)));
+				Friend(71, "Hwarang", 2, 1, 27), Friend(72, "Baekje", 0, 0, 1)));
 		Assert.Equal("Hwarang", Button<UILabel>(dlg, Friends + "FriendList_0/Info/Label_Name").text);
-		Assert.Equal("Icon_Grade_2", Button<UISprite>(dlg, Friends + "FriendList_0/Info2/ScoreInfo2/Sprite_Icon_Score2").spriteName);
+		Assert.Equal("Icon_Grade_27", Button<UISprite>(dlg, Friends + "FriendList_0/Info2/ScoreInfo2/Sprite_Icon_Score2").spriteName);
 
 		// The other tab asks for recommendations; the waiting application shows with the server's.
 		Click(Button<UIToggle>(dlg, "Tab/Grid/RecommendFriend"));
@@ -182,7 +196,7 @@ public class LobbyMenuTests
 		server.Expect(ePACKET_ID.GS_FRIEND_LIST_GET_REQ);
 		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Count == 2,
 			GameHarness.Packet(ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 2, i32Type = 1 },
-				Friend(71, "Hwarang", 2, 1, 2), Friend(72, "Baekje", 1, 0, 1)));
+				Friend(71, "Hwarang", 2, 1, 27), Friend(72, "Baekje", 1, 0, 1)));
 		Click(Button<UIButton>(dlg, "Win/Button_Close"));
 		GS_FRIEND_GRADE_SET_REQ grade = server.Expect(ePACKET_ID.GS_FRIEND_GRADE_SET_REQ).GetPacket<GS_FRIEND_GRADE_SET_REQ>();
 		Assert.Equal(72, grade.i64FriendUID);
@@ -214,9 +228,7 @@ public class LobbyMenuTests
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		long me = NrTSingleton<CUser>.Instance.UID;
 
-		// The lobby's chat button opens the full chat dialog, whose prefab is saved hidden (the
-		// repository's placeholder stands in; the chat opens it only when hidden).
-		TsLoaderManager.Instance.Load_Object("prefabs/ui/" + ChatDlg.UI_NAME).SetActive(false);
+		// The lobby's chat button opens the full chat dialog.
 		PressLobbyButton("Btn_OpenChat");
 		ChatDlg dlg = UIFormManager.Instance.FindUIForm<ChatDlg>(ChatDlg.UI_NAME);
 		Assert.True(dlg.Visible);
