@@ -120,6 +120,14 @@ public class BattleJobsTests
 		Button(start, "Btn_Start").SendMessage("OnClick");
 		GS_PVP_RANKINGBATTLE_REQ req = server.Expect(ePACKET_ID.GS_PVP_RANKINGBATTLE_REQ).GetPacket<GS_PVP_RANKINGBATTLE_REQ>();
 		Assert.Equal((General, (byte)GameDef.E_RANKBATTLE_TYPE.ManToNPC), (req.SelectGeneral, req.bySearchType));
+
+		// The server takes it: the wait for a match shows, and its cancel asks the server to stop.
+		Func<PVP_WaitingRankingBattleDlg> waiting = () => UIFormManager.Instance.FindUIForm<PVP_WaitingRankingBattleDlg>("PVP_WaitingRankingBattle");
+		server.Reply(() => waiting() != null && waiting().Visible, GameHarness.Packet(ePACKET_ID.GS_PVP_RANKINGBATTLE_ACK, new GS_PVP_RANKINGBATTLE_ACK()));
+		Assert.False(start.Visible);
+		Button(waiting(), "Btn_RoomMake").SendMessage("OnClick");
+		Assert.Equal(1, server.Expect(ePACKET_ID.GS_PVP_RANKINGBATTLE_REQ).GetPacket<GS_PVP_RANKINGBATTLE_REQ>().byCancel);
+		Assert.True(RankingBattleAdviceManager.Instance.GetWantAdvice());
 	}
 
 	[Fact]

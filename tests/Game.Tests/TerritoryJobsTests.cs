@@ -450,12 +450,6 @@ public class TerritoryJobsTests
 		GameHarness.GameServer server = GameHarness.Lobby(masterLevel);
 		// The player closes what the start left shown (the stand-in device's low-memory warning).
 		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
-		LobbyStage.lobby.OpenObjOtherDlg("lobby_obj_04", null);
-		Func<LobbyCastleDlg> castle = () => UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(LobbyCastleDlg.UI_NAME);
-		GameHarness.RunFrames(120, () => castle() != null && castle().Visible);
-		castle().UIObject.transform.Find("Center/GoCastle").gameObject.SendMessage("OnClick");
-		Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
-
 		// The player has a territory (action flag 72), so no first-territory prompt comes up.
 		GS_USER_ACTION_FLAG_NFY flags = new GS_USER_ACTION_FLAG_NFY();
 		flags.bFlag[72] = true;
@@ -474,7 +468,14 @@ public class TerritoryJobsTests
 				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()) };
 			entry.AddRange(packets);
 			entry.Add(GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = (short)records.Length }, records));
-			server.Reply(300, () => InTerritory() && BuildingAt(30, 30), entry.ToArray());
+			// The server's territory, in the lobby as at the login, then the way to it.
+			server.Reply(300, () => (int)Territory("GetRice") == rice && Array.TrueForAll(records, r => Territory("GetBuilding", ((BUILD_INFO)r).i64IDX) != null), entry.ToArray());
+			LobbyStage.lobby.OpenObjOtherDlg("lobby_obj_04", null);
+			Func<LobbyCastleDlg> castle = () => UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(LobbyCastleDlg.UI_NAME);
+			GameHarness.RunFrames(120, () => castle() != null && castle().Visible);
+			castle().UIObject.transform.Find("Center/GoCastle").gameObject.SendMessage("OnClick");
+			Assert.Equal((int)Define.eMoveScenePos.TOWN, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY).GetPacket<GS_MOVE_SCENE_POS_NFY>().ScenePos);
+			GameHarness.RunFrames(300, () => InTerritory() && Array.TrueForAll(records, r => BuildingAt(((BUILD_INFO)r).i16Cell_X, ((BUILD_INFO)r).i16Cell_Y)));
 			// The last step of the stage's loading asks for the guild's league.
 			server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ);
 		}
