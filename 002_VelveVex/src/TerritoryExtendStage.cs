@@ -201,7 +201,7 @@ public class TerritoryExtendStage : AStage
 		// 영지의 캠프 정보 초기화
 		System.Collections.Generic.List<CTerritoryBuilding> camps = NrTSingleton<CTerritory>.Instance.GetCampBuildings(false, false, false, false);
 		// Each camp's data is cleared so that edit mode starts with empty camps.
-		foreach(CTerritoryBuilding camp in camps)
+		foreach(CTerritoryBuilding camp in camps ?? new System.Collections.Generic.List<CTerritoryBuilding>())
 		{
 			camp.GetCampData().Clear();
 		}

@@ -14,7 +14,7 @@ using Rank = GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK;
 public class LobbyMenuMoreTests
 {
 	/// <summary>The faults the game logs (what its handlers throw) while the action runs.</summary>
-	static List<string> Faults(System.Action action)
+	internal static List<string> Faults(System.Action action)
 	{
 		List<string> faults = new List<string>();
 		Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });

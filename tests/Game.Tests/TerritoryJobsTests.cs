@@ -145,8 +145,6 @@ public class TerritoryJobsTests
 	[Fact]
 	public void PalacesUpgradeRaisesItToLevelTwoShowsWhatItOpensAndTheTerritoryLoadsAgainAtThatLevel()
 	{
-		var faults = new System.Collections.Generic.List<string>();
-		Func<PalaceUpgradeInfoDlg> info = () => UIFormManager.Instance.FindUIForm<PalaceUpgradeInfoDlg>("PalaceUpgradeInfo_New3");
 		using (GameHarness.GameServer server = EnterTerritory(0, 9000, new BUILD_INFO[0]))
 		{
 			// The palace's panel, its upgrade button and the upgrade dialog's button: level 2 costs 8,000 rice.
@@ -159,32 +157,29 @@ public class TerritoryJobsTests
 
 			// The server starts it, then tells that it is done: the palace stands at level 2, its
 			// worker free, and the dialog of what level 2 opens comes up: the farm and the barrack.
-			Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
-			server.Reply(() => palace.IsUpgrading(),
-				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_ACK, new GS_COMMAND_ACK { CommandType = GameDef.eCOMMAND_TYPE.EXTEND_TYPE, Kind = Palace, TARGETIDX = 100, WORKIDX = 2, Cell_X = 30, Cell_Y = 30, Rice = 1000, CompleteTime = 60 }));
-			server.Reply(150, () => info() != null && info().Visible,
-				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WORK_COMPLETE_NFY, new GS_WORK_COMPLETE_NFY { CommandType = GameDef.eCOMMAND_TYPE.BUILDING_UPGRADE_COMPLETE, Target_IDX = 100, Kind = Palace, IDX = 2 }));
+			Func<PalaceUpgradeInfoDlg> info = () => UIFormManager.Instance.FindUIForm<PalaceUpgradeInfoDlg>("PalaceUpgradeInfo_New3");
+			Assert.Empty(LobbyMenuMoreTests.Faults(() =>
+			{
+				server.Reply(() => palace.IsUpgrading(),
+					GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_ACK, new GS_COMMAND_ACK { CommandType = GameDef.eCOMMAND_TYPE.EXTEND_TYPE, Kind = Palace, TARGETIDX = 100, WORKIDX = 2, Cell_X = 30, Cell_Y = 30, Rice = 1000, CompleteTime = 60 }));
+				server.Reply(150, () => info() != null && info().Visible,
+					GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WORK_COMPLETE_NFY, new GS_WORK_COMPLETE_NFY { CommandType = GameDef.eCOMMAND_TYPE.BUILDING_UPGRADE_COMPLETE, Target_IDX = 100, Kind = Palace, IDX = 2 }));
+				GameHarness.RunFrames(3000, () => info().UIObject.transform.Find("Button_RewardGet").gameObject.activeSelf);
+			}));
 			Assert.Equal(2, palace.level);
 			Assert.Equal(CTerritoryBuilding.Status.BUILDED, palace.status);
-			Assert.True(info().Visible);
-			Transform reward = info().UIObject.transform.Find("Button_RewardGet");
-			GameHarness.RunFrames(3000, () => reward.gameObject.activeSelf);
 			Transform icons = info().UIObject.transform.Find("PrintIcon/Grid");
 			Assert.Equal(new[] { true, true, false }, new[] { icons.Find("Icon1").gameObject.activeSelf, icons.Find("Icon2").gameObject.activeSelf, icons.Find("Icon3").gameObject.activeSelf });
-			reward.gameObject.SendMessage("OnClick");
+			info().UIObject.transform.Find("Button_RewardGet").gameObject.SendMessage("OnClick");
 			Assert.False(info().Visible);
-			Application.RegisterLogCallback(null);
 		}
 
 		// The next entry loads the territory with its palace at level 2, and it runs.
-		using (GameHarness.GameServer again = EnterTerritory(0, 1000, new[] { new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 2 } }))
+		using (GameHarness.GameServer again = EnterTerritory(new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 2 }))
 		{
-			Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
-			GameHarness.RunFrames(30, () => false);
-			Application.RegisterLogCallback(null);
+			Assert.Empty(LobbyMenuMoreTests.Faults(() => GameHarness.RunFrames(30, () => false)));
 			Assert.Equal(2, (int)Territory("GetPalaceLevel"));
 		}
-		Assert.Empty(faults);
 	}
 
 	[Fact]
@@ -322,11 +317,17 @@ public class TerritoryJobsTests
 		list.UIObject.transform.Find("BuildSelectDragPanel/Button_Castle/Castle_2").gameObject.SendMessage("OnClick");
 		Func<MessageBoxDlg> confirm = () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type4");
 		GameHarness.RunFrames(30, () => confirm() != null && confirm().Visible);
-		confirm().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
 		Func<EditModeDlg> edit = () => UIFormManager.Instance.FindUIForm<EditModeDlg>("EditMode_New3");
-		GameHarness.RunFrames(150, () => edit() != null && edit().Visible);
+		// The palace is put on the new ground where it stood, and the stage loads to its end.
+		Assert.Empty(LobbyMenuMoreTests.Faults(() =>
+		{
+			confirm().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+			GameHarness.RunFrames(150, () => edit() != null && edit().Visible && BuildingAt(30, 30));
+			GameHarness.RunFrames(10, () => false);
+		}));
 		Assert.Equal(Scene.Type.TERRITORY_EX, Scene.CurScene);
 		Assert.Equal((short)2, (short)Territory("GetMapUniq"));
+		Assert.True(NrTSingleton<TerritoryMap>.Instance.GetCell(31, 31).Block);
 
 		// The exit gives the extension up; the server answers with the first ground and its cells.
 		edit().UIObject.transform.Find("Win/Button_Exit").gameObject.SendMessage("OnClick");
