@@ -131,10 +131,17 @@ public class TerritoryHuntTests
 		grid.Find("Btn_Demolish/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
 		GS_NATURAL_OBJECT_REMOVE_START_REQ remove = server.Expect(ePACKET_ID.GS_NATURAL_OBJECT_REMOVE_START_REQ).GetPacket<GS_NATURAL_OBJECT_REMOVE_START_REQ>();
 		Assert.Equal(new long[] { 900, Rock, 1 }, new long[] { remove.i64Idx, remove.i32Kind, remove.i32Level });
+		// The server starts it: the engineer comes out and walks up to the rock to break it.
+		CNaturalObj stone = (CNaturalObj)TerritoryJobsTests.Territory("NO_GetObject", 900L);
+		Func<TUnitObj> engineer = () => (TUnitObj)stone.GetWorkerObj(0);
+		Assert.Empty(LobbyMenuMoreTests.Faults(() => server.Reply(900, () => engineer() != null && engineer().aniControl.State == AnimationController.eState.Attack,
+			GameHarness.Packet(ePACKET_ID.GS_NATURAL_OBJECT_REMOVE_START_ACK, new GS_NATURAL_OBJECT_REMOVE_START_ACK { i32State = (int)CNaturalObj.eObjectState.OS_REMOVE, i64Idx = 900, i64RemoveCompleteTime = PublicMethod.GetServerCurTime() + 60, i32Kind = Rock, i64WorkerIDX = 1 }))));
+		Assert.Equal(GameDef.KIND_ENGINEER, engineer().kind);
+		Assert.Equal(AnimationController.eState.Attack, engineer().aniControl.State);
 		server.Reply(() => false,
-			GameHarness.Packet(ePACKET_ID.GS_NATURAL_OBJECT_REMOVE_START_ACK, new GS_NATURAL_OBJECT_REMOVE_START_ACK { i32State = (int)CNaturalObj.eObjectState.OS_REMOVE, i64Idx = 900, i64RemoveCompleteTime = PublicMethod.GetServerCurTime() + 60, i32Kind = Rock, i64WorkerIDX = 1 }),
 			GameHarness.Packet(ePACKET_ID.GS_NATURAL_OBJECT_REMOVE_END_NFY, new GS_NATURAL_OBJECT_REMOVE_END_NFY { i64Idx = 900, i64WorkerIDX = 1, i32Gold_Add = 100, i32Gold_Cur = 5100 }));
 		Assert.Null(UnityEngine.Object.FindObjectOfType<CNaturalComponent>());
+		Assert.Null(engineer());
 		Assert.Equal(5100, (int)TerritoryJobsTests.Territory("GetRice"));
 
 		// The trap's panel: its recharge costs 100 rice; the server's answer fills it.

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
@@ -291,6 +292,8 @@ public class TerritoryJobsTests
 	public void HoldingATowersRotateButtonTurnsItAndItsReleaseTellsTheServerTheAngle()
 	{
 		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = GameDef.KIND_TOWER01, i64IDX = 105, i16Cell_X = 24, i16Cell_Y = 36, i32Level = 1 });
+		// Its archer stands in the middle of it.
+		Assert.Contains(TObjectManager.GetUnitRoot().Cast<Transform>(), unit => unit.position == new Vector3(25f, unit.position.y, 37f));
 
 		// The tower prefab's rotate-left button, held and let go (its buttons send to the tower's
 		// TerritoryObject as the prefab wires them).
