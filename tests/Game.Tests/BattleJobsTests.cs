@@ -14,6 +14,7 @@ public class BattleJobsTests
 {
 	const int Bank = 3;
 	const int Swordman = 1004;
+	const int Archer = 1005;
 	const int General = 1021;
 
 	[Fact]
@@ -70,27 +71,34 @@ public class BattleJobsTests
 	}
 
 	[Fact]
-	public void TheSwordmanPickedOnTheDeployBarDropsWhereTheFingerTouchesTheMap()
+	public void TheSwordmanAndTheArcherPickedOnTheDeployBarDropWhereTheFingerTouchesTheMap()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		Simulator.Simulator sim = Plunder(server);
+		Army(server, 30, 10);
+		Button(OpenCastle(), "Attack").SendMessage("OnClick");
+		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
+		Simulator.Simulator sim = Battle(server, Target());
 		BattlePlayer player = sim.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
-		// The deploy bar's slot of his swordmen, whose toggle the prefab wires to the battle UI's
-		// event object; he picks it, then touches the map.
+		// The deploy bar's slots of his swordmen and his archers, whose toggles the prefab wires to
+		// the battle UI's event object; he picks each, then touches the map.
 		AttackMainDlg hud = UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New7");
-		UIToggle slot = hud.UIObject.GetComponentsInChildren<UIToggle>(true).First(t => t.GetComponent<UIButtonEx>() != null && t.GetComponent<UIButtonEx>().data is string data && data.StartsWith(Swordman + ",Unit"));
-		slot.onChange.Add(new EventDelegate(GameObject.Find("UIEventAttackMain").GetComponent<UIEventAttackMain>(), "OnClickDeployUnit"));
-		slot.gameObject.SendMessage("OnClick");
-		Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint(new Vector3(12f, 0f, 10f));
-		Input.SimulateTouch(new Vector2(screen.x, screen.y));
-		GameHarness.RunFrames(10, () => player.GetUnitList().Count > 0);
+		foreach (int kind in new[] { Swordman, Archer })
+		{
+			UIToggle slot = hud.UIObject.GetComponentsInChildren<UIToggle>(true).First(t => t.GetComponent<UIButtonEx>() != null && t.GetComponent<UIButtonEx>().data is string data && data.StartsWith(kind + ",Unit"));
+			slot.onChange.Add(new EventDelegate(GameObject.Find("UIEventAttackMain").GetComponent<UIEventAttackMain>(), "OnClickDeployUnit"));
+			slot.gameObject.SendMessage("OnClick");
+			Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint(new Vector3(12f, 0f, kind == Swordman ? 10f : 8f));
+			Input.SimulateTouch(new Vector2(screen.x, screen.y));
+			GameHarness.RunFrames(10, () => player.GetUnitList().Any(u => u.Kind == kind));
+		}
 
-		BattleUnit dropped = Assert.Single(player.GetUnitList());
-		Assert.Equal(Swordman, dropped.Kind);
-		Assert.Equal(12.0, dropped.Pos.x, 1);
-		Assert.Equal(10.0, dropped.Pos.z, 1);
+		Assert.Equal(new[] { Swordman, Archer }, player.GetUnitList().Select(u => u.Kind));
+		BattleUnit archer = player.GetUnitList()[1];
+		Assert.Equal(12.0, archer.Pos.x, 1);
+		Assert.Equal(8.0, archer.Pos.z, 1);
 		Assert.Equal(29, player.GetReserveUnit(GameDef.eReserveUnitType.RUT_NORMAL)[Swordman].value);
+		Assert.Equal(9, player.GetReserveUnit(GameDef.eReserveUnitType.RUT_NORMAL)[Archer].value);
 	}
 
 	[Fact]
@@ -430,16 +438,17 @@ public class BattleJobsTests
 
 	/// <summary>
 	/// The player's territory and army as the server sends them: the palace at level 1, and his
-	/// swordmen.
+	/// swordmen (and archers, when he has some).
 	/// </summary>
-	internal static void Army(GameHarness.GameServer server, int swordmen)
+	internal static void Army(GameHarness.GameServer server, int swordmen, int archers = 0)
 	{
+		UNIT_INFO[] units = { new UNIT_INFO { i32UnitKind = Swordman, i32Cnt = swordmen, i32UnitLevel = 1 }, new UNIT_INFO { i32UnitKind = Archer, i32Cnt = archers, i32UnitLevel = 1 } };
+		units = archers > 0 ? units : units.Take(1).ToArray();
 		server.Reply(() => false,
 			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
 			GameHarness.Packet(ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 1 },
 				new BUILD_INFO { i32BuildKind = GameDef.KIND_PALACE, i64IDX = 1, i16Cell_X = 10, i16Cell_Y = 10, i32Level = 1 }),
-			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 },
-				new UNIT_INFO { i32UnitKind = Swordman, i32Cnt = swordmen, i32UnitLevel = 1 }));
+			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = units.Length }, units));
 	}
 
 	/// <summary>The lobby's table object tapped (what its camera hands the lobby for a tap on it): its panel.</summary>
