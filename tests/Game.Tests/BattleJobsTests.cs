@@ -355,12 +355,15 @@ public class BattleJobsTests
 		return Battle(server, GameHarness.Packet(ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK, new GS_QUEST_BATTLE_ENTER_ACK { MapUniq = 1, QuestPackageKind = 3, QuestGroupKind = 1, QuestKind = 1 }));
 	}
 
-	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>
+	/// <summary>
+	/// The strategy panel's free battle, with the generals he holds (1021 and 1030) and the three the
+	/// table asks for: the room list.
+	/// </summary>
 	static PVP_FreeRoomListDlg FreeRoomList(GameHarness.GameServer server)
 	{
 		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
 		server.Reply(() => false,
-			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 1 }, new UNIT_INFO { i32UnitKind = General, i32Cnt = 1, i32UnitLevel = 1 }),
+			GameHarness.Packet(ePACKET_ID.GS_UNIT_INFO_NFY, new GS_UNIT_INFO_NFY { unitNum = 2 }, new UNIT_INFO { i32UnitKind = General, i32Cnt = 1, i32UnitLevel = 1 }, new UNIT_INFO { i32UnitKind = 1030, i32Cnt = 1, i32UnitLevel = 1 }),
 			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, new GS_USER_GENERAL_TABLE_GET_ACK { i32Slot = new int[] { 0, General, General, General, 0, 0, 0 }, i32Type = new int[7] }));
 		Button(strategy, "FreeBattle").SendMessage("OnClick");
 		PVP_FreeRoomListDlg list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>("PVP_FreeRoomList2");

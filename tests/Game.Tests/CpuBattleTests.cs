@@ -93,11 +93,16 @@ public class CpuBattleTests
 		Simulator.BattleUnit barrack = sim.battleRoom.GetUserUnitList(Cpu).Single(u => u.Kind == 10);
 		Simulator.BattleUnit palace = sim.battleRoom.GetUserUnitList(Cpu).Single(u => u.Kind == GameDef.KIND_PALACE);
 
-		// His palace's make grid makes the general (alone with the computer, the battle queues him
-		// itself); his side button and a drag onto the computer's palace, unseen in the fog, send
-		// him there across the map.
+		// His palace's make grid offers the generals of his table he holds, 1030 first at his
+		// price, and makes 1021 (alone with the computer, the battle queues him itself); his side
+		// button and a drag onto the computer's palace, unseen in the fog, send him there across
+		// the map.
 		MainCameraController.CamMain.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		Transform cell = PvpCommandTests.Ranked.MakeCell(sim.battleRoom.GetUserUnitList(me).Single(u => u.Kind == GameDef.KIND_PALACE), 1021);
+		Transform cell = null;
+		Assert.Empty(LobbyMenuMoreTests.Faults(() => cell = PvpCommandTests.Ranked.MakeCell(sim.battleRoom.GetUserUnitList(me).Single(u => u.Kind == GameDef.KIND_PALACE), 1021)));
+		Transform first = cell.parent.Cast<Transform>().First(c => c.gameObject.activeSelf);
+		Assert.Equal((object)1030, first.GetComponent<UIButtonEx>().data);
+		Assert.Equal("0", first.Find("Label_price").GetComponent<UILabel>().text);
 		cell.gameObject.SendMessage("OnPress", true);
 		cell.gameObject.SendMessage("OnPress", false);
 		Simulator.BattlePlayer player = sim.battleRoom.GetPlayer(me);
