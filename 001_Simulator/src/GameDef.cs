@@ -21,7 +21,7 @@ public static partial class GameDef
         BATTLE_PVP = RTS,
         BATTLE_TYPE_PVP = RTS,
         BT_RTS = RTS,
-        PVP_USEMAP = USEMAP,
+        PVP_USEMAP = 4,
         CASTLE = 4,
         // The slot the custom maps' tables load into (SimBattleStage.Usemap_LoadNdt).
         Hunt = USEMAP,

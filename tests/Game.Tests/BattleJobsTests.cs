@@ -287,31 +287,71 @@ public class BattleJobsTests
 	}
 
 	[Fact]
-	public void AMatchOnACustomMapLoadsItsTablesAndSeatsThePlayersItsSettingsName()
+	public void ACustomMapPickedInAMadeRoomIsPlayedToItsEndOnWhatItsDataPlaces()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		long me = NrTSingleton<CUser>.Instance.UID;
+		long rival = me + 1;
 		try
 		{
-			// Map kinds above 1000000 are custom maps: 1000001 is the first of usemapcontrol.
-			Simulator.Simulator sim = Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, Match(1000001, me, me + 1)));
+			// The make-room dialog's custom map tab lists the custom map (kinds above 1000000 are
+			// custom maps: 1000001 is the first of usemapcontrol); he picks it and makes the room.
+			PVP_FreeRoomListDlg list = FreeRoomList(server);
+			Button(list, "Btn_RoomMake").SendMessage("OnClick");
+			PVP_MakeRoomDlg make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>(TypeForm.PVP_MakeRoom2);
+			Button(make, "Checkbox_Raid").SendMessage("OnClick");
+			UIButtonEx map = Assert.Single(make.UIObject.GetComponentsInChildren<UIButtonEx>(false), b => b.name.StartsWith("MapSelectList_"));
+			map.gameObject.SendMessage("OnClick");
+			Button(make, "Btn_MakeRoom").SendMessage("OnClick");
+			GS_PVP_CREATEROOM_REQ create = server.Expect(ePACKET_ID.GS_PVP_CREATEROOM_REQ).GetPacket<GS_PVP_CREATEROOM_REQ>();
+			Assert.Equal((1000001, (byte)4, 2), (create.i32SelectGroundKind, create.byBattleType, create.i32MaxRoomUser));
+			server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_CREATEROOM_ACK, new GS_PVP_CREATEROOM_ACK { i32RoomID = 9, byBattleType = 4, byUserType = create.byUserType, i32GroundMapKind = 1000001, i32PvpMapKind = 1, i32MaxRoomUser = 2, i32SelectGeneral = General, bySelectGeneral_Nation = 1 }));
+			PVP_FreeRoomDlg room = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>(PVP_FreeRoomDlg.FORM_NAME);
+			Assert.True(room != null && room.Visible);
+
+			// A rival takes the second seat, ready; the chief's start counts down and asks for the battle.
+			PVP_USER_INFO seat = new PVP_USER_INFO { UID = rival, IsSlotInPlayer = true, Team = 2, bySlotIndex = 1, Level = 1, Nation = 1, IsReady = 1, Kind = General };
+			server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = 1, userslot = seat, i32RoomChangeType = (int)PVPROOM_TYPE_CHANGE.EM_PVPROOM_TYPE_CHANGE_READY }));
+			Button(room, "Btn_Start").SendMessage("OnClick");
+			server.Expect(ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_REQ);
+			server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_NFY, new GS_PVP_GAMESTART_COUNTDOWN_NFY { i64ChiefUID = me }));
+			GameHarness.RunFrames(300, () => server.Unread > 0);
+			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_BOSS_GAMESTART_REQ).GetPacket<GS_PVP_BOSS_GAMESTART_REQ>().RoomID);
+
+			// The server's match starts it: the map's tables fill the custom-map slots, its player
+			// settings seat the two on their teams, and its data places his three archers before the
+			// rival's palace.
+			Simulator.Simulator sim = Battle(server, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, Match(1000001, me, rival)));
 			Assert.Equal("usemap", GlobalFunc.battle_mode);
 			Assert.Equal(1, sim.battleRoom.PvPMapIndex);
-			Assert.Equal(1, sim.battleRoom.MapUnique);
-			// The map's own tables fill the custom-map slots; the siege and RTS ones stay.
-			Assert.NotNull(NrTSingleton<TableUnitInfo>.Instance.Get(General, 1, NrUnitInfoType.USEMAP));
 			Assert.NotNull(NrTSingleton<TablePvPMakeUnitInfo>.Instance.Get(General, GameDef.eBattleType.USEMAP));
-			Assert.NotNull(NrTSingleton<TablePvPMakeUnitInfo>.Instance.Get(General, GameDef.eBattleType.RTS));
-			// The two seats of its player settings, on their teams.
-			Assert.Equal(0, sim.battleRoom.GetPlayer(me).teamID);
-			Assert.Equal(1, sim.battleRoom.GetPlayer(me + 1).teamID);
+			Assert.Equal((0, 1), (sim.battleRoom.GetPlayer(me).teamID, sim.battleRoom.GetPlayer(rival).teamID));
+			Assert.Equal(3, sim.battleRoom.GetUserUnitList(me).Count(u => u.Kind == Archer));
+			BattleUnit palace = Assert.Single(sim.battleRoom.GetUserUnitList(rival), u => u.Kind == GameDef.KIND_PALACE);
 
-			// It runs as far as the server's key frames allow.
+			// It runs on the server's key frames: the archers bring the palace down. A custom map
+			// ends by its own rules, not with a palace: the rival leaves, which ends the battle with
+			// his team the winner, and the result goes out.
 			Assert.Equal(9, server.Expect(ePACKET_ID.GS_PVP_STANDBY_REQ).GetPacket<GS_PVP_STANDBY_REQ>().i32RoomID);
-			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = 0, i64UIDs = new long[] { me, me + 1, 0, 0 } }));
-			Assert.Equal(0, server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY).GetPacket<CLIENT_GS_FRAME_SYNC_NFY>().i32SrvFrame);
-			GameHarness.RunFrames(60, () => false);
-			Assert.Equal(3, sim.curSimFrame);
+			long[] seats = { me, rival, 0, 0 };
+			int key = 0;
+			for (; key < 600 && palace.HP > 0; key += 3)
+			{
+				server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = key, i64UIDs = seats }));
+				server.Expect(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY);
+			}
+			Assert.Equal(0, palace.HP);
+			Assert.False(sim.battleRoom.IsEndGame);
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i16EventCount = 1, i32SrvFrame = key, i64UIDs = seats },
+				new SYNC_HEADER_INFO { i32HeaderID = (int)ePACKET_ID.GS_PVP_PLUNDER_DROPOUT_NFY }, new GS_PVP_PLUNDER_DROPOUT_NFY { UID = rival, i32FrameSync = key + 1 }));
+			GameHarness.RunFrames(60, () => sim.battleRoom.IsEndGame);
+			Assert.Equal(0, sim.battleRoom.winTeam);
+			int end = server.Expect(ePACKET_ID.GS_BATTLE_ENDSIM_REQ).GetPacket<GS_BATTLE_ENDSIM_REQ>().SimFrame;
+			server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BATTLE_ENDSIM_NFY, new GS_BATTLE_ENDSIM_NFY { SrvFrame = end + 3 }),
+				GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = key + 3, i64UIDs = seats }),
+				GameHarness.Packet(ePACKET_ID.GS_CLIENT_PVP_FRAME_SYNC_NFY, new GS_CLIENT_PVP_FRAME_SYNC_NFY { i32SrvFrame = end + 3, i64UIDs = seats }));
+			GS_PVP_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_SET_REQ>();
+			Assert.Equal((9, (byte)0), (result.i32RoomID, result.byWinnerTeam));
 		}
 		finally
 		{

@@ -84,7 +84,6 @@ namespace Simulator
 					simBattleViewer.SendResultPvpBattle(first != null && first.uid == uid);
 					break;
 				case eType.USEMAP:
-				case eType.PVP_USE_MAP:
 					simBattleViewer.SendResult_Usemap();
 					break;
 				case eType.CONQUEST:

@@ -18,7 +18,8 @@ namespace Simulator
 		{
 			// The values the battle stage's set-ups send in SimInitData: siege 0, guild siege 1,
 			// siege quest 2, ranking (and cpu) 3, PvP quest 4, use-map PvP 7, conquest 10. The
-			// ranking battle is the RTS battle the rules and tables know as PVP.
+			// ranking battle is the RTS battle the rules and tables know as PVP, the use-map PvP
+			// the custom map battle they know as USEMAP.
 			PVP = 3,
 			PVP_QUEST = 4,
 			SIEGE = 0,
@@ -29,7 +30,7 @@ namespace Simulator
 			CONQUEST = 10,
 			COC = 8,
 			HUNT = 9,
-			USEMAP = 24,
+			USEMAP = 7,
 			PVP_USE_MAP = 7,
 			GAME_HELP_RTS = 12,
 			GAME_HELP_SIEGE = 13,
@@ -236,7 +237,6 @@ namespace Simulator
 				case eType.PVP_QUEST:
 				case eType.GAME_HELP_RTS:
 				case eType.USEMAP:
-				case eType.PVP_USE_MAP:
 					return eBattleType.RTS;
 				default:
 					return eBattleType.SIEGE;
