@@ -80,13 +80,12 @@ public class BattleJobsTests
 		Simulator.Simulator sim = Battle(server, Target());
 		BattlePlayer player = sim.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
-		// The deploy bar's slots of his swordmen and his archers, whose toggles the prefab wires to
-		// the battle UI's event object; he picks each, then touches the map.
+		// He picks the deploy bar's slots of his swordmen and of his archers, each followed by a
+		// touch on the map.
 		AttackMainDlg hud = UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New7");
 		foreach (int kind in new[] { Swordman, Archer })
 		{
 			UIToggle slot = hud.UIObject.GetComponentsInChildren<UIToggle>(true).First(t => t.GetComponent<UIButtonEx>() != null && t.GetComponent<UIButtonEx>().data is string data && data.StartsWith(kind + ",Unit"));
-			slot.onChange.Add(new EventDelegate(GameObject.Find("UIEventAttackMain").GetComponent<UIEventAttackMain>(), "OnClickDeployUnit"));
 			slot.gameObject.SendMessage("OnClick");
 			Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint(new Vector3(12f, 0f, kind == Swordman ? 10f : 8f));
 			Input.SimulateTouch(new Vector2(screen.x, screen.y));

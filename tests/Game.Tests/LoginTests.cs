@@ -38,17 +38,26 @@ public class LoginTests
 		// The lobby is set up to its camera.
 		Assert.Same(LobbyStage.lobby, Lobby.LOBBY);
 		Assert.NotNull(GlobalFunc.Get_LobbyCameraController());
+		// The territory's object list registered the device for pushes: its token went to the auth server.
+		GameHarness.RunFrames(60, () => GameHarness.s_standIn.PushToken(NrTSingleton<CUser>.Instance.UID) != null);
+		Assert.False(string.IsNullOrEmpty(GameHarness.s_standIn.PushToken(NrTSingleton<CUser>.Instance.UID)));
 	}
 
 	[Fact]
-	public void AfterFiveIdleMinutesInTheGameTheIdleNoticeOpensAndClosingItStartsTheWatchAgain()
+	public void AfterFiveIdleMinutesInTheGameTheIdleNoticeOpensAndARequestOrClosingItStartsTheWatchAgain()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		System.Func<NetworkNotifyDlg> notice = () => UIFormManager.Instance.FindUIForm<NetworkNotifyDlg>("NetworkNotify_New");
 		EngineLoop.RunFrame(200f);
 		Assert.True(notice() == null || !notice().Visible);
 
+		// The player's request to the server: five minutes from it, not from the login.
+		LobbyMenuTests.PressLobbyButton("Button_Ranking");
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANKING_REWARD_INFO_GET_REQ);
 		EngineLoop.RunFrame(101f);
+		Assert.True(notice() == null || !notice().Visible);
+
+		EngineLoop.RunFrame(200f);
 		Assert.NotNull(notice());
 		Assert.True(notice().Visible);
 
@@ -107,9 +116,13 @@ public class LoginTests
 		byte where = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_REQ).GetPacket<PROTOCOL.GAME.GS_LEFTSEAT_RELOGIN_REQ>().byType;
 		Assert.Equal((byte)Scene.Type.LOBBY, where);
 
-		server.Reply(() => false, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_ACK, new PROTOCOL.GAME.GS_LEFTSEAT_RELOGIN_ACK { byType = where, i16MapUniq = 1 }));
+		// The server echoes the type: the lobby stage is entered anew.
+		bool left = false;
+		System.Func<bool> lobby = () => { GameHarness.LobbyScene(); left |= LobbyStage.lobby == null; return left && GameHarness.LobbyMainOpen(); };
+		server.Reply(() => { lobby(); return left; }, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LEFTSEAT_RELOGIN_ACK, new PROTOCOL.GAME.GS_LEFTSEAT_RELOGIN_ACK { byType = where, i16MapUniq = 1 }));
 		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_REQ);
-		server.Reply(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); }, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new PROTOCOL.GAME.GS_TUTORIAL_STATUS_GET_ACK { value = 1 }));
+		server.Reply(300, lobby, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new PROTOCOL.GAME.GS_TUTORIAL_STATUS_GET_ACK { value = 1 }));
+		Assert.True(left);
 		Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
 		Assert.True(GameHarness.LobbyMainOpen());
 	}
