@@ -77,7 +77,9 @@ public class BattleJobsTests
 		Army(server, 30, 10);
 		Button(OpenCastle(), "Attack").SendMessage("OnClick");
 		server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ);
-		Simulator.Simulator sim = Battle(server, Target());
+		// The battle's interface is set up to its end: the deploy bar and the general bar.
+		Simulator.Simulator sim = null;
+		Assert.Empty(LobbyMenuMoreTests.Faults(() => sim = Battle(server, Target())));
 		BattlePlayer player = sim.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
 		// He picks the deploy bar's slots of his swordmen and of his archers, each followed by a
