@@ -14,6 +14,11 @@
 //   Path:Type.field = Other/Path the field of the node's Type component is the Other node's component of the
 //                                field's type (a reference the prefab wires, e.g. an input's label).
 //   Path:Type*N                  the node holds N components of Type (e.g. a label's show and hide tweens).
+//   Path:Trigger -> Method       the node holds a UIButtonMessage that, on Trigger (OnClick, OnPress, OnRelease ...),
+//                                sends Method to the prefab's root, where its form's script sits (a tap the prefab
+//                                routes to its form's handler by name); a message the game gives a target to keeps it.
+//   Path:Trigger -> Object.Method  the same, sent to the scene object of that name, looked up as it is sent (the scene's
+//                                event objects, e.g. UIEventMakeItem).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,6 +49,7 @@ namespace UnityEngine
 
 			List<string> closed = new List<string>();
 			List<string> wires = new List<string>();
+			List<string> messages = new List<string>();
 			HashSet<string> only = new HashSet<string>();
 			foreach (string raw in File.ReadAllLines(file))
 			{
@@ -51,7 +57,8 @@ namespace UnityEngine
 				if (line.Length == 0 || line.StartsWith("#")) continue;
 				foreach (string entry in Expand(line))
 				{
-					if (entry.Contains("=")) wires.Add(entry);
+					if (entry.Contains("->")) messages.Add(entry);
+					else if (entry.Contains("=")) wires.Add(entry);
 					else if (entry.Contains("*")) Components(root.transform, entry);
 					else
 					{
@@ -67,6 +74,7 @@ namespace UnityEngine
 			}
 			foreach (string entry in closed) Node(root.transform, entry).gameObject.m_LayoutClosed = true;
 			foreach (string entry in wires) Wire(root.transform, entry);
+			foreach (string entry in messages) Message(root.transform, entry);
 			Share(root.transform, only);
 		}
 
@@ -133,6 +141,22 @@ namespace UnityEngine
 			GameObject target = Node(root, sides[1].Trim()).gameObject;
 			FieldInfo field = type.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			field.SetValue(component, target.GetComponent(field.FieldType));
+		}
+
+		static void Message(Transform root, string entry)
+		{
+			string[] sides = entry.Split(new string[] { "->" }, StringSplitOptions.None);
+			string owner = sides[0].Trim();
+			string method = sides[1].Trim();
+			int colon = owner.IndexOf(':');
+			int dot = method.LastIndexOf('.');
+			Type type = EngineLoop.FindType("UIButtonMessage");
+			Component message = Node(root, owner.Substring(0, colon)).gameObject.AddComponent(type);
+			FieldInfo trigger = type.GetField("trigger");
+			trigger.SetValue(message, Enum.Parse(trigger.FieldType, owner.Substring(colon + 1).Trim()));
+			type.GetField("functionName").SetValue(message, method.Substring(dot + 1));
+			if (dot < 0) type.GetField("target").SetValue(message, root.gameObject);
+			else type.GetField("targetName", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(message, method.Substring(0, dot));
 		}
 	}
 }

@@ -8,16 +8,9 @@ using Xunit;
 [Collection("Game")]
 public class CraftRewardTests
 {
-	/// <summary>Press and release of the button, as the prefab's messages send them to the scene's make-item events.</summary>
-	static void Tap(Transform button, GameObject events, string press, string release)
+	/// <summary>Press and release of the button, which the prefab's messages send to the scene's make-item events.</summary>
+	static void Tap(Transform button)
 	{
-		foreach (var (trigger, handler) in new[] { (UIButtonMessage.Trigger.OnPress, press), (UIButtonMessage.Trigger.OnRelease, release) })
-		{
-			UIButtonMessage message = button.gameObject.AddComponent<UIButtonMessage>();
-			message.target = events;
-			message.functionName = handler;
-			message.trigger = trigger;
-		}
 		button.gameObject.SendMessage("OnPress", true);
 		button.gameObject.SendMessage("OnPress", false);
 	}
@@ -42,10 +35,11 @@ public class CraftRewardTests
 		Assert.False(cancel.gameObject.activeSelf);
 		Assert.True(craft.Find("Label_Empty").gameObject.activeSelf);
 
-		// The bomb's tap asks the server to queue one.
+		// The bomb's tap asks the server to queue one (the territory scene's make-item events; the
+		// repository holds no scenes).
 		GameObject events = new GameObject("UIEventMakeItem");
 		events.AddComponent<UIEventMakeItem>();
-		Tap(bomb, events, "OnPressMakeItem", "OnReleaseMakeItem");
+		Tap(bomb);
 		GS_ITEM_WAITQUE_REQ queued = server.Expect(ePACKET_ID.GS_ITEM_WAITQUE_REQ).GetPacket<GS_ITEM_WAITQUE_REQ>();
 		Assert.Equal(new[] { 0, 320, 1 }, new[] { (int)queued.Type, queued.ITEMKIND, (int)queued.Cnt });
 
@@ -65,7 +59,7 @@ public class CraftRewardTests
 		Assert.False(bomb.GetComponent<UIButtonEx>().isEnabled);
 
 		// The queued bomb's tap cancels it; the server gives the herbs and the ore back.
-		Tap(cancel, events, "OnPressCancel", "OnReleaseCancel");
+		Tap(cancel);
 		GS_ITEM_WAITQUE_REQ cancelled = server.Expect(ePACKET_ID.GS_ITEM_WAITQUE_REQ).GetPacket<GS_ITEM_WAITQUE_REQ>();
 		Assert.Equal(new[] { 1, 320, 1 }, new[] { (int)cancelled.Type, cancelled.ITEMKIND, (int)cancelled.Cnt });
 		ack = new GS_ITEM_WAITQUE_ACK { WAITQUECNT = 0, ITEMKIND = 320 };

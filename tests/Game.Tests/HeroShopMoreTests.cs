@@ -51,15 +51,10 @@ public class HeroShopMoreTests
 		server.Reply(() => NrTSingleton<Inventory>.Instance.GetItemNum(320, 1) == 1, GameHarness.Packet(ePACKET_ID.GS_ITEM_MAKE_ACK, made));
 		Assert.Equal(1, NrTSingleton<Inventory>.Instance.GetItemNum(310, 1));
 
-		// The rice price of the picked bomb (its row's 100), from the buy button wired to the
-		// dialog's handler by name as its prefab is; the server's answer takes the rice.
+		// The rice price of the picked bomb (its row's 100), from the buy button; the server's
+		// answer takes the rice.
 		good.gameObject.SendMessage("OnClick");
-		GameObject buy = new GameObject("Button_BuyGold");
-		buy.transform.parent = dlg.UIObject.transform.Find("RandomMarket");
-		UIButtonMessage message = buy.AddComponent<UIButtonMessage>();
-		message.target = dlg.gameObject;
-		message.functionName = "OnClickBuyGold";
-		buy.SendMessage("OnClick");
+		dlg.UIObject.transform.Find("RandomMarket/Button_BuyGold").gameObject.SendMessage("OnClick");
 		GS_ITEM_BUY_REQ req = server.Expect(ePACKET_ID.GS_ITEM_BUY_REQ).GetPacket<GS_ITEM_BUY_REQ>();
 		Assert.Equal(new[] { 320, 1, 0, 100, 1 }, new[] { req.ItemKind, req.ItemGroupNum, req.UseCash, req.UseGold, req.MarketLevel });
 		server.Reply(() => NrTSingleton<Inventory>.Instance.GetItemNum(320, 1) == 2,

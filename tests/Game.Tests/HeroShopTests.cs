@@ -418,13 +418,8 @@ public class HeroShopTests
 		// The stage's load ends as its loading panel goes.
 		GameHarness.RunFrames(300, () => UIFormManager.Instance.FindUIForm<LoadingDlg>("LoadingNew") == null);
 
-		// The menu's inventory button, wired to the HUD's handler by name as its prefab is.
-		GameObject button = new GameObject("Button_Inventory");
-		button.transform.parent = hud.UIObject.transform;
-		UIButtonMessage message = button.AddComponent<UIButtonMessage>();
-		message.target = hud.gameObject;
-		message.functionName = "OnClickInvenOpen";
-		button.SendMessage("OnClick");
+		// The HUD's inventory button.
+		hud.UIObject.transform.Find("03.BottomLeft/Btn_Grid/Button_Inventory").gameObject.SendMessage("OnClick");
 
 		// No storage building: level 0; the item table's potion, two owned, then its other kinds
 		// (herb, ore, bomb), none owned, and no other slot.

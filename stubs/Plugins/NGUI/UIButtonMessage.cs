@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIButtonMessage: on its trigger event (OnClick, OnPress ...) it sends
-// functionName to the target object (its own object when none is set).
+// functionName to the target object (its own object when none is set). A prefab's layout
+// (stubs/UnityEngine/PrefabLayout.cs) may name a scene object instead, found as the message is sent.
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -19,6 +20,9 @@ public class UIButtonMessage : MonoBehaviour
 	public string functionName;
 
 	public Trigger trigger = Trigger.OnClick;
+
+	[SerializeField]
+	private string targetName = null;
 
 	private void OnHover(bool isOver)
 	{
@@ -58,7 +62,11 @@ public class UIButtonMessage : MonoBehaviour
 		{
 			return;
 		}
-		GameObject go = target != null ? target : gameObject;
+		GameObject go = target != null ? target : string.IsNullOrEmpty(targetName) ? gameObject : GameObject.Find(targetName);
+		if (go == null)
+		{
+			return;
+		}
 		go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }
