@@ -57,13 +57,25 @@ public class BoardTests
 		return rows.ToArray();
 	}
 
+	/// <summary>
+	/// The territory HUD's menu button, then the menu's board button, which the PvP grade's menu
+	/// rows show.
+	/// </summary>
+	internal static void OpenFromTerritoryMenu()
+	{
+		MainDlg hud = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		hud.UIObject.transform.Find("06.BottomRight/Button_Menu").gameObject.SendMessage("OnClick");
+		SubMainDlg menu = UIFormManager.Instance.FindUIForm<SubMainDlg>("Menu");
+		Transform board = menu.UIObject.transform.Find("Button_Board");
+		Assert.True(board.gameObject.activeSelf);
+		board.gameObject.SendMessage("OnClick");
+	}
+
 	[Fact]
 	public void BoardShowsTheServersPostsAndAWrittenPostJoinsTheTopAfterItsAck()
 	{
-		GameHarness.StartGame();
-		GameHarness.UIRoot();
-		// The player signed in as "Me" (the board tells the player's own posts by name).
-		NrTSingleton<CUser>.Instance.Set(new GS_LOGIN_ACK { UserID = NrTSingleton<CUser>.Instance.UID, MasterLevel = 1, NickName = "Me".ToCharArray() });
+		// In the territory, signed in as "player" (the board tells the player's own posts by name).
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory();
 		// The scene's event objects the board binds its buttons to by name.
 		foreach (System.Type type in new System.Type[] { typeof(UIEventFriend), typeof(UIEventCommon) })
 		{
@@ -72,13 +84,8 @@ public class BoardTests
 				go.AddComponent(type);
 		}
 
-		// The territory HUD's board button (wired in the prefab to the form's handler by name)
-		// asks for the first page and opens the board.
-		using GameHarness.GameServer server = new GameHarness.GameServer();
-		MainDlg main = UIFormManager.Instance.OpenUIForm<MainDlg>("yMainUI_New9", TsLoadRequest.LoadType.None, "UI Root (2D)");
-		UIButton board = main.transform.Find("Button_Board").GetComponent<UIButton>();
-		board.onClick.Add(new EventDelegate(main, "OnClickBoardUIOpen"));
-		board.gameObject.SendMessage("OnClick");
+		// The territory menu's board button asks for the first page and opens the board.
+		OpenFromTerritoryMenu();
 		GS_STORYCHAT_GET_REQ get = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_STORYCHAT_GET_REQ).GetPacket<GS_STORYCHAT_GET_REQ>();
 		Assert.Equal(1, get.Page);
 		BoardDlg dlg = UIFormManager.Instance.GetUIForm<BoardDlg>("Board_New");
@@ -103,8 +110,8 @@ public class BoardTests
 		server.Reply(() => !write.Visible, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_STORYCHAT_SET_ACK, new GS_STORYCHAT_SET_ACK { CommentID = 30 }));
 		Assert.False(write.Visible);
 		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_STORYCHAT_GET_REQ);
-		server.Reply(() => Rows(dlg).Length == 3, Page(Post(30, "Me", "Hello board"), Post(20, "Bob", "Hi all"), Post(10, "Cara", "Good game")));
+		server.Reply(() => Rows(dlg).Length == 3, Page(Post(30, "player", "Hello board"), Post(20, "Bob", "Hi all"), Post(10, "Cara", "Good game")));
 		Assert.Equal(30, NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo(0).ChatID);
-		Assert.Equal(new[] { "Me: Hello board", "Bob: Hi all", "Cara: Good game" }, Rows(dlg));
+		Assert.Equal(new[] { "player: Hello board", "Bob: Hi all", "Cara: Good game" }, Rows(dlg));
 	}
 }

@@ -9,7 +9,7 @@ public class LayoutTests
 	[Fact]
 	public void ACommentOnABoardPostGoesOutForThatPostAndJoinsItsComments()
 	{
-		using GameHarness.GameServer server = GameHarness.Lobby();
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory();
 		// The scene's event objects the board binds its buttons to by name.
 		foreach (System.Type type in new System.Type[] { typeof(UIEventFriend), typeof(UIEventCommon) })
 		{
@@ -18,12 +18,8 @@ public class LayoutTests
 				go.AddComponent(type);
 		}
 
-		// The HUD's board button (wired in the prefab to the form's handler by name) opens the
-		// board, which the server's page fills.
-		MainDlg main = UIFormManager.Instance.OpenUIForm<MainDlg>("yMainUI_New9", TsLoadRequest.LoadType.None, "UI Root (2D)");
-		UIButton board = main.transform.Find("Button_Board").GetComponent<UIButton>();
-		board.onClick.Add(new EventDelegate(main, "OnClickBoardUIOpen"));
-		board.gameObject.SendMessage("OnClick");
+		// The territory menu's board button opens the board, which the server's page fills.
+		BoardTests.OpenFromTerritoryMenu();
 		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_STORYCHAT_GET_REQ);
 		BoardDlg dlg = UIFormManager.Instance.GetUIForm<BoardDlg>("Board_New");
 		Transform post = dlg.transform.Find("DragPanel/Grid_BoardMessage/BoardMessage_New01");

@@ -565,6 +565,9 @@ public class LobbyMenuTests
 		// Named, the tutorial's first step tells the server its new status and leaves only the
 		// castle to pick.
 		server.Reply(() => tutorial.TutoStatus == 100, GameHarness.Packet(ePACKET_ID.GS_NICKNAME_SET_ACK, new GS_NICKNAME_SET_ACK { NickName = nick.NickName }));
+		// The answer names the player on the PvP main screen and on the territory HUD.
+		Assert.Equal(string.Format("Hansol({0})", GlobalFunc.GetPVPGradeText(0)), Button<UILabel>(UIFormManager.Instance.FindUIForm<PVP_MainUIDlg>("PVP_MainUI6"), "01.TopLeft/Name/Label_Name").text);
+		Assert.Equal("Hansol", Button<UILabel>(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9"), "01.TopLeft/Name/Label_Name").text);
 		GS_TUTORIAL_STATUS_SET_REQ step = server.Expect(ePACKET_ID.GS_TUTORIAL_STATUS_SET_REQ).GetPacket<GS_TUTORIAL_STATUS_SET_REQ>();
 		Assert.Equal((0, 100), (step.before_value, step.after_value));
 		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_TUTORIAL_STATUS_SET_ACK, new GS_TUTORIAL_STATUS_SET_ACK { value = 100 }));
