@@ -127,8 +127,8 @@ public class LobbyMenuTests
 		const string Waiting = "RecommendFriendContent/L/WaitingFriendDragPanel/Grid_RecommendList/";
 		const string Recommended = "RecommendFriendContent/R/RecommendFriendDragPanel/Grid_RecommendList/";
 
-		// The friend tab asks for the list; the server gives a friend and an application to the player.
-		Click(Button<UIToggle>(dlg, "Tab/Grid/FriendList"));
+		// The friend tab, on as the dialog starts, asks for the list; the server gives a friend and
+		// an application to the player.
 		Assert.Equal((int)FriendManager.eListGetType.LGT_FRIEND_UI_OPEN, server.Expect(ePACKET_ID.GS_FRIEND_LIST_GET_REQ).GetPacket<GS_FRIEND_LIST_GET_REQ>().i32Type);
 		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Count == 1,
 			GameHarness.Packet(ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 2, i32Type = 1 },
@@ -178,7 +178,6 @@ public class LobbyMenuTests
 		Click(Button<UIButton>(dlg, "Win/Button_Close"));
 		PressLobbyButton("Button_Friend");
 		dlg = UIFormManager.Instance.FindUIForm<FriendDlg>(FriendDlg.FORM_NAME);
-		Click(Button<UIToggle>(dlg, "Tab/Grid/FriendList"));
 		server.Expect(ePACKET_ID.GS_FRIEND_LIST_GET_REQ);
 		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Count == 2,
 			GameHarness.Packet(ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 2, i32Type = 1 },

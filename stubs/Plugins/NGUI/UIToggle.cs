@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIToggle: an on/off switch. A tap (the OnClick message) switches it; an
 // active one of a group (a set of tabs, group other than 0) is switched off by a tap only when
-// optionCanBeNone. Each change runs onChange with UIToggle.current set to it.
+// optionCanBeNone. Each change runs onChange with UIToggle.current set to it, as does the start of
+// one that startsActive.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -54,10 +55,11 @@ public class UIToggle : MonoBehaviour
 
 	private void Start()
 	{
-		// startsActive is the value a toggle starts with when the game has not set one.
-		if (!mSet)
+		// A toggle that starts active, when the game has not set one, is set on at its start: its
+		// change handlers run as for a tap.
+		if (!mSet && startsActive)
 		{
-			mIsActive = startsActive;
+			Set(true);
 		}
 	}
 
