@@ -297,12 +297,29 @@ namespace UnityEngine
 					if (found != null) break;
 				}
 			}
+			if (found == null && !s_ReferencesLoaded)
+			{
+				// The type may be in an assembly no code has used yet (a plugin's, before its first
+				// call): the assemblies the loaded ones reference are loaded, and it is looked for again.
+				s_ReferencesLoaded = true;
+				foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+				{
+					foreach (AssemblyName name in asm.GetReferencedAssemblies())
+					{
+						try { Assembly.Load(name); }
+						catch (Exception) { }
+					}
+				}
+				return FindType(typeName);
+			}
 			if (found != null)
 			{
 				lock (s_Types) s_Types[typeName] = found;
 			}
 			return found;
 		}
+
+		static bool s_ReferencesLoaded;
 
 		// ---- coroutines ----
 
