@@ -105,12 +105,17 @@ public class LobbyMenuTests
 		Assert.True(LobbyShown());
 
 		// The lord standing by the table (the general table's first slot, 1030): his half info
-		// opens on him.
+		// opens on him, and its back button returns to the lobby.
 		Dictionary<string, GameObject> generals = new Dictionary<string, GameObject>();
 		LobbyStage.lobby.GeneralSettingForLobbyTutorial(generals);
 		Pick(generals["General007"]);
 		Assert.Equal(Lobby.eLobbyState.OpenGeneralInfo, LobbyStage.lobby.GetLobbyState());
-		Assert.True(UIFormManager.Instance.FindUIForm<GeneralInfoHalfDlg>(GeneralInfoHalfDlg.UI_NAME).Visible);
+		// (The lobby opens it on the next frame.)
+		GameHarness.RunFrames(2, () => false);
+		GeneralInfoHalfDlg general = UIFormManager.Instance.FindUIForm<GeneralInfoHalfDlg>(GeneralInfoHalfDlg.UI_NAME);
+		Assert.True(general.Visible);
+		Click(Button<UIButtonEx>(general, "TopRight/Back"));
+		Assert.True(LobbyShown());
 	}
 
 	/// <summary>The lobby's main-dialog button of that name, pressed.</summary>
@@ -221,9 +226,7 @@ public class LobbyMenuTests
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		long me = NrTSingleton<CUser>.Instance.UID;
 
-		// The lobby's chat button opens the full chat dialog, whose prefab is saved hidden (the
-		// repository's placeholder stands in; the chat opens it only when hidden).
-		TsLoaderManager.Instance.Load_Object("prefabs/ui/" + ChatDlg.UI_NAME).SetActive(false);
+		// The lobby's chat button opens the full chat dialog.
 		PressLobbyButton("Btn_OpenChat");
 		ChatDlg dlg = UIFormManager.Instance.FindUIForm<ChatDlg>(ChatDlg.UI_NAME);
 		Assert.True(dlg.Visible);

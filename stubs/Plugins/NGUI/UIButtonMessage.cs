@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIButtonMessage: on its trigger event (OnClick, OnPress ...) it sends
 // functionName to the target object (its own object when none is set). A prefab's layout
-// (stubs/UnityEngine/PrefabLayout.cs) may name a scene object instead, found as the message is sent.
+// (stubs/UnityEngine/PrefabLayout.cs) may instead name a scene object in targetName (the scene's
+// event objects, loaded after the interface), which is found as the message is sent.
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
