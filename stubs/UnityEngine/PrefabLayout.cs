@@ -13,6 +13,8 @@
 //   Row{01..30}                  a segment with {first..last} stands for each number, written as wide as first.
 //   Path:Type.field = Other/Path the field of the node's Type component is the Other node's component of the
 //                                field's type (a reference the prefab wires, e.g. an input's label).
+//                                A GameObject field holds the Other node itself ("/" the prefab's root, where its
+//                                form's script sits, e.g. the target of a button message the prefab sends its form).
 //   Path:Type.field = value      a field of another type (an enum, a number, text, true or false) holds the value.
 //   Path:Type[i].field = ...     the same for the node's i-th Type component, counted from 0.
 //   Path:Type*N                  the node holds N components of Type (e.g. a label's show and hide tweens).
@@ -140,6 +142,7 @@ namespace UnityEngine
 			string value = sides[1].Trim();
 			FieldInfo field = type.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (typeof(Component).IsAssignableFrom(field.FieldType)) field.SetValue(component, Node(root, value).gameObject.GetComponent(field.FieldType));
+			else if (field.FieldType == typeof(GameObject)) field.SetValue(component, Node(root, value).gameObject);
 			else if (field.FieldType.IsEnum) field.SetValue(component, Enum.Parse(field.FieldType, value));
 			else field.SetValue(component, Convert.ChangeType(value, field.FieldType, System.Globalization.CultureInfo.InvariantCulture));
 		}

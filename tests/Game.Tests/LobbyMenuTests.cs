@@ -140,9 +140,8 @@ public class LobbyMenuTests
 		const string Waiting = "RecommendFriendContent/L/WaitingFriendDragPanel/Grid_RecommendList/";
 		const string Recommended = "RecommendFriendContent/R/RecommendFriendDragPanel/Grid_RecommendList/";
 
-		// The friend tab asks for the list; the server gives a friend of the highest PvP grade (27)
-		// and an application to the player.
-		Click(Button<UIToggle>(dlg, "Tab/Grid/FriendList"));
+		// The friend tab, on as the dialog starts, asks for the list; the server gives a friend of
+		// the highest PvP grade (27) and an application to the player.
 		Assert.Equal((int)FriendManager.eListGetType.LGT_FRIEND_UI_OPEN, server.Expect(ePACKET_ID.GS_FRIEND_LIST_GET_REQ).GetPacket<GS_FRIEND_LIST_GET_REQ>().i32Type);
 		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Exists(f => f.i64FriendUID == 71),
 			GameHarness.Packet(ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 2, i32Type = 1 },
@@ -192,7 +191,6 @@ public class LobbyMenuTests
 		Click(Button<UIButton>(dlg, "Win/Button_Close"));
 		PressLobbyButton("Button_Friend");
 		dlg = UIFormManager.Instance.FindUIForm<FriendDlg>(FriendDlg.FORM_NAME);
-		Click(Button<UIToggle>(dlg, "Tab/Grid/FriendList"));
 		server.Expect(ePACKET_ID.GS_FRIEND_LIST_GET_REQ);
 		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Count == 2,
 			GameHarness.Packet(ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 2, i32Type = 1 },
@@ -577,6 +575,9 @@ public class LobbyMenuTests
 		// Named, the tutorial's first step tells the server its new status and leaves only the
 		// castle to pick.
 		server.Reply(() => tutorial.TutoStatus == 100, GameHarness.Packet(ePACKET_ID.GS_NICKNAME_SET_ACK, new GS_NICKNAME_SET_ACK { NickName = nick.NickName }));
+		// The answer names the player on the PvP main screen and on the territory HUD.
+		Assert.Equal(string.Format("Hansol({0})", GlobalFunc.GetPVPGradeText(0)), Button<UILabel>(UIFormManager.Instance.FindUIForm<PVP_MainUIDlg>("PVP_MainUI6"), "01.TopLeft/Name/Label_Name").text);
+		Assert.Equal("Hansol", Button<UILabel>(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9"), "01.TopLeft/Name/Label_Name").text);
 		GS_TUTORIAL_STATUS_SET_REQ step = server.Expect(ePACKET_ID.GS_TUTORIAL_STATUS_SET_REQ).GetPacket<GS_TUTORIAL_STATUS_SET_REQ>();
 		Assert.Equal((0, 100), (step.before_value, step.after_value));
 		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_TUTORIAL_STATUS_SET_ACK, new GS_TUTORIAL_STATUS_SET_ACK { value = 100 }));
