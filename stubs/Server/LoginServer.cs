@@ -112,11 +112,7 @@ namespace StandIn
 		/// <summary>True when the auth key is the one the auth login last gave that user.</summary>
 		public bool CheckAuthKey(long userSN, string authKey)
 		{
-			lock (m_kAuthKeys)
-			{
-				string strKey;
-				return m_kAuthKeys.TryGetValue(userSN, out strKey) && strKey == authKey;
-			}
+			return Get(m_kAuthKeys, m_kAuthKeys, userSN) == authKey;
 		}
 
 		/// <summary>A new auth key for the user, which the next check expects; it ends the user's game session.</summary>
@@ -141,20 +137,22 @@ namespace StandIn
 		/// <summary>True when the auth key is the one the user's game session logged in with: a relogin.</summary>
 		public bool CheckSessionKey(long userSN, string authKey)
 		{
-			lock (m_kAuthKeys)
-			{
-				string strKey;
-				return m_kSessionKeys.TryGetValue(userSN, out strKey) && strKey == authKey;
-			}
+			return Get(m_kSessionKeys, m_kAuthKeys, userSN) == authKey;
 		}
 
 		/// <summary>The push token the user's device registered last, null when none.</summary>
 		public string PushToken(long userSN)
 		{
-			lock (m_kPushTokens)
+			return Get(m_kPushTokens, m_kPushTokens, userSN);
+		}
+
+		/// <summary>The user's entry of the table, read under the lock; null when none.</summary>
+		static string Get(Dictionary<long, string> kTable, object kLock, long userSN)
+		{
+			lock (kLock)
 			{
-				string strToken;
-				return m_kPushTokens.TryGetValue(userSN, out strToken) ? strToken : null;
+				string strValue;
+				return kTable.TryGetValue(userSN, out strValue) ? strValue : null;
 			}
 		}
 
