@@ -14,12 +14,9 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args)
 		{
 			m_ClassName = className;
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type type = assembly.GetType(className);
-				if (type != null)
-					m_Plugin = Activator.CreateInstance(type, args);
-			}
+			Type type = EngineLoop.FindType(className);
+			if (type != null)
+				m_Plugin = Activator.CreateInstance(type, args);
 		}
 
 		public void Call(string methodName, params object[] args)
