@@ -103,8 +103,7 @@ public class CpuBattleTests
 		Transform first = cell.parent.Cast<Transform>().First(c => c.gameObject.activeSelf);
 		Assert.Equal((object)1030, first.GetComponent<UIButtonEx>().data);
 		Assert.Equal("0", first.Find("Label_price").GetComponent<UILabel>().text);
-		cell.gameObject.SendMessage("OnPress", true);
-		cell.gameObject.SendMessage("OnPress", false);
+		GameHarness.Press(cell);
 		Simulator.BattlePlayer player = sim.battleRoom.GetPlayer(me);
 		GameHarness.RunFrames(1500, () => player.GetGeneral(1021) != null);
 		AttackMainPvPDlg hud = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>(AttackMainPvPDlg.UI_NAME);

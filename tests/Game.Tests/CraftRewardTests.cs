@@ -8,13 +8,6 @@ using Xunit;
 [Collection("Game")]
 public class CraftRewardTests
 {
-	/// <summary>Press and release of the button, which the prefab's messages send to the scene's make-item events.</summary>
-	static void Tap(Transform button)
-	{
-		button.gameObject.SendMessage("OnPress", true);
-		button.gameObject.SendMessage("OnPress", false);
-	}
-
 	[Fact]
 	public void TheCraftPanelQueuesABombShowsItsQueueAndItsCancelGivesTheHerbsBack()
 	{
@@ -39,7 +32,7 @@ public class CraftRewardTests
 		// repository holds no scenes).
 		GameObject events = new GameObject("UIEventMakeItem");
 		events.AddComponent<UIEventMakeItem>();
-		Tap(bomb);
+		GameHarness.Press(bomb);
 		GS_ITEM_WAITQUE_REQ queued = server.Expect(ePACKET_ID.GS_ITEM_WAITQUE_REQ).GetPacket<GS_ITEM_WAITQUE_REQ>();
 		Assert.Equal(new[] { 0, 320, 1 }, new[] { (int)queued.Type, queued.ITEMKIND, (int)queued.Cnt });
 
@@ -59,7 +52,7 @@ public class CraftRewardTests
 		Assert.False(bomb.GetComponent<UIButtonEx>().isEnabled);
 
 		// The queued bomb's tap cancels it; the server gives the herbs and the ore back.
-		Tap(cancel);
+		GameHarness.Press(cancel);
 		GS_ITEM_WAITQUE_REQ cancelled = server.Expect(ePACKET_ID.GS_ITEM_WAITQUE_REQ).GetPacket<GS_ITEM_WAITQUE_REQ>();
 		Assert.Equal(new[] { 1, 320, 1 }, new[] { (int)cancelled.Type, cancelled.ITEMKIND, (int)cancelled.Cnt });
 		ack = new GS_ITEM_WAITQUE_ACK { WAITQUECNT = 0, ITEMKIND = 320 };

@@ -217,6 +217,13 @@ static class GameHarness
 		return LobbyStage.isLoadComplete && LobbyStage.lobby != null && main != null && main.Visible;
 	}
 
+	/// <summary>A finger's tap on a control whose prefab sends its press and release (a make cell, a craft button).</summary>
+	public static void Press(Transform button)
+	{
+		button.gameObject.SendMessage("OnPress", true);
+		button.gameObject.SendMessage("OnPress", false);
+	}
+
 	/// <summary>A tap on the dialog's button at that path, as NGUI sends it.</summary>
 	public static void Click(UIForm dlg, string path)
 	{

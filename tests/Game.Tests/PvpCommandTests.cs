@@ -29,8 +29,7 @@ public class PvpCommandTests
 			// The make grid's cells send their press and release to the battle's make-unit events,
 			// as the prefab wires them; a tap on his barrack shows its units there.
 			Transform archer = Ranked.MakeCell(barrack, Archer);
-			archer.gameObject.SendMessage("OnPress", true);
-			archer.gameObject.SendMessage("OnPress", false);
+			GameHarness.Press(archer);
 			GS_PVP_UNIT_CREATE_REQ create = server.Expect(ePACKET_ID.GS_PVP_UNIT_CREATE_REQ).GetPacket<GS_PVP_UNIT_CREATE_REQ>();
 			Assert.Equal((0, (long)barrack.ID, Archer, 1), ((int)create.Type, create.i64BuildID, create.i32Value, create.i32UnitCnt));
 			Assert.Empty(barrack.GetWaitList());
@@ -98,8 +97,7 @@ public class PvpCommandTests
 			Ranked ranked = new Ranked(server);
 			BattleUnit palace = ranked.Player.GetUnitList().Single(u => u.Kind == Palace);
 			Transform cell = Ranked.MakeCell(palace, General);
-			cell.gameObject.SendMessage("OnPress", true);
-			cell.gameObject.SendMessage("OnPress", false);
+			GameHarness.Press(cell);
 			GS_PVP_UNIT_CREATE_REQ create = server.Expect(ePACKET_ID.GS_PVP_UNIT_CREATE_REQ).GetPacket<GS_PVP_UNIT_CREATE_REQ>();
 			Assert.Equal(((long)palace.ID, General, 1), (create.i64BuildID, create.i32Value, create.i32UnitCnt));
 			ranked.KeyFrame(new GS_PVP_UNIT_CREATE_NFY { Type = create.Type, i64BuildID = palace.ID, i32UnitKind = General, i32UnitCnt = 1, i64HostID = -1 });
