@@ -93,7 +93,7 @@ public class TerritoryJobsTests
 		list.UIObject.transform.Find("BuildSelectDragPanel/Button_Resource/Build_Farm").gameObject.SendMessage("OnClick");
 		TBuildingObj floating = (TBuildingObj)NrTSingleton<TSelectBuildingManager>.Instance.SelectObj;
 		Assert.Equal(Farm, floating.kind);
-		GameObject.Find("UIEventBuildSelect").SendMessage("OnClickMakeOK", floating.baseGO.transform.Find("BuildConfirm").gameObject);
+		floating.baseGO.transform.Find("BuildConfirm").gameObject.SendMessage("OnClick");
 		GS_COMMAND_REQ build = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_REQ).GetPacket<GS_COMMAND_REQ>();
 		Assert.Equal(GameDef.eCOMMAND_TYPE.BUILD, build.CommandType);
 		Assert.Equal(Farm, build.Kind);
@@ -306,13 +306,12 @@ public class TerritoryJobsTests
 		// Its archer stands in the middle of it.
 		Assert.Contains(TObjectManager.GetUnitRoot().Cast<Transform>(), unit => unit.position == new Vector3(25f, unit.position.y, 37f));
 
-		// The tower prefab's rotate-left button, held and let go (its buttons send to the tower's
-		// TerritoryObject as the prefab wires them).
+		// The tower prefab's rotate-left button, held and let go.
 		CTerritoryBuilding tower = (CTerritoryBuilding)Territory("GetBuilding", 105L);
 		GameObject button = tower.buildingObj.baseGO.transform.Find("RotateLeft").gameObject;
-		tower.buildingObj.baseGO.SendMessage("OnPressRotateLeft", button);
+		button.SendMessage("OnPress", true);
 		GameHarness.RunFrames(300, () => tower.buildingObj.baseGO.GetComponent<TerritoryObject>().direction >= 10f);
-		tower.buildingObj.baseGO.SendMessage("OnReleaseRotateLeft", button);
+		button.SendMessage("OnPress", false);
 		GS_BUILDING_ROTATE_SET_REQ rotate = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUILDING_ROTATE_SET_REQ).GetPacket<GS_BUILDING_ROTATE_SET_REQ>();
 		Assert.Equal(105, rotate.BIDX);
 		Assert.True(rotate.Angle >= 10f);

@@ -19,7 +19,7 @@ public class TimeSubtractTests
 		hud.Find("06.BottomRight/Button_Market").gameObject.SendMessage("OnClick");
 		UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6").UIObject.transform.Find("BuildSelectDragPanel/Button_Resource/Build_Farm").gameObject.SendMessage("OnClick");
 		TBuildingObj floating = (TBuildingObj)NrTSingleton<TSelectBuildingManager>.Instance.SelectObj;
-		GameObject.Find("UIEventBuildSelect").SendMessage("OnClickMakeOK", floating.baseGO.transform.Find("BuildConfirm").gameObject);
+		floating.baseGO.transform.Find("BuildConfirm").gameObject.SendMessage("OnClick");
 		GS_COMMAND_REQ build = server.Expect(ID.GS_COMMAND_REQ).GetPacket<GS_COMMAND_REQ>();
 		Func<CTerritoryBuilding> farm = () => (CTerritoryBuilding)TerritoryJobsTests.Territory("GetBuilding", 104L);
 		server.Reply(() => farm() != null,

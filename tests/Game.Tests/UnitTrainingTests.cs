@@ -163,14 +163,10 @@ public class UnitTrainingTests
 		return worker;
 	}
 
-	/// <summary>A press and release of the button at that path (a card of the make grid or a slot of the queue), as the prefab sends them to the scene's UIEventMakeUnit.</summary>
+	/// <summary>A press and release of the button at that path (a card of the make grid or a slot of the queue).</summary>
 	static void Tap(MakeUnitDlg make, string path)
 	{
-		bool card = path.StartsWith("Grid_Make");
-		GameObject button = make.UIObject.transform.Find((card ? "MakeUnitArea/MakeUnitDragPanel/" : "CancleAreaBack/") + path).gameObject;
-		GameObject events = GameObject.Find("UIEventMakeUnit");
-		events.SendMessage(card ? "OnPressMake" : "OnPressCancel", button);
-		events.SendMessage(card ? "OnReleaseMake" : "OnReleaseCancel", button);
+		GameHarness.Press(make.UIObject.transform.Find((path.StartsWith("Grid_Make") ? "MakeUnitArea/MakeUnitDragPanel/" : "CancleAreaBack/") + path));
 		GameHarness.RunFrames(1, () => false);
 	}
 
