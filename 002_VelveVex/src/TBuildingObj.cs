@@ -604,10 +604,17 @@ public class TBuildingObj : TBaseObj
 
 	private Barricade m_kBarricade = null;
 
-	/// <summary>A barricade on the territory takes its cells in the barricade map.</summary>
+	/// <summary>
+	/// The building prefab's TerritoryObject (taps, rotation) is told whose object it is, the first
+	/// object and a replacement (ChangeGameObject) alike. A barricade on the territory takes its
+	/// cells in the barricade map.
+	/// </summary>
 	public override void OnCreate()
 	{
 		base.OnCreate();
+		TerritoryObject territoryObject = baseGO.GetComponent<TerritoryObject>();
+		if (territoryObject != null)
+			territoryObject.BaseObj = this;
 		if (IsBarricade() && SimBattleStage.battleRoom == null)
 		{
 			m_kBarricade = new Barricade(this);

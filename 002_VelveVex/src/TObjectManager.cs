@@ -135,11 +135,6 @@ public class TObjectManager
 			return null;
 		}
 
-		// The building prefab's TerritoryObject (taps, rotation) is told whose object it is.
-		TerritoryObject territoryObject = obj.baseGO.GetComponent<TerritoryObject>();
-		if (territoryObject != null)
-			territoryObject.BaseObj = obj;
-
 		s_kBuildings.Add(obj);
 		return obj;
 	}

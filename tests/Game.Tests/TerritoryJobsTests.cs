@@ -141,6 +141,10 @@ public class TerritoryJobsTests
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WORK_COMPLETE_NFY, new GS_WORK_COMPLETE_NFY { CommandType = GameDef.eCOMMAND_TYPE.BUILDING_UPGRADE_COMPLETE, Target_IDX = 101, Kind = Bank, IDX = 2 }));
 		Assert.Equal(2, bank.level);
 		Assert.False(bank.IsUpgrading());
+		// The level-2 bank's new object opens its panel on a tap.
+		bank.buildingObj.baseGO.SendMessage("OnClick");
+		Assert.Same(bank, Territory("GetSelectedBuilding"));
+		Assert.True(panel.Visible);
 
 		// The palace's level 2 costs 8,000 rice and 4,000 are left: the worker offers the 4,000 for
 		// gems instead of asking the server.
@@ -184,6 +188,14 @@ public class TerritoryJobsTests
 			Assert.Equal(new[] { true, true, false }, new[] { icons.Find("Icon1").gameObject.activeSelf, icons.Find("Icon2").gameObject.activeSelf, icons.Find("Icon3").gameObject.activeSelf });
 			info().UIObject.transform.Find("Button_RewardGet").gameObject.SendMessage("OnClick");
 			Assert.False(info().Visible);
+
+			// The level-2 palace's new object opens its panel on a tap; its info shows level 2 and closes.
+			palace.buildingObj.baseGO.SendMessage("OnClick");
+			Assert.Empty(LobbyMenuMoreTests.Faults(() => GameHarness.Click(UIFormManager.Instance.GetUIForm<SelectBuildingDlg>(), "DragPanel_SelectBuilding/Grid/Btn_Info/Sprite_BtnFrame")));
+			BuildingInfoDlg stats = UIFormManager.Instance.FindUIForm<BuildingInfoDlg>("BuildingInfo3_New");
+			Assert.Equal("Lv.2", stats.UIObject.transform.Find("00.Title/Label_level").GetComponent<UILabel>().text);
+			GameHarness.Click(stats, "Win/CloseButton");
+			Assert.False(stats.Visible);
 		}
 
 		// The next entry loads the territory with its palace at level 2, and it runs.
