@@ -119,15 +119,17 @@ public class TBuildingObj : TBaseObj
 	// ===== selection =====
 
 	/// <summary>
-	/// On the territory map, and in an RTS battle, the building becomes the selection (the one
-	/// before it is let go) and the HUD shows its panel (in the battle, its units to make).
+	/// On the territory map, in its edit and extend modes, and in an RTS battle, the building
+	/// becomes the selection (the one before it is let go) and the HUD shows its panel (in the
+	/// battle, its units to make; the edit modes have no HUD).
 	/// </summary>
 	public override void Select(bool isCheckCollectResources = true)
 	{
 		selected = true;
 		m_bShowSelectBuild = true;
 		ShowHeadpUp(true, level);
-		bool rts = Teldetec.Framework.Stage.Scene.CurScene != Teldetec.Framework.Stage.Scene.Type.TERRITORY;
+		Teldetec.Framework.Stage.Scene.Type scene = Teldetec.Framework.Stage.Scene.CurScene;
+		bool rts = scene != Teldetec.Framework.Stage.Scene.Type.TERRITORY && scene != Teldetec.Framework.Stage.Scene.Type.TERRITORY_EDIT && scene != Teldetec.Framework.Stage.Scene.Type.TERRITORY_EX;
 		if (rts && (!BattleRoomViewer.IsRTS || SimBattleStage.battleRoom == null))
 			return;
 

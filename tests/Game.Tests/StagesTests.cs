@@ -39,50 +39,23 @@ public class StagesTests
 	[Fact]
 	public void LayoutEditMovesABuildingSavesItsCellAndReturnsToTheTerritoryWithIt()
 	{
-		const int Bank = 3;
-		const int Palace = 15;
-		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.Normal;
-		Assert.True(NDataGenericLoader.Load(GameHarness.Ndt("buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo()));
-		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
-		Assert.True(NDataGenericLoader.Load(GameHarness.Ndt("unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
-		Assert.True(NDataGenericLoader.Load(GameHarness.Ndt("groundinfo.txt"), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo()));
-		Assert.True(NDataGenericLoader.Load(GameHarness.Ndt("uilevel.txt"), NrTSingleton<TableUILevel>.Instance, () => new NrUILevel()));
-		GameHarness.StartGame();
-		// Messages earlier tests left unanswered are closed, as the login worker closes them at its start.
-		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
-		using GameHarness.GameServer server = new GameHarness.GameServer();
-
-		// Into the territory as TerritoryTests enters it: the stage, then the server's data.
-		StageSystem.ReserveMoveStage(new TerritoryStage());
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(new BUILD_INFO { i32BuildKind = 3, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
 		Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
-		Func<bool> inTerritory = () => SceneObjects() && Scene.CurScene == Scene.Type.TERRITORY && hud() != null && hud().Visible
+		Func<bool> inTerritory = () => TerritoryJobsTests.TerritorySceneObjects() && Scene.CurScene == Scene.Type.TERRITORY && hud() != null && hud().Visible
 			&& Bank101() != null;
-		server.Reply(inTerritory,
-			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }),
-			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
-			GameHarness.Packet(ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 2 },
-				new BUILD_INFO { i32BuildKind = Palace, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 },
-				new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 }));
-		GameHarness.RunFrames(150, inTerritory);
-		Assert.True(inTerritory());
 
 		// The HUD's edit button: the edit stage with its dialog in edit mode.
 		Press(Child(hud().transform, "Button_Edit"));
 		Func<EditModeDlg> edit = () => UIFormManager.Instance.FindUIForm<EditModeDlg>("EditMode_New3");
 		CTerritoryEdit editor = NrTSingleton<CTerritoryEdit>.Instance;
-		Func<bool> editing = () => SceneObjects() && Scene.CurScene == Scene.Type.TERRITORY_EDIT && edit() != null && editor.IsEditMode
+		Func<bool> editing = () => TerritoryJobsTests.TerritorySceneObjects() && Scene.CurScene == Scene.Type.TERRITORY_EDIT && edit() != null && editor.IsEditMode
 			&& Bank101() != null;
 		GameHarness.RunFrames(150, editing);
 		Assert.True(editing());
 
-		// The inventory row prefab carries its select and drag-and-delete buttons on its root (the
-		// repository holds no prefabs: the blank one is given them). The player picks the bank (as
-		// a tap on it would: the repository has no territory tap handler), takes it off, and puts
-		// it back from its inventory row on the first free cell from the middle.
-		GameObject row = TsLoaderManager.Instance.Load_Object("prefabs/ui/Interface/EditMode_Building_New2");
-		row.AddComponent<UIButtonEx>();
-		row.AddComponent<UIButtonEx>();
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding(Bank101());
+		// The player taps the bank, takes it off, and puts it back from its inventory row on the
+		// first free cell from the middle.
+		Bank101().baseGO.SendMessage("OnClick");
 		Press(Child(edit().transform, "Button_OneMove"));
 		Assert.Null(Bank101());
 		Transform grid = Child(edit().transform, "BuildingListDragPanel");
@@ -135,20 +108,5 @@ public class StagesTests
 				return found;
 		}
 		return null;
-	}
-
-	/// <summary>
-	/// The territory scene's objects the stages use by name, made blank once the scene has loaded
-	/// (as TerritoryTests makes them): the repository holds no scenes.
-	/// </summary>
-	static bool SceneObjects()
-	{
-		if (Application.loadedLevelName != "territory01" || GameObject.Find("UIEventQuest") != null)
-			return true;
-		UnityEngine.Object.Instantiate(Resources.Load("UIEventQuest", typeof(GameObject))).name = "UIEventQuest";
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		return true;
 	}
 }

@@ -334,7 +334,8 @@ public class TerritoryJobsTests
 	[Fact]
 	public void CastleCardOfTheBuildListEntersTheExtendModeOnTheLargerGroundAndItsExitKeepsTheOldOne()
 	{
-		using GameHarness.GameServer server = EnterTerritory();
+		// The tower at (24, 36) does not fit the second ground.
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = GameDef.KIND_TOWER01, i64IDX = 105, i16Cell_X = 24, i16Cell_Y = 36, i32Level = 1 });
 
 		// The build list's card of the second ground (2,000 rice) asks to confirm; its yes moves
 		// the territory onto that ground in the extend mode.
@@ -344,7 +345,8 @@ public class TerritoryJobsTests
 		Func<MessageBoxDlg> confirm = () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type4");
 		GameHarness.RunFrames(30, () => confirm() != null && confirm().Visible);
 		Func<EditModeDlg> edit = () => UIFormManager.Instance.FindUIForm<EditModeDlg>("EditMode_New3");
-		// The palace is put on the new ground where it stood, and the stage loads to its end.
+		// The palace is put on the new ground where it stood, the tower goes to the inventory, and
+		// the stage loads to its end.
 		Assert.Empty(LobbyMenuMoreTests.Faults(() =>
 		{
 			confirm().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
@@ -354,6 +356,8 @@ public class TerritoryJobsTests
 		Assert.Equal(Scene.Type.TERRITORY_EX, Scene.CurScene);
 		Assert.Equal((short)2, (short)Territory("GetMapUniq"));
 		Assert.True(NrTSingleton<TerritoryMap>.Instance.GetCell(31, 31).Block);
+		Assert.Equal(1, NrTSingleton<CTerritoryEdit>.Instance.GetInvenBuildingCount());
+		Assert.Equal(1, edit().GetGridCount());
 
 		// The exit gives the extension up; the server answers with the first ground and its cells.
 		edit().UIObject.transform.Find("Win/Button_Exit").gameObject.SendMessage("OnClick");
@@ -362,7 +366,11 @@ public class TerritoryJobsTests
 		back.BIDX[0] = 100;
 		back.CellX[0] = 30;
 		back.CellY[0] = 30;
-		server.Reply(150, () => InTerritory() && BuildingAt(30, 30), GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_CASTLE_EXTEND_CANCEL_ACK, back));
+		back.BIDX[1] = 105;
+		back.CellX[1] = 24;
+		back.CellY[1] = 36;
+		server.Reply(150, () => InTerritory() && BuildingAt(30, 30) && BuildingAt(24, 36), GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_CASTLE_EXTEND_CANCEL_ACK, back));
+		Assert.True(BuildingAt(24, 36));
 		Assert.Equal((short)1, (short)Territory("GetMapUniq"));
 	}
 
