@@ -141,6 +141,10 @@ public class TerritoryJobsTests
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WORK_COMPLETE_NFY, new GS_WORK_COMPLETE_NFY { CommandType = GameDef.eCOMMAND_TYPE.BUILDING_UPGRADE_COMPLETE, Target_IDX = 101, Kind = Bank, IDX = 2 }));
 		Assert.Equal(2, bank.level);
 		Assert.False(bank.IsUpgrading());
+		// The level-2 bank's new object opens its panel on a tap.
+		bank.buildingObj.baseGO.SendMessage("OnClick");
+		Assert.Same(bank, Territory("GetSelectedBuilding"));
+		Assert.True(panel.Visible);
 
 		// The palace's level 2 costs 8,000 rice and 4,000 are left: the worker offers the 4,000 for
 		// gems instead of asking the server.
@@ -184,6 +188,14 @@ public class TerritoryJobsTests
 			Assert.Equal(new[] { true, true, false }, new[] { icons.Find("Icon1").gameObject.activeSelf, icons.Find("Icon2").gameObject.activeSelf, icons.Find("Icon3").gameObject.activeSelf });
 			info().UIObject.transform.Find("Button_RewardGet").gameObject.SendMessage("OnClick");
 			Assert.False(info().Visible);
+
+			// The level-2 palace's new object opens its panel on a tap; its info shows level 2 and closes.
+			palace.buildingObj.baseGO.SendMessage("OnClick");
+			Assert.Empty(LobbyMenuMoreTests.Faults(() => GameHarness.Click(UIFormManager.Instance.GetUIForm<SelectBuildingDlg>(), "DragPanel_SelectBuilding/Grid/Btn_Info/Sprite_BtnFrame")));
+			BuildingInfoDlg stats = UIFormManager.Instance.FindUIForm<BuildingInfoDlg>("BuildingInfo3_New");
+			Assert.Equal("Lv.2", stats.UIObject.transform.Find("00.Title/Label_level").GetComponent<UILabel>().text);
+			GameHarness.Click(stats, "Win/CloseButton");
+			Assert.False(stats.Visible);
 		}
 
 		// The next entry loads the territory with its palace at level 2, and it runs.
@@ -321,7 +333,8 @@ public class TerritoryJobsTests
 	[Fact]
 	public void CastleCardOfTheBuildListEntersTheExtendModeOnTheLargerGroundAndItsExitKeepsTheOldOne()
 	{
-		using GameHarness.GameServer server = EnterTerritory();
+		// The tower at (24, 36) does not fit the second ground.
+		using GameHarness.GameServer server = EnterTerritory(new BUILD_INFO { i32BuildKind = GameDef.KIND_TOWER01, i64IDX = 105, i16Cell_X = 24, i16Cell_Y = 36, i32Level = 1 });
 
 		// The build list's card of the second ground (2,000 rice) asks to confirm; its yes moves
 		// the territory onto that ground in the extend mode.
@@ -331,7 +344,8 @@ public class TerritoryJobsTests
 		Func<MessageBoxDlg> confirm = () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type4");
 		GameHarness.RunFrames(30, () => confirm() != null && confirm().Visible);
 		Func<EditModeDlg> edit = () => UIFormManager.Instance.FindUIForm<EditModeDlg>("EditMode_New3");
-		// The palace is put on the new ground where it stood, and the stage loads to its end.
+		// The palace is put on the new ground where it stood, the tower goes to the inventory, and
+		// the stage loads to its end.
 		Assert.Empty(LobbyMenuMoreTests.Faults(() =>
 		{
 			confirm().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
@@ -341,6 +355,8 @@ public class TerritoryJobsTests
 		Assert.Equal(Scene.Type.TERRITORY_EX, Scene.CurScene);
 		Assert.Equal((short)2, (short)Territory("GetMapUniq"));
 		Assert.True(NrTSingleton<TerritoryMap>.Instance.GetCell(31, 31).Block);
+		Assert.Equal(1, NrTSingleton<CTerritoryEdit>.Instance.GetInvenBuildingCount());
+		Assert.Equal(1, edit().GetGridCount());
 
 		// The exit gives the extension up; the server answers with the first ground and its cells.
 		edit().UIObject.transform.Find("Win/Button_Exit").gameObject.SendMessage("OnClick");
@@ -349,7 +365,11 @@ public class TerritoryJobsTests
 		back.BIDX[0] = 100;
 		back.CellX[0] = 30;
 		back.CellY[0] = 30;
-		server.Reply(150, () => InTerritory() && BuildingAt(30, 30), GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_CASTLE_EXTEND_CANCEL_ACK, back));
+		back.BIDX[1] = 105;
+		back.CellX[1] = 24;
+		back.CellY[1] = 36;
+		server.Reply(150, () => InTerritory() && BuildingAt(30, 30) && BuildingAt(24, 36), GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_CASTLE_EXTEND_CANCEL_ACK, back));
+		Assert.True(BuildingAt(24, 36));
 		Assert.Equal((short)1, (short)Territory("GetMapUniq"));
 	}
 
