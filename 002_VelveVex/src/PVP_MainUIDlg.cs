@@ -500,6 +500,7 @@ public class PVP_MainUIDlg : UIForm
 		this._menuButtonMap.Add("SCHOOL", "Button_School");
 		this._menuButtonMap.Add("PVPGUILDWAR", "Button_PVPGuildWar");
 		this._menuButtonMap.Add("REPORT", "Button_Report");
+		this._menuButtonMap.Add("NEWS", "Button_News");
 		if (TsPlatform.IsAndroid)
 		{
 			this._menuButtonMap.Add("COUPON", "Button_Coupon");

@@ -17,7 +17,7 @@ namespace StandIn
 	/// Stands in for the game's servers on 127.0.0.1, answering what the login asks and holding no
 	/// game rules. Over HTTP (http://127.0.0.1:HttpPort/): the auth list (authlistinfo.txt) and the
 	/// URL info (urlinfo.txt) under any path, the auth connector's requests (posted to .../Auth:
-	/// web view check, manual and auto login, server info, push token, auth end) and the error
+	/// web view check, manual and auto login, server info, push token, one-time key, auth end) and the error
 	/// collector's reports (.../ErrorCollector), the replay files under /replay/ (ReplayFolder). Over TCP on GamePort: the game server, where each
 	/// connection gets its encrypt key at once (GameConnection); with serve set, each connection is
 	/// answered on its own thread, else it waits for NextConnection.
@@ -361,6 +361,19 @@ namespace StandIn
 						lock (m_kPushTokens)
 							m_kPushTokens[kReq.userSN] = kReq.pushToken;
 						return Ack(Connector.ePACKET_ID.PUSHTOKEN_SET_ACK, new SU_PushToken_Set_ACK());
+					}
+				case Connector.ePACKET_ID.OTP_AUTH_SET_REQ:
+					{
+						// A web page's one-time key, new each request, for a user the auth login knows.
+						Connector.OTP_AUTH_SET_REQ kReq = kRequest.GetPacket<Connector.OTP_AUTH_SET_REQ>();
+						SU_OTP_Auth_Set_ACK kAck = new SU_OTP_Auth_Set_ACK();
+						lock (m_kAuthKeys)
+						{
+							kAck.result = m_kAuthKeys.ContainsKey(kReq.userSN);
+							if (kAck.result)
+								kAck.OTPKey = string.Format("otp{0}x{1}", kReq.userSN, ++m_iKeySerial);
+						}
+						return Ack(Connector.ePACKET_ID.OTP_AUTH_SET_ACK, kAck);
 					}
 			}
 			// Auth end, nation: nothing to answer.

@@ -1,5 +1,5 @@
 // Stands in for the Unity engine (UnityEngine.Application): data folders under GAME_DATA_ROOT (else <cwd>/GameData),
-// platform, level loading and quit.
+// platform, level loading, quit, and the address a page would open at in the browser (logged).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,7 +75,8 @@ namespace UnityEngine
 		public static string loadedLevelName { get { return s_LoadedLevelName; } }
 
 		public static void Quit() { EngineLoop.QuitRequested = true; }
-		public static void OpenURL(string url) { }
+		// No browser on this machine: the address it would be handed is logged.
+		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 
 		public static void LoadLevel(string name) { EngineLoop.RequestLevel(name, null); }
 		public static void LoadLevel(int index) { EngineLoop.RequestLevel(LevelName(index), null); }
