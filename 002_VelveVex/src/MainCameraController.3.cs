@@ -388,7 +388,8 @@ public partial class MainCameraController
 
 	/// <summary>
 	/// A finger put on one of the player's own buildings in an RTS battle selects it (its panel
-	/// shows its units to make); the unit selection is dropped.
+	/// shows its units to make); the unit selection is dropped. A finger put elsewhere lets the
+	/// selected building go, and the build list shows again.
 	/// </summary>
 	void UpdateSelectTouch()
 	{
@@ -414,6 +415,11 @@ public partial class MainCameraController
 			kBuilding.SelectPvPBuilding();
 			return;
 		}
+
+		if ( NrTSingleton<TSelectBuildingManager>.Instance.SelectObj == null )
+			return;
+		NrTSingleton<TSelectBuildingManager>.Instance.CancleSelectBuilding();
+		BattleRoomViewer.viewer.UpdateReservedBuildCountUI();
 	}
 
 	// ---------------------------------------------------------------- view

@@ -382,6 +382,7 @@ public class BattleJobsTests
 			start.UserInfos[i].IsSlotInPlayer = true;
 			start.UserInfos[i].Team = (byte)i;
 			start.UserInfos[i].MapPosIndex = i;
+			start.UserInfos[i].Gold = 1000;
 			foreach (PVP_REINFORCEMENT_INFO info in start.UserInfos[i].Reinforcmentinfo)
 				info.Kind = -1;
 		}

@@ -134,11 +134,15 @@ public class PvpCommandTests
 			long me = NrTSingleton<CUser>.Instance.UID;
 			TSelectBuildingManager select = NrTSingleton<TSelectBuildingManager>.Instance;
 
-			// The rival's palace and bare ground select nothing.
+			// The rival's palace selects nothing; his barrack is selected, and bare ground lets it
+			// go, the build list shown again.
 			Ranked.Tap(ranked.Sim.battleRoom.GetUserUnitList(me + 1).Single(u => u.Kind == Palace).CenterPos);
 			Assert.Null(select.SelectObj);
+			Ranked.Tap(ranked.Player.GetUnitList().Single(u => u.Kind == Barrack).CenterPos);
+			Assert.NotNull(select.SelectObj);
 			Ranked.Tap(new UnityEngine.Vector3d(16.5, 0, 6.5));
 			Assert.Null(select.SelectObj);
+			Assert.True(ranked.BuildCell(Barrack).gameObject.activeInHierarchy);
 
 			// A barrack let go on his own palace is not asked for, and the dragged one goes; the
 			// list's next drag, to free ground, is.

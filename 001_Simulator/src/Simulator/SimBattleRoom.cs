@@ -381,10 +381,6 @@ namespace Simulator
 			playerList.Add(player);
 			unitList.AddPlayer(uid, teamid);
 
-			if (!string.IsNullOrEmpty(ainame) && playertype != BattlePlayer.eType.NATURAL)
-			{
-				player.SetCPUMode(ainame);
-			}
 			if (callBackAddPlayer != null)
 			{
 				callBackAddPlayer(player, teamid);
