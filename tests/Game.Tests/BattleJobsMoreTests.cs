@@ -36,6 +36,23 @@ public class BattleJobsMoreTests
 	}
 
 	[Fact]
+	public void TheGmsTestBattleLoadsItsMapAndItsMinimap()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby(100);
+		LobbyMenuTests.CloseLeftMessages();
+
+		// The GM button's list: its test battle plays map 83 with four computers and the map's
+		// natural seat; the map, then its minimap, load with no fault.
+		BattleRecordTests.Click(UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton").UIObject.transform.Find("Button_GM"));
+		BattleRecordTests.Click(UIFormManager.Instance.FindUIForm<GMListDlg>("GMList").UIObject.transform.Find("Button_Event15"));
+		BattleJobsTests.BattleSceneObjects.Make();
+		Assert.Empty(LobbyMenuMoreTests.Faults(() => GameHarness.RunFrames(600, () => SimBattleStage.simulator?.curSimFrame > 0)));
+		Assert.Equal((short)83, SimBattleStage.battleRoom.MapUnique);
+		Assert.Equal(5, SimBattleStage.battleRoom.GetPlayerList().Count);
+		Assert.Equal("map83", PvpMiniMap.Instance.UiMiniMap.spriteName);
+	}
+
+	[Fact]
 	public void TheMadeRoomsCloseLeavesItAsksForTheRoomListsFirstPageAndShowsTheStrategyPanelAgain()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();

@@ -479,7 +479,7 @@ public class BattleJobsTests
 
 		void OnLevelWasLoaded(int level)
 		{
-			if (NrTSingleton<TableGroundInfo>.Instance.Get(1).SCENE_NAME != Application.loadedLevelName)
+			if (NrTSingleton<TableGroundInfo>.Instance.Get(SimBattleStage.battleRoom?.MapUnique ?? 1).SCENE_NAME != Application.loadedLevelName)
 				return;
 			GameObject camera = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Main Camera", typeof(GameObject)));
 			camera.name = "Main Camera";
