@@ -297,6 +297,7 @@ public class SimBattleStage : AStage
 		{
 			navService.ClearNavAgent();
 		}
+		TObjectManager.Clear_AllObject();
 
 		if (simulator != null)
 		{

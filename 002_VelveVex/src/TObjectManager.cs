@@ -215,7 +215,8 @@ public class TObjectManager
 	}
 
 	/// <summary>
-	/// Removes every object and the roots that held them.
+	/// Removes every object and the roots that held them (put out of play at once, so no object
+	/// runs its frame once removed).
 	/// </summary>
 	public static void Clear_AllObject()
 	{
@@ -223,11 +224,13 @@ public class TObjectManager
 
 		if (s_kUnitRoot != null)
 		{
+			s_kUnitRoot.SetActive(false);
 			Object.Destroy(s_kUnitRoot);
 			s_kUnitRoot = null;
 		}
 		if (s_kBuildingRoot != null)
 		{
+			s_kBuildingRoot.SetActive(false);
 			Object.Destroy(s_kBuildingRoot);
 			s_kBuildingRoot = null;
 		}

@@ -46,14 +46,15 @@ public class CpuBattleTests
 		PVP_BattleResultDlg shown = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME);
 		Assert.NotNull(shown);
 
-		// Its OK shows the team result, each slot with its exploit, whose close leaves it for the lobby.
+		// Its OK shows the team result, each slot with its exploit, whose close leaves it for the
+		// lobby; the battle's buildings and units go with it.
 		shown.UIObject.transform.Find("CenterAnchor/Info/CloseButton/CloseButton").gameObject.SendMessage("OnClick");
 		PVP_BattleResultAllDlg all = UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>("pvp_battleresultall2");
 		Transform members = all.UIObject.GetComponentsInChildren<UIGrid>(true).Single(g => g.name == "Grid_Member").transform;
 		Assert.Equal(new[] { "15", "30" }, new[] { "Member0", "Member1" }.Select(m => members.Find(m + "/Label_Point").GetComponent<UILabel>().text));
 		BattleJobsTests.Button(all, "CloseButton").SendMessage("OnClick");
 		Assert.Equal(me, server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_EXIT_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_EXIT_REQ>().i64UID);
-		GameHarness.RunFrames(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); });
+		Assert.Empty(LobbyMenuMoreTests.Faults(() => GameHarness.RunFrames(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); })));
 		Assert.True(GameHarness.LobbyMainOpen());
 	}
 
