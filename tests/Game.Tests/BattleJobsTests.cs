@@ -382,6 +382,7 @@ public class BattleJobsTests
 			start.UserInfos[i].IsSlotInPlayer = true;
 			start.UserInfos[i].Team = (byte)i;
 			start.UserInfos[i].MapPosIndex = i;
+			start.UserInfos[i].Gold = 1000;
 			foreach (PVP_REINFORCEMENT_INFO info in start.UserInfos[i].Reinforcmentinfo)
 				info.Kind = -1;
 		}
@@ -478,7 +479,7 @@ public class BattleJobsTests
 
 		void OnLevelWasLoaded(int level)
 		{
-			if (NrTSingleton<TableGroundInfo>.Instance.Get(1).SCENE_NAME != Application.loadedLevelName)
+			if (NrTSingleton<TableGroundInfo>.Instance.Get(SimBattleStage.battleRoom?.MapUnique ?? 1).SCENE_NAME != Application.loadedLevelName)
 				return;
 			GameObject camera = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Main Camera", typeof(GameObject)));
 			camera.name = "Main Camera";
