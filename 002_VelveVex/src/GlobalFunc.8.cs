@@ -19,9 +19,14 @@ public static partial class GlobalFunc
 			kDlg.SetData( isPvP );
 	}
 
+	/// <summary>
+	/// Closes the loading panel through its own Close, which takes its spinner down too.
+	/// </summary>
 	public static void CloseLoadingPanel()
 	{
-		UIFormManager.Instance.CloseUIForm<LoadingDlg>( LOADING_PANEL_NAME );
+		LoadingDlg kDlg = UIFormManager.Instance.FindUIForm<LoadingDlg>( LOADING_PANEL_NAME );
+		if ( kDlg != null )
+			kDlg.Close();
 	}
 
 	/// <summary>

@@ -58,6 +58,7 @@ public class InventoryDlg : NrTSingleton<InventoryDlg>
 
     public void OpenUI()
     {
+        UITool.OpenPanel(uiinfo.panel);
         UpdateUI();
         // Turns on the first toggle after the refresh so that the first listed item is selected.
         // This assumes at least one item kind exists, since slot 0 is hidden when the list is

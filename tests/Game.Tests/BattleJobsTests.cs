@@ -303,12 +303,15 @@ public class BattleJobsTests
 		long rival = me + 1;
 		try
 		{
-			// The make-room dialog's custom map tab lists the custom map (kinds above 1000000 are
-			// custom maps: 1000001 is the first of usemapcontrol); he picks it and makes the room.
+			// The make-room dialog's custom map tab, taken again with one tap after the normal map
+			// tab, lists the custom map (kinds above 1000000 are custom maps: 1000001 is the first
+			// of usemapcontrol); he picks it and makes the room.
 			PVP_FreeRoomListDlg list = FreeRoomList(server);
 			Button(list, "Btn_RoomMake").SendMessage("OnClick");
 			PVP_MakeRoomDlg make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>(TypeForm.PVP_MakeRoom2);
+			Button(make, "Checkbox_Normal").SendMessage("OnClick");
 			Button(make, "Checkbox_Raid").SendMessage("OnClick");
+			Assert.False(Button(make, "Checkbox_Normal").GetComponent<UIToggle>().value);
 			UIButtonEx map = Assert.Single(make.UIObject.GetComponentsInChildren<UIButtonEx>(false), b => b.name.StartsWith("MapSelectList_"));
 			map.gameObject.SendMessage("OnClick");
 			Button(make, "Btn_MakeRoom").SendMessage("OnClick");
@@ -535,7 +538,7 @@ public class BattleJobsTests
 		GameObject table = GameObject.Find(eString.Get(obj));
 		Assert.NotNull(table);
 		LobbyStage.lobby.SelectLobbyObject(table);
-		GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<T>(string.Empty) != null);
+		GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<T>(string.Empty)?.Visible == true);
 		T panel = UIFormManager.Instance.FindUIForm<T>(string.Empty);
 		Assert.NotNull(panel);
 		return panel;
@@ -547,7 +550,7 @@ public class BattleJobsTests
 		GameObject table = GameObject.Find(eString.Get(LobbyObj.eStrObj.TableCastle));
 		Assert.NotNull(table);
 		LobbyStage.lobby.SelectLobbyObject(table);
-		GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(string.Empty) != null);
+		GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(string.Empty)?.Visible == true);
 		LobbyCastleDlg castle = UIFormManager.Instance.FindUIForm<LobbyCastleDlg>(string.Empty);
 		Assert.NotNull(castle);
 		return castle;

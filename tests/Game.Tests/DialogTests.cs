@@ -297,23 +297,19 @@ public class MailBoxTests
 	[Fact]
 	public void TheMailboxShowsTheServersMailsAndTakingAnAttachmentClaimsThatMail()
 	{
-		GameHarness.StartGame();
+		using GameHarness.GameServer server = GameHarness.Lobby();
 		// The scene's object the mailbox sends its events to (the repository holds no scenes), made blank.
 		if (GameObject.Find("UIEventMail") == null)
 			UnityEngine.Object.Instantiate(Resources.Load("UIEventMail", typeof(GameObject))).name = "UIEventMail";
 		GameObject.Find("UIEventMail").GetComponent<UIEventMail>(); // the blank object's handler component
 
-		using GameHarness.GameServer server = new GameHarness.GameServer();
 		// At login the server sends the territory.
 		server.Reply(() => Gold() == 5000, PROTOCOL.NkPacketFormat.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new PROTOCOL.GAME.GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = 5000 }));
 
-		// The player opens the mailbox, as the main menu's mail button does, and checks its received tab
-		// (the blank form's tab does not start checked).
-		MailBoxDlg dlg = UIFormManager.Instance.OpenUIForm<MailBoxDlg>("Mail_New", TsLoadRequest.LoadType.None, "UI Root (2D)");
-		Assert.NotNull(dlg);
-		dlg.GetComponentsInChildren<UIToggle>(true).First(t => t.name == "01.Checkbox_receive").gameObject.SendMessage("OnClick");
-
-		// The game asks for the first page; the server lists two mails carrying gems or gold.
+		// The lobby's mail button opens the mailbox on its receive tab, which asks for the first
+		// page; the server lists two mails carrying gems or gold.
+		LobbyMenuTests.PressLobbyButton("Button_Mail");
+		MailBoxDlg dlg = UIFormManager.Instance.FindUIForm<MailBoxDlg>("Mail_New");
 		PROTOCOL.GAME.GS_MAILBOX_LIST_GET_REQ list = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_LIST_GET_REQ).GetPacket<PROTOCOL.GAME.GS_MAILBOX_LIST_GET_REQ>();
 		Assert.Equal(1, list.Page);
 		PROTOCOL.COMMON.MAILBOX_INFO first = new PROTOCOL.COMMON.MAILBOX_INFO { MailID = 7001, MailType = (int)GameDef.eMAIL_TYPE.MT_PAYMENT, Cash = 50, Rice = 500 };
@@ -347,5 +343,13 @@ public class MailBoxTests
 		// The row's own receive button claims the mail left, now the mail's page is closed.
 		Shown(dlg)[0].Find("Btn_ReceiveItem").gameObject.SendMessage("OnClick");
 		Assert.Equal(7002, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_APPENDING_GET_REQ).GetPacket<PROTOCOL.GAME.GS_MAILBOX_APPENDING_GET_REQ>().MailID);
+
+		// The history tab, then the receive tab again: one tap each turns the other tab off, and
+		// the receive tab asks for its list again.
+		UIToggle[] tabs = { LobbyMenuTests.Button<UIToggle>(dlg, "CheckBox/01.Checkbox_receive"), LobbyMenuTests.Button<UIToggle>(dlg, "CheckBox/03.Checkbox_history") };
+		LobbyMenuTests.Click(tabs[1]);
+		LobbyMenuTests.Click(tabs[0]);
+		Assert.Equal((true, false), (tabs[0].value, tabs[1].value));
+		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_LIST_GET_REQ);
 	}
 }

@@ -154,7 +154,7 @@ public class HeroShopMoreTests
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 		LobbyStage.lobby.SelectLobbyObject(GameObject.Find(eString.Get(LobbyObj.eStrObj.TableStrategy)));
-		GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty) != null);
+		GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty)?.Visible == true);
 		UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty).UIObject.transform.Find("Center/MyInfo").gameObject.SendMessage("OnClick");
 
 		// The unit list opens on its soldiers' tab, its grids built from their rows; the buildings'

@@ -439,12 +439,14 @@ public class HeroShopTests
 		// The stage's load ends as its loading panel goes.
 		GameHarness.RunFrames(300, () => UIFormManager.Instance.FindUIForm<LoadingDlg>("LoadingNew") == null);
 
-		// The HUD's inventory button.
+		// The HUD's inventory button shows the storage panel, hidden until then.
+		Transform storage = GameObject.Find("UI Root (2D)").transform.Find("ItemStorage_Inventory");
+		Assert.False(storage.gameObject.activeSelf);
 		hud.UIObject.transform.Find("03.BottomLeft/Btn_Grid/Button_Inventory").gameObject.SendMessage("OnClick");
+		Assert.True(storage.gameObject.activeSelf);
 
 		// No storage building: level 0; the item table's potion, two owned, then its other kinds
 		// (herb, ore, bomb), none owned, and no other slot.
-		Transform storage = GameObject.Find("UI Root (2D)").transform.Find("ItemStorage_Inventory");
 		Assert.Equal("Lv.0", storage.Find("LabelInvenLimit").GetComponent<UILabel>().text);
 		Transform potion = storage.Find("ItemPanel/ItemButton120_1");
 		Assert.True(potion.gameObject.activeSelf);

@@ -195,6 +195,13 @@ public class LobbyMenuTests
 		server.Reply(() => MonoBehaviourSingleTon<FriendManager>.Instance.GetFriendList().Count == 2,
 			GameHarness.Packet(ePACKET_ID.GS_FRIEND_LIST_GET_ACK, new GS_FRIEND_LIST_GET_ACK { i32Cnt = 2, i32Type = 1 },
 				Friend(71, "Hwarang", 2, 1, 27), Friend(72, "Baekje", 1, 0, 1)));
+		// The other tab and back to the friend tab, one tap each: the other tab turns off and the
+		// friend tab asks for its list again.
+		UIToggle friendTab = Button<UIToggle>(dlg, "Tab/Grid/FriendList"), recommendTab = Button<UIToggle>(dlg, "Tab/Grid/RecommendFriend");
+		Click(recommendTab);
+		Click(friendTab);
+		Assert.Equal((true, false), (friendTab.value, recommendTab.value));
+		server.Expect(ePACKET_ID.GS_FRIEND_LIST_GET_REQ);
 		Click(Button<UIButton>(dlg, "Win/Button_Close"));
 		GS_FRIEND_GRADE_SET_REQ grade = server.Expect(ePACKET_ID.GS_FRIEND_GRADE_SET_REQ).GetPacket<GS_FRIEND_GRADE_SET_REQ>();
 		Assert.Equal(72, grade.i64FriendUID);
@@ -245,6 +252,13 @@ public class LobbyMenuTests
 			GameHarness.Packet(ePACKET_ID.GS_CHAT_ACK, ChatLine(me + 1, "Bob", "Hi there", 100)),
 			GameHarness.Packet(ePACKET_ID.GS_CHAT_ACK, ChatLine(me, "Me", "Hello all", 101)));
 		Assert.Equal(new[] { "[fdefd8][ Bob ][-]: [fdefd8]Hi there[-]", "[fdefd8][ Me ][-]: [fdefd8]Hello all[-]" }, ChatLines(dlg));
+
+		// The send button: with nothing typed it sends nothing; a typed line goes out.
+		UIButtonEx send = Button<UIButtonEx>(dlg, "InputContents/Button_ChatEnter");
+		Click(send);
+		input.value = "Bye";
+		Click(send);
+		Assert.Equal("Bye", TKString.NEWString(server.Expect(ePACKET_ID.GS_CHAT_REQ).GetPacket<GS_CHAT_REQ>().ChatStr));
 	}
 
 	internal static char[] Name(string name)
@@ -502,10 +516,13 @@ public class LobbyMenuTests
 			setting.Load();
 			Assert.Equal((false, true, false), (setting.get_sfx(), setting.get_music(), setting.get_invite()));
 
-			// The high quality: the window closes, the quality's packs load and the lobby comes
-			// back, with the quality kept.
+			// A tap on the current quality keeps it on; the high quality: the window closes, the
+			// quality's packs load and the lobby comes back, with the quality kept.
 			PressLobbyButton("Button_GameSetting");
+			Click(Button<UIToggle>(dlg, "Win/Checkbox_QT_MEDIUM"));
+			Assert.True(Button<UIToggle>(dlg, "Win/Checkbox_QT_MEDIUM").value);
 			Click(Button<UIToggle>(dlg, "Win/Checkbox_QT_HIGH"));
+			Assert.False(Button<UIToggle>(dlg, "Win/Checkbox_QT_MEDIUM").value);
 			Assert.False(dlg.Visible);
 			bool left = false;
 			GameHarness.RunFrames(300, () =>

@@ -84,14 +84,17 @@ public class LoginTests
 		Assert.False(coupon.Visible);
 		Assert.True(prompt() == null || !prompt().Visible);
 
-		// Esc closes what pops up over the lobby first, one a press; with none left it asks.
-		for (int i = 0; i < 10 && (prompt() == null || !prompt().Visible); ++i)
-		{
-			Assert.True(i == 0 || UIFormManager.Instance.GetPopUpUICount() > 0);
-			Input.SimulateKeyDown(KeyCode.Escape);
-			EngineLoop.RunFrame(1f / 30f);
-		}
-		Assert.NotNull(prompt());
+		// The settings window, from the lobby's button, pops up too: Esc closes it; the next Esc,
+		// with no popup left, asks.
+		LobbyMenuTests.PressLobbyButton("Button_GameSetting");
+		GameSetting_NewDlg settings = UIFormManager.Instance.FindUIForm<GameSetting_NewDlg>(GameSetting_NewDlg.FORM_NAME);
+		Assert.True(settings.Visible);
+		Input.SimulateKeyDown(KeyCode.Escape);
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.False(settings.Visible);
+		Assert.True(prompt() == null || !prompt().Visible);
+		Input.SimulateKeyDown(KeyCode.Escape);
+		EngineLoop.RunFrame(1f / 30f);
 		Assert.True(prompt().Visible);
 
 		prompt().UIObject.transform.Find("Button_Type2/Button_No").gameObject.SendMessage("OnClick");

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using BaseTable;
 using PROTOCOL;
 using PROTOCOL.COMMON;
@@ -13,6 +14,20 @@ using Xunit;
 [Collection("Game")]
 public class StagesTests
 {
+	[Fact]
+	public void TheLobbyAndTheTerritoryShowOnlyWhatTheirStagesOpen()
+	{
+		// The lobby opens its main dialog; the dialogs it loads ahead wait for their buttons.
+		Func<string[]> shown = () => UIFormManager.Instance.hash_UIFormInst.Values.SelectMany(forms => forms).Where(form => form.Visible).Select(form => form.UIObject.name).ToArray();
+		using (GameHarness.GameServer lobby = GameHarness.Lobby())
+			Assert.Equal(new[] { "lobby3" }, shown());
+
+		// The territory opens its HUD; the build list and the attack and quest dialogs wait too.
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory();
+		GameHarness.RunFrames(300, () => UIFormManager.Instance.FindUIForm<LoadingDlg>("LoadingNew") == null);
+		Assert.Equal(new[] { "ymainui_new9" }, shown());
+	}
+
 	[Fact]
 	public void ConquestRewardTiersLoadAndCoverTheDestructionRanges()
 	{

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIToggle: an on/off switch. A tap (the OnClick message) switches it; an
 // active one of a group (a set of tabs, group other than 0) is switched off by a tap only when
-// optionCanBeNone. Each change runs onChange with UIToggle.current set to it, as does the start of
-// one that startsActive.
+// optionCanBeNone, and one turned on turns off the others of its group that are enabled. Each change
+// runs onChange with UIToggle.current set to it, as does the start of one that startsActive.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -29,6 +29,11 @@ public class UIToggle : MonoBehaviour
 	/// </summary>
 	public static UIToggle current;
 
+	/// <summary>
+	/// The enabled toggles, where one turned on finds the others of its group.
+	/// </summary>
+	private static List<UIToggle> s_List = new List<UIToggle>();
+
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	public bool startsActive;
@@ -51,6 +56,16 @@ public class UIToggle : MonoBehaviour
 	{
 		get { return mIsActive; }
 		set { Set(value); }
+	}
+
+	private void OnEnable()
+	{
+		s_List.Add(this);
+	}
+
+	private void OnDisable()
+	{
+		s_List.Remove(this);
 	}
 
 	private void Start()
@@ -80,6 +95,16 @@ public class UIToggle : MonoBehaviour
 			return;
 		}
 		mIsActive = state;
+		if (state && group != 0)
+		{
+			foreach (UIToggle other in s_List.ToArray())
+			{
+				if (other != this && other.group == group)
+				{
+					other.Set(false);
+				}
+			}
+		}
 		_RecentState = state ? TOGGLE_RECENT_STATE.BE_TRUE_FROM_OTHER : TOGGLE_RECENT_STATE.BE_FALSE_FROM_TRUE;
 		UIToggle prev = current;
 		current = this;
