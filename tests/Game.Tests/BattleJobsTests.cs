@@ -57,12 +57,14 @@ public class BattleJobsTests
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		Simulator.Simulator first = Plunder(server);
 
-		// The HUD's next-enemy button searches again; the reply starts a new battle on the target.
+		// The HUD's next-enemy button searches again; the reply starts a new battle on the target,
+		// the first battle's objects gone with it.
 		Func<UIButton> next = () => UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New7")?.UIObject.GetComponentsInChildren<UIButton>(true).FirstOrDefault(b => b.name == "Button_FindEnemy");
 		GameHarness.RunFrames(600, () => next() != null);
 		next().gameObject.SendMessage("OnClick");
 		Assert.Equal(3, server.Expect(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ).GetPacket<GS_PLUNDER_TARGET_SEARCH_REQ>().Type);
-		Simulator.Simulator sim = Battle(server, Target());
+		Simulator.Simulator sim = null;
+		Assert.Empty(LobbyMenuMoreTests.Faults(() => sim = Battle(server, Target())));
 
 		SwordmenEndTheBattle(server, sim);
 		GS_PLUNDER_RESULT_SET_REQ result = server.Expect(ePACKET_ID.GS_PLUNDER_RESULT_SET_REQ).GetPacket<GS_PLUNDER_RESULT_SET_REQ>();

@@ -162,7 +162,7 @@ public class BattleRecordTests
 					new OBSERVE_USER_INFO { i32UsersTeamID = 1, i64UID = red, NickName = "red".ToCharArray() }, new OBSERVE_USER_INFO { i32UsersTeamID = 2, i64UID = blue, NickName = "blue".ToCharArray() }));
 			Click(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type2").UIObject.transform.Find("Button_Yes"));
 			Assert.Equal(me, server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_EXIT_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_EXIT_REQ>().i64UID);
-			GameHarness.RunFrames(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); });
+			Assert.Empty(LobbyMenuMoreTests.Faults(() => GameHarness.RunFrames(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); })));
 			Assert.True(GameHarness.LobbyMainOpen());
 		}
 		finally
