@@ -1,6 +1,8 @@
+using System.Collections.Generic;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
+using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
@@ -36,20 +38,59 @@ public class BattleJobsMoreTests
 	}
 
 	[Fact]
-	public void TheGmsTestBattleLoadsItsMapAndItsMinimap()
+	public void TheGmsTestBattlePlacesEachComputersBuildingsMeasuresItsRunAndShowsTheRecordsAtItsEnd()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby(100);
 		LobbyMenuTests.CloseLeftMessages();
 
 		// The GM button's list: its test battle plays map 83 with four computers and the map's
-		// natural seat; the map, then its minimap, load with no fault.
+		// natural seat; the map, then its minimap, load, and each computer has its palace and
+		// barrack where the map's rows put them.
 		BattleRecordTests.Click(UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton").UIObject.transform.Find("Button_GM"));
 		BattleRecordTests.Click(UIFormManager.Instance.FindUIForm<GMListDlg>("GMList").UIObject.transform.Find("Button_Event15"));
 		BattleJobsTests.BattleSceneObjects.Make();
-		Assert.Empty(LobbyMenuMoreTests.Faults(() => GameHarness.RunFrames(600, () => SimBattleStage.simulator?.curSimFrame > 0)));
-		Assert.Equal((short)83, SimBattleStage.battleRoom.MapUnique);
-		Assert.Equal(5, SimBattleStage.battleRoom.GetPlayerList().Count);
-		Assert.Equal("map83", PvpMiniMap.Instance.UiMiniMap.spriteName);
+		// Errors logged, but for the battle's headup art, which is not shipped.
+		List<string> errors = new List<string>();
+		Application.RegisterLogCallback((text, stack, type) => { if ((type == LogType.Error || type == LogType.Exception) && !text.StartsWith("Headup Load Faile") && !text.StartsWith("게이지 헤드업이 없습니다")) errors.Add(text); });
+		try
+		{
+			GameHarness.RunFrames(600, () => SimBattleStage.simulator?.curSimFrame > 0);
+			Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+			Assert.Equal((short)83, room.MapUnique);
+			Assert.Equal(5, room.GetPlayerList().Count);
+			Assert.Equal("map83", PvpMiniMap.Instance.UiMiniMap.spriteName);
+			for (long uid = -2; uid >= -5; --uid)
+			{
+				Assert.Single(room.GetUserUnitList(uid), u => u.Kind == GameDef.KIND_PALACE);
+				Assert.Single(room.GetUserUnitList(uid), u => u.Kind == 10);
+			}
+
+			// The 180 seconds of the run, in frames of a quarter second: the computers build
+			// farms; a sample each second (the lowest frame rate is kept from the 62nd on), a
+			// stretch saved after each minute, each with the eight placed buildings at least;
+			// then the result dialog with the records, whose OK goes on to the teams' results.
+			PVP_BattleResultDlg result = null;
+			for (int i = 0; i < 1000 && result?.Visible != true; ++i)
+			{
+				EngineLoop.RunFrame(0.25f);
+				result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME);
+			}
+			Assert.True(result?.Visible);
+			for (long uid = -2; uid >= -5; --uid)
+				Assert.Contains(room.GetUserUnitList(uid), u => u.Kind == 0);
+			Transform records = result.UIObject.transform.Find("TestCode");
+			Assert.True(records.gameObject.activeSelf);
+			Assert.StartsWith("Min time:62.0 ", records.Find("Label_RecordList").GetComponent<UILabel>().text);
+			Assert.All(records.Find("Label_building_num").GetComponent<UILabel>().text.Split('/'), n => Assert.True(int.Parse(n) >= 8));
+			result.UIObject.transform.Find("CenterAnchor/Info/CloseButton/CloseButton").gameObject.SendMessage("OnClick");
+			GameHarness.RunFrames(30, () => false);
+			Assert.True(UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>("pvp_battleresultall2")?.Visible);
+		}
+		finally
+		{
+			Application.RegisterLogCallback(null);
+		}
+		Assert.Empty(errors);
 	}
 
 	[Fact]

@@ -85,6 +85,7 @@ namespace Simulator
 			{
 				callBackUpdate(elapsedTime);
 			}
+			UpdateDbgPerformance();
 
 			elapsedTime = SyncData.Round3(elapsedTime + dt);
 		}

@@ -493,9 +493,41 @@ namespace Simulator
 		//------------------------------------------------------------
 		// Debug commands
 		//------------------------------------------------------------
+		// The viewer keeps three saved stretches of a performance run (its DbgSaveMAX).
+		private const int DbgPerformanceSaves = 3;
+		private int dbgPerformanceTime;
+		private int dbgPerformanceCnt;
+		private double dbgPerformanceStart;
+
+		/// <summary>Starts a performance run of testTime seconds from now.</summary>
 		public void DbgPerformance(int testTime)
 		{
+			dbgPerformanceTime = testTime;
+			dbgPerformanceCnt = 0;
+			dbgPerformanceStart = elapsedTime;
 			simBattleViewer.DbgInitPerformance(testTime);
+		}
+
+		/// <summary>
+		/// Each second of a performance run the viewer takes a sample; after each third of the run
+		/// it saves that stretch, and at the run's end it shows the records.
+		/// </summary>
+		private void UpdateDbgPerformance()
+		{
+			if (dbgPerformanceCnt >= dbgPerformanceTime || elapsedTime < dbgPerformanceStart + dbgPerformanceCnt + 1)
+			{
+				return;
+			}
+			simBattleViewer.DbgCheckPerformance();
+			++dbgPerformanceCnt;
+			if (dbgPerformanceCnt * DbgPerformanceSaves / dbgPerformanceTime > (dbgPerformanceCnt - 1) * DbgPerformanceSaves / dbgPerformanceTime)
+			{
+				simBattleViewer.DbgSavePerformance(dbgPerformanceCnt);
+			}
+			if (dbgPerformanceCnt == dbgPerformanceTime)
+			{
+				simBattleViewer.DbgEndPerformance();
+			}
 		}
 
 		public void DbgDefeat(long uid)
