@@ -49,9 +49,8 @@ public class BattleJobsMoreTests
 		BattleRecordTests.Click(UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton").UIObject.transform.Find("Button_GM"));
 		BattleRecordTests.Click(UIFormManager.Instance.FindUIForm<GMListDlg>("GMList").UIObject.transform.Find("Button_Event15"));
 		BattleJobsTests.BattleSceneObjects.Make();
-		// Errors logged, but for the battle's headup art, which is not shipped.
 		List<string> errors = new List<string>();
-		Application.RegisterLogCallback((text, stack, type) => { if ((type == LogType.Error || type == LogType.Exception) && !text.StartsWith("Headup Load Faile") && !text.StartsWith("게이지 헤드업이 없습니다")) errors.Add(text); });
+		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); });
 		try
 		{
 			GameHarness.RunFrames(600, () => SimBattleStage.simulator?.curSimFrame > 0);
