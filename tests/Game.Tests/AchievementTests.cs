@@ -39,4 +39,25 @@ public class AchievementTests
 		Assert.Equal("Icon_Star_Half", row.Find("Star/Grid/Sprite_1").GetComponent<UISprite>().spriteName);
 		Assert.False(reward.isEnabled);
 	}
+
+	[Fact]
+	public void TheAchievementTabsSwitchWithOneTapLightingOnlyTheTappedOne()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		if (GameObject.Find("UIEventAchievement") == null)
+			new GameObject("UIEventAchievement").AddComponent<UIEventAchievement>();
+		LobbyMenuTests.SceneObjects("UIEventCommon");
+
+		// The lobby's achievement button opens the custom maps' tab; the normal battles', the
+		// contents' and the custom maps' tabs again, one tap each.
+		LobbyMenuTests.PressLobbyButton("Button_Achievement");
+		PvPAchievementDlg dlg = UIFormManager.Instance.FindUIForm<PvPAchievementDlg>("questachievement_new3");
+		string[] tabs = { "Contents", "Custom", "NormalBattle" };
+		foreach (int tapped in new[] { 2, 0, 1 })
+		{
+			LobbyMenuTests.Click(dlg.transform.Find("Checkbox_" + tabs[tapped]));
+			for (int i = 0; i < tabs.Length; ++i)
+				Assert.Equal((i == tapped, i == tapped), (LobbyMenuTests.Button<UIToggle>(dlg, "Checkbox_" + tabs[i]).value, dlg.transform.Find("DragPanel_" + tabs[i]).gameObject.activeSelf));
+		}
+	}
 }

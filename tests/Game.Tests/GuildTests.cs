@@ -1,12 +1,15 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using GAME;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
 using UnityEngine;
 using Xunit;
+using static LobbyMenuTests;
 
 [Collection("Game")]
 public class GuildTests
@@ -29,6 +32,48 @@ public class GuildTests
 
 		Assert.Equal("Eagles", searched);
 		Assert.False(dlg.Visible);
+	}
+
+	[Fact]
+	public void TheGuildsTabsAMembersPageTabsAndTheChatsTabsSwitchWithOneTapLightingOnlyTheTappedOne()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		CloseLeftMessages();
+		long me = NrTSingleton<CUser>.Instance.UID;
+
+		// The player's guild opens on its info tab (the guild's chat, which its info asks for, is
+		// empty); the members' tab, then the info tab again.
+		GuildDlg dlg = OpenOwnGuild(server, 2, 0, Member(me, "Me", NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_MEMBER), Member(me + 1, "Bob", NewGuildDefine.eNEWGUILD_MEMBER_RANK.NGMR_MASTER));
+		server.Reply(() => !ChatManager.Instance.IsStartGuildChatInfo, GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_BOARD_GET_ACK, new GS_NEWGUILD_BOARD_GET_ACK()));
+		UIToggle info = Button<UIToggle>(dlg, "CheckBox/Guild_grid/Checkbox_Info"), members = Button<UIToggle>(dlg, "CheckBox/Guild_grid/Checkbox_memberList");
+		MembersTab(server, dlg, me, me + 1);
+		Click(info);
+		Assert.Equal((true, false), (info.value, members.value));
+		Assert.True(dlg.transform.Find("InfoDetail").gameObject.activeSelf);
+
+		// Bob's page, from the members' tab: its news tab, then its basic info again.
+		Transform grid = MembersTab(server, dlg, me, me + 1);
+		Click(grid.GetComponentsInChildren<UILabel>(true).First(l => l.text == "Bob").transform.parent.Find("Button_News").GetComponent<UIButtonEx>());
+		GuildMemberNewsDlg news = UIFormManager.Instance.FindUIForm<GuildMemberNewsDlg>("Guild_MemberNews2");
+		UIToggle basicTab = Button<UIToggle>(news, "Tab/Checkbox_BasicInfo"), newsTab = Button<UIToggle>(news, "Tab/Checkbox_News");
+		Click(newsTab);
+		server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBER_NEWS_GET_REQ);
+		Click(basicTab);
+		Assert.Equal((true, false), (basicTab.value, newsTab.value));
+		Assert.True(news.transform.Find("BasicInfo").gameObject.activeSelf);
+		Click(Button<UIButton>(news, "Win/Button_Close"));
+		Click(Button<UIButton>(dlg, "Win/Button_Close"));
+
+		// The lobby's chat: its guild tab, then its all tab.
+		GameHarness.RunFrames(90, () => UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME).Visible);
+		PressLobbyButton("Btn_OpenChat");
+		ChatDlg chat = UIFormManager.Instance.FindUIForm<ChatDlg>(ChatDlg.UI_NAME);
+		UIToggle all = Button<UIToggle>(chat, "Tab/Checkbox_ChatAll"), guildChat = Button<UIToggle>(chat, "Tab/Checkbox_ChatGuild");
+		Click(guildChat);
+		Assert.Equal((false, true), (all.value, guildChat.value));
+		Click(all);
+		Assert.Equal((true, false), (all.value, guildChat.value));
+		Assert.Equal(ChatManager.eChatType.CT_ALL, ChatManager.Instance.ChatViewType);
 	}
 }
 

@@ -7,6 +7,7 @@ using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using UnityEngine;
 using Xunit;
+using static LobbyMenuTests;
 
 [Collection("Game")]
 public class RankingTests
@@ -85,5 +86,60 @@ public class RankingTests
 			BaseNet_Game.GetInstance().Quit();
 			listener.Stop();
 		}
+	}
+
+	[Fact]
+	public void TheRankingsTabsSwitchWithOneTapAndOnlyTheTappedOneIsLit()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+
+		// The PvP ranking opens on the player's bracket; the top 200, then the bracket again.
+		PressLobbyButton("Button_Ranking");
+		Click(UIFormManager.Instance.FindUIForm<Ranking_TotalDlg>("Ranking_Total").transform.Find("Center/ContentsGrid/Strategy").GetComponent<UIButtonEx>());
+		PvP_RankingDlg pvp = UIFormManager.Instance.FindUIForm<PvP_RankingDlg>("PvP_Ranking2");
+		UIToggle[] pvpTabs = { Button<UIToggle>(pvp, "CheckBox/Checkbox_MyBattleField"), Button<UIToggle>(pvp, "CheckBox/Checkbox_TopRanking"), Button<UIToggle>(pvp, "CheckBox/Checkbox_Top200") };
+		Click(pvpTabs[2]);
+		server.Expect(ePACKET_ID.GS_PVP_TOP_RANKING_REQ);
+		Click(pvpTabs[0]);
+		Assert.Equal(new[] { true, false, false }, System.Array.ConvertAll(pvpTabs, t => t.value));
+		Assert.True(pvp.transform.Find("DragPanel_Common").gameObject.activeSelf);
+		Assert.False(pvp.transform.Find("DragPanel_Top200").gameObject.activeSelf);
+
+		// Its arrow leads to the siege ranking, on the player's battlefield; the search, then the
+		// battlefield again.
+		Click(pvp.transform.Find("Btn_Next/Btn_Next").GetComponent<UIButtonEx>());
+		RankingDlg siege = UIFormManager.Instance.FindUIForm<RankingDlg>("Ranking_New_New");
+		server.Expect(ePACKET_ID.GS_PLUNDER_RANKING_GET_REQ);
+		UIToggle[] siegeTabs = { Button<UIToggle>(siege, "CheckBox/Checkbox_TopRanking"), Button<UIToggle>(siege, "CheckBox/Checkbox_MyBattleField"), Button<UIToggle>(siege, "CheckBox/Checkbox_SearchUser") };
+		Click(siegeTabs[2]);
+		Click(siegeTabs[1]);
+		Assert.Equal(new[] { false, true, false }, System.Array.ConvertAll(siegeTabs, t => t.value));
+		Assert.True(siege.transform.Find("DragPanel_Common").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void EscClosesThePvpRankingAndTheSiegeRankingAndTheNextEscAsksToLeave()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		System.Func<SpecialPanel_ExitDlg> prompt = () => UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
+		System.Action esc = () => { Input.SimulateKeyDown(KeyCode.Escape); EngineLoop.RunFrame(1f / 30f); };
+		// Esc stays off from a prompt that an earlier test left open (the flag outlives a logout).
+		UIUtil.DisableEsc = false;
+		foreach (string ranking in new[] { "Strategy", "Castle" })
+		{
+			// The lobby's ranking, then the PvP or the siege ranking: Esc closes it and asks nothing.
+			PressLobbyButton("Button_Ranking");
+			Click(UIFormManager.Instance.FindUIForm<Ranking_TotalDlg>("Ranking_Total").transform.Find("Center/ContentsGrid/" + ranking).GetComponent<UIButtonEx>());
+			UIForm dlg = ranking == "Strategy" ? UIFormManager.Instance.FindUIForm<PvP_RankingDlg>("PvP_Ranking2") : UIFormManager.Instance.FindUIForm<RankingDlg>("Ranking_New_New");
+			Assert.True(dlg.Visible);
+			esc();
+			Assert.False(dlg.Visible);
+			Assert.True(prompt() == null || !prompt().Visible);
+		}
+
+		// With no window left, the next Esc asks to leave; its no keeps the game.
+		esc();
+		Assert.True(prompt().Visible);
+		Click(prompt().UIObject.transform.Find("Button_Type2/Button_No").GetComponent<UIButtonEx>());
 	}
 }
