@@ -227,6 +227,34 @@ public class HeroShopTests
 	}
 
 	[Fact]
+	public void ARuneSlotTappedBeforeTheChangeButtonShowsItsRuneAndAfterItSwapsInThePickedRune()
+	{
+		using GameHarness.GameServer server = LobbyWith(General);
+		// Rune 902 (for any unit) on the general's first siege slot, 903 of its kind in the bag.
+		server.Reply(() => NrTSingleton<Inventory>.Instance.Runes.ContainsKey(903),
+			GameHarness.Packet(ePACKET_ID.GS_RUNE_LIST_GET_NFY, new GS_RUNE_LIST_GET_NFY { cnt = 2 },
+				new Simulator.RUNE_INFO { idx = 902, kind = 5002, level = 1, state = 1, unit_kind = 1021, unit_slot_num = 1 }, new Simulator.RUNE_INFO { idx = 903, kind = 5002, level = 1 }));
+		Tap(LobbyMain(), "BottomLeft/Btn_Grid/Button_GeneralList");
+		Tap(UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>(string.Empty), "Bottom/Lobby_GeneralSelect/Lobby_GeneralSelect");
+		SelectedGeneralInfoDlg info = UIFormManager.Instance.FindUIForm<SelectedGeneralInfoDlg>(string.Empty);
+
+		// The slot tapped shows its rune's details and asks nothing.
+		GameObject slot = info.UIObject.transform.Find("Center/SelectedGeneralDetail/EquipRunes_Grid").GetChild(0).gameObject;
+		slot.SendMessage("OnClick");
+		Assert.True(info.UIObject.transform.Find("Center/SelectedRunes").gameObject.activeSelf);
+		Assert.Equal("Icon_Rune_Hp", Label<UISprite>(info, "Center/SelectedRunes/RunseInfo/Sprite_Runes").spriteName);
+
+		// The bag's rune picked, the change button, the slot: the picked rune goes in, the slot's
+		// rune back to the bag.
+		Tap(info, "Center/BtnGrid/Btn_RunesEquip");
+		info.UIObject.transform.Find("Center/Runes/Recommend/RunesSelect_Drag").gameObject.SendMessage("OnPress", true);
+		Tap(info, "Center/Runes/Btn_RunesChange");
+		slot.SendMessage("OnClick");
+		GS_RUNE_SET_REQ set = server.Expect(ePACKET_ID.GS_RUNE_SET_REQ).GetPacket<GS_RUNE_SET_REQ>();
+		Assert.Equal(new long[] { 903, 1, 1, 902, 0, 0 }, new long[] { set.rune_id[0], set.rune_state[0], set.unit_slot_num[0], set.rune_id[1], set.rune_state[1], set.unit_slot_num[1] });
+	}
+
+	[Fact]
 	public void TheOneConquestGeneralIsBoughtForItsGemsOnceConfirmedAndNotWithoutThem()
 	{
 		using GameHarness.GameServer server = LobbyWith();
