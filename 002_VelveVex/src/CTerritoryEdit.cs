@@ -308,7 +308,7 @@ public class CTerritoryEdit : CTerritoryEditBase<CTerritoryEdit>
 
 	/// <summary>
 	/// Writes each deployable building's cell; a building still in the inventory keeps the cell
-	/// it had when the edit began. Returns the count written.
+	/// it had when the edit began, and is drawn there after the save. Returns the count written.
 	/// </summary>
 	private int FillPositions(long[] bidx, short[] cellX, short[] cellY, int[] subKind)
 	{
@@ -329,6 +329,7 @@ public class CTerritoryEdit : CTerritoryEditBase<CTerritoryEdit>
 					continue;
 				x = org.x;
 				y = org.y;
+				building.SetCell((short)x, (short)y);
 			}
 			else
 			{

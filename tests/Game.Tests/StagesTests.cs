@@ -100,6 +100,37 @@ public class StagesTests
 		Assert.False(NrTSingleton<TerritoryMap>.Instance.GetCell(20, 24).Block);
 	}
 
+	[Fact]
+	public void LayoutEditSavesABuildingTakenOffAgainAtItsOldCellAndDrawsItThere()
+	{
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(new BUILD_INFO { i32BuildKind = 3, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 });
+		Func<MainDlg> hud = () => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+		Press(Child(hud().transform, "Button_Edit"));
+		Func<EditModeDlg> edit = () => UIFormManager.Instance.FindUIForm<EditModeDlg>("EditMode_New3");
+		GameHarness.RunFrames(150, () => TerritoryJobsTests.TerritorySceneObjects() && Scene.CurScene == Scene.Type.TERRITORY_EDIT && edit() != null && Bank101() != null);
+		Func<Transform> yes = () => Child(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1").transform, "Button_Yes");
+
+		// The bank off, back on another cell, then everything off, and saved.
+		Bank101().baseGO.SendMessage("OnClick");
+		Press(Child(edit().transform, "Button_OneMove"));
+		Press(Child(edit().transform, "BuildingListDragPanel").GetChild(0));
+		Assert.False(Bank101().Pos.x == 20 && Bank101().Pos.z == 24);
+		Press(Child(edit().transform, "Button_AllMove"));
+		Press(yes());
+		Assert.Null(Bank101());
+		Press(Child(edit().transform, "Button_Save"));
+		Press(yes());
+		GS_BUILD_POS_EDIT_OK_REQ req = server.Expect(ePACKET_ID.GS_BUILD_POS_EDIT_OK_REQ).GetPacket<GS_BUILD_POS_EDIT_OK_REQ>();
+		int b = Array.IndexOf(req.BIDX, 101L);
+		Assert.Equal((20, 24), (req.CellX[b], req.CellY[b]));
+
+		// After the server's OK the bank is drawn where the save sent it.
+		Func<bool> back = () => TerritoryJobsTests.TerritorySceneObjects() && Scene.CurScene == Scene.Type.TERRITORY && Bank101() != null && Bank101().Pos.x == 20 && Bank101().Pos.z == 24;
+		server.Reply(back, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BUILD_POS_EDIT_OK_ACK, new GS_BUILD_POS_EDIT_OK_ACK { Result = 0 }));
+		GameHarness.RunFrames(150, back);
+		Assert.True(back());
+	}
+
 	/// <summary>The bank's scene object, among those TObjectManager keeps.</summary>
 	static TBuildingObj Bank101()
 	{
