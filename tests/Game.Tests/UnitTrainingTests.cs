@@ -163,6 +163,22 @@ public class UnitTrainingTests
 		return worker;
 	}
 
+	[Fact]
+	public void TheTrainingWindowStaysHiddenAfterAnUpgradeButtonAndShowsFromTheBarracksButton()
+	{
+		using GameHarness.GameServer server = EnterWithBarrack();
+		// The barrack's upgrade button refreshes the training window, loading it.
+		((CTerritoryBuilding)TerritoryJobsTests.Territory("GetBuilding", 103L)).buildingObj.baseGO.SendMessage("OnClick");
+		UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_Extend/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		Assert.False(UIFormManager.Instance.FindUIForm<MakeUnitDlg>("MakeUnit_New4").Visible);
+		GameHarness.Click(UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>("BuildingUpgradeInfo3_New"), "Win/CloseButton");
+		// Closed, the upgrade dialog gives the barrack its panel back, whose training button opens the window.
+		SelectBuildingDlg panel = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>();
+		Assert.True(panel.Visible);
+		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_ProduceUnit/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		Assert.True(UIFormManager.Instance.FindUIForm<MakeUnitDlg>("MakeUnit_New4").Visible);
+	}
+
 	/// <summary>A press and release of the button at that path (a card of the make grid or a slot of the queue).</summary>
 	static void Tap(MakeUnitDlg make, string path)
 	{
