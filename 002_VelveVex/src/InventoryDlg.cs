@@ -37,6 +37,8 @@ public class InventoryDlg : NrTSingleton<InventoryDlg>
             UIButtonEx btn = UITool.GetControl<UIButtonEx>(grid_parent.gameObject, string.Format("ItemButton120_{0}", i + 1));
             uiinfo.ItemButtons[i].btn_button = btn;
             uiinfo.ItemButtons[i].cb_button = btn.GetComponent<UIToggle>();
+            // An item checked, by a tap or by OpenUI, shows its details.
+            UIForm.BindEvent(uiinfo.ItemButtons[i].cb_button, () => { if (UIToggle.current.value) OnItemChecked((int)btn.data); });
             uiinfo.ItemButtons[i].lb_count = UITool.GetControl<UILabel>(btn.gameObject, "Label_count");
             uiinfo.ItemButtons[i].lb_level = UITool.GetControl<UILabel>(btn.gameObject, "Label_level");
             uiinfo.ItemButtons[i].spr_Icon = UITool.GetControl<UISprite>(btn.gameObject, "Sprite_item");
@@ -54,6 +56,8 @@ public class InventoryDlg : NrTSingleton<InventoryDlg>
         uiinfo.iteminfo.lb_type = UITool.GetControl<UILabel>(itemInfo.gameObject, "Label_Type");
         uiinfo.iteminfo.lb_power = UITool.GetControl<UILabel>(itemInfo.gameObject, "Label_Power");
         uiinfo.iteminfo.lb_cost = UITool.GetControl<UILabel>(itemInfo.gameObject, "Label_Cost");
+
+        UIForm.BindEvent(UITool.GetControl<UIButtonEx>(uiinfo.panel, "Button_Close"), () => UITool.ClosePanel(uiinfo.panel));
     }
 
     public void OpenUI()

@@ -454,5 +454,18 @@ public class HeroShopTests
 		Assert.Equal("2", potion.Find("Label_count").GetComponent<UILabel>().text);
 		Assert.Equal("0", storage.Find("ItemPanel/ItemButton120_2/Label_count").GetComponent<UILabel>().text);
 		Assert.False(storage.Find("ItemPanel/ItemButton120_5").gameObject.activeSelf);
+
+		// The first item checked shows its details; a tap on the bomb shows the bomb's, with only it
+		// checked; the close button closes the panel.
+		Transform info = storage.Find("ItemInfo");
+		Assert.Equal("potion", info.Find("SlicedSprite_item").GetComponent<UISprite>().spriteName);
+		Assert.Equal("2", info.Find("Label_count").GetComponent<UILabel>().text);
+		storage.Find("ItemPanel/ItemButton120_4").gameObject.SendMessage("OnClick");
+		Assert.Equal("bomb", info.Find("SlicedSprite_item").GetComponent<UISprite>().spriteName);
+		Assert.Equal("Herb 2, Ore 1", info.Find("Label_Cost").GetComponent<UILabel>().text);
+		Assert.True(storage.Find("ItemPanel/ItemButton120_4").GetComponent<UIToggle>().value);
+		Assert.False(potion.GetComponent<UIToggle>().value);
+		storage.Find("Button_Close").gameObject.SendMessage("OnClick");
+		Assert.False(storage.gameObject.activeSelf);
 	}
 }
