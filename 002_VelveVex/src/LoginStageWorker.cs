@@ -422,6 +422,8 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
 		NrTSingleton<QuestManager>.Instance.ClearPackageList();
 
 		NrTSingleton<CTerritory>.Instance.NO_ClearList();
+		// The buildings the session had selected are gone with it.
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectObjList.Clear();
 
 		PlayerPrefs.SetString( "AuthKey", string.Empty );
 		PlayerPrefs.SetString( "UserSN", string.Empty );

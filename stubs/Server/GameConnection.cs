@@ -1,4 +1,4 @@
-// Stands in for the game server's side of one game connection (the login's encrypt key, login or relogin, patch and user data; keep-alive and ping replies).
+// Stands in for the game server's side of one game connection (the login's encrypt key, login or relogin, patch and user data with the player's quests; keep-alive and ping replies).
 using System;
 using System.IO;
 using System.Net.Sockets;
@@ -14,7 +14,7 @@ namespace StandIn
 	/// connect, then the session's ciphers both ways (the game's requests deciphered as read, the
 	/// answers enciphered as sent). The login answers: GS_LOGIN_ACK and GS_PATCH_START_NFY to
 	/// GS_LOGIN_REQ, then at GS_PATCH_END_REQ what the lobby reads (territory info with the
-	/// player's resources, the billing list, the tutorial status); keep-alive and ping replies.
+	/// player's resources, the player's quests, the billing list, the tutorial status); keep-alive and ping replies.
 	/// Serve answers these in a loop; a test instead reads with Expect and answers with Send.
 	/// </summary>
 	public sealed class GameConnection : IDisposable
@@ -32,6 +32,12 @@ namespace StandIn
 
 		/// <summary>How many waits Expect makes before it gives up.</summary>
 		public int MaxWaits = 300;
+
+		/// <summary>
+		/// The quests the player has done ("ppp.gg.kkk"), which the login's quest list reports: by
+		/// default the tutorial's last, 1.1.5, the one that opens PvP.
+		/// </summary>
+		public string[] CompletedQuests = { "001.01.005" };
 
 		/// <summary>server is null for a game connected straight to a listener, with no auth.</summary>
 		public GameConnection(TcpClient client, LoginServer server)
@@ -166,7 +172,7 @@ namespace StandIn
 		/// <summary>
 		/// What the game server sends once the patch has ended: the territory with the player's
 		/// resources and its auto-making plan (none), its object list (the palace, level 1, at
-		/// (30, 30)), the player's action flags (the territory is
+		/// (30, 30)), the player's quest list (QuestInfo), the player's action flags (the territory is
 		/// had: flag 72), the billing list (no goods) and the tutorial status (done, or a new
 		/// player's 0).
 		/// </summary>
@@ -186,10 +192,22 @@ namespace StandIn
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = 1 },
 					new PROTOCOL.COMMON.BUILD_INFO { i32BuildKind = 15, i64IDX = 100, i16Cell_X = 30, i16Cell_Y = 30, i32Level = 1 }),
+				QuestInfo(),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_USER_ACTION_FLAG_NFY, kFlags),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_BILLING_INFO_NFY, new GS_BILLING_INFO_NFY()),
 				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_TUTORIAL_STATUS_GET_ACK, new GS_TUTORIAL_STATUS_GET_ACK { value = iTutorialStatus }),
 			};
+		}
+
+		/// <summary>The player's quest list: each of CompletedQuests, done.</summary>
+		public byte[] QuestInfo()
+		{
+			object[] kQuests = Array.ConvertAll(CompletedQuests, strCode =>
+			{
+				string[] kParts = strCode.Split('.');
+				return (object)new PROTOCOL.COMMON.QUEST_INFO { QuestPackageKind = byte.Parse(kParts[0]), QuestGroupKind = byte.Parse(kParts[1]), QuestKind = short.Parse(kParts[2]), ui8IsComplete = 1 };
+			});
+			return NkPacketFormat.MakePacket((int)ePACKET_ID.GS_QUEST_INFO_NFY, new GS_QUEST_INFO_NFY { Cnt = kQuests.Length }, kQuests);
 		}
 
 		/// <summary>Answers the game's requests until the connection closes.</summary>

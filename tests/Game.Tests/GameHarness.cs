@@ -106,9 +106,10 @@ static class GameHarness
 	/// server list, the game server's login and patch, and the user data the lobby waits for.
 	/// A frame-loop or stage fault logged on the way throws.
 	/// The login's master level (a GM's is 98 and above), user status (a new player's is 100, before
-	/// the nickname) and tutorial status (a new player's is 0) are the server's to give.
+	/// the nickname), tutorial status (a new player's is 0) and quests done (null: the stand-in's
+	/// default) are the server's to give.
 	/// </summary>
-	public static GameServer Lobby(int masterLevel = 0, short userStatus = 0, int tutorialStatus = 1)
+	public static GameServer Lobby(int masterLevel = 0, short userStatus = 0, int tutorialStatus = 1, string[] completedQuests = null)
 	{
 		// The logout leaves behind what an earlier test's stage held; its faults are not the login's.
 		LoginDlg dlg = LoginDialog();
@@ -121,6 +122,7 @@ static class GameHarness
 			PickAuthServer(dlg, 0);
 			TypeLogin(dlg, "player");
 			server = PickWorld(0, masterLevel, userStatus);
+			server.Connection.CompletedQuests = completedQuests ?? server.Connection.CompletedQuests;
 			EnterLobby(server, tutorialStatus);
 		}
 		finally

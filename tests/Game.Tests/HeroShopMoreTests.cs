@@ -130,7 +130,8 @@ public class HeroShopMoreTests
 	[Fact]
 	public void TheTerritorysLobbyButtonAsksForThePvPReinforcementsAndTheServersLevelsAreKept()
 	{
-		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory();
+		// A login with no quest done.
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(new string[0], 0, 5000, new BUILD_INFO[0]);
 		MainDlg hud = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
 		GameHarness.RunFrames(300, () => UIFormManager.Instance.FindUIForm<LoadingDlg>("LoadingNew") == null);
 

@@ -44,6 +44,31 @@ public class TerritoryJobsTests
 	}
 
 	[Fact]
+	public void HudsLobbyButtonGoesToTheLobbyOnceThePvpQuestIsDoneAndElseStartsItAfterItsBox()
+	{
+		// The login says the quest that opens PvP (1.1.5) is done: the button goes to the lobby.
+		using (GameHarness.GameServer server = EnterTerritory())
+		{
+			Hud().UIObject.transform.Find("02.TopRight/Button_GotoLobby").gameObject.SendMessage("OnClick");
+			Assert.Empty(LobbyMenuMoreTests.Faults(() => GameHarness.RunFrames(300, () => { GameHarness.LobbyScene(); return Scene.CurScene == Scene.Type.LOBBY && GameHarness.LobbyMainOpen(); })));
+			Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
+			Assert.True(GameHarness.LobbyMainOpen());
+		}
+
+		// A login with no quest done: the box, and its yes asks to enter that quest; the territory stays.
+		using (GameHarness.GameServer server = EnterTerritory(new string[0], 0, 5000, new BUILD_INFO[0]))
+		{
+			Hud().UIObject.transform.Find("02.TopRight/Button_GotoLobby").gameObject.SendMessage("OnClick");
+			Func<MessageBoxDlg> box = () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1");
+			GameHarness.RunFrames(30, () => box() != null && box().Visible);
+			box().UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
+			GS_QUEST_BATTLE_ENTER_REQ enter = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_QUEST_BATTLE_ENTER_REQ).GetPacket<GS_QUEST_BATTLE_ENTER_REQ>();
+			Assert.Equal("001.01.005", QuestManager.MakeCode(enter.QuestPackageKind, enter.QuestGroupKind, enter.QuestKind));
+			Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
+		}
+	}
+
+	[Fact]
 	public void FarmsCollectFillsTheRiceOnTheHudAndItsAccelerateBuysABoostForGems()
 	{
 		// The palace's store holds 20,000 rice.
@@ -87,17 +112,7 @@ public class TerritoryJobsTests
 
 		// The HUD's market button opens the build list; the farm's card floats a farm on the map
 		// and its OK asks the server to build it there.
-		Hud().UIObject.transform.Find("06.BottomRight/Button_Market").gameObject.SendMessage("OnClick");
-		BuildSelectDlg list = UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6");
-		Assert.True(list.Visible);
-		list.UIObject.transform.Find("BuildSelectDragPanel/Button_Resource/Build_Farm").gameObject.SendMessage("OnClick");
-		TBuildingObj floating = (TBuildingObj)NrTSingleton<TSelectBuildingManager>.Instance.SelectObj;
-		Assert.Equal(Farm, floating.kind);
-		floating.baseGO.transform.Find("BuildConfirm").gameObject.SendMessage("OnClick");
-		GS_COMMAND_REQ build = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_REQ).GetPacket<GS_COMMAND_REQ>();
-		Assert.Equal(GameDef.eCOMMAND_TYPE.BUILD, build.CommandType);
-		Assert.Equal(Farm, build.Kind);
-		Assert.Equal((int)floating.Pos.x, build.Cell_X);
+		GS_COMMAND_REQ build = ConfirmFromCard(server, "Button_Resource/Build_Farm", Farm);
 
 		// The server builds it (200 rice).
 		Func<CTerritoryBuilding> farm = () => (CTerritoryBuilding)Territory("GetBuilding", 104L);
@@ -115,6 +130,81 @@ public class TerritoryJobsTests
 		server.Reply(() => farm().status != CTerritoryBuilding.Status.BUILDING,
 			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WORK_COMPLETE_NFY, new GS_WORK_COMPLETE_NFY { CommandType = GameDef.eCOMMAND_TYPE.BUILDING_CREATE_COMPLETE, Target_IDX = 104, Kind = Farm, IDX = 1 }));
 		Assert.NotEqual(CTerritoryBuilding.Status.BUILDING, farm().status);
+	}
+
+	[Fact]
+	public void ArmyCardBuildsABarrackByItsConfirmAndTooLittleRiceForATowerIsRefused()
+	{
+		// The barrack costs 1,000 rice of the 1,200, the tower 500.
+		using GameHarness.GameServer server = EnterTerritory(0, 1200, new BUILD_INFO[0]);
+		CTerritoryBuilding barrack = BuildFromCard(server, "Button_Army/Build_Barrack", Barrack, 104, 200);
+		barrack.buildingObj.baseGO.SendMessage("OnClick");
+		SelectBuildingDlg panel = UIFormManager.Instance.GetUIForm<SelectBuildingDlg>();
+		Assert.True(panel.Visible);
+		GameHarness.Click(panel, "Win/Btn_Close");
+
+		// The tower's confirm with 200 rice: the worker offers the missing rice for gems instead of
+		// asking the server.
+		Hud().UIObject.transform.Find("06.BottomRight/Button_Market").gameObject.SendMessage("OnClick");
+		UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6").UIObject.transform.Find("BuildSelectDragPanel/Button_Defense/Build_Tower").gameObject.SendMessage("OnClick");
+		((TBuildingObj)NrTSingleton<TSelectBuildingManager>.Instance.SelectObj).baseGO.transform.Find("BuildConfirm").gameObject.SendMessage("OnClick");
+		RiceOfferedForGems(server);
+	}
+
+	[Fact]
+	public void DefenseCardBuildsATowerByItsConfirmWhosePanelOpensOnATap()
+	{
+		using GameHarness.GameServer server = EnterTerritory();
+		CTerritoryBuilding tower = BuildFromCard(server, "Button_Defense/Build_Tower", GameDef.KIND_TOWER01, 105, 4500);
+		tower.buildingObj.baseGO.SendMessage("OnClick");
+		Assert.Same(tower, Territory("GetSelectedBuilding"));
+		Assert.True(UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().Visible);
+	}
+
+	/// <summary>The worker's offer of the missing rice for gems comes up, and no request goes to the server.</summary>
+	static void RiceOfferedForGems(GameHarness.GameServer server)
+	{
+		Func<CashNoticeDlg> notice = () => UIFormManager.Instance.FindUIForm<CashNoticeDlg>();
+		GameHarness.RunFrames(30, () => notice() != null && notice().Visible);
+		Assert.True(notice().Visible);
+		Assert.Throws<TimeoutException>(() => server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_REQ));
+	}
+
+	/// <summary>
+	/// The market button, the build list's card at that path and the floating building's confirm:
+	/// the request to build that kind where it floats.
+	/// </summary>
+	static GS_COMMAND_REQ ConfirmFromCard(GameHarness.GameServer server, string card, int kind)
+	{
+		Hud().UIObject.transform.Find("06.BottomRight/Button_Market").gameObject.SendMessage("OnClick");
+		BuildSelectDlg list = UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6");
+		Assert.True(list.Visible);
+		list.UIObject.transform.Find("BuildSelectDragPanel/" + card).gameObject.SendMessage("OnClick");
+		TBuildingObj floating = (TBuildingObj)NrTSingleton<TSelectBuildingManager>.Instance.SelectObj;
+		Assert.Equal(kind, floating.kind);
+		floating.baseGO.transform.Find("BuildConfirm").gameObject.SendMessage("OnClick");
+		GS_COMMAND_REQ build = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_REQ).GetPacket<GS_COMMAND_REQ>();
+		Assert.Equal(GameDef.eCOMMAND_TYPE.BUILD, build.CommandType);
+		Assert.Equal(kind, build.Kind);
+		Assert.Equal((int)floating.Pos.x, build.Cell_X);
+		return build;
+	}
+
+	/// <summary>
+	/// ConfirmFromCard, then the server builds it (id, the rice left): it stands there, and its work ends.
+	/// </summary>
+	static CTerritoryBuilding BuildFromCard(GameHarness.GameServer server, string card, int kind, long id, int rice)
+	{
+		GS_COMMAND_REQ build = ConfirmFromCard(server, card, kind);
+		Func<CTerritoryBuilding> built = () => (CTerritoryBuilding)Territory("GetBuilding", id);
+		server.Reply(() => built() != null,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_ACK, new GS_COMMAND_ACK { CommandType = GameDef.eCOMMAND_TYPE.BUILD, Kind = kind, TARGETIDX = id, WORKIDX = 1, Cell_X = build.Cell_X, Cell_Y = build.Cell_Y, Rice = rice, CompleteTime = 60 }));
+		Assert.Equal(rice, (int)Territory("GetRice"));
+		Assert.True(BuildingAt(build.Cell_X, build.Cell_Y));
+		// The server tells that the work is done: the worker is free again.
+		server.Reply(() => built().status != CTerritoryBuilding.Status.BUILDING,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WORK_COMPLETE_NFY, new GS_WORK_COMPLETE_NFY { CommandType = GameDef.eCOMMAND_TYPE.BUILDING_CREATE_COMPLETE, Target_IDX = id, Kind = kind, IDX = 1 }));
+		return built();
 	}
 
 	[Fact]
@@ -152,10 +242,7 @@ public class TerritoryJobsTests
 		palace.buildingObj.baseGO.SendMessage("OnClick");
 		panel.UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_Extend/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
 		upgrade.UIObject.transform.Find("03.Info_Upgrade/Button_Amount2").gameObject.SendMessage("OnClick");
-		Func<CashNoticeDlg> notice = () => UIFormManager.Instance.FindUIForm<CashNoticeDlg>();
-		GameHarness.RunFrames(30, () => notice() != null && notice().Visible);
-		Assert.True(notice().Visible);
-		Assert.Throws<TimeoutException>(() => server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_REQ));
+		RiceOfferedForGems(server);
 	}
 
 	[Fact]
@@ -203,6 +290,22 @@ public class TerritoryJobsTests
 		{
 			Assert.Empty(LobbyMenuMoreTests.Faults(() => GameHarness.RunFrames(30, () => false)));
 			Assert.Equal(2, (int)Territory("GetPalaceLevel"));
+		}
+	}
+
+	[Fact]
+	public void InfoButtonOfALevelTwoBankAndFarmShowsTheirLevel()
+	{
+		using GameHarness.GameServer server = EnterTerritory(
+			new BUILD_INFO { i32BuildKind = Bank, i64IDX = 101, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 2 },
+			new BUILD_INFO { i32BuildKind = Farm, i64IDX = 102, i16Cell_X = 40, i16Cell_Y = 24, i32Level = 2 });
+		foreach (long id in new[] { 101L, 102L })
+		{
+			((CTerritoryBuilding)Territory("GetBuilding", id)).buildingObj.baseGO.SendMessage("OnClick");
+			Assert.Empty(LobbyMenuMoreTests.Faults(() => GameHarness.Click(UIFormManager.Instance.GetUIForm<SelectBuildingDlg>(), "DragPanel_SelectBuilding/Grid/Btn_Info/Sprite_BtnFrame")));
+			BuildingInfoDlg stats = UIFormManager.Instance.FindUIForm<BuildingInfoDlg>("BuildingInfo3_New");
+			Assert.Equal("Lv.2", stats.UIObject.transform.Find("00.Title/Label_level").GetComponent<UILabel>().text);
+			GameHarness.Click(stats, "Win/CloseButton");
 		}
 	}
 
@@ -447,8 +550,8 @@ public class TerritoryJobsTests
 
 	/// <summary>
 	/// From the lobby: the castle table's panel, its go-to-castle button, and the server's answer to
-	/// the scene move: the territory (5,000 rice), no auto-making, then the palace at (30, 30) and the
-	/// buildings given. Returns the server's side of the connection, with the HUD shown.
+	/// the scene move: the territory (5,000 rice), no auto-making, the login's quests, then the palace
+	/// at (30, 30) and the buildings given. Returns the server's side of the connection, with the HUD shown.
 	/// </summary>
 	internal static GameHarness.GameServer EnterTerritory(params BUILD_INFO[] buildings)
 	{
@@ -470,7 +573,13 @@ public class TerritoryJobsTests
 	/// <summary>As EnterTerritory(masterLevel, buildings, packets), with that much rice.</summary>
 	internal static GameHarness.GameServer EnterTerritory(int masterLevel, int rice, BUILD_INFO[] buildings, params byte[][] packets)
 	{
-		GameHarness.GameServer server = GameHarness.Lobby(masterLevel);
+		return EnterTerritory(null, masterLevel, rice, buildings, packets);
+	}
+
+	/// <summary>As EnterTerritory(masterLevel, rice, buildings, packets), for a player whose login reports those quests done (null: the stand-in's default).</summary>
+	internal static GameHarness.GameServer EnterTerritory(string[] completedQuests, int masterLevel, int rice, BUILD_INFO[] buildings, params byte[][] packets)
+	{
+		GameHarness.GameServer server = GameHarness.Lobby(masterLevel, completedQuests: completedQuests);
 		// The player closes what the start left shown (the stand-in device's low-memory warning).
 		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 		// The player has a territory (action flag 72), so no first-territory prompt comes up.
@@ -488,7 +597,8 @@ public class TerritoryJobsTests
 			System.Collections.Generic.List<byte[]> entry = new System.Collections.Generic.List<byte[]> {
 				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_ACTION_FLAG_NFY, flags),
 				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORYINFO_NFY, new GS_TERRITORYINFO_NFY { MapUniq = 1, Rice = rice }),
-				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()) };
+				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, new GS_AUTO_MAKE_UNIT_INFO_NFY()),
+				server.Connection.QuestInfo() };
 			entry.AddRange(packets);
 			entry.Add(GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { BuildCnt = (short)records.Length }, records));
 			// The server's territory, in the lobby as at the login, then the way to it.
