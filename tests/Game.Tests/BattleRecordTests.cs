@@ -19,7 +19,8 @@ public class BattleRecordTests
 	[Fact]
 	public void RecordObjectListsTheSiegesWhoseDetailRevengesAndReplaysTheBattleFromTheReplayAddress()
 	{
-		using GameHarness.GameServer server = GameHarness.Lobby();
+		// Before the tutorial's last quest, revenge does not ask for an army of 20.
+		using GameHarness.GameServer server = GameHarness.Lobby(completedQuests: new string[0]);
 		New_BattleRecordDlg records = OpenRecords();
 		Assert.Equal(1, server.Expect(ePACKET_ID.GS_PLUNDER_RESULT_GET_REQ).GetPacket<GS_PLUNDER_RESULT_GET_REQ>().page);
 
