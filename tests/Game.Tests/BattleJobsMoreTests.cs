@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
@@ -49,9 +48,7 @@ public class BattleJobsMoreTests
 		BattleRecordTests.Click(UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton").UIObject.transform.Find("Button_GM"));
 		BattleRecordTests.Click(UIFormManager.Instance.FindUIForm<GMListDlg>("GMList").UIObject.transform.Find("Button_Event15"));
 		BattleJobsTests.BattleSceneObjects.Make();
-		List<string> errors = new List<string>();
-		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(text); });
-		try
+		Assert.Empty(LobbyMenuMoreTests.Errors(() =>
 		{
 			GameHarness.RunFrames(600, () => SimBattleStage.simulator?.curSimFrame > 0);
 			Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
@@ -84,12 +81,7 @@ public class BattleJobsMoreTests
 			result.UIObject.transform.Find("CenterAnchor/Info/CloseButton/CloseButton").gameObject.SendMessage("OnClick");
 			GameHarness.RunFrames(30, () => false);
 			Assert.True(UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>("pvp_battleresultall2")?.Visible);
-		}
-		finally
-		{
-			Application.RegisterLogCallback(null);
-		}
-		Assert.Empty(errors);
+		}));
 	}
 
 	[Fact]

@@ -43,13 +43,13 @@ public class DataTests
 			UnityEngine.EngineLoop.RunFrame(1f / 30f);
 
 		// A table that fails to load is logged as an error and skipped.
-		var errors = new List<string>();
-		UnityEngine.Application.RegisterLogCallback((text, stack, type) => { if (type == UnityEngine.LogType.Error || type == UnityEngine.LogType.Exception) errors.Add(text); });
 		MonoPatch.patch_completed = false;
-		MonoPatch.OnPatch(0);
-		for (int i = 0; i < 100 && !MonoPatch.patch_completed; ++i)
-			UnityEngine.EngineLoop.RunFrame(1f / 30f);
-		UnityEngine.Application.RegisterLogCallback(null);
+		List<string> errors = LobbyMenuMoreTests.Errors(() =>
+		{
+			MonoPatch.OnPatch(0);
+			for (int i = 0; i < 100 && !MonoPatch.patch_completed; ++i)
+				UnityEngine.EngineLoop.RunFrame(1f / 30f);
+		});
 
 		Assert.True(MonoPatch.patch_completed);
 		Assert.Empty(errors);

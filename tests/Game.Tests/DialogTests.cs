@@ -321,17 +321,8 @@ public class MailBoxTests
 		Shown(dlg)[0].gameObject.SendMessage("OnClick");
 		PROTOCOL.GAME.GS_MAILBOX_GET_REQ get = server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_GET_REQ).GetPacket<PROTOCOL.GAME.GS_MAILBOX_GET_REQ>();
 		Assert.Equal(7001, get.MailID);
-		System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
-		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Error) errors.Add(text); });
-		try
-		{
-			server.Reply(() => UIFormManager.Instance.FindUIForm<MailBoxContentsDlg>("MailContents_New") != null,
-				GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_GET_ACK, new PROTOCOL.GAME.GS_MAILBOX_GET_ACK { MailID = 7001, MailType = first.MailType, Cash = 50, Rice = 500 }));
-		}
-		finally
-		{
-			Application.RegisterLogCallback(null);
-		}
+		System.Collections.Generic.List<string> errors = LobbyMenuMoreTests.Errors(() => server.Reply(() => UIFormManager.Instance.FindUIForm<MailBoxContentsDlg>("MailContents_New") != null,
+			GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_GET_ACK, new PROTOCOL.GAME.GS_MAILBOX_GET_ACK { MailID = 7001, MailType = first.MailType, Cash = 50, Rice = 500 })));
 		MailBoxContentsDlg contents = UIFormManager.Instance.FindUIForm<MailBoxContentsDlg>("MailContents_New");
 		// Its gems, then its gold, each with its icon, and no error.
 		Assert.Equal(new[] { "Icon_Gem", "Icon_Rice" }, new[] { "Item1", "Item2" }.Select(item => contents.transform.Find("01_03.MailDetail/Item/" + item + "/Sprite_item1").GetComponent<UISprite>().spriteName));

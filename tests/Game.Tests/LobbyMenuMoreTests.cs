@@ -16,8 +16,19 @@ public class LobbyMenuMoreTests
 	/// <summary>The faults the game logs (what its handlers throw) while the action runs.</summary>
 	internal static List<string> Faults(System.Action action)
 	{
-		List<string> faults = new List<string>();
-		Application.RegisterLogCallback((text, stack, type) => { if (type != LogType.Log && type != LogType.Warning && text.Contains("Exception:")) faults.Add(text); });
+		return Logged((text, type) => type != LogType.Log && type != LogType.Warning && text.Contains("Exception:"), action);
+	}
+
+	/// <summary>The errors and exceptions the game logs while the action runs.</summary>
+	internal static List<string> Errors(System.Action action)
+	{
+		return Logged((text, type) => type == LogType.Error || type == LogType.Exception, action);
+	}
+
+	static List<string> Logged(System.Func<string, LogType, bool> which, System.Action action)
+	{
+		List<string> logged = new List<string>();
+		Application.RegisterLogCallback((text, stack, type) => { if (which(text, type)) logged.Add(text); });
 		try
 		{
 			action();
@@ -26,7 +37,7 @@ public class LobbyMenuMoreTests
 		{
 			Application.RegisterLogCallback(null);
 		}
-		return faults;
+		return logged;
 	}
 
 	[Fact]
