@@ -11,6 +11,7 @@ public class PVP_BattleResultAllDlg : UIForm
 	public const int MAX_SLOT = 5;
 
 	private UIButtonEx m_Btn_Close;
+	private UIButtonEx m_Button_ChatOpen;
 	private UIGrid m_Grid_Member;
 	private GameObject m_Go_MemberContent;
 	private UILabel m_Label_Grade;
@@ -28,6 +29,7 @@ public class PVP_BattleResultAllDlg : UIForm
 	public override void BindUIControls()
 	{
 		BindControl<UIButtonEx>(UIObject.transform, ref m_Btn_Close, "CloseButton");
+		BindControl<UIButtonEx>(UIObject.transform, ref m_Button_ChatOpen, "Button_OpenChat");
 		BindControl<UIGrid>(UIObject.transform, ref m_Grid_Member, "Grid_Member");
 		BindControl<UILabel>(UIObject.transform, ref m_Label_Grade, "Label_Grade");
 		BindControl<UITextList>(UIObject.transform, ref m_TextList_Chat, "TextList_Chat");
@@ -46,6 +48,12 @@ public class PVP_BattleResultAllDlg : UIForm
 	public override void BindUIEvents()
 	{
 		BindEvent(m_Btn_Close, new EventDelegate.Callback(OnClickClose));
+		BindEvent(m_Button_ChatOpen, new EventDelegate.Callback(OnClickChatOpen));
+	}
+
+	private void OnClickChatOpen()
+	{
+		ChatManager.Instance.RenderChatList(ChatManager.eChatMode.CM_FULL, true);
 	}
 
 	/// <summary>

@@ -12,7 +12,7 @@ public class CpuBattleTests
 	const long Cpu = -2;
 
 	[Fact]
-	public void ASlotSetToTheComputerStartsTheCpuBattleWhoseGiveUpSendsItsResultAndLeavesForTheLobby()
+	public void ASlotSetToTheComputerStartsTheCpuBattleWhoseGiveUpSendsItsResultWhoseTeamResultChatsInTheBattleRoomAndLeavesForTheLobby()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		long me = NrTSingleton<CUser>.Instance.UID;
@@ -52,6 +52,18 @@ public class CpuBattleTests
 		PVP_BattleResultAllDlg all = UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>("pvp_battleresultall2");
 		Transform members = all.UIObject.GetComponentsInChildren<UIGrid>(true).Single(g => g.name == "Grid_Member").transform;
 		Assert.Equal(new[] { "15", "30" }, new[] { "Member0", "Member1" }.Select(m => members.Find(m + "/Label_Point").GetComponent<UILabel>().text));
+		// Its chat button opens the chat on the battle-room tab: a typed line goes out to the
+		// battle room, and the server's battle-room line shows in the team result's list.
+		BattleJobsTests.Button(all, "Button_OpenChat").SendMessage("OnClick");
+		ChatDlg chat = UIFormManager.Instance.FindUIForm<ChatDlg>(ChatDlg.UI_NAME);
+		Assert.True(chat.Visible && chat.transform.Find("Tab/Checkbox_BattleRoom").GetComponent<UIToggle>().value);
+		CustomUIInput input = chat.transform.Find("InputContents/Input").GetComponent<CustomUIInput>();
+		input.value = "gg";
+		input.Submit();
+		Assert.Equal((byte)ChatManager.eChatType.CT_BATTLEROOM, server.Expect(ePACKET_ID.GS_CHAT_REQ).GetPacket<GS_CHAT_REQ>().ChatType);
+		var lines = (System.Collections.Generic.List<string>)typeof(UITextList).GetField("mParagraphs", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(all.UIObject.transform.Find("TextList_Chat").GetComponent<UITextList>());
+		server.Reply(() => lines.Count > 0, GameHarness.Packet(ePACKET_ID.GS_CHAT_ACK, new GS_CHAT_ACK { SenderUID = me + 1, SenderName = LobbyMenuTests.Name("rival"), Msg = "gg".PadRight(100, '\0').ToCharArray(), ChatType = (int)ChatManager.eChatType.CT_BATTLEROOM }));
+		Assert.Equal(new[] { "[e98e4c][ rival ][-] [e98e4c]gg[-]" }, lines);
 		BattleJobsTests.Button(all, "CloseButton").SendMessage("OnClick");
 		Assert.Equal(me, server.Expect(ePACKET_ID.GS_PVP_PLUNDER_RESULT_EXIT_REQ).GetPacket<GS_PVP_PLUNDER_RESULT_EXIT_REQ>().i64UID);
 		Assert.Empty(LobbyMenuMoreTests.Faults(() => GameHarness.RunFrames(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); })));
