@@ -367,9 +367,8 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
 
 	void OnClickDualLoginYes(string strData)
 	{
-		// Yes and close share one handler. Both force a full logout back to LoginStage, and the
-		// login restarts at InputWaiting.
-		NrTSingleton<LoginStageWorker>.Instance.SetStartLoginActive( new InputWaiting( eAuthPlatformType.Ap_None ) );
+		// Yes and close share one handler. Both force a full logout back to LoginStage, which clears
+		// the saved key, and the login restarts at the auth list as after any other logout.
 		NrTSingleton<LoginStageWorker>.Instance.LogoutProgress( new LoginStage() );
 	}
 

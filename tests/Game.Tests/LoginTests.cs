@@ -159,4 +159,35 @@ public class LoginTests
 		Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
 		Assert.True(GameHarness.LobbyMainOpen());
 	}
+
+	[Fact]
+	public void AfterTheServersLogoutNoticeItsYesOrItsCloseShowsTheLoginControlsAndANewLoginReachesTheLobby()
+	{
+		foreach (string button in new string[] { "Button_Yes", "Win/CloseButton" })
+		{
+			GameHarness.GameServer server = GameHarness.Lobby();
+			Assert.NotEqual(string.Empty, PlayerPrefs.GetString("AuthKey"));
+			// Another device logged in with the account. The low-memory notice each loading bar
+			// queues (the device stand-in reports no free memory) would stand in front of it.
+			NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
+			System.Func<MessageBoxDlg> notice = () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type2");
+			server.Reply(() => notice() != null && notice().Visible, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGOUT_NFY, new PROTOCOL.GAME.GS_LOGOUT_NFY()));
+			server.Dispose();
+			Assert.Empty(LobbyMenuMoreTests.Faults(() =>
+			{
+				GameHarness.Click(notice(), button);
+
+				// The login screen as after any logout: the saved key cleared, the auth list's controls shown.
+				LoginDlg dlg = GameHarness.WaitLoginDialog();
+				Assert.Equal(string.Empty, PlayerPrefs.GetString("AuthKey"));
+				foreach (string control in new string[] { "Bottom/SelectServer", "Bottom/linkage_bt", "Bottom/guest_bt" })
+					Assert.True(dlg.UIObject.transform.Find(control).gameObject.activeSelf, control);
+				GameHarness.PickAuthServer(dlg, 0);
+				GameHarness.TypeLogin(dlg, "player");
+				using GameHarness.GameServer again = GameHarness.PickWorld(0);
+				GameHarness.EnterLobby(again);
+			}));
+			Assert.True(GameHarness.LobbyMainOpen());
+		}
+	}
 }
