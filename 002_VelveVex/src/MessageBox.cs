@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Message boxes. SetMessage queues a message and shows it at once when none is shown (the lobby
-/// runs no Update); Update (run by the login and territory stages each frame) shows the next
-/// queued one once none is shown. The box's Yes, No and Close buttons come back here
-/// (OnYes, OnNo, OnClose), which calls the message's delegate with its user data and lets the
-/// next message show. TYPE1 asks yes or no, TYPE2 and TYPE3 confirm, TYPE4 informs; CASH asks
-/// to pay a cost (CashNoticeDlg, MessageBox.2.cs).
+/// Message boxes. SetMessage queues a message and shows it at once when none is shown; Update
+/// (run by the login, lobby and territory stages each frame) shows the next queued one once none
+/// is shown, a box closed or deleted with the other forms (a stage change) counting as none. The
+/// box's Yes, No and Close buttons come back here (OnYes, OnNo, OnClose), which calls the
+/// message's delegate with its user data and lets the next message show. TYPE1 asks yes or no,
+/// TYPE2 and TYPE3 confirm, TYPE4 informs; CASH asks to pay a cost (CashNoticeDlg, MessageBox.2.cs).
 /// </summary>
 public partial class MessageBox : NrTSingleton<MessageBox>
 {
@@ -160,6 +160,9 @@ public partial class MessageBox : NrTSingleton<MessageBox>
 	/// </summary>
 	public void Update()
 	{
+		UIForm kForm = m_kCurrent == null ? null : UIFormManager.Instance.FindUIForm( GetFormName( m_kCurrent.eType ) );
+		if ( kForm == null || !kForm.UIObject.activeSelf )
+			m_kCurrent = null;
 		if ( m_kCurrent != null || m_kQueue.Count == 0 )
 			return;
 

@@ -40,6 +40,18 @@ public class DialogTests
 		Assert.False(dlg.gameObject.activeSelf);
 		Assert.Equal(opened - 1, UIFormManager.Instance.GetOpenListCount());
 	}
+
+	[Fact]
+	public void ABoxLeftOpenThroughTheLoginLetsTheLobbysNextBoxShow()
+	{
+		// A login of a game already running opens the low-memory box (the stand-in device reports
+		// none free), which the lobby's load closes; a new player's empty nickname shows its box.
+		GameHarness.LoginDialog();
+		using GameHarness.GameServer server = GameHarness.Lobby(userStatus: 100);
+		CharacterNameInsertDlg name = UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>(TypeForm.CharacterNameInsert_New2);
+		GameHarness.Click(name, "Button_OK");
+		Assert.True(UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type3")?.Visible);
+	}
 }
 
 [Collection("Game")]
