@@ -244,7 +244,7 @@ static class GameHarness
 	{
 		if (Application.loadedLevelName == "lobby" && GameObject.Find("Main Camera") == null)
 		{
-			foreach (string name in new string[] { "Main Camera", "lobby_Camera", "tt_pose", "lobby_table", "lobby_obj", "UIEventGuide" })
+			foreach (string name in new string[] { "Main Camera", "lobby_Camera", "tt_pose", "lobby_table", "lobby_obj", "UIEventGuide", "CamTarget" })
 				UnityEngine.Object.Instantiate(Resources.Load(name, typeof(GameObject))).name = name;
 			new GameObject("UIEventUnitCondition").AddComponent<UIEventUnitCondition>();
 			new GameObject("UIEventQuest").AddComponent<UIEventQuest>();

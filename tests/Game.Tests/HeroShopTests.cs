@@ -321,14 +321,14 @@ public class HeroShopTests
 
 		// The ticket tab: five roulette tickets and one more for 50 gems.
 		Tap(shop, "Bottom/Grid_CheckBox/Checkbox_Ticket");
-		Tap(shop, Tabs + "Button_SpinTicket/8001_BuySpinTicketButton/8001_BuySpinTicketButton");
+		Tap(shop, Tabs + "Button_SpinTicket/1_8001_BuySpinTicketButton/8001_BuySpinTicketButton");
 		GS_ROULETTE_TICKET_BUY_REQ ticket = server.Expect(ePACKET_ID.GS_ROULETTE_TICKET_BUY_REQ).GetPacket<GS_ROULETTE_TICKET_BUY_REQ>();
 		Assert.Equal(new[] { 8001, 200, 150, 6 }, new[] { ticket.itemKind, ticket.beforeCash, ticket.afterCash, ticket.afterTicketNum - ticket.beforeTicketNum });
 		server.Reply(() => NrTSingleton<CUser>.Instance.Cash == 150,
 			GameHarness.Packet(ePACKET_ID.GS_ROULETTE_TICKET_BUY_ACK, new GS_ROULETTE_TICKET_BUY_ACK { type = 0, nowCash = 150, ticketNum = ticket.afterTicketNum }));
 		Assert.Equal(ticket.afterTicketNum, NrTSingleton<CUser>.Instance.GetRoulette(NrRoulette.eSlotType.normal).TicketNum);
 		// The answer frees the button: a second ticket is bought in the same session.
-		Tap(shop, Tabs + "Button_SpinTicket/8001_BuySpinTicketButton/8001_BuySpinTicketButton");
+		Tap(shop, Tabs + "Button_SpinTicket/1_8001_BuySpinTicketButton/8001_BuySpinTicketButton");
 		Assert.Equal(150, server.Expect(ePACKET_ID.GS_ROULETTE_TICKET_BUY_REQ).GetPacket<GS_ROULETTE_TICKET_BUY_REQ>().beforeCash);
 		Tap(shop, "TopRight/CloseButton");
 		Assert.True(LobbyMain().Visible);
