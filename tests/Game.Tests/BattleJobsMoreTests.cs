@@ -1,4 +1,6 @@
+using System.Linq;
 using PROTOCOL;
+using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using UnityEngine;
@@ -96,5 +98,38 @@ public class BattleJobsMoreTests
 		// The room is gone; the strategy panel it was opened from shows again.
 		Assert.False(room.Visible);
 		Assert.True(UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty).Visible);
+	}
+
+	[Fact]
+	public void TheWonRtsQuestsResultOkLeavesForTheLobby()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		// The quest's entry puts his palace and barrack, and the enemy's palace beside the barrack.
+		Simulator.Simulator sim = BattleJobsTests.RtsQuest(server,
+			new TARGET_QUEST_BUILD_INFO { TeamNumber = 1, i32BuildKind = GameDef.KIND_PALACE, i64IDX = 1, i16Cell_X = 10, i16Cell_Y = 10, i32Level = 1 },
+			new TARGET_QUEST_BUILD_INFO { TeamNumber = 1, i32BuildKind = 10, i64IDX = 2, i16Cell_X = 14, i16Cell_Y = 10, i32Level = 1 },
+			new TARGET_QUEST_BUILD_INFO { TeamNumber = 2, i32BuildKind = GameDef.KIND_PALACE, i64IDX = 3, i16Cell_X = 18, i16Cell_Y = 10, i32Level = 1 });
+
+		// He makes three archers at his barrack; they bring the enemy's palace down and the won
+		// quest's result goes out.
+		MainCameraController.CamMain.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		Transform archer = PvpCommandTests.Ranked.MakeCell(sim.battleRoom.GetUserUnitList(me).Single(u => u.Kind == 10), 1005);
+		for (int i = 0; i < 3; ++i)
+			GameHarness.Press(archer);
+		GameHarness.RunFrames(3000, () => sim.isEndSim && server.Unread > 0);
+		Assert.Equal(sim.battleRoom.GetPlayer(me).teamID, sim.battleRoom.winTeam);
+		Assert.Equal(1, server.Expect(ePACKET_ID.GS_QUEST_BATTLE_RESULT_SET_REQ).GetPacket<GS_QUEST_BATTLE_RESULT_SET_REQ>().Complete);
+
+		// The server's answer shows the result, whose OK leaves for the lobby.
+		server.Reply(() => UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME) != null,
+			NkPacketFormat.MakePacket((int)ePACKET_ID.GS_QUEST_COMPLETE_ACK, new GS_QUEST_COMPLETE_ACK { QuestPackageKind = 3, QuestGroupKind = 1, QuestKind = 1, Complete = 1 }));
+		PVP_BattleResultDlg result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME);
+		Assert.Empty(LobbyMenuMoreTests.Errors(() =>
+		{
+			result.UIObject.transform.Find("CenterAnchor/Info/CloseButton/CloseButton").gameObject.SendMessage("OnClick");
+			GameHarness.RunFrames(300, () => { GameHarness.LobbyScene(); return GameHarness.LobbyMainOpen(); });
+		}));
+		Assert.True(GameHarness.LobbyMainOpen());
 	}
 }

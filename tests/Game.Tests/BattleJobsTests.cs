@@ -410,7 +410,7 @@ public class BattleJobsTests
 	/// The strategy panel's story map, its first station's quest started and the server's entry:
 	/// the RTS quest's battle on map 1, against the quest's enemy.
 	/// </summary>
-	internal static Simulator.Simulator RtsQuest(GameHarness.GameServer server)
+	internal static Simulator.Simulator RtsQuest(GameHarness.GameServer server, params TARGET_QUEST_BUILD_INFO[] buildings)
 	{
 		Army(server, 30);
 		LobbyStrategyDlg strategy = OpenPanel<LobbyStrategyDlg>(LobbyObj.eStrObj.TableStrategy);
@@ -427,7 +427,7 @@ public class BattleJobsTests
 		Button(start, "BattleStartButton").SendMessage("OnClick");
 		GS_QUEST_BATTLE_ENTER_REQ enter = server.Expect(ePACKET_ID.GS_QUEST_BATTLE_ENTER_REQ).GetPacket<GS_QUEST_BATTLE_ENTER_REQ>();
 		Assert.Equal("003.01.001", QuestManager.MakeCode(enter.QuestPackageKind, enter.QuestGroupKind, enter.QuestKind));
-		return Battle(server, GameHarness.Packet(ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK, new GS_QUEST_BATTLE_ENTER_ACK { MapUniq = 1, QuestPackageKind = 3, QuestGroupKind = 1, QuestKind = 1 }));
+		return Battle(server, GameHarness.Packet(ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK, new GS_QUEST_BATTLE_ENTER_ACK { MapUniq = 1, QuestPackageKind = 3, QuestGroupKind = 1, QuestKind = 1, BuildCnt = buildings.Length }, buildings));
 	}
 
 	/// <summary>The strategy panel's free battle, with the three generals it asks for at the table: the room list.</summary>

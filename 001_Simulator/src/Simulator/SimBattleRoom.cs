@@ -19,7 +19,8 @@ namespace Simulator
 			// The values the battle stage's set-ups send in SimInitData: siege 0, guild siege 1,
 			// siege quest 2, ranking (and cpu) 3, PvP quest 4, use-map PvP 7, conquest 10. The
 			// ranking battle is the RTS battle the rules and tables know as PVP, the use-map PvP
-			// the custom map battle they know as USEMAP.
+			// the custom map battle they know as USEMAP, the PvP quest the stage quest whose result
+			// the result dialog reads as STAGE.
 			PVP = 3,
 			PVP_QUEST = 4,
 			SIEGE = 0,
@@ -54,7 +55,7 @@ namespace Simulator
 			WORLDPVP = 31,
 			Tournament = 32,
 			TYPE_FORMATION = 33,
-			STAGE = 34,
+			STAGE = 4,
 			SET_ATTACK = 35,
 			Rematch = 36,
 			Raid = 37,
