@@ -49,7 +49,7 @@ public class HeroShopTests
 	}
 
 	/// <summary>General 1021 at level 1 with 10 experience.</summary>
-	static readonly UNIT_INFO General = new UNIT_INFO { i32UnitKind = 1021, i32Cnt = 1, i32UnitLevel = 1, i32UnitExp = 10 };
+	internal static readonly UNIT_INFO General = new UNIT_INFO { i32UnitKind = 1021, i32Cnt = 1, i32UnitLevel = 1, i32UnitExp = 10 };
 
 	static LobbyMainDlg LobbyMain()
 	{
@@ -335,7 +335,7 @@ public class HeroShopTests
 	}
 
 	/// <summary>The wheel's eight gem prizes of one to eight steps, the third taken when take3 is set.</summary>
-	static void Prizes(ROULETTE_REWARD[] reward, int step, bool take3)
+	internal static void Prizes(ROULETTE_REWARD[] reward, int step, bool take3)
 	{
 		for (int i = 0; i < 8; ++i)
 			reward[i] = new ROULETTE_REWARD { kind = (int)GameDef.E_ITEM_KIND.E_IK_GEM, level = 1, num = step * (i + 1), probability = 10, take = take3 && i == 2 ? 1 : 0 };

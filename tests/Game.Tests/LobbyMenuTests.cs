@@ -652,4 +652,72 @@ public class LobbyMenuTests
 		Assert.Equal("Icon_Star", star.spriteName);
 		Assert.Equal(10, NrTSingleton<CUser>.Instance.Cash);
 	}
+
+	[Fact]
+	public void EscClosesEachWindowOpenedFromTheLobbyAndTheNextEscAsksToLeave()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
+		System.Func<SpecialPanel_ExitDlg> prompt = () => UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
+		// A window's request is answered, which takes the loading spinner off it.
+		System.Action<ePACKET_ID, byte[]> answer = (request, ack) => { server.Expect(request); server.Reply(() => !UIFormManager.Instance.FindUIForm<LoadingAniDlg>("LoadingAni").Visible, ack); };
+		// Esc stays off from a prompt that an earlier test left open (the flag outlives a logout).
+		UIUtil.DisableEsc = false;
+		SceneObjects("UIEventCommon", "UIEventAchievement");
+		// The server's roulette, a running event, which the lobby offers once it opens again, and
+		// a general in the general table.
+		GS_ROULETTE_GET_NFY wheel = new GS_ROULETTE_GET_NFY { ticketNum = 1 };
+		HeroShopTests.Prizes(wheel.reward, 10, false);
+		EVENT_INFO gems = new EVENT_INFO { EventIdx = 1, StartTime = PublicMethod.GetServerCurTime() - 3600, EndTime = PublicMethod.GetServerCurTime() + 86400 };
+		"gem_event".ToCharArray().CopyTo(gems.EventCode, 0);
+		GS_USER_GENERAL_TABLE_GET_ACK table = new GS_USER_GENERAL_TABLE_GET_ACK();
+		table.i32Slot[1] = HeroShopTests.General.i32UnitKind;
+		server.Reply(() => NrTSingleton<CUser>.Instance.roulette_Init && NrTSingleton<EventInfoManager>.Instance.GetCount() == 1 && NrTSingleton<CUser>.Instance.GetUserGeneralList().Count == 1,
+			GameHarness.Packet(ePACKET_ID.GS_ROULETTE_GET_NFY, wheel), GameHarness.Packet(ePACKET_ID.GS_EVENTINFO_NFY, new GS_EVENTINFO_NFY { Count = 1 }, gems),
+			GameHarness.Packet(ePACKET_ID.GS_USER_GENERAL_TABLE_GET_ACK, table), GameHarness.Packet(ePACKET_ID.GS_ALL_OBJLIST_NFY, new GS_ALL_OBJLIST_NFY { UnitCnt = 1 }, HeroShopTests.General));
+		Dictionary<string, GameObject> generals = new Dictionary<string, GameObject>();
+		LobbyStage.lobby.GeneralSettingForLobbyTutorial(generals);
+
+		// Each window from its lobby button (the market first, after which the lobby offers the
+		// event), the general list's row or a lobby object: Esc closes it and asks nothing, and
+		// the lobby (or the list under the general) is back.
+		(System.Action open, System.Func<UIForm> window)[] windows = {
+			(() => Click(lobby.transform.Find("BottomRight/Button_Market/Button_Market")), () => UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>()),
+			(() => Click(lobby.transform.Find("TopRight/Cash/BuyButton")), () => UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>()),
+			(() => { Click(lobby.transform.Find("TopLeft/BtnGrid/Btn_Event/Btn_Event")); answer(ePACKET_ID.GS_RANKING_EVENT_RANKNG_GET_REQ, GameHarness.Packet(ePACKET_ID.GS_RANKING_EVENT_RANKNG_GET_ACK, new GS_RANKING_EVENT_RANKNG_GET_ACK())); },
+				() => UIFormManager.Instance.FindUIForm<EventDlg>("Events2")),
+			(() => Click(lobby.transform.Find("TopRight/Score/BuyButton")), () => UIFormManager.Instance.FindUIForm<ExploitBoostInfoDlg>("PVP_MyExploitBoostInfo")),
+			(() => { PressLobbyButton("Button_GeneralList"); Click(UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>().transform.Find("Bottom/Lobby_GeneralSelect/Lobby_GeneralSelect")); },
+				() => UIFormManager.Instance.FindUIForm<SelectedGeneralInfoDlg>()),
+			(() => { }, () => UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>()),
+			(() => Click(lobby.transform.Find("BottomLeft/Btn_Grid/Button_RunesBag")), () => UIFormManager.Instance.FindUIForm<RunesInventoryDlg>(RunesInventoryDlg.UI_NAME)),
+			(() => PressLobbyButton("Button_attendence"), () => UIFormManager.Instance.FindUIForm<AttendanceDlg>(AttendanceDlg.UI_NAME)),
+			(() => Click(lobby.transform.Find("TopLeft/BtnGrid/Btn_Roulette/Btn_Roulette")), () => UIFormManager.Instance.FindUIForm<RouletteDlg>()),
+			(() => PressLobbyButton("Button_Achievement"), () => UIFormManager.Instance.FindUIForm<PvPAchievementDlg>("questachievement_new3")),
+			(() => PressLobbyButton("Btn_OpenChat"), () => UIFormManager.Instance.FindUIForm<ChatDlg>(ChatDlg.UI_NAME)),
+			(() => { Pick(GameObject.Find("lobby_obj").transform.Find("lobby_obj_01").gameObject); answer(ePACKET_ID.GS_NEWGUILD_LIST_REQ, GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_LIST_ACK, new GS_NEWGUILD_LIST_ACK())); },
+				() => UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4)),
+			(() => { Pick(generals["General007"]); GameHarness.RunFrames(2, () => false); }, () => UIFormManager.Instance.FindUIForm<GeneralInfoHalfDlg>(GeneralInfoHalfDlg.UI_NAME)),
+		};
+		foreach ((System.Action open, System.Func<UIForm> window) in windows)
+		{
+			open();
+			Assert.True(window().Visible, window().name);
+			Input.SimulateKeyDown(KeyCode.Escape);
+			EngineLoop.RunFrame(1f / 30f);
+			Assert.False(window().Visible, window().name);
+			Assert.True(prompt() == null || !prompt().Visible, window().name);
+			Assert.True(window() is SelectedGeneralInfoDlg ? UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>().Visible : LobbyShown(), window().name);
+		}
+
+		// With no window left, the next Esc asks to leave; its no keeps the game.
+		Input.SimulateKeyDown(KeyCode.Escape);
+		EngineLoop.RunFrame(1f / 30f);
+		Assert.True(prompt().Visible);
+		Click(prompt().UIObject.transform.Find("Button_Type2/Button_No"));
+		Assert.False(EngineLoop.QuitRequested);
+		Assert.True(GameHarness.LobbyMainOpen());
+		// The event ends: the server's list is empty again (the stand-in's login sends none).
+		server.Reply(() => NrTSingleton<EventInfoManager>.Instance.GetCount() == 0, GameHarness.Packet(ePACKET_ID.GS_EVENTINFO_NFY, new GS_EVENTINFO_NFY()));
+	}
 }
