@@ -42,7 +42,6 @@ public class BattleJobsMoreTests
 	public void TheGmsTestBattlePlacesEachComputersBuildingsMeasuresItsRunAndShowsTheRecordsAtItsEnd()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby(100);
-		LobbyMenuTests.CloseLeftMessages();
 
 		// The GM button's list: its test battle plays map 83 with four computers and the map's
 		// natural seat; the map, then its minimap, load, and each computer has its palace and

@@ -122,7 +122,6 @@ public class BattleRecordTests
 	public void AGmInObserveModeFollowsTheServersBattleInTheObserveDialogUntilItsResultTakesHimBackToTheLobby()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby(100);
-		LobbyMenuTests.CloseLeftMessages();
 		long me = NrTSingleton<CUser>.Instance.UID;
 		long red = me + 1, blue = me + 2;
 		try

@@ -119,7 +119,6 @@ public class GuildBattleTests
 	{
 		BattleRecordTests.Guild(server);
 		PVPContentsMenuDlg menu = BattleRecordTests.OpenContents(server);
-		LobbyMenuTests.CloseLeftMessages();
 		BattleRecordTests.Click(menu.UIObject.transform.Find("DragPanel/MenuGrid/PvpContentsMenu_1/Button_Join"));
 		if (UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>("pvp_guildwar") == null)
 			LobbyMenuTests.ConfirmMessage();

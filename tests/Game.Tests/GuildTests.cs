@@ -38,7 +38,6 @@ public class GuildTests
 	public void TheGuildsTabsAMembersPageTabsAndTheChatsTabsSwitchWithOneTapLightingOnlyTheTappedOne()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		CloseLeftMessages();
 		long me = NrTSingleton<CUser>.Instance.UID;
 
 		// The player's guild opens on its info tab (the guild's chat, which its info asks for, is

@@ -67,7 +67,6 @@ public class HeroShopMoreTests
 	public void TheShopOffersAPackageTheServersListLacksAndHidesTheOneItHasAsBoughtOnce()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 		if (GameObject.Find("UIEventCash") == null)
 			new GameObject("UIEventCash").AddComponent<UIEventCash>();
 		Transform lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME).UIObject.transform;
@@ -153,7 +152,6 @@ public class HeroShopMoreTests
 	public void TheStrategyTablesUnitInfoRaisesTheArchersPvPLevelWithMeritPoints()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 		LobbyStage.lobby.SelectLobbyObject(GameObject.Find(eString.Get(LobbyObj.eStrObj.TableStrategy)));
 		GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty)?.Visible == true);
 		UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty).UIObject.transform.Find("Center/MyInfo").gameObject.SendMessage("OnClick");

@@ -27,8 +27,6 @@ public class HeroShopTests
 	static GameHarness.GameServer LobbyWith(params UNIT_INFO[] units)
 	{
 		GameHarness.GameServer server = GameHarness.Lobby();
-		// The notice the harness's login leaves open is closed, as the player closes it.
-		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 		// The scene's click targets of the unit-making dialog, which a change of gems binds.
 		if (GameObject.Find("UIEventUnitInfo") == null)
 			new GameObject("UIEventUnitInfo").AddComponent<UIEventUnitInfo>();

@@ -44,7 +44,6 @@ public class LobbyMenuMoreTests
 	public void AMemberSeesAnotherLeaveThenLeavesTheGuildFromHisOwnPage()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		CloseLeftMessages();
 		long me = NrTSingleton<CUser>.Instance.UID;
 		NewGuildManager guild = NrTSingleton<NewGuildManager>.Instance;
 

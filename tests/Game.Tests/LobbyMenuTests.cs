@@ -276,7 +276,6 @@ public class LobbyMenuTests
 	public void AGuildlessPlayerListsTheGuildsOpensOnesInfoAndAppliesToIt()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		CloseLeftMessages();
 
 		// The lobby's guild object: the guild dialog opens on the guild list, which the server fills.
 		Pick(GameObject.Find("lobby_obj").transform.Find("lobby_obj_01").gameObject);
@@ -312,14 +311,6 @@ public class LobbyMenuTests
 		return new NEWGUILDMEMBER_INFO { i64PersonID = uid, strCharName = Name(name), ui8MemberRank = (byte)rank };
 	}
 
-	/// <summary>
-	/// The game's messages the login left are closed, as the login's worker does at its start (the
-	/// login's progress warns of low memory, which this machine's device call reads as none).
-	/// </summary>
-	internal static void CloseLeftMessages()
-	{
-		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
-	}
 
 	internal static void ConfirmMessage()
 	{
@@ -362,7 +353,6 @@ public class LobbyMenuTests
 	public void AGuildMasterTakesAnApplicantInRanksAndDischargesMembersSendsAPushAndDisbands()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		CloseLeftMessages();
 		long me = NrTSingleton<CUser>.Instance.UID;
 		NewGuildManager guild = NrTSingleton<NewGuildManager>.Instance;
 

@@ -138,10 +138,7 @@ public class LoginTests
 		Transform restart = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9").UIObject.transform.Find("02.TopRight/Button_Restart");
 		Assert.True(restart.gameObject.activeSelf);
 
-		// It asks first; the yes sends the restart, and the server's answer ends the session. The
-		// low-memory notices each loading bar queues (the device stand-in reports no free memory)
-		// would stand in front of the question.
-		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
+		// It asks first; the yes sends the restart, and the server's answer ends the session.
 		restart.gameObject.SendMessage("OnClick");
 		GameHarness.RunFrames(2, () => false);
 		UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type1").UIObject.transform.Find("Button_Yes").gameObject.SendMessage("OnClick");
@@ -167,9 +164,7 @@ public class LoginTests
 		{
 			GameHarness.GameServer server = GameHarness.Lobby();
 			Assert.NotEqual(string.Empty, PlayerPrefs.GetString("AuthKey"));
-			// Another device logged in with the account. The low-memory notice each loading bar
-			// queues (the device stand-in reports no free memory) would stand in front of it.
-			NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
+			// Another device logged in with the account.
 			System.Func<MessageBoxDlg> notice = () => UIFormManager.Instance.FindUIForm<MessageBoxDlg>("MessageBox_Type2");
 			server.Reply(() => notice() != null && notice().Visible, GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGOUT_NFY, new PROTOCOL.GAME.GS_LOGOUT_NFY()));
 			server.Dispose();

@@ -280,7 +280,6 @@ public class NetworkTests
 		{
 			// The connection drops: the game comes back by itself with the key it logged in with,
 			// and the server's relogin ends in the lobby.
-			NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 			server.Connection.Dispose();
 			server = Relogin();
 			bool left = false;

@@ -580,8 +580,6 @@ public class TerritoryJobsTests
 	internal static GameHarness.GameServer EnterTerritory(string[] completedQuests, int masterLevel, int rice, BUILD_INFO[] buildings, params byte[][] packets)
 	{
 		GameHarness.GameServer server = GameHarness.Lobby(masterLevel, completedQuests: completedQuests);
-		// The player closes what the start left shown (the stand-in device's low-memory warning).
-		NrTSingleton<MessageBox>.Instance.CloseAllMessageBox();
 		// The player has a territory (action flag 72), so no first-territory prompt comes up.
 		GS_USER_ACTION_FLAG_NFY flags = new GS_USER_ACTION_FLAG_NFY();
 		flags.bFlag[72] = true;

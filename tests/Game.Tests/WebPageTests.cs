@@ -36,7 +36,6 @@ public class WebPageTests
 	public void TheGuildMarkChangeAndTheOwnPortraitOpenTheirPagesWithANewKeyEachTime()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
-		CloseLeftMessages();
 		long me = NrTSingleton<CUser>.Instance.UID;
 
 		// The master's guild info: its mark change opens the guild mark's page; asked again, with a new key.
