@@ -649,6 +649,7 @@ public class LobbyMenuTests
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
 		System.Func<SpecialPanel_ExitDlg> prompt = () => UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
+		System.Action esc = () => { Input.SimulateKeyDown(KeyCode.Escape); EngineLoop.RunFrame(1f / 30f); };
 		// A window's request is answered, which takes the loading spinner off it.
 		System.Action<ePACKET_ID, byte[]> answer = (request, ack) => { server.Expect(request); server.Reply(() => !UIFormManager.Instance.FindUIForm<LoadingAniDlg>("LoadingAni").Visible, ack); };
 		// Esc stays off from a prompt that an earlier test left open (the flag outlives a logout).
@@ -668,10 +669,16 @@ public class LobbyMenuTests
 		Dictionary<string, GameObject> generals = new Dictionary<string, GameObject>();
 		LobbyStage.lobby.GeneralSettingForLobbyTutorial(generals);
 
-		// Each window from its lobby button (the market first, after which the lobby offers the
-		// event), the general list's row or a lobby object: Esc closes it and asks nothing, and
+		// Each window from its lobby button (the market before the events, which the lobby offers
+		// after it), the general list's row or a lobby object: Esc closes it and asks nothing, and
 		// the lobby (or the list under the general) is back.
 		(System.Action open, System.Func<UIForm> window)[] windows = {
+			(() => Click(System.Array.Find(lobby.UIObject.GetComponentsInChildren<UIButton>(true), b => b.name == "Button_Coupon")), () => UIFormManager.Instance.FindUIForm<CouponInputDlg>("couponinput")),
+			(() => PressLobbyButton("Button_GameSetting"), () => UIFormManager.Instance.FindUIForm<GameSetting_NewDlg>(GameSetting_NewDlg.FORM_NAME)),
+			(() => { PressLobbyButton("Button_Ranking"); Click(UIFormManager.Instance.FindUIForm<Ranking_TotalDlg>("Ranking_Total").transform.Find("Center/ContentsGrid/Strategy")); },
+				() => UIFormManager.Instance.FindUIForm<PvP_RankingDlg>("PvP_Ranking2")),
+			(() => { PressLobbyButton("Button_Ranking"); Click(UIFormManager.Instance.FindUIForm<Ranking_TotalDlg>("Ranking_Total").transform.Find("Center/ContentsGrid/Castle")); },
+				() => UIFormManager.Instance.FindUIForm<RankingDlg>("Ranking_New_New")),
 			(() => Click(lobby.transform.Find("BottomRight/Button_Market/Button_Market")), () => UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>()),
 			(() => Click(lobby.transform.Find("TopRight/Cash/BuyButton")), () => UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>()),
 			(() => { Click(lobby.transform.Find("TopLeft/BtnGrid/Btn_Event/Btn_Event")); answer(ePACKET_ID.GS_RANKING_EVENT_RANKNG_GET_REQ, GameHarness.Packet(ePACKET_ID.GS_RANKING_EVENT_RANKNG_GET_ACK, new GS_RANKING_EVENT_RANKNG_GET_ACK())); },
@@ -693,18 +700,17 @@ public class LobbyMenuTests
 		{
 			open();
 			Assert.True(window().Visible, window().name);
-			Input.SimulateKeyDown(KeyCode.Escape);
-			EngineLoop.RunFrame(1f / 30f);
+			esc();
 			Assert.False(window().Visible, window().name);
 			Assert.True(prompt() == null || !prompt().Visible, window().name);
 			Assert.True(window() is SelectedGeneralInfoDlg ? UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>().Visible : LobbyShown(), window().name);
 		}
 
 		// With no window left, the next Esc asks to leave; its no keeps the game.
-		Input.SimulateKeyDown(KeyCode.Escape);
-		EngineLoop.RunFrame(1f / 30f);
+		esc();
 		Assert.True(prompt().Visible);
 		Click(prompt().UIObject.transform.Find("Button_Type2/Button_No"));
+		Assert.False(prompt().Visible);
 		Assert.False(EngineLoop.QuitRequested);
 		Assert.True(GameHarness.LobbyMainOpen());
 		// The event ends: the server's list is empty again (the stand-in's login sends none).

@@ -67,44 +67,6 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void EscInTheLobbyAsksBeforeLeavingTheGameAndNoKeepsItRunning()
-	{
-		using GameHarness.GameServer server = GameHarness.Lobby();
-		System.Func<SpecialPanel_ExitDlg> prompt = () => UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
-		// Esc stays off from a prompt that an earlier test left open (the flag outlives a logout).
-		UIUtil.DisableEsc = false;
-
-		// The coupon entry, opened from the lobby's menu, pops up: Esc closes it and asks nothing.
-		UIButton couponButton = System.Array.Find(UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME).UIObject.GetComponentsInChildren<UIButton>(true), b => b.name == "Button_Coupon");
-		couponButton.gameObject.SendMessage("OnClick");
-		CouponInputDlg coupon = UIFormManager.Instance.FindUIForm<CouponInputDlg>("couponinput");
-		Assert.True(coupon.Visible);
-		Input.SimulateKeyDown(KeyCode.Escape);
-		EngineLoop.RunFrame(1f / 30f);
-		Assert.False(coupon.Visible);
-		Assert.True(prompt() == null || !prompt().Visible);
-
-		// The settings window, from the lobby's button, pops up too: Esc closes it; the next Esc,
-		// with no popup left, asks.
-		LobbyMenuTests.PressLobbyButton("Button_GameSetting");
-		GameSetting_NewDlg settings = UIFormManager.Instance.FindUIForm<GameSetting_NewDlg>(GameSetting_NewDlg.FORM_NAME);
-		Assert.True(settings.Visible);
-		Input.SimulateKeyDown(KeyCode.Escape);
-		EngineLoop.RunFrame(1f / 30f);
-		Assert.False(settings.Visible);
-		Assert.True(prompt() == null || !prompt().Visible);
-		Input.SimulateKeyDown(KeyCode.Escape);
-		EngineLoop.RunFrame(1f / 30f);
-		Assert.True(prompt().Visible);
-
-		prompt().UIObject.transform.Find("Button_Type2/Button_No").gameObject.SendMessage("OnClick");
-		EngineLoop.RunFrame(1f / 30f);
-		Assert.False(prompt().Visible);
-		Assert.False(EngineLoop.QuitRequested);
-		Assert.True(GameHarness.LobbyMainOpen());
-	}
-
-	[Fact]
 	public void AfterTenIdleMinutesThePlayerIsAwayAndATouchBringsHimBackToTheLobby()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();

@@ -117,29 +117,4 @@ public class RankingTests
 		Assert.True(siege.transform.Find("DragPanel_Common").gameObject.activeSelf);
 	}
 
-	[Fact]
-	public void EscClosesThePvpRankingAndTheSiegeRankingAndTheNextEscAsksToLeave()
-	{
-		using GameHarness.GameServer server = GameHarness.Lobby();
-		System.Func<SpecialPanel_ExitDlg> prompt = () => UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
-		System.Action esc = () => { Input.SimulateKeyDown(KeyCode.Escape); EngineLoop.RunFrame(1f / 30f); };
-		// Esc stays off from a prompt that an earlier test left open (the flag outlives a logout).
-		UIUtil.DisableEsc = false;
-		foreach (string ranking in new[] { "Strategy", "Castle" })
-		{
-			// The lobby's ranking, then the PvP or the siege ranking: Esc closes it and asks nothing.
-			PressLobbyButton("Button_Ranking");
-			Click(UIFormManager.Instance.FindUIForm<Ranking_TotalDlg>("Ranking_Total").transform.Find("Center/ContentsGrid/" + ranking).GetComponent<UIButtonEx>());
-			UIForm dlg = ranking == "Strategy" ? UIFormManager.Instance.FindUIForm<PvP_RankingDlg>("PvP_Ranking2") : UIFormManager.Instance.FindUIForm<RankingDlg>("Ranking_New_New");
-			Assert.True(dlg.Visible);
-			esc();
-			Assert.False(dlg.Visible);
-			Assert.True(prompt() == null || !prompt().Visible);
-		}
-
-		// With no window left, the next Esc asks to leave; its no keeps the game.
-		esc();
-		Assert.True(prompt().Visible);
-		Click(prompt().UIObject.transform.Find("Button_Type2/Button_No").GetComponent<UIButtonEx>());
-	}
 }
