@@ -670,8 +670,9 @@ public class LobbyMenuTests
 		LobbyStage.lobby.GeneralSettingForLobbyTutorial(generals);
 
 		// Each window from its lobby button (the market before the events, which the lobby offers
-		// after it), the general list's row or a lobby object: Esc closes it and asks nothing, and
-		// the lobby (or the list under the general) is back.
+		// after it), the general list's row, an event's join or a lobby object: Esc closes it and
+		// asks nothing, and the lobby (or the list under the general, the events under the event's
+		// details) is back.
 		(System.Action open, System.Func<UIForm> window)[] windows = {
 			(() => Click(System.Array.Find(lobby.UIObject.GetComponentsInChildren<UIButton>(true), b => b.name == "Button_Coupon")), () => UIFormManager.Instance.FindUIForm<CouponInputDlg>("couponinput")),
 			(() => PressLobbyButton("Button_GameSetting"), () => UIFormManager.Instance.FindUIForm<GameSetting_NewDlg>(GameSetting_NewDlg.FORM_NAME)),
@@ -681,8 +682,11 @@ public class LobbyMenuTests
 				() => UIFormManager.Instance.FindUIForm<RankingDlg>("Ranking_New_New")),
 			(() => Click(lobby.transform.Find("BottomRight/Button_Market/Button_Market")), () => UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>()),
 			(() => Click(lobby.transform.Find("TopRight/Cash/BuyButton")), () => UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>()),
-			(() => { Click(lobby.transform.Find("TopLeft/BtnGrid/Btn_Event/Btn_Event")); answer(ePACKET_ID.GS_RANKING_EVENT_RANKNG_GET_REQ, GameHarness.Packet(ePACKET_ID.GS_RANKING_EVENT_RANKNG_GET_ACK, new GS_RANKING_EVENT_RANKNG_GET_ACK())); },
-				() => UIFormManager.Instance.FindUIForm<EventDlg>("Events2")),
+			(() => { Click(lobby.transform.Find("TopLeft/BtnGrid/Btn_Event/Btn_Event")); answer(ePACKET_ID.GS_RANKING_EVENT_RANKNG_GET_REQ, GameHarness.Packet(ePACKET_ID.GS_RANKING_EVENT_RANKNG_GET_ACK, new GS_RANKING_EVENT_RANKNG_GET_ACK()));
+				Click(System.Array.Find(UIFormManager.Instance.FindUIForm<EventDlg>("Events2").UIObject.GetComponentsInChildren<UIButtonEx>(), b => b.name == "Button_Join" && b.transform.parent.name == "General")); },
+				() => UIFormManager.Instance.FindUIForm<EventDetailDlg>("Events_Detail")),
+			(() => { }, () => UIFormManager.Instance.FindUIForm<EventDlg>("Events2")),
+			(() => Click(lobby.transform.Find("BottomLeft/Btn_Grid/Button_PvpContents")), () => UIFormManager.Instance.FindUIForm<PVPContentsMenuDlg>(PVPContentsMenuDlg.FORM_NAME)),
 			(() => Click(lobby.transform.Find("TopRight/Score/BuyButton")), () => UIFormManager.Instance.FindUIForm<ExploitBoostInfoDlg>("PVP_MyExploitBoostInfo")),
 			(() => { PressLobbyButton("Button_GeneralList"); Click(UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>().transform.Find("Bottom/Lobby_GeneralSelect/Lobby_GeneralSelect")); },
 				() => UIFormManager.Instance.FindUIForm<SelectedGeneralInfoDlg>()),
@@ -703,7 +707,8 @@ public class LobbyMenuTests
 			esc();
 			Assert.False(window().Visible, window().name);
 			Assert.True(prompt() == null || !prompt().Visible, window().name);
-			Assert.True(window() is SelectedGeneralInfoDlg ? UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>().Visible : LobbyShown(), window().name);
+			Assert.True(window() is SelectedGeneralInfoDlg ? UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>().Visible
+				: window() is EventDetailDlg ? UIFormManager.Instance.FindUIForm<EventDlg>("Events2").Visible : LobbyShown(), window().name);
 		}
 
 		// With no window left, the next Esc asks to leave; its no keeps the game.
