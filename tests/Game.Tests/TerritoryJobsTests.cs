@@ -44,6 +44,35 @@ public class TerritoryJobsTests
 	}
 
 	[Fact]
+	public void EscClosesTheBuildListOpenedFromTheHudAndTheNextEscAsksToLeave()
+	{
+		using GameHarness.GameServer server = EnterTerritory();
+		Action esc = () => { Input.SimulateKeyDown(KeyCode.Escape); EngineLoop.RunFrame(1f / 30f); };
+		Func<SpecialPanel_ExitDlg> prompt = () => UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
+		// Esc stays off from a prompt that an earlier test left open (the flag outlives a logout).
+		UIUtil.DisableEsc = false;
+
+		// The market button's build list takes the HUD's place; Esc closes it and the HUD is back.
+		Hud().UIObject.transform.Find("06.BottomRight/Button_Market").gameObject.SendMessage("OnClick");
+		BuildSelectDlg list = UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6");
+		Assert.True(list.Visible);
+		Assert.False(Hud().Visible);
+		esc();
+		Assert.False(list.Visible);
+		Assert.True(prompt() == null || !prompt().Visible);
+		Assert.True(Hud().Visible);
+
+		// With no window left, the next Esc asks to leave; its no keeps the game in the territory.
+		esc();
+		Assert.True(prompt().Visible);
+		prompt().UIObject.transform.Find("Button_Type2/Button_No").gameObject.SendMessage("OnClick");
+		Assert.False(prompt().Visible);
+		Assert.False(EngineLoop.QuitRequested);
+		Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
+		Assert.True(Hud().Visible);
+	}
+
+	[Fact]
 	public void HudsLobbyButtonGoesToTheLobbyOnceThePvpQuestIsDoneAndElseStartsItAfterItsBox()
 	{
 		// The login says the quest that opens PvP (1.1.5) is done: the button goes to the lobby.
