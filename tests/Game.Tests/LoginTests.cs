@@ -30,7 +30,13 @@ public class LoginTests
 		Assert.Equal(2, worker.GetRecentConnectWorldID());
 		Assert.Equal("newplayer", worker.GetUserLoginID());
 		Assert.Equal(worker.GetAuthInfo(2).URL, DEFINE.PatchDefine.GetRemoteRoot());
-		GameHarness.EnterLobby(server);
+		// The move to the lobby logs no error; its loading panel shows the grade's tip, picture and text.
+		Assert.Empty(LobbyMenuMoreTests.Errors(() => GameHarness.EnterLobby(server)));
+		LoadingDlg loading = UIFormManager.Instance.FindUIForm<LoadingDlg>("LoadingNew");
+		UISprite tip = loading.UIObject.transform.Find("Sprite_LoadingImage").GetComponent<UISprite>();
+		Assert.Equal(NrTSingleton<TablePvPGameTip>.Instance.Get(0).SpriteName, tip.atlas.name);
+		Assert.Equal(tip.atlas.spriteList[0].name, tip.spriteName);
+		Assert.Equal(NrTSingleton<TablePvPGameTip>.Instance.Get(0).tip, loading.UIObject.transform.Find("Label_LoadingText").GetComponent<UILabel>().text);
 
 		Assert.Equal(Scene.Type.LOBBY, Scene.CurScene);
 		Assert.True(GameHarness.LobbyMainOpen());

@@ -4,7 +4,8 @@ using UnityEngine;
 
 public class UIAtlas : MonoBehaviour
 {
-	private List<UISpriteData> mSprites = new List<UISpriteData>();
+	// The atlas's art does not ship: its blank holds one blank sprite, as an atlas always has its picture.
+	private List<UISpriteData> mSprites = new List<UISpriteData> { new UISpriteData() };
 
 	private Material mMaterial;
 
