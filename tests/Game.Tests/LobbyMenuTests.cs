@@ -670,9 +670,9 @@ public class LobbyMenuTests
 		LobbyStage.lobby.GeneralSettingForLobbyTutorial(generals);
 
 		// Each window from its lobby button (the market before the events, which the lobby offers
-		// after it), the general list's row, an event's join or a lobby object: Esc closes it and
-		// asks nothing, and the lobby (or the list under the general, the events under the event's
-		// details) is back.
+		// after it), the general list's row, an event's join, a lobby object or the guild's search: Esc
+		// closes it and asks nothing, and the lobby (or the list under the general, the events under
+		// the event's details, the guild under its search) is back.
 		(System.Action open, System.Func<UIForm> window)[] windows = {
 			(() => Click(System.Array.Find(lobby.UIObject.GetComponentsInChildren<UIButton>(true), b => b.name == "Button_Coupon")), () => UIFormManager.Instance.FindUIForm<CouponInputDlg>("couponinput")),
 			(() => PressLobbyButton("Button_GameSetting"), () => UIFormManager.Instance.FindUIForm<GameSetting_NewDlg>(GameSetting_NewDlg.FORM_NAME)),
@@ -696,8 +696,9 @@ public class LobbyMenuTests
 			(() => Click(lobby.transform.Find("TopLeft/BtnGrid/Btn_Roulette/Btn_Roulette")), () => UIFormManager.Instance.FindUIForm<RouletteDlg>()),
 			(() => PressLobbyButton("Button_Achievement"), () => UIFormManager.Instance.FindUIForm<PvPAchievementDlg>("questachievement_new3")),
 			(() => PressLobbyButton("Btn_OpenChat"), () => UIFormManager.Instance.FindUIForm<ChatDlg>(ChatDlg.UI_NAME)),
-			(() => { Pick(GameObject.Find("lobby_obj").transform.Find("lobby_obj_01").gameObject); answer(ePACKET_ID.GS_NEWGUILD_LIST_REQ, GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_LIST_ACK, new GS_NEWGUILD_LIST_ACK())); },
-				() => UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4)),
+			(() => { Pick(GameObject.Find("lobby_obj").transform.Find("lobby_obj_01").gameObject); answer(ePACKET_ID.GS_NEWGUILD_LIST_REQ, GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_LIST_ACK, new GS_NEWGUILD_LIST_ACK()));
+				Click(UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4).transform.Find("GuildList/Btn_SearchGuild")); }, () => UIFormManager.Instance.FindUIForm<GuildSearchDlg>("GuildSearch_New")),
+			(() => { }, () => UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4)),
 			(() => { Pick(generals["General007"]); GameHarness.RunFrames(2, () => false); }, () => UIFormManager.Instance.FindUIForm<GeneralInfoHalfDlg>(GeneralInfoHalfDlg.UI_NAME)),
 		};
 		foreach ((System.Action open, System.Func<UIForm> window) in windows)
@@ -708,7 +709,8 @@ public class LobbyMenuTests
 			Assert.False(window().Visible, window().name);
 			Assert.True(prompt() == null || !prompt().Visible, window().name);
 			Assert.True(window() is SelectedGeneralInfoDlg ? UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>().Visible
-				: window() is EventDetailDlg ? UIFormManager.Instance.FindUIForm<EventDlg>("Events2").Visible : LobbyShown(), window().name);
+				: window() is EventDetailDlg ? UIFormManager.Instance.FindUIForm<EventDlg>("Events2").Visible
+				: window() is GuildSearchDlg ? UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4).Visible : LobbyShown(), window().name);
 		}
 
 		// With no window left, the next Esc asks to leave; its no keeps the game.
