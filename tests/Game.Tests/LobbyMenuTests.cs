@@ -71,6 +71,29 @@ public class LobbyMenuTests
 		GameHarness.RunFrames(90, () => !LobbyStage.lobby.IsNowCameraMove());
 	}
 
+	/// <summary>The game's quit prompt, null until it is first asked.</summary>
+	internal static SpecialPanel_ExitDlg ExitPrompt()
+	{
+		return UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
+	}
+
+	/// <summary>The back key, pressed for one frame.</summary>
+	internal static void Escape()
+	{
+		Input.SimulateKeyDown(KeyCode.Escape);
+		EngineLoop.RunFrame(1f / 30f);
+	}
+
+	/// <summary>With no window left, Esc asks to leave; the prompt's no keeps the game.</summary>
+	internal static void EscAsksToLeaveAndNoKeepsTheGame()
+	{
+		Escape();
+		Assert.True(ExitPrompt().Visible);
+		Click(ExitPrompt().UIObject.transform.Find("Button_Type2/Button_No"));
+		Assert.False(ExitPrompt().Visible);
+		Assert.False(EngineLoop.QuitRequested);
+	}
+
 	static bool LobbyShown()
 	{
 		GameHarness.RunFrames(90, () => !LobbyStage.lobby.IsNowCameraMove());
@@ -648,8 +671,6 @@ public class LobbyMenuTests
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		LobbyMainDlg lobby = UIFormManager.Instance.FindUIForm<LobbyMainDlg>(LobbyMainDlg.UI_NAME);
-		System.Func<SpecialPanel_ExitDlg> prompt = () => UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
-		System.Action esc = () => { Input.SimulateKeyDown(KeyCode.Escape); EngineLoop.RunFrame(1f / 30f); };
 		// A window's request is answered, which takes the loading spinner off it.
 		System.Action<ePACKET_ID, byte[]> answer = (request, ack) => { server.Expect(request); server.Reply(() => !UIFormManager.Instance.FindUIForm<LoadingAniDlg>("LoadingAni").Visible, ack); };
 		// Esc stays off from a prompt that an earlier test left open (the flag outlives a logout).
@@ -671,8 +692,9 @@ public class LobbyMenuTests
 
 		// Each window from its lobby button (the market before the events, which the lobby offers
 		// after it), the general list's row, an event's join, a lobby object or the guild's search: Esc
-		// closes it and asks nothing, and the lobby (or the list under the general, the events under
-		// the event's details, the guild under its search) is back.
+		// closes it and asks nothing, and the lobby is back, or the window it was opened over, which
+		// the next entry (opened already: under) closes in turn.
+		System.Action under = () => { };
 		(System.Action open, System.Func<UIForm> window)[] windows = {
 			(() => Click(System.Array.Find(lobby.UIObject.GetComponentsInChildren<UIButton>(true), b => b.name == "Button_Coupon")), () => UIFormManager.Instance.FindUIForm<CouponInputDlg>("couponinput")),
 			(() => PressLobbyButton("Button_GameSetting"), () => UIFormManager.Instance.FindUIForm<GameSetting_NewDlg>(GameSetting_NewDlg.FORM_NAME)),
@@ -685,12 +707,12 @@ public class LobbyMenuTests
 			(() => { Click(lobby.transform.Find("TopLeft/BtnGrid/Btn_Event/Btn_Event")); answer(ePACKET_ID.GS_RANKING_EVENT_RANKNG_GET_REQ, GameHarness.Packet(ePACKET_ID.GS_RANKING_EVENT_RANKNG_GET_ACK, new GS_RANKING_EVENT_RANKNG_GET_ACK()));
 				Click(System.Array.Find(UIFormManager.Instance.FindUIForm<EventDlg>("Events2").UIObject.GetComponentsInChildren<UIButtonEx>(), b => b.name == "Button_Join" && b.transform.parent.name == "General")); },
 				() => UIFormManager.Instance.FindUIForm<EventDetailDlg>("Events_Detail")),
-			(() => { }, () => UIFormManager.Instance.FindUIForm<EventDlg>("Events2")),
+			(under, () => UIFormManager.Instance.FindUIForm<EventDlg>("Events2")),
 			(() => Click(lobby.transform.Find("BottomLeft/Btn_Grid/Button_PvpContents")), () => UIFormManager.Instance.FindUIForm<PVPContentsMenuDlg>(PVPContentsMenuDlg.FORM_NAME)),
 			(() => Click(lobby.transform.Find("TopRight/Score/BuyButton")), () => UIFormManager.Instance.FindUIForm<ExploitBoostInfoDlg>("PVP_MyExploitBoostInfo")),
 			(() => { PressLobbyButton("Button_GeneralList"); Click(UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>().transform.Find("Bottom/Lobby_GeneralSelect/Lobby_GeneralSelect")); },
 				() => UIFormManager.Instance.FindUIForm<SelectedGeneralInfoDlg>()),
-			(() => { }, () => UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>()),
+			(under, () => UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>()),
 			(() => Click(lobby.transform.Find("BottomLeft/Btn_Grid/Button_RunesBag")), () => UIFormManager.Instance.FindUIForm<RunesInventoryDlg>(RunesInventoryDlg.UI_NAME)),
 			(() => PressLobbyButton("Button_attendence"), () => UIFormManager.Instance.FindUIForm<AttendanceDlg>(AttendanceDlg.UI_NAME)),
 			(() => Click(lobby.transform.Find("TopLeft/BtnGrid/Btn_Roulette/Btn_Roulette")), () => UIFormManager.Instance.FindUIForm<RouletteDlg>()),
@@ -698,27 +720,21 @@ public class LobbyMenuTests
 			(() => PressLobbyButton("Btn_OpenChat"), () => UIFormManager.Instance.FindUIForm<ChatDlg>(ChatDlg.UI_NAME)),
 			(() => { Pick(GameObject.Find("lobby_obj").transform.Find("lobby_obj_01").gameObject); answer(ePACKET_ID.GS_NEWGUILD_LIST_REQ, GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_LIST_ACK, new GS_NEWGUILD_LIST_ACK()));
 				Click(UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4).transform.Find("GuildList/Btn_SearchGuild")); }, () => UIFormManager.Instance.FindUIForm<GuildSearchDlg>("GuildSearch_New")),
-			(() => { }, () => UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4)),
+			(under, () => UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4)),
 			(() => { Pick(generals["General007"]); GameHarness.RunFrames(2, () => false); }, () => UIFormManager.Instance.FindUIForm<GeneralInfoHalfDlg>(GeneralInfoHalfDlg.UI_NAME)),
 		};
-		foreach ((System.Action open, System.Func<UIForm> window) in windows)
+		for (int i = 0; i < windows.Length; ++i)
 		{
+			(System.Action open, System.Func<UIForm> window) = windows[i];
 			open();
 			Assert.True(window().Visible, window().name);
-			esc();
+			Escape();
 			Assert.False(window().Visible, window().name);
-			Assert.True(prompt() == null || !prompt().Visible, window().name);
-			Assert.True(window() is SelectedGeneralInfoDlg ? UIFormManager.Instance.FindUIForm<LobbyGeneralListDlg>().Visible
-				: window() is EventDetailDlg ? UIFormManager.Instance.FindUIForm<EventDlg>("Events2").Visible
-				: window() is GuildSearchDlg ? UIFormManager.Instance.FindUIForm<GuildDlg>(GuildDlg.FORM_NAME4).Visible : LobbyShown(), window().name);
+			Assert.True(ExitPrompt() == null || !ExitPrompt().Visible, window().name);
+			Assert.True(i + 1 < windows.Length && windows[i + 1].open == under ? windows[i + 1].window().Visible : LobbyShown(), window().name);
 		}
 
-		// With no window left, the next Esc asks to leave; its no keeps the game.
-		esc();
-		Assert.True(prompt().Visible);
-		Click(prompt().UIObject.transform.Find("Button_Type2/Button_No"));
-		Assert.False(prompt().Visible);
-		Assert.False(EngineLoop.QuitRequested);
+		EscAsksToLeaveAndNoKeepsTheGame();
 		Assert.True(GameHarness.LobbyMainOpen());
 		// The event ends: the server's list is empty again (the stand-in's login sends none).
 		server.Reply(() => NrTSingleton<EventInfoManager>.Instance.GetCount() == 0, GameHarness.Packet(ePACKET_ID.GS_EVENTINFO_NFY, new GS_EVENTINFO_NFY()));

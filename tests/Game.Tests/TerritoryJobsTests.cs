@@ -47,8 +47,6 @@ public class TerritoryJobsTests
 	public void EscClosesTheBuildListOpenedFromTheHudAndTheNextEscAsksToLeave()
 	{
 		using GameHarness.GameServer server = EnterTerritory();
-		Action esc = () => { Input.SimulateKeyDown(KeyCode.Escape); EngineLoop.RunFrame(1f / 30f); };
-		Func<SpecialPanel_ExitDlg> prompt = () => UIFormManager.Instance.FindUIForm<SpecialPanel_ExitDlg>(SpecialPanel_ExitDlg.FORM_NAME);
 		// Esc stays off from a prompt that an earlier test left open (the flag outlives a logout).
 		UIUtil.DisableEsc = false;
 
@@ -57,17 +55,13 @@ public class TerritoryJobsTests
 		BuildSelectDlg list = UIFormManager.Instance.FindUIForm<BuildSelectDlg>("BuildSelect_New6");
 		Assert.True(list.Visible);
 		Assert.False(Hud().Visible);
-		esc();
+		LobbyMenuTests.Escape();
 		Assert.False(list.Visible);
-		Assert.True(prompt() == null || !prompt().Visible);
+		Assert.True(LobbyMenuTests.ExitPrompt() == null || !LobbyMenuTests.ExitPrompt().Visible);
 		Assert.True(Hud().Visible);
 
 		// With no window left, the next Esc asks to leave; its no keeps the game in the territory.
-		esc();
-		Assert.True(prompt().Visible);
-		prompt().UIObject.transform.Find("Button_Type2/Button_No").gameObject.SendMessage("OnClick");
-		Assert.False(prompt().Visible);
-		Assert.False(EngineLoop.QuitRequested);
+		LobbyMenuTests.EscAsksToLeaveAndNoKeepsTheGame();
 		Assert.Equal(Scene.Type.TERRITORY, Scene.CurScene);
 		Assert.True(Hud().Visible);
 	}
