@@ -309,7 +309,7 @@ namespace BaseTable
 		}
 
 		/// <summary>
-		/// There is no "Water" case, so that text maps to None although the enum has Water.
+		/// Known move type text maps to the matching enum value; any other text maps to None.
 		/// </summary>
 		public eMoveType CheckMoveType(string tmpStr)
 		{
@@ -319,6 +319,8 @@ namespace BaseTable
 					return eMoveType.Ground;
 				case "Air":
 					return eMoveType.Air;
+				case "Water":
+					return eMoveType.Water;
 				case "Fixed":
 					return eMoveType.Fixed;
 				default:
