@@ -400,7 +400,7 @@ public partial class AttackMainPvPDlg : UIForm {
                 // half-width, so "1.5" gives a width of 3. A non-numeric param throws a
                 // FormatException here.
                 float length = (magicinfo.TARGET_AREA < 6.0f) ? magicinfo.TARGET_AREA : 6.0f;
-                float width = float.Parse(magicinfo.USETYPE_PARAM) * 2;
+                float width = float.Parse(magicinfo.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture) * 2;
                 magicStraight.transform.localScale = new Vector3(width, 1.0f, length);
                 break;
             case BaseTable.NrMagicInfo.eUseType.StandCircle:

@@ -415,14 +415,14 @@ public class BattleMagicObj
 				string[]	str = value.Split('+');
 				
 				int			weaponType = int.Parse( str[0] );
-				float		per		   = float.Parse( str[1] );
+				float		per		   = float.Parse( str[1], System.Globalization.CultureInfo.InvariantCulture );
 				
 				buffList.Add( new BuffAttackWeight( weaponType ,per ) );
 			}
 			// --------------------------GeneralPower 용	--------------------------
 			else if( type == BaseTable.NrMagicInfo.eParamType.GENERAL_ATK_VALUE )
 			{
-				float 	valueFloat 	= float.Parse( value );
+				float 	valueFloat 	= float.Parse( value, System.Globalization.CultureInfo.InvariantCulture );
 				
 				int 	applyKind 	= (int)valueFloat;
 				float 	applyValue 	= NrTSingleton<BaseTable.TableGeneralPowerInfo>.Instance.GetValue( owner.Kind, applyKind, BaseTable.NrMagicInfo.eParamType.GENERAL_ATK_VALUE, targetUnit.Kind );
@@ -431,7 +431,7 @@ public class BattleMagicObj
 			}
 			else if( type == BaseTable.NrMagicInfo.eParamType.GENERAL_ATK_VALUE_PER )
 			{
-				float 	valueFloat 	= float.Parse( value );
+				float 	valueFloat 	= float.Parse( value, System.Globalization.CultureInfo.InvariantCulture );
 				
 				int 	applyKind 	= (int)valueFloat;
 				float 	applyValue 	= NrTSingleton<BaseTable.TableGeneralPowerInfo>.Instance.GetValue( owner.Kind, applyKind, BaseTable.NrMagicInfo.eParamType.GENERAL_ATK_VALUE_PER, targetUnit.Kind );

@@ -322,14 +322,14 @@ public class CSiegeMission : NrTSingleton<CSiegeMission>
 		// "place at the control itself".
 		if (3 <= posValues.Length)
 		{
-			x = float.Parse(posValues[0]);
-			y = float.Parse(posValues[1]);
-			z = float.Parse(posValues[2]);
+			x = float.Parse(posValues[0], System.Globalization.CultureInfo.InvariantCulture);
+			y = float.Parse(posValues[1], System.Globalization.CultureInfo.InvariantCulture);
+			z = float.Parse(posValues[2], System.Globalization.CultureInfo.InvariantCulture);
 		}
 		Vector3 vTargetPos = new Vector3(x, y, z);
-		// Scale and rotation are parsed with the current culture and throw on malformed text.
-		float scale = float.Parse(strValues[2]);
-		float rotate = float.Parse(strValues[3]);
+		// Scale and rotation are parsed with the invariant culture and throw on malformed text.
+		float scale = float.Parse(strValues[2], System.Globalization.CultureInfo.InvariantCulture);
+		float rotate = float.Parse(strValues[3], System.Globalization.CultureInfo.InvariantCulture);
 		UIForm form = this.ShowUI(strUIName);
 		Transform transTarget = this.FindControl(form, controlPath);
 		this.ShowArrow(transTarget, vTargetPos, scale, rotate);

@@ -297,14 +297,14 @@ public class CSiegeRandomMission : NrTSingleton<CSiegeRandomMission>
             // A position with fewer than three parts falls back to zero, which ShowArrow takes to
             // mean the target's own position.
             if (3 <= strArrowPos.Length) {
-                  arrowPosX = float.Parse(strArrowPos[0]);
-                  arrowPosY = float.Parse(strArrowPos[1]);
-                  arrowPosZ = float.Parse(strArrowPos[2]);
+                  arrowPosX = float.Parse(strArrowPos[0], System.Globalization.CultureInfo.InvariantCulture);
+                  arrowPosY = float.Parse(strArrowPos[1], System.Globalization.CultureInfo.InvariantCulture);
+                  arrowPosZ = float.Parse(strArrowPos[2], System.Globalization.CultureInfo.InvariantCulture);
             }
             UnityEngine.Vector3 vecPos = new UnityEngine.Vector3(arrowPosX, arrowPosY, arrowPosZ);
 
-            float arrowScale = float.Parse(strValues[2]);                        // 화살표 scale 값       
-            float arrowRotate = float.Parse(strValues[3]);                       // 화살표 회전 각도
+            float arrowScale = float.Parse(strValues[2], System.Globalization.CultureInfo.InvariantCulture);                        // 화살표 scale 값       
+            float arrowRotate = float.Parse(strValues[3], System.Globalization.CultureInfo.InvariantCulture);                       // 화살표 회전 각도
 
             UIForm form = ShowUI(strUIName);
             UnityEngine.Transform trTarget = FindControl(form, strUITarget);

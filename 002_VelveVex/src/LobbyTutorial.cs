@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System;
 
 using Teldetec.Framework.Stage;
@@ -1111,17 +1112,17 @@ public class LobbyTutorial : NrTSingleton<LobbyTutorial>
 		if(data.Length > 3)
 		{
 			string[] posStr = data[3].Split('_');
-			targetPos = new Vector3(float.Parse(posStr[0]),
-									float.Parse(posStr[1]),
-									float.Parse(posStr[2]));
+			targetPos = new Vector3(float.Parse(posStr[0], CultureInfo.InvariantCulture),
+									float.Parse(posStr[1], CultureInfo.InvariantCulture),
+									float.Parse(posStr[2], CultureInfo.InvariantCulture));
 		}
 		if(data.Length > 4)
 		{
-			scale = float.Parse(data[4]);
+			scale = float.Parse(data[4], CultureInfo.InvariantCulture);
 		}
 		if(data.Length > 5)
 		{
-			direction = float.Parse(data[5]);
+			direction = float.Parse(data[5], CultureInfo.InvariantCulture);
 		}
 
 		// Arrow and effect keys share one dictionary. A key already in use leaves the existing
@@ -1166,17 +1167,17 @@ public class LobbyTutorial : NrTSingleton<LobbyTutorial>
 		if(data.Length > 3)
 		{
 			string[] posStr = data[3].Split('_');
-			targetPos = new Vector3(float.Parse(posStr[0]),
-									float.Parse(posStr[1]),
-									float.Parse(posStr[2]));
+			targetPos = new Vector3(float.Parse(posStr[0], CultureInfo.InvariantCulture),
+									float.Parse(posStr[1], CultureInfo.InvariantCulture),
+									float.Parse(posStr[2], CultureInfo.InvariantCulture));
 		}
 		if(data.Length > 4)
 		{
-			scale = float.Parse(data[4]);
+			scale = float.Parse(data[4], CultureInfo.InvariantCulture);
 		}
 		if(data.Length > 5)
 		{
-			direction = float.Parse(data[5]);
+			direction = float.Parse(data[5], CultureInfo.InvariantCulture);
 		}
 
 		if(effectKey.ContainsKey(key))
@@ -1218,7 +1219,7 @@ public class LobbyTutorial : NrTSingleton<LobbyTutorial>
 		string orginalName		= data[0];
 		int key					= int.Parse(data[1]);
         string effectName		= data[2];
-        float scale				= float.Parse(data[3]);
+        float scale				= float.Parse(data[3], CultureInfo.InvariantCulture);
 
         if(effectKey.ContainsKey(key))
             return;
@@ -1566,11 +1567,11 @@ public class LobbyTutorial : NrTSingleton<LobbyTutorial>
         int actionType = 0;
 
         string[] posData = data[0].Split('_');
-        pos = new Vector3(float.Parse(posData[0]), float.Parse(posData[1]), 0.0f);
+        pos = new Vector3(float.Parse(posData[0], CultureInfo.InvariantCulture), float.Parse(posData[1], CultureInfo.InvariantCulture), 0.0f);
 
         if (data.Length > 1)
         {
-            float scaleData = float.Parse(data[1]);
+            float scaleData = float.Parse(data[1], CultureInfo.InvariantCulture);
             scale = new Vector3(scaleData, scaleData, 0.0f);
         }
 
@@ -1602,11 +1603,11 @@ public class LobbyTutorial : NrTSingleton<LobbyTutorial>
 		}
 
 		string[] posData = data[1].Split('_');
-		pos = new Vector3(float.Parse(posData[0]), float.Parse(posData[1]), 0.0f);
+		pos = new Vector3(float.Parse(posData[0], CultureInfo.InvariantCulture), float.Parse(posData[1], CultureInfo.InvariantCulture), 0.0f);
 		
 		if(data.Length > 2)
 		{
-			float scaleData = float.Parse(data[2]);
+			float scaleData = float.Parse(data[2], CultureInfo.InvariantCulture);
 			scale = new Vector3(scaleData, scaleData, 0.0f);
 		}
 		
@@ -1644,7 +1645,7 @@ public class LobbyTutorial : NrTSingleton<LobbyTutorial>
     {
         // The value is in seconds, as passed to GlobalFunc.WaitFunc. int.Parse-style failures
         // throw and stop the remaining actions of the row.
-        float waitTime = float.Parse(value);
+        float waitTime = float.Parse(value, CultureInfo.InvariantCulture);
 
         waitEvFlag = true;
         SetEventClear(ev.id, false);

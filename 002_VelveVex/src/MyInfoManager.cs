@@ -618,7 +618,7 @@ public partial class MyInfoManager : NrTSingleton<MyInfoManager>
                 {
                     // Option values are stored as text and parsed here. A value float.Parse cannot
                     // read throws out of this method.
-                    total_value += float.Parse(rune_info.param_value[i]);
+                    total_value += float.Parse(rune_info.param_value[i], System.Globalization.CultureInfo.InvariantCulture);
                 }
             }            
         }

@@ -75,7 +75,7 @@ namespace BaseTable
             if (type == eParamType.AP_ADD || type == eParamType.HP_ADD)
             {
                 // float.Parse throws on text that is not a number, which stops loading of the row.
-                param.value = float.Parse(option);
+                param.value = float.Parse(option, System.Globalization.CultureInfo.InvariantCulture);
             }
             else { }
 

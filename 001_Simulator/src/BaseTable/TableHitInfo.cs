@@ -59,7 +59,7 @@ namespace BaseTable
 				if (param.Length != 2)	// 형식 오류
 					continue;
 
-				hitParam.Add(param[0], float.Parse(param[1]));
+				hitParam.Add(param[0], float.Parse(param[1], System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using BaseTable;
 using UnityEngine;
@@ -193,7 +194,7 @@ namespace Simulator
 				CpuEvent newEvent = new CpuEvent();
 				try
 				{
-					newEvent.startTime = double.Parse(ParseRandomValue(cpu.time));
+					newEvent.startTime = double.Parse(ParseRandomValue(cpu.time), CultureInfo.InvariantCulture);
 				}
 				catch (System.Exception e)
 				{
@@ -2100,7 +2101,7 @@ namespace Simulator
 		//! 타겟 공격
 		void ATTACK_TARGET(string param)
 		{
-			ATTACK_TARGET(double.Parse(param));
+			ATTACK_TARGET(double.Parse(param, CultureInfo.InvariantCulture));
 		}
 
 		//! 타겟 공격
@@ -2113,7 +2114,7 @@ namespace Simulator
 		//! 전체 공격
 		void ATTACK_ALL(string param)
 		{
-			ATTACK_ALL(double.Parse(param));
+			ATTACK_ALL(double.Parse(param, CultureInfo.InvariantCulture));
 		}
 
 		public void ATTACK_ALL(double attackTime)
@@ -2244,7 +2245,7 @@ namespace Simulator
 		void AUTO_ATTACK(string param)
 		{
 			string[] temp = param.Split('/');
-			AUTO_ATTACK(int.Parse(temp[0]), int.Parse(temp[1]), int.Parse(temp[2]), double.Parse(temp[3]));
+			AUTO_ATTACK(int.Parse(temp[0]), int.Parse(temp[1]), int.Parse(temp[2]), double.Parse(temp[3], CultureInfo.InvariantCulture));
 		}
 
 		public void AUTO_ATTACK(int generalNum, int unitSpace, int option, double time)
@@ -2325,7 +2326,7 @@ namespace Simulator
 		void BUY_UNIT(string param)
 		{
 			string[] temp = param.Split('/');
-			MakeUnit val = new MakeUnit(int.Parse(temp[0]), int.Parse(temp[1]), double.Parse(temp[2]), int.Parse(temp[3]));
+			MakeUnit val = new MakeUnit(int.Parse(temp[0]), int.Parse(temp[1]), double.Parse(temp[2], CultureInfo.InvariantCulture), int.Parse(temp[3]));
 
 			if (val.makeUnitKind < 0)
 				return;
@@ -2347,7 +2348,7 @@ namespace Simulator
 		void BUY_GENERAL(string param)
 		{
 			string[] temp = param.Split('/');
-			MakeGeneral val = new MakeGeneral(int.Parse(temp[0]), double.Parse(temp[1]), int.Parse(temp[2]));
+			MakeGeneral val = new MakeGeneral(int.Parse(temp[0]), double.Parse(temp[1], CultureInfo.InvariantCulture), int.Parse(temp[2]));
 
 			if (val.generalKind < 0)
 				return;
@@ -2400,7 +2401,7 @@ namespace Simulator
 				srcList.Add(int.Parse(kindList[i]));
 			}
 
-			MakeGeneral val = new MakeGeneral(srcList, double.Parse(temp[1]), int.Parse(temp[2]));
+			MakeGeneral val = new MakeGeneral(srcList, double.Parse(temp[1], CultureInfo.InvariantCulture), int.Parse(temp[2]));
 
 			for (int i = 0; i < makeGeneralList.Count; i++)
 			{
@@ -2433,7 +2434,7 @@ namespace Simulator
 
 		void AUTO_BUY_GENERAL(string param)
 		{
-			double time = double.Parse(param);
+			double time = double.Parse(param, CultureInfo.InvariantCulture);
 			NrUnitInfoType generalType = NrUnitInfoType.RTS;
 			if (player.BattleRoom.Type == SimBattleRoom.eType.USEMAP)
 				generalType = NrUnitInfoType.USEMAP;
@@ -2502,14 +2503,14 @@ namespace Simulator
 		//! 자원 우세 정도 (클수록 자원을 몰빵한다.)
 		void ADVANTAGE(string param)
 		{
-			resource_advantage = double.Parse(param);
+			resource_advantage = double.Parse(param, CultureInfo.InvariantCulture);
 		}
 
 		//! 유닛 최소 유지
 		void MINIMUM(string param)
 		{
 			string[] temp = param.Split('/');
-			MinimumUnit val = new MinimumUnit(double.Parse(temp[0]), int.Parse(temp[1]), int.Parse(temp[2]));
+			MinimumUnit val = new MinimumUnit(double.Parse(temp[0], CultureInfo.InvariantCulture), int.Parse(temp[1]), int.Parse(temp[2]));
 
 			int i = 0;
 			for (i = 0; i < minimumUnitList.Count; i++)

@@ -127,8 +127,8 @@ namespace Simulator
 						return;
 					}
 					
-					double x = double.Parse(split[0]);
-					double z = double.Parse(split[1]);
+					double x = double.Parse(split[0], System.Globalization.CultureInfo.InvariantCulture);
+					double z = double.Parse(split[1], System.Globalization.CultureInfo.InvariantCulture);
 					int Kind = int.Parse(split[2]);
 					int memberCount = int.Parse(split[3]);
 					 

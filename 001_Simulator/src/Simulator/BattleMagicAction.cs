@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Simulator
 {
@@ -312,7 +313,7 @@ namespace Simulator
 							string[] values = paramValue.Split(';');
 							int paramKind     = int.Parse(values[0]);
 							int paramLevel    = int.Parse(values[1]);
-							double castTime      = double.Parse(values[2]);
+							double castTime      = double.Parse(values[2], CultureInfo.InvariantCulture);
 							int liveTime      = int.Parse(values[3]);
 							// When the owner is dead, the limit field is never read, so only four
 							// fields are required.
@@ -349,15 +350,15 @@ namespace Simulator
 								pos = (MagicPos - StartPos) * 0.5f + StartPos;
 							}
 							float scale = 5.0f;
-							if (info.Length >= 2) scale = float.Parse(info[1]);
+							if (info.Length >= 2) scale = float.Parse(info[1], CultureInfo.InvariantCulture);
 							// The default random spread is the full diameter of the target area.
 							float rndRange = (float)magicinfo.TARGET_AREA * 2;
-							if (info.Length >= 3) rndRange = float.Parse(info[2]);
+							if (info.Length >= 3) rndRange = float.Parse(info[2], CultureInfo.InvariantCulture);
 
 							float ignoreRemoveTime = 0;
 							if (info.Length >= 4)
 							{
-								ignoreRemoveTime = float.Parse(info[3]);
+								ignoreRemoveTime = float.Parse(info[3], CultureInfo.InvariantCulture);
 							}
 
 							if (ignoreRemoveTime > 0)
@@ -377,9 +378,9 @@ namespace Simulator
 						{
 							string[] info = paramValue.Split(';');
 							double scale = 5.0;
-							if (info.Length >= 2) scale = double.Parse(info[1]);
+							if (info.Length >= 2) scale = double.Parse(info[1], CultureInfo.InvariantCulture);
 							double effSize = magicinfo.TARGET_AREA;
-							if (info.Length >= 3) effSize = double.Parse(info[2]);
+							if (info.Length >= 3) effSize = double.Parse(info[2], CultureInfo.InvariantCulture);
 							
 							owner.ShowEffectLook(info[0], owner.CenterPos, DirPos, effSize, scale);
 						}
@@ -389,13 +390,13 @@ namespace Simulator
 							// 영역 안에 랜덤한 곳에 생겨난다.
 							string[] info = paramValue.Split(';');
 							double scale = 5.0f;
-							if (info.Length >= 2) scale = double.Parse(info[1]);
+							if (info.Length >= 2) scale = double.Parse(info[1], CultureInfo.InvariantCulture);
 							double rndRange = 1.0f;
-							if (info.Length >= 3) rndRange = double.Parse(info[2]);
+							if (info.Length >= 3) rndRange = double.Parse(info[2], CultureInfo.InvariantCulture);
 							double ignoreRemoveTime = 0;
 							if (info.Length >= 4)
 							{
-								ignoreRemoveTime = double.Parse(info[3]);
+								ignoreRemoveTime = double.Parse(info[3], CultureInfo.InvariantCulture);
 							}
 							
 							double startX = MagicPos.x - magicinfo.TARGET_AREA + 0.5f;
@@ -432,12 +433,12 @@ namespace Simulator
 							double psize = 1.0;
 							double delay = 0;
 							
-							if (info.Length >= 2) scale = double.Parse(info[1]);
-							if (info.Length >= 3) psize = double.Parse(info[2]);
+							if (info.Length >= 2) scale = double.Parse(info[1], CultureInfo.InvariantCulture);
+							if (info.Length >= 3) psize = double.Parse(info[2], CultureInfo.InvariantCulture);
 							// A size of zero or less uses the owner's own size.
 							if (psize <= 0) psize = owner.Info.Size;
 							
-							if (info.Length >= 4) delay = double.Parse(info[3]);
+							if (info.Length >= 4) delay = double.Parse(info[3], CultureInfo.InvariantCulture);
 							
 							owner.simViewer.ShowEffectEndTime(info[0], Vector3d.down, (float)psize, (float)scale, (float)delay, owner.ID);
 						}
@@ -463,10 +464,10 @@ namespace Simulator
 							double psize = 1.0f;
 							double delay = 0;
 							
-							if (info.Length >= 2) scale = double.Parse(info[1]);
-							if (info.Length >= 3) psize = double.Parse(info[2]);
+							if (info.Length >= 2) scale = double.Parse(info[1], CultureInfo.InvariantCulture);
+							if (info.Length >= 3) psize = double.Parse(info[2], CultureInfo.InvariantCulture);
 							if (psize <= 0) psize = owner.Info.Size;
-							if (info.Length >= 4) delay = double.Parse(info[3]);
+							if (info.Length >= 4) delay = double.Parse(info[3], CultureInfo.InvariantCulture);
 							
 							owner.simViewer.ShowEffectSkillTime(info[0], pos, (float)psize, (float)scale, (float)delay, -1);
 						}
@@ -481,10 +482,10 @@ namespace Simulator
 								double psize = 1.0f;
 								double delay = 0;
 								
-								if (info.Length >= 2) scale = double.Parse(info[1]);
-								if (info.Length >= 3) psize = double.Parse(info[2]);
+								if (info.Length >= 2) scale = double.Parse(info[1], CultureInfo.InvariantCulture);
+								if (info.Length >= 3) psize = double.Parse(info[2], CultureInfo.InvariantCulture);
 								if (psize <= 0) psize = owner.Info.Size;
-								if (info.Length >= 4) delay = double.Parse(info[3]);
+								if (info.Length >= 4) delay = double.Parse(info[3], CultureInfo.InvariantCulture);
 								
 								owner.simViewer.ShowEffectSkillTime(info[0], Vector3d.down, (float)psize, (float)scale, (float)delay, owner.ID);
 							}
@@ -493,7 +494,7 @@ namespace Simulator
 							
 							case BaseTable.NrMagicInfo.eParamType.SHAKE_MONITOR:
 							{
-								double scale = double.Parse(paramValue);
+								double scale = double.Parse(paramValue, CultureInfo.InvariantCulture);
 								// 100 : 카메라 쉐이킹;
 								battleRoom.simBattleViewer.ShakeCameraInMonitor(new Vector2d(MagicPos.x, MagicPos.z), 2.0f, (float)scale);
 							}
@@ -504,7 +505,7 @@ namespace Simulator
 						{
 							//1000;0.5 : effect;warptime(1.0f이내의 경직이 흐름)
 							string[] info = paramValue.Split(';');
-							double warpTime = double.Parse(info[1]);
+							double warpTime = double.Parse(info[1], CultureInfo.InvariantCulture);
 							owner.Warp(MagicPos, info[0], warpTime, 0);
 							
 							// 부대원들도 같이 순간이동
@@ -534,7 +535,7 @@ namespace Simulator
 								string[] info = paramValue.Split(';');
 								int kind = int.Parse(info[0]);
 								int lv = int.Parse(info[1]);
-								double castTime = double.Parse(info[2]);
+								double castTime = double.Parse(info[2], CultureInfo.InvariantCulture);
 								// 공통부분
 								// 힘타일 경우 : MOVE;xx;xx
 								// 어그로 : AGRO
@@ -590,10 +591,10 @@ namespace Simulator
 						// 특정 위치에 비네팅 효과를 만든다
 						// 500;500;500;1000 : intensity(0.0f ~ 1.0f);smoothness;color;도는 시간(밀리세컨드)
 						string[] vignettingvalue = paramValue.Split(';');
-						double vignetting_Intensity = double.Parse(vignettingvalue[0]); // 0~1
-						double vignetting_Smooth = double.Parse(vignettingvalue[1]);
-						double vignetting_Color = double.Parse(vignettingvalue[2]);
-						double vignetting_OnTime_mil = double.Parse(vignettingvalue[3]);
+						double vignetting_Intensity = double.Parse(vignettingvalue[0], CultureInfo.InvariantCulture); // 0~1
+						double vignetting_Smooth = double.Parse(vignettingvalue[1], CultureInfo.InvariantCulture);
+						double vignetting_Color = double.Parse(vignettingvalue[2], CultureInfo.InvariantCulture);
+						double vignetting_OnTime_mil = double.Parse(vignettingvalue[3], CultureInfo.InvariantCulture);
 						battleRoom.simBattleViewer.Vignetting(ownerUID, vignetting_Intensity, vignetting_Smooth, vignetting_Color, vignetting_OnTime_mil, -1, MagicPos);
 						break;
 					case BaseTable.NrMagicInfo.eParamType.DARKSCREEN:

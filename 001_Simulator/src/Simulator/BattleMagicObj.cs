@@ -624,7 +624,7 @@ namespace Simulator
 						targetPos = Vector3d.down;
 						// For STRAIGHT, USETYPE_PARAM must hold a number, the line's half-width;
 						// double.Parse throws on anything else.
-						num = double.Parse(magicInfo.USETYPE_PARAM) * 2.0;
+						num = double.Parse(magicInfo.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture) * 2.0;
 						num2 = magicInfo.TARGET_AREA;
 					}
 					else if (magicInfo.USETYPE == NrMagicInfo.eUseType.TARGET && target != null)
@@ -1204,7 +1204,7 @@ namespace Simulator
 					}
 					// USETYPE_PARAM holds the full sector angle, so it is halved before being
 					// compared to the angle from the aim line.
-					if (SyncData.IsT1OverT2(NkArithmeticD.GetAngle(ownerPos, targetPosition, target.CenterPos), double.Parse(Info.USETYPE_PARAM) / 2.0))
+					if (SyncData.IsT1OverT2(NkArithmeticD.GetAngle(ownerPos, targetPosition, target.CenterPos), double.Parse(Info.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture) / 2.0))
 					{
 						return false;
 					}
@@ -1215,7 +1215,7 @@ namespace Simulator
 					{
 						return false;
 					}
-					if (SyncData.IsT1OverT2(NkArithmeticD.GetAngle(ownerPos, targetPosition, target.CenterPos), double.Parse(Info.USETYPE_PARAM) / 2.0))
+					if (SyncData.IsT1OverT2(NkArithmeticD.GetAngle(ownerPos, targetPosition, target.CenterPos), double.Parse(Info.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture) / 2.0))
 					{
 						return false;
 					}
@@ -1225,7 +1225,7 @@ namespace Simulator
 			{
 				if (Info.BULLETTYPE == NrMagicInfo.eBulletType.BULLET)
 				{
-					if (NkArithmeticD.Distance2DFromVec3(targetPosition, target.CenterPos) > double.Parse(Info.USETYPE_PARAM))
+					if (NkArithmeticD.Distance2DFromVec3(targetPosition, target.CenterPos) > double.Parse(Info.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture))
 					{
 						return false;
 					}
@@ -1233,7 +1233,7 @@ namespace Simulator
 				else
 				{
 					Vector3d to = (targetPosition - ownerPos).normalized * Info.TARGET_AREA + ownerPos;
-					if (!NkArithmeticD.GetBoxInPoint(ownerPos, to, double.Parse(Info.USETYPE_PARAM), target.CenterPos))
+					if (!NkArithmeticD.GetBoxInPoint(ownerPos, to, double.Parse(Info.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture), target.CenterPos))
 					{
 						return false;
 					}

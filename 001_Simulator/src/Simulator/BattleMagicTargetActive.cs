@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace Simulator
@@ -90,7 +91,7 @@ namespace Simulator
                             if (GameDef.IsTargetDead(target))
                                 break;
 
-                            double hpPercentValue = double.Parse(strValue);
+                            double hpPercentValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                             // MaxHP times the parameter, rounded by Round3 and then cut to an int,
                             // so the parameter is a fraction: 0.1 on 500 MaxHP gives 50.
                             int hpValue = (int)SyncData.Round3(target.MaxHP * hpPercentValue);
@@ -137,12 +138,12 @@ namespace Simulator
                                 break;
 
                             string[] strArray = strValue.Split(';');
-                            double power = double.Parse(strArray[0]);
+                            double power = double.Parse(strArray[0], CultureInfo.InvariantCulture);
                             double keepTime = 0.5d;
                             // Without a second field the knockback lasts 0.5 seconds.
                             if (strArray.Length > 1)
                             {
-                                keepTime = double.Parse(strArray[1]);
+                                keepTime = double.Parse(strArray[1], CultureInfo.InvariantCulture);
                             }
                             target.Knockback(MagicPos, power, keepTime);
                         }
@@ -180,61 +181,61 @@ namespace Simulator
                         break;
                     case BaseTable.NrMagicInfo.eParamType.MAXHP:
                         {
-                            double maxHpValue = double.Parse(strValue);
+                            double maxHpValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffMAXHP(maxHpValue, false));
                         }
                         break;
                     case BaseTable.NrMagicInfo.eParamType.MAXHP_PER:
                         {
-                            double maxHpPercentValue = double.Parse(strValue);
+                            double maxHpPercentValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffMAXHP(maxHpPercentValue, true));
                         }
                         break;
                     case BaseTable.NrMagicInfo.eParamType.ATTACKPOWER:
                         {
-                            double attackPowerValue = double.Parse(strValue);
+                            double attackPowerValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffAttackPower(attackPowerValue, false));
                         }
                         break;
                     case BaseTable.NrMagicInfo.eParamType.ATTACKPOWER_PER:
                         {
-                            double attackPowerPercentValue = double.Parse(strValue);
+                            double attackPowerPercentValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffAttackPower(attackPowerPercentValue, true));
                         }
                         break;
                     case BaseTable.NrMagicInfo.eParamType.ATTACKSPEED:
                         {
-                            double attackSpeedValue = double.Parse(strValue);
+                            double attackSpeedValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffAttackSpeed(attackSpeedValue, false));
                         }
                         break;
                     case BaseTable.NrMagicInfo.eParamType.ATTACKSPEED_PER:
                         {
-                            double attackSpeedPercentValue = double.Parse(strValue);
+                            double attackSpeedPercentValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffAttackSpeed(attackSpeedPercentValue, true));
                         }
                         break;
                     case BaseTable.NrMagicInfo.eParamType.MOVESPEED:
                         {
-                            double moveSpeedValue = double.Parse(strValue);
+                            double moveSpeedValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffMoveSpeed(moveSpeedValue, false));
                         }
                         break;
                     case BaseTable.NrMagicInfo.eParamType.MOVESPEED_PER:
                         {
-                            double moveSpeedPercentValue = double.Parse(strValue);
+                            double moveSpeedPercentValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffMoveSpeed(moveSpeedPercentValue, true));
                         }
                         break;
                     case BaseTable.NrMagicInfo.eParamType.SCALE:
                         {
-                            double scale = double.Parse(strValue);
+                            double scale = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffScale(scale));
                         }
                         break;
                     case BaseTable.NrMagicInfo.eParamType.BLINK:
                         {
-                            double blinkTime = double.Parse(strValue);
+                            double blinkTime = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffBlink(blinkTime));
                         }
                         break;
@@ -258,14 +259,14 @@ namespace Simulator
                     case BaseTable.NrMagicInfo.eParamType.ATTACKWEIGHT:
                         {
                             string[] strArray = strValue.Split(';');
-                            buffOpt.Add(new BuffAttackWeight(int.Parse(strArray[0]), double.Parse(strArray[1])));
+                            buffOpt.Add(new BuffAttackWeight(int.Parse(strArray[0]), double.Parse(strArray[1], CultureInfo.InvariantCulture)));
                         }
                         break;
                     case BaseTable.NrMagicInfo.eParamType.ATTACKPOWER_UP:
                         {
                             if (GameDef.IsTargetLive(owner))
                             {
-                                double paramRank = double.Parse(strValue);
+                                double paramRank = double.Parse(strValue, CultureInfo.InvariantCulture);
                                 double addAttackPower = NrTSingleton<BaseTable.TableGeneralPowerInfo>.Instance.GetValue(
                                     owner.Kind,
                                     (int)paramRank,
@@ -280,7 +281,7 @@ namespace Simulator
                         {
                             if (GameDef.IsTargetLive(owner))
                             {
-                                double paramRank = double.Parse(strValue);
+                                double paramRank = double.Parse(strValue, CultureInfo.InvariantCulture);
                                 double addMaxHp = NrTSingleton<BaseTable.TableGeneralPowerInfo>.Instance.GetValue(
                                     owner.Kind,
                                     (int)paramRank,
@@ -390,12 +391,12 @@ namespace Simulator
                             double showEffectEndTime = 5.0f;
                             if (strArray.Length >= 2)
                             {
-                                showEffectEndTime = double.Parse(strArray[1]);
+                                showEffectEndTime = double.Parse(strArray[1], CultureInfo.InvariantCulture);
                             }
                             double effectSize = 1.0f;
                             if (strArray.Length >= 3)
                             {
-                                effectSize = double.Parse(strArray[2]);
+                                effectSize = double.Parse(strArray[2], CultureInfo.InvariantCulture);
                             }
 
                             // A size of zero or less means the effect uses the target's own size.
@@ -407,7 +408,7 @@ namespace Simulator
 
                             if (strArray.Length >= 4)
                             {
-                                effectZpos = double.Parse(strArray[3]);
+                                effectZpos = double.Parse(strArray[3], CultureInfo.InvariantCulture);
                             }
 
                             target.simViewer.ShowEffectEndTime(strArray[0], Vector3d.down, (float)effectSize, (float)showEffectEndTime, (float)effectZpos, target.ID);
@@ -423,12 +424,12 @@ namespace Simulator
                             double showEffectEndTime = 5.0f;
                             if (strArray.Length >= 2)
                             {
-                                showEffectEndTime = double.Parse(strArray[1]);
+                                showEffectEndTime = double.Parse(strArray[1], CultureInfo.InvariantCulture);
                             }
                             double effectSize = 1.0f;
                             if (strArray.Length >= 3)
                             {
-                                effectSize = double.Parse(strArray[2]);
+                                effectSize = double.Parse(strArray[2], CultureInfo.InvariantCulture);
                             }
 
                             // This is the same rule as EFFECT_TARGET, but the owner's size is used
@@ -440,7 +441,7 @@ namespace Simulator
 
                             if (strArray.Length >= 4)
                             {
-                                effectZpos = double.Parse(strArray[3]);
+                                effectZpos = double.Parse(strArray[3], CultureInfo.InvariantCulture);
                             }
 
                             owner.simViewer.ShowEffectSkillTime(strArray[0], Vector3d.down, (float)effectSize, (float)showEffectEndTime, (float)effectZpos, target.ID);
@@ -453,7 +454,7 @@ namespace Simulator
                         break;
                     case BaseTable.NrMagicInfo.eParamType.BUFF_TIME:
                         {
-                            double buffTime = double.Parse(strValue);
+                            double buffTime = double.Parse(strValue, CultureInfo.InvariantCulture);
                             // This overwrites the field for this instance, so later parameters and
                             // later calls to Action on other targets see the new duration instead
                             // of KEEPTIME.
@@ -462,13 +463,13 @@ namespace Simulator
                         break;
                     case BaseTable.NrMagicInfo.eParamType.DEFENSEPOWER:
                         {
-                            double defensepowerValue = double.Parse(strValue);
+                            double defensepowerValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffDefensePower(defensepowerValue, false));
                         }
                         break;
                     case BaseTable.NrMagicInfo.eParamType.DEFENSEPOWER_PER:
                         {
-                            double defensepowerPercentValue = double.Parse(strValue);
+                            double defensepowerPercentValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffDefensePower(defensepowerPercentValue, true));
                         }
                         break;
@@ -486,14 +487,14 @@ namespace Simulator
                     case BaseTable.NrMagicInfo.eParamType.JUMP:
                         {
                             string[] strArray = strValue.Split(';');
-                            double power = double.Parse(strArray[0]);
-                            double speed = double.Parse(strArray[1]);
+                            double power = double.Parse(strArray[0], CultureInfo.InvariantCulture);
+                            double speed = double.Parse(strArray[1], CultureInfo.InvariantCulture);
                             target.agent.State_StandJump(power, speed);
                         }
                         break;
                     case BaseTable.NrMagicInfo.eParamType.REFLECT:
                         {
-                            double reflectValue = double.Parse(strValue);
+                            double reflectValue = double.Parse(strValue, CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffReflect(reflectValue));
                         }
                         break;
@@ -560,8 +561,8 @@ namespace Simulator
                     case BaseTable.NrMagicInfo.eParamType.DOTDMG:
                         {
                             string[] strArray = strValue.Split(';');
-                            double value = double.Parse(strArray[0]) ;
-                            double speed = double.Parse(strArray[1]);
+                            double value = double.Parse(strArray[0], CultureInfo.InvariantCulture) ;
+                            double speed = double.Parse(strArray[1], CultureInfo.InvariantCulture);
                             buffOpt.Add(new BuffDotDamage(value, speed, owner));
                         }                        
                         break;
@@ -573,12 +574,12 @@ namespace Simulator
                     case BaseTable.NrMagicInfo.eParamType.SHIELD:
                         {
                             string[] strArray = strValue.Split(';');
-                            double hp = double.Parse(strArray[0]);
+                            double hp = double.Parse(strArray[0], CultureInfo.InvariantCulture);
                             string sheldEffectName = strArray[1];
                             double dropSheldtime = 1.0f;
                             if (strArray.Length > 2)
                             {
-                                dropSheldtime = double.Parse(strArray[2]);
+                                dropSheldtime = double.Parse(strArray[2], CultureInfo.InvariantCulture);
                             }
                             buffOpt.Add(new BuffShield(hp, sheldEffectName, dropSheldtime,keepTime));
 
@@ -629,7 +630,7 @@ namespace Simulator
                         {
                             string[] strArray = strValue.Split(';');
                             int value = int.Parse(strArray[0]);
-                            double value2 = double.Parse(strArray[1]);
+                            double value2 = double.Parse(strArray[1], CultureInfo.InvariantCulture);
 
                             for (int i3 = 0; i3 < target.magics.Count; ++i3)
                             {
@@ -667,7 +668,7 @@ namespace Simulator
                                 string[] strArray = strValue.Split(';');
                                 int steal_Type = int.Parse(strArray[0]);
                                 int steal_Value = int.Parse(strArray[1]);
-                                double steal_Power = double.Parse(strArray[2]);
+                                double steal_Power = double.Parse(strArray[2], CultureInfo.InvariantCulture);
                                 buffOpt.Add(new BuffLifeSteal(steal_Type, steal_Value, steal_Power,owner));
                             }
                         }

@@ -2854,7 +2854,7 @@ namespace Simulator
 		{
 			string[] paramArray = a_strValue.Split('/');
 			int kind = int.Parse(paramArray[0]);
-			double time = double.Parse(paramArray[1]);
+			double time = double.Parse(paramArray[1], System.Globalization.CultureInfo.InvariantCulture);
 
 			if (kind > 0)
 			{
@@ -3267,7 +3267,7 @@ namespace Simulator
 				string[] paramArray2 = paramArray[i].Split('/');
 
 				int kind = int.Parse(paramArray2[0]);
-				double value = double.Parse(paramArray2[1]);
+				double value = double.Parse(paramArray2[1], System.Globalization.CultureInfo.InvariantCulture);
 
 				UpgradeStatus status;
 				if (!upgrade_status.ContainsKey(kind))
@@ -3350,7 +3350,7 @@ namespace Simulator
 			else if (type == NrPvpTech.eParamType.GATHER_DOUBLE)
 			{
 				//value(#number)
-				double value = double.Parse(param);
+				double value = double.Parse(param, System.Globalization.CultureInfo.InvariantCulture);
 
 				BattleUnit unit = BattleRoom.GetUnit((short)buildingId);
 				if(GameDef.IsTargetLive(unit))
@@ -3601,7 +3601,7 @@ namespace Simulator
 		}
 		private void Rune_ReduceMakeTimePlayer(int unitKind ,string value)
 		{
-			double val = double.Parse(value);
+			double val = double.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 			if (!ReduceMakeTime.ContainsKey(unitKind))
 			{
 				ReduceMakeTime.Add(unitKind, val);

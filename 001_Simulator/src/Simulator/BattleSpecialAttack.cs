@@ -33,7 +33,7 @@ namespace Simulator
 				}
 				else if (args[0] == "POWER")
 				{
-					powerPercent = double.Parse(args[1]);
+					powerPercent = double.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else if (args[0] == "EFFECT")
 				{

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using BaseTable;
 
 namespace Simulator
@@ -91,7 +92,7 @@ namespace Simulator
 				else if (createParam[i] == "COOL")
 				{
 					if(magics != null && magics[0] != null)
-						magics[0].SetMagicCoolTime( double.Parse(createParam[i + 1]) );
+						magics[0].SetMagicCoolTime( double.Parse(createParam[i + 1], CultureInfo.InvariantCulture) );
 				}
 				else if (createParam[i] == "NO_SKILL")
 				{
@@ -109,7 +110,7 @@ namespace Simulator
 				}
 				else if(createParam[i] == "CLIMB")
 				{
-					climbDist = double.Parse(createParam[i+1]);
+					climbDist = double.Parse(createParam[i+1], CultureInfo.InvariantCulture);
 				}
 				else if(createParam[i] == "MOVE")
 				{
@@ -123,7 +124,7 @@ namespace Simulator
 					BattleUnit workerClass = BattleRoom.CreateLinkSoldier(uid, 1024, Level, createPos.x+1.25, createPos.z+0.75, this);
 
 					NrPvpTech param = NrTSingleton<TablePvpTech>.Instance.Get(7019, battleRoom.Type);
-					workerClass.extraValue2 = double.Parse(param.param_value[0]);
+					workerClass.extraValue2 = double.Parse(param.param_value[0], CultureInfo.InvariantCulture);
 
 					param = NrTSingleton<TablePvpTech>.Instance.Get(7020, battleRoom.Type);
 					workerClass.extraValue = Int32.Parse(param.param_value[0]);
@@ -167,11 +168,11 @@ namespace Simulator
 			{
 				if (createParam[i] == "SCALE") 
 				{
-					simViewer.SetUnitScale( float.Parse(createParam[i + 1]) );
+					simViewer.SetUnitScale( float.Parse(createParam[i + 1], CultureInfo.InvariantCulture) );
 				}
 				else if (createParam[i] == "LOOK") 
 				{
-					simViewer.LookAt( float.Parse(createParam[i + 1]) );
+					simViewer.LookAt( float.Parse(createParam[i + 1], CultureInfo.InvariantCulture) );
 				}
 				else if (createParam[i] == "NO_REMOVE") 
 				{
@@ -199,15 +200,15 @@ namespace Simulator
 				else if(args[0] == "100TIME")
 				{
 					// 100TIME gives the time in hundredths: a value of 150 yields 1.5.
-					attackEffect_Time = double.Parse(args[1])/100d;
+					attackEffect_Time = double.Parse(args[1], CultureInfo.InvariantCulture)/100d;
 				}
 				else if(args[0] == "TIME")
 				{
-					attackEffect_Time = double.Parse(args[1]);
+					attackEffect_Time = double.Parse(args[1], CultureInfo.InvariantCulture);
 				}
 				else if(args[0] == "LVTIME")
 				{
-					attackEffect_TargetLvTime = double.Parse(args[1]);
+					attackEffect_TargetLvTime = double.Parse(args[1], CultureInfo.InvariantCulture);
 				}
 				else if (args[0] == "FREEZE")
 				{
@@ -223,22 +224,22 @@ namespace Simulator
 				}
 				else if(args[0] == "DOTDMG")
 				{
-					attackEffect_DotDmg = double.Parse(args[1]);
+					attackEffect_DotDmg = double.Parse(args[1], CultureInfo.InvariantCulture);
 				}
 				else if(args[0] == "KNOCKBACK")
 				{
-					attackEffect_KnockBackDist = double.Parse(args[1]);
+					attackEffect_KnockBackDist = double.Parse(args[1], CultureInfo.InvariantCulture);
 					if(args.Length > 2)
 					{
-						attackEffect_KnockBackTime = double.Parse(args[2]);
+						attackEffect_KnockBackTime = double.Parse(args[2], CultureInfo.InvariantCulture);
 					}
 				}
 				else if(args[0] == "CHANNELING")
 				{
-					attackEffect_channelingTime = double.Parse(args[1]);
+					attackEffect_channelingTime = double.Parse(args[1], CultureInfo.InvariantCulture);
 					if(args.Length > 2)
 					{
-						attackEffect_channelingStart = double.Parse(args[2]);
+						attackEffect_channelingStart = double.Parse(args[2], CultureInfo.InvariantCulture);
 					}
 				}
 			}

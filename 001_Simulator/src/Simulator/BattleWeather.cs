@@ -1,6 +1,7 @@
 namespace Simulator {
 	using UnityEngine;
 	using System.Collections.Generic;
+	using System.Globalization;
 	using System.Xml.XPath;
 
 	public class BattleWeather
@@ -351,7 +352,7 @@ namespace Simulator {
 		// 전투 시작 후 n초에 발동
 		bool AFTERTIME(string param)
 		{
-			double afterTime = double.Parse(param);
+			double afterTime = double.Parse(param, CultureInfo.InvariantCulture);
 			if (afterTime > elapsedTime) return false;
 
 			return true;
@@ -365,7 +366,7 @@ namespace Simulator {
 			// The parameter is a factor followed by unit kinds, all separated by '/', for example
 			// "0.8/3/5" sets 0.8 for kinds 3 and 5.
 			string[] splits = param.Split('/');
-			double atkVal = double.Parse(splits[0]);
+			double atkVal = double.Parse(splits[0], CultureInfo.InvariantCulture);
 
 			for (int i = 1; i < splits.Length; ++i)
 			{
@@ -407,7 +408,7 @@ namespace Simulator {
 		void DEFPOWER(string param)
 		{
 			string[] splits = param.Split('/');
-			double defVal = double.Parse(splits[0]);
+			double defVal = double.Parse(splits[0], CultureInfo.InvariantCulture);
 
 			for (int i = 1; i < splits.Length; ++i)
 			{
@@ -444,7 +445,7 @@ namespace Simulator {
 		void SPEED(string param)
 		{
 			string[] splits = param.Split('/');
-			double spdVal = double.Parse(splits[0]);
+			double spdVal = double.Parse(splits[0], CultureInfo.InvariantCulture);
 
 			for (int i = 1; i < splits.Length; ++i)
 			{
@@ -504,7 +505,7 @@ namespace Simulator {
 			// The cooldown counts from the start of the current weather's duration plus a random
 			// extra, for example 100 + 30 + a roll between 10 and 20.
 			double coolTime = elapsedTime + durationTime;
-			coolTime += battleRoom.simRandom.Range(double.Parse(splits[0]), double.Parse(splits[1]));
+			coolTime += battleRoom.simRandom.Range(double.Parse(splits[0], CultureInfo.InvariantCulture), double.Parse(splits[1], CultureInfo.InvariantCulture));
 			weatherCoolTime = coolTime;
 		}
 
