@@ -127,7 +127,7 @@ namespace BaseTable
 
 		public object Clone()
 		{
-			return this;
+			return this.MemberwiseClone();
 		}
 
 		public enum ATTACK_TYPE
