@@ -15,7 +15,7 @@ namespace BaseTable
         /// </summary>
         public Dictionary<string, ushort> atb_table = new Dictionary<string, ushort>();
         /// <summary>
-        /// Kind, then level, to a rune detail entry; the same objects are also held in _table.
+        /// Kind, then level, to a rune detail entry; the first entry of each kind is also held in _table.
         /// </summary>
         Dictionary<int, Dictionary<int, NrRuneDetailInfo>> _level_table = new Dictionary<int, Dictionary<int, NrRuneDetailInfo>>();
 		
@@ -46,12 +46,12 @@ namespace BaseTable
 		}
 
         /// <summary>
-        /// _table.Add throws on a duplicate kind before the level table is touched, so in that case
-        /// only one entry per kind ever reaches _level_table.
+        /// _table keeps the first entry of each kind; every level of a kind is kept in _level_table.
         /// </summary>
         public void AddRuneInfoDetail(int kind, NrRuneDetailInfo info)
         {
-            _table.Add(kind, info);
+            if (!_table.ContainsKey(kind))
+                _table.Add(kind, info);
 
             if (!_level_table.ContainsKey(info.kind))
                 _level_table.Add(info.kind, new Dictionary<int, NrRuneDetailInfo>());
