@@ -410,11 +410,11 @@ namespace BaseTable {
         }
 
         /// <summary>
-        /// Sorts whichever kindList is current when the switch runs, not necessarily the one named
-        /// by type. Call KindList(type) first so the two match.
+        /// Sorts the kindList named by type and leaves useInfoType set to that mode.
         /// </summary>
         public void MakeSortedKindList(NrUnitInfoType type)
         {
+            this.useInfoType = type;
             switch (type)
             {
                 case NrUnitInfoType.SIEGE: this.kindList.Sort(this._sort_unit_kind_COC); break;
