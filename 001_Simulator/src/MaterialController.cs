@@ -9,6 +9,10 @@ public class MaterialController{
     /// </summary>
     private Dictionary<int, Material> SharedMaterialCache = new Dictionary<int, Material>();
     /// <summary>
+    /// Keyed by GameObject instance ID. Holds every shared material slot of each renderer.
+    /// </summary>
+    private Dictionary<int, Material[]> SharedMaterialsCache = new Dictionary<int, Material[]>();
+    /// <summary>
     /// One tinted material per exact colour value, shared by every bar with that colour.
     /// </summary>
     private Dictionary<Color, Material> HPMaterials = new Dictionary<Color, Material>();
@@ -73,11 +77,13 @@ public class MaterialController{
             // Only one model's state is held at a time. Calling this again drops the previous
             // model.
             SharedMaterialCache.Clear();
+            SharedMaterialsCache.Clear();
             Renderer[] renders = go.GetComponentsInChildren<Renderer>(true);
 
             foreach (Renderer rend in renders)
             {
                 SharedMaterialCache.Add(rend.gameObject.GetInstanceID(), rend.sharedMaterial);
+                SharedMaterialsCache.Add(rend.gameObject.GetInstanceID(), rend.sharedMaterials);
             }
         }
         catch (Exception e)
@@ -104,7 +110,7 @@ public class MaterialController{
                 if (!SharedMaterialCache.ContainsKey(instanceId))
                     continue;
 
-                renders[i].material = SharedMaterialCache[instanceId];
+                renders[i].sharedMaterials = SharedMaterialsCache[instanceId];
             }
         }
         catch (Exception e)
@@ -147,10 +153,11 @@ public class MaterialController{
         }
         else
         {
-            // The first request for a colour creates this renderer's instance, tints it and caches
-            // it. Later requests with the same colour reuse it.
-            Material mat = renderer.material;
+            // The first request for a colour creates a new copy of this renderer's material, tints it
+            // and caches it. Later requests with the same colour reuse it.
+            Material mat = new Material(renderer.sharedMaterial);
             mat.SetColor("_Color", headupColor);
+            renderer.sharedMaterial = mat;
             HPMaterials.Add(headupColor, mat);
         }
     }
