@@ -450,8 +450,9 @@ namespace NavMeshPlus.Plugin
 			groundOrigin 		= gridCache.groundOrigin;
 			groundHeight 		= gridCache.groundHeight;
 			boundarySlope 		= gridCache.boundarySlope;
+			climbSlope 			= gridCache.climbSlope;
 			// climbHeight is copied here but recomputed from climbSlope by InitializeRuntimeData.
-			// climbSlope itself is not copied.
+			// climbSlope is copied above so that recomputation matches the source.
 			climbHeight 		= gridCache.climbHeight;
 			navMeshDistance		= gridCache.navMeshDistance;
 			staticMask 			= gridCache.staticMask;
@@ -592,9 +593,9 @@ namespace NavMeshPlus.Plugin
 					cells[i].VisitedMark(0);
 				}
 			} else {
-				int ix1 = x-limit+1;
+				int ix1 = x-limit;
 				int ix2 = x+limit+1;
-				int iz1 = z-limit+1;
+				int iz1 = z-limit;
 				int iz2 = z+limit+1;
 				
 				if( ix1 < 1 ) ix1 = 1;
