@@ -170,12 +170,12 @@ namespace NavMeshPlus.Plugin
         }
 
         /// <summary>
-        /// Adds 0.5 and then truncates toward zero. This rounds correctly for positive values only:
-        /// -1.7 becomes -1 rather than -2.
+        /// Adds 0.5 and then takes the floor, so halves round upward and negative values round
+        /// correctly: -1.7 becomes -2.
         /// </summary>
         private static short Round(double d)
         {
-            return (short)(d + 0.5);
+            return (short)Math.Floor(d + 0.5);
         }
         
     }
