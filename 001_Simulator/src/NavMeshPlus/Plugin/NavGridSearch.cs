@@ -336,8 +336,8 @@ namespace NavMeshPlus.Plugin
 			}
 			if(size == 1)
 			{
-				// A single cell passes if it is navigable or its weight is below 255.
-				return gridCells[pnt.y, pnt.x].isNavigable || gridCells[pnt.y, pnt.x].weight < 255;
+				// A single cell passes if it is navigable and its weight is below 255.
+				return gridCells[pnt.y, pnt.x].isNavigable && gridCells[pnt.y, pnt.x].weight < 255;
 			}
 
 			Point begPnt = pnt;
@@ -361,7 +361,7 @@ namespace NavMeshPlus.Plugin
 				for(int x = begPnt.x; x < endPnt.x; ++x)
 				{
 					var gc = gridCells[y, x];
-					if(!gc.isNavigable || gc.weight >= 255)
+					if(gc==null || !gc.isNavigable || gc.weight >= 255)
 					{
 						return false;
 					}
