@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using Simulator;
 
 /// <summary>
@@ -209,6 +210,6 @@ public class NkArithmeticD
             return Vector3d.zero;
         }
 
-        return new Vector3d(Convert.ToDouble(temp[0]), Convert.ToDouble(temp[1]), Convert.ToDouble(temp[2]));
+        return new Vector3d(Convert.ToDouble(temp[0], CultureInfo.InvariantCulture), Convert.ToDouble(temp[1], CultureInfo.InvariantCulture), Convert.ToDouble(temp[2], CultureInfo.InvariantCulture));
     }
 }

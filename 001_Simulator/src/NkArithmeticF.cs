@@ -198,12 +198,12 @@ public class NkArithmeticF {
     }
     public static Vector3 stringToVector3(string str) {
         string[] temp = str.Split(',');
-        // float.Parse uses the current culture and throws on text that is not a number.
+        // float.Parse throws on text that is not a number.
         if (temp.Length != 3) { return Vector3.zero; }
         Vector3 vector3 = new Vector3 {
-            x = float.Parse(temp[0]),
-            y = float.Parse(temp[1]),
-            z = float.Parse(temp[2])
+            x = float.Parse(temp[0], System.Globalization.CultureInfo.InvariantCulture),
+            y = float.Parse(temp[1], System.Globalization.CultureInfo.InvariantCulture),
+            z = float.Parse(temp[2], System.Globalization.CultureInfo.InvariantCulture)
         };
         return vector3;
     }
