@@ -58,7 +58,7 @@ public class NkArithmeticD
         double yy = Mathd.Sqrt((outB.x - pivot.x) * (outB.x - pivot.x) + (outB.z - pivot.z) * (outB.z - pivot.z));
 
 
-        double acs = Mathd.Acos(inner / (xx * yy));
+        double acs = Mathd.Acos(Mathd.Clamp(inner / (xx * yy), -1d, 1d));
         acs = acs * 180 / Mathf.PI;
         return acs;
     }

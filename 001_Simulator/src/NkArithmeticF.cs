@@ -73,7 +73,7 @@ public class NkArithmeticF {
         double DivA = (X1_X * X2_X) + (X1_Z * X2_Z);
         double DivB = Math.Sqrt((outA_X - pivot_X) * (outA_X - pivot_X) + (outA_Z - pivot_Z) * (outA_Z - pivot_Z)); ;
         double DivC = Math.Sqrt((outB_X - pivot_X) * (outB_X - pivot_X) + (outB_Z - pivot_Z) * (outB_Z - pivot_Z));
-        double DivD = Math.Acos(DivA / (DivB * DivC));
+        double DivD = Math.Acos(Math.Max(-1d, Math.Min(1d, DivA / (DivB * DivC))));
 
         return (DivD * 180) / Math.PI;
     }
