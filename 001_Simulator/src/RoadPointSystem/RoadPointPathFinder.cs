@@ -280,8 +280,6 @@ namespace RoadPointSystem
 
 		public void JsonImport(string filePath)
 		{
-			roadPoints = null;
-
 			String jsonString = String.Empty;
 			// Files are read and written as UTF-16 (Encoding.Unicode), and both sides must use the
 			// same encoding.
@@ -291,8 +289,10 @@ namespace RoadPointSystem
 				sr.Close();
 			}
 
-			roadPoints = (RoadPoints)fastJSON.JSON.ToObject<RoadPoints>(jsonString);
-			roadPoints.IndexToLink();
+			// A file that fails to read or parse leaves the graph as it was.
+			RoadPoints imported = (RoadPoints)fastJSON.JSON.ToObject<RoadPoints>(jsonString);
+			imported.IndexToLink();
+			roadPoints = imported;
 		}
 
 		public void JsonExport(string filePath)
