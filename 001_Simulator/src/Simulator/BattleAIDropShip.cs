@@ -138,7 +138,7 @@ namespace Simulator
                 NavMeshPlus.Plugin.GridCell gridCell = _unit.agent.navService.GetCell(_unit.CenterPos);
                 // Boarding only starts when the nearest unit is within RIDE_DIST and the transport
                 // stands on a cell of weight 1; otherwise it keeps waiting in this state.
-                if (minDist > RIDE_DIST)
+                if (minDist > RIDE_DIST && _unit.vehicleReserve.Count > 0)
                 {
                     _unit.RequestPathFind(minDistPos);
                 }
