@@ -228,10 +228,10 @@ namespace Simulator
                 // 보조타겟이 있으면 보조타겟 처리
                 if(GameDef.IsTargetLive(_unit.SubTarget))
                 {
-                    // A negative priority lets the sub target take over, while the host's target
-                    // needs a positive priority for the host to be chosen.
+                    // A positive priority lets the sub target take over, as the host's target
+                    // also needs a positive priority for the host to be chosen.
                     int priority = NrTSingleton<TableBattlePriority>.Instance.GetPriority(_unit.Kind, _unit.SubTarget.Kind, _room.Type);
-                    if(priority < 0)
+                    if(priority > 0)
                         _unit.Target = _unit.SubTarget;
                 }
                 else if(GameDef.IsTargetLive(_unit.hostTarget) && GameDef.IsTargetLive(_unit.hostTarget.Target)){
