@@ -34,9 +34,9 @@ namespace Simulator
             // value.
             this.elapsedTime = _unit.BattleRoom.ElapsedTime;
 
-            // Idle units are skipped here, so the Idle branches in CheckGoHome are reached only on
-            // calls from outside Execute.
-            if (_unit.State == BattleUnit.eState.Idle || _unit.State == BattleUnit.eState.Casting ||
+            // Casting, stunned, trapped or frozen units are skipped here; Idle units keep running so
+            // CheckGoHome can act on them.
+            if (_unit.State == BattleUnit.eState.Casting ||
                 _unit.BeStun || _unit.BeTrap || _unit.BeFreezing)
                 return AiStateReturn.NoCountState;
 
@@ -103,7 +103,7 @@ namespace Simulator
         /// </summary>
         void OrderMove()
         {
-	        if ( _unit.NonMove || _unit.MoveSpeed <= 0 || _unit.Target == null ) return;
+	        if ( _unit.NonMove || _unit.MoveSpeed <= 0 ) return;
 	        if ( _unit.State == BattleUnit.eState.Attack || _unit.State == BattleUnit.eState.Casting || _unit.Casting ) return;
 	        if ( _unit.CallFlag || _unit.CallFollow ) return;
 	        
