@@ -45,7 +45,7 @@ namespace Simulator
         public override BattleBullet Update()
         {
             // The tick test comes first, so a tick due at or after endTime still deals damage
-            // before the zone is removed on a later update.
+            // before the zone is removed.
             if (SyncData.IsT1OverT2(elapsedTime, lastLoopTime + loopTime))
             {
                 lastLoopTime = elapsedTime;
@@ -83,7 +83,7 @@ namespace Simulator
                         unit.OnDamaged(null, ownerPlayer, (int)(damage * weight));
                     }
                 }
-                result = STATE_BULLET.REUSE;
+                result = SyncData.IsT1OverT2(elapsedTime, endTime) ? STATE_BULLET.REMOVE : STATE_BULLET.REUSE;
                 return this;
             }
             else if (SyncData.IsT1OverT2(elapsedTime, endTime))
