@@ -54,9 +54,9 @@ namespace Simulator
 			
 			if ( this.Info.BULLETTYPE == BaseTable.NrMagicInfo.eBulletType.BULLET )
 			{
-				// This measures to the targetPos argument, not targetPosition, so a unit-target
-				// call (which passes zero) measures to the origin.
-				double dis = NkArithmeticD.Distance2DFromVec3( this.startPosition, targetPos );
+				// This measures to targetPosition, which holds the target unit's position
+				// when a unit-target call passes zero.
+				double dis = NkArithmeticD.Distance2DFromVec3( this.startPosition, this.targetPosition );
 				this.hitTime	= elapsedTime + (Info.BULLETSPEED * dis);
 			}
 			else if ( this.Info.BULLETTYPE == BaseTable.NrMagicInfo.eBulletType.INSTANT )
