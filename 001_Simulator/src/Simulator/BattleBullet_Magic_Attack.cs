@@ -79,14 +79,6 @@ namespace Simulator
                 }
             }
 
-            // This repeats the CANCEL_BREAK test without the flag, so a dead or non-casting owner
-            // removes the bullet whatever the table says, and with no final hit.
-            if (GameDef.IsTargetDead(owner) || owner.Casting == false)
-            {
-                result = STATE_BULLET.REMOVE;
-                return this;
-            }
-
             // A loop time of zero or less skips ticking entirely and goes straight to the final
             // hit on the first update.
             if (SyncData.IsT1OverT2(keepTime, elapsedTime) && multiHitLoopTime > 0f)
