@@ -1826,11 +1826,14 @@ namespace Simulator
 			List<Vector3d> posList = new List<Vector3d>();
 			for (int i = 0; i < buildingList.Count; i++)
 			{
-				// Kinds 15, 0 and 46 are the buildings used as targets. If the enemy has none, the
-				// index below is invalid.
+				// Kinds 15, 0 and 46 are the buildings used as targets. If the enemy has none, zero
+				// is returned.
 				if (buildingList[i].Kind == 15 || buildingList[i].Kind == 0 || buildingList[i].Kind == 46)
 					posList.Add(buildingList[i].CenterPos);
 			}
+
+			if (posList.Count == 0)
+				return Vector3d.zero;
 
 			idxRandom = player.BattleRoom.simRandom.Range(0, posList.Count - 1);
 			return posList[idxRandom];
@@ -1847,6 +1850,9 @@ namespace Simulator
 				if (buildingList[i].Kind == 15 || buildingList[i].Kind == 0 || buildingList[i].Kind == 46)
 					posList.Add(buildingList[i].CenterPos);
 			}
+
+			if (posList.Count == 0)
+				return Vector3d.zero;
 
 			int idxRandom = player.BattleRoom.simRandom.Range(0, posList.Count - 1);
 			return posList[idxRandom];
@@ -2283,6 +2289,7 @@ namespace Simulator
 				autoMulti = false;
 				return;
 			}
+			autoMulti = true;
 		}
 
 		void MOVE_HOME(string param)
@@ -2411,10 +2418,10 @@ namespace Simulator
 				List<int> destList = makeGeneralList[i].generalKindList;
 
 				int j = 0;
-				for (j = 0; j < destList.Count; j++)
+				for (j = 0; j < destList.Count && j < srcList.Count; j++)
 				{
-					// Compares kind lists by prefix. The new list must be at least as long as each
-					// stored one, or indexing past its end fails. A stored list whose first kind
+					// Compares kind lists by prefix. A stored list longer than the new one is not
+					// replaced. A stored list whose first kind
 					// differs is skipped, and a full match is replaced.
 					if (destList[j] != srcList[j])
 						break;
@@ -2450,7 +2457,7 @@ namespace Simulator
 				List<int> destList = makeGeneralList[i].generalKindList;
 
 				int j = 0;
-				for (j = 0; j < destList.Count; j++)
+				for (j = 0; j < destList.Count && j < kindList.Count; j++)
 				{
 					if (destList[j] != kindList[j])
 						break;
