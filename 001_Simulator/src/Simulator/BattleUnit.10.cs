@@ -4,6 +4,7 @@ namespace Simulator
     using NavMeshPlus.Plugin;
     using ValtaNix;
     using System;
+    using System.Globalization;
     using System.Runtime.CompilerServices;
     using UnityEngine;
 
@@ -773,9 +774,9 @@ namespace Simulator
                         BattleUnit unit =
                             this.BattleRoom.CreateUnit(this.UID, this.barrack_makingUnitKind, lv,
                             makePos.x, makePos.z, false, null);
-                        // This runs before the null check below, so a failed CreateUnit cannot be
-                        // absorbed here.
-                        unit.hostTarget = this.curPlayer.GetGeneral(this.barrack_makingUnitHostID);
+                        // Skipped when CreateUnit failed, so the error branch below reports it.
+                        if (unit != null)
+                            unit.hostTarget = this.curPlayer.GetGeneral(this.barrack_makingUnitHostID);
                         if ((unit != null) && (unit.hostTarget != null))
                         {
                             BattleUnit hostTarget = unit.hostTarget;
@@ -1050,24 +1051,24 @@ namespace Simulator
         }
         private void Rune_ReduceCastTime(string value)
         {
-            double num = double.Parse(value);
+            double num = double.Parse(value, CultureInfo.InvariantCulture);
             this.reduceCastTime += num;
         }
         private void Rune_ReduceCoolTime(string value)
         {
-            double num = double.Parse(value);
+            double num = double.Parse(value, CultureInfo.InvariantCulture);
             this.reduceCoolTime += num;
         }
         private void Rune_AddMoveSpd(string value)
         {
-            double num = double.Parse(value);
+            double num = double.Parse(value, CultureInfo.InvariantCulture);
             // Goes through the MoveSpeed property, so the agent speed is updated too.
-            this.MoveSpeed += num;
+            this.MoveSpeed = this.movespeed + num;
         }
         private void Rune_AddAtkSpd(string value)
         {
-            double num = double.Parse(value);
-            this.AttackSpeed += num;
+            double num = double.Parse(value, CultureInfo.InvariantCulture);
+            this.AttackSpeed = this.attackspeed + num;
         }
         private void Rune_ReduceCost(string value)
         {
@@ -1076,7 +1077,7 @@ namespace Simulator
         }
         private void Rune_ReduceMakeTime(string value)
         {
-            double num = double.Parse(value);
+            double num = double.Parse(value, CultureInfo.InvariantCulture);
             this.reduceMakeTime += num;
         }
         private void Rune_AttackToHeal(string value)
@@ -1086,7 +1087,7 @@ namespace Simulator
         }
         private void Rune_AttackToLifeSteal(string value)
         {
-            double num = double.Parse(value);
+            double num = double.Parse(value, CultureInfo.InvariantCulture);
             this.attackToLifeSteal += num;
         }
         /// <summary>
@@ -1104,27 +1105,27 @@ namespace Simulator
         }
         private void Rune_ResistGeneral(string value)
         {
-            double num = double.Parse(value);
+            double num = double.Parse(value, CultureInfo.InvariantCulture);
             this.resistGeneral += num;
         }
         private void Rune_ResistSoldier(string value)
         {
-            double num = double.Parse(value);
+            double num = double.Parse(value, CultureInfo.InvariantCulture);
             this.resistSoldier += num;
         }
         private void Rune_ResistBuilding(string value)
         {
-            double num = double.Parse(value);
+            double num = double.Parse(value, CultureInfo.InvariantCulture);
             this.resistBuilding += num;
         }
         private void Rune_ResistMagic(string value)
         {
-            double num = double.Parse(value);
+            double num = double.Parse(value, CultureInfo.InvariantCulture);
             this.resistMagic += num;
         }
         private void Rune_CriticalDmg(string value)
         {
-            double num = double.Parse(value);
+            double num = double.Parse(value, CultureInfo.InvariantCulture);
             this.criticalDamage += num;
         }
         private void Rune_CriticalChn(string value)
@@ -1147,7 +1148,7 @@ namespace Simulator
         }
         private void Rune_CriticalDmgMagic(string value)
         {
-            double num = double.Parse(value);
+            double num = double.Parse(value, CultureInfo.InvariantCulture);
             this.criticalDamageMagic += num;
         }
         private void Rune_CriticalChnMagic(string value)
@@ -1164,7 +1165,7 @@ namespace Simulator
         {
             string[] strValue = value.Split(';');
             string effectName = strValue[0];
-            float time = float.Parse(strValue[1]);
+            float time = float.Parse(strValue[1], CultureInfo.InvariantCulture);
             this.simViewer.ShowEffect(effectName, Vector3d.down, time, -1, this.id);
         }
     }
