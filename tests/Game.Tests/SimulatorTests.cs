@@ -140,6 +140,19 @@ public class SimulatorTests
 	}
 
 	[Fact]
+	public void AnUpgradeForAllMeleeUnitsRaisesTheHpOfASwordmanMadeAfterIt()
+	{
+		var sim = SetUpSiege(7);
+		SimBattleRoom room = sim.battleRoom;
+		sim.Update(0.05f);
+		int hp = room.CreateUnit(Attacker, Swordman, 1, 14, 16).MaxHP;
+
+		// -4 is the group key of every melee unit.
+		room.GetPlayer(Attacker).UpgradeAction_Status(NrPvpTech.eParamType.STATUS_HP, "-4/100");
+		Assert.Equal(hp + 100, room.CreateUnit(Attacker, Swordman, 1, 14, 17).MaxHP);
+	}
+
+	[Fact]
 	public void TheSameSeedDrawsTheSameNumbersAndIntegerRangesIncludeBothEnds()
 	{
 		var a = new WellRandom.Random(42, null);

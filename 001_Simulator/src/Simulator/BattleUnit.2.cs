@@ -957,8 +957,8 @@ namespace Simulator
         {
             bool upgradestatus = false;
 
-            // The first match sets the flag. The bonuses below always read the entry for this
-            // unit's own kind, even when the match came from a group key such as -1 to -7.
+            // The first match sets the flag. The bonuses below read the entry that matched, either
+            // this unit's own kind or a group key such as -1 to -7.
             if (curPlayer.upgrade_status.ContainsKey(kind))
             {
                 upgradestatus = true;
@@ -1005,18 +1005,33 @@ namespace Simulator
         /// </summary>
         private void UpgradeSettingApply()
         {
-            MaxHP += curPlayer.upgrade_status[kind].hp;
-            HP += curPlayer.upgrade_status[kind].hp;
+            int key = UpgradeStatusKey();
+            MaxHP += curPlayer.upgrade_status[key].hp;
+            HP += curPlayer.upgrade_status[key].hp;
             var oldMaxHP = MaxHP;
-            MaxHP = MaxHP + (int)(MaxHP * curPlayer.upgrade_status[kind].hp_per);
+            MaxHP = MaxHP + (int)(MaxHP * curPlayer.upgrade_status[key].hp_per);
             HP = HP + MaxHP - oldMaxHP;
-            AttackPower += curPlayer.upgrade_status[kind].ap;
-            AttackPower = AttackPower + (int)(AttackPower * curPlayer.upgrade_status[kind].ap_per);
-            AttackRange = (double)(AttackRange + AttackRange * curPlayer.upgrade_status[kind].range_max_per);
-            AttackRangeMin = (double)(AttackRangeMin + AttackRangeMin * curPlayer.upgrade_status[kind].range_min_per);
-            AttackSpeed = (double)(AttackSpeed + AttackSpeed * curPlayer.upgrade_status[kind].speed_attack_per);
-            MoveSpeed = (double)(MoveSpeed + MoveSpeed * curPlayer.upgrade_status[kind].speed_move_per);
+            AttackPower += curPlayer.upgrade_status[key].ap;
+            AttackPower = AttackPower + (int)(AttackPower * curPlayer.upgrade_status[key].ap_per);
+            AttackRange = (double)(AttackRange + AttackRange * curPlayer.upgrade_status[key].range_max_per);
+            AttackRangeMin = (double)(AttackRangeMin + AttackRangeMin * curPlayer.upgrade_status[key].range_min_per);
+            AttackSpeed = (double)(AttackSpeed + AttackSpeed * curPlayer.upgrade_status[key].speed_attack_per);
+            MoveSpeed = (double)(MoveSpeed + MoveSpeed * curPlayer.upgrade_status[key].speed_move_per);
             agent.speed = MoveSpeed;
+        }
+
+        private int UpgradeStatusKey()
+        {
+            var status = curPlayer.upgrade_status;
+            if (status.ContainsKey(kind)) return kind;
+            if (Info.Type == 1 && status.ContainsKey(-1)) return -1;
+            if (Info.Type == 2 && status.ContainsKey(-2)) return -2;
+            if (Info.Type == 3 && status.ContainsKey(-3)) return -3;
+            if (Info.AttackType == "Melee" && status.ContainsKey(-4)) return -4;
+            if (Info.AttackType == "Range" && status.ContainsKey(-5)) return -5;
+            if (Info.AttackType == "Melee" && Info.Type == 2 && status.ContainsKey(-6)) return -6;
+            if (Info.AttackType == "Range" && Info.Type == 2 && status.ContainsKey(-7)) return -7;
+            return kind;
         }
 
         private void MagicStateSetting()
