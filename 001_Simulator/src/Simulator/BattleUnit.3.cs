@@ -100,8 +100,8 @@ namespace Simulator
 				}
 				else if (createParam[i] == "COMPLETE_TIME")
 				{
-					// completeTime holds an absolute elapsed-time point here, not a duration.
-					completeTime = elapsedTime + int.Parse(createParam[i + 1]);
+					// completeTime holds a duration here, not an absolute elapsed-time point.
+					completeTime = int.Parse(createParam[i + 1]);
 				}
 				else if (createParam[i] == "ARCHER")
 				{
