@@ -772,7 +772,7 @@ namespace Simulator
 
 				List<MapCell> cells = new List<MapCell>();
 				List<MapCell> closeCells = new List<MapCell>();
-				int closeValue = 0;
+				int closeValue = int.MaxValue;
 
 				Vector3d targetPos = Vector3d.zero;
 				foreach (MapCell point in _list)
@@ -787,8 +787,8 @@ namespace Simulator
 					// 이므로 이 값을 기준으로 삼아 특정 높이 이상에 있는 cell 만 후보군에 올려 놓는다.
 					if (_distance <= findRange && point.gridCell.height > 2.5f)
 					{
-						// closeValue starts at 0, so only cells with a value of 0 or below are
-						// ever chosen.
+						// closeValue tracks the lowest cell value among the candidates, so only
+						// the least-picked cells are chosen.
 						if (point.cellValue < closeValue)
 							closeValue = point.cellValue;
 
@@ -1266,9 +1266,9 @@ namespace Simulator
 
 				if (attackEffect_Freeze == true)
 				{
-					// Freeze time is shortened by the attacker's Regist_Freeze taken as a
+					// Freeze time is shortened by the target's Regist_Freeze taken as a
 					// percentage of a second. 50 removes 0.5 seconds.
-					time -= (Info.Regist_Freeze / 100f);
+					time -= (_target.Info.Regist_Freeze / 100f);
 					options.Add(new BuffFreeze(time));
 				}
 
