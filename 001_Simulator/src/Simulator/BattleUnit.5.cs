@@ -158,14 +158,14 @@ namespace Simulator
 				attackerUnit.StatusChange_Hp((int)(attackerUnit.AttackToLifeSteal * damage), false);
 			}
 
-			// These heals go to the attacker and do not check IsTargetLive, so a null attacker
-			// together with a positive AttackToHeal or MagicToHeal would throw here.
-			if (0 < this.AttackToHeal)
+			// These heals go to the attacker and do not check IsTargetLive; they are skipped
+			// when there is no attacker.
+			if (0 < this.AttackToHeal && attackerUnit != null)
 			{
 				attackerUnit.StatusChange_Hp(this.AttackToHeal, false);
 			}
 
-			if (0 < this.MagicToHeal)
+			if (0 < this.MagicToHeal && attackerUnit != null)
 			{
 				attackerUnit.StatusChange_Hp(this.MagicToHeal, false);
 			}
@@ -367,12 +367,15 @@ namespace Simulator
 			{
 				if (battleRoom.Type == SimBattleRoom.eType.HUNT)
 				{
-					// The hunt record reads attackerUnit without a null check, so a HUNT kill
-					// needs a non-null attacker.
+					// The killer fields of the hunt record are filled only when there is an
+					// attacker unit.
 					HuntRecord record = new HuntRecord();
-					record.killer_unit_uid = attackerUnit.uid;
-					record.killer_unit_kind = attackerUnit.kind;
-					record.killer_unit_level = attackerUnit.acstat.Level;
+					if (attackerUnit != null)
+					{
+						record.killer_unit_uid = attackerUnit.uid;
+						record.killer_unit_kind = attackerUnit.kind;
+						record.killer_unit_level = attackerUnit.acstat.Level;
+					}
 					record.dead_unit_uid = uid;
 					record.dead_unit_kind = kind;
 					record.dead_unit_level = acstat.Level;
