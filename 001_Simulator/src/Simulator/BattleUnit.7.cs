@@ -221,8 +221,9 @@ namespace Simulator
                 generalSoldiers.Add(_unit);
             }
 
-            // simViewer is dereferenced without a null check here, unlike _unit.simViewer below.
-            simViewer.ShowGeneralCapacity(generalUnitSpace, generalMaxUnitSpace, true);
+            // simViewer may be null when no viewer is attached, as may _unit.simViewer below.
+            if (simViewer != null)
+                simViewer.ShowGeneralCapacity(generalUnitSpace, generalMaxUnitSpace, true);
 
             if (_unit.simViewer != null)
                 _unit.simViewer.SetUnitSelectEffect(true, true, ID);
@@ -344,7 +345,7 @@ namespace Simulator
 
             // A slot that falls on a heavy or inaccessible cell cannot be reached, so the soldier
             // heads for the commander's centre instead.
-            if (cell.gridCell == null || cell.gridCell.weight > 1 || cell.gridCell.GetFlagMask(NavMeshPlus.Plugin.NavMeshFlags.CanNotAccess) == true)//장애물에 덮어쓰일수있는지 체크
+            if (cell == null || cell.gridCell == null || cell.gridCell.weight > 1 || cell.gridCell.GetFlagMask(NavMeshPlus.Plugin.NavMeshFlags.CanNotAccess) == true)//장애물에 덮어쓰일수있는지 체크
             {
                 dist_follow_target = NkArithmeticD.Distance2DFromVec3(hostTarget.CenterPos, CenterPos);
 
