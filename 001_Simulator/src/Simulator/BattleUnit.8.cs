@@ -68,7 +68,7 @@ namespace Simulator
                 // After the break, pos still holds the first weighted cell that was found, so the
                 // building looked up here is the one being overlapped.
                 BattleUnit target = battleRoom.GetBuildingPos((int)pos.x, (int)pos.z);
-                if (GameDef.IsResourceObject(target.kind))    //자원은 면역
+                if (target == null || GameDef.IsResourceObject(target.kind))    //자원은 면역
                     return;
 
                 dir = Vector3d.zero;
@@ -673,6 +673,7 @@ namespace Simulator
 
 				if (unitType == GameDef.eUnitType.Soldier)
 				{
+					overLap = false;
 					for (int j = 0; j < teamUnits.Count; j++)
 					{
 						dist = NkArithmeticD.Distance2DFromVec3(teamUnits[j].CenterPos, dir);
@@ -701,6 +702,8 @@ namespace Simulator
 				// If no slot fits, the result is a point 0.1 from the target centre, on the
 				// attacker's side.
 				retPos = Vector3d.Normalize(CenterPos - _target.CenterPos) / 10 + _target.CenterPos;
+				_target.versusUnitAggro -= 4;
+				beforeTarget = null;
 				return retPos;
 			}
 
@@ -802,7 +805,7 @@ namespace Simulator
 
             //마지막 셀의 높이가 현재 높이보다 낮으면 체크
             mapCell = battleRoom.CellManager.GetCell(pos2.x, pos2.z);
-            if (needCheck && mapCell.gridCell != null && mapCell.gridCell.height < height)
+            if (needCheck && mapCell != null && mapCell.gridCell != null && mapCell.gridCell.height < height)
             {
                 dist = 1000000; //무한대
             }
