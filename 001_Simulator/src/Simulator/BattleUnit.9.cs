@@ -843,7 +843,7 @@ namespace Simulator
                 }
                 else if (GameDef.IsTargetLive(hostTarget) && GameDef.IsTargetLive(hostTarget.Target) && hostTarget.Target.invincible == false)
                 {
-                    int priority = NrTSingleton<BaseTable.TableBattlePriority>.Instance.GetPriority(Kind, hostTarget.Kind, battleRoom.Type);
+                    int priority = NrTSingleton<BaseTable.TableBattlePriority>.Instance.GetPriority(Kind, hostTarget.Target.Kind, battleRoom.Type);
                     if (priority > 0)
                         Target = hostTarget.Target;
                 }
@@ -1019,7 +1019,10 @@ namespace Simulator
 
             BaseTable.NrMagicInfo magicData = NrTSingleton<BaseTable.TableMagicInfo>.Instance.Get(buffObject.magicKind, BattleRoom.Type);
             if (magicData == null)
+            {
                 MPLOG.LogServerError("[BuffObjectAction] buff object is NULL " + buffObject.magicKind);
+                return false;
+            }
 
             // A unit with a live host credits the magic to the host.
             if (GameDef.IsTargetLive(activeUnit.hostTarget) == true)
