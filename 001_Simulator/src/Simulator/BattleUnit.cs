@@ -470,10 +470,10 @@ namespace Simulator
             }
             else
             {
-                // In this constructor units without a building row get half of Size for sizeX,
-                // sizeY and bound alike. The other constructor sets sizeX and sizeY to the full
-                // Size instead.
-                sizeX = sizeY = bound = unitInfo.Size/2d;
+                // Units without a building row get half of Size for bound and the full Size for
+                // sizeX and sizeY, as in the other constructor.
+                bound = unitInfo.Size/2d;
+                sizeX = sizeY = unitInfo.Size;
             }
             aniInfo = NrTSingleton<BaseTable.TableCharAniInfo>.Instance.Get(kind);
             if (aniInfo != null)
