@@ -355,9 +355,8 @@ namespace Simulator
 				{
 					continue;
 				}
-				// The IsCountSoldierUnit test here is not tied to kind -7, so it applies to every
-				// kind code.
-				if ((kind == -7 && battleUnit.Info.Type != 1 && battleUnit.Info.Type != 2 && battleUnit.Info.Type != 4) || !GameDef.IsCountSoldierUnit(battleUnit.Kind))
+				// The IsCountSoldierUnit test here applies only to kind -7.
+				if (kind == -7 && ((battleUnit.Info.Type != 1 && battleUnit.Info.Type != 2 && battleUnit.Info.Type != 4) || !GameDef.IsCountSoldierUnit(battleUnit.Kind)))
 				{
 					continue;
 				}
@@ -933,7 +932,7 @@ namespace Simulator
 			{
 				// time is given in seconds and passed on as milliseconds. The message type is
 				// narrowed to a byte.
-				this.battleRoom.simBattleViewer.SetSystemMessage(text, (GameDef.eSYSTEM_MESSAGE_TYPE)((byte)type), (long)(time * 1000.0), battlePlayer5[i].uid);
+				this.battleRoom.simBattleViewer.SetSystemMessage((paramUse1 == eUse.Use || paramUse2 == eUse.Use) ? text2 : text, (GameDef.eSYSTEM_MESSAGE_TYPE)((byte)type), (long)(time * 1000.0), battlePlayer5[i].uid);
 			}
 		}
 
@@ -2508,9 +2507,9 @@ namespace Simulator
 
 		public bool ElapsedTime(float time, eQuantity quantity)
 		{
-			// For "exactly", any elapsed time less than 0.5 seconds past time counts, including
-			// times before it.
-			return (quantity == eQuantity.exactly && this.battleRoom.ElapsedTime - (double)time < 0.5) || (quantity == eQuantity.least && SyncData.IsT1OverT2((double)time, this.battleRoom.ElapsedTime)) || (quantity == eQuantity.highThan && SyncData.IsT1OverT2(this.battleRoom.ElapsedTime, (double)time));
+			// For "exactly", any elapsed time from time up to less than 0.5 seconds past it
+			// counts.
+			return (quantity == eQuantity.exactly && !SyncData.IsT1OverT2((double)time, this.battleRoom.ElapsedTime) && this.battleRoom.ElapsedTime - (double)time < 0.5) || (quantity == eQuantity.least && SyncData.IsT1OverT2((double)time, this.battleRoom.ElapsedTime)) || (quantity == eQuantity.highThan && SyncData.IsT1OverT2(this.battleRoom.ElapsedTime, (double)time));
 		}
 
 		public bool CheckKillUnit(int player, int kind, int unitNum, eQuantity quantity)
@@ -2606,7 +2605,7 @@ namespace Simulator
 			{
 				if (quantity == eQuantity.exactly)
 				{
-					if ((int)battlePlayer[i].countDownTimer == timer)
+					if ((int)battlePlayer[i].countDownTimer != timer)
 					{
 						return false;
 					}
@@ -2615,7 +2614,7 @@ namespace Simulator
 				{
 					if (quantity == eQuantity.least)
 					{
-						if ((int)battlePlayer[i].countDownTimer <= timer)
+						if ((int)battlePlayer[i].countDownTimer > timer)
 						{
 							return false;
 						}
@@ -2624,7 +2623,7 @@ namespace Simulator
 					{
 						if (quantity == eQuantity.highThan)
 						{
-							if ((int)battlePlayer[i].countDownTimer >= timer)
+							if ((int)battlePlayer[i].countDownTimer < timer)
 							{
 								return false;
 							}
