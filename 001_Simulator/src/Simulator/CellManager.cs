@@ -483,7 +483,7 @@ namespace Simulator
             {
                 if (cellArray[x, y].gridCell.weight > 1 || cellArray[x,y].gridCell.cellAgentList.Count > 0) return true;
             }
-            if (cellArray[x, y].gridCell.GetFlagMask(4) == true) return false;
+            if (cellArray[x, y].gridCell != null && cellArray[x, y].gridCell.GetFlagMask(4) == true) return false;
 
             return true;
         }
