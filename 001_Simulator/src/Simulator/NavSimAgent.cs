@@ -648,7 +648,7 @@ namespace Simulator
                     }
                     // Vector3d.down is returned when no usable cell was found along the line; it
                     // is passed on as the new target without a check.
-                    if (i == maxIdx)
+                    if (i == maxIdx && maxIdx > 0)
                         return Vector3d.down;
                 }
             }
@@ -1351,7 +1351,7 @@ namespace Simulator
 
         private void Move_Jump(double deltaTime)
         {
-            Vector3d goalPos = Vector3d.zero;
+            Vector3d goalPos = jump_Position;
 
             if (SyncData.IsT1OverT2(jump_Distance, jump_Progress))
             {
@@ -1361,8 +1361,8 @@ namespace Simulator
                 directionVec.Normalize();
                 double distanceValue = NkArithmeticD.Distance2DFromVec3(jump_Position, Position);
                 double distanceSpeed = jump_Speed * deltaTime;
-                // Within one step of the landing point, goalPos stays zero horizontally and only
-                // its height is set.
+                // Within one step of the landing point, goalPos stays at the landing point
+                // horizontally and only its height is set.
                 if (SyncData.IsT1OverT2(distanceValue, distanceSpeed))
                 {
                     goalPos = Position + (directionVec * distanceSpeed);
