@@ -495,6 +495,7 @@ namespace Simulator {
 					if (null != _SendSyncKeyFrame) {
 						_SendSyncKeyFrame.Invoke(curReqSyncKeyFrame, _broadcastQueue.ToArray());
 					}
+					_broadcastQueue.Clear();
 				}
 			}
 			if (isWaitKeyFrame) {
