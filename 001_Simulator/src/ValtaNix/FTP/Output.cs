@@ -11,7 +11,7 @@ namespace ValtaNix.FTP
 		/// </summary>
 		public static void WriteLine( object obj )
 		{
-			WriteLine( obj.ToString() );
+			WriteLine( "{0}", obj.ToString() );
 		}
 		public static void Write( string format, params object[] objs )
 		{
