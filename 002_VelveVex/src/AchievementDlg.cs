@@ -198,8 +198,8 @@ public class AchievementDlg : UIForm
 		int gap = 10;
 
 		int totalCount = table_dic.Count;
-		// The denominator counts every table entry at 10 steps each, including the excluded kinds,
-		// so the rate cannot reach 100% while those exist. Example: 20 kinds give 200; 150 steps
+		// The denominator counts every table entry at 10 steps each, less the excluded kinds,
+		// which the loop below takes off. Example: 20 kinds give 200; 150 steps
 		// done shows 75%. An empty table gives 0/0, and the int cast of NaN has no defined value.
 		int maxStep = gap * totalCount;
 
@@ -209,7 +209,7 @@ public class AchievementDlg : UIForm
 		foreach(int kind in table_dic.Keys)
 		{
 			// Kinds 2, 5 and 17 are left out of both the total and the list.
-			if(kind == 2 || kind == 5 || kind == 17) continue;
+			if(kind == 2 || kind == 5 || kind == 17) { maxStep -= gap; continue; }
 
 			byte step = NrTSingleton<CAchievement>.Instance.GetStep(kind);
 			totalComplete += step;
