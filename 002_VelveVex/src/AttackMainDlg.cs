@@ -858,12 +858,15 @@ public class AttackMainDlg : UIForm
 
 	public void SetRefillBoxFillAmount(float value)
 	{
-		// HUNT is excluded because the refill gauge _spriteBlack is never bound on any
-		// BottomLeftCtrl.
+		// HUNT is excluded. No BottomLeftCtrl binds the refill gauge _spriteBlack, so it is set
+		// only where it is bound.
 		if (this._type == AttackMainDlg.eType.NORMAL || this._type == AttackMainDlg.eType.QUEST || this._type == AttackMainDlg.eType.TUTO)
 		{
 			AttackMainDlg.BottomLeftCtrl bottomLeftCtrl = this._bottomLeftCtrlList[(int)this._type];
-			bottomLeftCtrl._spriteBlack.fillAmount = value;
+			if (bottomLeftCtrl._spriteBlack != null)
+			{
+				bottomLeftCtrl._spriteBlack.fillAmount = value;
+			}
 		}
 	}
 
@@ -1435,25 +1438,28 @@ public class AttackMainDlg : UIForm
 		{
 			return;
 		}
+		int num3 = 0;
 		for (int i = 0; i < reservedtotalunitlist.Count; i++)
 		{
 			ReserveUnitInfo reserveUnitInfo = reservedtotalunitlist[i];
 			if (reserveUnitInfo.ReserveUnitType != "Unit")
 			{
+				num3++;
 				continue;
 			}
 			BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(reserveUnitInfo.kind, (BaseTable.NrUnitInfoType)0);
 			if (nrUnitInfo == null)
 			{
+				num3++;
 				continue;
 			}
 			if (nrUnitInfo.Type == 2)
 			{
 				continue;
 			}
-			// Here the slot key comes from i + 1, not from a packed counter as in
-			// UpdateReservedUnitCountUI. It lines up with the built slots only when no earlier
-			// entry was skipped.
+			num3++;
+			// Here the slot key comes from a packed counter, as in UpdateReservedUnitCountUI, so
+			// it lines up with the built slots even when earlier entries were skipped.
 			if (i + 1 > bottomLeftCtrl2._unitCtrlList.Count)
 			{
 				break;
@@ -1461,7 +1467,7 @@ public class AttackMainDlg : UIForm
 			int kind = reserveUnitInfo.kind;
 			int count = reserveUnitInfo.count;
 			this.m_sbTempString.Length = 0;
-			string key = this.m_sbTempString.AppendFormat("Unit{0:00}", i + 1).ToString();
+			string key = this.m_sbTempString.AppendFormat("Unit{0:00}", num3).ToString();
 			UIToggle toggle = bottomLeftCtrl2._unitCtrlList[key]._toggle;
 			if (!(toggle == null))
 			{
