@@ -825,13 +825,13 @@ public partial class AttackMainPvPDlg : UIForm
             msg.i32UnitID = (int)this.selectgeneral.ID;
             msg.i32SelUnitID = (int)Priority;
             endPos.x = SyncData.Round3(endPos.x);
-            endPos.y = SyncData.Round3(endPos.z);
+            endPos.z = SyncData.Round3(endPos.z);
             msg.x = endPos.x;
             msg.y = endPos.z;
 
             // -10000 is the no-target value, so only a plain move bumps AttackMoveCount, never an
             // attack on a picked unit.
-            if (Priority == -10000)
+            if (Priority == -10000 && viewerOfSelectGeneral != null && viewerOfSelectGeneral.get_obj() != null)
             {
                 viewerOfSelectGeneral.get_obj().AttackMoveCount += 1;
             }

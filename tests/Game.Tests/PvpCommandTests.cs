@@ -113,6 +113,8 @@ public class PvpCommandTests
 			Assert.Equal((9, (int)general.ID, -10000), (target.i32RoomID, target.i32UnitID, target.i32SelUnitID));
 			Assert.Equal(14.5f, target.x, 1);
 			Assert.Equal(14.5f, target.y, 1);
+			// Both sides' simulations take the place as sent, rounded as the rival's is.
+			Assert.Equal((SyncData.Round3(target.x), SyncData.Round3(target.y)), (target.x, target.y));
 
 			// The server's key frame gives the order: he walks there.
 			ranked.KeyFrame(new GS_PVP_GENERAL_TARGETING_NFY { i32UnitID = general.ID, i32SelUnitID = -10000, x = target.x, y = target.y });
