@@ -652,8 +652,13 @@ public partial class AttackMainPvPDlg : UIForm
 
         List<int> possibleMakeUnitKindList = new List<int>();
 
-        // This indexing throws before the ContainsKey check below can run, so that check never
-        // catches the missing key.
+        // A general with no entry in the probability table is logged before the table is indexed.
+        if (player.GeneralUnit_Probability.ContainsKey(viewer_master.Kind) == false)
+        {
+            Debug.LogError("AutoMake Error!! GeneralKind " + viewer_master.Kind);
+            return;
+        }
+
         foreach (var generalUnitkind in player.GeneralUnit_Probability[viewer_master.Kind].Keys)
         {
             unitMakeInfo = NrTSingleton<BaseTable.TablePvPMakeUnitInfo>.Instance.Get(
@@ -683,12 +688,6 @@ public partial class AttackMainPvPDlg : UIForm
                 continue;
 
             possibleMakeUnitKindList.Add(generalUnitkind);
-        }
-
-        if (player.GeneralUnit_Probability.ContainsKey(viewer_master.Kind) == false)
-        {
-            Debug.LogError("AutoMake Error!! GeneralKind " + viewer_master.Kind);
-            return;
         }
 
         Dictionary<int, float> unitSpaceWithProbaility = new Dictionary<int, float>();
