@@ -247,11 +247,11 @@ public partial class AttackMainPvPDlg : UIForm {
         string t_explain = string.Empty;
 
         // The value shown through "param" is casting time plus magic time, labelled cool time.
-        // ReplaceParam writes to t_explain, but the label shows the unreplaced t_talent.
+        // ReplaceParam writes to t_explain, which the label shows.
         float coolTime = magicinfo.CASTING_TIME + magicinfo.MAGIC_TIME;
         NrTSingleton<CTextParser>.Instance.ReplaceParam(ref t_explain, t_talent, "param", coolTime);
 
-        ctrl.Label_SelectedInfo.text = t_talent;
+        ctrl.Label_SelectedInfo.text = t_explain;
     }
 
     void UpgradeSkillInfo()
@@ -413,12 +413,13 @@ public partial class AttackMainPvPDlg : UIForm {
             case BaseTable.NrMagicInfo.eUseType.Sector:
                 UpdateUnitUseMagic = UpdateUnitUseMagic_Sector;
                 // USETYPE_PARAM holds the sector angle as an integer and selects a prefab for that
-                // angle. If no prefab matches, the method returns with UpdateUnitUseMagic already
-                // set to the sector handler but magicSector_Sel null.
+                // angle. If no prefab matches, the method clears UpdateUnitUseMagic and
+                // returns.
                 magicSector_Sel = GetUseMagicSector(int.Parse(magicinfo.USETYPE_PARAM));
                 if (magicSector_Sel == null)
                 {
                     Debug.LogError("해당 각도의 마법이 없습니다 " + magicinfo.USETYPE_PARAM);
+                    UpdateUnitUseMagic = null;
                     return;
                 }
              
