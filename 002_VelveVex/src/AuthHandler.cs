@@ -143,12 +143,13 @@ public class AuthHandler : AuthServerHandler
             {
                 int server_id = System.Convert.ToInt32(gr.GetColumn(0));
 
-                // Column 5 equal to "Y" marks the world shut down; any other value counts as open.
-                bool bShutDown = (gr.GetColumn(5) == "Y") ? true : false;
+                // Column 5 equal to "Y" marks the world open, as the server list reads it; any other
+                // value marks it shut down.
+                bool bShutDown = (gr.GetColumn(5) == "Y") ? false : true;
 
-                // With a negative MasterLevel only shut-down worlds pass this check and every open
-                // world is skipped; with zero or above every world passes.
-                if (bShutDown == false && NrTSingleton<CUser>.Instance.MasterLevel < 0)
+                // Shut-down worlds are skipped below MasterLevel 100, as the server list hides them;
+                // open worlds always pass.
+                if (bShutDown == true && NrTSingleton<CUser>.Instance.MasterLevel < 100)
                     continue;
 
                 // World 100 is kept only when GlobalFunc.IsLeagueServerJoin reports a league join.
