@@ -568,7 +568,7 @@ internal class AutoUnitMakeManager : NrTSingleton<AutoUnitMakeManager>
                 int num10 = (int)(rice / nrUnitInfo.MakeCostRice);
                 // Units without horses are not limited by horse count, so the target itself is
                 // used as that cap.
-                int num11 = (nrUnitInfo.useHorse <= 0) ? num7 : horse_num;
+                int num11 = (nrUnitInfo.useHorse <= 0) ? num7 : horse_num / nrUnitInfo.useHorse;
                 int num12 = num7;
                 num12 = Math.Min(num12, num8);
                 num12 = Math.Min(num12, num9);
