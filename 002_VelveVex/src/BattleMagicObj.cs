@@ -17,6 +17,7 @@ public class BattleMagicObj
 	
 	// 일반 조건 match
 	private int											param_ChangeHP		= 0;
+	private float										param_ChangeHP_PER	= 0.0f;
 	private int											param_SummonKind	= 0;
 	private int											param_SummonNum		=0;
 	private int											param_SummonHP		= 0;
@@ -122,7 +123,9 @@ public class BattleMagicObj
 			}// --------------------------
 			else if( type == BaseTable.NrMagicInfo.eParamType.CHANGE_HP_PER)
 			{
+				float		valueFloat = float.Parse ( value );
 				MagicActive += Active_ChangeHP_PER;
+				param_ChangeHP_PER = valueFloat;
 			}// --------------------------
 			else if( type == BaseTable.NrMagicInfo.eParamType.SUMMON)
 			{
@@ -436,7 +439,7 @@ public class BattleMagicObj
 				int 	applyKind 	= (int)valueFloat;
 				float 	applyValue 	= NrTSingleton<BaseTable.TableGeneralPowerInfo>.Instance.GetValue( owner.Kind, applyKind, BaseTable.NrMagicInfo.eParamType.GENERAL_ATK_VALUE_PER, targetUnit.Kind );
 				
-				buffList.Add( new BuffMAXHP( applyValue, false ) );
+				buffList.Add( new BuffAttackPower( applyValue, true ) );
 			}
 		}// for
 		
@@ -490,9 +493,8 @@ public class BattleMagicObj
 	{
 		for( int i = 0 ; i < targets.Count ; i++ )
 		{
-			// param_ChangeHP is an int, set only by a CHANGE_HP_VALUE entry; a CHANGE_HP_PER entry
-			// reads no value of its own, so without that entry the change is MaxHP times 0.
-			targets[i].StatusChange_Hp( targets[i].MaxHP * param_ChangeHP, owner  );
+			// param_ChangeHP_PER is set by a CHANGE_HP_PER entry; the change is MaxHP times that value.
+			targets[i].StatusChange_Hp( (int)(targets[i].MaxHP * param_ChangeHP_PER), owner  );
 		}
 	}
 
