@@ -496,13 +496,13 @@ public class BattleRecordDetailDlg : UIForm
 			list_BootyInfos[i].GameObj_Root.SetActive(false);
 
 
-		// The booty title is hidden when there is nothing to show, but no branch shows it again
-		// for a later record.
+		// The booty title is hidden when there is nothing to show, and shown again otherwise.
 		if ( 0 >= RewardPrisoner && 0 >= RewardHorse && 0 >= list_StealItem.Count )
 		{
 			Trans_BootyTitle.gameObject.SetActive( false );
 			return;
 		}
+		Trans_BootyTitle.gameObject.SetActive( true );
 
 		// 순서대로 정보를 넣기 위한 Index
 		int		nInputIndex	= 0;
@@ -539,9 +539,8 @@ public class BattleRecordDetailDlg : UIForm
 		// 볶은 아이템
 		if ( 0 < list_StealItem.Count )
 		{
-			// Each entry takes the next slot with no bound check, so prisoners, horses and items
-			// together must not exceed list_BootyInfos.Count.
-			for ( int i = 0; i < list_StealItem.Count; ++i )
+			// Each entry takes the next slot; entries beyond list_BootyInfos.Count are not shown.
+			for ( int i = 0; i < list_StealItem.Count && nInputIndex < list_BootyInfos.Count; ++i )
 			{
 				PROTOCOL.COMMON.ITEM_INFO		NodeItemInfo = list_StealItem[i];
 
