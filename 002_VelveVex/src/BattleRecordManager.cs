@@ -120,9 +120,9 @@ class BattleRecordManager : NrTSingleton<BattleRecordManager>
 			battle_records.Add(page, battle_record);
 		}
 
-		// The callback fires only while a request is pending. A reply after get_data_cancel is
-		// cached silently.
-		if(state == eState.WAITING_RECEIVE_BATTLE_RECORD)
+		// The callback fires only while a request for this page is pending. A reply after
+		// get_data_cancel is cached silently.
+		if(state == eState.WAITING_RECEIVE_BATTLE_RECORD && page == requested_page)
 		{
 			state = eState.RECEIVED_BATTLE_RECORD;
 			State_BattleRecord();
