@@ -1078,7 +1078,7 @@ public class BattleResultDlg : UIForm
 
 		// Only unit Types 1 and 4 add their rice cost. For example, 3 units costing 120 each add
 		// 360. This uses the level-specific unit row.
-		foreach( UsedUnitData data in _uiInfo.UsedUnitData )
+		foreach( UsedUnitData data in _uiInfo.UsedUnitData ?? new List<UsedUnitData>() )
 		{
 			if( null == data )
 			{
