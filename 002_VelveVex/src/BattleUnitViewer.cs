@@ -691,7 +691,8 @@ public class BattleUnitViewer : Simulator.ISimUnitViewer
             return;
         }
 
-        TBaseObj trg = BattleRoomViewer.viewer.GetUnit(target_id).get_obj();
+        BattleUnitViewer trgViewer = BattleRoomViewer.viewer.GetUnit(target_id);
+        TBaseObj trg = trgViewer == null ? null : trgViewer.get_obj();
         if (trg == null)
             return;
 
@@ -3106,12 +3107,11 @@ public class BattleUnitViewer : Simulator.ISimUnitViewer
             return;
         }
 
-        // Stop clears the effect but does not return here. The code below then finds no bullet or
-        // live target and stops again, which returns early because skill_charmSong is already
-        // null.
+        // Once the caster is dead, Stop clears the effect and the update ends here.
         if (obj.objectState == TBaseObj.eObjState.Dead)
         {
             Skill_CharmSong_Stop();
+            return;
         }
 
         Vector3 targetPos = skill_charmSongTargetPos;
