@@ -377,10 +377,12 @@ public class BattleViewer : Simulator.ISimBattleViewer
             destroyPercent = GlobalFunc.DbgPlunderValue;
         }
 
-        req.AddRice = user.LootAmount;
+        if (user != null)
+            req.AddRice = user.LootAmount;
         req.AddTree = 0; // 서버에서 던전관련 계산할때 사용 입니다.
         req.AddStone = 0; // 서버에서 던전관련 계산할때 사용 입니다.
-        req.BreakPoint = SimBattleStage.battleRoom.GetBreakPoint(user.teamID);
+        if (user != null)
+            req.BreakPoint = SimBattleStage.battleRoom.GetBreakPoint(user.teamID);
         req.DestroyPercent = destroyPercent;
         // The win flag depends only on the destroy percent: 49 sends 0 and 50 sends 1.
         req.IsWinner = req.DestroyPercent >= 50? (byte)1 : (byte)0;
@@ -421,7 +423,7 @@ public class BattleViewer : Simulator.ISimBattleViewer
         }
 
         int UsedGeneralCounter = 0;
-        Dictionary<int, ACInt32> generalList = user.GetReserveUnit(GameDef.eReserveUnitType.SELECTED);
+        Dictionary<int, ACInt32> generalList = user != null ? user.GetReserveUnit(GameDef.eReserveUnitType.SELECTED) : new Dictionary<int, ACInt32>();
         foreach (KeyValuePair<int, ACInt32> item in generalList)
         {
             BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(item.Key, SimBattleStage.battleRoom.Type);
@@ -470,9 +472,11 @@ public class BattleViewer : Simulator.ISimBattleViewer
             destroyPercent = GlobalFunc.DbgPlunderValue;
         }
 
-        req.AddRice = user.LootAmount;
+        if (user != null)
+            req.AddRice = user.LootAmount;
         req.AddStone = 0; // 서버에서 던전관련 계산할때 사용 입니다.
-        req.BreakPoint = SimBattleStage.battleRoom.GetBreakPoint(user.teamID);
+        if (user != null)
+            req.BreakPoint = SimBattleStage.battleRoom.GetBreakPoint(user.teamID);
         req.DestroyPercent = destroyPercent;
         req.IsWinner = req.DestroyPercent >= 50 ? (byte)1 : (byte)0;
         req.EndTimeElapsed = EndTimeElapsed;
@@ -508,7 +512,7 @@ public class BattleViewer : Simulator.ISimBattleViewer
         }
 
         int UsedGeneralCounter = 0;
-        Dictionary<int, ACInt32> generalList = user.GetReserveUnit(GameDef.eReserveUnitType.SELECTED);
+        Dictionary<int, ACInt32> generalList = user != null ? user.GetReserveUnit(GameDef.eReserveUnitType.SELECTED) : new Dictionary<int, ACInt32>();
         foreach (KeyValuePair<int, ACInt32> item in generalList)
         {
             BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(item.Key, SimBattleStage.battleRoom.Type);
@@ -572,8 +576,10 @@ public class BattleViewer : Simulator.ISimBattleViewer
             destroyPercent = GlobalFunc.DbgPlunderValue;
         }
 
-        req.AddRice = user.LootAmount;
-        req.BreakPoint = SimBattleStage.battleRoom.GetBreakPoint(user.teamID);
+        if (user != null)
+            req.AddRice = user.LootAmount;
+        if (user != null)
+            req.BreakPoint = SimBattleStage.battleRoom.GetBreakPoint(user.teamID);
         req.DestroyPercent = destroyPercent;
         req.IsWinner = req.DestroyPercent >= 50 ? (byte)1 : (byte)0;
         req.EndTimeElapsed = EndTimeElapsed;
@@ -595,7 +601,7 @@ public class BattleViewer : Simulator.ISimBattleViewer
         }
 
         int UsedGeneralCounter = 0;
-        Dictionary<int, ACInt32> generalList = user.GetReserveUnit(GameDef.eReserveUnitType.SELECTED);
+        Dictionary<int, ACInt32> generalList = user != null ? user.GetReserveUnit(GameDef.eReserveUnitType.SELECTED) : new Dictionary<int, ACInt32>();
         foreach (KeyValuePair<int, ACInt32> item in generalList)
         {
             BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(item.Key, SimBattleStage.battleRoom.Type);
@@ -834,7 +840,7 @@ public class BattleViewer : Simulator.ISimBattleViewer
         req.BuildingDestroyRate = buildingPercent;
 
         int UsedGeneralCounter = 0;
-        Dictionary<int, ACInt32> generalList = user.GetReserveUnit(GameDef.eReserveUnitType.SELECTED);
+        Dictionary<int, ACInt32> generalList = user != null ? user.GetReserveUnit(GameDef.eReserveUnitType.SELECTED) : new Dictionary<int, ACInt32>();
         foreach( KeyValuePair<int, ACInt32> item in generalList )
         {
             BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( item.Key, nrUnitInfoType);
@@ -872,7 +878,7 @@ public class BattleViewer : Simulator.ISimBattleViewer
         req.BuildingDestroyRate = buildingPercent;
 
         int UsedGeneralCounter = 0;
-        Dictionary<int, ACInt32> generalList = user.GetReserveUnit(GameDef.eReserveUnitType.SELECTED);
+        Dictionary<int, ACInt32> generalList = user != null ? user.GetReserveUnit(GameDef.eReserveUnitType.SELECTED) : new Dictionary<int, ACInt32>();
         foreach (KeyValuePair<int, ACInt32> item in generalList)
         {
             BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(item.Key, nrUnitInfoType);
@@ -2041,6 +2047,7 @@ public class BattleViewer : Simulator.ISimBattleViewer
                 InstantObjectManager.Remove("interface/tuto_arrow_object", usemap_portals[i]);
                 usemap_portals[i] = null;
             }
+            usemap_showPointDic.Clear();
         }
         else
         {
