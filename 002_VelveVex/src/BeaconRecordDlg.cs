@@ -466,7 +466,11 @@ public class BeaconRecordDlg : UIForm
 		this._sbUIString.AppendFormat("{0:N0}[-]/{1:N0}[-]", NrTSingleton<CTerritory>.Instance.GetTotalBeaconCapacity(), NrTSingleton<CTerritory>.Instance.GetMaxBeaconCapacity());
 		this._labelStationLimitNum.text = this._sbUIString.ToString();
 		// Slots are numbered from 1 and only kinds with received units take one. Slots left from
-		// an earlier call with more kinds are not hidden here.
+		// an earlier call with more kinds are hidden first.
+		foreach (BeaconRecordDlg.BeaconUnitCtrl slot in this._unitCtrlList.Values)
+		{
+			slot._go.SetActive(false);
+		}
 		int num = 1;
 		foreach (int current in this._requestUnitInfo.Keys)
 		{
