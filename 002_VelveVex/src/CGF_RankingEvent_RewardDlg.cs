@@ -87,12 +87,17 @@ public class CGF_RankingEvent_RewardDlg : CustomGridFunction
             m_Label_Rank.text = string.Format("{0:N0} ~ {1:N0}", str1, str2);
         }
 
-        // A zero reward leaves its slot untouched, so a reused row keeps the previous tier's icon
+        // A zero reward clears its slot, so a reused row does not keep the previous tier's icon
         // and count.
         if (info.RANKINGREWARD_CASH != 0)
         {
             m_RewardInfo[0].SpriteImage.spriteName = "Icon_Jade";
             m_RewardInfo[0].LabelNum.text = info.RANKINGREWARD_CASH.ToString("n0");
+        }
+        else
+        {
+            m_RewardInfo[0].SpriteImage.spriteName = string.Empty;
+            m_RewardInfo[0].LabelNum.text = string.Empty;
         }
 
         if (info.RANKINGREWARD_GOLD != 0)
@@ -100,11 +105,21 @@ public class CGF_RankingEvent_RewardDlg : CustomGridFunction
             m_RewardInfo[1].SpriteImage.spriteName = "Icon_Rice";
             m_RewardInfo[1].LabelNum.text = info.RANKINGREWARD_GOLD.ToString("n0");
         }
+        else
+        {
+            m_RewardInfo[1].SpriteImage.spriteName = string.Empty;
+            m_RewardInfo[1].LabelNum.text = string.Empty;
+        }
 
         if (info.RANKINGREWARD_PVPPOINT != 0)
         {
             m_RewardInfo[2].SpriteImage.spriteName = "Icon_Score_PVP";
             m_RewardInfo[2].LabelNum.text = info.RANKINGREWARD_PVPPOINT.ToString("n0");
+        }
+        else
+        {
+            m_RewardInfo[2].SpriteImage.spriteName = string.Empty;
+            m_RewardInfo[2].LabelNum.text = string.Empty;
         }
     }
 }
