@@ -233,6 +233,7 @@ public class CNaturalObj
 			{
 				m_WorkerObj[i32Count].Remove();
 				m_WorkerObj[i32Count] = null;
+				m_WorkerAI[i32Count] = null;
 			}
 		}
 	}
