@@ -387,20 +387,19 @@ internal class CPvproom : NrTSingleton<CPvproom>
         int one_win_score  = 0;
         int zero_win_score = 0;
 
-        // Each team total is overwritten rather than summed, so the last slot seen for each team
-        // decides its value.
+        // Each team total is the sum over all slots of that team.
         foreach (PROTOCOL.COMMON.PVP_USER_INFO user in roomusers)
         {
             if (1 == user.Team)
-                one_win_score = user.Score + user.BalanceScore;
+                one_win_score += user.Score + user.BalanceScore;
             else
-                zero_win_score = user.Score + user.BalanceScore;
+                zero_win_score += user.Score + user.BalanceScore;
         }
 
-        // The second line reads the already changed first value. For example, team 1 at 100 and
-        // team 0 at 150 give 50 and then -100.
+        // The second line negates the first value. For example, team 1 at 100 and
+        // team 0 at 150 give 50 and then -50.
         one_win_score = zero_win_score - one_win_score;
-        zero_win_score = one_win_score - zero_win_score;
+        zero_win_score = -one_win_score;
 
         // Clamped to the range -300 to 300, so the returned score stays between 1 and 61.
         if (one_win_score < -300)
@@ -448,6 +447,11 @@ internal class CPvproom : NrTSingleton<CPvproom>
                 if (roomusers[i].UID > 0)
                 {
                     chiefuid = roomusers[i].UID;
+                    if (i == 0)
+                    {
+                        roomusers[0].IsReady = 1;
+                        return;
+                    }
                     byte tempbyte = roomusers[0].bySlotIndex;
                     roomusers[0].bySlotIndex = roomusers[i].bySlotIndex;
                     roomusers[0].UID = roomusers[i].UID;
