@@ -563,9 +563,9 @@ internal partial class CTerritory : NrTSingleton<CTerritory>
                                     info.accelerate_end
                                     );
 
-            // New buildings add the collect count here, and the shared line below adds it again,
-            // so a new building gets twice i32CollectCnt. Existing buildings get it once.
-            building.fTotalCollectCount += info.i32CollectCnt;
+            // New buildings start from zero here, and the shared line below adds the collect
+            // count once, as for existing buildings.
+            building.fTotalCollectCount = 0;
         }
         else
         {
@@ -2066,8 +2066,8 @@ internal partial class CTerritory : NrTSingleton<CTerritory>
             TBuildingObj buildingobj = null;
             buildingobj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, buildinginfo.IDX, buildinginfo.cell.X, buildinginfo.cell.Y, buildinginfo.kind, buildinginfo.subkind, buildinginfo.level, true, true, 1);
             
-            // buildingobj is dereferenced before the null check below.
-            if(this.info.isDestory > 0)
+            // buildingobj is checked for null before ShowBreak.
+            if(this.info.isDestory > 0 && buildingobj != null)
             {
                 buildingobj.ShowBreak();
             }
@@ -4200,8 +4200,9 @@ internal partial class CTerritory : NrTSingleton<CTerritory>
                 continue;
             }
             
-            // makeBuildingKind carries over from the previous group when a unit has no
-            // requirement.
+            // makeBuildingKind is reset for each group, so a unit with no requirement matches no
+            // building kind.
+            makeBuildingKind = -1;
             if(info.RequireSoldierMakeLevel >= 1) makeBuildingKind = 10;
             else if(info.RequireTempleLevel >= 1) makeBuildingKind = 12;
             else if(info.RequireSpecialMakeLevel >= 1) makeBuildingKind = 13;
