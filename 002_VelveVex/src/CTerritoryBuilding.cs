@@ -716,7 +716,7 @@ public class CTerritoryBuilding
 
         // Percent of capacity, e.g. 50 collected of 1000 gives 5.0. The icon stays hidden for 600
         // seconds after the last collect unless the store already holds at least 10 percent.
-        float percent = (float)this.CollectCount / (float)buildinginfo.CapacityResource * 100.0f;
+        float percent = buildinginfo != null ? (float)this.CollectCount / (float)buildinginfo.CapacityResource * 100.0f : 0.0f;
         if (delta_time < 10 * 60 && percent < 10.0f)
         {
             is_show = false;
@@ -784,7 +784,7 @@ public class CTerritoryBuilding
             is_show = false;
 
         //생산후 대기 시간 체크
-        long wait_time = production_start_time + buildinginfo.SAFEMONEY_INSERTTIME - PublicMethod.GetServerCurTime();
+        long wait_time = buildinginfo != null ? production_start_time + buildinginfo.SAFEMONEY_INSERTTIME - PublicMethod.GetServerCurTime() : 0;
         if ( 0<wait_time )
             is_show = false;
 
@@ -888,7 +888,7 @@ public class CTerritoryBuilding
                 duration = info.UPGRADE_TIME;
             }
             lastTime = GetCompleteTime();
-            portraitId = string.Format("portrate_{0}", info.UNITCODE);
+            portraitId = (null != info) ? string.Format("portrate_{0}", info.UNITCODE) : string.Empty;
             
         }
         else if (cmd == GameDef.eCOMMAND_TYPE.SIEGE_UPGRADE)
@@ -900,12 +900,12 @@ public class CTerritoryBuilding
                 duration = info.upgrade_time;
             }
             lastTime = GetCompleteTime();
-            portraitId = string.Format("Pot_{0}", info.upgrade_img);
+            portraitId = (null != info) ? string.Format("Pot_{0}", info.upgrade_img) : string.Empty;
         }
         else if (cmd == GameDef.eCOMMAND_TYPE.UPGRADE_ITEM)
         {
             show = true;
-            NrItemInfo info = NrTSingleton<BaseTable.TableItem>.Instance.Get(GetWorkKind(), NrTSingleton<CTerritory>.Instance.GetUnitLevel(GetWorkKind()) + 1);
+            NrItemInfo info = NrTSingleton<BaseTable.TableItem>.Instance.Get(GetWorkKind(), NrTSingleton<Inventory>.Instance.GetItemLevel(GetWorkKind()) + 1);
             duration = info.UPGRADE_TIME;
             lastTime = GetCompleteTime();
             portraitId = info.ITEM_IMAGE;           
@@ -1538,7 +1538,7 @@ public class CTerritoryBuilding
             {
                 // The mill plays its working effect only while its wait time is still running and
                 // nothing is waiting to be collected.
-                long wait_time = production_start_time + buildinginfo.SAFEMONEY_INSERTTIME - PublicMethod.GetServerCurTime();
+                long wait_time = buildinginfo != null ? production_start_time + buildinginfo.SAFEMONEY_INSERTTIME - PublicMethod.GetServerCurTime() : 0;
                 if (0 < wait_time && 0 == CollectCount)
                 {
                     isplayable = true;

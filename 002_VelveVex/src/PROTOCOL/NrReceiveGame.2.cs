@@ -277,9 +277,7 @@ namespace PROTOCOL
 					
 					if (NrTSingleton<GameSetting>.Instance.get_push(GameSetting.ePushType.PUSH_UPGRADE))
 					{
-						// The item table is looked up with the unit level, but the message shows
-						// the inventory item level.
-						NrItemInfo pInfo = NrTSingleton<TableItem>.Instance.Get(kGS_COMMAND_ACK.Kind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(kGS_COMMAND_ACK.Kind) + 1);
+						NrItemInfo pInfo = NrTSingleton<TableItem>.Instance.Get(kGS_COMMAND_ACK.Kind, NrTSingleton<Inventory>.Instance.GetItemLevel(kGS_COMMAND_ACK.Kind) + 1);
 						if (null != pInfo)
 						{
 							int level = NrTSingleton<Inventory>.Instance.GetItemLevel(kGS_COMMAND_ACK.Kind);
