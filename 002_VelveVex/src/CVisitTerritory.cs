@@ -499,12 +499,13 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
         // 유닛 만들기
         int campbuilding_iter = 0;
         int loop_count = 0;
+        int loop_limit = units_available.Values.Sum() + camps.Count + 1;
 
         while (true)
         {
             ++loop_count;
-            // Hard limit of 200 passes so a plan that never finishes cannot hang the client.
-            if (200 <= loop_count)   // 200번 이상 돌면 로직 오류로 보고 탈출
+            // Each pass places a unit or drops a camp, so more passes than that mean the plan never finishes.
+            if (loop_limit < loop_count)   // 유닛 수와 야영지 수보다 많이 돌면 로직 오류로 보고 탈출
             {
                 NDebug.LogError("CreateAllUnitObject() LOOP EXIT units_available:{0}, camps.Count:{1}", units_available.Count, camps.Count);
                 break;
