@@ -203,13 +203,12 @@ public class Castle_GuildWarDlg : UIForm {
 
 		if (addcount == 0) {
 			for (int i = 0; i < newCount; i++) {
-				m_ApplyList [i].Label_Name.text = TKString.NEWString (members [i].szNickName);
-				m_ApplyList [i].Trans_Root.gameObject.SetActive (true);
+				RefreshApplyRow (i, members);
 			}
 		} else if (addcount > 0) {
 			int i = 0;
 			for (i = 0; i < oldCount; i++) {
-				m_ApplyList [i].Label_Name.text = TKString.NEWString (members [i].szNickName);
+				RefreshApplyRow (i, members);
 			}
 			for (int j = 0; j < addcount; j++) {
 				
@@ -257,14 +256,36 @@ public class Castle_GuildWarDlg : UIForm {
 				if (newCount <= i) {
 					m_ApplyList [i].Trans_Root.gameObject.SetActive (false);
 				} else {
-					m_ApplyList [i].Label_Name.text = TKString.NEWString (members [i].szNickName);
-					m_ApplyList [i].Trans_Root.gameObject.SetActive( true );
+					RefreshApplyRow (i, members);
 				}
 			}
 		}
 		// Rows were shown or hidden, so scroll position and grid layout are recalculated.
 		m_ScrollVeiw_Apply.ResetPosition ();
 		m_Grid_Apply.Reposition ();
+	}
+
+	void RefreshApplyRow(int i, List<PROTOCOL.COMMON.SIEGEGUILDBATTLE_MATHCING_TARGET_INFO> members)
+	{
+		tApplyInfo info = m_ApplyList [i];
+		long uid = members [i].i64UID;
+		info.Label_Name.text = TKString.NEWString (members [i].szNickName);
+		info.Trans_Root.gameObject.SetActive (true);
+		if ((long)info.Btn_Remove.data != uid) {
+			info.Btn_Remove.data = uid;
+			UITexture uiTexture = info.Sprite_Port.GetComponent<UITexture> ();
+			if (uiTexture != null)
+				uiTexture.mainTexture = null;
+			info.Sprite_Port.enabled = true;
+			if (!TsPlatform.IsEditor)
+				NrTSingleton<PortraitManager>.Instance.SetUserPortrait (uid,
+				                        new RPU.WWWDownloadCallback (DownloadMemberListPortrait),
+				                        new PortraitManager.PortraitCallback (UpdateMemberListPortrait)
+				);
+		}
+		info.Btn_Remove.transform.gameObject.SetActive (
+			NrTSingleton<NewGuildManager>.Instance.IsOverRank_Officer(NrTSingleton<CUser>.Instance.UID) &&
+			NrTSingleton<CUser>.Instance.UID != uid);
 	}
 
 	/// <summary>

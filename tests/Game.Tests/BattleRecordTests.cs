@@ -94,6 +94,14 @@ public class BattleRecordTests
 		long me = NrTSingleton<CUser>.Instance.UID;
 		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBER_SB_APPLY_SET_ACK, new GS_NEWGUILD_MEMBER_SB_APPLY_SET_ACK { byIsSiegeBattleApply = 1, i64UID = me, NickName = "Me".ToCharArray() }));
 
+		// A member applies and withdraws, and another applies in his row: the master's remove
+		// button on that row removes the one it shows.
+		foreach ((long uid, byte on) in new[] { (Raider + 1, (byte)1), (Raider + 1, (byte)0), (Raider + 2, (byte)1) })
+			server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBER_SB_APPLY_SET_ACK, new GS_NEWGUILD_MEMBER_SB_APPLY_SET_ACK { byIsSiegeBattleApply = on, i64UID = uid, NickName = "other".ToCharArray() }));
+		Click(war.UIObject.GetComponentsInChildren<UIButtonEx>(true).Last(b => b.name == "Button_Remove"));
+		Assert.Equal(Raider + 2, server.Expect(ePACKET_ID.GS_NEWGUILD_MEMBER_SB_APPLY_SET_REQ).GetPacket<GS_NEWGUILD_MEMBER_SB_APPLY_SET_REQ>().i64UID);
+		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_NEWGUILD_MEMBER_SB_APPLY_SET_ACK, new GS_NEWGUILD_MEMBER_SB_APPLY_SET_ACK { byIsSiegeBattleApply = 0, i64UID = Raider + 2, NickName = "other".ToCharArray() }));
+
 		// The matching ends: the server's rival guild and its member.
 		server.Reply(() => false, GameHarness.Packet(ePACKET_ID.GS_SIEGEGUILDBATTLE_SET_NFY, new GS_SIEGEGUILDBATTLE_SET_NFY { byState = (byte)SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_MATCHING_END }));
 		server.Expect(ePACKET_ID.GS_SIEGEGUILDBATTLE_MATCHINGINFO_GET_REQ);
