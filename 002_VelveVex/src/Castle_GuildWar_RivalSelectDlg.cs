@@ -380,8 +380,8 @@ public class Castle_GuildWar_RivalSelectDlg : UIForm
 	}
 
 	/// <summary>
-	/// Finds slots by attacker UID and swaps the sprite for a UITexture. It assumes battle and
-	/// result list positions line up with m_tPositionInfoList indexes.
+	/// Finds slots by attacker UID and swaps the sprite for a UITexture. The slot comes from the
+	/// defender's position index; an index past the bound slots is skipped.
 	/// </summary>
 	private void UpdateMemberListPortrait(long userID, Texture texture, bool error)
 	{
@@ -395,21 +395,26 @@ public class Castle_GuildWar_RivalSelectDlg : UIForm
 			if (battleInfoList[i].i64OffenserUID != userID)
 				continue;
 
-			if (m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port == null)
+			int idx = MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetPositionIDX(battleInfoList[i].i64DefenserUID);
+
+			if (m_tPositionInfoList.Count <= idx)
+				continue;
+
+			if (m_tPositionInfoList[idx].tPort[(int)eConditionType.CT_MY].Sprite_Port == null)
 			{
-				NDebug.LogError("Port is NULL : {0}", i);
+				NDebug.LogError("Port is NULL : {0}", idx);
 				continue;
 			}
 
-			UITexture tex = m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port.GetComponent<UITexture>();
+			UITexture tex = m_tPositionInfoList[idx].tPort[(int)eConditionType.CT_MY].Sprite_Port.GetComponent<UITexture>();
 
 			// Adds a UITexture the first time; later calls reuse it.
 			if (tex == null)
-				tex = m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port.gameObject.AddComponent<UITexture>();
+				tex = m_tPositionInfoList[idx].tPort[(int)eConditionType.CT_MY].Sprite_Port.gameObject.AddComponent<UITexture>();
 
 			tex.mainTexture = texture;
 			// Hides the sprite so only the downloaded texture is drawn.
-			m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port.enabled = false;
+			m_tPositionInfoList[idx].tPort[(int)eConditionType.CT_MY].Sprite_Port.enabled = false;
 		}
 
 		List<SIEGEGUILDBATTLE_RESULT_INFO> resultInfoList = MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetResultList();
@@ -419,19 +424,24 @@ public class Castle_GuildWar_RivalSelectDlg : UIForm
 			if (resultInfoList[i].i64AttackerUID != userID)
 				continue;
 
-			if (m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port == null)
+			int idx = MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetPositionIDX(resultInfoList[i].i64DefenserUID);
+
+			if (m_tPositionInfoList.Count <= idx)
+				continue;
+
+			if (m_tPositionInfoList[idx].tPort[(int)eConditionType.CT_MY].Sprite_Port == null)
 			{
-				NDebug.LogError("Port is NULL : {0}", i);
+				NDebug.LogError("Port is NULL : {0}", idx);
 				continue;
 			}
 
-			UITexture tex = m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port.GetComponent<UITexture>();
+			UITexture tex = m_tPositionInfoList[idx].tPort[(int)eConditionType.CT_MY].Sprite_Port.GetComponent<UITexture>();
 
 			if (tex == null)
-				tex = m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port.gameObject.AddComponent<UITexture>();
+				tex = m_tPositionInfoList[idx].tPort[(int)eConditionType.CT_MY].Sprite_Port.gameObject.AddComponent<UITexture>();
 
 			tex.mainTexture = texture;
-			m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port.enabled = false;
+			m_tPositionInfoList[idx].tPort[(int)eConditionType.CT_MY].Sprite_Port.enabled = false;
 		}
 	}
 
