@@ -162,6 +162,7 @@ public class ChatDlg : UIForm {
 	public override void BindUIEvents () {
 		EventDelegate.Add( m_tInputContents.InputLabel.onSubmit, OnClickChatEnter );
 		m_tInputContents.InputLabel.onReturnKey = CustomUIInput.OnReturnKey.Submit;
+		BindEvent( m_tInputContents.Btn_ChatEnter, OnClickChatEnter );
 
 		BindEvent( m_tInputContents.Checkbox_To[(int)ChatManager.eChatType.CT_ALL], OnclickToChatChange );
 		BindEvent( m_tInputContents.Checkbox_To[(int)ChatManager.eChatType.CT_GUILD], OnclickToChatChange );
