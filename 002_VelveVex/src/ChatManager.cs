@@ -386,7 +386,7 @@ public class ChatManager : MonoBehaviour
 		if ( ( bBattleRoom && Chat_info.iType == (int)eChatType.CT_BATTLELOBBY )
 		     || Chat_info.iType == (int)eChatType.CT_BATTLELOBBY_NOTIFY)
 		{
-			freeRoom_Dlg.DisplayChatList( Chat_info );
+			if ( freeRoom_Dlg != null ) freeRoom_Dlg.DisplayChatList( Chat_info );
 		}
 		else if ( bResultAll && Chat_info.iType == (int)eChatType.CT_BATTLEROOM )
 		{
