@@ -58,7 +58,7 @@ public class ClientLogic : NrTSingleton<ClientLogic>
 		long sn = long.Parse(userSN);
 		int LoginType = (int)NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType();
 		
-		// GOTYT_BBS has no branch here, so setting that type sends no key request.
+		// GOTYT_BBS shares the news branch and asks for its key against the user ID.
 		if ( _reqType == GameDef.eOTPRequestType.GOTYT_CHARACTER_PORTRAIT )
 		{
 			if ( null != ValtaNix.AuthServer.Connector.Instance )
@@ -76,7 +76,7 @@ public class ClientLogic : NrTSingleton<ClientLogic>
 				ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey( guildID.ToString(), sn,LoginType,NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.OTP_EXTRATYPE_GUILDMARK );
 			}
 		}
-		else if ( _reqType == GameDef.eOTPRequestType.GOTYT_NEWS )
+		else if ( _reqType == GameDef.eOTPRequestType.GOTYT_NEWS || _reqType == GameDef.eOTPRequestType.GOTYT_BBS )
 		{
 			if ( null != ValtaNix.AuthServer.Connector.Instance )
 			{
