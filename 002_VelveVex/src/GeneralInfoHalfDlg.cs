@@ -393,7 +393,7 @@ public class GeneralInfoHalfDlg : UIForm
                 SldExp.value = (float)exp / (float)expMax;
             }
 
-            BtnDeploy.gameObject.SetActive(selectGeneralListMode);
+            BtnDeploy.gameObject.SetActive(selectGeneralListMode && selectGeneralKind != 1030);
             GridBottomBtn.Reposition();
 
             int statOption = 0;
@@ -1208,8 +1208,9 @@ public class GeneralInfoHalfDlg : UIForm
         bool existUnit = NrTSingleton<CTerritory>.Instance.existGeneral(selectGeneralKind);
         int unitLevel = existUnit ? NrTSingleton<CTerritory>.Instance.GetUnitLevel(selectGeneralKind) : NrTSingleton<CTerritory>.Instance.GetPalaceLevel();
         BaseTable.NrUnitInfoType type = (selectGeneralType == GameDef.eBattleType.BATTLE_TYPE_PVE) ? BaseTable.NrUnitInfoType.SIEGE : BaseTable.NrUnitInfoType.STRATEGY;
-        // The stored level is passed, not the one just read, while the lineup entry gets the fresh
+        // The level just read is stored and passed, and the lineup entry gets the same fresh
         // level; selectGeneralSlot must not be -1 here or the list index fails.
+        selectGeneralLevel = unitLevel;
         leftCtrl.SetGeneral(selectGeneralKind, selectGeneralLevel, type, selectGeneralListMode);
         bottomRightCtrl.GridSelectGeneralList[selectGeneralSlot].SetLevel(unitLevel);
     }
