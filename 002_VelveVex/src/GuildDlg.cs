@@ -1926,7 +1926,7 @@ public class GuildDlg : UIForm
 
 		GuildData	tmp_guilddata = null;
 		// Finds the slot that holds this guild. If no slot matches, tmp_guilddata ends up as the
-		// last slot checked, not null.
+		// last slot checked, so its guild ID is checked again below.
 		for (int i=0; i<guildListData.guildData.Count; ++i)
 		{
 			tmp_guilddata = guildListData.guildData[i];
@@ -1937,7 +1937,7 @@ public class GuildDlg : UIForm
 			}
 		}
 
-		if (null == tmp_guilddata)
+		if (null == tmp_guilddata || guildID != tmp_guilddata.guildID)
 		{
 			return;
 		}
@@ -2019,7 +2019,7 @@ public class GuildDlg : UIForm
 			}
 		}
 
-		if (null == tmp_member)
+		if (null == tmp_member || userID != tmp_member.userID)
 		{
 			return;
 		}
@@ -2096,6 +2096,10 @@ public class GuildDlg : UIForm
 			{
 				break;
 			}
+		}
+		if (null != tmp_member && userID != tmp_member.userID)
+		{
+			tmp_member = null;
 		}
 		
 		if (null == tmp_member)
