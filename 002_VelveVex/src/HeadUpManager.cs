@@ -435,10 +435,10 @@ public class HeadUpManager : MonoBehaviourSingleTon<HeadUpManager> {
 
 		if(bSetColor)
 		{
-			// A separate instance is only made here when the loaded object's name differs from the
-			// file name and lacks the colour text; in that case it is tinted and used directly,
-			// and the clone below is skipped.
-			if(prefab.name != Path.GetFileName(HEADUP_PATH) && prefab.name.Contains(HEADUP_COLOR.ToString()) == false)
+			// A separate instance is made here unless the loaded object's name differs from the
+			// file name and already holds the colour text; the instance is tinted and used
+			// directly, and the clone below is skipped.
+			if(prefab.name == Path.GetFileName(HEADUP_PATH) || prefab.name.Contains(HEADUP_COLOR.ToString()) == false)
 			{
 				bClone = true;
 				prefab = Instantiate(prefab) as GameObject;
@@ -707,10 +707,14 @@ public class HeadUpManager : MonoBehaviourSingleTon<HeadUpManager> {
 		while(m_iCurLoadIdx < poolList.Count)
 		{
 			// Every copy reloads the prefab through the loader; a null result from ResourcesHeadup
-			// is not checked before Instantiate.
+			// skips the rest of that row.
 			for(int j = 0; j < poolList[m_iCurLoadIdx].iCapacity; ++j)
 			{
 				HeadUpPrefab	= ResourcesHeadup(string.Format("{0}{1}", strHeadUpPath, poolList[m_iCurLoadIdx].strName));
+				if(HeadUpPrefab == null)
+				{
+					break;
+				}
 
 				HeadUp			= Instantiate (HeadUpPrefab) as GameObject;
 				HeadUp.name		= HeadUpPrefab.name;
