@@ -168,7 +168,7 @@ public class HelpInfoGeneralDlg : UIForm
 		Value = NrTSingleton<TableUnitInfo>.Instance.Get(m_iKind, m_eType);
 
 		// Only the Item and Max types choose a skill; for any other type SkillValue stays null and
-		// the following line fails.
+		// the skill icon and name are left unset.
 		if( m_eType == NrUnitInfoType.Item )
 		{
 			// Item uses the second general skill with the GENERAL battle type; Max uses the first
@@ -180,9 +180,12 @@ public class HelpInfoGeneralDlg : UIForm
 			SkillValue = NrTSingleton<TableMagicInfo>.Instance.Get(Value.GeneralSkill1, GameDef.eBattleType.SOLDIER);
 		}
 
-		m_Sprite_Skill.spriteName = SkillValue.MAGIC_IMAGE;
+		if( SkillValue != null )
+		{
+			m_Sprite_Skill.spriteName = SkillValue.MAGIC_IMAGE;
 
-		m_Label_SkillName.text = ValtaNix.NTextManager.Instance.GetText(SkillValue.NAME_LANG_TYPE, SkillValue.NAME_LANG_IDX);
+			m_Label_SkillName.text = ValtaNix.NTextManager.Instance.GetText(SkillValue.NAME_LANG_TYPE, SkillValue.NAME_LANG_IDX);
+		}
 
 		// 마지막 사운드
 		AudioManager.Instance.PlayUI(UIObject, "UI_SFX_GENERAL_ACQUIRE", AudioManager.ePlayType.NONE);
