@@ -126,6 +126,9 @@ public class HelpInfoUnitDlg : UIForm
     /// </summary>
     private void OpenSetting()
     {
+        if (m_NrHelpInfo == null)
+            return;
+
         string l_strAtlasName = String.Format("artresources/ui/help_info/{0}", m_NrHelpInfo.strAtlas_Name);
         string l_strText = string.Empty;
 
