@@ -115,9 +115,9 @@ public static partial class InstantObjectManager
 	public static void AddPrefabCaching(string strKey, GameObject go)
 	{
 		strKey = strKey.ToLower();
-		if (!prefabCache.ContainsKey(strKey))
+		if (!prefabCache.ContainsKey(strKey) || prefabCache[strKey] == null)
 		{
-			prefabCache.Add(strKey, go);
+			prefabCache[strKey] = go;
 			go.transform.parent = GetRoot().transform;
 		}
 	}
@@ -241,8 +241,8 @@ public static partial class InstantObjectManager
 		// Only x and z are used, so effects at different heights over the same ground cell count
 		// together.
 		Point key = new Point(pos.x, pos.z);
-		// A new cell starts at 1 and is incremented at once, so its first hit leaves it at 2. The
-		// refusal needs both the total and the cell count over their limits.
+		// A new cell starts at 1 and is incremented once its object is made, so its first hit
+		// leaves it at 2. The refusal needs both the total and the cell count over their limits.
 		if (pref.Contains("hit"))
 		{
 			if (!effectPositionCount.ContainsKey(key))
@@ -253,11 +253,9 @@ public static partial class InstantObjectManager
 			{
 				return null;
 			}
-			effectPositionCount[key]++;
-			hit_Effect_Cnt++;
 		}
 		// When the fog is active, effects on hidden ground or attached to a hidden renderer are
-		// dropped. By this point the hit counters have already been raised for them.
+		// dropped. The hit counters are raised only once an object has been made.
 		if (useFow && FOWSystem.instance != null && FOWSystem.instance.activateFog)
 		{
 			if (!FOWSystem.instance.IsVisible(pos))
@@ -283,6 +281,11 @@ public static partial class InstantObjectManager
 		if (gameObject == null)
 		{
 			return null;
+		}
+		if (pref.Contains("hit"))
+		{
+			effectPositionCount[key]++;
+			hit_Effect_Cnt++;
 		}
 		gameObject.transform.position = pos;
 		// The object is placed under the root first and then moved to the parent if one is given,
@@ -400,15 +403,13 @@ public static partial class InstantObjectManager
 		{
 			return null;
 		}
-		// Wide magic always raises both counters but never checks the caps, so a cast is never
-		// refused for being over the limit.
+		// Wide magic raises both counters for each object it makes but never checks the caps, so a
+		// cast is never refused for being over the limit.
 		Point key = new Point(pos.x, pos.z);
 		if (!effectPositionCount.ContainsKey(key))
 		{
 			effectPositionCount.Add(key, 1);
 		}
-		effectPositionCount[key]++;
-		hit_Effect_Cnt++;
 		if (FOWSystem.instance != null && FOWSystem.instance.activateFog)
 		{
 			if (!FOWSystem.instance.IsVisible(pos))
@@ -451,6 +452,8 @@ public static partial class InstantObjectManager
 			componentsInChildren[i].StopAndResetFrame();
 			componentsInChildren[i].Play();
 		}
+		effectPositionCount[key]++;
+		hit_Effect_Cnt++;
 		EventTriggerSystem.EventTriggerManager.Instance.OnEvent(typeof(Event_EffectStart), new object[] { pref });
 		return gameObject;
 	}
@@ -474,8 +477,6 @@ public static partial class InstantObjectManager
 		{
 			effectPositionCount.Add(key, 1);
 		}
-		effectPositionCount[key]++;
-		hit_Effect_Cnt++;
 		if (FOWSystem.instance != null && FOWSystem.instance.activateFog)
 		{
 			if (!FOWSystem.instance.IsVisible(pos))
@@ -537,6 +538,8 @@ public static partial class InstantObjectManager
 			componentsInChildren[k].StopAndResetFrame();
 			componentsInChildren[k].Play();
 		}
+		effectPositionCount[key]++;
+		hit_Effect_Cnt++;
 		EventTriggerSystem.EventTriggerManager.Instance.OnEvent(typeof(Event_EffectStart), new object[] { pref });
 		return gameObject;
 	}
