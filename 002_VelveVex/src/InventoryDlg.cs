@@ -236,6 +236,7 @@ public class InventoryDlg : NrTSingleton<InventoryDlg>
             if(null == cost_info)
             {
                 NDebug.LogError("error item. kind:{0}", cost.ItemKind);
+                continue;
             }
             
             sb.AppendFormat("{0} {1}{2}", cost_info.ITEM_NAME, cost.ItemNum, repair);
