@@ -294,11 +294,11 @@ public class ItemCraftDlg : NrTSingleton<ItemCraftDlg>
         int kind = 0;
         long remain_time = 0;
         NrTSingleton<ItemMake>.Instance.GetWorkInfo(ref progress, ref kind, ref remain_time);
-        for(int i = 0; i < cancel_buttons.Count; ++i)
+        for(int i = 0; i < button_index; ++i)
         {
             CancelButton cbtn = cancel_buttons[i];
-            // Each button's data is cast to int, which requires every cancel button to carry an
-            // item kind in its data, including hidden ones.
+            // Each shown button's data is cast to int. Only buttons filled from the queue above
+            // are visited, so each carries an item kind in its data.
             int btn_kind = (int)cbtn.button.data;
             // Only buttons matching the kind currently in production show the timer and gauge. For
             // example, 125 seconds displays as "2:5", because the seconds are not zero-padded.
