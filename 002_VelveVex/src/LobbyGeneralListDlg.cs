@@ -72,7 +72,7 @@ public class LobbyGeneralListDlg : UIForm
 			lobby.InitGeneral();
 
 			GeneralInfoHalfDlg SelectGeneralDlg = UIFormManager.Instance.GetUIForm<GeneralInfoHalfDlg>();
-            if (SelectGeneralDlg.gameObject.activeSelf)
+            if (SelectGeneralDlg != null && SelectGeneralDlg.gameObject.activeSelf)
             {
                 int nSelectKind = -1;
 
