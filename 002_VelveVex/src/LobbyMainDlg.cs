@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using PROTOCOL.GAME;
 using System.Collections.Generic;
+using System.Globalization;
 using ValtaNix;
 
 public class LobbyMainDlg : UIForm
@@ -1034,17 +1035,17 @@ public class LobbyMainDlg : UIForm
         // refresh.
         if (string.Empty != strGold)
         {
-            // int.Parse throws if the label holds anything other than digits once the commas are
-            // removed.
-            i32Gold = int.Parse(strGold);
+            // The label was formatted with the current culture, so its group separators are
+            // accepted here whatever character that culture uses.
+            i32Gold = int.Parse(strGold, NumberStyles.Integer | NumberStyles.AllowThousands);
         }
         if (string.Empty != strFood)
         {
-            i32Food = int.Parse(strFood);
+            i32Food = int.Parse(strFood, NumberStyles.Integer | NumberStyles.AllowThousands);
         }
         if (string.Empty != strContribution)
         {
-            i32Contribution = int.Parse(strContribution);
+            i32Contribution = int.Parse(strContribution, NumberStyles.Integer | NumberStyles.AllowThousands);
         }
 
         if (NrTSingleton<CUser>.Instance.Cash != i32Gold)
