@@ -316,6 +316,7 @@ public class LobbyTutorial : NrTSingleton<LobbyTutorial>
         isTutoRankingBattle = false;
 
         rejectInviteFreeBattle = false;
+        rejectInviteRankBattle = false;
         rejectInviteGuildBattle = false;
 
         // 하이라이트용 plane initialize
