@@ -553,7 +553,7 @@ public class LoginDlg : UIForm
 	{
 		// This searches the whole root, not just this form, and toggles each bar's parent. Hiding
 		// the bar's own object is not enough under NGUI.
-		UIProgressBar[] allProgressBar = this.gameObject.transform.root.GetComponentsInChildren<UIProgressBar>();
+		UIProgressBar[] allProgressBar = this.gameObject.transform.root.GetComponentsInChildren<UIProgressBar>(true);
 		for(int i = 0 ; allProgressBar.Length > i ; ++i)
 		{
 			GameObject target = allProgressBar[i].transform.parent != null ? allProgressBar[i].transform.parent.gameObject : allProgressBar[i].gameObject;
