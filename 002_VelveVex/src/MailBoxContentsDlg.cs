@@ -593,6 +593,7 @@ public class MailBoxContentsDlg : UIForm
 					}
 				}
 
+				m_rewardInfo[refindex].trans.gameObject.SetActive(true);
 				m_rewardInfo[refindex].spr_icon_atb.gameObject.SetActive(false);
 				m_rewardInfo[refindex].lb_roma_grade.gameObject.SetActive(false);
 				m_rewardInfo[refindex].lb_num.text		= szCount;
@@ -764,11 +765,13 @@ public class MailBoxContentsDlg : UIForm
 			NrTSingleton<CTextParser>.Instance.ReplaceParam(ref sztext, new object[] { resultStr });
 
 			_labelTextContents.text				= sztext;
+			_labelItemContents.text				= sztext;
 		}
 		else if (ack.MailType == (int)GameDef.eMAIL_TYPE.eMAIL_ITEM)
 		{
 			string localStr						= TKString.NEWString(ack.Msg);
 			_labelItemContents.text				= string.IsNullOrEmpty(localStr) ? ValtaNix.NTextManager.Instance.GetText("System", 323) : localStr;
+			_labelTextContents.text				= _labelItemContents.text;
 		}
 		else if (ack.MailType == (int)GameDef.eMAIL_TYPE.eMAIL_GET_UNIT)	//장수 이적 메일
 		{
@@ -1287,11 +1290,13 @@ public class MailBoxContentsDlg : UIForm
 			NrTSingleton<CTextParser>.Instance.ReplaceParam(ref sztext, new object[] { resultStr });
 
 			_labelTextContents.text				= sztext;
+			_labelItemContents.text				= sztext;
 		}
 		else if (ack.MailType == (int)GameDef.eMAIL_TYPE.eMAIL_ITEM)
 		{
 			string localStr						= TKString.NEWString(ack.Msg);
 			_labelItemContents.text				= string.IsNullOrEmpty(localStr) ? ValtaNix.NTextManager.Instance.GetText("System", 323) : localStr;
+			_labelTextContents.text				= _labelItemContents.text;
 		}
 		else if (ack.MailType == (int)GameDef.eMAIL_TYPE.eMAIL_GET_UNIT)	//장수 이적 메일
 		{

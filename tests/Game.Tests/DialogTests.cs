@@ -366,5 +366,16 @@ public class MailBoxTests
 		LobbyMenuTests.Click(tabs[0]);
 		Assert.Equal((true, false), (tabs[0].value, tabs[1].value));
 		server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_LIST_GET_REQ);
+
+		// A system mail with gems: its page shows the gems and, beside them, its text.
+		PROTOCOL.COMMON.MAILBOX_INFO welcome = new PROTOCOL.COMMON.MAILBOX_INFO { MailID = 7003, MailType = (int)GameDef.eMAIL_TYPE.eMAIL_SYSTEM, Cash = 10 };
+		server.Reply(() => Rows(dlg).SequenceEqual(new long[] { 7003 }), MailList(welcome));
+		Shown(dlg)[0].gameObject.SendMessage("OnClick");
+		Assert.Equal(7003, server.Expect(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_GET_REQ).GetPacket<PROTOCOL.GAME.GS_MAILBOX_GET_REQ>().MailID);
+		UILabel text = contents.transform.Find("01_03.MailDetail/Item").GetComponentsInChildren<UILabel>(true).First(l => l.name == "Label_mail");
+		server.Reply(() => text.text == "Welcome", GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAILBOX_GET_ACK,
+			new PROTOCOL.GAME.GS_MAILBOX_GET_ACK { MailID = 7003, MailType = welcome.MailType, Cash = 10, Msg = "Welcome".PadRight(100, '\0').ToCharArray() }));
+		Assert.True(text.gameObject.activeInHierarchy);
+		Assert.Equal("Welcome", text.text);
 	}
 }
