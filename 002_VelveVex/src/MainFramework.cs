@@ -73,7 +73,7 @@ public class MainFramework : MonoBehaviour
     #endregion //Soap Result Section
 
     #region Left Seat
-    float leavetimer = Time.realtimeSinceStartup;
+    float leavetimer = 0f;
 
     bool m_bLeftSeat = false;
     public bool IsLeftSeat
@@ -106,6 +106,8 @@ public class MainFramework : MonoBehaviour
     /// </summary>
     void Awake()
     {
+        leavetimer = Time.realtimeSinceStartup;
+
         if (CUser.Instance.MasterLevel < 98)
         {
             NDebug.EnableNormal = false;
