@@ -335,6 +335,7 @@ public class MakeUnitDlg : UIForm
 
         // BARRACK is the fallback when no building is selected or its kind is not one of the four.
         eMakeUnitType uiType = eMakeUnitType.BARRACK;
+        unitTrainingWorker = null;
         if (selectedBuilding != null) {
             if (selectedBuilding.kind == (int)GameDef.eBUILDINGKIND.BARRACK) {
                 uiType = eMakeUnitType.BARRACK;
@@ -363,7 +364,7 @@ public class MakeUnitDlg : UIForm
         waitingUnitTrainingStopAck = false;
         // An existing queue opens in the running-training view. Otherwise nothing is queued until
         // the player presses a unit.
-        if (unitTrainingWorker.getTrainingUnitKindNum() > 0) {
+        if (unitTrainingWorker != null && unitTrainingWorker.getTrainingUnitKindNum() > 0) {
             switchUnitTrainingMode();
         } else {
             switchUnitTrainingNoneMode();
@@ -380,7 +381,7 @@ public class MakeUnitDlg : UIForm
         // Leaving while training is stopped for editing sends a restart, so the server resumes the
         // old queue. This must happen before selectedBuilding is cleared below, because the
         // request reads its IDX.
-        if (unitTrainingWorker.isStopped()) {
+        if (unitTrainingWorker != null && unitTrainingWorker.isStopped()) {
             send_gs_unit_training_restart_req();
         }
         base.Close();
@@ -886,6 +887,7 @@ public class MakeUnitDlg : UIForm
             
             // NEW 표시
             if(isEnabled &&
+                ctrl._goSpriteNew != null &&
                 nKindData != (int)eUNIT_KIND.CIVILIZATION_NK &&
                 _actionFlagInfo.ContainsKey(nKindData) == true)
             {
