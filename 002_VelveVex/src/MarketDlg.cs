@@ -205,7 +205,7 @@ public class MarketDlg : UIForm
 		long production_start_time = building.get_production_start_time();
 		// Production runs 7200 seconds (two hours) from the building's start time. For example,
 		// 3725 seconds left shows as "1:02:05".
-		long num = production_start_time + 7200L - PublicMethod.GetServerCurTime();
+		long num = Math.Max(0L, production_start_time + 7200L - PublicMethod.GetServerCurTime());
 		string text = string.Empty;
 		uint num2 = 0u;
 		uint num3 = 0u;

@@ -64,6 +64,22 @@ public class HeroShopMoreTests
 	}
 
 	[Fact]
+	public void AnOrderSheetPastItsTwoHoursShowsNoTimeLeft()
+	{
+		// The market's sheet started two hours and a minute and a half ago.
+		GS_ITEM_ORDER_SHEET_GET_NFY sheet = BombSheet();
+		sheet.ProductionStartTime -= 7200 + 90;
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(
+			new[] { new BUILD_INFO { i32BuildKind = 48, i64IDX = 110, i16Cell_X = 20, i16Cell_Y = 24, i32Level = 1 } },
+			GameHarness.Packet(ePACKET_ID.GS_ITEM_ORDER_SHEET_GET_NFY, sheet));
+
+		((CTerritoryBuilding)TerritoryJobsTests.Territory("GetBuilding", 110L)).buildingObj.baseGO.SendMessage("OnClick");
+		UIFormManager.Instance.GetUIForm<SelectBuildingDlg>().UIObject.transform.Find("DragPanel_SelectBuilding/Grid/Btn_Market/Sprite_BtnFrame").gameObject.SendMessage("OnClick");
+		MarketDlg dlg = UIFormManager.Instance.FindUIForm<MarketDlg>(MarketDlg.PREFNAME);
+		Assert.Equal("0:00:00", dlg.UIObject.transform.Find("RandomMarket/Label_Time").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
 	public void TheShopOffersAPackageTheServersListLacksAndHidesTheOneItHasAsBoughtOnce()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
