@@ -180,16 +180,16 @@ public class New_BattleRecordDlg : UIForm
         {
             return;
         }
-        // Post-increment sends the current page and then advances. Because page 1 was already
-        // requested on tab switch, the first scroll asks for page 1 again.
-        NrTSingleton<PVP_BattleRecordManager>.Instance.get_data(cur_page++, new on_received_pvp_battlerecord_delegate(OnRecv_PVPRecord));
+        // Pre-increment advances first and then sends. Because page 1 was already requested on
+        // tab switch, the first scroll asks for page 2.
+        NrTSingleton<PVP_BattleRecordManager>.Instance.get_data(++cur_page, new on_received_pvp_battlerecord_delegate(OnRecv_PVPRecord));
     }
 
     private void CallBack_ScrollOver_Siege()
     {
 		if(cur_page >= last_page)
 		    return;
-		NrTSingleton<BattleRecordManager>.Instance.get_data(cur_page++, new on_received_battlerecord_delegate(OnRecv_SiegeRecord));}
+		NrTSingleton<BattleRecordManager>.Instance.get_data(++cur_page, new on_received_battlerecord_delegate(OnRecv_SiegeRecord));}
 
     #region Category
     public void Set_Category(eTAB_CATEGORY e_type)
