@@ -550,6 +550,7 @@ public class NewsManager : NrTSingleton<NewsManager>
 	public void Clear()
 	{
 		reservedNews.Clear();
+		state = eState.NONE;
 	}
 
 	public void Update()
