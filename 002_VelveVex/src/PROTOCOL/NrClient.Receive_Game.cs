@@ -310,8 +310,11 @@ namespace PROTOCOL
 					{
 						SiegeUpgradeInfoDlg dlg = UIFormManager.Instance.GetUIForm<SiegeUpgradeInfoDlg>( SiegeUpgradeInfoDlg.UI_NAME, "UI Root (2D)" , TsLoadRequest.LoadType.None);
 						
-						// dlg is used without a null check, unlike the unit dialog branches.
-						dlg.update_siege();
+						// dlg is null when its form fails to load, as in the unit dialog branches.
+						if( null != dlg )
+						{
+							dlg.update_siege();
+						}
 
 						if (building.buildingObj != null)
 						{
