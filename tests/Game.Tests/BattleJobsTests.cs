@@ -219,6 +219,37 @@ public class BattleJobsTests
 		}
 	}
 
+	[Fact]
+	public void TheResultShowsThePlayersOwnExploitWhenTheServerListsTheRivalFirst()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		long rival = me + 1;
+		try
+		{
+			// A free battle's match, whose result shows the player's exploit.
+			GS_PVP_USERS_BATTLEINFO_NFY start = Match(1, me, rival);
+			GS_PVP_MATCHBATTLE_USERINFO_NFY match = new GS_PVP_MATCHBATTLE_USERINFO_NFY { byBattleType = (byte)GameDef.E_PVP_BattleType.eFreeBattle, i32RoomID = 9, i32GroundMapKind = 1 };
+			for (int i = 0; i < 2; ++i)
+				match.SlotInfo[i] = start.UserInfos[i];
+			Simulator.Simulator sim = Battle(server,
+				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_MATCHBATTLE_USERINFO_NFY, match),
+				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_BATTLESTART_NFY, new GS_PVP_BATTLESTART_NFY { i32RoomID = 9, i64ChiedUID = me, byBattleType = (byte)GameDef.E_PVP_BattleType.eFreeBattle }),
+				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, start));
+			GS_PVP_PLUNDER_RESULT_SET_REQ result = RivalLeaves(server, sim, me, rival);
+
+			// The server's result lists the rival before the player; the player's reward is his own.
+			server.Reply(() => UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME)?.Visible == true,
+				NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_PLUNDER_RESULT_SET_NFY, new GS_PVP_PLUNDER_RESULT_SET_NFY { byWinnerTeam = result.byWinnerTeam, i64UIDs = new long[] { rival, me, 0, 0, 0 }, i32RewardExploit = new[] { 30, 120, 0, 0, 0 } }));
+			PVP_BattleResultDlg shown = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>(PVP_BattleResultDlg.FORM_NAME);
+			Assert.Equal("120", shown.UIObject.GetComponentsInChildren<Transform>(true).First(t => t.name == "Reward_Exploit").Find("Label_Point").GetComponent<UILabel>().text);
+		}
+		finally
+		{
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
 	/// <summary>
 	/// A started battle of room 9 of the player and his rival at the high latency: its first key
 	/// frames, the rival's drop-out in the next, the end frame the server names; the result the

@@ -71,20 +71,27 @@ namespace PROTOCOL
 
 					rewardInfo.LP = 0;
 					rewardInfo.reward_Cash = 0;
-					// The reward arrays are read at the local player's room slot index, but the
-					// per-user loop below reads them at packet position i and maps that to a slot
-					// through i64UIDs; both reads only agree when the server orders the arrays by
-					// room slot.
-					rewardInfo.reward_Exploit = kPacket.i32RewardExploit[iMySlotIdx];
-					rewardInfo.reward_GuildLeaguePoint = kPacket.i32guildleaguepoint[iMySlotIdx];
-					rewardInfo.BuffExploit = kPacket.i32BuffExploit[iMySlotIdx];
-					rewardInfo.BoostExploit = kPacket.i32BoostExploit[iMySlotIdx];
-					rewardInfo.VipExploit = kPacket.i32VipExploit[iMySlotIdx];
+					// The reward arrays are read at the local player's packet position, found
+					// through i64UIDs, as the per-user loop below also does.
+					int iMyPos = iMySlotIdx;
+					for (int j = 0; j < 5; ++j)
+					{
+						if (kPacket.i64UIDs[j] == NrTSingleton<CUser>.Instance.UID)
+						{
+							iMyPos = j;
+							break;
+						}
+					}
+					rewardInfo.reward_Exploit = kPacket.i32RewardExploit[iMyPos];
+					rewardInfo.reward_GuildLeaguePoint = kPacket.i32guildleaguepoint[iMyPos];
+					rewardInfo.BuffExploit = kPacket.i32BuffExploit[iMyPos];
+					rewardInfo.BoostExploit = kPacket.i32BoostExploit[iMyPos];
+					rewardInfo.VipExploit = kPacket.i32VipExploit[iMyPos];
 
 					NDebug.Log("total : {0} myexploit : {1} boostbonus : {2}",
-						kPacket.i32TotalExploit[iMySlotIdx],
+						kPacket.i32TotalExploit[iMyPos],
 						NrTSingleton<CUser>.Instance.Exploit,
-						kPacket.i32BoostExploit[iMySlotIdx]);
+						kPacket.i32BoostExploit[iMyPos]);
 
 
 					battleresult_dlg.SetReward(kPacket.byWinnerTeam, iMyTeam, rewardInfo);
