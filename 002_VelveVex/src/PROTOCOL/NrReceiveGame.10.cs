@@ -139,10 +139,8 @@ namespace PROTOCOL
 
 						// 위에서 세팅해준 정보로 다이얼로그를 업데이트 한다.
 						PVP_MyInfoDlg myInfoDlg = UIFormManager.Instance.GetUIForm<PVP_MyInfoDlg>("PVP_MyInfo");
-						// The dialog is fetched with GetUIForm and used without a null check, so
-						// the "PVP_MyInfo" form must be obtainable whenever the local user's row
-						// is processed.
-						myInfoDlg.UpdateResource();
+						if (null != myInfoDlg)
+							myInfoDlg.UpdateResource();
 					}
 				}
 

@@ -377,9 +377,11 @@ namespace PROTOCOL
 
 
 			AttendanceDlg kAttendanceDlg = UIFormManager.Instance.GetUIForm<AttendanceDlg>( AttendanceDlg.PREFABNAME, "UI Root (2D)", TsLoadRequest.LoadType.None );
-			// The dialog is used without a null check, so it must already be loaded when this
-			// message arrives.
-			kAttendanceDlg.update_attendance();
+			// The dialog is updated only when its form loads.
+			if( null != kAttendanceDlg )
+			{
+				kAttendanceDlg.update_attendance();
+			}
 
 			// 보상을 받았을 경우 push를 다시 등록한다
 			if( kPacket.isRewardComplete )
