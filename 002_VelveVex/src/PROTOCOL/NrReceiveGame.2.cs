@@ -105,9 +105,9 @@ namespace PROTOCOL
 					EventTriggerSystem.EventTriggerManager.Instance.OnEvent(typeof(Event_ExtendBuildStart), new object[] { kGS_COMMAND_ACK.Kind, pkBuilding.level + 1 });
 				}
 
-				// This block and the Show_BuildHeadup call below read pkBuilding outside the null
-				// check above.
-				if (NrTSingleton<GameSetting>.Instance.get_push(GameSetting.ePushType.PUSH_BUILD))
+				// This block and the Show_BuildHeadup call below only run when the building was
+				// found.
+				if (null != pkBuilding && NrTSingleton<GameSetting>.Instance.get_push(GameSetting.ePushType.PUSH_BUILD))
 				{
 					// The push text and duration come from the table entry for the level being
 					// built, not the current one.
@@ -127,7 +127,8 @@ namespace PROTOCOL
 						}
 					}
 				}
-				pkBuilding.buildingObj.Show_BuildHeadup(false);
+				if (null != pkBuilding)
+					pkBuilding.buildingObj.Show_BuildHeadup(false);
 			}
 			else if ((GameDef.eCOMMAND_TYPE)eCOMMAND_TYPE.COMMAND_REINFORCE == kGS_COMMAND_ACK.CommandType)		// 성벽 보강
 			{
