@@ -634,7 +634,7 @@ internal partial class NrReceiveGame
 			if (SimBattleStage.battleRoom == null)
 				return;
 
-			int iMyTeam = userInfo.Team;
+			int iMyTeam = (userInfo != null) ? userInfo.Team : 0;
 				
 			// The simulator's team for this user takes priority over the team recorded in the room
 			// info.
