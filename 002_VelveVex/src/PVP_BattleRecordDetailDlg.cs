@@ -270,9 +270,9 @@ public class PVP_BattleRecordDetailDlg : UIForm
 			{
 				if (Convert.ToInt32(attackDate) == Convert.ToInt32(simulteStamp[0]))
 				{//당일이면
-					// Hour and minute are joined without zero padding, e.g. 9:05 gives "95", so
-					// this comparison does not follow clock order.
-					String attackTime = string.Format("{0}{1}", DateTime.Now.Hour, DateTime.Now.Minute);
+					// Hour and minute are joined with zero padding, e.g. 9:05 gives "0905", so
+					// this comparison follows clock order.
+					String attackTime = string.Format("{0:D2}{1:D2}", DateTime.Now.Hour, DateTime.Now.Minute);
 					if (Convert.ToInt32(attackTime) <= Convert.ToInt32(simulteStamp[1]))
 					{
 						GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 294), GameDef.eSYSTEM_MESSAGE_TYPE.GAME_ERROR_MSG, 0);
@@ -402,15 +402,14 @@ public class PVP_BattleRecordDetailDlg : UIForm
 		}
 
 		PVP_BattlRecord_UserInfo_UI a_userInfo = null;
-		// If no row matches, the loop leaves a_userInfo at the last row, so that row's face is the
-		// one updated.
+		// If no row matches, a_userInfo stays null and no row's face is updated.
 		for (int i = 0; i < list_UserInfos.Count; ++i)
 		{
-			a_userInfo = list_UserInfos[i];
-			if (null != a_userInfo)
+			if (null != list_UserInfos[i])
 			{
-				if (userID == a_userInfo.UserID)
+				if (userID == list_UserInfos[i].UserID)
 				{
+					a_userInfo = list_UserInfos[i];
 					break;
 				}
 			}
