@@ -61,12 +61,13 @@ public class PVP_BattleRecordDlg : UIForm
 
 
 	/// <summary>
-	/// cur_page is the next page to request. It starts at 1 and advances after each request, so
-	/// reopening the dialog keeps counting from the last page reached.
+	/// cur_page is the next page to request. It is set back to 1 when the first page is requested
+	/// and advances after each request.
 	/// </summary>
 	private int cur_page = 1;
 	public void OnClick_FirstPage()
 	{
+		cur_page = 1;
 		RequestPageInit(cur_page++);
 	}
 
@@ -98,9 +99,9 @@ public class PVP_BattleRecordDlg : UIForm
 
 	public void Set_BattleRecordInit(int total_battle_records_num, int page, List<PVP_BATTLE_RECORD_INFO> battle_records)
 	{
-		// Integer division, e.g. 25 records / 10 gives 4, and pages 1 to 4 may be fetched; with 20
-		// records, page 3 is still requested.
-		this.last_page = total_battle_records_num / PVP_PAGE_BATTLERECORD_NUM;
+		// Rounded up, e.g. 25 records / 10 gives 3, and pages 1 to 3 may be fetched; with 20
+		// records, page 3 is not requested.
+		this.last_page = (total_battle_records_num + PVP_PAGE_BATTLERECORD_NUM - 1) / PVP_PAGE_BATTLERECORD_NUM;
 		
 		List<System.Object> battle_records_list = new List<System.Object>();
 		for(int n = 0; n < battle_records.Count; n++)
