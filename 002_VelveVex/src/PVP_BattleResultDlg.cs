@@ -380,9 +380,8 @@ public class PVP_BattleResultDlg : UIForm
 
         BaseTable.NrPvPMMR mmr_info = NrTSingleton<BaseTable.TablePvPMMRInfo>.Instance.Get(elevate_notify.i16grade);
 
-        // mmr_info may still be null here when the user's grade is 0, and later uses of
-        // mmr_info.grade and mmr_info.spritename do not check for that.
-        if (null == mmr_info && NrTSingleton<CUser>.Instance.Grade != 0)
+        // Later uses of mmr_info.grade and mmr_info.spritename rely on mmr_info not being null.
+        if (null == mmr_info)
         {
             Debug.Log("null == mmr_info");
             return;
