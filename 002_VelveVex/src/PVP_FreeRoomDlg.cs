@@ -769,7 +769,7 @@ public class PVP_FreeRoomDlg : UIForm
 		int UserCnt = 0;
 
 		// Visible 된 Slot에 한해서만 갯수를 검사
-		for (int i=0; i<4; i++) {
+		for (int i=0; i<5; i++) {
 			if (m_Member_Data[i].IsReady != (int)E_ReadyType.Ready) {
 				continue;
 			}
@@ -803,7 +803,7 @@ public class PVP_FreeRoomDlg : UIForm
 	
 	private bool GameStartCheck_ReadyCheck() {
 		// Ready 체크
-		for (int i=0; i<4; i++) {
+		for (int i=0; i<5; i++) {
 			// Any occupied slot, user or computer, that is not ready blocks the start, and this
 			// check shows no message.
 			if (m_Member_Data[i].UID != 0) {		// 혼자일 경우 PlayerCnt 1
@@ -820,7 +820,7 @@ public class PVP_FreeRoomDlg : UIForm
 		int PlayerCnt = 0;
 		
 		// Visible 된 Slot에 한해서만 갯수를 검사
-		for (int i=0; i<4; i++) {
+		for (int i=0; i<5; i++) {
 			if (m_Member_Data[i].IsReady != (int)E_ReadyType.Ready) {
 				continue;
 			}
@@ -845,7 +845,7 @@ public class PVP_FreeRoomDlg : UIForm
 	private bool GameStartCheck_EmptySlotCount() {
 		// 빈 슬롯 체크
 		int EmptyCnt = 0;
-		for (int i=0; i<4; i++) {
+		for (int i=0; i<5; i++) {
 			if (m_Member_Data[i].IsReady != (int)E_ReadyType.Ready) {
 				continue;
 			}
@@ -892,7 +892,7 @@ public class PVP_FreeRoomDlg : UIForm
 	
 	private int[] GameStartCheck_GetTeamCnt() {
 		int[] TeamCnt = new int[4];
-		for (int i=0; i<4; i++) {
+		for (int i=0; i<5; i++) {
 			if (m_Member_Data[i].IsReady != (int)E_ReadyType.Ready) {
 				continue;
 			}
@@ -1001,8 +1001,8 @@ public class PVP_FreeRoomDlg : UIForm
 			// 3, 2, 1 카운트 모두 끝.
 			if (ChiefUID == NrTSingleton<CUser>.Instance.UID) {		// 캡틴만 게임 스타트
 				// The room is checked again at zero because members may have changed during the
-				// countdown; on failure the chief's buttons are enabled again, but the effect
-				// object and m_bCountStart stay as they were.
+				// countdown; on failure the chief's buttons are enabled again, the effect
+				// object is removed and m_bCountStart is cleared.
 				if (GameStartCheck()) {
 					// Two or more ready human players (positive UID) send a boss game start;
 					// otherwise a CPU battle request with type 1 is sent.
@@ -1010,6 +1010,8 @@ public class PVP_FreeRoomDlg : UIForm
 					Send_GameStart(IsMultiPlay);
 				} else {
 					Active_StartButton(true);
+					Destroy_CountDownObj();
+					m_bCountStart = false;
 				}
 			}
 		} else {

@@ -98,6 +98,34 @@ public class CpuBattleTests
 	}
 
 	[Fact]
+	public void AStartWhoseCountEndsWithTheRivalNotReadyCanBeTappedAgain()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		PVP_FreeRoomDlg room = BattleJobsTests.MadeRoom(server);
+		PVP_USER_INFO rival = new PVP_USER_INFO { UID = me + 1, IsSlotInPlayer = true, Team = 2, bySlotIndex = 1, Level = 1, Nation = 1, IsReady = 1, Kind = 1021 };
+		System.Func<byte[]> seat = () => NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = 1, userslot = rival, i32RoomChangeType = (int)PVPROOM_TYPE_CHANGE.EM_PVPROOM_TYPE_CHANGE_READY });
+		UIButton start = BattleJobsTests.Button(room, "Btn_Start").GetComponent<UIButton>();
+
+		// The chief starts with the rival ready; the rival is no longer ready when the count ends,
+		// so no battle is asked for and the start comes back.
+		server.Reply(() => false, seat());
+		start.SendMessage("OnClick");
+		server.Expect(ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_REQ);
+		server.Reply(() => false, NkPacketFormat.MakePacket((int)ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_NFY, new GS_PVP_GAMESTART_COUNTDOWN_NFY { i64ChiefUID = me }));
+		rival.IsReady = 0;
+		server.Reply(() => false, seat());
+		GameHarness.RunFrames(300, () => start.isEnabled);
+		Assert.Equal(0, server.Unread);
+
+		// The rival ready again, the chief's next tap counts down anew.
+		rival.IsReady = 1;
+		server.Reply(() => false, seat());
+		start.SendMessage("OnClick");
+		server.Expect(ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_REQ);
+	}
+
+	[Fact]
 	public void HisGeneralSentAtTheComputersPalaceBringsItDownAndTheBattleEndsWithHisTeamTheWinner()
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
