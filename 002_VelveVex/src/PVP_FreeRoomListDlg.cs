@@ -422,7 +422,7 @@ public class PVP_FreeRoomListDlg : UIForm
 	{
 		if (dic_PageInfo[m_CurrState].CurPage > 1)
 		{
-			Send_GS_PVP_ROOMLIST_REQ(m_CurrState, dic_PageInfo[m_CurrState].CurPage - 1);
+			Send_GS_PVP_ROOMLIST_REQ(m_CurrState, dic_PageInfo[m_CurrState].CurPage - 1, true);
 		}
 	}
 
@@ -437,7 +437,7 @@ public class PVP_FreeRoomListDlg : UIForm
 	}
 
 	/// <summary>
-	/// Page requests default to appending, so next/previous pages and the scroll limit callback add
+	/// Page requests default to appending, so next pages and the scroll limit callback add
 	/// rows under the ones already shown.
 	/// </summary>
 	public void Send_GS_PVP_ROOMLIST_REQ(GameDef.E_PVP_MAPTYPE a_eMapType, int CurrPage)
@@ -539,7 +539,7 @@ public class PVP_FreeRoomListDlg : UIForm
 
 			if (Grid_RoomList != null && Grid_RoomList._dataManager != null)
 			{
-				// A reload (filter change, refresh, room search toggle) clears all rows first;
+				// A reload (filter change, refresh, room search toggle, previous page) clears all rows first;
 				// otherwise the new page is appended after the existing rows.
 				if (m_bIsRemovelist)
 				{
@@ -548,12 +548,13 @@ public class PVP_FreeRoomListDlg : UIForm
 				Grid_RoomList.InsertRange(Grid_RoomList._dataManager._TotalDataCount, List);
 			}
 
-		// m_bIsFirst is set by Set_Init_Page and never cleared here, so after the first filter
-		// change every later page also resets the scroll position.
+		// m_bIsFirst is set by Set_Init_Page and cleared here once the first page of a filter
+		// has reset the scroll position.
 		if (m_bIsFirst || m_bIsRemovelist)
 		{
 			ScrollViewEx_RoomList.ResetPosition();
 			Grid_RoomList.Reposition();
+			m_bIsFirst = false;
 		}
 		Label_NoRoomGuide.gameObject.SetActive(!isActive);
 
