@@ -71,6 +71,7 @@ public class PVP_LoadingDlg : UIForm
                 string strAtlasPath = "ArtResources/UI/QuestPortrait";
                 LoadAtlas(strAtlasPath, strFileName, strImageName, Sprite_SelectGeneral);
                 Label_SelectGeneral_Nation.text = NTextManager.Instance.GetText("PvP", kInfo.text_nation, string.Empty);
+                Label_SelectGeneral_Nation.gameObject.SetActive(true);
             }
         }
 
