@@ -371,8 +371,8 @@ public class PVP_MainUIDlg : UIForm
         uiSprite.spriteName = gplayIconName;
         bottomRightCtrl.Trans_Popup = Trans_Gpaly.FindChild("Gplay_popup");
         bottomRightCtrl.Btn_GP_Main.gameObject.SetActive(true);
-        UIForm.BindControl<UIButton>(bottomRightCtrl.Trans_Popup, ref bottomRightCtrl.Btn_GP_Ach, "Gplay_LB_btn", 0);
-        UIForm.BindControl<UIButton>(bottomRightCtrl.Trans_Popup, ref bottomRightCtrl.Btn_GP_LB, "Gplay_Ach_btn", 0);
+        UIForm.BindControl<UIButton>(bottomRightCtrl.Trans_Popup, ref bottomRightCtrl.Btn_GP_Ach, "Gplay_Ach_btn", 0);
+        UIForm.BindControl<UIButton>(bottomRightCtrl.Trans_Popup, ref bottomRightCtrl.Btn_GP_LB, "Gplay_LB_btn", 0);
 		UIButton btn_PvpContents = transform.FindChild("Button_PvpContents").GetComponent<UIButton>();
 		UIForm.BindEvent(btn_PvpContents, new EventDelegate.Callback(this.OnClickPVPContents));
 		UIForm.BindControl<Transform>(btn_PvpContents.transform, ref bottomRightCtrl.Trans_PvpContentsNotice, "Notice", 0);
