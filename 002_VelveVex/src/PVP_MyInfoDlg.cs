@@ -133,9 +133,9 @@ public class PVP_MyInfoDlg : UIForm
 
     public void UpdateInfo(bool reposition)
     {
-        // The loop starts at Soldier and ends at Building, so the General grid is never refreshed
-        // by this overload.
-        for (int i = (int)MyInfoManager.eLevelUpGrid.Soldier; i <= (int)MyInfoManager.eLevelUpGrid.Building; ++i)
+        // The loop starts at General and ends at Building, so every grid is refreshed by this
+        // overload.
+        for (int i = (int)MyInfoManager.eLevelUpGrid.General; i <= (int)MyInfoManager.eLevelUpGrid.Building; ++i)
 			UpdateInfo((MyInfoManager.eLevelUpGrid)i, reposition);
     }
 
