@@ -178,11 +178,11 @@ public class PVP_MyUnitSelectDlg : UIForm
 		if (m_ListUnitKind.Count <= 1)
 			return;
 
-		// If the selected unit is not in the list the index is -1, and the step below clamps into
-		// range.
+		// If the selected unit is not in the list the index is -1, and the step below wraps it to
+		// the last unit.
 		int nIndex = Get_UnitIndex();
 
-		bool bCheck = nIndex == 0 ? true : false;
+		bool bCheck = nIndex <= 0 ? true : false;
 
 		if (bCheck)
 		{
