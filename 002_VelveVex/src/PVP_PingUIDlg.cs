@@ -27,11 +27,11 @@ public class PVP_PingUIDlg : UIForm {
         }
 
         /// <summary>
-        /// Hides the root no matter what the argument is.
+        /// Shows or hides the root according to the argument.
         /// </summary>
         public void Acitve_Root(bool IsActive)
         {
-            Trans_Root.gameObject.SetActive(false);
+            Trans_Root.gameObject.SetActive(IsActive);
         }
 
         public void Active_Eliminated(bool IsGameOver)
@@ -178,6 +178,7 @@ public class PVP_PingUIDlg : UIForm {
             }
             else
             {
+                pingUserInfoUI[i].Acitve_Root(true);
                 pingUserInfoUI[i].Set_UserName(userInfo.NickName);
                 pingUserInfoUI[i].Set_TeamID(userInfo.Team);
             }
