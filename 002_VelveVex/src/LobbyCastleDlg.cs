@@ -271,9 +271,9 @@ public class LobbyCastleDlg : UIForm
 
         centerCtrl.Attack_Label_ResourceNum.text = string.Format("{0:N0}", rec.REQUIRERICE);
 
-        // The protection widget shows only when GuardTime is positive. It is set once on open, so
-        // it stays up after the countdown passes zero until the dialog is shown again.
-        bool is_protect_time = 0 < NrTSingleton<CTerritory>.Instance.GuardTime;
+        // The protection widget shows only while GuardTime, a server clock time, lies ahead. It is
+        // set once on open, so it stays up after the countdown passes zero until shown again.
+        bool is_protect_time = PublicMethod.GetServerCurTime() < NrTSingleton<CTerritory>.Instance.GuardTime;
         centerCtrl.Attack_GameObj_ProtectTime.SetActive(is_protect_time);
     }
 

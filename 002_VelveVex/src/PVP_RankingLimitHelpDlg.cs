@@ -268,7 +268,7 @@ public class PVP_RankingLimitHelpDlg : UIForm
 		NDebug.LogError("GuardTime : {0}", NrTSingleton<CTerritory>.Instance.GuardTime);
 
 		//방어중인지 판단.
-		bool IsGuard = NrTSingleton<CTerritory>.Instance.GuardTime > 0;
+		bool IsGuard = NrTSingleton<CTerritory>.Instance.GuardTime > PublicMethod.GetServerCurTime();
 		centerCtrl.Active_AttackGuard(IsGuard);
 	}
 
