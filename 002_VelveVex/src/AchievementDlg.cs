@@ -97,9 +97,9 @@ public class AchievementDlg : UIForm
 
 			ContentItem item = new ContentItem();
 			item._go = trsContent.gameObject;
-			// Places row i at y = cellHeight * (i-1), for example 0, 100, 200 with a cell height
+			// Places row i at y = -cellHeight * (i-1), for example 0, -100, -200 with a cell height
 			// of 100, regardless of any skipped rows.
-			float offsetY = _grid.cellHeight * (i-1);
+			float offsetY = -_grid.cellHeight * (i-1);
 			Vector3 v = item._go.transform.localPosition;
 			v.y = offsetY;
 			item._go.transform.localPosition = v;

@@ -209,9 +209,9 @@ public class PvPAchievementDlg : UIForm
             ContentItem contentItem = new ContentItem();
             contentItem._go = origChild.gameObject;
 
-            // Places row i at cellHeight times (i - 1). Example: with cellHeight 100, the third
-            // row gets y = 200.
-            float _posY = _grid.cellHeight * (i - 1);
+            // Places row i at minus cellHeight times (i - 1). Example: with cellHeight 100, the third
+            // row gets y = -200.
+            float _posY = -_grid.cellHeight * (i - 1);
             Vector3 pos = contentItem._go.transform.localPosition;
             pos.y = _posY;
             contentItem._go.transform.localPosition = pos;
@@ -404,16 +404,17 @@ public class PvPAchievementDlg : UIForm
         Dictionary<int, Dictionary<byte, NrAchievementInfo>> infoList = NrTSingleton<TableAchievementInfo>.Instance.GetList();
 
         int eachCount2 = 10;
-        int keyCount2 = pvpInfoList.Count;
+        int keyCount2 = infoList.Count;
         int maxCount2 = eachCount2 * keyCount2;
 
         int currCount2 = 0;
         foreach (int key in infoList.Keys)
         {
-            // Kinds 2, 5 and 17 are left out here and again in the sort pass below, so the count
-            // and the listed rows agree.
+            // Kinds 2, 5 and 17 are left out of both totals here and again in the sort pass
+            // below, so the count and the listed rows agree.
             if (key == 2 || key == 5 || key == 17)
             {
+                maxCount2 -= eachCount2;
                 continue;
             }
 

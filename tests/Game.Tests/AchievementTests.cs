@@ -38,6 +38,10 @@ public class AchievementTests
 			GameHarness.Packet(ePACKET_ID.GS_ACHIEVEMENT_COMPLETE_ACK, new GS_ACHIEVEMENT_COMPLETE_ACK { Kind = Kind, Step = 1, Rice = 100, Cash = 5, Level = 1 }));
 		Assert.Equal("Icon_Star_Half", row.Find("Star/Grid/Sprite_1").GetComponent<UISprite>().spriteName);
 		Assert.False(reward.isEnabled);
+
+		// The contents tab's total counts ten steps for each of its kinds: kind 1's one step of 10.
+		LobbyMenuTests.Click(dlg.transform.Find("Checkbox_Contents"));
+		Assert.Equal("10%[-] (1/10)", LobbyMenuTests.Button<UILabel>(dlg, "Label_CompleteRate").text);
 	}
 
 	[Fact]
