@@ -14,10 +14,10 @@ public class PvPAction_GeneralSelect : EventTriggerSystem.Action {
 	
 	public override void Init(){
         Simulator.BattlePlayer user = SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
-		// If the user has no general of this kind, bUnit is null and the line after this throws
-		// before the viewer check is reached.
+		// If the user has no general of this kind, bUnit is null and no viewer is looked up, so
+		// the viewer check below reports it.
 		Simulator.BattleUnit bUnit = user.GetGeneral(UnitKind);
-		BattleUnitViewer viewer = BattleRoomViewer.viewer.GetUnit(bUnit.ID) as BattleUnitViewer;
+		BattleUnitViewer viewer = bUnit == null ? null : BattleRoomViewer.viewer.GetUnit(bUnit.ID) as BattleUnitViewer;
 		if(viewer == null)
 		{
 			Debug.LogError(UnitCode+" Null~!!");
