@@ -15,6 +15,8 @@ public class PvPAction_InitSkillCoolTime : EventTriggerSystem.Action {
 	public override void Init() {
 		BattlePlayer user = SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 		BattleUnit General = user.GetGeneral(generalkind);
+		if (General == null)
+			return;
 		for (int i = 0; i < General.magics.Count; i++)
 		{
 			General.magics[i].SetMagicCoolTime(0);
