@@ -131,6 +131,11 @@ public class PvPAction_Mission_UIBtn_Distribution : EventTriggerSystem.Action
 				Parent = NkUtil.GetChildNoRecursive(Parent, stringSplit[i]);
 			}
 		}
+		if( null == Parent)
+		{
+			UnityEngine.Debug.LogError("Null Error! " + PanelName);
+			return;
+		}
 		_Arrow = UnityEngine.GameObject.Instantiate(obj) as UnityEngine.GameObject;
 		
 		if( null == _Arrow)
