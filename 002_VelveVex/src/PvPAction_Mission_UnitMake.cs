@@ -164,6 +164,11 @@ public class PvPAction_Mission_UnitMake : EventTriggerSystem.Action
                 }
                 parnetTransform = NkUtil.GetChildNoRecursive(parnetTransform, directTrm[i]);
             }
+            if (null == parnetTransform)
+            { 
+                Debug.LogError("Null Error! " + directTrm[directTrm.Length - 1]); 
+                return; 
+            }
         }
 
         _Arrow = UnityEngine.Object.Instantiate(_loadObject) as GameObject;
