@@ -67,7 +67,7 @@ public class Action_QuestTalk : EventTriggerSystem.Action
 
         if (IsShow())
         {
-            if (!string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.PORTRAIT]))
+            if (!string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.PORTRAIT]) || !string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.NAME]) || !string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.TALK]))
             {
                 if (!string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.PORTRAIT]) || !string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.NAME]))
                 {

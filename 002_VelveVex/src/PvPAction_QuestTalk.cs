@@ -79,7 +79,7 @@ public class PvPAction_QuestTalk : EventTriggerSystem.Action
         if (IsShow())
         {
             // 캐릭터 이미지와 이름 설정만 해준다.
-            if (!string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.PORTRAIT]))
+            if (!string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.PORTRAIT]) || !string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.NAME]) || !string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.TALK]))
             {
                 if (!string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.PORTRAIT]) || !string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.NAME]))
                 {
