@@ -315,14 +315,15 @@ public class PvpBattleResultDlg : UIForm
         // Object.Destroy is deferred to the end of the frame, so childCount does not change while
         // this loop runs and every child is visited. SetActive(false) hides each child at once,
         // before it is actually removed.
+        _usedUnitCtrlList.Clear();
         for (int i = 0; i < _gridUsedUnit.transform.childCount; ++i)
         {
             Transform child = _gridUsedUnit.transform.GetChild(i);
             if (null == child)
                 continue;
             child.gameObject.SetActive(false);
-            // Destroyed children are not removed from _usedUnitCtrlList. Only the list built
-            // afterwards refers to live objects.
+            // _usedUnitCtrlList was cleared above, so only the list built afterwards refers to
+            // live objects.
             Object.Destroy(child.gameObject);
         }
     }
@@ -991,10 +992,10 @@ public class PvpBattleResultDlg : UIForm
     public void ShowUI(int Team)
     {
         selectteam = Team;
-        UpdateUI();
-
         if (null == _uiInfo[selectteam])
             return;
+
+        UpdateUI();
 
         _labelGetScoreTitleLose.gameObject.SetActive(false);
         _labelGetScoreTitleMinimum.gameObject.SetActive(false);
@@ -1169,10 +1170,10 @@ public class PvpBattleResultDlg : UIForm
 
         AnimationCurve curve = null;
 
-        TweenPosition show = _transUsedResources.GetComponent<TweenPosition>();
+        TweenPosition show = _transGetScore.GetComponent<TweenPosition>();
         if(null != show)
         {
-            show.animationCurve = curve;
+            curve = show.animationCurve;
             DestroyImmediate(show);
         }
         
@@ -1208,7 +1209,7 @@ public class PvpBattleResultDlg : UIForm
 
         AnimationCurve curve = null;
 
-        TweenPosition show = _transUsedResources.GetComponent<TweenPosition>();
+        TweenPosition show = _transGetRice.GetComponent<TweenPosition>();
         if(null != show)
         {
             curve = show.animationCurve;
