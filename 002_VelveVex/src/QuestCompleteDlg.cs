@@ -204,6 +204,7 @@ public class QuestCompleteDlg : UIForm
 				int level = NrTSingleton<CTerritory>.Instance.GetUnitLevel(rd._Kind);
 				
 				ruc._labelLevel.text = string.Format("Lv.{0:N0}", level);
+				ruc._labelLevel.gameObject.SetActive(true);
 				
 				BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(rd._Kind,eType);
 				
@@ -217,8 +218,8 @@ public class QuestCompleteDlg : UIForm
 			{
 				ruc._labelCount.text = string.Format("{0:N0}", rd._Count);
 				
-				// The level label is hidden here, but the UNIT branch never turns it back on. A
-				// slot that once showed an item keeps its level hidden afterwards.
+				// The level label is hidden here, and the UNIT branch turns it back on when the
+				// slot later shows a unit.
 				ruc._labelLevel.gameObject.SetActive(false);
 				
 				BaseTable.NrItemInfo unitInfo = NrTSingleton<BaseTable.TableItem>.Instance.Get(rd._Kind);
