@@ -506,9 +506,7 @@ public class QuestLabelDlg : UIForm
 
 	public void SetLabelType7( string strMsg, bool isEnableSkip )
 	{
-		// The skip button used here belongs to the Default group, which is hidden below. So
-		// isEnableSkip has no visible effect, and the frame's own Btn_Next keeps whatever state it
-		// already had.
+		// isEnableSkip shows or hides the frame's own Btn_Next.
 		_labelShieldTimeInfoFrame.text = strMsg;
 
 		if (!_strPrev.Equals(strMsg))
@@ -516,7 +514,7 @@ public class QuestLabelDlg : UIForm
 			SetTweenAlpha(_labelShieldTimeInfoFrame.gameObject, _animationDefault, 0f, 0.8f, UITweener.Style.Once, 0.5f, null);
 		}
 		
-		_buttonDefaultNext.gameObject.SetActive( isEnableSkip );
+		_buttonShieldTimeInfoFrame.gameObject.SetActive( isEnableSkip );
 
 		_goQuest0.SetActive(false);
 		_goWithBuilding.SetActive(false);
