@@ -277,9 +277,9 @@ public class QuestSelectBattleStartDlg : UIForm
 				int index = 1;
 				foreach (Quest.QuestReward reward in rewardUnits)
 				{
-					// index starts at 1 and stops at MAX_CONTENT, so at most MAX_CONTENT-1 slots,
+					// index starts at 1 and runs through MAX_CONTENT, so at most MAX_CONTENT slots,
 					// units plus items, are ever filled.
-					if (index >= MAX_CONTENT)
+					if (index > MAX_CONTENT)
 						break;
 
 					string fileName = string.Format("Pot_{0}_attackMain", reward.Param1);
@@ -307,7 +307,7 @@ public class QuestSelectBattleStartDlg : UIForm
 
 				foreach (Quest.QuestReward reward in rewardItems)
 				{
-					if (index >= MAX_CONTENT)
+					if (index > MAX_CONTENT)
 						break;
 
 					int rewardKind = NrTSingleton<BaseTable.TableItem>.Instance.FindKindByCode(reward.Param1);
