@@ -298,7 +298,7 @@ public class QuestSelectDlg : UIForm
 			if (false == NrTSingleton<QuestManager>.Instance.IsComplete(kGroupKind, kQuestKind, kQkKind))
 			{
 				if (bCheckFinish)
-					_inGoingQuestIndex = j;
+					_inGoingQuestIndex = _QuestGroupLine.IndexOf(strGroup);
 				bCheckFinish = false;
 			}
 			else
@@ -1048,9 +1048,10 @@ public class QuestSelectDlg : UIForm
 			}
 			else
 			{
-				string strGroup = _QuestGroupLine[nQuesetIndex];
-				// These skips leave nQuesetIndex unchanged, so the next slot reads the same entry
-				// again.
+				int nCurQuestIndex = nQuesetIndex++;
+				string strGroup = _QuestGroupLine[nCurQuestIndex];
+				// nQuesetIndex has already moved on, so after these skips the next slot reads the
+				// next entry.
 				if (string.IsNullOrEmpty(strGroup))
 					continue;
 
@@ -1086,13 +1087,18 @@ public class QuestSelectDlg : UIForm
 				}
 
 				if (0 == byFistGroup)
+				{
 					byFistGroup = kGroupKind;
+					index = nCurQuestIndex;
+					while (0 < index && QuestManager.ParseQuestPackageKind(_QuestGroupLine[index - 1]) == kGroupKind)
+						--index;
+				}
 
 				// index marks where the current package began. Chapter numbers therefore restart
 				// at 1 for each package.
 				if (byFistGroup != kGroupKind)
 				{
-					index = nQuesetIndex;
+					index = nCurQuestIndex;
 				}
 				byFistGroup = kGroupKind;
 
@@ -1106,7 +1112,7 @@ public class QuestSelectDlg : UIForm
 				SetButtonGeneral(posInfo._transPortrait, posInfo._spritePortrait, posInfo._spriteATB, quest, IsSIEGE);
 				posInfo._spriteFlag.gameObject.SetActive(isComplete);
 
-				int nNumber = nQuesetIndex - index;
+				int nNumber = nCurQuestIndex - index;
 				// The button data is "<group line>,<number within package>", passed on to the
 				// OnClickSelectQuest handler.
 				string strQuestIndexGroup = string.Format("{0},{1}", strGroup, nNumber);
@@ -1117,14 +1123,14 @@ public class QuestSelectDlg : UIForm
 				posInfo._buttonQuestStateSelected.data = strQuestIndexGroup;
 
 				// The very first quest has no incoming path, so its way is always drawn dimmed.
-				bool isVisible = (0 == nQuesetIndex) ? false : isEnable;
+				bool isVisible = (0 == nCurQuestIndex) ? false : isEnable;
 				way.ShowWay(isVisible);
 				way.StopInGoingPos(posInfo._goPos, isEnable);
 
 				if (isEnable && !isComplete)
 				{
 					bool bLockEffecet = false;	// 같은 그룹에서 체크
-					if (_inGoingQuestIndex == nQuesetIndex)
+					if (_inGoingQuestIndex == nCurQuestIndex)
 					{
 						// PlayerPrefs holds the last current group line. The title scroll is
 						// animated only when it differs from the stored value, and the stored
@@ -1166,7 +1172,6 @@ public class QuestSelectDlg : UIForm
 						_reuseScrollViewItem.SetScrollPosToCenter(goNextingPoint);
 					}
 				}
-				++nQuesetIndex;
 			}
 		}
 
