@@ -1106,7 +1106,7 @@ public class RankingDlg : UIForm
 		UIRankingInfo_TopRank rankerInfo = null;
 		for (int i = 0; i < RANKING_NUM_PER_PAGE; ++i)
 		{
-			rankerInfo = ui_rankinginfo_toprank[i];
+			rankerInfo = (ui_rankinginfo_toprank[i] != null && userID == ui_rankinginfo_toprank[i].userID) ? ui_rankinginfo_toprank[i] : null;
 			if (rankerInfo == null)
 				continue;
 			
@@ -1179,7 +1179,7 @@ public class RankingDlg : UIForm
 		UIRankingInfo_Common rankerInfo = null;
 		for (int i = 0; i < RANKING_NUM_PER_PAGE; ++i)
 		{
-			rankerInfo = ui_rankinginfo_common[i];
+			rankerInfo = (ui_rankinginfo_common[i] != null && userID == ui_rankinginfo_common[i].userID) ? ui_rankinginfo_common[i] : null;
 			if (rankerInfo == null)
 				continue;
 			
@@ -1250,7 +1250,7 @@ public class RankingDlg : UIForm
 		UIRankingInfo_SearchUser rankerInfo = null;
 		for (int i = 0; i < RANKING_NUM_PER_PAGE; ++i)
 		{
-			rankerInfo = ui_rankinginfo_searchuser[i];
+			rankerInfo = (ui_rankinginfo_searchuser[i] != null && userID == ui_rankinginfo_searchuser[i].userID) ? ui_rankinginfo_searchuser[i] : null;
 			if (rankerInfo == null)
 				continue;
 			
