@@ -349,8 +349,15 @@ public class RankingEventDetailDlg : UIForm
 				this.m_ScrollView_Rank.ResetPosition();
 			}
 			// The request goes out on every activation; the list is drawn when the reply calls
-			// RefreshHalloffameList.
-			this.RefreshTopRanking(this.m_i64ViewEventTime);
+			// RefreshHalloffameList, or RefreshToTalRankList for the overall ranking.
+			if (this.m_i64ViewEventTime == 0L)
+			{
+				MonoBehaviourSingleTon<RankingEventManager>.Instance.Send_GS_RANKING_EVENT_DAILY_TOPRANKING_GET_REQ();
+			}
+			else
+			{
+				this.RefreshTopRanking(this.m_i64ViewEventTime);
+			}
 		}
 	}
 
