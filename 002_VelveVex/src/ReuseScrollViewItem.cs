@@ -83,7 +83,7 @@ public class ReuseScrollViewItem {
 
 				if (null != uiFormGo) {
 					// 패널 계층에 추가되도록 하나 추가
-					uiFormGo.transform.parent = _dragPanel.gameObject.transform;
+					uiFormGo.transform.parent = _grid.transform;
 
 					// 최초 1회 초기 인덱스 번호로 설정
 					Vector3 pos = Vector3.zero;
