@@ -1,5 +1,6 @@
 using ValtaNix;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class RouletteDlg : UIForm
@@ -924,19 +925,19 @@ public class RouletteDlg : UIForm
 		int num4 = -1;
 		if (text != string.Empty)
 		{
-			num = int.Parse(text);
+			num = int.Parse(text, NumberStyles.Integer | NumberStyles.AllowThousands);
 		}
 		if (text2 != string.Empty)
 		{
-			num2 = int.Parse(text2);
+			num2 = int.Parse(text2, NumberStyles.Integer | NumberStyles.AllowThousands);
 		}
 		if (text3 != string.Empty)
 		{
-			num3 = int.Parse(text3);
+			num3 = int.Parse(text3, NumberStyles.Integer | NumberStyles.AllowThousands);
 		}
 		if (text4 != string.Empty)
 		{
-			num4 = int.Parse(text4);
+			num4 = int.Parse(text4, NumberStyles.Integer | NumberStyles.AllowThousands);
 		}
 		if (NrTSingleton<CUser>.Instance.Cash != num)
 		{
