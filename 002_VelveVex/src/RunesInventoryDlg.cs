@@ -573,7 +573,7 @@ public class RunesInventoryDlg : UIForm {
         {
             if (rune_detail_info.param_value[i] == string.Empty)
                 continue;
-            if (float.Parse(rune_detail_info.param_value[i]) <= 0)
+            if (float.Parse(rune_detail_info.param_value[i], System.Globalization.CultureInfo.InvariantCulture) <= 0)
                 continue;
 
             count_stat++;
@@ -586,14 +586,20 @@ public class RunesInventoryDlg : UIForm {
             NGUITools.AddChild(grid_runes_stats.gameObject, prefab);
         }
 
-        // Fills the first count_stat pooled rows using param index i directly.
-        for (int i = 0; i < count_stat; i++)
+        // Fills the first count_stat pooled rows with the positive stat slots, in slot order.
+        int row = 0;
+        for (int i = 0; i < 5; i++)
         {
-            Transform trans = grid_runes_stats.gameObject.transform.GetChild(i);
+            if (rune_detail_info.param_value[i] == string.Empty)
+                continue;
+            float value = float.Parse(rune_detail_info.param_value[i], System.Globalization.CultureInfo.InvariantCulture);
+            if (value <= 0)
+                continue;
+
+            Transform trans = grid_runes_stats.gameObject.transform.GetChild(row++);
             trans.gameObject.SetActive(true);
 
             string type = rune_detail_info.param_type_str[i];
-            float value = float.Parse(rune_detail_info.param_value[i]);
 
             UILabel label_type = null;
             BindControl(trans, ref label_type, "Label_Type");
