@@ -132,7 +132,7 @@ public class SearchEnemy : NrTSingleton<SearchEnemy>
         {
             string strSource = ValtaNix.NTextManager.Instance.GetText("System", "285", string.Empty); //공격 가능 시간이 {param} 남았습니다.
             string convertParam = string.Empty;
-            NrTSingleton<CTextParser>.Instance.ReplaceParam(ref convertParam, strSource, "param", string.Format("{0:N0}", a_lCost));
+            NrTSingleton<CTextParser>.Instance.ReplaceParam(ref convertParam, strSource, "param", PublicMethod.ConvertTimeShortString(NrTSingleton<CTerritory>.Instance.GuardTime - PublicMethod.GetServerCurTime(), true));
             a_strContents = convertParam;
 
             NrTSingleton<MessageBox>.Instance.SetMessage(MessageBox.Type.MESSAGEBOX_TYPE1, DeleSearchEnmey, null, ValtaNix.NTextManager.Instance.GetText("System",  "14", string.Empty), a_strContents, a_lCost.ToString());
