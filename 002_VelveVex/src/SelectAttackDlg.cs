@@ -455,9 +455,11 @@ public class SelectAttackDlg : UIForm
         int index = 0;
         int QuestCount = 0;
         bool IsLastComplete = true;
+        int position = -1;
 
         foreach (string strCode in _QuestGroupLine)
         {
+            ++position;
 
             if (string.IsNullOrEmpty(strCode))
                 continue;
@@ -496,7 +498,7 @@ public class SelectAttackDlg : UIForm
                 // IsLastComplete is true, which here would move it to 2.
                 if ( IsLastComplete )
                 {
-                    _inGoingQuestIndex = index;
+                    _inGoingQuestIndex = position;
                 }
 
                 IsLastComplete = false;
@@ -508,7 +510,7 @@ public class SelectAttackDlg : UIForm
             }
 
             // index counts only entries that passed every filter above, so it can differ from the
-            // position in _QuestGroupLine that is later used to index it.
+            // position in _QuestGroupLine, which is what the selection stores.
             ++index;
         }
 
@@ -652,10 +654,9 @@ public class SelectAttackDlg : UIForm
 				//  -------------------------------
 				foreach (Quest.QuestReward arg in units)
 				{
-					// Slots are keyed 1 to MAX_CONTENT, but index starts at 1 and stops at index
-					// >= MAX_CONTENT, so at most MAX_CONTENT - 1 rewards (2 with the value 3) are
-					// shown and slot MAX_CONTENT is only ever hidden by the loop below.
-					if (index >= MAX_CONTENT)
+					// Slots are keyed 1 to MAX_CONTENT; index starts at 1 and stops once it passes
+					// MAX_CONTENT, so at most MAX_CONTENT rewards are shown.
+					if (index > MAX_CONTENT)
 						break;
 
 					string resIconName											= string.Format( "Pot_{0}_attackMain", arg.Param1 );
@@ -688,7 +689,7 @@ public class SelectAttackDlg : UIForm
 				//  -------------------------------
 				foreach (Quest.QuestReward arg in items)
 				{
-					if (index >= MAX_CONTENT)
+					if (index > MAX_CONTENT)
 						break;
 
 					//  의미 : 병종별 아이템 요구정보 출력.
