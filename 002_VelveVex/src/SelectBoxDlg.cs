@@ -394,8 +394,8 @@ public class SelectBoxDlg : UIForm
 		m_StartPosList.Add(Trans_Root.name, Trans_Root.localPosition);
 		TweenPosition Position = Trans_Root.gameObject.AddComponent<TweenPosition>();
 		Position.from = Trans_Root.localPosition;
-		// All cards gather at slot 2, the middle of the five. This needs slot 2 to be bound.
-		Position.to = m_tRewardInfo[2].Trans_Root.localPosition;
+		// All cards gather at slot 2, the middle of the five. With fewer than three boxes they gather at slot 0.
+		Position.to = (m_tRewardInfo[2].Trans_Root != null ? m_tRewardInfo[2].Trans_Root : m_tRewardInfo[0].Trans_Root).localPosition;
 		Position.duration = POSITION_DURATION_TO_CENTER;
 		Position.delay = POSITION_DELAY_TO_CENTER;
 		Position.AddOnFinished(CardCallBack_ToReturn_Start);

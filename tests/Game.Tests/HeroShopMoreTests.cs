@@ -143,6 +143,26 @@ public class HeroShopMoreTests
 	}
 
 	[Fact]
+	public void TwoSelectBoxesGatherAndTheFirstCanBePicked()
+	{
+		// Two boxes, fewer than the middle place of the five: they gather at the first.
+		SELECT_BOX_INFO[] sent = new SELECT_BOX_INFO[2];
+		for (int i = 0; i < sent.Length; ++i)
+		{
+			sent[i] = new SELECT_BOX_INFO { i64BoxID = 601 + i, i32DestroyPercent = 50 };
+			"GENERALEXP".ToCharArray().CopyTo(sent[i].szBoxType, 0);
+		}
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory(new BUILD_INFO[0],
+			GameHarness.Packet(ePACKET_ID.GS_SELECTBOX_GET_NFY, new GS_SELECTBOX_GET_NFY { i32Cnt = 2 }, sent));
+		SelectBoxDlg boxes = null;
+		GameHarness.RunFrames(400, () => (boxes = UIFormManager.Instance.FindUIForm<SelectBoxDlg>(SelectBoxDlg.FORM_NAME)) != null && boxes.Visible);
+		GameHarness.RunFrames(150, () => false);
+
+		boxes.UIObject.transform.Find("Reward/RewardGrid/Contents_0/backSprite_bg").gameObject.SendMessage("OnClick");
+		Assert.Equal(0, server.Expect(ePACKET_ID.GS_SELECTBOX_REWARD_SET_REQ).GetPacket<GS_SELECTBOX_REWARD_SET_REQ>().i32ClientBoxIDX);
+	}
+
+	[Fact]
 	public void TheTerritorysLobbyButtonAsksForThePvPReinforcementsAndTheServersLevelsAreKept()
 	{
 		// A login with no quest done.
