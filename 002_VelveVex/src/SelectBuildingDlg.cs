@@ -128,6 +128,8 @@ public class SelectBuildingDlg : UIForm
 
     string _enableControl = string.Empty;
 
+    int _horseMakeIndex = 4;
+
     public override void SetControl()
     {
         UIPanel myPanel = UIObject.GetComponent<UIPanel>();
@@ -456,11 +458,11 @@ public class SelectBuildingDlg : UIForm
             GameObject.DestroyImmediate(_goArrow);
         }
 
-        // When the tutorial targets another form, this panel is disabled. The control is
-        // remembered so the arrow is not rebuilt when focus comes back to the same step.
+        // When the tutorial targets another form, this panel is disabled. The remembered control
+        // is cleared so the arrow is rebuilt when focus comes back to this form.
         if (ui_name != this.gameObject.name)
         {
-            _enableControl = enable_control;
+            _enableControl = string.Empty;
             PublicMethod.SetWidgetEnable(this.gameObject, false, string.Empty);
             return;
         }
@@ -769,9 +771,8 @@ public class SelectBuildingDlg : UIForm
         if (building.kind != 40)
             return;
 
-        // Slot 4 is hard-coded for the periodic refresh; it assumes the info, extend and produce
-        // buttons fill slots 1–3.
-        horse_make_set_button(4, building);
+        // The periodic refresh reuses the slot chosen by the last layout.
+        horse_make_set_button(_horseMakeIndex, building);
     }
 
 	// 농부
@@ -1522,7 +1523,8 @@ public class SelectBuildingDlg : UIForm
             SetButton(++nCount, _goProduceHorseUnit);
             // The horse button takes the next slot after the produce-horse-unit button, and uses
             // that same index on later refreshes.
-            horse_make_set_button(++nCount, territoryBuilding);
+            _horseMakeIndex = ++nCount;
+            horse_make_set_button(_horseMakeIndex, territoryBuilding);
         }
 
         SetUseCashCostLabel(territoryBuilding);
