@@ -140,9 +140,9 @@ public class SelectServerDlg : UIForm
         bool recent_flag = true;
         for (int i = 0; i < worldlist.Length; i++)
         {
-            // The limit is checked against the index of the server data, not against the number of
-            // slots filled.
-            if (i >= severlists.Count)
+            // The limit is checked against the number of slots filled, not against the index of the
+            // server data.
+            if (count >= severlists.Count)
                 break;
 
             int id					= Convert.ToInt32(worldlist[i][0]);
@@ -273,10 +273,9 @@ public class SelectServerDlg : UIForm
 		string s = DateTime.Now.ToString();
 		NDebug.Log("SetServerLists : ", new object[] { s});
 		
-		int cur_index = 0;
 		foreach(NDataReader.Row row in worldlist)
 		{
-			if(cur_index++ >= severlists.Count)
+			if(count >= severlists.Count)
 				break;
 			
 			int id					= Convert.ToInt32(row.GetColumn(0));
