@@ -812,10 +812,8 @@ public class PVP_MyUnitSelectDlg : UIForm
 
 			int stat_cnt = 0;
 			for(int i = 0; i < 5; ++i) {
-				// Empty or non-positive parameter values are not counted; the display loop below
-				// reads the first stat_cnt entries by position, so this relies on the valid values
-				// coming first.
-				if(detail_info.param_value[i] == string.Empty || float.Parse(detail_info.param_value[i]) <= 0f) {
+				// Empty or non-positive parameter values are not counted, nor shown below.
+				if(detail_info.param_value[i] == string.Empty || float.Parse(detail_info.param_value[i], System.Globalization.CultureInfo.InvariantCulture) <= 0f) {
 					continue;
 				} else {
 					++stat_cnt;
@@ -828,12 +826,14 @@ public class PVP_MyUnitSelectDlg : UIForm
 				NGUITools.AddChild(grid_runes_stats.gameObject, obj_prefab);
 			}
 
-			for(int i = 0; i < stat_cnt; ++i) {
-				Transform tf_stat = grid_runes_stats.gameObject.transform.GetChild(i);
+			int row = 0;
+			for(int i = 0; i < 5; ++i) {
+				if(detail_info.param_value[i] == string.Empty || float.Parse(detail_info.param_value[i], System.Globalization.CultureInfo.InvariantCulture) <= 0f) continue;
+				Transform tf_stat = grid_runes_stats.gameObject.transform.GetChild(row++);
 				tf_stat.gameObject.SetActive(true);
 
 				string name = detail_info.param_type_str[i];
-				float val		= float.Parse(detail_info.param_value[i]);
+				float val		= float.Parse(detail_info.param_value[i], System.Globalization.CultureInfo.InvariantCulture);
 				UILabel label_stat_name = null;
 				BindControl(tf_stat, ref label_stat_name, "Label_Type");
 				label_stat_name.text = NrTSingleton<BaseTable.TableRuneOptionInfo>.Instance.Text_Option(name);

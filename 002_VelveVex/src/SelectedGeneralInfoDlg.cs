@@ -938,7 +938,7 @@ public class SelectedGeneralInfoDlg : UIForm
             {
                 // Up to five parameters. An empty or non-positive value is skipped, and
                 // float.Parse throws on non-numeric text.
-                if (rune_detail_info.param_value[i] == string.Empty || float.Parse(rune_detail_info.param_value[i]) <= 0f) continue;
+                if (rune_detail_info.param_value[i] == string.Empty || float.Parse(rune_detail_info.param_value[i], System.Globalization.CultureInfo.InvariantCulture) <= 0f) continue;
                 valid_value++;
             }
 
@@ -952,13 +952,15 @@ public class SelectedGeneralInfoDlg : UIForm
             }
 
                 // child UISetting
-            for (int i = 0; i < valid_value; i++)
+            int child_index = 0;
+            for (int i = 0; i < 5; i++)
             {
-                Transform run_stat = grid_runes_stats.gameObject.transform.GetChild(i);
+                if (rune_detail_info.param_value[i] == string.Empty || float.Parse(rune_detail_info.param_value[i], System.Globalization.CultureInfo.InvariantCulture) <= 0f) continue;
+                Transform run_stat = grid_runes_stats.gameObject.transform.GetChild(child_index++);
                 run_stat.gameObject.SetActive(true);
 
                 string str_grade = rune_detail_info.param_type_str[i];
-                float num_grade = float.Parse(rune_detail_info.param_value[i]);
+                float num_grade = float.Parse(rune_detail_info.param_value[i], System.Globalization.CultureInfo.InvariantCulture);
 
                 UILabel label_type = null; BindControl(run_stat, ref label_type, "Label_Type");
                 label_type.text = NrTSingleton<BaseTable.TableRuneOptionInfo>.Instance.Text_Option(str_grade);
