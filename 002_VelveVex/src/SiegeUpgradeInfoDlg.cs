@@ -269,7 +269,7 @@ public class SiegeUpgradeInfoDlg : UIForm
 		GameObject go = null;
 		// Called from a button, the clicked row's data picks the kind; called directly, the
 		// earlier select_kind is kept.
-		if (UIButton.current != null) {
+		if (UIButton.current != null && UIButton.current.transform.parent == grid_siegelist.transform) {
 			go	=	UIButton.current.gameObject;
 			UIButtonEx btn_ex = go.GetComponent<UIButtonEx>();
 			if (btn_ex.data != null) {
