@@ -170,6 +170,8 @@ public partial class SpecialMsgBoxDlg : UIForm
 	public override void Close()
 	{
 		base.Close();
+		UnloadBundle();
+		m_BundlePath = string.Empty;
 	}
 
 	/// <summary>
