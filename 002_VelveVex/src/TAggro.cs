@@ -70,11 +70,12 @@ public class TAggro : NrTSingleton<TAggro>
 				}
 			}
 		}
-		nowAggroUnit = SelectTarget(target);
-		if (nowAggroUnit == null)
+		TBaseObj selectedUnit = SelectTarget(target);
+		if (selectedUnit == null)
 		{
 			return;
 		}
+		nowAggroUnit = selectedUnit;
 		aggroCnt++;
 		if (aggroCnt > AggroMaxCount)
 		{
