@@ -728,14 +728,13 @@ public class TUnitObj : TBaseObj
           if (unit != null && unit.AttackSpeed > 0.0 && (double) this.attackAniTime > 0.0)
             speed = this.attackAniTime / (float) unit.AttackSpeed;
           this.PlayAnimation(GameDef.eAni.c_attack1, true, speed, false);
-          // This uses obj without the null check done above, so a null target is not allowed on
-          // this path.
-          this.LookTo(obj.CenterPos, 0.2f);
+          // Faces the target's centre, or the unit's own centre when there is no target.
+          this.LookTo(centerPos, 0.2f);
         }
         else
         {
           if (this.kind == 1018 || this.kind == 1001 || (this.kind == 1000 || this.kind == 1020) || this.kind == 997)
-            iTween.LookTo(this.body, obj.CenterPos, 1f);
+            iTween.LookTo(this.body, centerPos, 1f);
           else
             this.body.transform.LookAt(centerPos);
           float speed = 1f;
@@ -757,16 +756,18 @@ public class TUnitObj : TBaseObj
       this.aniControl.LookAt(obj.CenterPos, this.kind);
     this.aniControl.SetState(AnimationController.eState.Attack);
     this.aniControl.ForceStart();
-    // For unit Type 2, the effect uses obj.baseGO without the null check done on the other branch.
+    // For unit Type 2, the effect is made only when the target and its baseGO exist, and the talk
+    // sound plays either way.
     if (this.unitInfo.Type == 2)
     {
-      InstantObjectManager.Make("Prefabs/Effects/eff_hit_heal", obj.baseGO.transform.position, 2f, obj.baseGO);
+      if (obj != null && (UnityEngine.Object) obj.baseGO != (UnityEngine.Object) null)
+        InstantObjectManager.Make("Prefabs/Effects/eff_hit_heal", obj.baseGO.transform.position, 2f, obj.baseGO);
       int num = UnityEngine.Random.Range(1, 5);
       AudioManager.Instance.PlaySFXInterval(this.baseGO, string.Format("CHAR/{0}_attack_talk_0{1}", (object) this.code, (object) num), true, AudioManager.ePlayType.OVERLAP);
     }
     else
     {
-      if (!((UnityEngine.Object) obj.baseGO != (UnityEngine.Object) null))
+      if (obj == null || !((UnityEngine.Object) obj.baseGO != (UnityEngine.Object) null))
         return;
       InstantObjectManager.Make("Prefabs/Effects/eff_hit_heal", obj.baseGO.transform.position, 2f, obj.baseGO);
       int num = UnityEngine.Random.Range(1, 8);
@@ -1282,9 +1283,9 @@ public class TUnitObj : TBaseObj
     }
     else if ((UnityEngine.Object) this.aniControl != (UnityEngine.Object) null)
       this.aniControl.SetDirection(this.lastAngle + angle, -1);
-    // This stores the delta as lastAngle, not the accumulated heading, so later GetAngle results
-    // use only the delta.
-    this.lastAngle = angle;
+    // This stores the accumulated heading as lastAngle, so later GetAngle results use the full
+    // facing.
+    this.lastAngle += angle;
   }
 
   public override void LookOut()
@@ -1444,7 +1445,8 @@ public class TUnitObj : TBaseObj
         if (GameDef.IsGeneral(this.kind))
         {
           string name = string.Format("CHAR/{0}_click", (object) this.unitInfo.Code);
-          AudioManager.Instance.PlayUI(this.attackMainPvPDlg.gameObject, name, AudioManager.ePlayType.NONE);
+          if ((UnityEngine.Object) this.attackMainPvPDlg != (UnityEngine.Object) null)
+            AudioManager.Instance.PlayUI(this.attackMainPvPDlg.gameObject, name, AudioManager.ePlayType.NONE);
           AudioManager.Instance.PlaySFX(MainCameraController.FollowTarget, string.Format("Etc/general_pvp_click", new object[0]), true, AudioManager.ePlayType.FORCE);
         }
         if (GameDef.IsWorker(this.kind))
