@@ -115,12 +115,11 @@ public class TableAchievementInfo : NrTSingleton<TableAchievementInfo>, ITable
         foreach (ValtaNix.NDataReader.Row row in dr)
         {
             NrAchievementInfo info = new NrAchievementInfo();
-            // Kind is read before SetData, so it is always 0 at this point and this check never
-            // returns.
-            if (info.Kind == 19)    //캐쉬아이템,20레벨 달성 - 해당 업적은 클라이언트에서만 내부적으로 수행 합니다
-                return;
-
             info.SetData(row);
+
+            // Rows with Kind 19 are never stored in the table, as in Add.
+            if (info.Kind == 19)    //캐쉬아이템,20레벨 달성 - 해당 업적은 클라이언트에서만 내부적으로 수행 합니다
+                continue;
 
             if (!this.achievementInfoList.ContainsKey(info.Kind))
             {
