@@ -475,9 +475,15 @@ public class TeamManager : MonoBehaviour {
 			return 0;
 		}
 
-		// For example team position 1, player 0 gives slot 2. Team positions past 1 overflow the
-		// four-column colour table.
-		return (iTeamIdx * 2) + iTeamPlayerIdx;
+		// For example team position 1, player 0 gives slot 2. Slots past the four-column colour
+		// table fall back to slot 0.
+		int iColorIdx								= (iTeamIdx * 2) + iTeamPlayerIdx;
+		if(iColorIdx >= TEAM_COLOR_CNT)
+		{
+			return 0;
+		}
+
+		return iColorIdx;
 	}
 	#endregion
 
