@@ -128,8 +128,8 @@ public class TerritoryAIBelongCamp : TerritoryAIOrder
 			break;
 		case eState.STATE_INITIALIZE_MOVETO_WALLFLOOR:
 		{
-			// Counts this unit as moving. It is decremented when the unit arrives or when the camp
-			// moves during the walk.
+			// Counts this unit as moving. It is decremented when the unit arrives, when the camp
+			// moves during the walk, or when no wall-floor destination is found.
 			NrTSingleton<TerritoryMap>.Instance.IncreaseMoveUnit();
 			BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(camp.kind, BaseTable.NrUnitInfoType.BASE);
 			MapCell mapCell;
@@ -158,11 +158,13 @@ public class TerritoryAIBelongCamp : TerritoryAIOrder
 				else
 				{
 					state = eState.STATE_INITALIZE_IDLE;
+					NrTSingleton<TerritoryMap>.Instance.DecreaseMoveUnit();
 				}
 			}
 			else
 			{
 				state = eState.STATE_INITALIZE_IDLE;
+				NrTSingleton<TerritoryMap>.Instance.DecreaseMoveUnit();
 			}
 			break;
 		}
