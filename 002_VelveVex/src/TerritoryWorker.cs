@@ -1273,7 +1273,7 @@ class TerritoryWorker : NrTSingleton< TerritoryWorker > {
 			
 
 		// Reaching this return skips the cash_required check below. on_cash_use_ok repeats the
-		// later checks but compares only cash_needed_for_resource against the balance.
+		// later checks and compares cash_needed_for_resource plus cash_required against the balance.
 		if ( rice_insufficient > 0 || tree_insufficient > 0 ) {
 			// 부족한 자원은 캐쉬로 대체 가능함
 			workstate = eWorkState.INITIALIZE_ASK_USE_CASH_FOR_RESOURCE;
@@ -1512,7 +1512,7 @@ class TerritoryWorker : NrTSingleton< TerritoryWorker > {
 		string strUnitName = string.Empty;
 		
 		string strMessage = NTextManager.Instance.GetText("System", "160", string.Empty);
-		NrTSingleton<MessageBox>.Instance.SetCashMessage( on_finish_unitupgrade_yes, null, strMessage, strUnitName, cash_needed_for_finish_siege_upgrade );
+		NrTSingleton<MessageBox>.Instance.SetCashMessage( on_finish_siege_upgrade_yes, null, strMessage, strUnitName, cash_needed_for_finish_siege_upgrade );
 		workstate = eWorkState.ASK_FINISH_SIEGE_UPGRADE;
 	}	
 
@@ -1626,7 +1626,7 @@ class TerritoryWorker : NrTSingleton< TerritoryWorker > {
 		cash_use_reserved = cash_needed_for_resource;
 
 		// 실제 캐쉬가 부족할경우
-		if ( cash_needed_for_resource > NrTSingleton<CUser>.Instance.Cash ) {
+		if ( cash_needed_for_resource + cash_required > NrTSingleton<CUser>.Instance.Cash ) {
 			workstate = eWorkState.INITIALIZE_ASK_GOTO_CASHSHOP;
 			return;
 		}
