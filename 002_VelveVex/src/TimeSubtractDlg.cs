@@ -379,6 +379,8 @@ public class TimeSubtractDlg : UIForm
 			// keeps its last drawn values.
 			if (m_timeSubtractObjects[i].work == null && m_timeSubtractObjects[i].unitGroup == null && m_timeSubtractObjects[i].trainingWorker == null)
 				continue;
+			if (m_timeSubtractObjects[i].timeSubtractData == null)
+				continue;
 
 			long wholeTime = m_timeSubtractObjects[i].workTime;
 			long targetTime = 0;
