@@ -136,6 +136,11 @@ public class TouchGestureManager : GestureManager
 
 			float deltaTime = lastTime - firstTouchTime;
 
+			if (deltaTime <= 0f)
+			{
+				return false;
+			}
+
 			// Speed is total movement over total time. Example: 300 px in 0.5 s gives 600 px/s.
 			deltaSpeed = deltaPos / deltaTime;
 
