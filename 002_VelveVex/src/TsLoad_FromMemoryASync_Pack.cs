@@ -109,6 +109,7 @@ public class TsLoad_FromMemoryASync_Pack : TsLoader.ILoad
 		}
 		// The entry is dropped even when its load failed, so a bad entry cannot stall the loop.
 		PackList.Remove(PackList[0]);
+		PackListType.RemoveAt(0);
 	}
 
 	private void PostProcess(UnityEngine.Object obj)
