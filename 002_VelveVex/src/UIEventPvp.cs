@@ -69,10 +69,9 @@ public class UIEventPvp : MonoBehaviour
 			return;
 		}
 
-		// This sends a quick-start request with type 0 whatever the room's own type is, so a
-		// 4-player room still asks for type 0.
+		// This sends a quick-start request with the room's own player count type.
 		PROTOCOL.GAME.GS_PVP_QUICKSTART_REQ req = new PROTOCOL.GAME.GS_PVP_QUICKSTART_REQ();
-		req.byPlayerCountType = 0;		
+		req.byPlayerCountType = (byte)NrTSingleton<CPvproom>.Instance.PlayerCountType;		
 		
 		PROTOCOL.SendPacket s = PROTOCOL.SendPacket.GetInstance();
 		s.SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_QUICKSTART_REQ, req);
