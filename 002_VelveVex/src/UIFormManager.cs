@@ -183,6 +183,10 @@ public class UIFormManager : MonoBehaviour
         TsLoadRequest.LoadType eLoadType = TsLoadRequest.LoadType.None)
     {
         GameObject UIObject = __uiForm_Load_Non_Instantiate(UIObjectName, UIRoot, eLoadType);
+        if (UIObject == null)
+        {
+            return null;
+        }
         var prefab = Instantiate(UIObject) as GameObject;
         prefab.name = UIObject.name;
 
