@@ -593,7 +593,7 @@ public class UnitConditionDlg : UIForm
 	private void OnClick_Unit()
 	{
 		UIButtonEx controlButton = UIButton.current as UIButtonEx;
-		if (null != controlButton)
+		if (null != controlButton && NrTSingleton<CTerritory>.Instance.IsCreateUnit((int)controlButton.data))
 		{
 			_selectedKind = (int)controlButton.data;
 		}
