@@ -21,6 +21,7 @@ public class UnitController : MonoBehaviour
     private bool isPressedLeft = false;
     private bool isPressedRight = false;
     private float lastCatapultControlTime;
+    private bool pendingCatapultControl = false;
 
     /// <summary>
     /// Last angle used to pick a target; -1 forces a search on the first update.
@@ -89,6 +90,11 @@ public class UnitController : MonoBehaviour
             return;
 
         obj.OnUpdate();
+
+        if (pendingCatapultControl && lastCatapultControlTime + 0.3f <= Time.time)
+        {
+            CatapultControl();
+        }
 
         // lastUpdate is never assigned here, so this check is true on every frame once Time.time
         // passes 0.1 s; rotation speed therefore follows the frame rate.
@@ -200,13 +206,15 @@ public class UnitController : MonoBehaviour
     private void CatapultControl()
     {
 
-        // Releases less than 0.3 s apart are dropped, so a quick release of both buttons sends
-        // only one angle.
+        // Releases less than 0.3 s apart are deferred until 0.3 s have passed, so the latest
+        // angle is still sent.
         if (lastCatapultControlTime + 0.3f > Time.time)
         {
+            pendingCatapultControl = true;
             return;
         }
 
+        pendingCatapultControl = false;
         lastCatapultControlTime = Time.time;
 
         obj.subkind = (int)obj.lastAngle;
