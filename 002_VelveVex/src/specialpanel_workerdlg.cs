@@ -37,7 +37,7 @@ public class SpecialPanel_WorkerDlg : UIForm
         UIFormManager.Instance.OpenUIForm<MailBoxDlg>("Mail_New", TsLoadRequest.LoadType.None);
 
         // 설정창에서 바로 들어온 경우
-        if (null != UIButton.current.transform.parent && "Menu" == UIButton.current.transform.parent.name)
+        if (null != UIButton.current && null != UIButton.current.transform.parent && "Menu" == UIButton.current.transform.parent.name)
             UITool.ClosePanel("Menu");
 
         NrTSingleton<MenuNoticeManager>.Instance.set_menu_notice(MenuNoticeManager.eNoticeType.MAIL, false);
