@@ -290,7 +290,7 @@ public partial class AudioManager : MonoBehaviourSingleTon<AudioManager>
 	}
 
 	/// <summary>
-	/// Applies the settings of the sound's path (AudioManager.2.cs).
+	/// Applies the settings of the sound's path (AudioManager.SourceSettings.cs).
 	/// </summary>
 	partial void ApplySourceSettings( PlayControl kControl, string strName );
 
