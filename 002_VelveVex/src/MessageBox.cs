@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// is shown, a box closed or deleted with the other forms (a stage change) counting as none. The
 /// box's Yes, No and Close buttons come back here (OnYes, OnNo, OnClose), which calls the
 /// message's delegate with its user data and lets the next message show. TYPE1 asks yes or no,
-/// TYPE2 and TYPE3 confirm, TYPE4 informs; CASH asks to pay a cost (CashNoticeDlg, MessageBox.2.cs).
+/// TYPE2 and TYPE3 confirm, TYPE4 informs; CASH asks to pay a cost (CashNoticeDlg, MessageBox.Cash.cs).
 /// </summary>
 public partial class MessageBox : NrTSingleton<MessageBox>
 {
@@ -189,7 +189,7 @@ public partial class MessageBox : NrTSingleton<MessageBox>
 	}
 
 	/// <summary>
-	/// Opens the cost box of a cash message (MessageBox.2.cs).
+	/// Opens the cost box of a cash message (MessageBox.Cash.cs).
 	/// </summary>
 	partial void ShowCashNotice( Message kMessage );
 
