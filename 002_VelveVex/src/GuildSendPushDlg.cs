@@ -41,10 +41,10 @@ public class GuildSendPushDlg : UIForm
 			return;
 		}
 
-		string str1957 = ValtaNix.NTextManager.Instance.GetText("Interface", 1962);
-		string str1963 = string.Empty;
-		NrTSingleton<CTextParser>.Instance.ReplaceParam(ref str1963, str1957, "param", GetRemainedPushCount());
-		lb_remainedPushCount.text = str1963;
+		string strFormat = ValtaNix.NTextManager.Instance.GetText("Interface", 1962);
+		string strCount = string.Empty;
+		NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strCount, strFormat, "param", GetRemainedPushCount());
+		lb_remainedPushCount.text = strCount;
 	}
 
 	/// <summary>
