@@ -14,7 +14,7 @@ namespace UnityEngine
 			set { s_Seed = value; s_Random = new System.Random(value); }
 		}
 
-		public static float value { get { return (float)s_Random.Next(0, 16777217) / 16777216f; } }
+		public static float value { get { return s_Random.Next(0, 16777217) / 16777216f; } }
 
 		public static float Range(float min, float max)
 		{
