@@ -1743,7 +1743,7 @@ public class TUnitObj : TBaseObj
     else if (result == GameDef.eMAGIC_RESULT.MAGIC_ERROR_COOLTIME)
       this.GeneralText(NTextManager.Instance.GetText("GeneralSpeak", nrGeneralSpeakInfo.CoolTimeTextKey, string.Empty), 3f);
     else if (result != GameDef.eMAGIC_RESULT.MAGIC_ERROR_CASTLIMIT)
-      UnityEngine.Debug.Log((object) "해당 대사가 없습니다.");
+      UnityEngine.Debug.Log("해당 대사가 없습니다.");
     this.time_unitText = Time.time + 3f;
   }
 

@@ -16,7 +16,7 @@ internal static class TsLoadPostProcess
 			// half set.
 			if (null == (loader.LoadObject.Obj as GameObject))
 			{
-				UnityEngine.Debug.LogError((object)"loader.LoadObject.Obj 에 atlasprefab이 null이에요");
+				UnityEngine.Debug.LogError("loader.LoadObject.Obj 에 atlasprefab이 null이에요");
 				return false;
 			}
 			GameObject gameObject = loader.LoadObject.Obj as GameObject;
@@ -98,19 +98,19 @@ internal static class TsLoadPostProcess
 			UILabel component = owner.GetComponent<UILabel>();
 			if (null == component)
 			{
-				UnityEngine.Debug.LogError((object)"owner 에 UILabel이 없네요");
+				UnityEngine.Debug.LogError("owner 에 UILabel이 없네요");
 				return false;
 			}
 			GameObject gameObject = loader.LoadObject.Obj as GameObject;
 			if (null == gameObject)
 			{
-				UnityEngine.Debug.LogError((object)"loader.LoadObject.Obj 에 uifontprefab이 없네요");
+				UnityEngine.Debug.LogError("loader.LoadObject.Obj 에 uifontprefab이 없네요");
 				return false;
 			}
 			UIFont component2 = gameObject.GetComponent<UIFont>();
 			if (null == component2)
 			{
-				UnityEngine.Debug.LogError((object)"uifontprefab 에 uifont가 없네요");
+				UnityEngine.Debug.LogError("uifontprefab 에 uifont가 없네요");
 				return false;
 			}
 			component.bitmapFont = component2;
@@ -275,13 +275,13 @@ internal static class TsLoadPostProcess
 			bool num = _processor[objectType].Process(gameObject, loader);
 			if (!num)
 			{
-				UnityEngine.Debug.Log((object)"후처리 프로세스가 실패했습니다");
+				UnityEngine.Debug.Log("후처리 프로세스가 실패했습니다");
 			}
 			return num;
 		}
 		catch (Exception ex)
 		{
-			UnityEngine.Debug.LogError((object)ex);
+			UnityEngine.Debug.LogError(ex);
 			return false;
 		}
 	}
@@ -317,7 +317,7 @@ internal static class TsLoadPostProcess
 				{
 					transform = transform.parent;
 				}
-				UnityEngine.Debug.LogError((object)$"Bundle Postprocessor Failed !! [[ Root Prefab Name : {((UnityEngine.Object)transform).name} , Child Prefab Name : {((UnityEngine.Object)owner.transform).name} , File Name : {loader.Request.FilePath}]]");
+				UnityEngine.Debug.LogError($"Bundle Postprocessor Failed !! [[ Root Prefab Name : {((UnityEngine.Object)transform).name} , Child Prefab Name : {((UnityEngine.Object)owner.transform).name} , File Name : {loader.Request.FilePath}]]");
 			}
 			return false;
 		}

@@ -6,7 +6,7 @@ public class TsLoad_CreateFromFile : TsLoader.ILoad
 	{
 		if (!base.Load(data))
 		{
-			UnityEngine.Debug.LogError((object)$"어셋번들 파일이 존재하지 않습니다 FilePath : {AssetBundle_FilePath}");
+			UnityEngine.Debug.LogError($"어셋번들 파일이 존재하지 않습니다 FilePath : {AssetBundle_FilePath}");
 			return false;
 		}
 		// Only the bundle's main asset is kept; the bundle is unloaded without unloading that
@@ -14,7 +14,7 @@ public class TsLoad_CreateFromFile : TsLoader.ILoad
 		AssetBundle assetBundle = AssetBundle.CreateFromFile(AssetBundle_FilePath);
 		if (null == assetBundle)
 		{
-			UnityEngine.Debug.Log((object)"Assetbundle is null");
+			UnityEngine.Debug.Log("Assetbundle is null");
 		}
 		else if (assetBundle.mainAsset != null)
 		{

@@ -12,7 +12,7 @@ public class TsLoad_FromMemoryASync : TsLoader.ILoad
 		assetBundleExt = ".prefab_mobile_and.assetbundle";
 		if (!base.Load(data))
 		{
-			UnityEngine.Debug.LogError((object)$"어셋번들 파일이 존재하지 않습니다 FilePath : {AssetBundle_FilePath}");
+			UnityEngine.Debug.LogError($"어셋번들 파일이 존재하지 않습니다 FilePath : {AssetBundle_FilePath}");
 			yield break;
 		}
 		using (FileStream fr = new FileStream(AssetBundle_FilePath, FileMode.Open, FileAccess.Read, FileShare.Read))

@@ -39,7 +39,7 @@ public class TsLoad_FromMemoryASync_Pack : TsLoader.ILoad
 		LoadData = data;
 		if (!base.Load(LoadData))
 		{
-			UnityEngine.Debug.LogError((object)$"어셋번들 파일이 존재하지 않습니다 FilePath : {AssetBundle_FilePath}");
+			UnityEngine.Debug.LogError($"어셋번들 파일이 존재하지 않습니다 FilePath : {AssetBundle_FilePath}");
 			yield break;
 		}
 		// Callback key is the file name without the bundle suffix.
@@ -105,7 +105,7 @@ public class TsLoad_FromMemoryASync_Pack : TsLoader.ILoad
 		LoadRequestList[abrIdx] = RootAssetBundle.Load(PackList[0], type);
 		if (LoadRequestList[abrIdx] == null)
 		{
-			UnityEngine.Debug.LogError((object)$"번들 내용과 데이터의 타입이 일치 하지 않습니다. NAME : {PackList[0]} TYPE : {type}");
+			UnityEngine.Debug.LogError($"번들 내용과 데이터의 타입이 일치 하지 않습니다. NAME : {PackList[0]} TYPE : {type}");
 		}
 		// The entry is dropped even when its load failed, so a bad entry cannot stall the loop.
 		PackList.Remove(PackList[0]);
@@ -150,7 +150,7 @@ public class TsLoad_FromMemoryASync_Pack : TsLoader.ILoad
 		}
 		else
 		{
-			UnityEngine.Debug.LogError((object)$"{obj}  의 오브젝트 타입을 확인해 주세요 !!");
+			UnityEngine.Debug.LogError($"{obj}  의 오브젝트 타입을 확인해 주세요 !!");
 		}
 		if (tsLoadObject != null)
 		{
@@ -166,7 +166,7 @@ public class TsLoad_FromMemoryASync_Pack : TsLoader.ILoad
 		NDataReader nDataReader = new NDataReader();
 		if (!nDataReader.Load(NDTPath))
 		{
-			UnityEngine.Debug.LogError((object)$"팩 리스트를 읽지 못했어요 : {NDTPath}");
+			UnityEngine.Debug.LogError($"팩 리스트를 읽지 못했어요 : {NDTPath}");
 			return;
 		}
 		NDataSection nDataSection = nDataReader["Table"];

@@ -7,7 +7,7 @@ public class TsLoad_FromMemorySync : TsLoader.ILoad
 	{
 		if (!base.Load(data))
 		{
-			UnityEngine.Debug.LogError((object)$"Bundle Load Failed !! [[ FileDir : {AssetBundle_FilePath} ]]");
+			UnityEngine.Debug.LogError($"Bundle Load Failed !! [[ FileDir : {AssetBundle_FilePath} ]]");
 			return false;
 		}
 		AssetBundle assetBundle = null;
@@ -30,7 +30,7 @@ public class TsLoad_FromMemorySync : TsLoader.ILoad
 		}
 		catch
 		{
-			UnityEngine.Debug.LogError((object)(" AssetBundle Load Failed!!! FilePath : " + AssetBundle_FilePath));
+			UnityEngine.Debug.LogError(" AssetBundle Load Failed!!! FilePath : " + AssetBundle_FilePath);
 			return false;
 		}
 	}

@@ -11,7 +11,7 @@ public class TsLoad_Resources : TsLoader.ILoad
 		UnityEngine.Object @object = Resources.Load(text.Split('.')[0], typeof(UnityEngine.Object));
 		if (null == @object)
 		{
-			UnityEngine.Debug.LogError((object)(string.Format("리소스 파일이 없습니다---{0}", text)));
+			UnityEngine.Debug.LogError(string.Format("리소스 파일이 없습니다---{0}", text));
 		}
 		else
 		{

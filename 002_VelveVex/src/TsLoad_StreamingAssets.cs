@@ -13,7 +13,7 @@ public class TsLoad_StreamingAssets : TsLoader.ILoad
 		data.filePath = $"{text}{empty}";
 		if (!base.Load(data))
 		{
-			UnityEngine.Debug.LogError((object)$"어셋번들 파일이 존재하지 않습니다 : {AssetBundle_FilePath}");
+			UnityEngine.Debug.LogError($"어셋번들 파일이 존재하지 않습니다 : {AssetBundle_FilePath}");
 			return false;
 		}
 		AssetBundle assetBundle = null;
@@ -36,7 +36,7 @@ public class TsLoad_StreamingAssets : TsLoader.ILoad
 		}
 		catch
 		{
-			UnityEngine.Debug.LogError((object)(" AssetBundle Load Failed!!! FilePath : " + AssetBundle_FilePath));
+			UnityEngine.Debug.LogError(" AssetBundle Load Failed!!! FilePath : " + AssetBundle_FilePath);
 			return false;
 		}
 	}
