@@ -577,9 +577,10 @@ public class BattleViewer : Simulator.ISimBattleViewer
         }
 
         if (user != null)
+        {
             req.AddRice = user.LootAmount;
-        if (user != null)
             req.BreakPoint = SimBattleStage.battleRoom.GetBreakPoint(user.teamID);
+        }
         req.DestroyPercent = destroyPercent;
         req.IsWinner = req.DestroyPercent >= 50 ? (byte)1 : (byte)0;
         req.EndTimeElapsed = EndTimeElapsed;

@@ -956,6 +956,7 @@ namespace Simulator
         public void UpgradeStateSetting()
         {
             bool upgradestatus = false;
+            int key = kind;
 
             // The first match sets the flag. The bonuses below read the entry that matched, either
             // this unit's own kind or a group key such as -1 to -7.
@@ -966,35 +967,42 @@ namespace Simulator
             else if (Info.Type == 1 && curPlayer.upgrade_status.ContainsKey(-1))
             {
                 upgradestatus = true;
+                key = -1;
             }
             else if (Info.Type == 2 && curPlayer.upgrade_status.ContainsKey(-2))
             {
                 upgradestatus = true;
+                key = -2;
             }
             else if (Info.Type == 3 && curPlayer.upgrade_status.ContainsKey(-3))
             {
                 upgradestatus = true;
+                key = -3;
             }
             else if (Info.AttackType == "Melee" && curPlayer.upgrade_status.ContainsKey(-4))
             {
                 upgradestatus = true;
+                key = -4;
             }
             else if (Info.AttackType == "Range" && curPlayer.upgrade_status.ContainsKey(-5))
             {
                 upgradestatus = true;
+                key = -5;
             }
             else if (Info.AttackType == "Melee" && Info.Type == 2 && curPlayer.upgrade_status.ContainsKey(-6))
             {
                 upgradestatus = true;
+                key = -6;
             }
             else if (Info.AttackType == "Range" && Info.Type == 2 && curPlayer.upgrade_status.ContainsKey(-7))
             {
                 upgradestatus = true;
+                key = -7;
             }
 
             if (upgradestatus)
             {
-                UpgradeSettingApply();
+                UpgradeSettingApply(key);
             }
         }
 
@@ -1003,9 +1011,8 @@ namespace Simulator
         /// same amounts, so damage taken so far is kept. For example, MaxHP 100, hp 20 and hp_per
         /// 0.5 give 120, then 180.
         /// </summary>
-        private void UpgradeSettingApply()
+        private void UpgradeSettingApply(int key)
         {
-            int key = UpgradeStatusKey();
             MaxHP += curPlayer.upgrade_status[key].hp;
             HP += curPlayer.upgrade_status[key].hp;
             var oldMaxHP = MaxHP;
@@ -1018,20 +1025,6 @@ namespace Simulator
             AttackSpeed = (double)(AttackSpeed + AttackSpeed * curPlayer.upgrade_status[key].speed_attack_per);
             MoveSpeed = (double)(MoveSpeed + MoveSpeed * curPlayer.upgrade_status[key].speed_move_per);
             agent.speed = MoveSpeed;
-        }
-
-        private int UpgradeStatusKey()
-        {
-            var status = curPlayer.upgrade_status;
-            if (status.ContainsKey(kind)) return kind;
-            if (Info.Type == 1 && status.ContainsKey(-1)) return -1;
-            if (Info.Type == 2 && status.ContainsKey(-2)) return -2;
-            if (Info.Type == 3 && status.ContainsKey(-3)) return -3;
-            if (Info.AttackType == "Melee" && status.ContainsKey(-4)) return -4;
-            if (Info.AttackType == "Range" && status.ContainsKey(-5)) return -5;
-            if (Info.AttackType == "Melee" && Info.Type == 2 && status.ContainsKey(-6)) return -6;
-            if (Info.AttackType == "Range" && Info.Type == 2 && status.ContainsKey(-7)) return -7;
-            return kind;
         }
 
         private void MagicStateSetting()
