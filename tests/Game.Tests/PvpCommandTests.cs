@@ -164,6 +164,49 @@ public class PvpCommandTests
 		}
 	}
 
+	[Fact]
+	public void AResearchForAllHisBarracksOrderedTwiceIsDoneOnceAndTheSecondOrderIsGivenBack()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		try
+		{
+			// A research of the barrack for all his barracks (a row of the tests' own; the shipped
+			// table has none): 400 gold, two seconds.
+			Tech("[Table]\n3001\t3001\tMELEE_HP\t1\t\t0\t\t0\t\t0\t1\t10\tBARRACK\tBARRACK\t10\t0\t0\t0\t0\t1\t400\t2\tdefault\tNONE\tSTATUS_HP\t-4/10\tNONE\t0\tNONE\t0\tNONE\t0\n");
+			Ranked ranked = new Ranked(server);
+			BattleUnit barrack = ranked.Player.GetUnitList().Single(u => u.Kind == Barrack);
+
+			// He taps its cell twice before the server's key frame, which orders both: each is paid
+			// as it is queued, which leaves him less than its price.
+			Transform cell = Ranked.MakeCell(barrack, 3001);
+			GameHarness.Press(cell);
+			GameHarness.Press(cell);
+			for (int i = 0; i < 2; ++i)
+				Assert.Equal(3001, server.Expect(ePACKET_ID.GS_PVP_UNIT_CREATE_REQ).GetPacket<GS_PVP_UNIT_CREATE_REQ>().i32Value);
+			ranked.KeyFrame(new GS_PVP_UNIT_CREATE_NFY { Type = 0, i64BuildID = barrack.ID, i32UnitKind = 3001, i32UnitCnt = 1, i64HostID = -1 },
+				new GS_PVP_UNIT_CREATE_NFY { Type = 0, i64BuildID = barrack.ID, i32UnitKind = 3001, i32UnitCnt = 1, i64HostID = -1 });
+			ranked.KeyFramesUntil(() => barrack.GetWaitList().Count == 2);
+			int gold = ranked.Player.GetAmount();
+
+			// The first is done; the second, the research already done, is refused, leaves the
+			// queue and gives its price back.
+			ranked.KeyFramesUntil(() => ranked.Player.isComplete_Upgrade(3001) && barrack.GetWaitList().Count == 0);
+			Assert.True(ranked.Player.GetAmount() >= gold + 400);
+		}
+		finally
+		{
+			Tech(System.IO.File.ReadAllText(GameHarness.Ndt("pvptech.txt")));
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	/// <summary>The research table of the ranked battle, from the text given.</summary>
+	static void Tech(string text)
+	{
+		NrTSingleton<BaseTable.TablePvpTech>.Instance.SetInfoType(GameDef.eBattleType.RTS);
+		Assert.True(ValtaNix.NDataGenericLoader.LoadResources(text, NrTSingleton<BaseTable.TablePvpTech>.Instance, () => new BaseTable.NrPvpTech()));
+	}
+
 	/// <summary>
 	/// The server's ranked match on map 1 against a rival, run to its first key frames: each side
 	/// with the map's palace and barrack.

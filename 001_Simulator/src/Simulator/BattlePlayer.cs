@@ -1768,45 +1768,39 @@ namespace Simulator
 				return false;
 			}
 
-			// The duplicate and choice checks below run only when the player can afford
-			// upgrade_amount. No payment is taken here.
-			if (GetAmount() < techInfo.upgrade_amount)
+			// The duplicate and choice checks run whatever the player holds: no payment is taken
+			// here, as the research is paid when it is queued or tick by tick.
+			if(upgrade_common.ContainsKey(techkind))
 			{
-			}
-			else
-			{	
-				if(upgrade_common.ContainsKey(techkind))
-				{
-					double overTime = upgrade_common[techkind];
-					
-					string name = NTextManager.Instance.GetText(techInfo.nameLangType, techInfo.nameLangIdx);
-					if (overTime < techInfo.upgrade_time)
-					{
-						//'xxx'을(를) <곧 완성>합니다.
-						battleRoom.simBattleViewer.SetSystemNotifyMessage(43, name, string.Empty, uid);
-					}
-					else
-					{
-						//'xxx'은(는) 이미 <연구 완료>되었습니다.
-						battleRoom.simBattleViewer.SetSystemNotifyMessage(44, name, string.Empty, uid);
-					}
-
-					return false;
-				}
-				else if (upgrade_time.ContainsKey(buildingID) && upgrade_time[buildingID].ContainsKey(techkind))
+				double overTime = upgrade_common[techkind];
+				
+				string name = NTextManager.Instance.GetText(techInfo.nameLangType, techInfo.nameLangIdx);
+				if (overTime < techInfo.upgrade_time)
 				{
 					//'xxx'을(를) <곧 완성>합니다.
-					string name = NTextManager.Instance.GetText(techInfo.nameLangType, techInfo.nameLangIdx);
 					battleRoom.simBattleViewer.SetSystemNotifyMessage(43, name, string.Empty, uid);
-					// A choice group with a positive counter already has one branch taken, so
-					// other branches in the group are refused.
-					return false;
-				} else if (techInfo.choiceTech > 0 && upgrade_choice.ContainsKey(techInfo.choiceTech) && upgrade_choice[techInfo.choiceTech] > 0) {
-					//'xxx'은(는) 이미 <연구 완료>되었습니다.
-					string name = NTextManager.Instance.GetText(techInfo.nameLangType, techInfo.nameLangIdx);
-					battleRoom.simBattleViewer.SetSystemNotifyMessage(44, name, string.Empty, uid);
-					return false;
 				}
+				else
+				{
+					//'xxx'은(는) 이미 <연구 완료>되었습니다.
+					battleRoom.simBattleViewer.SetSystemNotifyMessage(44, name, string.Empty, uid);
+				}
+
+				return false;
+			}
+			else if (upgrade_time.ContainsKey(buildingID) && upgrade_time[buildingID].ContainsKey(techkind))
+			{
+				//'xxx'을(를) <곧 완성>합니다.
+				string name = NTextManager.Instance.GetText(techInfo.nameLangType, techInfo.nameLangIdx);
+				battleRoom.simBattleViewer.SetSystemNotifyMessage(43, name, string.Empty, uid);
+				// A choice group with a positive counter already has one branch taken, so
+				// other branches in the group are refused.
+				return false;
+			} else if (techInfo.choiceTech > 0 && upgrade_choice.ContainsKey(techInfo.choiceTech) && upgrade_choice[techInfo.choiceTech] > 0) {
+				//'xxx'은(는) 이미 <연구 완료>되었습니다.
+				string name = NTextManager.Instance.GetText(techInfo.nameLangType, techInfo.nameLangIdx);
+				battleRoom.simBattleViewer.SetSystemNotifyMessage(44, name, string.Empty, uid);
+				return false;
 			}
 
 			if(!CheckUpgradeOption(techInfo))
