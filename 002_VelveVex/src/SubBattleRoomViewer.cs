@@ -289,14 +289,12 @@ class SubBattleRoomViewer
         // place and AddGeneral_FollowUnitRate skips those generals.
         allgeneral_followunit.Clear();
 
-        // This list and this rate dictionary are created once, outside the loop, so every general
-        // is handed the same instances and later generals only extend what earlier ones added.
-        List<int> list_gernaral_followungit = new List<int>();
-        Dictionary<int, double> dict_general_distributionrate = new Dictionary<int, double>();
-
         Dictionary<int, List<int>> GeneralUnitInfo = NrTSingleton<TablePvpGeneralUnitInfo>.Instance.GetGeneralUnitInfo(SimBattleStage.battleRoom.Type);
         foreach (KeyValuePair<int, List<int>> ele in GeneralUnitInfo)
         {
+            // Each general is handed a list and a rate dictionary of his own.
+            List<int> list_gernaral_followungit = new List<int>();
+            Dictionary<int, double> dict_general_distributionrate = new Dictionary<int, double>();
             List<int> list_GeneralunitList = NrTSingleton<TablePvpGeneralUnitInfo>.Instance.GetUnitList(ele.Key, SimBattleStage.battleRoom.Type);
             Dictionary<int, int> dict_sortnum = new Dictionary<int, int>();
             foreach (int unitkind in list_GeneralunitList)
@@ -326,7 +324,7 @@ class SubBattleRoomViewer
                     if (dict_general_distributionrate.ContainsKey(ele2.Key) == true)
                         continue;
                     // The rate is the table default count times 10, e.g. a default count of 3
-                    // gives 30. Only the first general that reaches a unit kind sets its rate.
+                    // gives 30.
                     dict_general_distributionrate.Add(ele2.Key, nUnitDefaultCount * 10);
                 }
             }

@@ -200,6 +200,41 @@ public class PvpCommandTests
 		}
 	}
 
+	[Fact]
+	public void EachGeneralOfTheBattleFollowsWithHisOwnUnitsAtHisOwnRates()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		try
+		{
+			// Two generals of the battle's table (rows of the tests' own): 1030 leads swordmen, and
+			// his archers' share is none; 1021 leads archers, ten of a hundred.
+			Generals("[Table]\n1030\t1004\t1\t50\n1021\t1005\t1\t100\n");
+			new Ranked(server);
+
+			// The battle's screen sets out each general's units and shares, as its distribution
+			// panel shows them.
+			object viewer = typeof(SimBattleStage).Assembly.GetType("BattleRoomViewer").GetProperty("viewer").GetValue(null);
+			var units = (Dictionary<int, List<int>>)viewer.GetType().GetProperty("AllGeneralFollowUnit").GetValue(viewer);
+			var rates = (Dictionary<int, Dictionary<int, double>>)viewer.GetType().GetProperty("AllGeneral_FollowUnitRate").GetValue(viewer);
+			Assert.Equal(new[] { 1004 }, units[1030]);
+			Assert.Equal(new[] { Archer }, units[General]);
+			Assert.Equal(0.0, rates[1030][Archer]);
+			Assert.Equal(1000.0, rates[General][Archer]);
+		}
+		finally
+		{
+			Generals(System.IO.File.ReadAllText(GameHarness.Ndt("pvpgeneral.txt")));
+			GameDef.SetSimulatorFPS(250, 5);
+		}
+	}
+
+	/// <summary>The generals' unit table of the ranked battle, from the text given.</summary>
+	static void Generals(string text)
+	{
+		NrTSingleton<BaseTable.TablePvpGeneralUnitInfo>.Instance.SetInfoType(GameDef.eBattleType.RTS);
+		Assert.True(ValtaNix.NDataGenericLoader.LoadResources(text, NrTSingleton<BaseTable.TablePvpGeneralUnitInfo>.Instance, () => new BaseTable.NrPvpGeneralUnitInfo()));
+	}
+
 	/// <summary>The research table of the ranked battle, from the text given.</summary>
 	static void Tech(string text)
 	{
