@@ -14,6 +14,7 @@ public class SimulatorTests
 	const long Defender = 2;
 	const int Swordman = 1004;
 	const int Bank = 3;
+	const int Dog = 1054;
 
 	/// <summary>The tables a siege reads, from the shipped data, as a server loads them.</summary>
 	static void LoadBattleTables()
@@ -150,6 +151,35 @@ public class SimulatorTests
 		// -4 is the group key of every melee unit.
 		room.GetPlayer(Attacker).UpgradeAction_Status(NrPvpTech.eParamType.STATUS_HP, "-4/100");
 		Assert.Equal(hp + 100, room.CreateUnit(Attacker, Swordman, 1, 14, 17).MaxHP);
+	}
+
+	[Fact]
+	public void ADogOfTheDefenceRunsAtTheSwordmenOutOfItsReachAndBitesOne()
+	{
+		var sim = SetUpSiege(7);
+		try
+		{
+			// The doghouse's dog (rows of the tests' own beside the shipped ones): a swordman's
+			// numbers with the dog's AI, and swordmen its prey.
+			string ndt = Path.Combine(GameHarness.DataRoot(), "Persistent", "ndt");
+			string swordman = File.ReadAllLines(Path.Combine(ndt, "unitinfo.txt")).First(l => l.StartsWith(Swordman + "\t"));
+			Assert.True(ValtaNix.NDataGenericLoader.LoadResources(File.ReadAllText(Path.Combine(ndt, "unitinfo.txt")) + "\n" + swordman.Replace(Swordman + "\tSWORDMAN", Dog + "\tPOONGSAN").Replace("\tnormal\t", "\tpoongsan\t") + "\n", NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
+			Assert.True(ValtaNix.NDataGenericLoader.LoadResources(File.ReadAllText(Path.Combine(ndt, "battlepriority.txt")) + "\n" + Dog + "\tPOONGSAN\t" + Swordman + "\t1\n", NrTSingleton<TableBattlePriority>.Instance, () => new NrBattlePriorityInfo()));
+			SimBattleRoom room = sim.battleRoom;
+			sim.Update(0.05f);
+
+			// It stands aside of the swordmen's way to the bank, in sight of them and out of its
+			// reach: it runs at them and bites.
+			room.CreateUnit(Defender, Dog, 1, 10, 4);
+			Func<bool> bitten = () => room.GetUserUnitList(Attacker).Any(u => u.Kind == Swordman && u.HP < u.MaxHP);
+			for (int n = 0; n < 400 && !bitten(); ++n)
+				sim.Update(0.05f);
+			Assert.True(bitten());
+		}
+		finally
+		{
+			LoadBattleTables();
+		}
 	}
 
 	[Fact]

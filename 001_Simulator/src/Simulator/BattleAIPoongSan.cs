@@ -118,9 +118,9 @@ namespace Simulator
 					_unit.targetPos = _unit.GetAttackablePos( _unit.Target );
 				}
 
-				// Cleared when the unit cannot attack the target, so no path is requested toward
-				// it this tick.
-				if ( _unit.CanAttack( _unit.Target ) != BattleUnit.eCanAttackResult.SUCCESS )
+				// Cleared when the unit can already attack the target from where it stands, so no
+				// path is requested toward it this tick.
+				if ( _unit.CanAttack( _unit.Target ) == BattleUnit.eCanAttackResult.SUCCESS )
 				{
 					_unit.targetPos = Vector3d.zero;
 				}
