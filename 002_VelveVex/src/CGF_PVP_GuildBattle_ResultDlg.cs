@@ -57,12 +57,15 @@ public class CGF_PVP_GuildBattle_ResultDlg : CustomGridFunction
             Trans_Mine.gameObject.SetActive(a_bIsMine);
         }
         /// <summary>
-        /// Returns true and shows a badge for ranks 0 to 2, and false for any higher rank. It only
-        /// switches badges on, so a reused row keeps any badge it already had. A negative rank also
-        /// returns true, but no badge is shown.
+        /// Returns true and shows the rank's badge for ranks 0 to 2, and false for any higher rank.
+        /// Every other badge is hidden, so a reused row keeps none it had before. A negative rank
+        /// also returns true, but no badge is shown.
         /// </summary>
         public bool Set_Is_Ranking(int a_nIndex)
         {
+            Trans_Ranking1.gameObject.SetActive(false);
+            Trans_Ranking2.gameObject.SetActive(false);
+            Trans_Ranking3.gameObject.SetActive(false);
             if (a_nIndex > 2)
                 return false;
 

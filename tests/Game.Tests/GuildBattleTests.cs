@@ -110,6 +110,28 @@ public class GuildBattleTests
 		Assert.Equal(700, NrTSingleton<CUser>.Instance.Exploit);
 	}
 
+	[Fact]
+	public void TheDaysResultShowsOnEachMembersRowOnlyTheBadgeOfItsOwnTopThreeRank()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		PVP_GuildBattleDlg dlg = Open(server, GameDef.E_PVP_GUILDBATTLE_STATE.E_END, true);
+		BattleRecordTests.Click(dlg.UIObject.transform.Find("Progress/PreparingBattle/Button_Enter"));
+		server.Expect(ePACKET_ID.GS_PVP_GUILDBATTLE_RESULT_GUILD_INFO_GET_REQ);
+
+		// Three members ranked first, second and sixth: a badge each for the first two, none for the sixth.
+		GS_PVP_GUILDBATTLE_RESULT_GUILD_INFO_GET_ACK today = new GS_PVP_GUILDBATTLE_RESULT_GUILD_INFO_GET_ACK { i32UserCount = 3 };
+		today.ResultInfo[0] = new PVP_GUILDBATTLE_RESULT_INFO { i64GuildID = 900, i32TotalWinCount = 2 };
+		today.ResultInfo[1] = new PVP_GUILDBATTLE_RESULT_INFO { i64GuildID = 901, i32TotalWinCount = 1 };
+		Func<PVP_GuildBattle_ResultDlg> result = () => UIFormManager.Instance.FindUIForm<PVP_GuildBattle_ResultDlg>("PVP_GuildWar_BattleResult2");
+		int[] ranks = { 0, 1, 5 };
+		server.Reply(() => result()?.Visible == true, GameHarness.Packet(ePACKET_ID.GS_PVP_GUILDBATTLE_RESULT_GUILD_INFO_GET_ACK, today,
+			ranks.Select(r => (object)new PVP_GUILDBATTLE_RESULT_USER_INFO { i64UID = 10 + r, i32GuildBattleRank = r, i32Grade = 1, NickName = "M".ToCharArray() }).ToArray()));
+		UnityEngine.Transform grid = result().UIObject.transform.Find("DragPanel/GWBattleResultGrid");
+		for (int row = 0; row < ranks.Length; ++row)
+			for (int badge = 0; badge < 3; ++badge)
+				Assert.Equal(ranks[row] == badge, grid.Find(string.Format("GWBattleResultMember_{0:D4}/Ranking{1}", row, badge + 1)).gameObject.activeSelf);
+	}
+
 	/// <summary>
 	/// The player's guild; the lobby's PvP contents and its guild battle row (a palace below level
 	/// 4 is warned first, which he confirms): the guild battle dialog, whose league step and
