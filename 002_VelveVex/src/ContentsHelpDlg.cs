@@ -166,11 +166,11 @@ public class ContentsHelpDlg : UIForm
 			m_Trans_WithImage.gameObject.SetActive(true);
 			m_Label_WithImage.text		= NTextManager.Instance.GetText(tempPageInfo.EXPLAIN_TYPE, tempPageInfo.EXPLAIN_IDX);
 			m_Sprite_WithImage.spriteName = tempPageInfo.IMAGE_SPRITE;
-			if (null != m_Sprite_WithImage.atlas)
+			// The page's image is taken from the page's own atlas, which the sprite is switched to.
+			GameObject atlasObject = TsLoaderManager.Instance.Load_Object(string.Format("ArtResources/UI/{0}", tempPageInfo.IMAGE_ATLAS), TsLoadRequest.LoadType.None);
+			if (null != atlasObject)
 			{
-				// This renames the atlas object the sprite already uses; it does not switch the
-				// sprite to another atlas.
-				m_Sprite_WithImage.atlas.name = tempPageInfo.IMAGE_ATLAS;
+				m_Sprite_WithImage.atlas = atlasObject.GetComponent<UIAtlas>();
 			}
 			break;
 		}

@@ -132,6 +132,29 @@ public class GuildBattleTests
 				Assert.Equal(ranks[row] == badge, grid.Find(string.Format("GWBattleResultMember_{0:D4}/Ranking{1}", row, badge + 1)).gameObject.activeSelf);
 	}
 
+	[Fact]
+	public void TheGuildBattlesHelpShowsAnImagePageWithTheImageOfThePagesOwnAtlas()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		// The shipped help table has no rows: the guild battle's topic, of one page with an image.
+		string file = System.IO.Path.GetTempFileName();
+		System.IO.File.WriteAllText(file, "[Table]\n4\t1\tHelp\t1\t0\t1\t2\tHelp\t2\tAtlas/HelpAtlas\tHelp_GuildBattle\n");
+		try
+		{
+			Assert.True(ValtaNix.NDataGenericLoader.Load(file, NrTSingleton<TableContentsHelpInfo>.Instance, () => new NrContentsHelpInfo()));
+			PVPContentsMenuDlg menu = BattleRecordTests.OpenContents(server);
+			BattleRecordTests.Click(menu.UIObject.transform.Find("DragPanel/MenuGrid/PvpContentsMenu_1/Btn_Help/Sprite_Btn"));
+			UISprite image = UIFormManager.Instance.FindUIForm<ContentsHelpDlg>(ContentsHelpDlg.FORM_NAME).UIObject.transform.Find("Contents/_WithImage/Sprite_Image").GetComponent<UISprite>();
+			Assert.Equal("Help_GuildBattle", image.spriteName);
+			Assert.Same(TsLoaderManager.Instance.Load_Object("ArtResources/UI/Atlas/HelpAtlas").GetComponent<UIAtlas>(), image.atlas);
+		}
+		finally
+		{
+			NrTSingleton<TableContentsHelpInfo>.Instance.Clear();
+			System.IO.File.Delete(file);
+		}
+	}
+
 	/// <summary>
 	/// The player's guild; the lobby's PvP contents and its guild battle row (a palace below level
 	/// 4 is warned first, which he confirms): the guild battle dialog, whose league step and
