@@ -90,8 +90,7 @@ public class Event_BuildingHp : EventTriggerSystem.Event
 
 		if ( BuildingKind == ev.BuildingKind )
 		{
-			// With no coordinates set, the HP check is skipped too and any report for the kind
-			// passes.
+			// With no coordinates set, a report for the kind at any cell passes on to the HP check.
 			if ( X >= 0 && Y >= 0 )
 			{
 				int xCheck = ( ev.X - X );
@@ -103,14 +102,14 @@ public class Event_BuildingHp : EventTriggerSystem.Event
 				{
 					return false;
 				}
+			}
 
-				// For example HP 300 of 1000 gives 30, which passes when Percent is 30 or more.
-				float curPercent = (float)ev.HP / (float)maxhp * 100f;
+			// For example HP 300 of 1000 gives 30, which passes when Percent is 30 or more.
+			float curPercent = (float)ev.HP / (float)maxhp * 100f;
 
-				if ( Percent < curPercent )
-				{
-					return false;
-				}
+			if ( Percent < curPercent )
+			{
+				return false;
 			}
 			
 			return true;

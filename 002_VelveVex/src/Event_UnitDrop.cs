@@ -46,7 +46,7 @@ public class Event_UnitDrop : EventTriggerSystem.Event
 		if (param == null) return false;
 		if (UnitKind < 0)	return true;
 
-        if (UnitKind >= param.UnitKind)						 return true;
+        if (UnitKind == param.UnitKind)						 return true;
 
 		return false;
 	}

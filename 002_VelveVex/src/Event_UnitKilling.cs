@@ -26,7 +26,7 @@ public class Event_UnitKilling : EventTriggerSystem.Event
 	public int KillingCount;
 
 	public bool isAllGeneralDeadCheck = false;
-	static int _KilledCount = 0;
+	int _KilledCount = 0;
 
     private int _UnitKind;
 

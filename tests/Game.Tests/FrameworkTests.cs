@@ -176,6 +176,60 @@ public class FrameworkTests
 	}
 
 	[Fact]
+	public void QuestTriggerEventsWaitForTheirOwnUnitKillsAndBuildingHp()
+	{
+		string ndt = System.IO.Path.Combine( GameHarness.DataRoot(), "Persistent", "ndt" );
+		NrTSingleton<BaseTable.TableUnitInfo>.Instance.useInfoType = BaseTable.NrUnitInfoType.SIEGE;
+		Assert.True( ValtaNix.NDataGenericLoader.Load( System.IO.Path.Combine( ndt, "unitinfo.txt" ), NrTSingleton<BaseTable.TableUnitInfo>.Instance, () => new BaseTable.NrUnitInfo() ) );
+		NrTSingleton<BaseTable.TableBuildingInfo>.Instance.useInfoType = BaseTable.NrBuildingInfoType.SIEGE;
+		Assert.True( ValtaNix.NDataGenericLoader.Load( System.IO.Path.Combine( ndt, "buildinginfo.txt" ), NrTSingleton<BaseTable.TableBuildingInfo>.Instance, () => new BaseTable.NrBuildingInfo() ) );
+		const int Bank = 3, Swordman = 1004, Archer = 1005;
+		List<EventTrigger> triggers = QuestManager.ParseEventTriggers( new string[]
+		{
+			"[Trigger] archer dropped",
+			"Event_UnitDrop\tUnitCode=ARCHER",
+			"[Trigger] two swordmen killed",
+			"Event_UnitKilling\tUnitName=SWORDMAN\tKillingCount=2",
+			"[Trigger] two archers killed",
+			"Event_UnitKilling\tUnitName=ARCHER\tKillingCount=2",
+			"[Trigger] bank at half its hp",
+			"Event_BuildingHp\tBuilding=BANK\tPercent=50",
+		} );
+		Assert.Equal( 4, triggers.Count );
+		try
+		{
+			foreach ( EventTrigger trigger in triggers )
+				EventTriggerManager.Instance.AddTrigger( trigger );
+
+			// A swordman (a lower kind) dropped is not the archer; the archer is.
+			EventTriggerManager.Instance.OnEvent( typeof( Event_UnitDrop ), Swordman );
+			Assert.False( triggers[0].Events[0].IsOccurred );
+			EventTriggerManager.Instance.OnEvent( typeof( Event_UnitDrop ), Archer );
+			Assert.True( triggers[0].Events[0].IsOccurred );
+
+			// Each event counts the kills of its own unit.
+			EventTriggerManager.Instance.OnEvent( typeof( Event_UnitKilling ), Swordman );
+			EventTriggerManager.Instance.OnEvent( typeof( Event_UnitKilling ), Archer );
+			Assert.False( triggers[1].Events[0].IsOccurred );
+			Assert.False( triggers[2].Events[0].IsOccurred );
+			EventTriggerManager.Instance.OnEvent( typeof( Event_UnitKilling ), Swordman );
+			Assert.True( triggers[1].Events[0].IsOccurred );
+			Assert.False( triggers[2].Events[0].IsOccurred );
+
+			// Without a cell the bank's hp still counts: 200 of 200 is not half, 80 is.
+			EventTriggerManager.Instance.OnEvent( typeof( Event_BuildingHp ), 16, 16, Bank, 200 );
+			Assert.False( triggers[3].Events[0].IsOccurred );
+			EventTriggerManager.Instance.OnEvent( typeof( Event_BuildingHp ), 16, 16, Bank, 80 );
+			Assert.True( triggers[3].Events[0].IsOccurred );
+		}
+		finally
+		{
+			foreach ( EventTrigger trigger in triggers )
+				EventTriggerManager.Instance.RemoveTrigger( trigger );
+		}
+	}
+
+	[Fact]
 	public void QuestBookFollowsTheQuestTableAndTheQuestListOpensItsContents()
 	{
 		string root = System.IO.Path.Combine( System.IO.Path.GetTempPath(), "quest_" + System.Guid.NewGuid().ToString( "N" ) );
