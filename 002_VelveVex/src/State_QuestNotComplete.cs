@@ -29,7 +29,10 @@ public class State_QuestNotComplete : EventTriggerSystem.State
 	{
 
 		if (string.IsNullOrEmpty(QuestKind) == true)
+		{
 			QuestKind = NrTSingleton<QuestManager>.Instance.SelectedQuest.ToString();
+			OnActive();
+		}
 		
 
 		if (NrTSingleton<QuestManager>.Instance.IsComplete(PackageKind, GroupKind, Quest) == false) 

@@ -176,6 +176,42 @@ public class FrameworkTests
 	}
 
 	[Fact]
+	public void QuestNotCompleteStateWithoutAQuestWaitsOnTheSelectedQuest()
+	{
+		EventTrigger trigger = Assert.Single( QuestManager.ParseEventTriggers( new string[]
+		{
+			"[Trigger] while the quest is open",
+			"State_QuestNotComplete",
+			"Action_BattlePause",
+		} ) );
+		QuestManager quests = NrTSingleton<QuestManager>.Instance;
+		string selected = quests.SelectedQuest;
+		quests.SelectedQuest = "001.01.002";
+		quests.SetComplete( 1, 1, 2, true );
+		try
+		{
+			Time.timeScale = 1f;
+			EventTriggerManager.Instance.AddTrigger( trigger );
+			EventTriggerManager.Instance.Update();
+			EventTriggerManager.Instance.Update();
+			Assert.Equal( 1f, Time.timeScale );
+			Assert.False( trigger.IsFinished );
+
+			quests.SetComplete( 1, 1, 2, false );
+			EventTriggerManager.Instance.Update();
+			EventTriggerManager.Instance.Update();
+			Assert.True( trigger.IsFinished );
+		}
+		finally
+		{
+			EventTriggerManager.Instance.RemoveTrigger( trigger );
+			quests.SetComplete( 1, 1, 2, false );
+			quests.SelectedQuest = selected;
+			Time.timeScale = 1f;
+		}
+	}
+
+	[Fact]
 	public void QuestTriggerEventsWaitForTheirOwnUnitKillsAndBuildingHp()
 	{
 		string ndt = System.IO.Path.Combine( GameHarness.DataRoot(), "Persistent", "ndt" );
