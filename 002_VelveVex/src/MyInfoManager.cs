@@ -868,7 +868,7 @@ public partial class MyInfoManager : NrTSingleton<MyInfoManager>
             return string.Empty;
         }
 
-        string sValueProperty = string.Format("{0:N0}", unitInfo.AttackPower);
+        string sValueProperty = string.Format("{0:N0}", unitInfo.EffectParam1);
         return sValueProperty;
     }
 

@@ -226,4 +226,30 @@ public class HeroShopMoreTests
 		GameHarness.RunFrames(5, () => false);
 		Assert.Throws<System.TimeoutException>(() => server.Expect(ePACKET_ID.GS_PVP_REINFORCEMENT_SET_REQ));
 	}
+
+	[Fact]
+	public void TheArchersDetailShowsTheBindTimeOfItsRowNotItsAttack()
+	{
+		using GameHarness.GameServer server = GameHarness.Lobby();
+		// The stat tables give the units' stat set 0 (the archer's) one stat: the bind time (14).
+		ValtaNix.NDataGenericLoader.LoadResources("[Table]\n14\tBIND_TIME\tbind\tpvp\t1\n", NrTSingleton<BaseTable.TablePvpUnitStatusInfo>.Instance, () => new BaseTable.NrPvpUnitStatusInfo());
+		ValtaNix.NDataGenericLoader.LoadResources("[Table]\n0\tunit\t14\t0\t0\t0\t0\t0\t0\t0\t0\t0\n", NrTSingleton<BaseTable.TablePvpUnitDetail>.Instance, () => new BaseTable.NrPvpUnitDetailInfo());
+		try
+		{
+			LobbyStage.lobby.SelectLobbyObject(GameObject.Find(eString.Get(LobbyObj.eStrObj.TableStrategy)));
+			GameHarness.RunFrames(120, () => UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty)?.Visible == true);
+			UIFormManager.Instance.FindUIForm<LobbyStrategyDlg>(string.Empty).UIObject.transform.Find("Center/MyInfo").gameObject.SendMessage("OnClick");
+			PVP_MyUnitListInfoDlg units = UIFormManager.Instance.FindUIForm<PVP_MyUnitListInfoDlg>(PVP_MyUnitListInfoDlg.UI_NAME);
+			NkUtil.GetChild(units.UIObject.transform, "1_Archer").gameObject.SendMessage("OnClick");
+
+			// The archer's level-1 row holds no bind time (0) and an attack of 30.
+			PVP_MyUnitSelectDlg detail = UIFormManager.Instance.FindUIForm<PVP_MyUnitSelectDlg>(string.Empty);
+			Assert.Equal("0", NkUtil.GetChild(detail.UIObject.transform, "UnitStats").Find("Label_Value").GetComponent<UILabel>().text);
+		}
+		finally
+		{
+			ValtaNix.NDataGenericLoader.LoadResources("[Table]\n", NrTSingleton<BaseTable.TablePvpUnitStatusInfo>.Instance, () => new BaseTable.NrPvpUnitStatusInfo());
+			ValtaNix.NDataGenericLoader.LoadResources("[Table]\n", NrTSingleton<BaseTable.TablePvpUnitDetail>.Instance, () => new BaseTable.NrPvpUnitDetailInfo());
+		}
+	}
 }
