@@ -186,4 +186,20 @@ public class TerritoryHuntTests
 			new GS_ITEM_MAKE_ACK { MakeItemKind = Potion, MakeItemLevel = 1, MakeItemNum = 1, Daily_Item_get_count = 1, Cash = NrTSingleton<CUser>.Instance.Cash }));
 		Assert.Equal(1, NrTSingleton<Inventory>.Instance.GetItemNum(Potion, 1));
 	}
+
+	[Fact]
+	public void TheServersMerchantListReservesEachMerchantItNames()
+	{
+		using GameHarness.GameServer server = TerritoryJobsTests.EnterTerritory();
+		long me = NrTSingleton<CUser>.Instance.UID;
+		long hour = PublicMethod.GetServerCurTime() + 3600;
+		// The merchant of an earlier visit has left; then the server's list names two merchants,
+		// another territory's and, second, this one's, who walks in.
+		server.Reply(() => UnityEngine.Object.FindObjectOfType<MerchantController>() == null,
+			GameHarness.Packet(ePACKET_ID.GS_MERCHANT_DELETE_NFY, new GS_MERCHANT_DELETE_NFY { i64MerchantUID = me }));
+		server.Reply(() => UnityEngine.Object.FindObjectOfType<MerchantController>() != null,
+			GameHarness.Packet(ePACKET_ID.GS_MERCHANT_GET_ACK, new GS_MERCHANT_GET_ACK { i32MerchantCnt = 2 },
+				new CMerchant.tMerchantInfo { i64UID = me + 1, i64Elimination = hour }, new CMerchant.tMerchantInfo { i64UID = me, i64Elimination = hour }));
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<MerchantController>());
+	}
 }

@@ -505,15 +505,11 @@ namespace PROTOCOL
         {
             GS_MERCHANT_GET_ACK kReceive = kDeserializePacket.GetPacket<GS_MERCHANT_GET_ACK>();
 
-            // Every iteration reads the same single UID and elimination fields from the header, so
-            // i32MerchantCnt copies of one merchant are reserved; no per-record data is read from
-            // the stream.
+            // Each merchant comes as its own record (UID and elimination) after the header.
             for (int i = 0; i < kReceive.i32MerchantCnt; ++i)
             {
                 CMerchant.tMerchantInfo tempMerchantInfo;
-                tempMerchantInfo = new CMerchant.tMerchantInfo();
-                tempMerchantInfo.i64UID = kReceive.i64MerchantUID;
-                tempMerchantInfo.i64Elimination = kReceive.i64Elimination;
+                tempMerchantInfo = kDeserializePacket.GetPacket<CMerchant.tMerchantInfo>();
 
                 MonoBehaviourSingleTon<TMerchantManager>.Instance.AddMerchantReserve(tempMerchantInfo);
             }
