@@ -179,9 +179,6 @@ public class NPASDKManager : NrTSingleton<NPASDKManager>
 
 	public void incrementAchievementImmediate(string Achievement_ID, int iStep)
 	{
-		// Incrementing first also unlocks the achievement immediately, so any increment completes
-		// it.
-		this._npaListener.unlockAchievementImmediate(Achievement_ID);
 		this._npaListener.incrementAchievementImmediate(Achievement_ID, iStep);
 	}
 
