@@ -118,9 +118,6 @@ public class TsLoadRequest
 
 	public TsLoadRequest(string filePath, string exString, PostProcessType ObjType, LoadType loadType = LoadType.None)
 	{
-		// FilePath is set before eLoadType here, so the extension rule uses the load type left by
-		// the constructor's default, not loadType.
-		FilePath = filePath;
 		extraString = exString;
 		objectType = ObjType;
 		if (loadType == LoadType.None)
@@ -128,6 +125,7 @@ public class TsLoadRequest
 			loadType = GlobalType;
 		}
 		eLoadType = loadType;
+		FilePath = filePath;
 	}
 
 	public TsLoader Load()
