@@ -821,8 +821,8 @@ public class ChatManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Key 0 entries are replaced and key 1 entries block. A block returns the text at once,
-	/// including any replacements already made before it.
+	/// Key 0 entries are replaced and key 1 entries block. A block returns an empty text at once,
+	/// whatever replacements were made before it.
 	/// </summary>
 	public string FilteringCheck( string strInputData )
 	{
@@ -870,7 +870,7 @@ public class ChatManager : MonoBehaviour
 					}
 					else if ( value.Key == 1 )//차단
 					{
-						return strInputData;
+						return string.Empty;
 					}
 
 					// The same entry is checked again while the word is still found. After 21 hits

@@ -282,6 +282,19 @@ public class LobbyMenuTests
 		input.value = "Bye";
 		Click(send);
 		Assert.Equal("Bye", TKString.NEWString(server.Expect(ePACKET_ID.GS_CHAT_REQ).GetPacket<GS_CHAT_REQ>().ChatStr));
+
+		// A line with a word of the block list does not go out with it.
+		ValtaNix.NDataGenericLoader.LoadResources("[Table]\n1\tdarn\t*\n", NrTSingleton<BaseTable.TableFiltering>.Instance, () => new BaseTable.NrFilteringInfo());
+		try
+		{
+			input.value = "Oh darn";
+			Click(send);
+			Assert.DoesNotContain("darn", TKString.NEWString(server.Expect(ePACKET_ID.GS_CHAT_REQ).GetPacket<GS_CHAT_REQ>().ChatStr));
+		}
+		finally
+		{
+			ValtaNix.NDataGenericLoader.LoadResources("[Table]\n", NrTSingleton<BaseTable.TableFiltering>.Instance, () => new BaseTable.NrFilteringInfo());
+		}
 	}
 
 	internal static char[] Name(string name)
