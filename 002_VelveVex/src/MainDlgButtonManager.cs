@@ -131,6 +131,17 @@ public class MainDlgButtonManager : NrTSingleton<MainDlgButtonManager>
 		// 신규 컨텐츠 진입
 		if (0 < _newArrivals.Count)
 		{
+			// The new features' buttons on the main dialog; the arrivals wait until it is there.
+			MainDlg mainUI = UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New9");
+			if (null == mainUI || null == mainUI.UIObject)
+				return;
+			foreach (string type in _newArrivals)
+			{
+				GameObject goButton = NkUtil.GetChild(mainUI.UIObject, mainUI.GetButtonNameByType(type));
+				if (null != goButton)
+					_goNewArrivals.Add(goButton);
+			}
+
 			// 메뉴를 링으로 한바퀴 감싸는 효과
 			foreach (GameObject go in _goNewArrivals)
 			{

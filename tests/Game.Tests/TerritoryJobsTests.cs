@@ -273,6 +273,8 @@ public class TerritoryJobsTests
 	{
 		using (GameHarness.GameServer server = EnterTerritory(0, 9000, new BUILD_INFO[0]))
 		{
+			// The frame counter that the HUD's effects ask runs (the game starts it on its first reading).
+			Fps.GetFPS();
 			// The palace's panel, its upgrade button and the upgrade dialog's button: level 2 costs 8,000 rice.
 			CTerritoryBuilding palace = (CTerritoryBuilding)Territory("GetBuilding", 100L);
 			palace.buildingObj.baseGO.SendMessage("OnClick");
@@ -296,6 +298,11 @@ public class TerritoryJobsTests
 			Assert.Equal(CTerritoryBuilding.Status.BUILDED, palace.status);
 			Transform icons = info().UIObject.transform.Find("PrintIcon/Grid");
 			Assert.Equal(new[] { true, true, false }, new[] { icons.Find("Icon1").gameObject.activeSelf, icons.Find("Icon2").gameObject.activeSelf, icons.Find("Icon3").gameObject.activeSelf });
+			// Level 2 opens the HUD's ranking (the main menu's level-2 row): its button gets the new feature's ring.
+			Transform ranking = Hud().UIObject.transform.Find("03.BottomLeft/Btn_Grid/Button_Ranking");
+			Func<bool> ringed = () => ranking.Cast<Transform>().Any(c => c.name.StartsWith("eff_ui_buttoncircle"));
+			GameHarness.RunFrames(3000, ringed);
+			Assert.True(ringed());
 			info().UIObject.transform.Find("Button_RewardGet").gameObject.SendMessage("OnClick");
 			Assert.False(info().Visible);
 
