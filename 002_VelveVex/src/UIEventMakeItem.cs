@@ -67,16 +67,15 @@ public class UIEventMakeItem : MonoBehaviour
 
         UIButtonEx btn = sender.GetComponent<UIButtonEx>();
         int itemkind = (int)btn.data;
+        // The pressed kind is kept even when its item row is missing, so the release finds no row
+        // and sends nothing rather than an earlier kind.
+        PressMakeItemKind = itemkind;
         int itemlevel = NrTSingleton<Inventory>.Instance.GetItemLevel(itemkind);
         NrItemInfo itemInfo = BaseTable.TableItem.Instance.Get(itemkind, itemlevel);
         if (null == itemInfo)
         {
             return;
         }
-
-        // PressMakeItemKind stays unchanged when the item row is missing, so the release may use
-        // an earlier kind.
-        PressMakeItemKind = itemkind;
     }
 
     void OnReleaseMakeItem(GameObject sender)
