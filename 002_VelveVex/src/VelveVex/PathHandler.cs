@@ -142,6 +142,12 @@ namespace VelveVex
                 mShooter.OnFinish -= cb;
             }
             mFinishCallbacks.Clear();
+
+            foreach (var cb in mUpdateCallbacks)
+            {
+                mShooter.OnUpdate -= cb;
+            }
+            mUpdateCallbacks.Clear();
         }
 
 
