@@ -42,7 +42,7 @@ namespace VelveVex.Bullet.Functor
             float time = movRate;
             if (mTopLocation != 0.5f)
             {
-                if (movRate < mTopLocation)
+                if (movRate < mTopLocation || mTopLocation == 1f)
                 {
                     time = (movRate/mTopLocation)*0.5f;
                 }
