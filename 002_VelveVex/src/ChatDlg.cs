@@ -611,6 +611,9 @@ public class ChatDlg : UIForm {
 		if( NrTSingleton<CUser>.Instance.MasterLevel < 100 ) {
 		string strChatMessage = m_tInputContents.InputLabel.value;
 			m_tInputContents.InputLabel.value = ChatManager.Instance.FilteringCheck( strChatMessage );
+		// A line with a blocked word comes back empty and is not sent.
+		if( m_tInputContents.InputLabel.value.Length == 0 )
+			return;
 		if( !LimitChatCheck() )
 			return;
 		}

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Measures the frame rate: a kept object counts the frames and, every UPDATE_INTERVAL seconds
 /// of real time, takes frames over time as the current rate. GetFPS starts the count on its
-/// first call and gives 0 until the first interval has passed; Reset starts a new count.
+/// first call and gives the last frame's rate until the first interval has passed; Reset starts a
+/// new count.
 /// Also reports the garbage collector's collections and the managed memory in use.
 /// </summary>
 public class Fps : MonoBehaviour
@@ -33,7 +34,10 @@ public class Fps : MonoBehaviour
 
 	public static float GetFPS()
 	{
-		return Instance.m_fFps;
+		Fps fps = Instance;
+		if (fps.m_fFps == 0f && Time.unscaledDeltaTime > 0f)
+			return 1f / Time.unscaledDeltaTime;
+		return fps.m_fFps;
 	}
 
 	public static void Reset()

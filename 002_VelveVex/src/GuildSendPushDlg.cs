@@ -89,6 +89,9 @@ public class GuildSendPushDlg : UIForm
 		// and the guild chat line carry the filtered version.
 		string filteredMessage = input_message.value;
 		input_message.value = ChatManager.Instance.FilteringCheck(filteredMessage);
+		// A message with a blocked word comes back empty and is not sent.
+		if (input_message.value.Length <= 0)
+			return;
 
 		PROTOCOL.GAME.GS_NEWGUILD_SEND_PUSH_REQ req = new PROTOCOL.GAME.GS_NEWGUILD_SEND_PUSH_REQ();
 		TKString.StringChar(input_message.value, ref req.szPushText);

@@ -283,13 +283,13 @@ public class LobbyMenuTests
 		Click(send);
 		Assert.Equal("Bye", TKString.NEWString(server.Expect(ePACKET_ID.GS_CHAT_REQ).GetPacket<GS_CHAT_REQ>().ChatStr));
 
-		// A line with a word of the block list does not go out with it.
+		// A line with a word of the block list does not go out.
 		ValtaNix.NDataGenericLoader.LoadResources("[Table]\n1\tdarn\t*\n", NrTSingleton<BaseTable.TableFiltering>.Instance, () => new BaseTable.NrFilteringInfo());
 		try
 		{
 			input.value = "Oh darn";
 			Click(send);
-			Assert.DoesNotContain("darn", TKString.NEWString(server.Expect(ePACKET_ID.GS_CHAT_REQ).GetPacket<GS_CHAT_REQ>().ChatStr));
+			Assert.Throws<System.TimeoutException>(() => server.Expect(ePACKET_ID.GS_CHAT_REQ));
 		}
 		finally
 		{

@@ -273,8 +273,6 @@ public class TerritoryJobsTests
 	{
 		using (GameHarness.GameServer server = EnterTerritory(0, 9000, new BUILD_INFO[0]))
 		{
-			// The frame counter that the HUD's effects ask runs (the game starts it on its first reading).
-			Fps.GetFPS();
 			// The palace's panel, its upgrade button and the upgrade dialog's button: level 2 costs 8,000 rice.
 			CTerritoryBuilding palace = (CTerritoryBuilding)Territory("GetBuilding", 100L);
 			palace.buildingObj.baseGO.SendMessage("OnClick");

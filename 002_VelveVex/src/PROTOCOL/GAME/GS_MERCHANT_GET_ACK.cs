@@ -1,12 +1,10 @@
 namespace PROTOCOL.GAME
 {
 	/// <summary>
-	/// The game server sends it; NrReceiveGame.GS_MERCHANT_GET_ACK reads it.
+	/// The game server sends it; NrReceiveGame.GS_MERCHANT_GET_ACK reads it; each merchant follows as a CMerchant.tMerchantInfo record.
 	/// </summary>
 	public class GS_MERCHANT_GET_ACK
 	{
 		public int i32MerchantCnt;
-		public long i64MerchantUID;
-		public long i64Elimination;
 	}
 }
