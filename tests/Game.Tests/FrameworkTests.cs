@@ -214,11 +214,7 @@ public class FrameworkTests
 	[Fact]
 	public void QuestTriggerEventsWaitForTheirOwnUnitKillsAndBuildingHp()
 	{
-		string ndt = System.IO.Path.Combine( GameHarness.DataRoot(), "Persistent", "ndt" );
-		NrTSingleton<BaseTable.TableUnitInfo>.Instance.useInfoType = BaseTable.NrUnitInfoType.SIEGE;
-		Assert.True( ValtaNix.NDataGenericLoader.Load( System.IO.Path.Combine( ndt, "unitinfo.txt" ), NrTSingleton<BaseTable.TableUnitInfo>.Instance, () => new BaseTable.NrUnitInfo() ) );
-		NrTSingleton<BaseTable.TableBuildingInfo>.Instance.useInfoType = BaseTable.NrBuildingInfoType.SIEGE;
-		Assert.True( ValtaNix.NDataGenericLoader.Load( System.IO.Path.Combine( ndt, "buildinginfo.txt" ), NrTSingleton<BaseTable.TableBuildingInfo>.Instance, () => new BaseTable.NrBuildingInfo() ) );
+		SimulatorTests.LoadBattleTables();
 		const int Bank = 3, Swordman = 1004, Archer = 1005;
 		List<EventTrigger> triggers = QuestManager.ParseEventTriggers( new string[]
 		{

@@ -137,11 +137,9 @@ public class GuildBattleTests
 	{
 		using GameHarness.GameServer server = GameHarness.Lobby();
 		// The shipped help table has no rows: the guild battle's topic, of one page with an image.
-		string file = System.IO.Path.GetTempFileName();
-		System.IO.File.WriteAllText(file, "[Table]\n4\t1\tHelp\t1\t0\t1\t2\tHelp\t2\tAtlas/HelpAtlas\tHelp_GuildBattle\n");
+		Assert.True(ValtaNix.NDataGenericLoader.LoadResources("[Table]\n4\t1\tHelp\t1\t0\t1\t2\tHelp\t2\tAtlas/HelpAtlas\tHelp_GuildBattle\n", NrTSingleton<TableContentsHelpInfo>.Instance, () => new NrContentsHelpInfo()));
 		try
 		{
-			Assert.True(ValtaNix.NDataGenericLoader.Load(file, NrTSingleton<TableContentsHelpInfo>.Instance, () => new NrContentsHelpInfo()));
 			PVPContentsMenuDlg menu = BattleRecordTests.OpenContents(server);
 			BattleRecordTests.Click(menu.UIObject.transform.Find("DragPanel/MenuGrid/PvpContentsMenu_1/Btn_Help/Sprite_Btn"));
 			UISprite image = UIFormManager.Instance.FindUIForm<ContentsHelpDlg>(ContentsHelpDlg.FORM_NAME).UIObject.transform.Find("Contents/_WithImage/Sprite_Image").GetComponent<UISprite>();
@@ -151,7 +149,6 @@ public class GuildBattleTests
 		finally
 		{
 			NrTSingleton<TableContentsHelpInfo>.Instance.Clear();
-			System.IO.File.Delete(file);
 		}
 	}
 

@@ -17,7 +17,7 @@ public class SimulatorTests
 	const int Dog = 1054;
 
 	/// <summary>The tables a siege reads, from the shipped data, as a server loads them.</summary>
-	static void LoadBattleTables()
+	internal static void LoadBattleTables()
 	{
 		string root = GameHarness.DataRoot();
 		Environment.SetEnvironmentVariable("GAME_DATA_ROOT", root);
@@ -162,10 +162,10 @@ public class SimulatorTests
 		{
 			// The doghouse's dog (rows of the tests' own beside the shipped ones): a swordman's
 			// numbers with the dog's AI, and swordmen its prey.
-			string ndt = Path.Combine(GameHarness.DataRoot(), "Persistent", "ndt");
-			string swordman = File.ReadAllLines(Path.Combine(ndt, "unitinfo.txt")).First(l => l.StartsWith(Swordman + "\t"));
-			Assert.True(ValtaNix.NDataGenericLoader.LoadResources(File.ReadAllText(Path.Combine(ndt, "unitinfo.txt")) + "\n" + swordman.Replace(Swordman + "\tSWORDMAN", Dog + "\tPOONGSAN").Replace("\tnormal\t", "\tpoongsan\t") + "\n", NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
-			Assert.True(ValtaNix.NDataGenericLoader.LoadResources(File.ReadAllText(Path.Combine(ndt, "battlepriority.txt")) + "\n" + Dog + "\tPOONGSAN\t" + Swordman + "\t1\n", NrTSingleton<TableBattlePriority>.Instance, () => new NrBattlePriorityInfo()));
+			string[] units = File.ReadAllLines(GameHarness.Ndt("unitinfo.txt"));
+			string swordman = units.First(l => l.StartsWith(Swordman + "\t"));
+			Assert.True(ValtaNix.NDataGenericLoader.LoadResources(string.Join("\n", units) + "\n" + swordman.Replace(Swordman + "\tSWORDMAN", Dog + "\tPOONGSAN").Replace("\tnormal\t", "\tpoongsan\t") + "\n", NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo()));
+			Assert.True(ValtaNix.NDataGenericLoader.LoadResources(File.ReadAllText(GameHarness.Ndt("battlepriority.txt")) + "\n" + Dog + "\tPOONGSAN\t" + Swordman + "\t1\n", NrTSingleton<TableBattlePriority>.Instance, () => new NrBattlePriorityInfo()));
 			SimBattleRoom room = sim.battleRoom;
 			sim.Update(0.05f);
 
