@@ -160,6 +160,18 @@ public class HeroShopMoreTests
 
 		boxes.UIObject.transform.Find("Reward/RewardGrid/Contents_0/backSprite_bg").gameObject.SendMessage("OnClick");
 		Assert.Equal(0, server.Expect(ePACKET_ID.GS_SELECTBOX_REWARD_SET_REQ).GetPacket<GS_SELECTBOX_REWARD_SET_REQ>().i32ClientBoxIDX);
+
+		// After the pick the player may leave: the server is asked to delete the boxes, and once it
+		// has, none are left to show at the next login.
+		Transform exit = boxes.UIObject.transform.Find("Button_Exit");
+		server.Reply(() => exit.gameObject.activeSelf,
+			GameHarness.Packet(ePACKET_ID.GS_SELECTBOX_REWARD_SET_ACK, new GS_SELECTBOX_REWARD_SET_ACK { i32ClientBoxIDX = 0, i64BoxID = 601, i32RewardValue = 300, i32Cost_Cur = 10 }));
+		exit.gameObject.SendMessage("OnClick");
+		Assert.False(boxes.Visible);
+		server.Expect(ePACKET_ID.GS_SELECTBOX_LIST_DEL_REQ);
+		server.Reply(() => MonoBehaviourSingleTon<SelectBoxManager>.Instance.GetBoxList().Count == 0,
+			GameHarness.Packet(ePACKET_ID.GS_SELECTBOX_LIST_DEL_ACK, new GS_SELECTBOX_LIST_DEL_ACK { i32Result = 0 }));
+		Assert.Empty(MonoBehaviourSingleTon<SelectBoxManager>.Instance.GetBoxList());
 	}
 
 	[Fact]

@@ -284,23 +284,26 @@ public class TerritoryJobsTests
 			// The server starts it, then tells that it is done: the palace stands at level 2, its
 			// worker free, and the dialog of what level 2 opens comes up: the farm and the barrack.
 			Func<PalaceUpgradeInfoDlg> info = () => UIFormManager.Instance.FindUIForm<PalaceUpgradeInfoDlg>("PalaceUpgradeInfo_New3");
+			// Level 2 opens the HUD's ranking (the main menu's level-2 row): its button gets the new
+			// feature's ring for 5 s, at the main menu's next check (every 2 s of real time), which
+			// may come while the dialog still plays.
+			Transform ranking = Hud().UIObject.transform.Find("03.BottomLeft/Btn_Grid/Button_Ranking");
+			bool ringed = false;
+			Func<bool> ringing = () => ringed |= ranking.Cast<Transform>().Any(c => c.name.StartsWith("eff_ui_buttoncircle"));
 			Assert.Empty(LobbyMenuMoreTests.Faults(() =>
 			{
 				server.Reply(() => palace.IsUpgrading(),
 					GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMMAND_ACK, new GS_COMMAND_ACK { CommandType = GameDef.eCOMMAND_TYPE.EXTEND_TYPE, Kind = Palace, TARGETIDX = 100, WORKIDX = 2, Cell_X = 30, Cell_Y = 30, Rice = 1000, CompleteTime = 60 }));
 				server.Reply(150, () => info() != null && info().Visible,
 					GameHarness.Packet(PROTOCOL.GAME.ID.ePACKET_ID.GS_WORK_COMPLETE_NFY, new GS_WORK_COMPLETE_NFY { CommandType = GameDef.eCOMMAND_TYPE.BUILDING_UPGRADE_COMPLETE, Target_IDX = 100, Kind = Palace, IDX = 2 }));
-				GameHarness.RunFrames(3000, () => info().UIObject.transform.Find("Button_RewardGet").gameObject.activeSelf);
+				GameHarness.RunFrames(3000, () => { ringing(); return info().UIObject.transform.Find("Button_RewardGet").gameObject.activeSelf; });
 			}));
 			Assert.Equal(2, palace.level);
 			Assert.Equal(CTerritoryBuilding.Status.BUILDED, palace.status);
 			Transform icons = info().UIObject.transform.Find("PrintIcon/Grid");
 			Assert.Equal(new[] { true, true, false }, new[] { icons.Find("Icon1").gameObject.activeSelf, icons.Find("Icon2").gameObject.activeSelf, icons.Find("Icon3").gameObject.activeSelf });
-			// Level 2 opens the HUD's ranking (the main menu's level-2 row): its button gets the new feature's ring.
-			Transform ranking = Hud().UIObject.transform.Find("03.BottomLeft/Btn_Grid/Button_Ranking");
-			Func<bool> ringed = () => ranking.Cast<Transform>().Any(c => c.name.StartsWith("eff_ui_buttoncircle"));
-			GameHarness.RunFrames(3000, ringed);
-			Assert.True(ringed());
+			GameHarness.RunFrames(3000, ringing);
+			Assert.True(ringed);
 			info().UIObject.transform.Find("Button_RewardGet").gameObject.SendMessage("OnClick");
 			Assert.False(info().Visible);
 
